@@ -1,0 +1,5 @@
+using EasyReportWpd.Export;
+
+namespace BelviVo
+{
+}

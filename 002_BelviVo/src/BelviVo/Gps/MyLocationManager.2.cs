@@ -1,0 +1,99 @@
+using System;
+using System.Threading;
+using LanraVia.Db;
+using QvX.Gps;
+using BelviVo.UI;
+using BelviVo.UI.Maps;
+
+namespace BelviVo.Gps;
+
+public partial class MyLocationManager
+{
+    // --------------------------------------------
+    // event handling
+    // --------------------------------------------
+
+    private void OnDeviceChanged(object sender, EventArgs e)
+    {
+        HandleDeviceChanged(sender, e);
+    }
+
+    private void OnSettingsChanged(object sender, EventArgs e)
+    {
+        HandleSettingsChanged(sender, e);
+    }
+
+    private void OnNaviStarted(object sender, EventArgs e)
+    {
+        HandleNaviStarted(sender, e);
+    }
+
+    private void OnNaviStopped(object sender, EventArgs e)
+    {
+        HandleNaviStopped(sender, e);
+    }
+
+    private void OnGpsCommandExecuted(object sender, EventArgs e)
+    {
+        HandleGpsCommandExecuted(sender, e);
+    }
+
+    private void OnCenterCommandExecuted(object sender, EventArgs e)
+    {
+        HandleCenterCommandExecuted(sender, e);
+    }
+
+    private void OnRefreshRequested(object sender, EventArgs e)
+    {
+        Refresh();
+    }
+
+    private void OnStopGps(object sender, EventArgs e)
+    {
+        // While a route is being followed the user is asked first; declining leaves both tracking
+        // and navigation running.
+        if (IsNavigating && !_naviManager.ConfirmStopNavigation(""))
+            return;
+
+        RunLoop(RunLoopFlags.UpdateUI | RunLoopFlags.Stop);
+    }
+
+    // --------------------------------------------
+    // private members
+    // --------------------------------------------
+
+    private void RestartRunLoopDelayed()
+    {
+        // Blocks the calling thread for five seconds before tracking is restarted, so this must
+        // not be called on the UI thread or the window freezes for that time.
+        Thread.Sleep(5000);
+        RunLoop(RunLoopFlags.NeedDevice | RunLoopFlags.UpdateUI);
+    }
+
+    private bool IsResumeGps(IGpsDataProvider provider)
+    {
+        // Providers are matched by name, not by reference, and both casts throw if either provider
+        // is not an IExternalDataProvider.
+        return ((IExternalDataProvider)provider).Name == ((IExternalDataProvider)_resumeGps).Name;
+    }
+
+    private void UpdatePositionUI()
+    {
+        SetDashboardGpsRunning(Dashboard, _isRunning);
+        SetDashboardNavigating(Dashboard, IsNavigating);
+        // The panel stays visible when pinned, even with no rows to show.
+        Dashboard.Hidden = !IsDashboardPinned(Dashboard) && !HasDashboardRows(Dashboard);
+
+        ((MapsManager)QvxApp.MapsManager).TriggerRedraw(SylaNor.Maps.World.eRenderLoopFlags.Render);
+    }
+
+    private void UpdateGpsOnlineStatus()
+    {
+        // button for toggle GPS online
+        if (_isRunning)
+            SetButtonStatus(GetStatusButton(GpsOnlineCommand),
+                HasLocation ? StatusButton.eStatus.Active : StatusButton.eStatus.Warning);
+        else
+            SetButtonStatus(GetStatusButton(GpsOnlineCommand), StatusButton.eStatus.Normal);
+    }
+}

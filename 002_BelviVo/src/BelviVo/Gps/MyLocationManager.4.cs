@@ -1,0 +1,137 @@
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.IO;
+
+using LanraVia;
+using LanraVia.Db;
+using LanraVia.Db.Style;
+using LanraVia.Db.Style.Properties;
+using LanraVia.Db.Filter;
+using LanraVia.Db.SQLite.ADO;
+using QvxApp;
+using QvxWin.Utilities;
+using Eto.Drawing;
+using Eto.Forms;
+using ComparisonOp = LanraVia.Db.Filter.ComparisonOp;
+using QvX.GoogleMap;
+using QvX.Geo;
+using BelviVo.UI.Maps;
+using LanraVia.Db.Geometry;
+using QvXf4;
+using QvX.Data;
+using STime = System.Diagnostics.Stopwatch;
+using QvX.Utilities;
+using BelviVo.Shared;
+using QvxAppF4.Gui.InfoDialogs;
+using QvX.Foundation;
+using QvX.Strings;
+using QvX.QvTrees;
+using BelviVo.Settings;
+using BelviVo.UI.Xplorer;
+using QvX.IO;
+using QvX.Threading;
+using ZensaLix.Usb;
+using BelviVo.Mapbox.JSONService;
+using QvXf4.Gui.InfoDialogs;
+using BelviVo.UI.Dialogs;
+using QvX.Toolbox;
+using BelviVo.Shared.AddInDialogs;
+using QvX.CTypes;
+using QvxXlsxWin.Excel;
+using BelviVo.NaviManagers;
+using BelviVo.UI.Navi;
+using BelviVo.UI;
+using LanraVia.Db.Tool;
+using BelviVo.UI.Controls;
+using QvxXlsxWin;
+using ZensaLix.Rest.DataTypes;
+using QvX.Filehandling;
+using BelviVo.NaviManagers.Mapbox;
+using QvX.Kdtree;
+using BelviVo.UI.Mobility;
+using ErxWin.UI.InfoDialogs;
+using static BelviVo.UI.Shortcuts.ShortcutsWasd.ShortcutsWasd;
+using BelviVo.UI.Shortcuts;
+using BelviVo.UI.Icons;
+using QvX.Data.UnitData;
+
+namespace BelviVo.Gps
+{
+    public partial class MyLocationManager
+    {
+        /// <summary>
+        /// True for every GPS provider except the Windows location watcher and the simulator, so
+        /// only a physical device counts.
+        /// </summary>
+        private static readonly Func<LanraVia.Gps.IGpsDataProvider, bool> IsDeviceGpsDataProvider =
+            (g) => !(g is WindowsLocationWatcher) && !(g is LocationSimulator);
+
+        /// <summary>
+        /// async void: callers cannot await this, and an exception thrown after the first await is
+        /// not returned to them.
+        /// </summary>
+        public async void LoadActiveRoute()
+        {
+            string name;
+            // The out name is required by CreateFromUid but not used here; a null route means
+            // nothing is loaded.
+            var route = QvxApp.DatabaseFactory.CreateFromUid(LanraVia.Db.UID.Create(QvxApp.Settings.Navi.ActiveRouteUid, QvxApp.DatabaseFactory), out name);
+            if (route != null)
+                await NaviManagerCreate.BookmarkDbDefaultMarkEx(route, false);
+        }
+
+        public async void OnGpsSettingChanged(string setting)
+        {
+            // Only the on-device setting is handled; any other setting name is ignored.
+            if (setting == QvXf4.Strings.Strings.OnDevice)
+            {
+                // The track is only added or removed when a track log exists and a map instance is
+                // active.
+                if (TrackLog != null && ((BelviVo.UI.AllControls<BelviVo.UI.Maps.MapControlWithToolbar>)QvxApp.MapsManager).ActiveInstance != null)
+                {
+                    if (QvxApp.Settings.Gps.TracklogShowInMap)
+                        await QvxApp.MapsManager.ActiveInstance._mapControlQvm3.AddMark(TrackLog);
+                    else
+                        QvxApp.MapsManager.ActiveInstance._mapControlQvm3.RemoveMark(TrackLog);
+                }
+            }
+        }
+
+        public void WhenGpsIconAndFormAndMapIsReady(string name)
+        {
+            // Invoke runs the icon change on the UI thread, since this may be called from another
+            // thread.
+            Eto.Forms.Application.Instance.Invoke(() => CenterLocatonCommand.Button.Image = IconFactory.GetIcon(name, 0, 2));
+        }
+
+        public async void CreateWaypointAtMyLocationAsync()
+        {
+            // Without a known position there is nothing to place, so no waypoint or dialog is
+            // created.
+            if (IsLocationUnknown())
+                return;
+
+            Action<LanraVia.Db.Selection> showInMap = (s) =>
+            {
+                QvxApp.MapsManager.Active.ShowInMap(s, Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+                // In name mode 1 the counter only advances once the waypoint is shown, so a
+                // waypoint that is never shown does not use up a number.
+                if (QvxApp.Settings.Gps.MobNameMode == 1)
+                    QvxApp.Settings.Gps.MobNameNextNumber++;
+            };
+
+            var wayPoint = new Waypoint();
+            wayPoint.Coordinate = Location;
+            // Stored in UTC rather than local time.
+            wayPoint.Datetime = DateTime.UtcNow;
+            await QvxApp.Settings.Gps.SetMobName(wayPoint);
+            // The default style is applied after naming and before wrapping, so the stored mark
+            // carries it.
+            DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.Waypoint, wayPoint);
+            var markEx = new WaypointEx(wayPoint, null);
+            await QvxApp.DatabaseFactory.CreateAndInsert(markEx, DefaultDbs.DbType.UserInputs, DefaultDbs.GetTableName(DefaultDbs.TableType.Overlay));
+            ((InfoDialogManager)QvxApp.Xplorer.InfoDialogManager).ShowCreateDialog(markEx, showInMap, string.Empty, null, null, null);
+        }
+    }
+}

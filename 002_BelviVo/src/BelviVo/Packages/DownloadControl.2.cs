@@ -1,0 +1,45 @@
+using Eto.Forms;
+using GarXface;
+using Ggm;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using LanraVia;
+using QvX.Packages;
+using QvX.Packages.PackageManager;
+using QvX.Packages.QvFiles;
+using QvXAddon;
+using BelviVo.UI;
+using BelviVo.UI.Xplorer;
+using QvxSearchShared.eRx;
+using System.Dynamic;
+using System.IO;
+using System.Net.Http;
+using File = QvX.Packages.QvFiles.File;
+
+namespace BelviVo.Packages
+{
+  public partial class DownloadControl : TableLayout, IPresenterExtra
+  {
+    /// <summary>
+    /// A file passes if the filter text appears in its name, its description or its
+    /// date/category/size text, checked in that order; the first match returns without checking the
+    /// rest.
+    /// </summary>
+    bool FileMatchesFilter(File file)
+    {
+      if (LanraVia.Extensions.ContainsCaseInvariant(file.Name, _filter.Text))
+        return true;
+      if (LanraVia.Extensions.ContainsCaseInvariant(file.Info, _filter.Text))
+        return true;
+      return LanraVia.Extensions.ContainsCaseInvariant(file.DateCatSize, _filter.Text);
+    }
+
+    /// <summary>
+    /// Each row shares the panel's _list.
+    /// </summary>
+    PackagefilesTreeGridItem CreateTreeGridItem(File file)
+    {
+      return new PackagefilesTreeGridItem(file, _list);
+    }
+  }
+}

@@ -1,0 +1,66 @@
+namespace BelviVo.Packages
+{
+    using LanraVia;
+    using LanraVia.Db;
+    using LanraVia.Localization;
+    using QvX.Packages;
+    using QvX.Packages.QvFiles;
+    using QvX.Presenters;
+    using QvX.Utils;
+    using BelviVo.UI.Xplorer;
+    using BelviVo.UI.Xplorer.Dialogs;
+    using BelviVo.UI.Xplorer.Tools;
+    using System;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Delete = UI.Xplorer.Dialogs.Delete;
+
+#pragma warning disable CS4014 // Because this call is not awaited, execution of the current method continues before the call is completed
+
+    public partial class DownloadControl : Eto.Forms.TableLayout, IPresenterExtra
+    {
+        /// <summary>
+        /// Refreshes the server picker before the download, so the download runs against whichever
+        /// item is selected once the refresh returns.
+        /// </summary>
+        async void OnDownload()
+        {
+            OnRefreshServerSelect();
+            await DownloadFromServer(_pickServer.SelectedItem);
+        }
+
+        async Task OnDelete(File qmpfile)
+        {
+            if (Helper.Confirm(string.Format(AppResources.PackageDeleteMessage, qmpfile.Name), null, Eto.Forms.MessageBoxDefaultButton.OK))
+            {
+                var mkInPackage = await _qmpManager.GetInstalledMarkex(qmpfile.Url);
+
+                // Files are removed only after the package's installed markers are deleted and
+                // confirmed; cancelling leaves the package untouched.
+                if (await Delete.DeleteAllConfirmed(mkInPackage, DeleteMode.RemoveAskForFiles))
+                {
+                    var message = _qmpManager.DeleteFiles(qmpfile.Url);
+                    qmpfile.VersionInfo = PackageManager.eNewPackageStatus.Installed;
+                    _list.ReloadData();
+
+                    // Routing files are refreshed after the deletion, so routing no longer uses
+                    // the removed package's data.
+                    LanraVia.Navi.RouterDbFactory.RefresRoutingFiles();
+
+                    if (!string.IsNullOrEmpty(message))
+                    {
+                        Helper.ShowMessage(message, Eto.Forms.MessageBoxType.Information);
+                    }
+
+                    // The archive name is the last '/'-separated segment of the package URL inside
+                    // the downloads folder, e.g. ".../maps/alps.qmp" gives "alps.qmp".
+                    var downloadFilename = System.IO.Path.Combine(QvxApp.DownloadsDir, qmpfile.Url.Split('/').Last());
+                    if (System.IO.File.Exists(downloadFilename))
+                    {
+                        System.IO.File.Delete(downloadFilename);
+                    }
+                }
+            }
+        }
+    }
+}

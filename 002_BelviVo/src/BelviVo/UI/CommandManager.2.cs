@@ -1,0 +1,401 @@
+using Eto.Forms;
+using OpenTK;
+using LanraVia;
+using LanraVia.Db;
+using BelviVo.Native;
+using BelviVo.Native.Platform;
+using BelviVo.Native.System;
+using BelviVo.UI;
+using BelviVo.UI.MarkExForms;
+using SylaNor.Elevation;
+using SylaNor.Maps.World;
+using SylaNor.Marks.Extras.GpxRoutePlan;
+using SylaNor.Styles;
+using SylaNor.UI;
+using QvxWpIface;
+using QvxWpIface.Tools;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Eto.OpenTK.ErxWin;
+using SylaNor.Marks;
+using SylaNor.UI.GssSldStyle;
+using SylaNor.Gps;
+using BelviVo.UI.Maps.Elevation;
+using BelviVo.UI.Maps;
+using BelviVo.UI.MarkExForms.DataTypes;
+using BelviVo.UI.MarkExForms.UserControls;
+using SylaNor.Marks.Extras.SpeedColoredTrack;
+using BelviVo;
+using BelviVo.UI.Xplorer;
+using BelviVo.UI.Xplorer.Navigation;
+using SylaNor.ScreenCapture;
+using Wj;
+
+namespace BelviVo.UI
+{
+    public partial class CommandManager : IMessageListener
+    {
+        void ProcessSelection(object a, EventArgs b)
+        {
+            Action action = AfterSelectionProcessed;
+
+            RunWithSelection(Selection, action);
+        }
+
+        async void OpenCoorConverter(object sender, EventArgs e)
+        {
+            // The converter window is opened or reused before the broadcast, so it can react to
+            // ShowConverter.
+            await Application.Instance.GetOpenInstanceAsync<ToolsCoorConverterForm>();
+
+            Application.Instance.UpdateListenersOfType(UpdateNotificationType.ShowConverter);
+        }
+
+        async void SelectOriginOfLocationFinder(object a, EventArgs b)
+        {
+            await SelectOriginOfLocationFinderWithRunningFindLocationsJobs();
+        }
+
+        public void ShowInfoBoxView(string message)
+        {
+            try
+            {
+                FileSystem.StartInfoProcessWithErrorWithoutCL(message);
+            }
+            catch (Exception ex)
+            {
+                Helper.MessageBoxShow(ex.ToString(), MessageBoxType.Error);
+            }
+        }
+
+        async void OpenElevationSeaLevelMap(object a, EventArgs b)
+        {
+            await Application.Instance.GetOpenInstanceAsync<ColorRangeSeaForm>();
+        }
+
+        void CopyFocussedControl(object a, EventArgs b)
+        {
+            // The explorer's list view copies as a GridView, while the expanded tree copies as a
+            // TreeGridView. Each cast yields null when the active control is of another type.
+            // Passing -1, -1 covers the whole control rather than a single cell.
+            if (_focussedControl == SelectionCreator.SelectedElement)
+            {
+                CopyActiveControl(_acticveControl as GridView, -1, -1);
+
+                return;
+            }
+
+            if (_focussedControl == SelectionCreator.ExpandedElemnt)
+            {
+                CopyActiveControl(_acticveControl as TreeGridView, -1, -1);
+
+                return;
+            }
+        }
+
+        void ShowInfoOfSelection(object a, EventArgs b)
+        {
+            // Info is loaded only once, and is reused when already present.
+            if (Selection.Info == null)
+            {
+                Selection.LoadInfo();
+            }
+
+            ShowInfoDialog(a, b);
+        }
+
+        void ShowInfoDialog(object a, EventArgs b)
+        {
+            // Internal layers must be prepared before their info dialog can show them.
+            if (Selection.IsInternalLayer)
+            {
+                Selection.PrepareInternalLayer();
+
+                InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+
+                return;
+            }
+
+            // On the map, a child item reports its parent's info instead, with a callback once the
+            // parent's dialog is shown.
+            if (_focussedControl == SelectionCreator.MapElement && Selection.HasParent)
+            {
+                Action<Selection> onparentinfo = OnParentInfoShown;
+
+                Selection parent = Selection.GetParentSelection();
+
+                InfoDialogManager.Instance.Show(parent, onparentinfo, null, null, null, null, null);
+
+                return;
+            }
+
+            InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+        }
+
+        bool FocussedControlIsXplorer
+        {
+            get
+            {
+                if (_focussedControl == SelectionCreator.ExpandedElemnt || _focussedControl == SelectionCreator.SelectedElement)
+                {
+                    return true;
+                }
+
+                return _focussedControl == SelectionCreator.ListElement;
+            }
+        }
+
+        void RedrawAllTiles(object a, EventArgs b)
+        {
+            // Both flags are set so that the visible tiles are refreshed and also every tile is
+            // redrawn. QuickRefreshMap below uses only the quick refresh.
+            MapsManager.Instance.Redraw(eRenderLoopFlags.UpdateVisibleTiles | eRenderLoopFlags.RedrawAllTiles);
+        }
+
+        void QuickRefreshMap(object a, EventArgs b)
+        {
+            MapsManager.Instance.Redraw(eRenderLoopFlags.QRefresh);
+        }
+
+        async void ShowLastRouteDirections(object a, EventArgs b)
+        {
+            await RouteShowLastRouteDirections();
+        }
+
+        void ZoomToAllLoadedMarks(object a, EventArgs b)
+        {
+            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+
+            // When no map control is active, marks is null and the Selection is built from null.
+            List<IMarkEx> marks = mapcontrol?._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.AllMarks);
+
+            Selection selection = new Selection(marks);
+
+            MapControlWithToolbar activemapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+
+            if (activemapcontrol != null)
+            {
+                activemapcontrol._mapControlQvm3.ZoomTo(selection);
+            }
+        }
+
+        void ShowSelectionOnMap(object a, EventArgs b)
+        {
+            MarksDisplay.Instance.MakeVisible(Selection);
+
+            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+
+            if (mapcontrol != null)
+            {
+                mapcontrol._mapControlQvm3.ZoomTo(Selection);
+            }
+        }
+
+        /// <summary>
+        /// Adding is idempotent, so each listener is notified once per change. Removing an unknown
+        /// listener is a no-op.
+        /// </summary>
+        public void AddUpdater(IMessageListener updater)
+        {
+            if (!_moreUpdater.Contains(updater))
+            {
+                _moreUpdater.Add(updater);
+            }
+        }
+
+        public void RemoveUpdater(IMessageListener updater)
+        {
+            if (_moreUpdater.Contains(updater))
+            {
+                _moreUpdater.Remove(updater);
+            }
+        }
+
+        public async Task UpdateAfterDelete(Selection selection)
+        {
+            // All four views are refreshed on the UI thread. The refresh is queued rather than
+            // awaited, so the returned task completes before the views have updated.
+            Application.Instance.AsyncInvoke(delegate
+            {
+                AllControls<PropertyGrid>.ActiveInstance?.UpdateAfterDelete(selection);
+
+                AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterDelete(selection);
+
+                AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterDelete(selection);
+
+                AllControls<MarkEditControl>.ActiveInstance?.UpdateAfterDelete(selection);
+            });
+        }
+
+        public async Task UpdateAfterChange(Selection selection, Control control, WhatsChanging whatschanging)
+        {
+            Action<PropertyGrid> action = delegate (PropertyGrid a) { a.UpdateAfterChange(selection, control); };
+
+            // Listeners are notified one at a time on the thread pool, each awaited before the
+            // next. A listener that throws aborts the rest of the update.
+            foreach (IMessageListener item in _moreUpdater)
+            {
+                await Task.Run(() => item.OnNotification(UpdateNotificationType.Changed, selection, control, whatschanging));
+            }
+
+            // When the list explorer's tree shows the layer structure as a property grid only, and
+            // basic changes apply to all selected data, only the property grid is refreshed. The
+            // listeners above have already been notified, and the tree, map and editor are
+            // skipped.
+            if ((((IPropertyGridSyncer)AllControls<XplorWithListView>.ActiveInstance)?.TreeParent._ViewforLayerStructure.Equals((object)eControlType.PropertyGridOnly) ?? false) && AppSettings.CurrentSettings.ApplyBasicChangesToAllSelectedData)
+            {
+                action(AllControls<PropertyGrid>.ActiveInstance);
+
+                return;
+            }
+
+            await (AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterChange(selection, control, whatschanging));
+
+            // A pure visibility change leaves properties untouched, so the property grid is not
+            // rebuilt for it.
+            if (whatschanging != WhatsChanging.Visibility)
+            {
+                await (AllControls<PropertyGrid>.Instances.ActiveInstance?.UpdateAfterChange(selection, control));
+            }
+
+            AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterChange(selection, control);
+
+            AllControls<MarkEditControl>.ActiveInstance?.UpdateAfterChange(selection, control);
+        }
+
+        public async Task UpdateAfterNew(Selection selection, bool selectionisparentofnewdata)
+        {
+            await (AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterNew(selection, selectionisparentofnewdata));
+
+            AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterNew(selection);
+        }
+
+        public async Task UpdateAfterUnitsChange()
+        {
+            await AllControls<PropertyGrid>.Instances.UpdateAfterUnitsChange();
+        }
+
+        /// <summary>
+        /// Runs the BeforeSave event first, and only for ActionMarkEx items, so handlers can change
+        /// the item before it is written. When markex is not an ActionMarkEx, the conditional
+        /// access yields null, and awaiting that null task throws.
+        /// </summary>
+        public async Task RaiseEventAndSave(IMarkEx markex, ReportProgressDelegate progress, bool save = true)
+        {
+            await (markex as ActionMarkEx)?.RaiseEvent(EventType.BeforeSave, progress);
+
+            if (save)
+            {
+                await markex.Save(false);
+            }
+        }
+
+        public async Task CombineSelection(Selection selection)
+        {
+            await selection.CombineDataItem(XDisplay.AllObjectsSortedByAscenConst);
+
+            // Not awaited, so views refresh in the background and errors from that refresh do not
+            // reach the caller.
+            UpdateAfterChange(selection, null, WhatsChanging.Content);
+        }
+
+        public async void SaveMarkEx(IMarkEx markex, bool fullsavenotrequired = false, bool forcefullsave = false)
+        {
+            try
+            {
+                // A quick save with no progress dialog happens only when a full save is not forced
+                // and the caller says one is not required. forcefullsave wins over
+                // fullsavenotrequired.
+                if (!forcefullsave)
+                {
+                    if (fullsavenotrequired)
+                    {
+                        await RaiseEventAndSave(markex, null);
+
+                        Application.Instance.AsyncInvoke(delegate
+                        {
+                            RefreshDataOfActiveControls(new Selection(markex));
+                        });
+
+                        return;
+                    }
+                }
+
+                bool reportdone = false;
+
+                // The progress dialog opens lazily. It appears only when the save hands a non-null
+                // ProgressToken back, and reportdone records that, so Finish is called only on a
+                // dialog this save actually opened.
+                ReportProgressDelegate progress = delegate (ProgressToken _)
+                {
+                    if (_ != null)
+                    {
+                        string text = Path.GetFileName(markex.Path);
+
+                        Application.Instance.InvokeSynchronusProgressDialog($"Saving {text}.", _);
+
+                        reportdone = true;
+                    }
+                };
+
+                await RaiseEventAndSave(markex, progress);
+
+                // The refresh is queued on the UI thread because the awaited save may resume on
+                // another thread, and the controls must only be touched from the UI thread.
+                Application.Instance.AsyncInvoke(delegate
+                {
+                    RefreshDataOfActiveControls(new Selection(markex));
+                });
+
+                if (reportdone)
+                {
+                    Application.Instance.InvokeSynchronusProgressDialog()?.Finish();
+                }
+            }
+            catch (Exception exception)
+            {
+                Helper.MessageBoxShow(exception.ToString(), MessageBoxType.Error);
+            }
+        }
+
+        public void SaveAndShowMarkEx(IMarkEx markex)
+        {
+            InfoDialogManager.Instance.CloseInfoDialogs(markex);
+
+            // The info dialogs for the item are closed before saving, so none keeps showing the
+            // pre-save state. The save itself is not awaited, so the file may be added to the map
+            // before writing has finished.
+            markex.Save(true);
+
+            Application.Instance.Invoke<Task>(() => SimpleMapPanelCanvasController.NewInstance(delegate (SimpleMapPanelCanvasController a)
+            {
+                a.AddFileMarks(new MarkListPath(markex.Path), AlreadyOpenFileEventType.DoNothing, null, true);
+            }));
+        }
+
+        public async Task FillElevation(Selection selection)
+        {
+            await ElevationEio.GetElevationFillMarkAndThenWriteFile(selection, null);
+
+            AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterChange(selection, null, WhatsChanging.Elevation);
+        }
+
+        void OpenElevationLogViewerClick(object a, EventArgs b)
+        {
+            OpenElevationLogViewer(a, b);
+        }
+
+        void OpenMapsModifyWmsBoundingBoxClick(object a, EventArgs b)
+        {
+            OpenMapsModifyWmsBoundingBox(a, b);
+        }
+
+        void GetIndirectElevationClick(object a, EventArgs b)
+        {
+            GetIndirectElevation(a, b);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using Eto.Drawing;
+using Eto.Forms;
+using Eto.Wpf.Forms;
+using Eto.Wpf.Forms.Controls;
+using Eto.Wpf.Forms.Menu;
+using Eto.Wpf.Forms.ToolBar;
+using LanraVia.Db;
+using QvX.Diagnostics;
+using LanraVia.Localization;
+using QvX.MapControl.Layers;
+using QvX.MapView;
+using QvX.Platform;
+using QvX.UI;
+using BelviVo.UI.Maps;
+using BelviVo.UI.Xplorer;
+using BelviVo.UI.Xplorer.Dialogs;
+using BelviVo.UI.Xplorer.ToolBar;
+
+namespace BelviVo.UI
+{
+    public partial class CommandManager
+    {
+        internal async void RenameMark(object parameter)
+        {
+            // The cast and later member access assume at least one selected mark of type IMarkEx.
+            var markEx = (IMarkEx)this.Selection.MarkExFirstItem;
+            var newName = await Ask.InputText(AppResources.RenameText + Strings.Get(902) + DbHelper.DatatypesToString(markEx.Datatype), markEx.Mark.Name);
+            // A null or empty answer, which covers a cancelled prompt, leaves the mark unchanged
+            // and skips the save and the refresh.
+            if (string.IsNullOrEmpty(newName)) return;
+            markEx.Mark.Name = newName;
+            // The name is saved before the views refresh, so the refresh reads the stored value.
+            markEx.Save(false);
+            await this.UpdateAfterChange(this.Selection, null, WhatsChanging.Data);
+        }
+
+        internal async void OnExternalData(object sender, EventArgs e)
+        {
+            ExternalData.Show(Selection);
+        }
+
+        private async void OnCommandIgnored(object sender, EventArgs e)
+        {
+        }
+
+        private async void OnExecuteIgnoringErrors(object sender, EventArgs e)
+        {
+            // Any exception from the command is caught and dropped, so the caller never sees a
+            // failure.
+            try
+            {
+                await ExecuteAsync(sender, e);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        async void OnShowInXplorer(object sender, EventArgs e)
+        {
+            await QvxApp.XplorerManager.ShowInXplorer((IMarkEx)Selection.MarkExFirstItem);
+        }
+    }
+}

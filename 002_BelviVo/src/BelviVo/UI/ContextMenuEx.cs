@@ -1,0 +1,35 @@
+using BelviVo.Gps;
+
+namespace BelviVo.UI
+{
+    public class ContextMenuEx : Eto.Forms.ContextMenu
+    {
+        public ContextMenuEx():base()
+        {
+            // Touch style is chosen once, at construction.
+            if (Touchscreenmode.Active)
+            {
+                Style = "Touch";
+            }
+
+        }
+
+        public void oB5(Eto.Forms.Control control)
+        {
+            if (Items.Count == 0) return;
+
+            // This call may change Items, so the count is checked again before showing.
+            Wj.Pjf.qQ7(Items);
+
+            if (Items.Count == 0) return;
+
+            Show(control);
+        }
+
+        public void eBd()
+        {
+            // Shows the menu without an anchor control.
+            oB5(null);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace BelviVo.UI.Maps
+{
+    public partial class ProjectManagerControl
+    {
+        #region freez
+
+        public void i8w(bool a)
+        {
+            // Repeating the same state does nothing, so leaving suspension rebuilds only once.
+            if (a == _suspended) return;
+            _suspended = a;
+            if (!_suspended) B84();
+        }
+
+        #endregion
+
+        internal void p82()
+        {
+            _tree?.ReloadData();
+        }
+    }
+
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Threading.Tasks;
+using Eto.Drawing;
+using Eto.Forms;
+using Helper = QvxApp.Helper;
+using QvXForms;
+using LanraVia;
+using LanraVia.Db;
+using QvX.Extensibility;
+using static LanraVia.Mac;
+using static QvxApp.Helper;
+using static LanraVia.Impl;
+
+namespace BelviVo.UI.Xplorer
+{
+	public partial class DetailsControl : Panel
+	{
+		public async Task ReloadUI()
+		{
+			var t = DetailsAreaChangedEvent(false, true);
+
+			await t;
+
+			if (_selection != null)
+				DetailsAreaChangedEvent(_selection.Dirty);
+		}
+
+		public async Task<bool> CheckAllowNavigate()
+		{
+			var result = true;
+			// Returns false only on Cancel; No discards edits by clearing Dirty and reloading
+			// before refreshing.
+			if (_selection?.Dirty == true)
+			{
+				var question = Helper.YesNoCancel(LanraVia.Localization.AppResources.AskSaveChanged + Wj.SJ0.Q903(6586) + _selection,
+					Wj.SJ0.Q903(133812),
+					MessageBoxDefaultButton.Cancel);
+				switch (question)
+				{
+					case DialogResult.Cancel:
+						result = false;
+						break;
+					case DialogResult.Yes:
+						await SaveChanges();
+						break;
+					case DialogResult.No:
+						_selection.Dirty = false;
+						_selection.Reload();
+						RefreshDetails();
+						break;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Saves the selection and refreshes command state; exceptions are reported, not rethrown,
+		/// so callers continue even when the save failed. The finally block always re-syncs the
+		/// details area from the Dirty flag and clears the status bar.
+		/// </summary>
+		public async Task SaveChanges()
+		{
+			try
+			{
+				var whatschanging = eWhatIsChanging.Nothing;
+				GetWhatIsChanging(out whatschanging);
+
+				// A nested details control only signals the change; the top-level one performs the
+				// save.
+				if (ParentDetailsControl != null)
+				{
+					DetailsAreaChangedEvent(false, true);
+				}
+				else
+				{
+					var isnew = _selection.IsNewMark;
+					((MainWindow)QvxApp.MainWindow).ReportTaskStatus(LanraVia.Localization.AppResources.AppBarSaveText, eReportStatus.Active, 0);
+					// The save runs off the UI thread; the flag is captured first so the same
+					// branch picks the follow-up update afterwards.
+					await Task.Run(async () =>
+					{
+						if (isnew)
+							_selection.Save();
+						else
+							await _selection.Save2();
+					});
+
+					if (isnew)
+						await ((CommandManager)QvxApp.CommandManager).UpdateAfterNew(_selection, false);
+					else
+						await ((CommandManager)QvxApp.CommandManager).UpdateAfterChange(_selection, this, whatschanging);
+				}
+
+				var cb = _actionAfterSave;
+				if (cb != null)
+					cb(_selection);
+			}
+			catch (Exception ex)
+			{
+				Helper.HandleException(ex, false, null);
+			}
+			finally
+			{
+				DetailsAreaChangedEvent(_selection.Dirty, false);
+				((MainWindow)QvxApp.MainWindow).ReportTaskStatus("", eReportStatus.Inactive, 0);
+			}
+		}
+	}
+
+}

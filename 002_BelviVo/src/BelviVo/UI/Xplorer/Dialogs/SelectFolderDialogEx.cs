@@ -1,0 +1,42 @@
+using NF;
+using CaldeRio.ControlsUI;
+using QvvMaps;
+using QvvWinMobile;
+using BelviVo.Settings.Controls;
+using Eto.Drawing;
+using Eto.Forms;
+using ShadersGL;
+using System.Device.Location;
+using System.Drawing.Imaging;
+using System.IO;
+using SylaNor.Maps;
+
+
+namespace BelviVo.UI.Xplorer.Dialogs
+{
+    public class SelectFolderDialogEx :SelectFolderDialog
+    {
+        /// <summary>
+        /// Returns the chosen folder, or null when the dialog is not confirmed. Only a confirmed
+        /// choice is stored as the start folder for the next call with the same purpose.
+        /// </summary>
+        public static string SelectFolder(FileDialogPurpose purpose, object title, object extraFilter, object hold)
+        { 
+            var choices = FileDialogChoices.GetOpenDialogChoice(purpose, extraFilter);
+            {
+                // Every path returns on the first pass, so the loop never repeats.
+                while (true)
+                {
+                    var saveFile = new SelectFolderDialog() { Title = (string)title };
+                    saveFile.Directory = choices.Filename;
+                    if (saveFile.ShowDialog(null) != DialogResult.Ok)
+                        return null;
+
+                    FileDialogChoices.AddOpenDialogChoice(purpose, saveFile.Directory);
+
+                    return saveFile.Directory;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,298 @@
+using Eto.Drawing;
+using Eto.Forms;
+using QvX.DragDrop;
+using LanraVia.Localization;
+using QvXApp;
+using QvXApp.Files;
+using QvXApp.Presenter;
+using BelviVo.UI.DragDrop;
+using SylaNor.Draw;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using WinFormsExt;
+using QvXApp.UI.Values;
+using QvXApp.ValueTypes;
+using LanraVia.Db;
+using QvX.Files;
+using QvXApp.Legacy;
+using QvXApp.UI;
+using QvXApp.DB;
+using BelviVo.Actions;
+using BelviVo.Gps;
+using BelviVo.Commands;
+using BelviVo.Actions.Params;
+
+namespace BelviVo.UI.Xplorer
+{
+    public partial class ListControl : Panel, IDragDrop
+    {
+        #region Fired
+        void CuF ( object a, EventArgs b ) {
+            var itemsCollection = _list.ContextMenu.Items;
+            itemsCollection.Clear ( );
+
+            // A click on empty space gets only the add and import entries and returns early, so
+            // none of the record commands appear without a clicked row.
+            if ( _emptySpaceClicked ) {
+                _xplorer.AddCommands ( _treeSelection );
+
+                itemsCollection.AddRange ( new List<MenuItem> {
+                  AllControls.Active.AddCommand.MkWd(),
+                  AllControls.Active.ImportCommand.MkWd(),
+              } );
+
+                // The handler is attached on every empty-space opening and never detached here, so
+                // repeated openings add it again.
+                _list.ContextMenu.Closed += ListClosed;
+                return;
+            }
+
+            _xplorer.DrawManager?.ContextMenu ( itemsCollection, MapSelection ( ), true, true );
+
+            itemsCollection.AddRange ( new List<MenuItem> {
+                ((CommandManager) QvxApp.CommandManager).InfoCommand.MkWd(),
+                new SeparatorMenuItem(),
+
+                ((CommandManager) QvxApp.CommandManager).ShowInMapCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).RemoveFromMapCommand.MkWd(),
+                new SeparatorMenuItem(),
+
+                Singleton.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
+                new SeparatorMenuItem(),
+
+                ((CommandManager) QvxApp.CommandManager).CutCommand.CreateMenuItem(),
+                ((CommandManager) QvxApp.CommandManager).CopyCommand.MkWd(),
+
+                ((CommandManager) QvxApp.CommandManager).PasteCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).DuplicateCommand.CreateMenuItem(),
+                new SeparatorMenuItem(),
+
+                ((CommandManager) QvxApp.CommandManager).DeleteCommand.MkWd(),
+                QvxApp.CommandManager.RenameCommand.MkWd(),
+                new SeparatorMenuItem(),
+
+                AllControls.Active.AddCommand.MkWd(),
+                AllControls.Active.ActiveTableCommand.MkWd(),
+                AllControls.Active.ImportCommand.MkWd(),
+                new SeparatorMenuItem(),
+
+                ((CommandManager) QvxApp.CommandManager).PrintListCommand.MkWd(),
+                QvxApp.CommandManager.ExportCommand.MkWd(),
+                QvxApp.CommandManager.SendCommand.MkWd()
+            } );
+
+            // Show-on-disk, when present, comes with the backup entry; backup alone gets its own
+            // separator and entry.
+            if ( QvxApp.CommandManager.ShowOnDiskCommand is {} ) {
+                itemsCollection.AddRange ( new List<MenuItem> {
+                    new SeparatorMenuItem(),
+                    ((CommandManager) QvxApp.CommandManager).ShowOnDiskCommand.CreateMenuItem(),
+                    QvxApp.CommandManager.BackupDbCommand.MkWd()
+                } );
+            }
+            else if ( ((CommandManager) QvxApp.CommandManager).BackupDbCommand is {} ) {
+                itemsCollection.Add ( new SeparatorMenuItem ( ) );
+                itemsCollection.Add ( ((CommandManager) QvxApp.CommandManager).BackupDbCommand.MkWd() );
+            }
+        }
+
+        #endregion
+
+        #region Properties
+        LanraVia.Db.Selection _selection {
+            get { return iwj; }
+            set { iwj = value; }
+        }
+        #endregion
+        public async Task<bool> auK ( LanraVia.Db.Selection a, Control b = null ) {
+            ContextMenu c = _list.ContextMenu;
+            // The context menu is detached while dus runs and reattached afterwards, so it cannot
+            // open mid-update; the draw manager refreshes it with the new map selection before it
+            // goes back.
+            _list.ContextMenu = null;
+            bool d = await dus ( a );
+            ChooseXplorerControl.controlChangedType = ChangeTable.Selection;
+
+            _xplorer.DrawManager?.ContextMenu ( c, MapSelection ( ), false, true );
+            _list.ContextMenu = c;
+            return d;
+        }
+        void guP ( ) {
+            _reportSelectionChange = false;
+
+            // Empty or missing data falls back to Quk, which pushes the first selected track from
+            // the location manager to the explorer; otherwise the first row is selected.
+            // Selection-change reporting is off for the duration so this programmatic selection
+            // raises no report.
+            if ( _list.DataStore is null || System.Linq.Enumerable.Count ( _list.DataStore ) == 0 ) {
+                Quk ( null, null );
+            }
+            else {
+                DkWF ( _list, 0 );
+            }
+
+            _reportSelectionChange = true;
+        }
+        public async Task hu5 ( LanraVia.Db.Selection a ) {
+            _selection = a;
+            guP ( );
+        }
+        async void Quk ( object a, EventArgs b ) {
+            _xplorer.UpdateCurrentMytracks ( WinFormsExt.Singleton.MyLocationManager.SelectedMytracks.ForceFirst() );
+        }
+        // returns false if no mark was found in the datastore
+        public bool EuT ( IMarkEx a ) {
+            int b;
+
+            if ( a is null ) {
+                return false;
+            }
+
+            b = Pub ( a.Mark );
+            if ( b > -1 ) {
+                mui ( b );
+                return true;
+            }
+
+            return false;
+        }
+
+        int Pub ( IMark a ) {
+            int b = -1;
+
+            // Any exception during the lookup, including a failed cast, is swallowed and the index
+            // found so far is returned.
+            try {
+                if ( a is null ) { return b; }
+
+                if ( _list.DataStore is null ) {
+                }
+                else if ( _list.DataStore as QueryCursor is object ) {
+                    // A QueryCursor is searched by Uid, not by reference as in the scan below.
+                    b = ( _list.DataStore as QueryCursor ).FirstIndexOf ( a.Uid );
+                }
+                else {
+                    bool found = false;
+                    // Without a QueryCursor the store is scanned row by row and each item is cast
+                    // to ListPresenterGridItem; b ends as the zero-based index of the first item
+                    // whose Mark is the same reference. Example: a match in the third row leaves b
+                    // at 2.
+                    foreach ( object y in _list.DataStore ) {
+                        b++;
+                        ListPresenterGridItem c = (ListPresenterGridItem) y;
+                        if ( c.Mark == a ) {
+                            found = true;
+                            break;
+                        }
+                    }
+                    // After a full scan without a match b equals the row count minus one, so it
+                    // has to be reset to -1.
+                    if ( !found ) {
+                        b = -1;
+                    }
+                }
+            }
+            catch ( Exception ) {
+            }
+            return b;
+        }
+        public void mui ( int a ) {
+            // Replaces the whole selection with the one row.
+            _list.SelectedRows = new List<int> { a };
+            Jkg8 ( _list, a );
+        }
+        #region IDragDrop interface
+        bool IDragDrop.AllowInsert {
+            get { return false; }
+        }
+        DropAction IDragDrop.DropAllowSelection ( LanraVia.Db.Selection a, IMarkEx b, DropAction c ) {
+            return kkg9 ( a, _treeSelection, c );
+        }
+        DropAction IDragDrop.DropAllowFiles ( string[] a, IMarkEx b ) {
+            // Files are accepted as a copy only when their content matches the row data type of
+            // the current tree selection.
+            if ( Filetypes.MatchContent ( a, new List<LanraVia.Db.EnumsConsts.eDatatypes> { _treeSelection.RowDataTypes } ) ) {
+                return DropAction.Copy;
+            }
+
+            return DropAction.None;
+        }
+        async Task IDragDrop.DropSelection ( LanraVia.Db.Selection a, IMarkEx b, DropAction c, int d ) {
+            bool e;
+            IDragDrop f;
+
+            // The drop target is the container behind the last node of the tree selection, not the
+            // row under the cursor; b and d are not used.
+            MarkTreeNode g = _treeSelection.NodeEnd().Upvalue;
+            DataContainer h = g.Ref.Dc;
+
+            switch ( c ) {
+                case DropAction.Move:
+                case DropAction.Copy:
+                    f = h as IDragDrop;
+                    // Only move and copy are handled; any other action does nothing.
+                    e = await f.DropDbObjectList ( a.IntecondDbo, a.ExtecondDbo, c );
+
+                    if ( e ) {
+                        // When the dropped objects include the show-in-map list, that list is
+                        // reloaded and its tree node refreshed; the second argument is true when
+                        // the drop target is a different table.
+                        if ( a is object && a.ExtecondDbo.Count > 0 && a.ExtecondDbo[0] == SettingsXml.Instance().ShowInMap ) {
+                            XplorerListNode i = _xplorer.tree.Nodes.GetNodeOf ( XplorerTreeEnum.ShowInMapList );
+                            XplorerList j = i.Upvalue as XplorerList;
+
+                            j.LoadObjects ( );
+                            await _xplorer.tree.RefreshNode ( i, g.Table != j.TableDefs.Uid );
+                        }
+
+                        await ExecuteCommands.AfterImportEvent ( this, new EventArgsT<eListImportType> ( eListImportType.Paste ) );
+
+                        // These three refreshes are started but not awaited, so the drop finishes
+                        // before they do.
+                        Task<bool> k = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_ref );
+                        Task<bool> l = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_pictures );
+                        Task<bool> m = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_media );
+                    }
+                    break;
+            }
+        }
+        async Task IDragDrop.DropFiles ( string[] a, IMarkEx b ) {
+            // -1 is passed as the import position.
+            int c = -1;
+
+            // The tree nodes are refreshed before the import, and the map is redrawn once it has
+            // finished.
+            await _xplorer.tree.TreeNodes.kMi ( true );
+            await ImportFile.ofFiles ( a, c, _xplorer );
+
+            await _xplorer.RefreshCurrentMap ( );
+        }
+
+        #endregion
+        #region UI-Event: map
+        void MuA ( object a, EventArgs b ) {
+            _list.SelectAll();
+        }
+        #endregion
+        #region UI-Event: grid
+
+        void au6 ( object a, GridViewCellEventArgs b ) {
+        }
+
+        void au0 ( object a, GridCellFormatEventArgs b ) {
+        }
+        #endregion
+
+        #region UI
+        async void Bur ( object a, EventArgs b ) {
+            await _xplorer.executeCommands.OnTableTabClick();
+        }
+
+        async void xuc ( ) {
+            await _xplorer.executeCommands.GoOneLevelUp();
+        }
+        #endregion
+    }
+}

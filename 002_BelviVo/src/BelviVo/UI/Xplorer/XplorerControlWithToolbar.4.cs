@@ -1,0 +1,49 @@
+using LanraVia.Db;
+using QvX.UI;
+using System;
+using System.Threading.Tasks;
+using Command = Eto.Forms.Command;
+
+namespace BelviVo.UI.Xplorer
+{
+    public partial class XplorerControlWithToolbar : Eto.Forms.TableLayout, IControl
+    {
+        private async Task SelectionChangedAsync(object control, Selection selection)
+        {
+            // Tree first, then list, each awaited, so the list never updates before the tree.
+            await TreeControl.SelectAsync(selection);
+            await ListControl.ShowAsync(selection);
+            // The details view is skipped when it raised the change itself, so it is not refreshed
+            // with the selection it just produced.
+            if (control != (object)DetailsControl)
+                DetailsControl.Show(selection);
+        }
+
+        private static EventHandler<EventArgs> CreateOpenHandler(Tuple<string, IMarkEx> kv)
+        {
+            // The handler keeps the whole entry and opens only Item2; Item1 is unused here.
+            return async (s, e1) => await QvxApp.XplorerManager.OpenAsync(kv.Item2);
+        }
+
+        private async void SetDefaultTableAsync()
+        {
+            try
+            {
+                ActiveTableCommand.Button.Status = StatusButton.eStatus.Checked;
+                IMarkEx markEx = Selection.MarkExFirstItem;
+                IMarkEx defaultTable = DefaultTables.SetNewDefaultTable(markEx);
+                // The views move only when the new default differs from the selected item, and
+                // then both go into one selection.
+                if (!DbExtensions.IsSame(defaultTable, markEx))
+                {
+                    var selection = new Selection { markEx, defaultTable };
+                    await TreeControl.SelectAsync(selection);
+                    await ListControl.SelectAsync(selection, null, true);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

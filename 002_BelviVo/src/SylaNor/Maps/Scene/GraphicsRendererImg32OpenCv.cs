@@ -1,0 +1,101 @@
+using SylaNor.Maps.Export;
+using SylaNor.Tiles;
+using SylaNor.Tiles.Rendering.WPF;
+using SylaNor.Tiles.Schemas.Vector;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using Img32;
+using OpenTK.Graphics.OpenGL;
+using SylaNor.Tiles.Rendering.Sync;
+
+namespace SylaNor.Maps.Scene
+{
+    public class GraphicsRendererImg32OpenCv : IGraphicsRendererImg32
+    {
+        private MapExportParameter _exportParameter;
+        private bool _needBackground = true;
+        private Img32.Image _image;
+        private int _width;
+        private int _height;
+        private int _segments;
+
+        public GraphicsRendererImg32OpenCv(int width, int height, int segments, bool createImage = true)
+        {
+            Width = width;
+            Height = height;
+            Segments = segments;
+
+            if (createImage)
+            {
+                Image = new Img32.Image(Width, Height);
+            }
+        }
+
+        /// <summary>
+        /// Export tiles fall back to 100 pixels when the prepared size is zero or negative, and
+        /// always use 8 segments.
+        /// </summary>
+        public GraphicsRendererImg32OpenCv(MapExportParameter ep) : this(ep.Prepare.TileWidth > 0 ? ep.Prepare.TileWidth : 100, ep.Prepare.TileHeight > 0 ? ep.Prepare.TileHeight : 100, 8, false)
+        {
+            ExportParameter = ep;
+            // The chained constructor is told not to create the image, so it is created here once
+            // after the export parameter is set.
+            Image = new Img32.Image(Width, Height);
+        }
+
+        public GraphicsRendererImg32OpenCv(int size, int segments) : this(size, size, segments)
+        {
+        }
+
+        public MapExportParameter ExportParameter
+        {
+            get { return _exportParameter; }
+            set { _exportParameter = value; }
+        }
+
+        /// <summary>
+        /// Printing mode is inferred purely from the presence of export parameters.
+        /// </summary>
+        public bool IsPrinting => ExportParameter != null;
+
+        public bool NeedBackground
+        {
+            get { return _needBackground; }
+            set { _needBackground = value; }
+        }
+
+        public Img32.Image Image
+        {
+            get { return _image; }
+            set { _image = value; }
+        }
+
+        public int Width
+        {
+            get { return _width; }
+            private set { _width = value; }
+        }
+
+        public int Height
+        {
+            get { return _height; }
+            private set { _height = value; }
+        }
+
+        public int Segments
+        {
+            get { return _segments; }
+            private set { _segments = value; }
+        }
+
+        /// <summary>
+        /// The incoming encoded tile is decoded and then resized to this renderer's size, replacing
+        /// the current image.
+        /// </summary>
+        public void PutTileConverted(byte[] img)
+        {
+            Img32.Image resizedImage = new Img32.Image(img);
+            Image = resizedImage.GetResized(Width, Height, true);
+        }
+    }
+}

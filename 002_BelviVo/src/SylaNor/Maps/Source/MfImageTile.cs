@@ -1,0 +1,40 @@
+using MapsforgeSharp.Core.Datastore;
+using System.Collections.Generic;
+
+namespace SylaNor.Maps.Source
+{
+    /// <summary>
+    /// Tile that holds a rendered image together with the points of interest read for it, so
+    /// markers can be drawn apart from the bitmap.
+    /// </summary>
+    internal class MfImageTile : LanraVia.Qmv.Tile
+    {
+        private Eto.Drawing.Image _image;
+
+        private IList<PointOfInterest> _pois;
+
+        public Eto.Drawing.Image Image
+        {
+            get
+            {
+                return _image;
+            }
+            set
+            {
+                _image = value;
+            }
+        }
+
+        public IList<PointOfInterest> Pois
+        {
+            get
+            {
+                return _pois;
+            }
+            set
+            {
+                _pois = value;
+            }
+        }
+    }
+}

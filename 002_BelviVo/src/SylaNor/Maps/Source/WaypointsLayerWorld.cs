@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Policy;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using LanraVia;
+using LanraVia.Db;
+using SylaNor.Maps.Scene;
+using SylaNor.Maps.World;
+using SkiaSharp;
+using ITile = SylaNor.Maps.World.ITile;
+
+namespace SylaNor.Maps.Source
+{
+    /// <summary>
+    /// Layer that shows saved waypoints on the world map and draws them again into printed output.
+    /// </summary>
+    public class WaypointsLayerWorld : VectorMapSource
+    {
+        internal MapmarksRendererWorld MapmarksRenderer;
+
+        protected string _name;
+        protected IMarkEx _dummy;
+
+        public WaypointsLayerWorld()
+        {
+        }
+
+        public WaypointsLayerWorld(string name)
+        {
+            _name = name;
+            // Placeholder mark handed to the base Init instead of the caller's default style.
+            _dummy = new WaypointEx(new Waypoint(), null);
+            base.DrawOrder = 150000;
+        }
+
+        public override void Init(IMarkEx defaultStyle, IMapControlQvx1 mapControl, ReportProgressDelegate reportProgress)
+        {
+            // Base Init must run first so _mapControl is set before the renderer is built from it.
+            base.Init(_dummy, mapControl, reportProgress);
+            MapmarksRenderer = new MapmarksRendererWorld(_mapControl, _name);
+            RenderObjectTools.zyC(RenderObjectsWorld, MapmarksRenderer);
+        }
+
+        // {====================================================================
+        public override bool Contains(IMarkEx or)
+        {
+            return MapmarksRenderer.aZq(or);
+        }
+
+
+        public override void y1PB(IMarkEx m, WhatsChanging flags)
+        {
+            MapmarksRenderer.y1PB(m, flags);
+            // A changed mark only shows after the map control is asked for a new render pass.
+            _mapControl.v1PJ(eRenderLoopFlags.Render);
+        }
+
+
+#pragma warning disable 1998
+        // {====================================================================
+        public override async Task d1PG(object parameter, List<IMarkEx> hits)
+        {
+            MapmarksRenderer.oZu(parameter, hits);
+        }
+
+        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        {
+            // On screen the renderer draws the waypoints; this path only runs when printing, so
+            // nothing is drawn twice.
+            if (graphics.IsPrinting)
+            {
+                await base.N1iV(cancellationtoken, graphics);
+                MapmarksRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+            }
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using OpenTK;
+
+using LanraVia;
+using QvX.Geo;
+using QvX.Maps;
+using SylaNor.Maps.OTK;
+
+namespace SylaNor.Maps.World.Shape
+{
+	/// <summary>
+	/// Camera state for one frame: cartesian vectors plus the geographic and zoom values they were
+	/// derived from.
+	/// </summary>
+	public struct CameraPosition
+	{
+		internal Vector3 Position;
+		internal Vector3 Up;
+		internal Vector3 Lookat;
+		internal bool Ok;
+		internal float  AltWorld;
+		internal Size   ViewportSize;
+		internal int Level;
+		internal Coordinate GeoPosition;
+		internal double ResolutionMeterPerPixel;
+		internal Worldmodes Worldmode;
+
+	    public override bool Equals(object o)
+	    {
+	        // Not efficient! Not suitable for using in STL containers.
+	        return GetHashCode() == o.GetHashCode();
+	    }
+
+	    /// <summary>
+	    /// Level and Ok do not enter the hash, so positions differing only in them hash alike.
+	    /// </summary>
+	    public override int GetHashCode()
+	    {
+	        int hash = 0;
+
+	        hash = this.Position.GetHashCodeNE() ^
+	               this.Up.GetHashCodeNE() ^
+	               this.Lookat.GetHashCodeNE() ^
+	               this.AltWorld.GetHashCode() ^
+	               this.ViewportSize.GetHashCode() ^
+	               this.Worldmode.GetHashCode() ^
+	               this.ResolutionMeterPerPixel.GetHashCode();
+
+	        // GeoPosition may be null and then simply adds nothing to the hash.
+	        if (this.GeoPosition != null)
+	            hash ^= this.GeoPosition.GetHashCode();
+
+	        return hash;
+	    }
+	}
+}

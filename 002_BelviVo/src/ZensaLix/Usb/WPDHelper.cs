@@ -1,0 +1,43 @@
+using QvWpd;
+using BelviVo;
+using System;
+using System.Collections.Generic;
+
+namespace ZensaLix.Usb
+{
+	public class WpdHelper
+	{
+		internal static void Send(PortableDevice device, string destfolderid, List<string> files, bool delete)
+		{
+			// Any exception stops the remaining files unsent and is swallowed, so callers cannot
+			// tell how many files arrived.
+			try
+			{
+				device.Connect();
+				foreach (string text in files)
+				{
+					device.TransferContentToDevice(text, destfolderid);
+					bool flag = delete;
+					if (flag)
+					{
+						// Trashing runs only after the transfer call returns, so a file whose
+						// transfer throws is kept.
+						QvxApp.FileOperations.DeleteToTrashbin(text);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				// Runs even when Connect throws.
+				device.Disconnect();
+			}
+		}
+
+		public WpdHelper()
+		{
+		}
+	}
+}
