@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Eto.Forms;
 using Eto.Drawing;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using BelviVo.UI;
 using BelviVo.UI.Icons;
 

@@ -1,4 +1,3 @@
-using EasyReportWpd.Export;
 
 namespace BelviVo
 {

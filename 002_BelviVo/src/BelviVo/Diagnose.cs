@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using Eto.Forms;
 using Newtonsoft.Json;
 using LanraVia;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 namespace BelviVo
 {
 	/// <summary>

@@ -10,13 +10,13 @@ using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Dems;
-using QvX.Diagnose;
-using QvX.Files;
-using QvX.Geo;
+using LanraVia.Dems;
+using LanraVia.Diagnose;
+using LanraVia.Files;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Navi;
-using QvX.NetDrop;
+using LanraVia.Navi;
+using LanraVia.NetDrop;
 using BelviVo.Database;
 using BelviVo.Import;
 using BelviVo.Native;
@@ -161,7 +161,7 @@ namespace BelviVo
         public static XplorerManager XplorerManager { get; private set; }
         public static CommandManager CommandManager { get; private set; }
         public static UndoManager UndoManager { get; private set; }
-        public static Account.AccountManager AccountManager { get; private set; }
+        public static Wj.HFA AccountManager { get; private set; }
         public static MyLocationManager MyLocationManager { get; private set; }
         public static LiveManager LiveManager { get; private set; }
         public static ConnectionManager ConnectionManager { get; private set; }

@@ -9,19 +9,14 @@ using System.Net.Http;
 using SimpleAuth;
 using SimpleAuth.Client;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Portal;
 using BItem = LanraVia.Db.BItem;
-using QvX.Qmv;
-using QvX.Jobs;
-using QvX.Native;
-using QvX.Toolkit;
-using QvX.Files;
-using Path = QvX.Files.Path;
+using LanraVia.Qmv;
+using LanraVia.Files;
+using Path = LanraVia.Files.Path;
 using System.IO;
 using System.IO.Compression;
-using QvX.Env;
-using QvX.Env.Files;
 
 namespace Galtevio
 {
@@ -32,7 +27,7 @@ namespace Galtevio
     public class MapDefaults
     {
         /// <summary>
-        /// db must be a QvX.Db.ViewModel, since every use casts it and any other type throws
+        /// db must be a LanraVia.Db.ViewModel, since every use casts it and any other type throws
         /// InvalidCastException. applog is always set to null.
         /// </summary>
         public static void Setup(object db, bool newDb, out string applog)

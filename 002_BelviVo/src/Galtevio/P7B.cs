@@ -1,10 +1,10 @@
 using LanraVia;
-using QvX.User;
+using LanraVia.User;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace Galtevio
+namespace Wj
 {
 	internal partial class P7B
 	{

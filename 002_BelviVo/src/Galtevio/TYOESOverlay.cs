@@ -12,11 +12,8 @@ using mapbox.vector;
 using Newtonsoft.Json;
 using OpenTK.Graphics;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Jobs;
-using QvX.Native;
-using QvX.Qmv;
-using QvX.Toolkit;
+using LanraVia.Geo;
+using LanraVia.Qmv;
 using Point = ClipperLib.IntPoint;
 using Itinero.Network.Enumerators.Edges;
 using System.Net.WebSockets;
@@ -28,17 +25,13 @@ using System.Drawing.Drawing2D;
 
 
 using System.Windows.Controls;
-using QvX.Qvlm;
-using static LanraVia.Toolkit.Rasterizer;
 using System.Runtime.CompilerServices;
-using QvX.Configuration;
 using SkiaSharp;
 
 
-using QvX.Env.Tab;
 using Svg = SkiaSharp.Extended.Svg;
+using Wj;
 
-using QvX.Env.Files;
 
 
 

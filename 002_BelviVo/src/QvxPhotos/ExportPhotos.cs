@@ -1,7 +1,7 @@
 using System;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using System.IO;
 using Eto.Forms;
 using BelviVo;

@@ -2,18 +2,12 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.DbAccess;
-using QvX.Interval;
 using LanraVia.Localization;
-using QvX.Misc;
 using BelviVo;
 using BelviVo.Export;
 using BelviVo.UI;
 using BelviVo.UI.Icons;
-using BelviVo.UI.MarkSelect;
-using BelviVo.UI.MarkSelect.AssignCoordinates;
 using BelviVo.UI.Xplorer;
-using BelviVo.UI.XplorerControls;
 using System;
 using System.Threading.Tasks;
 

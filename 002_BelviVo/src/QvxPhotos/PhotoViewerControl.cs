@@ -3,13 +3,9 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvX.Utils;
-using BelviVo.Services;
-using BelviVo.Shared;
 using BelviVo.UI;
 using BelviVo.UI.Controls;
 using BelviVo.UI.Icons;
-using QvxPhotos.Services;
 using System.Threading.Tasks;
 
 namespace QvxPhotos

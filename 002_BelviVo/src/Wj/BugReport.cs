@@ -6,7 +6,7 @@ using System.Net;
 using System.Net.Mail;
 using Eto.Forms;
 using LanraVia;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using BelviVo;
 using BelviVo.Native;
 

@@ -13,7 +13,7 @@ using System.Xml;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Portal;
-using QvX.User;
+using LanraVia.User;
 using BelviVo;
 using QvxUserShared.User;
 

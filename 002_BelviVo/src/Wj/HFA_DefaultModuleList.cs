@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using QvX.Diagnose;
-using QvX.Packages;
+using LanraVia.Diagnose;
+using LanraVia.Packages;
 using BelviVo;
 
 namespace Wj

@@ -5,7 +5,7 @@ using BelviVo;
 using BelviVo.Packages;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
-using BelviVo.UI.Xplorer.PresenterExtensions;
+using static BelviVo.UI.Xplorer.PresenterExtensions;
 using QvxUserShared;
 using static BelviVo.UI.Xplorer.PresenterExtensions.PresenterGridColumn;
 using System;

@@ -1,4 +1,4 @@
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps;
 using SylaNor.Maps.World;
 using BelviVo;

@@ -5,9 +5,9 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using LanraVia;
-using QvX.Diagnose;
-using QvX.Navi.Profiles;
-using QvX.Search;
+using LanraVia.Diagnose;
+using LanraVia.Navi.Profiles;
+using LanraVia.Search;
 using BelviVo;
 using QvxUserShared.User;
 

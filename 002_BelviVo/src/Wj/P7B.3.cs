@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Fji;
 using LanraVia;
 
 namespace Wj
@@ -11,7 +10,7 @@ namespace Wj
         /// Links personal data to a server client id; returns whether a usable id is present
         /// afterwards.
         /// </summary>
-        private static async Task<bool> UpdatePersonalData(Jj3 personaldata, User.Authentification auth)
+        private static async Task<bool> UpdatePersonalData(Jj3 personaldata, LanraVia.User.Authentification auth)
         {
             // A nonzero ClientId counts as already linked, so no request is sent.
             if (personaldata.ClientId != 0)

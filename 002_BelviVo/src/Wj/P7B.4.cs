@@ -10,15 +10,12 @@ using System.Security.Cryptography;
 using Eto.Forms;
 using Eto.Drawing;
 using OpenTK.Graphics.ES20;
-using QvX.Qxf;
-using QvX.Qxw;
 using QvWpd;
 using System.Runtime.CompilerServices;
 using System.Net.Http;
 using GeoJSON.Net.Geometry;
 using System.Collections;
 using QvLoc;
-using QvX.Dialog;
 using Eto.Wpf.Forms;
 using Eto.Wpf.Controls;
 

@@ -1,7 +1,7 @@
 #pragma warning disable CS0105
 using System;
 using System.Threading.Tasks;
-using QvX.User;
+using LanraVia.User;
 using QvxUserShared;
 using QvxUserShared.User;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using Eto.Forms;
 using BelviVo;
 using LanraVia.Db;
-using QvX.Bbx;
+using LanraVia.Bbx;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

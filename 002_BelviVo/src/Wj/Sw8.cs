@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Db;
 using System.IO;
 using Eto.Drawing;
@@ -15,7 +15,7 @@ using System;
 using Track = LanraVia.Db.Track;
 using Waypoint = LanraVia.Db.Waypoint;
 using static LanraVia.HelperX;
-using BelviVo.QvxApp;
+using static BelviVo.QvxApp;
 using BelviVo.UI;
 using System.Collections;
 using StyleSelector = SharpKml.Dom.StyleSelector;

@@ -182,12 +182,12 @@ namespace Wj {
             set { _orderStatus = value; }
         }
 
-        User.ModuleActivationStatus _activationStatus;
+        QvxUserShared.User.ModuleActivationStatus _activationStatus;
         /// <summary>
         /// Get or set ActivationStatus
         /// </summary>
         [JsonProperty("ActivationStatus")]
-        public User.ModuleActivationStatus ActivationStatus {
+        public QvxUserShared.User.ModuleActivationStatus ActivationStatus {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get { return _activationStatus; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -314,7 +314,7 @@ namespace Wj {
             // condition is always false and only the other checks take effect there.
             if (!module.AC()) {
                 if (!jjF.E9O(id)) {
-                    module.ActivationStatus = User.ModuleActivationStatus.Useless;
+                    module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Useless;
                     return;
                 }
                 if (id == SJ0.Q903(5588) || id == SJ0.Q903(5604) || module.AC() || module.UW())
@@ -322,7 +322,7 @@ namespace Wj {
                 else if (module.MaxUsage == 1) module.MaxUsage = 2;
             }
             if (module.T9Q()) {
-                module.ActivationStatus = User.ModuleActivationStatus.NotAvailable;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.NotAvailable;
                 return;
             }
             // With no activations, Available needs a module that matches by article number, is
@@ -332,34 +332,34 @@ namespace Wj {
                     if (!(jjF.r9m(m.QvArticleNo, id) && m.Pj())) return false;
                     return m.KY();
                 }))
-                    module.ActivationStatus = User.ModuleActivationStatus.Available;
+                    module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Available;
                 else if (module.G99())
-                    module.ActivationStatus = User.ModuleActivationStatus.NotActivated;
+                    module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.NotActivated;
                 else if (module.Yz())
-                    module.ActivationStatus = User.ModuleActivationStatus.Waiting;
+                    module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Waiting;
                 else
-                    module.ActivationStatus = User.ModuleActivationStatus.Error;
+                    module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Error;
             }
             else if (module.Activations.Any(a => a.DeviceId == device.DeviceId)) {
                 // Any() above guarantees First() finds a match here.
                 module.Activation = module.Activations.First(a => a.DeviceId == device.DeviceId);
-                module.ActivationStatus = User.ModuleActivationStatus.Activated;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Activated;
             }
             else if (module.Activations.Any(a => a.ClientId != 0 && a.ClientId != device.ClientId))
-                module.ActivationStatus = User.ModuleActivationStatus.ErrorOtherClient;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.ErrorOtherClient;
             else if (module.Activations.Count >= module.MaxUsage)
-                module.ActivationStatus = User.ModuleActivationStatus.NotAvailable;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.NotAvailable;
             else if (modules.Any(m => jjF.r9m(m.QvArticleNo, id) && m.Pj()))
-                module.ActivationStatus = User.ModuleActivationStatus.Available;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.Available;
             else
-                module.ActivationStatus = User.ModuleActivationStatus.NotActivated;
+                module.ActivationStatus = QvxUserShared.User.ModuleActivationStatus.NotActivated;
         }
         /// <summary>
         /// True for an ordered module that is not expired, not locked and still NotActivated.
         /// </summary>
         public bool LU() => G99() && !Do() && !T9Q() && wO();
-        public bool Pj() => ActivationStatus == User.ModuleActivationStatus.Activated;
-        public bool wO() => ActivationStatus == User.ModuleActivationStatus.NotActivated;
+        public bool Pj() => ActivationStatus == QvxUserShared.User.ModuleActivationStatus.Activated;
+        public bool wO() => ActivationStatus == QvxUserShared.User.ModuleActivationStatus.NotActivated;
         /// <summary>
         /// True only when Expires is below year 2000, which covers the default value from UsageDays
         /// 0. Callers treat this as a module without an end date.

@@ -1,6 +1,6 @@
 using System;
 using LanraVia;
-using QvX.User;
+using LanraVia.User;
 using BelviVo;
 using BelviVo.UI;
 using BelviVo.Settings;

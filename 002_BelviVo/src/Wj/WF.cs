@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Text.RegularExpressions;
 using LanraVia;
-using QvX.Packages.QvFiles;
+using static LanraVia.Packages.QvFiles;
 using System.Security.Policy;
 
 namespace Wj

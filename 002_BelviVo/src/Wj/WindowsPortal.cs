@@ -2,7 +2,7 @@ using System;
 using Windows.Devices.Geolocation;
 using Windows.Services.Maps;
 
-using Address = QvX.Geo.Address;
+using Address = LanraVia.Geo.Address;
 
 namespace Wj
 {

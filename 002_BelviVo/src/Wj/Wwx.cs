@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
+using LanraVia.Files;
 using BelviVo;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 

@@ -2,7 +2,7 @@ using System;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Localization;
-using QvX.User;
+using LanraVia.User;
 using BelviVo;
 using BelviVo.UI;
 using BelviVo.Settings.Controls;

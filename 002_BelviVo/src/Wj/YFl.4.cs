@@ -1,11 +1,5 @@
-using MgCad.CoordinateSystem;
-using MgCad.CoordinateSystem.Coordinate;
-using MgCad.Geometry;
 using mgcp;
-using MgCp.Document;
 using LanraVia;
-using QvX.Geometry;
-using QvX.Geometry.Segment;
 using BelviVo;
 using System;
 using System.Collections.Generic;
@@ -13,9 +7,6 @@ using System.Linq;
 using Eto.Forms;
 using Eto.Drawing;
 using LanraVia.Localization;
-using MgCad.Geometry.Vector;
-using BelviVo.Dock;
-using QvX.Utility;
 
 namespace Wj
 {

@@ -5,9 +5,7 @@ using Eto.Forms;
 using BelviVo;
 using BelviVo.UI;
 using LanraVia.Localization;
-using ErxWin.Logic;
 using LanraVia;
-using Yz;
 namespace Wj
 {
 	public partial class YFl:Panel

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Eto.Forms;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using LanraVia.Db;
-using QvX.Pois;
+using LanraVia.Pois;
 using LanraVia.Portal;
 using System.Drawing;
 using SylaNor.Maps.Source;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo.Renderthemes;
 
 namespace Wj {

@@ -4,23 +4,13 @@ using System.Linq;
 using BelviVo;
 using System.Windows.Threading;
 using LanraVia;
-using QvX.Geo;
-using QvX.MapObjects;
-using QvX.Packages.QvFiles;
+using LanraVia.Geo;
+using static LanraVia.Packages.QvFiles;
 using Windows.Security.Cryptography.Core;
-using QvX.Packages;
+using LanraVia.Packages;
 using System.Diagnostics.Eventing.Reader;
 using System.Linq.Expressions;
 using Newtonsoft.Json.Linq;
-using QvX.Database;
-using QvX.Graph;
-using QvX.Ipc;
-using QvX.Menu;
-using QvX.Network;
-using QvX.Positioning;
-using QvX.QvMaps;
-using QvX.Vector;
-using QvX.Widgets;
 using LanraVia.Localization;
 
 namespace Wj

@@ -2,7 +2,7 @@ using BelviVo;
 
 using System;
 using System.Collections.Generic;
-using QvX.Bbx ;
+using LanraVia.Bbx ;
 
 namespace Wj
 {

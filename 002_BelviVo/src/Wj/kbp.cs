@@ -1,5 +1,5 @@
 using Windows.Devices.Geolocation;
-using Coordinate = QvX.Geo.Coordinate;
+using Coordinate = LanraVia.Geo.Coordinate;
 
 namespace Wj
 {

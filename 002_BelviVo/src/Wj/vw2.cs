@@ -1,4 +1,4 @@
-using QvX.Live.Ftp;
+using LanraVia.Live.Ftp;
 using System;
 using System.Collections.Generic;
 using System.Net;

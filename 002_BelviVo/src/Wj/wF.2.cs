@@ -1,8 +1,7 @@
 using Eto.Forms;
 using LanraVia;
-using QvX.OrbitX;
-using QvX.Packages.QvFiles;
-using QvX.User;
+using static LanraVia.Packages.QvFiles;
+using LanraVia.User;
 using Wj;
 using Newtonsoft.Json;
 

@@ -13,7 +13,7 @@ using Eto.Drawing;
 
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 
 using SylaNor.Maps;
 using SylaNor.Maps.Scene;

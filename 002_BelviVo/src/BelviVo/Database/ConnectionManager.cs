@@ -7,15 +7,13 @@ using Eto.Drawing;
 using Eto.Forms;
 
 using LanraVia.Db;
-using QvX.Files;
-using QvX.Live.Cloud;
-using QvX.Live.Cloud.Models;
+using LanraVia.Files;
+using LanraVia.Live.Cloud;
 using LanraVia.Localization;
-using QvX.Search;
+using LanraVia.Search;
 
 using BelviVo.Settings;
 using BelviVo.UI;
-using BelviVo.UI.ApplicationCommands;
 using BelviVo.UI.Icons;
 using BelviVo.UI.Xplorer;
 using ZensaLix.Cloud;

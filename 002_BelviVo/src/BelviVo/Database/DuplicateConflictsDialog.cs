@@ -1,7 +1,6 @@
 using System;
 using LanraVia;
 using LanraVia.Db;
-using LanraVia.Db.DuplicateConflicts;
 using BelviVo.Settings.Controls;
 using BelviVo.UI;
 

@@ -1,10 +1,9 @@
 using LanraVia;
-using QvX.Convert;
-using QvX.Export;
+using LanraVia.Export;
 using LanraVia.Db;
-using QvX.Import;
+using LanraVia.Import;
 using QvxV1;
-using QvX.Packages;
+using LanraVia.Packages;
 using BelviVo.UI;
 using Eto.Forms;
 

@@ -6,7 +6,7 @@ using Eto.Forms ;
 using Eto.Drawing ;
 using LanraVia ;
 using LanraVia.Db ;
-using QvX.Export ;
+using LanraVia.Export ;
 using LanraVia.Localization ;
 using BelviVo.UI ;
 using BelviVo.UI.Xplorer.Dialogs ;

@@ -1,8 +1,8 @@
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Export;
-using QvX.Gps;
+using LanraVia.Export;
+using LanraVia.Gps;
 using LanraVia.Localization;
 using ZensaLix.Usb;
 using BelviVo.UI;

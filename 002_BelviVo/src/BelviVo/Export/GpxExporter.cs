@@ -5,15 +5,14 @@ namespace BelviVo.Export
    using System.IO;
 using System.Threading.Tasks;
 
-   using Assets;
 
    using Eto.Forms;
 
    using LanraVia;
    using LanraVia.Db;
-   using QvX.Export;
+   using LanraVia.Export;
    using LanraVia.Localization;
-   using QvX.Xml;
+   using LanraVia.Xml;
 
    #endregion
 

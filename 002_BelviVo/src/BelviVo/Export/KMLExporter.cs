@@ -1,8 +1,8 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Export;
-using QvX.Xml;
+using LanraVia.Export;
+using LanraVia.Xml;
 using BelviVo.UI.Xplorer.Dialogs;
 using System;
 using System.Threading.Tasks;

@@ -1,8 +1,8 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Export;
-using QvX.Packages;
+using LanraVia.Export;
+using LanraVia.Packages;
 using BelviVo.UI.Xplorer.Dialogs;
 using System.Threading.Tasks;
 

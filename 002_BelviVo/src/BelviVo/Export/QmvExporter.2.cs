@@ -1,7 +1,7 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Export;
+using LanraVia.Export;
 using BelviVo.UI.Xplorer.Dialogs;
 using System;
 using System.Threading.Tasks;

@@ -9,14 +9,12 @@ using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
 
-using Assets;
 
 using LanraVia;
 using LanraVia.Db;
-using QvX.Export;
+using LanraVia.Export;
 using LanraVia.Localization;
-using QvX.Qmv;
-using QvX.SimpleDb;
+using LanraVia.Qmv;
 
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;

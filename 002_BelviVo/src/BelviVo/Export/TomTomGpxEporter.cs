@@ -1,10 +1,10 @@
 using System;
 using LanraVia.Db;
-using QvX.Export;
+using LanraVia.Export;
 using Eto.Forms;
 using System.Threading.Tasks;
 using BelviVo.UI;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo.UI.Xplorer.Dialogs;
 
 namespace BelviVo.Export

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using LanraVia.Db;
-using QvX.Gps;
+using LanraVia.Gps;
 using BelviVo.UI;
 using BelviVo.UI.Maps;
 

@@ -1,20 +1,11 @@
 using Eto.Wpd.Winforms;
-using GarminLib;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using LanraVia.Geo.Routing;
 using LanraVia.Gps;
-using LanraVia.Gps.Logging;
 using LanraVia.Maps;
-using BelviVo.IO.Geo.Google;
 using BelviVo.UI;
-using BelviVo.UI.AdbClient;
 using BelviVo.UI.Maps;
 using SylaNor.Maps.Dashboard;
-using SylaNor.Maps.GPS;
-using SylaNor.Maps.Navigation;
-using LanraviaNotification;
-using LanraviaWin;
 using System;
 using System.Runtime.CompilerServices;
 using System.Speech.Synthesis;
@@ -27,7 +18,6 @@ using System.Device.Location;
 using Microsoft.Win32;
 using Eto;
 
-using SylaNor.Maps.Ferry;
 
 namespace BelviVo.Gps
 {

@@ -4,7 +4,7 @@ using Eto.Forms;
 
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
+using LanraVia.Geo;
 
 using GarXface4Net;
 

@@ -1,10 +1,10 @@
 using Eto.Forms;
 using Microsoft.Win32;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Gps;
+using LanraVia.Geo;
+using LanraVia.Gps;
 using LanraVia.Localization;
-using QvX.Navi;
+using LanraVia.Navi;
 using BelviVo.UI;
 using BelviVo.UI.Icons;
 using BelviVo.UI.Xplorer;

@@ -1,9 +1,7 @@
 using Eto.Forms;
 using QvLoc.Resources;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
-using QvX.Main_UI;
-using QvX.UI;
+using static LanraVia.Db.EnumsConsts;
 using System;
 using System.Collections.Generic;
 using System.IO;

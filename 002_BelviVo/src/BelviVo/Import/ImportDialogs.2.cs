@@ -5,11 +5,9 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
-using LanraVia.Db.ImportExport;
+using static LanraVia.Db.EnumsConsts;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer.Dialogs;
-using QvxExtensions;
 
 namespace BelviVo.Import
 {

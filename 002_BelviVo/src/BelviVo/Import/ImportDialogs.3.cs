@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.IO;
 
 using LanraVia;
-using QvX.Files;
+using LanraVia.Files;
 using BelviVo.UI;
 using Eto.Forms;
 using LanraVia.Localization;

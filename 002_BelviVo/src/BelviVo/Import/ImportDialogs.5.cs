@@ -8,16 +8,12 @@ using Eto.Forms;
 using Eto.Drawing;
 using Newtonsoft.Json;
 using LanraVia.Db;
-using BelviVo.Layout;
 using LanraVia.Localization;
-using QvX.QlikWrap;
-using QvX.Qlx;
-using QvX.TablesWithView.Settigs;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
 using Helper = BelviVo.UI.Xplorer.Helper;
-using FilesManager = QvX.Files.FilesManager;
+using FilesManager = LanraVia.Files.FilesManager;
 
 namespace BelviVo.Import
 {

@@ -1,13 +1,12 @@
-using QvFit;
 using LanraVia;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
+using static LanraVia.Db.EnumsConsts;
 using LanraVia.Db.Statistic;
-using QvX.Exif;
-using QvX.Files;
-using QvX.Gps;
+using LanraVia.Exif;
+using LanraVia.Files;
+using LanraVia.Gps;
 using LanraVia.Localization;
-using QvX.Xml;
+using LanraVia.Xml;
 using BelviVo.Packages;
 using SylaNor.Maps.Source;
 using QvxPhotos;

@@ -3,7 +3,7 @@ using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvX.NetDrop;
+using LanraVia.NetDrop;
 using BelviVo.Database;
 using BelviVo.Packages;
 using BelviVo.Settings.Controls;

@@ -6,10 +6,9 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
-using QvX.History;
+using LanraVia.Files;
 using LanraVia.Localization;
-using QvX.Navi;
+using LanraVia.Navi;
 using BelviVo.UI;
 
 namespace BelviVo.Import

@@ -6,7 +6,7 @@ using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Live;
+using LanraVia.Live;
 using LanraVia.Localization;
 using BelviVo.Search;
 using BelviVo.UI;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Speech.Synthesis;
 using LanraVia;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using LanraVia.Localization;
 
 namespace BelviVo.Native

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using Eto.Forms;
 using LanraVia.Db;
-using LanraVia.Db.DefaultDbs;
+using static LanraVia.Db.DefaultDbs;
 using LanraVia.Localization;
-using QvX.Navi.Profiles;
-using QvX.Packages.QvFiles;
-using QvX.Search;
-using QvX.User;
+using LanraVia.Navi.Profiles;
+using static LanraVia.Packages.QvFiles;
+using LanraVia.Search;
+using LanraVia.User;
 using Wj;
 
 namespace BelviVo.Oem

@@ -1,20 +1,17 @@
 using Eto.Forms;
 using GarXface;
-using Ggm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using LanraVia;
-using QvX.Packages;
-using QvX.Packages.PackageManager;
-using QvX.Packages.QvFiles;
-using QvXAddon;
+using LanraVia.Packages;
+using static LanraVia.Packages.PackageManager;
+using static LanraVia.Packages.QvFiles;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
-using QvxSearchShared.eRx;
 using System.Dynamic;
 using System.IO;
 using System.Net.Http;
-using File = QvX.Packages.QvFiles.File;
+using File = LanraVia.Packages.QvFiles.File;
 
 namespace BelviVo.Packages
 {

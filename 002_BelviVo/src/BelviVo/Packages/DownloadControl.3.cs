@@ -2,16 +2,14 @@ using Eto.Forms;
 using Eto.Drawing;
 using System;
 using System.IO;
-using QvX.Packages;
+using LanraVia.Packages;
 using LanraVia.Db;
-using QvX.Packages.QvFiles;
+using static LanraVia.Packages.QvFiles;
 using static LanraVia.Packages.QvFiles.QvFilesManager;
-using QvX.CsvHelpers;
 using PushButton = Eto.Forms.Button;
 using ComboBox = Eto.Forms.DropDown;
 using BelviVo.UI.Xplorer;
 using LanraVia.Localization;
-using QvX.Helpers;
 using BelviVo.UI.Xplorer.Dialogs;
 
 namespace BelviVo.Packages

@@ -3,13 +3,10 @@ namespace BelviVo.Packages
     using LanraVia;
     using LanraVia.Db;
     using LanraVia.Localization;
-    using QvX.Packages;
-    using QvX.Packages.QvFiles;
-    using QvX.Presenters;
-    using QvX.Utils;
+    using LanraVia.Packages;
+    using static LanraVia.Packages.QvFiles;
     using BelviVo.UI.Xplorer;
     using BelviVo.UI.Xplorer.Dialogs;
-    using BelviVo.UI.Xplorer.Tools;
     using System;
     using System.Linq;
     using System.Threading.Tasks;

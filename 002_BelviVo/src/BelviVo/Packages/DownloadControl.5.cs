@@ -1,7 +1,7 @@
 using LanraVia;
-using QvX.Packages;
-using QvX.Packages.PackageManager;
-using QvX.Packages.QvFiles;
+using LanraVia.Packages;
+using static LanraVia.Packages.PackageManager;
+using static LanraVia.Packages.QvFiles;
 
 using BelviVo;
 using BelviVo.Packages;
@@ -18,7 +18,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using static Wj.SJ0;
 
-using File = QvX.Packages.QvFiles.File;
+using File = LanraVia.Packages.QvFiles.File;
 
 namespace BelviVo.Packages;
 

@@ -5,10 +5,8 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Localization;
-using QvX.Packages;
-using QvX.Packages.QvFiles;
-using QvX.UI;
-using QvxAppInterop.App;
+using LanraVia.Packages;
+using static LanraVia.Packages.QvFiles;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 

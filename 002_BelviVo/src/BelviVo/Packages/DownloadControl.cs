@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Packages;
+using LanraVia.Packages;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 

@@ -3,17 +3,14 @@ using Eto.Forms;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto;
-using QvX.VersionCheck;
 using System.IO;
 using Newtonsoft.Json;
-using QvX.UI;
 using LanraVia.Localization;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI;
 using BelviVo.UI.Icons;
-using BelviVo.UI.Tree;
-using QvX.Packages;
-using QvX.Packages.QvFiles;
+using LanraVia.Packages;
+using static LanraVia.Packages.QvFiles;
 using BelviVo.Properties;
 
 namespace BelviVo.Packages

@@ -4,7 +4,7 @@ using BelviVo.Search;
 using BelviVo.UI;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Search;
+using LanraVia.Search;
 using System.Threading.Tasks;
 
 namespace BelviVo.Planning

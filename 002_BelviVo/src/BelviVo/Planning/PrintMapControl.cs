@@ -5,7 +5,6 @@ using LanraVia.Db;
 using BelviVo.UI;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Maps.Dialogs;
-using BelviVo.UI.Qvc2;
 using SylaNor.Maps.Export;
 using System.Threading.Tasks;
 

@@ -5,16 +5,11 @@ using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
 using LanraVia.Localization;
-using BelviVo.Calendar;
 using BelviVo.Settings;
 using BelviVo.UI;
-using BelviVo.UI.Eto;
-using BelviVo.UI.EtoMobile;
 using BelviVo.UI.Maps;
-using BelviVo.UI.Toolbars;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
-using BelviVo.Xplorer.Lists;
 using BelviVo.UI.Controls;
 
 namespace BelviVo.Planning

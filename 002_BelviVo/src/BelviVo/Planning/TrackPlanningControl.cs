@@ -6,7 +6,7 @@ using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvX.Maps.MapHelpers;
+using LanraVia.Maps.MapHelpers;
 
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;

@@ -1,12 +1,9 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Maps.MapHelpers;
-using QvX.Maps.PublicHelpers;
-using QvX.Maps.PublicMaps;
+using LanraVia.Maps.MapHelpers;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
-using QvxApps;
 using SylaNor.Maps.World.Draw;
 using System;
 using System.Threading.Tasks;

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using LanraVia;
-using QvX.Configuration;
-using QvX.App;
-using QvX.Vec;
 using Eto.Forms;
 using BelviVo.UI;
-using QvFit;
 
 using Newtonsoft.Json;
 

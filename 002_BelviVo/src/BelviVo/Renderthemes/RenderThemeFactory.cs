@@ -1,8 +1,8 @@
 using Eto.Forms;
 using LanraVia;
-using QvX.Files;
-using QvX.Packages;
-using QvX.Qmv;
+using LanraVia.Files;
+using LanraVia.Packages;
+using LanraVia.Qmv;
 using BelviVo.Skia;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using Eto.Forms;
 using Eto.Wpf.Forms.Controls;
 using LanraVia.Db;
 using LanraVia.Portal;
-using QvX.Search;
+using LanraVia.Search;
 
 namespace BelviVo.Search
 {

@@ -5,7 +5,7 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Localization;
 using LanraVia.Portal;
-using QvX.Search;
+using LanraVia.Search;
 using BelviVo.UI;
 using BelviVo.UI.Icons;
 

@@ -1,17 +1,11 @@
 using System;
-using QvX.Analysis;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Logging;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using Eto.Drawing;
 using BelviVo.UI.Xplorer;
 using BelviVo.Search;
 
-using BelviVo.IO.MapSources;
-using QvX.Coords3;
-using QvX.Srs;
-using QvX.Query;
 using System.Security.Cryptography;
 
 namespace BelviVo.Search

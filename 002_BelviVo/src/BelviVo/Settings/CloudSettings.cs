@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using QvX.Live.Cloud;
+using LanraVia.Live.Cloud;
 
 namespace BelviVo.Settings
 {

@@ -1,6 +1,6 @@
 namespace BelviVo.Settings
 {
-    using QvX.Geo;
+    using LanraVia.Geo;
     using System.Collections.Generic;
     using LanraVia;
     using BelviVo.UI.Xplorer.Dialogs;

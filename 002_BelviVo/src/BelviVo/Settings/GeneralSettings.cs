@@ -2,7 +2,7 @@ using System;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Localization;
-using QvX.NetDrop;
+using LanraVia.NetDrop;
 using BelviVo.Settings.Controls;
 using BelviVo.UI;
 

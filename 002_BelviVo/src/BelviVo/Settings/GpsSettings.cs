@@ -1,12 +1,12 @@
 using System;
 using ZensaLix.Usb;
 using BelviVo.UI;
-using QvX.Navi;
+using LanraVia.Navi;
 using BelviVo.Settings.Controls;
 using System.Collections.Generic;
 using LanraVia.Localization;
 using LanraVia.Db;
-using QvX.Gps;
+using LanraVia.Gps;
 using System.Linq;
 using System.Threading.Tasks;
 using Eto.Forms;

@@ -3,9 +3,8 @@ using System.Linq;
 using Eto.Forms;
 using QvLoc.Resources;
 using LanraVia;
-using QvX.Global;
 using LanraVia.Localization;
-using QvX.Navi.Profiles;
+using LanraVia.Navi.Profiles;
 using BelviVo.Settings.Controls;
 using BelviVo.UI;
 

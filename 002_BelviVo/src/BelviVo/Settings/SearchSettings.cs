@@ -4,7 +4,7 @@ namespace BelviVo.Settings
     using System.Collections.Generic;
     using LanraVia;
     using LanraVia.Localization;
-    using QvX.Search;
+    using LanraVia.Search;
     using BelviVo.Settings.Controls;
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace BelviVo.Settings;
 
 using LanraVia;
-using QvX.Export;
+using LanraVia.Export;
 using BelviVo.UI;
 using BelviVo.QmvrCompiler;
 using SylaNor.Maps;
@@ -11,7 +11,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 using QvLoc.Resources;
-using QvX.Dems;
+using LanraVia.Dems;
 using LanraVia.Localization;
 
 [Serializable]

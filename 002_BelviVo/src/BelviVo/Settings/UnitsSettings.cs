@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using static LanraVia.Geo.Units;
 using LanraVia.Localization;
 using BelviVo.Settings.Controls;

@@ -2,7 +2,6 @@ using Eto.Drawing;
 
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 
-using BelviVo.Json;
 
 using SkiaSharp;
 

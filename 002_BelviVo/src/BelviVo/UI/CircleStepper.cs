@@ -1,7 +1,7 @@
 using System;
 using Eto.Drawing;
 using Eto.Forms;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo.UI;
 
 namespace BelviVo.UI

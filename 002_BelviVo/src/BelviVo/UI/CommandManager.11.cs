@@ -1,22 +1,15 @@
-using GarNet;
 using OpenTK.Graphics.OpenGL4;
 using OpenTK.Graphics.ES20;
 using OpenTK.Platform.Windows;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Gui;
-using QvX.Legend;
-using QvX.Tools;
-using QvxApp.Properties;
 using BelviVo;
 using BelviVo.UI;
 using BelviVo.UI.Maps;
-using BelviVo.UI.Search;
 using BelviVo.UI.Xplorer;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static LanraVia.Gui.Controls.Map;
 
 namespace BelviVo.UI
 {

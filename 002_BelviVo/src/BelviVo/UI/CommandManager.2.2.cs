@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using IxreLia.MadMapperTool;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using Eto.Forms;
 
 namespace BelviVo.UI

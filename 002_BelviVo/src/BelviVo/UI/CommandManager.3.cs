@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using Eto.Drawing;
 using Eto;
-using Common;
 using LanraVia.Db;
 
 namespace BelviVo.UI

@@ -6,11 +6,8 @@ using Eto.Forms;
 using Eto.Drawing;
 
 using LanraVia.Db;
-using QvX.Map;
-using QvX.UI;
-using QvX.Data;
+using LanraVia.Map;
 using System.Threading.Tasks;
-using QvX.Mapsforge;
 
 namespace BelviVo.UI
 {

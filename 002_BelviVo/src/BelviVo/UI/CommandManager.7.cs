@@ -1,12 +1,6 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Dialogs;
-using QvX.Navi;
-using QvX.Photos;
-using QvXLib.Db;
-using QvXLib.IO;
-using QvXLib.Local;
-using QvXLib.Tasks;
+using LanraVia.Navi;
 using BelviVo;
 using QvxPhotos;
 using System;

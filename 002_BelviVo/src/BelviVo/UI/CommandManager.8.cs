@@ -1,16 +1,13 @@
-global using QvX.UI;
 global using LanraVia.Db;
-global using QvX.Navi;
-global using QvX.Mvc;
-global using QvX.Common;
+global using LanraVia.Navi;
 global using System;
 global using System.Collections.Generic;
 global using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Statistic;
-using QvX.Navi;
-using QvX.Navi.Profiles;
+using LanraVia.Navi;
+using LanraVia.Navi.Profiles;
 using Eto.Forms;
 
 namespace BelviVo.UI

@@ -6,16 +6,10 @@ using Eto.Wpf.Forms.Controls;
 using Eto.Wpf.Forms.Menu;
 using Eto.Wpf.Forms.ToolBar;
 using LanraVia.Db;
-using QvX.Diagnostics;
 using LanraVia.Localization;
-using QvX.MapControl.Layers;
-using QvX.MapView;
-using QvX.Platform;
-using QvX.UI;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
-using BelviVo.UI.Xplorer.ToolBar;
 
 namespace BelviVo.UI
 {

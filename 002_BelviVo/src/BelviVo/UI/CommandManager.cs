@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using Eto.Drawing;
 using Eto.Forms;
-using QvxAppLinux;
 using LanraVia.Db;
-using QvX.DragDrop;
-using QvX.Maps;
-using QvX.PlatformAgnostic;
+using LanraVia.DragDrop;
+using LanraVia.Maps;
 using LanraVia.Localization;
-using QvX.Log;
-using QvXUpdate;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Icons;
-using QvXApi;
-using QvX.OpenSaveFileDialog;
 using LanraVia;
 
 namespace BelviVo.UI

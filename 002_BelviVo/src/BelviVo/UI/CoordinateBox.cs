@@ -2,7 +2,7 @@ using System;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using QvLoc.Resources;		//for error message
 
 using Wj;

@@ -1,5 +1,5 @@
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 
 namespace BelviVo.UI
 {

@@ -8,11 +8,11 @@ using BelviVo.UI.Routing;
 using SylaNor.Maps.Dashboard;
 using SylaNor.Maps.World;
 using BelviVo.UI.Maps;
-using QvX.Navi.Profiles;
+using LanraVia.Navi.Profiles;
 using BelviVo.UI.Xplorer;
 using System;
 using System.Linq;
-using QvX.NetDrop;
+using LanraVia.NetDrop;
 using System.Threading.Tasks;
 
 namespace BelviVo.UI

@@ -2,7 +2,6 @@ using Eto;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Localization;
-using QvxApp;
 using System;
 using System.Collections.Generic;
 using System.Linq;

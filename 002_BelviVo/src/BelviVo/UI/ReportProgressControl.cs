@@ -4,7 +4,7 @@ using System.Linq;
 using Eto.Forms;
 using Eto.Drawing;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
 
 namespace BelviVo.UI

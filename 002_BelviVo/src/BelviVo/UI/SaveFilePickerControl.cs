@@ -1,7 +1,7 @@
 using System;
 using Eto.Forms;
 using LanraVia;
-using QvX.Export;
+using LanraVia.Export;
 using Eto.Drawing;
 using LanraVia.Localization;
 using System.IO;

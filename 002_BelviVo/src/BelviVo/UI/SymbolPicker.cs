@@ -3,7 +3,7 @@ using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Files;
+using LanraVia.Files;
 using LanraVia.Localization;
 using BelviVo.UI.Icons;
 using BelviVo.UI.Xplorer;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using Wj;
 using LanraVia.Db;
-using LanraVia.Db.D1Old;
 using BelviVo.UI.Maps;
 
 namespace BelviVo.UI

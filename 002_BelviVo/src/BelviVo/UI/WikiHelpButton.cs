@@ -1,5 +1,4 @@
 using BelviVo.Gps;
-using BelviVo.Dependent;
 using Eto.Forms;
 using Eto.Drawing;
 

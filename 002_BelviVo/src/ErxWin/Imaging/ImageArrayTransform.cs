@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Wj;
 
 namespace ErxWin.Imaging
 {

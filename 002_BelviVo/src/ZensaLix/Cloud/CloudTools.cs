@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using LanraVia;
-using QvX.Live.Cloud;
+using LanraVia.Live.Cloud;
 
 namespace ZensaLix.Cloud
 {

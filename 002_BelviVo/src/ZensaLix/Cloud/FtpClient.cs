@@ -8,10 +8,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Declares.Clouds;
-using QvX.Files;
-using QvX.Live;
-using QvX.Live.Cloud;
+using LanraVia.Files;
+using LanraVia.Live;
+using LanraVia.Live.Cloud;
 
 namespace ZensaLix.Cloud
 {

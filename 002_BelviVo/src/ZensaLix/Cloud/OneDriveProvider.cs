@@ -5,14 +5,14 @@ using System.Net.Http;
 using SimpleAuth.Providers;
 using System.Threading.Tasks;
 using System.IO;
-using QvX.Live.Cloud;
+using LanraVia.Live.Cloud;
 using Newtonsoft.Json;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using System.Text;
 using System.Collections.Generic;
 using LanraVia.Db;
-using QvX.Files;
+using LanraVia.Files;
 
 namespace ZensaLix.Cloud
 {

@@ -1,5 +1,5 @@
 using QvWpd;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using BelviVo;
 using System;
 using System.Collections.Generic;

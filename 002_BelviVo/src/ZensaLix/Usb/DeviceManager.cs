@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 using LanraVia.Db;
-using QvX.Gps;
+using LanraVia.Gps;
 using BelviVo;
 using System;
 using System.Collections.Generic;

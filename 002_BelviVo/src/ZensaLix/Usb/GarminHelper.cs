@@ -4,11 +4,11 @@ using System.Linq;
 using System.Diagnostics;
 using System.Drawing;
 using LanraVia;
-using QvX.Diagnose;
-using QvX.Geo;
+using LanraVia.Diagnose;
+using LanraVia.Geo;
 using LanraVia.Db;
 using BelviVo;
-using QvX.Gps;
+using LanraVia.Gps;
 
 namespace ZensaLix.Usb
 {

@@ -5,8 +5,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
-using QvX.Gps;
+using LanraVia.Files;
+using LanraVia.Gps;
 using QvWpd;
 
 namespace ZensaLix.Usb

@@ -8,9 +8,9 @@ using GarXface.Math;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Files;
-using QvX.Geo;
-using QvX.Gps;
+using LanraVia.Files;
+using LanraVia.Geo;
+using LanraVia.Gps;
 using BelviVo;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 

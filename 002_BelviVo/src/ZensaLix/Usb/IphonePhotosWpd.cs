@@ -5,9 +5,9 @@ using System.Threading.Tasks;
 using QvWpd;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Export;
-using QvX.Gps;
-using QvX.Files;
+using LanraVia.Export;
+using LanraVia.Gps;
+using LanraVia.Files;
 
 namespace ZensaLix.Usb
 {

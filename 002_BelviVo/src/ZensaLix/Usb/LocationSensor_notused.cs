@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using QvX.Gps;
+using LanraVia.Gps;
 using LanraVia.Db;
 using System.IO.Ports;
-using QvX.ExtendTypes;
 using GarXface;
 using Microsoft.WindowsAPICodePack.Sensors;
-using QvX.Files;
+using LanraVia.Files;
+using LanraVia;
 
 namespace ZensaLix.Usb
 {

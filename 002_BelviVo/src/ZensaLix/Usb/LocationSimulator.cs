@@ -6,15 +6,15 @@ using Eto.Drawing;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 
-using QvX.Geo;
-using QvX.Gps;
+using LanraVia.Geo;
+using LanraVia.Gps;
 using LanraVia.Db;
-using QvX.Files;
+using LanraVia.Files;
 using BelviVo;
 using BelviVo.UI;
 using BelviVo.UI.Controls;
 using BelviVo.Settings;
-using BelviVo.SecurityStuff;
+using LanraVia;
 
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using QvWpd;
 using LanraVia;
-using QvX.Files;
+using LanraVia.Files;
 
 namespace ZensaLix.Usb
 {

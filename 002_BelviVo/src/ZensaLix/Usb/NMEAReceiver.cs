@@ -2,9 +2,9 @@ namespace ZensaLix.Usb
 {
     using LanraVia;
     using LanraVia.Db;
-    using QvX.Files;
-    using QvX.Gps;
-    using QvX.Geo;
+    using LanraVia.Files;
+    using LanraVia.Gps;
+    using LanraVia.Geo;
     using BelviVo;
     using System;
     using System.Collections.Generic;

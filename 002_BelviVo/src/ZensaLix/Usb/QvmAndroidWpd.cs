@@ -7,13 +7,9 @@ using Eto.Forms;
 using Newtonsoft.Json.Linq;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
-using QvX.Gps;
+using LanraVia.Files;
+using LanraVia.Gps;
 using BelviVo;
-using QvX.tAsync;
-using QvX.TConnect;
-using QvX.TConnect.Api;
-using QvxMapsforge.GoogleMaps;
 using QvWpd;
 using Task = System.Threading.Tasks.Task;
 

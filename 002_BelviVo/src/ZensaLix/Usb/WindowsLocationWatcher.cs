@@ -1,12 +1,11 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Diagnose;
-using QvX.Files;
-using QvX.Geo;
-using QvX.Gps;
+using LanraVia.Diagnose;
+using LanraVia.Files;
+using LanraVia.Geo;
+using LanraVia.Gps;
 using LanraVia.Localization;
 using BelviVo;
-using QvxGpx;
 using System;
 using System.Collections.Generic;
 using System.Device.Location;

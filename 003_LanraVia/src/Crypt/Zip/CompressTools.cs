@@ -1,7 +1,6 @@
 using System.IO;
 using System.IO.Compression;
 using System.Text;
-using Velridex;
 
 namespace LanraVia.Crypt.Zip
 {

@@ -1,12 +1,9 @@
-using LanraVia.Portal.QVXPluginTools;
 using Newtonsoft.Json;
 using System.Net.Http;
-using QVX.ConnectorHelpers;
 using P4CS;
 using System.Collections.Concurrent;
 using System.Xml.XPath;
 using System.Xml.Serialization;
-using LanraVia.Portal.PostGIS;
 
 namespace LanraVia.Portal.Petrol
 {

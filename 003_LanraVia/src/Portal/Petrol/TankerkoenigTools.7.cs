@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QvX.QlikSense.QVX;
-using QvX.Util;
-using QvX.ViewModel;
 using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Net.Http.Headers;

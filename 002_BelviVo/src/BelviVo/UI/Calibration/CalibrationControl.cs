@@ -1,11 +1,10 @@
 using Eto.Forms;
-using BelviVo.UI.Tools;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Maps;
-using QvX.Maps.Projection;
+using LanraVia.Maps;
+using LanraVia.Maps.Projection;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
 using Wj;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using LanraVia.Db;
-using QvX.Maps.Projection;
+using LanraVia.Maps.Projection;
 using Eto.Forms;
 using Newtonsoft.Json;
 

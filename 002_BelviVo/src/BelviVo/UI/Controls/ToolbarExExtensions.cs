@@ -1,6 +1,5 @@
 using Eto.Drawing;
 using Eto.Forms;
-using QvXApp.Controls;
 using BelviVo.UI.Icons;
 
 namespace BelviVo.UI.Controls

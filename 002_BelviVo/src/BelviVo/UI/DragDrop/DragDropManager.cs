@@ -3,7 +3,7 @@ using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using BelviVo.UI.Xplorer;
 
 

@@ -5,10 +5,10 @@ using Eto.Drawing;
 using Eto.Forms;
 using QvLoc.Resources;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Maps;
-using QvX.Xml;
+using LanraVia.Maps;
+using LanraVia.Xml;
 
 namespace BelviVo.UI.Map
 {

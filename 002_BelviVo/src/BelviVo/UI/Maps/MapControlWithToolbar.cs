@@ -1,12 +1,12 @@
 using Eto.Drawing;
 using Eto.Forms;
 using QvLoc.Resources;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
-using QvX.Files;
-using QvX.Geo;
-using QvX.Maps;
+using static LanraVia.Db.EnumsConsts;
+using LanraVia.Files;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using LanraVia.Localization;
 using BelviVo.UI.Controls;
 using BelviVo.UI.Icons;
@@ -387,7 +387,7 @@ namespace BelviVo.UI.Maps
 				LocationArea previousDetail = _mapControlQvm3.CurrentVisibleMapDetail;
 				if (parameter.ReplaceMainmap)
 				{
-					// The main map is the first mark whose type is exactly QvX.Db.Map; subclasses
+					// The main map is the first mark whose type is exactly LanraVia.Db.Map; subclasses
 					// do not match. nVB is called even when none is found, so it gets null.
 					IMarkEx mainMap = selection.Find(s => s.Mark.GetType() == typeof(LanraVia.Db.Map));
 					if (mainMap != null)

@@ -1,11 +1,8 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Pois;
-using QvX.PoiVs;
+using LanraVia.Pois;
 using LanraVia.Portal;
-using QvX.Reporting;
-using QvXamlCore;
 
 namespace BelviVo.UI.Maps
 {

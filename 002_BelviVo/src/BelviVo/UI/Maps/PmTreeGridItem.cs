@@ -2,7 +2,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvXamlCore;
 using SylaNor.Maps;
 using BelviVo.UI.Xplorer;
 using SylaNor;

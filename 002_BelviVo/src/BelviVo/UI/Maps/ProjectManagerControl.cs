@@ -1,8 +1,8 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.DragDrop;
-using QvX.Geo;
+using LanraVia.DragDrop;
+using LanraVia.Geo;
 using BelviVo.UI.Xplorer;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Maps.MapHelpers;
+using LanraVia.Maps.MapHelpers;
 using BelviVo.UI.Xplorer;
 using SylaNor.Maps;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using LanraVia.Db;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using System.Threading.Tasks;
 
 namespace BelviVo.UI.Maps

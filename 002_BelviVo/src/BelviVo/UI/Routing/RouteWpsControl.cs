@@ -1,6 +1,5 @@
-using QvX.DragDrop;
-using QvX.Geo;
-using BelviVo.Maps;
+using LanraVia.DragDrop;
+using LanraVia.Geo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

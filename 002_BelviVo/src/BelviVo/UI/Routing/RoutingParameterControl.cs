@@ -1,8 +1,7 @@
 using Eto.Forms;
-using ExpCtrl;
 using LanraVia.Localization;
-using QvX.Navi;
-using QvX.Navi.Profiles;
+using LanraVia.Navi;
+using LanraVia.Navi.Profiles;
 using BelviVo.Settings;
 using System;
 using System.Collections.Generic;

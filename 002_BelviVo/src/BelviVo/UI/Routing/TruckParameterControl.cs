@@ -1,9 +1,9 @@
 using System;
 using Eto.Forms;
 using Eto.Drawing;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Navi.Profiles;
+using LanraVia.Navi.Profiles;
 
 namespace BelviVo.UI.Routing
 {

@@ -3,7 +3,6 @@ using System;
 using System.Threading.Tasks;
 using LanraVia.Localization;
 using BelviVo.UI.Icons;
-using BelviVo.UI.Widgets;
 using Eto.Forms;
 
 namespace BelviVo.UI.Xplorer

@@ -1,10 +1,10 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Extensions;
+using static LanraVia.Extensions;
 using LanraVia.Localization;
-using QvX.Maps;
-using QvX.Maps.Projection;
+using LanraVia.Maps;
+using LanraVia.Maps.Projection;
 using BelviVo.UI.Calibration;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
-using Object3DViewer;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
+using static LanraVia.Db.EnumsConsts;
 using LanraVia.Db.Style;
 using LanraVia.Localization;
-using BelviVo.Utils;
 
 namespace BelviVo.UI.Xplorer
 {

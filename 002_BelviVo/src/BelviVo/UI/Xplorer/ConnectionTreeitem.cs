@@ -1,9 +1,7 @@
 using Eto.Forms;
-using Erx.Formats.Box;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
-using QvX.Fitness;
+using LanraVia.Files;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +9,6 @@ using System.Linq;
 using System.Threading;
 using TcxReader.Entities;
 using System.Threading.Tasks;
-using Erx.Files;
-using QvX.Watches.Gadgetbridge;
 using System.Collections.ObjectModel;
 
 namespace BelviVo.UI.Xplorer

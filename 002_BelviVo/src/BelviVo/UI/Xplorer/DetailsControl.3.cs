@@ -1,5 +1,4 @@
 using LanraVia.Db;
-using QvX.Data.Translation;
 using LanraVia.Localization;
 using BelviVo.UI.Controls;
 using System;

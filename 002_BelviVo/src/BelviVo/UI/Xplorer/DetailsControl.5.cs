@@ -2,13 +2,11 @@ using System;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
-using Helper = QvxApp.Helper;
-using QvXForms;
+using Helper = BelviVo.Helper;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Extensibility;
 using static LanraVia.Mac;
-using static QvxApp.Helper;
+using static BelviVo.Helper;
 using static LanraVia.Impl;
 
 namespace BelviVo.UI.Xplorer

@@ -6,7 +6,7 @@ using LanraVia.Db;
 using static LanraVia.Db.EnumsConsts;
 using Newtonsoft.Json.Linq;
 using LanraVia;
-using QvX.Files;
+using LanraVia.Files;
 
 namespace BelviVo.UI.Xplorer
 {

@@ -3,9 +3,7 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Graph;
 using LanraVia.Localization;
-using BelviVo.UI.Xplorer.Search;
 
 namespace BelviVo.UI.Xplorer
 {

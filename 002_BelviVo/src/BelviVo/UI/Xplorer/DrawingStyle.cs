@@ -1,9 +1,6 @@
 using Eto.Forms;
 using Eto.Drawing;
-using QvX.Libgdx;
-using QvxLibrary.UI.Xplorer;
 using LanraVia;
-using QvX.Libgdx.Corex;
 
 namespace BelviVo.UI.Xplorer
 {

@@ -15,7 +15,6 @@ using BelviVo.UI.Controls;
 using BelviVo.UI.Maps;
 using SylaNor.Maps;
 using SylaNor.Maps.World.Draw;
-using QuickViewShared.Forms.Controls;
 
 namespace BelviVo.UI.Xplorer
 {

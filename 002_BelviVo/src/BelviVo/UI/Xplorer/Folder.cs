@@ -1,6 +1,6 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Files;
+using LanraVia.Files;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

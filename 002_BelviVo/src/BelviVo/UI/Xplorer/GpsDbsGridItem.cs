@@ -3,7 +3,6 @@ using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
 using BelviVo.UI.Icons;
-using QvxExtCore;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

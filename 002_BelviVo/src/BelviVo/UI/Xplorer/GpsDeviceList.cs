@@ -7,10 +7,8 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Gps;
+using LanraVia.Gps;
 using QvxApp = BelviVo.QvxApp;
-using BelviVo.Sys.DataManager;
-using BelviVo.Sys;
 using BelviVo.UI.Icons;
 using ZensaLix;
 

@@ -6,13 +6,13 @@ namespace BelviVo.UI.Xplorer
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using Database;
+    using static Database;
     using Icons;
     using Eto.Drawing;
     using Eto.Forms;
     using global::LanraVia;
     using LanraVia.Db;
-    using QvX.Gps;
+    using LanraVia.Gps;
 
     /// <summary>
     /// Lists the saved waypoints of a GPS device, either as category nodes backed by a temporary

@@ -1,8 +1,8 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Gps;
+using LanraVia.Geo;
+using LanraVia.Gps;
 using System.Collections.Generic;
 using System.Xml.Schema;
 

@@ -1,13 +1,12 @@
 using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
-using QvX.Dems;
-using QvX.Files;
-using QvX.Gps;
-using QvX.Pois;
+using static LanraVia.Db.EnumsConsts;
+using LanraVia.Dems;
+using LanraVia.Files;
+using LanraVia.Gps;
+using LanraVia.Pois;
 using BelviVo.UI.Icons;
-using BelviVo.UI.Style;
 using QvxPhotos;
 using System;
 using System.Collections.Concurrent;

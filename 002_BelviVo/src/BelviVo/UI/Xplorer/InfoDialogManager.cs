@@ -4,7 +4,6 @@ using LanraVia.Db;
 using LanraVia.Localization;
 using BelviVo.Planning;
 using BelviVo.UI.Controls;
-using BelviVo.Utility;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

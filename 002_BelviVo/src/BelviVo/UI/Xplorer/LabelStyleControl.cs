@@ -8,7 +8,7 @@ using Eto.Drawing;
 
 using LanraVia;
 using LanraVia.Db;
-using LanraVia.Db.EnumsConsts;
+using static LanraVia.Db.EnumsConsts;
 using LanraVia.Db.Statistic;
 
 using LanraVia.Localization;

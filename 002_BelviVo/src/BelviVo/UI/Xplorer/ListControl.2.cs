@@ -1,28 +1,18 @@
 using Eto.Drawing;
 using Eto.Forms;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using LanraVia.Localization;
 using QvXApp;
-using QvXApp.Files;
-using QvXApp.Presenter;
 using BelviVo.UI.DragDrop;
-using SylaNor.Draw;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WinFormsExt;
-using QvXApp.UI.Values;
-using QvXApp.ValueTypes;
 using LanraVia.Db;
-using QvX.Files;
-using QvXApp.Legacy;
-using QvXApp.UI;
-using QvXApp.DB;
-using BelviVo.Actions;
+using LanraVia.Files;
 using BelviVo.Gps;
 using BelviVo.Commands;
-using BelviVo.Actions.Params;
 
 namespace BelviVo.UI.Xplorer
 {

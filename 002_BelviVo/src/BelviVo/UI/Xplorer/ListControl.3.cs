@@ -2,14 +2,10 @@ using System;
 using System.Linq.Expressions;
 using Eto.Forms;
 using Eto.Drawing;
-using QvX.DragDrop;
-using QvX.Commands;
-using BelviVo.Db;
+using LanraVia.DragDrop;
 using BelviVo.Commands;
 using QvxLib;
-using QvxLibMaps.Maps;
 using LanraVia.Db;
-using QvX.Staging.Sinks;
 
 using Command = Eto.Forms.Command;
 using Control = Eto.Forms.Control;

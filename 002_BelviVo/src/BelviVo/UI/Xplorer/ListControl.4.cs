@@ -8,7 +8,7 @@ using Eto.Forms;
 using System.Threading;
 using System.Threading.Tasks;
 
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using LanraVia;
 using LanraVia.Db;
 using BelviVo.Search;

@@ -1,13 +1,8 @@
 using Eto.Drawing;
 using Eto.Forms;
-using Garmin.GPX;
 using Newtonsoft.Json;
-using QvWpf;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using LanraVia.Db;
-using QvX.MapItems;
-using QvX.Utilities.Process;
-using QvX.Webserver;
 using SkiaSharp;
 using SkiaSharp.Views.Desktop;
 using System;
@@ -15,12 +10,10 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using static LanraVia.Db.UID;
-using static BelviVo.UI.Xplorer.CommandManager;
+using static BelviVo.UI.CommandManager;
 using static LanraVia.Db.DbConsts;
 using static LanraVia.Db.DbExtensions;
 using static LanraVia.Db.DbHelper;
-using QvWin.Forms;
-using static LanraVia.System.ExceptionHandling;
 
 
 namespace BelviVo.UI.Xplorer

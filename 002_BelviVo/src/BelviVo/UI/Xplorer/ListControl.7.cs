@@ -1,19 +1,14 @@
 using Eto.Drawing;
 using Eto.Forms;
-using QmlView.Controls.Tree;
-using QvComOcxMsg;
-using QvPluginSDK;
 using LanraVia;
 using System;
 using System.Linq;
-using static QvxApp;
+using static BelviVo.QvxApp;
 using static UI.UX;
 using static Xapp.XApp;
 using static LanraVia.Shared;
 using LanraVia.Db;
-using QvX.DragDrop;
-using QvEto.Forms;
-using QvEto.Controls;
+using LanraVia.DragDrop;
 
 namespace BelviVo.UI.Xplorer
 {

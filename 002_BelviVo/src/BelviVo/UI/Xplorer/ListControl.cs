@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using QvX.Binding;
-using QvX.DragDrop;
-using QvX.ObjectGlue;
+using LanraVia.DragDrop;
 using BelviVo.UI.Controls;
-using static LanraVia.Core.LowCore;
 using static LanraVia.Cqrs.QCommands;
 
 namespace BelviVo.UI.Xplorer

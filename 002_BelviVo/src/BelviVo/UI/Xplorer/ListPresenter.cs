@@ -1,13 +1,12 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.DragDrop;
+using LanraVia.DragDrop;
 using BelviVo.UI.DragDrop;
 using BelviVo.UI.Maps;
 using SylaNor.Maps;
 using SylaNor.Maps.World;
 using SylaNor.Maps.World.Draw;
-using SylaNor.Maps.World.MarkOnMap;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.ComponentModel;
 using System.IO;
-using WH;
 using Eto.Forms;
 using Eto.Drawing;
 using LanraVia.Db;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 
 namespace BelviVo.UI.Xplorer
 {

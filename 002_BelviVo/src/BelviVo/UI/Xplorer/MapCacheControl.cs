@@ -6,10 +6,10 @@ using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Localization;
 using BelviVo.Settings;
-using QvX.Maps;
+using LanraVia.Maps;
 using System.Threading.Tasks;
 using SylaNor.Maps.Source;
-using QvX.Tiles;
+using LanraVia.Tiles;
 using SylaNor.Maps;
 using static LanraVia.HelperX;
 

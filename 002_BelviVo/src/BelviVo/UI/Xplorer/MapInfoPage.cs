@@ -6,9 +6,8 @@ using Eto.Forms;
 using Eto.Drawing;
 using SylaNor.Maps.Source;
 using LanraVia.Localization;
-using QvX.Geo;
+using LanraVia.Geo;
 using System.IO;
-using BelviVo.Controls;
 using Wj;
 
 namespace BelviVo.UI.Xplorer

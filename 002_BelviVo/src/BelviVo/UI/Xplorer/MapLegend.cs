@@ -6,7 +6,7 @@ using LanraVia;
 using LanraVia.Db;
 using Eto.Drawing;
 using System.Threading.Tasks;
-using QvX.Files;
+using LanraVia.Files;
 
 namespace BelviVo.UI.Xplorer
 {

@@ -6,9 +6,7 @@ using static Qv2ls._Ui.UiToolbox;
 using Eto.Drawing;
 using BelviVo.UI.Xplorer.Dialogs;
 using static LanraVia.Load.QvxEndpoint;
-using QvX.Live.Cloud;
-using QvX.Live.Cloud.ResultData;
-using Qv2ls.Widgets;
+using LanraVia.Live.Cloud;
 
 namespace BelviVo.UI.Xplorer
 {

@@ -5,10 +5,8 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using BelviVo.DataSources.Maps.Dems;
-using BelviVo.DataSources.Maps.Imports.Jpgs;
 using SylaNor.Maps.Dems;
 
 namespace BelviVo.UI.Xplorer

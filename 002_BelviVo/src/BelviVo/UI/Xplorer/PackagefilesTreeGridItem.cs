@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
-using QvX.Packages.QvFiles;
+using static LanraVia.Packages.QvFiles;
 
 namespace BelviVo.UI.Xplorer
 {

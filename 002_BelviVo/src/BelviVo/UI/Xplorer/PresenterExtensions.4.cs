@@ -1,7 +1,7 @@
 using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Db.Statistic;
-using QvX.Files;
+using LanraVia.Files;
 using LanraVia.Localization;
 using System;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
-using QvX.Controls;
 using LanraVia.Db;
 using System;
 using System.Collections.Generic;

@@ -6,13 +6,9 @@ using Itinero.Data.Network;
 using ItineroHelper;
 using Newtonsoft.Json;
 using LanraVia.Db;
-using QvX.Geo;
-using BelviVo.Datastore;
-using BelviVo.UI.Main;
-using BelviVo.UI.Tools;
+using LanraVia.Geo;
 using System;
 using System.Threading.Tasks;
-using UndoRedo;
 
 namespace BelviVo.UI.Xplorer
 {

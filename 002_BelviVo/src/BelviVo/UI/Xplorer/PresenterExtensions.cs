@@ -1,8 +1,7 @@
 using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Db.Statistic;
-using QvX.Geo;
-using QvX.Gui;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using System;
 using System.Linq.Expressions;

@@ -41,23 +41,23 @@ namespace BelviVo.UI.Xplorer
             if (_parentDatatype == EnumsConsts.eDatatypes.PROJECTLIST)
             {
                 Datatype = EnumsConsts.eDatatypes.PROJECTS;
-                _columns.AddRange(LanraVia.UI.ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.gmC(Datatype));
             }
 
             else if(_parentDatatype == EnumsConsts.eDatatypes.ROUTELIST)
             {
                 Datatype = EnumsConsts.eDatatypes.ROUTES;
-                _columns.AddRange(LanraVia.UI.ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.gmC(Datatype));
             }
             else if (_parentDatatype == EnumsConsts.eDatatypes.TRACKList)
             {
                 Datatype = EnumsConsts.eDatatypes.TRACKS;
-                _columns.AddRange(LanraVia.UI.ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.gmC(Datatype));
             }
             else if (_parentDatatype == EnumsConsts.eDatatypes.DRAWINGLIST)
             {
                 Datatype = EnumsConsts.eDatatypes.DRAWINGS;
-                _columns.AddRange(LanraVia.UI.ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.gmC(Datatype));
             }
             else
                 _columns.Add(PresenterExtensions.PDe("Failure"));

@@ -3,7 +3,6 @@ using Eto.Forms;
 using LanraVia.Db;
 using LanraVia.Localization;
 using BelviVo.UI.Maps;
-using BelviVo.UI.Misc;
 using System;
 using System.Threading.Tasks;
 

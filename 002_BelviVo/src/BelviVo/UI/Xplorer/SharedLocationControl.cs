@@ -3,7 +3,7 @@ using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using System.Collections.Generic;
 using System.Linq;
 using BelviVo.Live;

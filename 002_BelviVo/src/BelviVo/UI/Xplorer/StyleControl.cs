@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
-using QvX.Algorithm;
 using LanraVia.Db;
-using LanraVia.Db.Render;
 using LanraVia.Db.Style;
 using LanraVia.Localization;
 

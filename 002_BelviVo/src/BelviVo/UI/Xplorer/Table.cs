@@ -9,16 +9,10 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Maps.Projection;
-using QvX.Pois;
+using LanraVia.Maps.Projection;
+using LanraVia.Pois;
 using BelviVo.UI.Controls;
-using BelviVo.UI.Controls.Presenter;
-using BelviVo.UI.Controls.Skia;
-using BelviVo.UI.Package;
-using SylaNor.Envelopes;
 using SylaNor.Maps.Source;
-using QvLib;
-using BelviVo.UI.Views;
 using static LanraVia.Db.EnumsConsts;
 
 namespace BelviVo.UI.Xplorer;

@@ -5,11 +5,9 @@ using BelviVo.Xplorer.Track;
 using LanraVia.Localization;
 using BelviVo.Settings;
 using System.Threading.Tasks;
-using BelviVo.UI.Xplorer.Map;
 using BelviVo.Xplorer;
-using BelviVo.Xplorer.Route;
 using Eto.Forms;
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps.Dems;
 using BelviVo.UI.Icons;
 

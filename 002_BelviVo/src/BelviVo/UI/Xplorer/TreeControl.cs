@@ -4,8 +4,8 @@ using Eto.Drawing;
 
 using LanraVia;
 using LanraVia.Db;
-using QvX.DragDrop;
-using QvX.Files;
+using LanraVia.DragDrop;
+using LanraVia.Files;
 using BelviVo.Database;
 using BelviVo.Import;
 

@@ -1,13 +1,10 @@
 using Eto.Drawing;
 using Eto.Forms;
-using QmvrDkt;
-using QvX.Data;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvX.Pois;
-using QvX.Qmv;
+using LanraVia.Pois;
+using LanraVia.Qmv;
 using BelviVo.Renderthemes;
-using BelviVo.UI.Geo;
 using BelviVo.UI.Icons;
 using SylaNor.Maps.Dems;
 using SylaNor.Maps.Source;

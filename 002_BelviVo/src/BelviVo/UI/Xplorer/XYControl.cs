@@ -1,12 +1,11 @@
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
-using QvX.Maps;
-using QvX.Qmv;
-using QvX.Xy;
+using LanraVia.Geo;
+using LanraVia.Maps;
+using LanraVia.Qmv;
+using LanraVia.Xy;
 using BelviVo.UI.Icons;
-using BelviVo.UI.ContextMenu;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer.Dialogs;
 using SylaNor.Maps.Scene;

@@ -4,7 +4,6 @@ using System.Linq;
 using Eto.Forms;
 using Eto.Drawing;
 using BelviVo.UI;
-using BelviVo.UI.FileBrowser;
 using BelviVo.UI.Icons;
 using System.Runtime.CompilerServices;
 using BelviVo.UI.Xplorer;

@@ -1,7 +1,6 @@
 using Eto.Forms;
 using BelviVo.Database;
 using BelviVo.Settings;
-using BelviVo.UI.Menus;
 using LanraVia.Localization;
 using LanraVia.Db;
 using BelviVo.UI.Controls;

@@ -1,5 +1,4 @@
 using LanraVia.Db;
-using QvX.UI;
 using System;
 using System.Threading.Tasks;
 using Command = Eto.Forms.Command;

@@ -1,6 +1,5 @@
 using Eto.Drawing;
 using Eto.Forms;
-using QvX.Common;
 using System;
 using System.IO;
 using System.Threading.Tasks;

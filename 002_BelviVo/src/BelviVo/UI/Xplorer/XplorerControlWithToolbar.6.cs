@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.UI;
-using QvX.UI.MarkBitmap;
 using Application = Eto.Forms.Application;
-using IControl = QvX.UI.IControl;
+using IControl = BelviVo.UI.IControl;
 
 namespace BelviVo.UI.Xplorer {
     public partial class XplorerControlWithToolbar : TableLayout, IControl {

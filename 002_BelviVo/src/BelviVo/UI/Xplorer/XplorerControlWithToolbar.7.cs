@@ -2,7 +2,6 @@ using Eto.Forms;
 using System;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using QvX.Drawing;
 using Eto.Drawing;
 
 namespace BelviVo.UI.Xplorer {

@@ -2,15 +2,12 @@ using System;
 using System.Threading.Tasks;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvxApp;
 using BelviVo.Settings;
 using BelviVo.UI.Controls;
 using BelviVo.UI.Icons;
-using BelviVo.UI.StyleSheets;
 using Eto.Drawing;
 using Eto.Forms;
 using Splitter = Eto.Forms.Splitter;
-using QvX.Basics;
 namespace BelviVo.UI.Xplorer
 {
     public partial class XplorerControlWithToolbar : TableLayout, IControl, IXplorerPanel
@@ -84,7 +81,7 @@ namespace BelviVo.UI.Xplorer
 
             CreateCommands();
 
-            _xplorerButton = ToolbarExExtensions.CreateButton("Xplorer", AppResources.Xplorer, "QvX.Xplorer", "Xplorer");
+            _xplorerButton = ToolbarExExtensions.CreateButton("Xplorer", AppResources.Xplorer, "LanraVia.Xplorer", "Xplorer");
             _xplorerButton.Click += Xplorer_button;
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
@@ -237,7 +234,7 @@ namespace BelviVo.UI.Xplorer
             ActiveTableCommand = new StatusButtonEx(ActiveTableCommand_Click)
             {
                Text = AppResources.Table,
-               Image = IconFactory.GetIcon("QvX.G2", 0, 2),
+               Image = IconFactory.GetIcon("LanraVia.G2", 0, 2),
                Group = "Table",
                AllowedInitially = CommandAvailability.WriteableDbs
             };
@@ -290,7 +287,7 @@ namespace BelviVo.UI.Xplorer
         private void CreateCommands()
         {
             _arrangePanels = new StatusButtonEx(ArrangePanels) {
-                Image = IconFactory.GetIcon("QvX.Zacka",0,2),
+                Image = IconFactory.GetIcon("LanraVia.Zacka",0,2),
                 Text = AppResources.ArrangePanels,
                 Group = "View",
                 AllowedInitially = CommandAvailability.OnlyQvNotEr
@@ -298,7 +295,7 @@ namespace BelviVo.UI.Xplorer
 
             ShowTablesCommand = new StatusButtonEx(ShowTablesCommand_Click)
             {
-                Image = IconFactory.GetIcon("QvX.Tables", 0, 2),
+                Image = IconFactory.GetIcon("LanraVia.Tables", 0, 2),
                 Text = AppResources.ShowTables,
                 Group = "View"
             };
@@ -306,7 +303,7 @@ namespace BelviVo.UI.Xplorer
             AddCommand = new StatusButtonEx(AddCommand_Click)
             {
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
-                Image = IconFactory.GetIcon("QvX.Add", 0, 2),
+                Image = IconFactory.GetIcon("LanraVia.Add", 0, 2),
                 Group = "Table",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
@@ -316,7 +313,7 @@ namespace BelviVo.UI.Xplorer
             {
                 Text = "Import",
                 Enabled = false,
-                Image = IconFactory.GetIcon("QvX.Import", 0, 2),
+                Image = IconFactory.GetIcon("LanraVia.Import", 0, 2),
                 Group = "Data",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
@@ -329,7 +326,7 @@ namespace BelviVo.UI.Xplorer
             RefreshCommand = new StatusButtonEx(RefreshCommand_Click)
             {
                 Text = AppResources.Refresh,
-                Image = IconFactory.GetIcon("QvX.Refresh", 0, 2)
+                Image = IconFactory.GetIcon("LanraVia.Refresh", 0, 2)
             };
 
             // The active table command is created last. The constructor needs every command to

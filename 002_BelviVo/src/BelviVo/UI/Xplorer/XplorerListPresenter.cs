@@ -1,9 +1,7 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Devices;
-using QvX.Gps;
-using QvXApp.Json;
+using LanraVia.Gps;
 
 namespace BelviVo.UI.Xplorer
 {

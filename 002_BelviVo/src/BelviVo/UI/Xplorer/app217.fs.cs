@@ -7,13 +7,9 @@ using System.Linq;
 using Eto;
 using Eto.Forms;
 using Eto.Drawing;
-using Qv.Extensions;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Gui;
-using QvX.Files;
-using MF.Util;
-using MF.Util.Reader;
+using LanraVia.Files;
 
 namespace BelviVo.UI.Xplorer
 {

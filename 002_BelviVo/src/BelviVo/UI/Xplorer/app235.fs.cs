@@ -2,9 +2,7 @@ using System.Runtime.CompilerServices;
 using Eto;
 using Eto.Forms;
 using Eto.Drawing;
-using Qv.Extensions;
 using LanraVia.Db;
-using QvX.Gui;
 
 namespace BelviVo.UI.Xplorer
 {

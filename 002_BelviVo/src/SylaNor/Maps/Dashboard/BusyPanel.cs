@@ -1,8 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using LanraVia;
-using QvX.Enums;
-using QvX.Texts;
 using SylaNor.Maps.World;
 
 namespace SylaNor.Maps.Dashboard

@@ -1,7 +1,7 @@
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Navi;
+using LanraVia.Navi;
 using BelviVo;
 using SylaNor;
 using System;

@@ -1,11 +1,10 @@
 using GarXface4Net;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Portal;
 using BelviVo.UI.Maps;
 using SylaNor.Maps.World;
-using SylaNor.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

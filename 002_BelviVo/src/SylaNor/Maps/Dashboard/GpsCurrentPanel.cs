@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 
 namespace SylaNor.Maps.Dashboard
 {

@@ -5,11 +5,10 @@ using Newtonsoft.Json;
 using OpenTK;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using BelviVo;
 using BelviVo.Gps;
-using BelviVo.Model;
 using BelviVo.Settings;
 using BelviVo.Settings.Controls;
 using BelviVo.UI;
@@ -17,7 +16,6 @@ using BelviVo.UI.Maps;
 using SylaNor.Maps.World;
 using Eto.Forms;
 using Wpd;
-using QvX.Abstractions;
 using Wpd.UI;
 
 

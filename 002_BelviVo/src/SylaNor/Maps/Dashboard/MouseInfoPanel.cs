@@ -1,7 +1,7 @@
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using SkiaSharp;
 using System.Collections.Generic;
 using System.Threading.Tasks;

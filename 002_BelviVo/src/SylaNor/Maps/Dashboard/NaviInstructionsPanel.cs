@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using LanraVia;
-using QvX.Navi;
+using LanraVia.Navi;
 using BelviVo;
 
 namespace SylaNor.Maps.Dashboard

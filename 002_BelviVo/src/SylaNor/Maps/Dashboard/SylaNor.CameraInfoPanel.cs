@@ -1,6 +1,6 @@
 using Eto.Drawing;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Wj;

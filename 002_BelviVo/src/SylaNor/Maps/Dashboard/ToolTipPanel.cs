@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Maps;
+using LanraVia.Maps;
 using SylaNor.Maps.World;
 using static LanraVia.HelperX;
 

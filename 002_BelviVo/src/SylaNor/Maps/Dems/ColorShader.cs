@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
 using SkiaSharp;
-using QvX.Geo;
+using LanraVia.Geo;
 using System.Runtime.CompilerServices;
 
 namespace SylaNor.Maps.Dems

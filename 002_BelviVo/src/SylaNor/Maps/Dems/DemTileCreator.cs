@@ -1,10 +1,10 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Dems;
-using QvX.Geo;
-using QvX.Qmv;
+using LanraVia.Dems;
+using LanraVia.Geo;
+using LanraVia.Qmv;
 using Wj;
-using QvX.Tiles;
+using LanraVia.Tiles;
 using BelviVo;
 using System;
 using System.Threading;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Dems;
+using LanraVia.Dems;
 using LanraVia.Portal;
 using BelviVo;
 using Wj;

@@ -1,10 +1,9 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Tiles;
-using QvXMapWpf.Maps.Source;
+using LanraVia.Tiles;
 using BelviVo;
 using SylaNor.Maps.Scene;
 using SylaNor.Maps.World;

@@ -7,7 +7,7 @@ using Eto.Drawing;
 
 using LanraVia.Localization;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 
 using BelviVo;
 using BelviVo.UI;

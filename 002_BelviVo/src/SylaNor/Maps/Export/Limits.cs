@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using Wj;
 
 namespace SylaNor.Maps.Export

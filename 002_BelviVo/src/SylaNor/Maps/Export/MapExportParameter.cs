@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps.Source;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using QvX.Geo;
+using LanraVia.Geo;
 
 namespace SylaNor.Maps.Export
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using Wj;
 
 namespace SylaNor.Maps.Export

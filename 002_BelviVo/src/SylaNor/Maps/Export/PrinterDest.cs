@@ -6,11 +6,11 @@ using Eto.Forms;
 using BelviVo.UI;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Geo.Units;
+using LanraVia.Geo;
+using static LanraVia.Geo.Units;
 using LanraVia.Localization;
 using SylaNor.Maps;
-using QvX.Tiles;
+using LanraVia.Tiles;
 using Wj;
 
 namespace SylaNor.Maps.Export

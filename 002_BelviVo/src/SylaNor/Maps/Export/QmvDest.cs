@@ -5,33 +5,19 @@ using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using LanraVia.Db;
 using LanraVia.Localization;
-using QvXCommon.Maps.World;
-using QvX.Geo;
-using QvX.Imaging;
-using QvX.Maps.Tiles.Vector;
-using QvX.Qmz;
-using QvX.Tiles;
-using QvX.UI;
-using QvXGui.Other;
-using QvXGui.ProgressDialog;
+using LanraVia.Geo;
+using LanraVia.Tiles;
 using BelviVo.UI.Xplorer.Dialogs;
 using SylaNor;
 using SylaNor.Maps.Source;
-using SylaNor.Maps.World.Source;
-using QvXPri;
 using QvLoc.Resources;
 using SQLite;
 using Wj;
-using QvXCommon;
-using QvXGui;
-using BelviVo.QvxDialogExporting;
 using BelviVo;
-using BelviVo.QvxDialogExport;
 using BelviVo.UI;
-using QmvMiscMap;
 
 namespace SylaNor.Maps.Export
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using OpenTK.Graphics.OpenGL;
 using BelviVo;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 

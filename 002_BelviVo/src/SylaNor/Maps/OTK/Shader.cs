@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using OpenTK.Graphics.OpenGL;
-using QvX.Diagnose;
+using LanraVia.Diagnose;
 using BelviVo;
 
 namespace SylaNor.Maps.OTK

@@ -1,5 +1,4 @@
-using QvX.Qmv;
-using SylaNor.Tiles.Schemas.Vector;
+using LanraVia.Qmv;
 using System.Collections.Generic;
 using OpenTK.Graphics.OpenGL;
 

@@ -1,7 +1,7 @@
 using Eto.Drawing;
 using Eto.Forms;
 using BelviVo;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using LanraVia.Db.Style;
 using System;
 using System.Collections.Concurrent;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using IMapControlPlus = SylaNor.Maps.OTK.IMapControlQvx1;
+using IMapControlPlus = SylaNor.Maps.IMapControlQvx1;
 using IElevated = Wj.RJo;
 using OpenTK;
 using System.Runtime.CompilerServices;

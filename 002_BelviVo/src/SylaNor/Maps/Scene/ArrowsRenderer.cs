@@ -1,11 +1,8 @@
-using Etier.IconHelper;
 using GeoJSON.Net.Geometry;
 using OpenTK;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvXWin;
-using QvXWin.OpenTK;
+using LanraVia.Geo;
 using SylaNor.Maps.World;
 using System;
 using System.Collections.Generic;

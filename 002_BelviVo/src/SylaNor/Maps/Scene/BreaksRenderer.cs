@@ -1,7 +1,7 @@
 using LanraVia;
 using LanraVia.Db;
 using static LanraVia.Db.MarkStyleEx;
-using QvX.Geo;
+using LanraVia.Geo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Img32;
-using QvX.Qmv;
+using LanraVia.Qmv;
 
 namespace SylaNor.Maps.Scene
 {

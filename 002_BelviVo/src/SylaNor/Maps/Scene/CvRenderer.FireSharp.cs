@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using LanraVia.Db;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using SylaNor.Maps.Export;
 
 namespace SylaNor.Maps.Scene

@@ -3,11 +3,10 @@ using LanraVia.Db.Style;
 using LanraVia.Geo;
 using BelviVo;
 using SylaNor.Maps.OTK;
-using SylaNor.Maps.Sid;
 using SylaNor.Maps.World;
-using SylaNor.Maps.World.StaticScene;
 using System;
 using System.Collections.Generic;
+using SylaNor.Maps.World.Shape;
 
 namespace SylaNor.Maps.Scene
 	{

@@ -1,12 +1,8 @@
 using SylaNor.Maps.Export;
-using SylaNor.Tiles;
-using SylaNor.Tiles.Rendering.WPF;
-using SylaNor.Tiles.Schemas.Vector;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Img32;
 using OpenTK.Graphics.OpenGL;
-using SylaNor.Tiles.Rendering.Sync;
 
 namespace SylaNor.Maps.Scene
 {

@@ -7,8 +7,8 @@ using SylaNor.Maps.OTK;
 using SylaNor.Maps.World;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
-using QvX.Navi;
+using LanraVia.Geo;
+using LanraVia.Navi;
 using Wj;
 
 namespace SylaNor.Maps.Scene

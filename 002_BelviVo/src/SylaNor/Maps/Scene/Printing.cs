@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
-using QvX.Qmv;
+using LanraVia.Geo;
+using LanraVia.Qmv;
 using SylaNor.Maps.Export;
 
 namespace SylaNor.Maps.Scene {

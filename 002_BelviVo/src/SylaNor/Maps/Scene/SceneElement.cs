@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using QvX.Qmv;
+using LanraVia.Qmv;
 
 namespace SylaNor.Maps.Scene
 {

@@ -1,4 +1,4 @@
-using QvX.Qmv;
+using LanraVia.Qmv;
 using LanraVia.Db;
 
 namespace SylaNor.Maps.Scene

@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Scene
             if (_lib == null)
             {
                 _lib = new Library();
-                string path = Wj.SJ0.Q903(31468);
+                string path = global::Wj.SJ0.Q903(31468);
                 _fontFace = new Face(_lib, path);
                 _stroker = new Stroker(_lib);
             }

@@ -4,7 +4,6 @@ using LanraVia.Geo;
 using LanraVia.Geo.RTree;
 using LanraVia.Qmv;
 using BelviVo;
-using SylaNor.Maps.Sid;
 using SkiaSharp;
 using static SkiaSharp.SKPaint;
 

@@ -135,7 +135,7 @@ namespace SylaNor.Maps.Source
         public override int MaxLevel { get => _mainLayer.MaxLevel; }
         public override int DrawOrder => 1000;
 
-        public override Geo.LocationArea Boundingbox { get => _mainLayer.Boundingbox; }
+        public override LanraVia.Geo.LocationArea Boundingbox { get => _mainLayer.Boundingbox; }
 
 
         static public void MapControlChanged ( object who, object e) { }

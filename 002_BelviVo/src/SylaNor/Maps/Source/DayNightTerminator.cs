@@ -5,12 +5,9 @@ using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
-using QvX.Geo.Astro;
-using QvX.Qmv;
+using LanraVia.Geo;
+using LanraVia.Qmv;
 using BelviVo;
-using BelviVo.Db;
-using BelviVo.Http;
 using SylaNor.Maps.Scene;
 
 namespace SylaNor.Maps.Source

@@ -1,8 +1,7 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Dems;
+using LanraVia.Dems;
 using SylaNor.Maps.Dems;
-using SylaNor.Maps.Tiles;
 using SkiaSharp;
 using System;
 

@@ -1,7 +1,6 @@
 using ErxWin;
 using LanraVia;
 using LanraVia.Db;
-using SylaNor.Maps.DrawingLayers;
 using SylaNor.Maps.Source;
 using SylaNor.Maps.Source.Covid19;
 using InternalLayer = LanraVia.Db.EnumsConsts.InternalLayer;

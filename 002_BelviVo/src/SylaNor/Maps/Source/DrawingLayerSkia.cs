@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps;
-using QvX.Qmv;
-using SylaNor.Maps.Layer;
+using LanraVia.Geo;
+using LanraVia.Maps;
+using LanraVia.Qmv;
+using static SylaNor.Maps.Layer;
 using SylaNor.Maps.Scene;
-using SylaNor.Tiles;
 using static System.Console;
+using LanraVia;
 
 namespace SylaNor.Maps.Source
 {

@@ -10,7 +10,6 @@ using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Maps.Projection;
 using SylaNor.Maps.Scene;
-using SylaNor.Maps.Source.Ecw;
 
 namespace SylaNor.Maps.Source
 {

@@ -1,5 +1,6 @@
 using SylaNor.Maps.Scene;
 using Wj;
+using Garx7.GM;
 
 namespace SylaNor.Maps.Source
 {

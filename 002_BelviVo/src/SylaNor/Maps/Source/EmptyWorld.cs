@@ -1,6 +1,6 @@
-using QvX.Geo;
-using QvX.Maps;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using LanraVia.Maps;
+using LanraVia.Maps.Projection;
 using System.Collections.Generic;
 
 namespace SylaNor.Maps.Source

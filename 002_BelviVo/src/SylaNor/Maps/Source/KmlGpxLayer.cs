@@ -3,9 +3,9 @@ namespace SylaNor.Maps.Source
   using LanraVia;
   using LanraVia.Db;
   using LanraVia.Db.Style;
-  using QvX.Files;
-  using QvX.Geo;
-  using QvX.Qmv;
+  using LanraVia.Files;
+  using LanraVia.Geo;
+  using LanraVia.Qmv;
   using SylaNor.Maps.World;
   using BelviVo;
   using BelviVo.Import;

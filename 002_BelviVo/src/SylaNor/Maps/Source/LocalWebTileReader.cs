@@ -1,5 +1,5 @@
 using LanraVia.Db;
-using QvX.Tiles;
+using LanraVia.Tiles;
 
 
 namespace SylaNor.Maps.Source

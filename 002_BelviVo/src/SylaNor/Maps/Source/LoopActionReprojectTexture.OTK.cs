@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World;
 using SylaNor.Maps.World.Shape;

@@ -1,10 +1,9 @@
 using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Geo.Units;
-using QvX.Imaging;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using static LanraVia.Geo.Units;
+using LanraVia.Maps.Projection;
 using System;
 using System.Runtime.InteropServices;
 using System.Security;

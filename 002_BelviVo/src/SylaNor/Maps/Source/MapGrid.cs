@@ -1,10 +1,9 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using LanraVia.Maps.Projection;
 using BelviVo;
 using SylaNor;
-using SylaNor.DB;
 using SylaNor.Maps;
 using SylaNor.Maps.Scene;
 using System;

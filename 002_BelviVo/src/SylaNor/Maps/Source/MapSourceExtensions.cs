@@ -1,12 +1,10 @@
 using Eto.Drawing;
 using LanraVia.Db;
-using QvX.Files;
-using QvX.Geo;
+using LanraVia.Files;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Maps.Geometry;
-using QvX.Maps.Projection;
+using LanraVia.Maps.Projection;
 using SylaNor.Maps.World;
-using SylaNor.Maps.World.DescriptiveLists;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -3,7 +3,7 @@ using LanraVia.Db;
 using SQLite;
 using System;
 using System.Collections.Generic;
-using QvX.Tiles;
+using LanraVia.Tiles;
 using System.Runtime.CompilerServices;
 using System.Linq;
 using static Wj.SJ0;

@@ -14,8 +14,8 @@ using SylaNor.Maps.World;
 using SQLite;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Qmv;
-using QvX.Pois;
+using LanraVia.Qmv;
+using LanraVia.Pois;
 
 
 namespace SylaNor.Maps.Source

@@ -10,7 +10,7 @@ using Eto.Drawing;
 using Newtonsoft.Json;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo;
 using LanraVia.Crypt.Blowfish;
 using LanraVia.Crypt.Zip;

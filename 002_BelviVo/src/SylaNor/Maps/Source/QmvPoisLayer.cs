@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Portal;
-using QvX.Qmv;
-using QvX.Tiles;
+using LanraVia.Qmv;
+using LanraVia.Tiles;
 using OpenTK;
-using Style = QvX.Qmv.Style;
-using QvX.Pois;
+using Style = LanraVia.Qmv.Style;
+using LanraVia.Pois;
 using Point = OpenTK.Vector3;
 using SylaNor.Maps.World;
 

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Portal;
-using QvX.Pois;
-using QvX.Qmv;
+using LanraVia.Pois;
+using LanraVia.Qmv;
 using BelviVo;
 using SylaNor.Maps.Source;
-using SylaNor.Maps.UI;
 using SylaNor.Maps.World;
 
 namespace SylaNor.Maps.Source

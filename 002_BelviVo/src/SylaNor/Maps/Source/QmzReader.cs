@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using LanraVia.Db;
-using QvX.IO;
-using QvX.Tiles;
+using LanraVia.Tiles;
 
 
 namespace SylaNor.Maps.Source

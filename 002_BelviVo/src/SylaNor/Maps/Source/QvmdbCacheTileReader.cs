@@ -3,11 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using LanraVia.Maps.Projection;
 using BelviVo;
 using SQLite;
-using QvX.Tiles;
+using LanraVia.Tiles;
 using LanraVia;
 
 namespace SylaNor.Maps.Source

@@ -6,8 +6,8 @@ using SkiaSharp;
 using Wj;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using LanraVia.Maps.Projection;
 using SylaNor.Maps.Scene;
 
 namespace SylaNor.Maps.Source {

@@ -4,9 +4,9 @@ using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
-using QvX.Qmv;
-using QvX.Tiles;
+using LanraVia.Geo;
+using LanraVia.Qmv;
+using LanraVia.Tiles;
 using SylaNor.Maps.World;
 
 namespace SylaNor.Maps.Source

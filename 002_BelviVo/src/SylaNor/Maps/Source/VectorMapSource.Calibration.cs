@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using LanraVia;
-using QvX.Geo;
-using QvX.Geo.Segmentize;
-using QvX.Maps.Projection;
-using QvX.Qmv;
-using QvX.Tiles;
+using LanraVia.Geo;
+using LanraVia.Maps.Projection;
+using LanraVia.Qmv;
+using LanraVia.Tiles;
 
 namespace SylaNor.Maps.Source
 {

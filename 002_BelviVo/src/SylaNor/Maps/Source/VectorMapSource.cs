@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using QvX.Qmv;
+using LanraVia.Qmv;
 using SylaNor.Maps.Scene;
 using PointF = SkiaSharp.SKPointI;
 
@@ -12,7 +12,6 @@ using SharpFont;
 using Eto.Forms;
 using Eto.Wpf.Forms;
 using LanraVia.Db;
-using QvX.QA;
 using LanraVia;
 
 

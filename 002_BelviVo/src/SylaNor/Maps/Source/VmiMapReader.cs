@@ -6,8 +6,8 @@ using Eto.Drawing;
 using LanraVia;
 using LanraVia.Db;
 using SylaNor.Maps.Scene;
-using QvX.Maps.Projection;
-using QvX.Geo;
+using LanraVia.Maps.Projection;
+using LanraVia.Geo;
 
 namespace SylaNor.Maps.Source
 {

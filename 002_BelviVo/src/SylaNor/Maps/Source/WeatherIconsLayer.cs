@@ -1,6 +1,6 @@
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Portal;
 using LanraVia.Portal.Weather;
 using SylaNor.Maps.Scene;

@@ -1,6 +1,6 @@
 using System;
 using LanraVia.Db;
-using QvX.Tiles;
+using LanraVia.Tiles;
 
 
 namespace SylaNor.Maps.Source

@@ -2,7 +2,7 @@ using Eto.Drawing;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World.Shape;

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo;
 using SylaNor.Maps.Export;
 using SylaNor.Maps.OTK;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Dems;
+using LanraVia.Dems;
 using static LanraVia.Db.EnumsConsts;
 
 namespace SylaNor.Maps.World

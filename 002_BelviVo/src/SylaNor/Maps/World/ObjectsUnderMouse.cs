@@ -2,7 +2,7 @@ using OpenTK;
 using QvWpd;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps.Source;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QvX.Geo;
+using LanraVia.Geo;
 using OpenTK;
 using LanraVia.Db;
 using SylaNor.Maps.OTK;

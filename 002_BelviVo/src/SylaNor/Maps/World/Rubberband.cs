@@ -5,11 +5,9 @@ using OpenTK.Graphics.OpenGL;
 using OpenTK.Graphics;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World.Shape;
-using TilesGL.OpenTK;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using Wj;
-using QApp;
 
 namespace SylaNor.Maps.World
 {

@@ -3,13 +3,9 @@ using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using LanraVia;
-using QvX.Configuration;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Notebook;
-using QvX.Qmv;
-using SylaNor.ApiOsm;
-using SylaNor.ApiServices.MapMatch;
+using LanraVia.Qmv;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World;
 using SharpFont;
@@ -19,7 +15,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
-using QvX.Geo;
+using LanraVia.Geo;
 namespace SylaNor.Maps.World
 {
     public class WaysRenderer : IRenderObject

@@ -1,7 +1,7 @@
 using OpenTK;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using BelviVo.UI.Maps;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.Source;

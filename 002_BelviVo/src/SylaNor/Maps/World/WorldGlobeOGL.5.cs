@@ -2,7 +2,7 @@ using OpenTK.Graphics.OpenGL;
 using OpenTK;
 using System;
 using System.Linq;
-using QvX.Helper;
+using LanraVia.Helper;
 using SylaNor.Maps.World.Shape;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

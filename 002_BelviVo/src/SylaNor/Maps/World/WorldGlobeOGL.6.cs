@@ -2,7 +2,7 @@
 
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using BelviVo;
 using BelviVo.Gps;

@@ -7,7 +7,6 @@ using BelviVo;
 using BelviVo.Gps;
 using BelviVo.Settings;
 using SylaNor.Maps.Dashboard;
-using SylaNor.Maps.GarbageCollector;
 using SylaNor.Maps.OTK;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,12 +3,11 @@ using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Input;
-using QvX.Geo;
-using QvX.Maps;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using BelviVo;
 using SylaNor.Maps.World.Draw;
 using SylaNor.Maps.World.Shape;
-using SylaNor.Rendering;
 using System;
 
 namespace SylaNor.Maps.World

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
-using QvX.Geo;
+using LanraVia.Geo;
 using SylaNor.Maps.OTK;
 using System.Drawing;
 using LanraVia.Db;

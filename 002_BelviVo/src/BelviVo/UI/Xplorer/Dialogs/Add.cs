@@ -5,7 +5,7 @@ using Eto.Drawing;
 using Eto.Forms;
 using QvLoc.Resources;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
 
 namespace BelviVo.UI.Xplorer.Dialogs

@@ -1,7 +1,6 @@
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.HelperUniversal;
 using LanraVia.Localization;
 using QvXLib;
 using BelviVo.Gps;

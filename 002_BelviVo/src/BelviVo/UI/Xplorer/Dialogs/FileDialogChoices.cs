@@ -1,8 +1,7 @@
 using Eto.Forms;
 using Newtonsoft.Json;
-using LanraVia.Db.EnumsConsts;
+using static LanraVia.Db.EnumsConsts;
 using BelviVo.Settings;
-using BelviVo.Settings.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,7 +6,6 @@ using Eto.Drawing;
 using LanraVia;
 using LanraVia.Localization;
 using ZensaLix.Cloud;
-using Erx.Xplorer.Layouts;
 
 
 namespace BelviVo.UI.Xplorer.Dialogs {

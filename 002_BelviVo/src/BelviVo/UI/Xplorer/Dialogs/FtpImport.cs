@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using TileGex.Utils;
 
 namespace BelviVo.UI.Xplorer.Dialogs;
 

@@ -6,7 +6,7 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Live.Cloud;
+using LanraVia.Live.Cloud;
 using LanraVia.Localization;
 using ZensaLix.Cloud;
 

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Eto.Forms;
 using LanraVia;
-using QvX.Files;
+using LanraVia.Files;
 using LanraVia.Localization;
 
 namespace BelviVo.UI.Xplorer.Dialogs

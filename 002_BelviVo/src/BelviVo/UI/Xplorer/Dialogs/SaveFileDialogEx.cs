@@ -1,4 +1,4 @@
-using QvX.Files;
+using LanraVia.Files;
 using System.Collections.ObjectModel;
 using Eto.Forms;
 

@@ -1,11 +1,6 @@
-using NF;
-using CaldeRio.ControlsUI;
-using QvvMaps;
-using QvvWinMobile;
 using BelviVo.Settings.Controls;
 using Eto.Drawing;
 using Eto.Forms;
-using ShadersGL;
 using System.Device.Location;
 using System.Drawing.Imaging;
 using System.IO;

@@ -5,7 +5,7 @@ using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Geo;
+using LanraVia.Geo;
 using BelviVo;
 using SylaNor.Maps.World.Shape;
 

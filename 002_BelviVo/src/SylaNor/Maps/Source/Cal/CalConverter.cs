@@ -7,13 +7,13 @@ using System.Text;
 using Qv7.Declares;
 using BelviVo;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps.Projection;
+using LanraVia.Geo;
+using LanraVia.Maps.Projection;
 using CalibrationFile = Qv7.Declares.CalibrationInfo;
-using CalibrationInfo = QvX.Maps.Projection.CalibrationInfo;
-using CalMode = QvX.Maps.Projection.CalMode;
-using GeoDatum = QvX.Maps.Projection.GeoDatum;
-using GeoGrid = QvX.Maps.Projection.GeoGrid;
+using CalibrationInfo = LanraVia.Maps.Projection.CalibrationInfo;
+using CalMode = LanraVia.Maps.Projection.CalMode;
+using GeoDatum = LanraVia.Maps.Projection.GeoDatum;
+using GeoGrid = LanraVia.Maps.Projection.GeoGrid;
 
 namespace SylaNor.Maps.Source.Cal
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 
 namespace SylaNor.Maps.Source.Covid19
 {

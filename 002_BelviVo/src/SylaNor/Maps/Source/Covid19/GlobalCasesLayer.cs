@@ -8,9 +8,9 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using LanraVia;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Import;
-using QvX.Xy;
+using LanraVia.Geo;
+using LanraVia.Import;
+using LanraVia.Xy;
 using SylaNor.Maps.Scene;
 using SylaNor.Maps.World;
 

@@ -1,9 +1,9 @@
 using OpenTK.Graphics;
 using LanraVia.Db;
-using QvX.Dems;
-using QvX.Geo;
+using LanraVia.Dems;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Maps;
+using LanraVia.Maps;
 using BelviVo;
 using BelviVo.Planning;
 using BelviVo.Settings;

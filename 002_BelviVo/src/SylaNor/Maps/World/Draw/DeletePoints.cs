@@ -4,17 +4,13 @@ using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
-using QvX.Maps;
-using QvX.Style;
+using LanraVia.Maps;
 using BelviVo;
 using BelviVo.UI;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer.Dialogs;
-using BelviVo.Zusatz;
-using QvxDraw;
-using SylaNor.World.Draw;
 
 namespace SylaNor.Maps.World.Draw
 {

@@ -1,8 +1,7 @@
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Device;
-using QvX.Geo;
-using QvX.Maps;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using BelviVo;
 using BelviVo.UI;
 using SylaNor.Maps.OTK;

@@ -2,12 +2,10 @@ using Eto.Forms;
 using Eto.Drawing;
 
 using LanraVia;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using BelviVo.UI;
 using BelviVo.UI.Controls;
-using SylaNor.Maps.World.Measure;
-using SylaNor.GeoQue;
 using QvLoc.Resources;
 
 namespace SylaNor.Maps.World.Draw

@@ -5,9 +5,8 @@ using OpenTK;
 using LanraVia;
 using Eto.Forms;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Maps;
-using QvXShared.Settings;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using SylaNor.Maps.World.Draw;
 using SylaNor.Maps.World.Shape;
 using static LanraVia.Localization.AppResources;
@@ -17,7 +16,6 @@ using BelviVo.UI;
 using static BelviVo.QvxApp;
 using BelviVo.UI.Icons;
 using static BelviVo.Helper;
-using QvX.Maps.ApiSettings;
 using BelviVo.UI.Maps;
 
 namespace SylaNor.Maps.World.Draw

@@ -3,15 +3,15 @@ using Eto.Drawing;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using QvX.Geo;
+using LanraVia.Geo;
 using LanraVia.Db;
 using BelviVo;
 using BelviVo.UI;
 using static LanraVia.QvxConstants;
 using BelviVo.UI.Maps;
-using QvX.Maps;
+using LanraVia.Maps;
 using LanraVia.Localization;
-using QvX.Dems;
+using LanraVia.Dems;
 using System.Threading.Tasks;
 using QvxItinero;
 

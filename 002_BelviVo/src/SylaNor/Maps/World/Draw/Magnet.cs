@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;
-using QvX.Maps;
-using QvX.Geo;
+using LanraVia.Maps;
+using LanraVia.Geo;
 
 namespace SylaNor.Maps.World.Draw
 {

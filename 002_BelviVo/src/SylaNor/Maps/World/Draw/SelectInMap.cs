@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using LanraVia.Db;
-using QvX.Geo;
-using QvX.Core;
+using LanraVia.Geo;
 using LanraVia.Localization;
 using BelviVo;
 using BelviVo.UI.Maps;
-using QvX.Maps;
+using LanraVia.Maps;
 using System.Threading.Tasks;
 using System.Linq;
 using Eto.Forms;

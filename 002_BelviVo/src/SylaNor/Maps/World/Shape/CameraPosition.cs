@@ -1,8 +1,8 @@
 using OpenTK;
 
 using LanraVia;
-using QvX.Geo;
-using QvX.Maps;
+using LanraVia.Geo;
+using LanraVia.Maps;
 using SylaNor.Maps.OTK;
 
 namespace SylaNor.Maps.World.Shape

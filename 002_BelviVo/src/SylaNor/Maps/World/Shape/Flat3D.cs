@@ -1,17 +1,11 @@
-using ErxWin.GPS;
-using ErxWin.Maps.Carto;
-using ErxWin.Log;
 using OpenTK;
-using QvX.Geo;
-using QvX.Geo.Units;
-using QvX.Maps;
+using LanraVia.Geo;
+using static LanraVia.Geo.Units;
+using LanraVia.Maps;
 using SylaNor.Maps.OTK;
 using QvxItinero;
-using SylaNor.Maps.World.Eye;
-using SylaNor.Maps.World.Textures;
 using System;
 using System.Runtime.CompilerServices;
-using static ErxWin.Maps.World.WorldGLRender;
 
 namespace SylaNor.Maps.World.Shape
 {

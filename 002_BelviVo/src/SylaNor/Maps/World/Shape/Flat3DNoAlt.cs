@@ -1,11 +1,8 @@
 using OpenTK;
 
 using LanraVia;
-using QvX.Geo;
-using QvX.Geo.Units;
-using QvX.Launcher.UI;
-using QvX.Math;
-using QvX.Tools;
+using LanraVia.Geo;
+using static LanraVia.Geo.Units;
 
 namespace SylaNor.Maps.World.Shape
 {

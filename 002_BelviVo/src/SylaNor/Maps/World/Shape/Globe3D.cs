@@ -1,7 +1,7 @@
 using OpenTK;
-using QvX.Geo;
-using QvX.Maps;
-using QvX.Tiles;
+using LanraVia.Geo;
+using LanraVia.Maps;
+using LanraVia.Tiles;
 using SylaNor.Maps.OTK;
 using System;
 using System.Linq;

@@ -1,0 +1,6 @@
+namespace BelviVo.Commands
+{
+    public static class ExecuteCommands
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Database
+{
+    public class DatabaseFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo
+{
+    public static class LanraviaApp
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Messaging
+{
+    public static class QvxTask
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Oem
+{
+    public class GeneralOem
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Properties
+{
+    public static class Resources
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Search
+{
+    public class SearchOptions
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Settings
+{
+    public interface ISettingsControl
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo
+{
+    public class TrackProzessor
+    {
+    }
+}

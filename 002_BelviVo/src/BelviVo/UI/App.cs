@@ -1,0 +1,6 @@
+namespace BelviVo.UI
+{
+    public static class App
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.UI
+{
+    public class BitmapX
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.UI
+{
+    public interface IControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelviVo.UI.Icons
+{
+    public enum IconSize
+    {
+        Normal
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelviVo.UI
+{
+    public enum MainWindowLayoutCenterMapOrDb
+    {
+        Map,
+        Db,
+        DbMap
+    }
+}

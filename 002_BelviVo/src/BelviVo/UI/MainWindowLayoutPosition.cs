@@ -1,0 +1,12 @@
+namespace BelviVo.UI
+{
+    public enum MainWindowLayoutPosition
+    {
+        CenterRight,
+        CenterLeft,
+        Left,
+        Right,
+        Bottom,
+        ExternalDefault
+    }
+}

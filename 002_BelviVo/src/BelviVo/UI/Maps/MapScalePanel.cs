@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Maps
+{
+    public class MapScalePanel
+    {
+    }
+}

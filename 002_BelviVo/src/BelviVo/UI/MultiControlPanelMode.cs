@@ -1,0 +1,12 @@
+namespace BelviVo.UI
+{
+    public enum MultiControlPanelMode
+    {
+        Tabbed,
+        TableVertical,
+        SplitterHorizontal,
+        TableHorizontal,
+        MultiControl,
+        SplitterVertical
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Shortcuts
+{
+    public class SaveKey
+    {
+    }
+}

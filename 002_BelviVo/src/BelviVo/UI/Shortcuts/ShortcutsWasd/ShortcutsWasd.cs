@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Shortcuts.ShortcutsWasd
+{
+    public static class ShortcutsWasd
+    {
+    }
+}

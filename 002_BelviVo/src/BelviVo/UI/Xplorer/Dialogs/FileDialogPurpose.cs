@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Xplorer.Dialogs
+{
+    public class FileDialogPurpose
+    {
+    }
+}

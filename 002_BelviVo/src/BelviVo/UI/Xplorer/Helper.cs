@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Xplorer
+{
+    public class Helper
+    {
+    }
+}

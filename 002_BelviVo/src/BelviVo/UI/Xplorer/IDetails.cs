@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Xplorer
+{
+    public interface IDetails
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.UI.Xplorer.Import
+{
+    public class ImportWizard
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviVo.Xplorer.Track
+{
+    public class TrackChartControl
+    {
+    }
+}

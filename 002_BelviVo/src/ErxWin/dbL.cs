@@ -1,0 +1,6 @@
+namespace ErxWin
+{
+    public enum dbL
+    {
+    }
+}

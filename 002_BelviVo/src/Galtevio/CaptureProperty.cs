@@ -1,0 +1,9 @@
+namespace Galtevio
+{
+    public enum CaptureProperty
+    {
+        ConvertRgb,
+        Fps,
+        FrameCount
+    }
+}

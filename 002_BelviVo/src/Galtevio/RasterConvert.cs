@@ -1,0 +1,6 @@
+namespace Galtevio
+{
+    public static class RasterConvert
+    {
+    }
+}

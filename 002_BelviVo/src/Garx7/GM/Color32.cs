@@ -1,0 +1,6 @@
+namespace Garx7.GM
+{
+    public struct Color32
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Icons
+{
+    public class PointerTrack
+    {
+    }
+}

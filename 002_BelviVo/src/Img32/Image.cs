@@ -1,0 +1,6 @@
+namespace Img32
+{
+    public class Image
+    {
+    }
+}

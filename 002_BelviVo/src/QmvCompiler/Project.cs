@@ -1,0 +1,6 @@
+namespace QmvCompiler
+{
+    public class Project
+    {
+    }
+}

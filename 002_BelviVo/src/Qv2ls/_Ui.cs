@@ -1,0 +1,9 @@
+namespace Qv2ls
+{
+    public class _Ui
+    {
+        public class UiToolbox
+        {
+        }
+    }
+}

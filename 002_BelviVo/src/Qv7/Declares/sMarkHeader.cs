@@ -1,0 +1,6 @@
+namespace Qv7.Declares
+{
+    public class sMarkHeader
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QvXApp
+{
+    public class OemConfig
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QvXLib
+{
+    public static class MapMarkEditForm
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QvxItinero
+{
+    public static class QmrTools
+    {
+    }
+}

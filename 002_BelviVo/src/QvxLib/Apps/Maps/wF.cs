@@ -1,0 +1,6 @@
+namespace QvxLib.Apps.Maps
+{
+    public static class wF
+    {
+    }
+}

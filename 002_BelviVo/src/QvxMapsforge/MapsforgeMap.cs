@@ -1,0 +1,6 @@
+namespace QvxMapsforge
+{
+    public class MapsforgeMap
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace QvxUserShared.User
+{
+    public enum ModuleActivationStatus
+    {
+        Activated,
+        Useless,
+        Available,
+        NotActivated
+    }
+}

@@ -1,0 +1,12 @@
+namespace QvxUserShared.User
+{
+    public enum ModuleUsageAllowed
+    {
+        Yes,
+        NoQvxLicense,
+        DeniedByActualVersion,
+        ModuleIsExpired,
+        NoLicenseForModuleFound,
+        NoLicenseFound
+    }
+}

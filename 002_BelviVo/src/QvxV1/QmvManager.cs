@@ -1,0 +1,6 @@
+namespace QvxV1
+{
+    public class QmvManager
+    {
+    }
+}

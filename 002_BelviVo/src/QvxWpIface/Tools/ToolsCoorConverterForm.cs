@@ -1,0 +1,6 @@
+namespace QvxWpIface.Tools
+{
+    public class ToolsCoorConverterForm
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SQLite
+{
+    public class TableItem
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Commands
+{
+    public class ScrollCursorIntoView
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor
+{
+    public class DashElementInfos
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Elevation
+{
+    public static class ElevationEio
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps
+{
+    public static class BMapSharpDraw
+    {
+    }
+}

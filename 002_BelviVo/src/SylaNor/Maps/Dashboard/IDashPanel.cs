@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Dashboard
+{
+    public class IDashPanel
+    {
+    }
+}

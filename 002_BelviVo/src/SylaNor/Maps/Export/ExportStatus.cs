@@ -1,0 +1,11 @@
+namespace SylaNor.Maps.Export
+{
+    public enum ExportStatus
+    {
+        Success,
+        Cancelled,
+        Preparing,
+        BeginExporting,
+        Error
+    }
+}

@@ -1,0 +1,11 @@
+namespace SylaNor.Maps.Export
+{
+    public enum ExportWhat
+    {
+        CurrentMapDetail,
+        SelectWithRectangle,
+        CurrentSelection,
+        MainmapExtents,
+        CurrentView
+    }
+}

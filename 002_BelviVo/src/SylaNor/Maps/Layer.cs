@@ -1,0 +1,6 @@
+namespace SylaNor.Maps
+{
+    public class Layer
+    {
+    }
+}

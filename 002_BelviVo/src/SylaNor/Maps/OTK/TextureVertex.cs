@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.OTK
+{
+    public class TextureVertex
+    {
+    }
+}

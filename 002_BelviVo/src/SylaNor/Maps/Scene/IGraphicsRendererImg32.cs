@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Scene
+{
+    public interface IGraphicsRendererImg32
+    {
+    }
+}

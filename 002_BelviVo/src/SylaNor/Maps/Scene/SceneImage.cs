@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Scene
+{
+    public class SceneImage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Source
+{
+    public interface IMapSource
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Source.OruxTracker
+{
+    public class OruxTrackerMap
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.Source.Sqlite
+{
+    public interface ISqliteMapType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SylaNor.Maps.Source
+{
+    public enum eMode
+    {
+        Cases,
+        Deaths,
+        Recovered
+    }
+}

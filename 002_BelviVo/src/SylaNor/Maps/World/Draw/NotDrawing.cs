@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.World.Draw
+{
+    public class NotDrawing
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace SylaNor.Maps.World.Draw
+{
+    public enum eDrawGroup
+    {
+        EditInMap,
+        EditInMap2
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.World
+{
+    public interface IRenderObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Maps.World.Shape
+{
+    public class ShapeMark
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Marks
+{
+    public class MarksDisplay
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SylaNor.Shader
+{
+    public interface IUpdate
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace UsLib
+{
+    public class Location
+    {
+    }
+}

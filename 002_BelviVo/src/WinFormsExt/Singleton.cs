@@ -1,0 +1,6 @@
+namespace WinFormsExt
+{
+    public class Singleton
+    {
+    }
+}

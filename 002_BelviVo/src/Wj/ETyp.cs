@@ -1,0 +1,7 @@
+namespace Wj
+{
+    public enum ETyp
+    {
+        IS_Erfahrungsschatz
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wj
+{
+    public class Fjo
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Wj
+{
+    public enum Meshmodes
+    {
+        GpuIncrementalTriangulationMesh
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wj
+{
+    public class V3C<T>
+    {
+    }
+}

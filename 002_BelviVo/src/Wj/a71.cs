@@ -1,0 +1,7 @@
+namespace Wj
+{
+    public enum a71
+    {
+        BasaJI
+    }
+}

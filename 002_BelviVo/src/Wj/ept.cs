@@ -1,0 +1,10 @@
+namespace Wj
+{
+    public enum ept
+    {
+        Vertical,
+        Horizontal,
+        Both,
+        FlipVertical
+    }
+}

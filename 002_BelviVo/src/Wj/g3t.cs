@@ -1,0 +1,6 @@
+namespace Wj
+{
+    public interface g3t
+    {
+    }
+}

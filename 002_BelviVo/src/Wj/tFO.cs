@@ -1,0 +1,12 @@
+namespace Wj
+{
+    public class tFO
+    {
+        public enum ebf
+        {
+            ButtonClick,
+            KXb,
+            MarksRemoved
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wj
+{
+    public class upC<T0,T1>
+    {
+    }
+}

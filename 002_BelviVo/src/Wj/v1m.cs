@@ -1,0 +1,6 @@
+namespace Wj
+{
+    public class v1m
+    {
+    }
+}

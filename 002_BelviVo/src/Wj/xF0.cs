@@ -1,0 +1,9 @@
+namespace Wj
+{
+    public enum xF0
+    {
+        Cdd,
+        NearestNeighbor,
+        aQk
+    }
+}

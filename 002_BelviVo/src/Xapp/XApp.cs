@@ -1,0 +1,6 @@
+namespace Xapp
+{
+    public class XApp
+    {
+    }
+}

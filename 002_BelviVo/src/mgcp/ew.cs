@@ -1,0 +1,6 @@
+namespace mgcp
+{
+    public class ew
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Bbx
+{
+    public class Beg
+    {
+    }
+}

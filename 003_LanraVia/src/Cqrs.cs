@@ -1,0 +1,9 @@
+namespace LanraVia
+{
+    public class Cqrs
+    {
+        public class QCommands
+        {
+        }
+    }
+}

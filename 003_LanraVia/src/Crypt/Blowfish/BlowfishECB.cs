@@ -1,0 +1,6 @@
+namespace LanraVia.Crypt.Blowfish
+{
+    public class BlowfishECB
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Db
+{
+    public enum AppPermission
+    {
+        WriteableDbs,
+        GpsSendReceive,
+        Print,
+        QvPhoto
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Db
+{
+    public static class Consts
+    {
+    }
+}

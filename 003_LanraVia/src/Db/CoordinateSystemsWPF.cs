@@ -1,0 +1,13 @@
+namespace LanraVia.Db
+{
+    public class CoordinateSystemsWPF
+    {
+        public class Coordinate
+        {
+        }
+
+        public class Rectangle
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanraVia.Db
+{
+    public class Countries
+    {
+        public class Country
+        {
+        }
+    }
+}

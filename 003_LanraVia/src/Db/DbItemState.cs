@@ -1,0 +1,17 @@
+namespace LanraVia.Db
+{
+    public enum DbItemState
+    {
+        Normal,
+        Open,
+        Error,
+        AccessDenied,
+        Close,
+        Closed,
+        Connection,
+        Loaded,
+        Missing,
+        NotConnected,
+        Unloaded
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanraVia.Db
+{
+    public enum DeleteMode
+    {
+        DeleteFile,
+        Normal,
+        Permanent,
+        RemoveAskForFiles,
+        RouteOnly,
+        Standard
+    }
+}

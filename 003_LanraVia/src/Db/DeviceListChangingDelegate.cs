@@ -1,0 +1,4 @@
+namespace LanraVia.Db
+{
+    public delegate void DeviceListChangingDelegate();
+}

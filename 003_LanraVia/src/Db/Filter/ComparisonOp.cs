@@ -1,0 +1,6 @@
+namespace LanraVia.Db.Filter
+{
+    public class ComparisonOp
+    {
+    }
+}

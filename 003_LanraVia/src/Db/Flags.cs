@@ -1,0 +1,10 @@
+using System;
+
+namespace LanraVia.Db
+{
+    [Flags]
+    public enum Flags
+    {
+        Selected = 1 << 0
+    }
+}

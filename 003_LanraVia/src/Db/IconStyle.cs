@@ -1,0 +1,9 @@
+namespace LanraVia.Db
+{
+    public class IconStyle
+    {
+        public class IconLink
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanraVia.Db
+{
+    public class Img32
+    {
+        public class Image
+        {
+        }
+    }
+}

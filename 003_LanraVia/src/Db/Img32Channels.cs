@@ -1,0 +1,7 @@
+namespace LanraVia.Db
+{
+    public enum Img32Channels
+    {
+        U8C4
+    }
+}

@@ -1,0 +1,15 @@
+namespace LanraVia.Db
+{
+    public enum Mode
+    {
+        NewRoute,
+        Download,
+        ExportMap,
+        NewDrawing,
+        NewTrack,
+        NewWps,
+        PrintMap,
+        Roundtrip,
+        Off
+    }
+}

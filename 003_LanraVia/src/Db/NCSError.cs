@@ -1,0 +1,7 @@
+namespace LanraVia.Db
+{
+    public enum NCSError
+    {
+        NCS_INCOMPATIBLE_COORDINATE_DATUM
+    }
+}

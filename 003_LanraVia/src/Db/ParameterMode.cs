@@ -1,0 +1,9 @@
+namespace LanraVia.Db
+{
+    public enum ParameterMode
+    {
+        All,
+        Datums,
+        Projections
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanraVia.Db
+{
+    public enum QuestionResult
+    {
+        Cancel,
+        Yes
+    }
+}

@@ -1,0 +1,15 @@
+namespace LanraVia.Db
+{
+    public class QvXTestData
+    {
+        public class SqliteContext
+        {
+            public class MyDatatabases
+            {
+                public class DbOperations
+                {
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanraVia.Db
+{
+    public class QvxUILight
+    {
+        public class Calc
+        {
+            public class Button
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Db.Statistic
+{
+    public interface IStatistic
+    {
+    }
+}

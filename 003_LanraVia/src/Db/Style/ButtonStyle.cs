@@ -1,0 +1,6 @@
+namespace LanraVia.Db.Style
+{
+    public class ButtonStyle
+    {
+    }
+}

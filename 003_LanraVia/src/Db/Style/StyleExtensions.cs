@@ -1,0 +1,6 @@
+namespace LanraVia.Db.Style
+{
+    public static class StyleExtensions
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Db
+{
+    public enum XAxisMode
+    {
+        Std,
+        DateTime,
+        Duration,
+        Time
+    }
+}

@@ -1,0 +1,13 @@
+namespace LanraVia.Db
+{
+    public enum YAxisMode
+    {
+        Altitude,
+        Cadence,
+        CumAltsDown,
+        CumAltsUp,
+        Heartrate,
+        Scale,
+        Speed
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Db
+{
+    public enum eAction
+    {
+        RENAME,
+        IGNORE,
+        MERGE,
+        REPLACE
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace LanraVia.Db
+{
+    [Flags]
+    public enum eFlags
+    {
+        DontRenderMarkLabel = 1 << 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraVia.Db
+{
+    public enum eListImportType
+    {
+        Paste
+    }
+}

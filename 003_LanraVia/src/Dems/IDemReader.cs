@@ -1,0 +1,6 @@
+namespace LanraVia.Dems
+{
+    public interface IDemReader
+    {
+    }
+}

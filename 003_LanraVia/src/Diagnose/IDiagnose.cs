@@ -1,0 +1,6 @@
+namespace LanraVia.Diagnose
+{
+    public interface IDiagnose
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Diagnose
+{
+    public static class SystemInfo
+    {
+    }
+}

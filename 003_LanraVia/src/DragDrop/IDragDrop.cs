@@ -1,0 +1,6 @@
+namespace LanraVia.DragDrop
+{
+    public interface IDragDrop
+    {
+    }
+}

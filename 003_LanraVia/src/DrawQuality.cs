@@ -1,0 +1,7 @@
+namespace LanraVia
+{
+    public enum DrawQuality
+    {
+        Best
+    }
+}

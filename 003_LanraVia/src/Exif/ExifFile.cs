@@ -1,0 +1,6 @@
+namespace LanraVia.Exif
+{
+    public class ExifFile
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Export
+{
+    public static class AlnoRo
+    {
+    }
+}

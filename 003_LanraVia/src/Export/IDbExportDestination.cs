@@ -1,0 +1,6 @@
+namespace LanraVia.Export
+{
+    public interface IDbExportDestination
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanraVia
+{
+    public enum Features
+    {
+        GpsSendReceive,
+        None
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraVia.Files
+{
+    public enum QvVersionType
+    {
+        OnlyQvNotEr
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Files
+{
+    public class Subtype
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanraVia.Geo
+{
+    public enum GeoPositionPermission
+    {
+        Denied,
+        Granted
+    }
+}

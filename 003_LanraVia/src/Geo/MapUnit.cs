@@ -1,0 +1,7 @@
+namespace LanraVia.Geo
+{
+    public enum MapUnit
+    {
+        web
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Geo.RTree
+{
+    public class RTreeOverlap
+    {
+    }
+}

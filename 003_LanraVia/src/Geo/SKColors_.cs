@@ -1,0 +1,8 @@
+namespace LanraVia.Geo
+{
+    public enum SKColors_
+    {
+        Black,
+        White
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Geo
+{
+    public class SameThreadLoopJobs<T>
+    {
+    }
+}

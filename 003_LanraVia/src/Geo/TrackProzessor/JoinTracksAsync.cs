@@ -1,0 +1,6 @@
+namespace LanraVia.Geo.TrackProzessor
+{
+    public class JoinTracksAsync
+    {
+    }
+}

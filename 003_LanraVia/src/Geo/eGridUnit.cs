@@ -1,0 +1,8 @@
+namespace LanraVia.Geo
+{
+    public enum eGridUnit
+    {
+        Degree,
+        Meter
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Gps.Fix
+{
+    public enum GpsOkFix
+    {
+    }
+}

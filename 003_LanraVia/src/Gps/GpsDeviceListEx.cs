@@ -1,0 +1,6 @@
+namespace LanraVia.Gps
+{
+    public class GpsDeviceListEx
+    {
+    }
+}

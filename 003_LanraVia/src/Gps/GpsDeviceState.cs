@@ -1,0 +1,7 @@
+namespace LanraVia.Gps
+{
+    public enum GpsDeviceState
+    {
+        Running
+    }
+}

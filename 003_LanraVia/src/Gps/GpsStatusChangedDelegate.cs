@@ -1,0 +1,4 @@
+namespace LanraVia.Gps
+{
+    public delegate void GpsStatusChangedDelegate(string a_0);
+}

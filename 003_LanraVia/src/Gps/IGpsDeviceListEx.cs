@@ -1,0 +1,6 @@
+namespace LanraVia.Gps
+{
+    public interface IGpsDeviceListEx<T0,T1>
+    {
+    }
+}

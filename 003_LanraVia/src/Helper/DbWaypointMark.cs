@@ -1,0 +1,6 @@
+namespace LanraVia.Helper
+{
+    public class DbWaypointMark
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia
+{
+    public interface IDestination
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanraVia.Import
+{
+    public class CsvImporter
+    {
+        public class Settings
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Live.Azure
+{
+    public class AzureRestClient
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanraVia.Live.Cloud
+{
+    public enum ConnectionStatus
+    {
+        Failed,
+        Connected,
+        Disconnected,
+        NotConnected,
+        Success,
+        Error
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Live.Cloud
+{
+    public interface ICloudServices
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Live.Cloud
+{
+    public enum Providers
+    {
+        DropBox,
+        FTP,
+        Ftp,
+        OneDrive
+    }
+}

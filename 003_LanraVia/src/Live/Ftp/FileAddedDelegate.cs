@@ -1,0 +1,4 @@
+namespace LanraVia.Live.Ftp
+{
+    public delegate void FileAddedDelegate();
+}

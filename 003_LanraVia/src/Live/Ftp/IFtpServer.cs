@@ -1,0 +1,6 @@
+namespace LanraVia.Live.Ftp
+{
+    public interface IFtpServer
+    {
+    }
+}

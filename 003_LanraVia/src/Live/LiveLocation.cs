@@ -1,0 +1,6 @@
+namespace LanraVia.Live
+{
+    public static class LiveLocation
+    {
+    }
+}

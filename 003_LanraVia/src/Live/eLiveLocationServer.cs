@@ -1,0 +1,10 @@
+namespace LanraVia.Live
+{
+    public enum eLiveLocationServer
+    {
+        instamapper,
+        locatr,
+        spotwalla,
+        vinetto
+    }
+}

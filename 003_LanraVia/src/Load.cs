@@ -1,0 +1,9 @@
+namespace LanraVia
+{
+    public class Load
+    {
+        public class QvxEndpoint
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Localization
+{
+    public class AppSwitches
+    {
+    }
+}

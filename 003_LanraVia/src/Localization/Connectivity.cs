@@ -1,0 +1,6 @@
+namespace LanraVia.Localization
+{
+    public static class Connectivity
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace LanraVia.Map
+{
+    public delegate void MapControlContentChangedDelegate();
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Map
+{
+    public class RouteMap
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Maps
+{
+    public interface INativeMapControl
+    {
+    }
+}

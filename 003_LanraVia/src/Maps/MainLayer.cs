@@ -1,0 +1,6 @@
+namespace LanraVia.Maps
+{
+    public class MainLayer
+    {
+    }
+}

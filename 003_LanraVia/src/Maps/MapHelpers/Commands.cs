@@ -1,0 +1,6 @@
+namespace LanraVia.Maps.MapHelpers
+{
+    public class Commands
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace LanraVia.Maps.Projection
+{
+    public enum CalMode
+    {
+        Projected,
+        BuiltIn,
+        GCP,
+        CalExtended,
+        Custom,
+        Proj,
+        ProjectionUsed,
+        Seven,
+        SheetNormal,
+        Simple
+    }
+}

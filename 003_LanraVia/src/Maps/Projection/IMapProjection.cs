@@ -1,0 +1,6 @@
+namespace LanraVia.Maps.Projection
+{
+    public interface IMapProjection
+    {
+    }
+}

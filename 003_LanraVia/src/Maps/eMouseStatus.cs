@@ -1,0 +1,38 @@
+namespace LanraVia.Maps
+{
+    public enum eMouseStatus
+    {
+        Down,
+        Move,
+        none,
+        UP,
+        Click,
+        DRAG,
+        DoubleClick,
+        LeftButtonPressed,
+        Rotate,
+        EVENT,
+        LEFT_UP,
+        LeftClick,
+        MENU,
+        Moving,
+        None,
+        RIGHT_UP,
+        RotateDrag,
+        RotateHorizontal,
+        RotateVertical,
+        TiltDrag,
+        Up,
+        UpOverPoint,
+        WHEEL,
+        bOnDragZoomArea,
+        drag,
+        dragx,
+        dragy,
+        mark,
+        pan,
+        pinch,
+        rightclick,
+        wheel
+    }
+}

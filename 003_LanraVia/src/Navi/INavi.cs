@@ -1,0 +1,6 @@
+namespace LanraVia.Navi
+{
+    public interface INavi
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Navi
+{
+    public static class NaviBing
+    {
+    }
+}

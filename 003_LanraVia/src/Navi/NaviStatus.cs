@@ -1,0 +1,6 @@
+namespace LanraVia.Navi
+{
+    public class NaviStatus
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace LanraVia.Navi
+{
+    public delegate void ParameterChangedDelegate(LanraVia.Navi.Profiles.Profile a_0);
+}

@@ -1,0 +1,12 @@
+namespace LanraVia.Navi.Profiles
+{
+    public enum ShopStatus
+    {
+        Imported,
+        Locked,
+        Ordered,
+        Payed,
+        Storno,
+        unknown
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Navi.Profiles
+{
+    public class Truck
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.NetDrop
+{
+    public class DropSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Packages
+{
+    public class PackageManager
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraVia.Packages
+{
+    public enum PackageServers
+    {
+        LocalServer
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanraVia.Packages
+{
+    public enum eNewPackageStatus
+    {
+        Downloaded,
+        Unknown
+    }
+}

@@ -1,0 +1,14 @@
+namespace LanraVia
+{
+    public static class PlatformDependant
+    {
+        public class HostApp
+        {
+        }
+
+        public enum OS
+        {
+            OS_Platform
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Pois
+{
+    public interface IPoiSource
+    {
+    }
+}

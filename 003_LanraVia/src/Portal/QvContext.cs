@@ -1,0 +1,9 @@
+namespace LanraVia.Portal
+{
+    public class QvContext
+    {
+        public class IFu
+        {
+        }
+    }
+}

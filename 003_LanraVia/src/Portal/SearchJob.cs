@@ -1,0 +1,6 @@
+namespace LanraVia.Portal
+{
+    public class SearchJob
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Portal.Weather
+{
+    public static class OpenWeather
+    {
+    }
+}

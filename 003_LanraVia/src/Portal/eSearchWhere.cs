@@ -1,0 +1,10 @@
+namespace LanraVia.Portal
+{
+    public enum eSearchWhere
+    {
+        LocalNetwork,
+        ALL_HARBOURS,
+        Advdb,
+        World
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanraVia
+{
+    public class PublicInterfaces
+    {
+        public class AppManagementBase
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraVia.Qmv
+{
+    public enum FontFace
+    {
+        HersheyDuplex
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Qmv
+{
+    public class Line
+    {
+    }
+}

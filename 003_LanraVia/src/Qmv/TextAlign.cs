@@ -1,0 +1,9 @@
+namespace LanraVia.Qmv
+{
+    public enum TextAlign
+    {
+        Left,
+        Right,
+        Center
+    }
+}

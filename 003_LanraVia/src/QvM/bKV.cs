@@ -1,0 +1,6 @@
+namespace LanraVia.QvM
+{
+    public class bKV
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.Rendering
+{
+    public interface IMapLayerWorld
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia
+{
+    public static class ReportProgress
+    {
+    }
+}

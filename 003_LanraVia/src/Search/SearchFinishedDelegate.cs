@@ -1,0 +1,4 @@
+namespace LanraVia.Search
+{
+    public delegate void SearchFinishedDelegate();
+}

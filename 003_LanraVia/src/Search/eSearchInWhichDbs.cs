@@ -1,0 +1,7 @@
+namespace LanraVia.Search
+{
+    public enum eSearchInWhichDbs
+    {
+        Default
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Search
+{
+    public enum eSearchInWhichDbsMappage
+    {
+        All,
+        CurrentMap,
+        Databases,
+        Loaded
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanraVia.Search
+{
+    public enum eSearchRegion
+    {
+        CurrentMap,
+        LocalInMap,
+        LocalWithRadius,
+        World
+    }
+}

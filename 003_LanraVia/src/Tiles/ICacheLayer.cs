@@ -1,0 +1,6 @@
+namespace LanraVia.Tiles
+{
+    public interface ICacheLayer
+    {
+    }
+}

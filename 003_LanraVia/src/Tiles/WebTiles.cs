@@ -1,0 +1,6 @@
+namespace LanraVia.Tiles
+{
+    public static class WebTiles
+    {
+    }
+}

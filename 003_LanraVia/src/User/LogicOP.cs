@@ -1,0 +1,7 @@
+namespace LanraVia.User
+{
+    public enum LogicOP
+    {
+        And
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanraVia.User
+{
+    public class MasterCodes
+    {
+        public class MasterResponseData
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace LanraVia.User
+{
+    public enum Promise
+    {
+        HTTP_addr,
+        resttonowsamdata
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraVia.User
+{
+    public class UserSessionResponse
+    {
+    }
+}

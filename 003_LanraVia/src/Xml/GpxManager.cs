@@ -1,0 +1,6 @@
+namespace LanraVia.Xml
+{
+    public class GpxManager
+    {
+    }
+}

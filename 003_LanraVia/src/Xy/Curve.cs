@@ -1,0 +1,6 @@
+namespace LanraVia.Xy
+{
+    public class Curve
+    {
+    }
+}
