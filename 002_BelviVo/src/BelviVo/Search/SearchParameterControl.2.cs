@@ -140,7 +140,7 @@ namespace BelviVo.Search
             _pickWhere = new OptionPicker<SearchParameter.eWhere>(AppResources.FindWhere, labelWidth, 130, 0) { Values = param.WherePickerOptions }.Apply(z => z.Visible = param.WherePickerOptionsVisible).Apply(x => x.Padding = new Padding(3));
             _pickWhere.OnNewValue += onWhereChanged;
 
-            _pickFilter = new FlagsPicker<SearchParameter.eFilter>(QvContext.SJ0.Q903(133740), labelWidth, 130) { Values = param.FilterPickerOptions }.Apply(z => z.Visible = param.FilterPickerOptionsVisible).Apply(x => x.Padding = new Padding(3));
+            _pickFilter = new FlagsPicker<SearchParameter.eFilter>(Wj.SJ0.Q903(133740), labelWidth, 130) { Values = param.FilterPickerOptions }.Apply(z => z.Visible = param.FilterPickerOptionsVisible).Apply(x => x.Padding = new Padding(3));
             _pickFilter.OnNewValue += onFilterChanged;
 
             _pickCategorie = new OptionPicker<Category>(AppResources.TextCategorie, labelWidth, 130, 0).Apply(z => z.Visible = false).Apply(x => x.Padding = new Padding(3));
@@ -153,9 +153,9 @@ namespace BelviVo.Search
 
             var searchButton = new QvContext.IFu
             {
-                Style = QvContext.SJ0.Q903(133756),
+                Style = Wj.SJ0.Q903(133756),
                 ToolTip = AppResources.TextSearch,
-                Image = (Image)IconFactory.J8p(QvContext.SJ0.Q903(134520), 0, 2)
+                Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(134520), 0, 2)
             };
             ((Control)searchButton).Size = EtoHelper.ButtomImageSize;
             _searchButton = searchButton;
@@ -189,14 +189,14 @@ namespace BelviVo.Search
 
             // The radius is created before Parameter is assigned, because the setter writes
             // _radius.Value and calls updateRadius.
-            _radius = new LabelNumericStepper(QvContext.SJ0.Q903(134532), param.RadiusMeter / 1000F, 0, 1000, 1, labelWidth, 50, QvContext.SJ0.Q903(134548), 1, null);
+            _radius = new LabelNumericStepper(Wj.SJ0.Q903(134532), param.RadiusMeter / 1000F, 0, 1000, 1, labelWidth, 50, Wj.SJ0.Q903(134548), 1, null);
 
             if (param != null)
             {
                 Parameter = param;
             }
 
-            var expander = new ExpanderEx(QvContext.SJ0.Q903(134556), false, true)
+            var expander = new ExpanderEx(Wj.SJ0.Q903(134556), false, true)
             {
                 Header = new Label { Text = AppResources.FindOptions },
                 Content = StandardLayouts.Y8T(new object[]
@@ -336,11 +336,11 @@ namespace BelviVo.Search
         {
             if (_pickWhere.SelectedItem == SearchParameter.eWhere.CurrentTable)
             {
-                _pickWhere.ToolTip = MultiSearchControl._currTableName ?? QvContext.SJ0.Q903(134588);
+                _pickWhere.ToolTip = MultiSearchControl._currTableName ?? Wj.SJ0.Q903(134588);
             }
             else if (_pickWhere.SelectedItem == SearchParameter.eWhere.CurrentDatabase)
             {
-                _pickWhere.ToolTip = MultiSearchControl._currDbName ?? QvContext.SJ0.Q903(134624);
+                _pickWhere.ToolTip = MultiSearchControl._currDbName ?? Wj.SJ0.Q903(134624);
             }
             else
             {
@@ -370,7 +370,7 @@ namespace BelviVo.Search
             // stands.
             if (_expander == null)
                 return;
-            (_expander.Header as Label).Text = _expander.Expanded ? AppResources.FindOptions : AppResources.FindOptions + QvContext.SJ0.Q903(1692) + getFilterTitle();
+            (_expander.Header as Label).Text = _expander.Expanded ? AppResources.FindOptions : AppResources.FindOptions + Wj.SJ0.Q903(1692) + getFilterTitle();
         }
 
         private void onCategoryChanged(Category category)

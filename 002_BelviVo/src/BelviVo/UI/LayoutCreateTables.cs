@@ -34,7 +34,7 @@ namespace BelviVo.UI
 				// soon.
 				res.Enabled = false;
 				
-				res.Checkbox.Text = res.Checkbox.Text.TogglePrefix(Initializer.Q903(6594), true);
+				res.Checkbox.Text = res.Checkbox.Text.TogglePrefix(SJ0.Q903(6594), true);
 			}
 			return res;
 		}

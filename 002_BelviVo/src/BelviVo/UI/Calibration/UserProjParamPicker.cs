@@ -38,7 +38,7 @@ namespace BelviVo.UI.Calibration
 
                 // The keys marked part, towgs84 and nadgrids get a fixed option list; no_defs gets
                 // a checkbox; every other key gets a free text box.
-                if (_kv.Key == BelviVo.Wj.SJ0.Q903(185292/*part*/) || _kv.Key == BelviVo.Wj.SJ0.Q903(185306/*towgs84*/) || _kv.Key == BelviVo.Wj.SJ0.Q903(185320/*nadgrids*/))
+                if (_kv.Key == Wj.SJ0.Q903(185292/*part*/) || _kv.Key == Wj.SJ0.Q903(185306/*towgs84*/) || _kv.Key == Wj.SJ0.Q903(185320/*nadgrids*/))
                 {
                     List<string> values = Proj4CSharp.Parameters.ParameterValuesList(_kvp.Key);
                     // A leading empty option lets the user pick nothing, which makes Value yield
@@ -50,7 +50,7 @@ namespace BelviVo.UI.Calibration
                     _stringPicker.OnNewValue += _stringPicker_OnNewValue;
                     Control = _stringPicker;
                 }
-                else if (_kv.Key == BelviVo.Wj.SJ0.Q903(185332/*no_defs*/))
+                else if (_kv.Key == Wj.SJ0.Q903(185332/*no_defs*/))
                 {
                     _boolPicker = new LabelCheckbox(_kvp.Key, w1, false);
                     _boolPicker.OnNewValue += _boolPicker_OnNewValue;
@@ -61,7 +61,7 @@ namespace BelviVo.UI.Calibration
                     _textBox = new LabelTextbox(_kvp.Key, _kvp.Value, w1, w3, false, true, hint);
                     // The proj key still gets a text box that holds its value but stays hidden,
                     // since the projection is chosen in the combo picker.
-                    _textBox.Visible = (_kv.Key == BelviVo.Wj.SJ0.Q903(28274/*proj*/)) ? false : true;
+                    _textBox.Visible = (_kv.Key == Wj.SJ0.Q903(28274/*proj*/)) ? false : true;
                     _textBox.OnNewValue += _textBox_OnNewValue;
                     Control = _textBox;
                 }
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Calibration
                         if (_stringPicker != null)
                         {
                             if (!string.IsNullOrEmpty(_stringPicker.SelectedItem))
-                                return _kv.Key + BelviVo.Wj.SJ0.Q903(19300/*=*/) + _stringPicker.SelectedItem;
+                                return _kv.Key + Wj.SJ0.Q903(19300/*=*/) + _stringPicker.SelectedItem;
                             else
                                 return "";
                         }
@@ -101,7 +101,7 @@ namespace BelviVo.UI.Calibration
                         else if (_textBox != null)
                         {
                             if (!string.IsNullOrWhiteSpace(_textBox.Text))
-                                return _kv.Key + BelviVo.Wj.SJ0.Q903(19300/*=*/) + _textBox.Text;
+                                return _kv.Key + Wj.SJ0.Q903(19300/*=*/) + _textBox.Text;
                             else
                                 return "";
                         }
@@ -198,7 +198,7 @@ namespace BelviVo.UI.Calibration
                 string sources = "";
 
                 foreach (var field in allfields)
-                    HelperX.AddToString(ref sources, BelviVo.Wj.SJ0.Q903(144068/* +*/), field.Value.Value);
+                    HelperX.AddToString(ref sources, Wj.SJ0.Q903(144068/* +*/), field.Value.Value);
 
                 string projsource = "";
 
@@ -220,7 +220,7 @@ namespace BelviVo.UI.Calibration
                     // which rebuilds and activates the fields the second loop fills.
                     foreach (var kvp in vals)
                     {
-                        if (kvp.Key == BelviVo.Wj.SJ0.Q903(28274/*proj*/))
+                        if (kvp.Key == Wj.SJ0.Q903(28274/*proj*/))
                             _projPicker.Value = new Projdef(kvp.Value);
                     }
 
@@ -246,11 +246,11 @@ namespace BelviVo.UI.Calibration
             try
             {
                 new LanraVia.Maps.Projection.Proj4(Value.Source);
-                Helper.Cfo(BelviVo.Wj.SJ0.Q903(144076), MessageBoxType.Information);
+                Helper.Cfo(Wj.SJ0.Q903(144076), MessageBoxType.Information);
             }
             catch (Exception ex)
             {
-                Helper.Cfo(BelviVo.Wj.SJ0.Q903(144116) + ex.Message, MessageBoxType.Warning);
+                Helper.Cfo(Wj.SJ0.Q903(144116) + ex.Message, MessageBoxType.Warning);
             }
         }
 
@@ -288,10 +288,10 @@ namespace BelviVo.UI.Calibration
             {
                 var proj = Proj4CSharp.Proj4CSharp.SplitParametersValues(Proj4CSharp.Parameters.AllProjectionsDatum.First().ProjParams);
 
-                _paramsStack.Items.Add(new Label() { Text = BelviVo.Wj.SJ0.Q903(144170/*remaining params:*/) });
+                _paramsStack.Items.Add(new Label() { Text = Wj.SJ0.Q903(144170/*remaining params:*/) });
                 foreach (var kvp in proj)
                 {
-                    if (kvp.Key == BelviVo.Wj.SJ0.Q903(28274/*proj*/))
+                    if (kvp.Key == Wj.SJ0.Q903(28274/*proj*/))
                         continue;
 
                     _paramsStack.Items.Add(ppp(kvp).Control);
@@ -315,7 +315,7 @@ namespace BelviVo.UI.Calibration
 
             var ppp = allfields[kvp.Key];
 
-            if (kvp.Key == BelviVo.Wj.SJ0.Q903(28274/*proj*/))
+            if (kvp.Key == Wj.SJ0.Q903(28274/*proj*/))
                 ppp.Value = kvp.Value;
 
             ppp.Active = true;

@@ -100,7 +100,7 @@ namespace SylaNor.Maps.World {
             }
 
             public override string ToString() {
-                return Draworder + Settings.Q903(902) + DebugLabel;
+                return Draworder + Wj.SJ0.Q903(902) + DebugLabel;
             }
         }
 
@@ -436,7 +436,7 @@ namespace SylaNor.Maps.World {
         }
 
         private SizeF getSymbolOffset(string symbol, float sizepixel) {
-            if (symbol.StartsWith(Settings.Q903(19306))) {
+            if (symbol.StartsWith(Wj.SJ0.Q903(19306))) {
                 // Offsets are given for a 128 pixel symbol and scaled to the actual size, e.g. a
                 // 64 px symbol is shifted by 10 and 25 pixels.
                 float divide = sizepixel / 128;
@@ -580,7 +580,7 @@ namespace SylaNor.Maps.World {
 
         public void lZo(string key) {
             // This key clears every mark instead of removing by key.
-            if (key == Settings.Q903(19344)) {
+            if (key == Wj.SJ0.Q903(19344)) {
                 wyQ();
                 _needVisibleCheck = true;
                 return;
@@ -615,12 +615,12 @@ namespace SylaNor.Maps.World {
 
             if (kartestills && poi.Mark is INotifyPropertyChanged) {
                 (poi.Mark as INotifyPropertyChanged).PropertyChanged += (s, e) => {
-                    if (e.PropertyName != Settings.Q903(176916))
+                    if (e.PropertyName != Wj.SJ0.Q903(176916))
                         return;
                     updateLocationWorld(mmposition);
                 };
                 (poi as INotifyPropertyChanged).PropertyChanged += (s, e) => {
-                    if (e.PropertyName != Settings.Q903(176940))
+                    if (e.PropertyName != Wj.SJ0.Q903(176940))
                         return;
                     mmposition.Visible = !(s as IMarkEx).Hidden;
                 };
@@ -847,9 +847,9 @@ namespace SylaNor.Maps.World {
 
             Py9();
 
-            shader_params.Add(new Tuple<string, object>(Settings.Q903(19364), Vector3.Zero));
-            shader_params.Add(new Tuple<string, object>(Settings.Q903(19392), Vector2.Zero));
-            shader_params.Add(new Tuple<string, object>(Settings.Q903(19422), Vector2.Zero));
+            shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19364), Vector3.Zero));
+            shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19392), Vector2.Zero));
+            shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19422), Vector2.Zero));
 
             _shader.cGw(shader_params);
 
@@ -874,7 +874,7 @@ namespace SylaNor.Maps.World {
                 // The last bound id is tracked so an unchanged texture is not bound again.
                 HelperOGL.KGE(item.Id, ref lastid);
 
-                _shader.RG2(Settings.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
+                _shader.RG2(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
 
                 if (item.Rotate) {
                     // Icons turn by the mark's course and labels by their angle plus 90 degrees,
@@ -884,10 +884,10 @@ namespace SylaNor.Maps.World {
                                  : item.Flag == TextureType.Label ? 90 + item.Angle - _mapControl.ViewDirection : 0;
                     Matrix2 mat = HelperOGL.LGC(id, item.SizePixel);
 
-                    _shader.RG2(Settings.Q903(19456), (object)mat);
+                    _shader.RG2(Wj.SJ0.Q903(19456), (object)mat);
                 }
                 else
-                    _shader.RG2(Settings.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
+                    _shader.RG2(Wj.SJ0.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
 
                 // Size and offset are sent as a fraction of the viewport times two; for a 64 px
                 // icon in a 1280 px wide view that is 0.1.
@@ -895,13 +895,13 @@ namespace SylaNor.Maps.World {
                 // Size and offset uniforms are set only when they differ from the previous
                 // texture's.
                 if (!size.Equals(item.SizePixel)) {
-                    _shader.RG2(Settings.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.RG2(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.SizePixel.Height / _vpRect.Height * HighDpiSupport));
                     size = item.SizePixel;
                 }
 
                 if (!offset.Equals(item.OffsetPixel)) {
-                    _shader.RG2(Settings.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.RG2(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.OffsetPixel.Height / _vpRect.Height * HighDpiSupport));
                     offset = item.OffsetPixel;
                 }
