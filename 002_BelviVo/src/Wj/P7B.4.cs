@@ -80,7 +80,7 @@ namespace Wj
 
         public static async Task<List<Uc>> GetClientSerials(int clientid)
         {
-            Uc[] serialnos2str = await P7B.VKA<Uc[]>(VH.H9G1("OBGIsOMqL+e16uqIeHN1kp633S-VZlO3IhYgkfTcZ9XTXKPsn9PcakDAtVYj6TY8"), vH.H9G1("FUtaxrirZmpBf8cPb26D7A=="));
+            Uc[] serialnos2str = await P7B.VKA<Uc[]>(VH.H9G1("OBGIsOMqL+e16uqIeHN1kp633S-VZlO3IhYgkfTcZ9XTXKPsn9PcakDAtVYj6TY8"), VH.H9G1("FUtaxrirZmpBf8cPb26D7A=="));
             l7I[] serialnos = await P7B.VKA<l7I[]>(VH.H9G1("ADCtWOKpHoikaS33JPk6sUiQecwUX6tgoELoMOsRMHc="), clientid.ToString());
 
             // The join keeps only records whose Id matches a DeviceId in the client's list,

@@ -7,7 +7,7 @@ using QvX.Bbx ;
 namespace Wj
 {
 
-	public class jjm
+	public partial class jjm
 	{
 
 		public delegate void XbI(SjY version);

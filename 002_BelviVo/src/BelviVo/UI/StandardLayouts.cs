@@ -3,7 +3,7 @@ namespace BelviVo.UI
   using Eto.Drawing;
   using Eto.Forms;
 
-  public class StandardLayouts
+  public partial class StandardLayouts
   {
     public static TableLayout BorderedLayout()
     {

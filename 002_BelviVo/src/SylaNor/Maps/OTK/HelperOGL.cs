@@ -227,6 +227,16 @@ namespace SylaNor.Maps.OTK
 			return pixelBits == 24 ? PixelInternalFormat.Rgb : PixelInternalFormat.Rgba;
 		}
 
+		public static PixelFormat jGJ(int pixelBits)
+		{
+			return GetPixelDataFormat(pixelBits);
+		}
+
+		public static PixelInternalFormat AGo(int pixelBits)
+		{
+			return GetPixelInternalFormat(pixelBits);
+		}
+
 		[M(MO.NoInlining)]
 		internal static void BindTexture(int texture, ref int boundTexture)
 		{
