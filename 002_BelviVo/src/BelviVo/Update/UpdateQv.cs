@@ -88,10 +88,10 @@ namespace BelviVo.Update
 			_txtReadme = new TextArea() { ReadOnly = true };
 			_txtReadme.BackgroundColor = SystemColors.Control;
 
-			_btnDownload = new Button() { Text = QvXApp.AppResources.DownloadUpdateButton, Enabled = false };
+			_btnDownload = new Button() { Text = AppResources.DownloadUpdateButton, Enabled = false };
 			_btnDownload.Click += BtnDownload_Click;
 
-			_btnUpdate = new Button() { Text = QvXApp.AppResources.InstallUpdateButton, Enabled = false };
+			_btnUpdate = new Button() { Text = AppResources.InstallUpdateButton, Enabled = false };
 			_btnUpdate.Click += BtnUpdate_Click;
 
 			_progress = new ReportProgressControl(true,true);

@@ -1,6 +1,7 @@
 using QvX.Files;
 using System.Collections.ObjectModel;
 using Eto.Forms;
+using LanraVia.Localization;
 
 namespace BelviVo.UI.Xplorer.Dialogs
 {
