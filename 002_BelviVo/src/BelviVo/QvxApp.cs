@@ -32,6 +32,7 @@ using BelviVo.Gps;
 using BelviVo.Live;
 using SylaNor.Maps.Source;
 using QvxItinero;
+using Wj;
 
 namespace BelviVo
 {

@@ -3,6 +3,7 @@ using QvX.User;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Wj;
 
 namespace Galtevio
 {
