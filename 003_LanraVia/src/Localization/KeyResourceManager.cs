@@ -5,18 +5,13 @@ namespace LanraVia.Localization
 {
     /// <summary>
     /// The resource manager of the resource classes. Their resource files are not part of the code,
-    /// so it holds no entry: each key is given back as its own text, and an object resource is null.
+    /// so it holds no entry: each key is given back as its own text.
     /// </summary>
     public class KeyResourceManager : ResourceManager
     {
         public override string GetString(string name, CultureInfo culture)
         {
             return name;
-        }
-
-        public override object GetObject(string name, CultureInfo culture)
-        {
-            return null;
         }
     }
 }

@@ -18,7 +18,6 @@ using QvX.GoogleMap;
 using QvX.Geo;
 using BelviVo.UI.Maps;
 using LanraVia.Db.Geometry;
-using QvXf4;
 using QvX.Data;
 using STime = System.Diagnostics.Stopwatch;
 using QvX.Utilities;
@@ -84,7 +83,7 @@ namespace BelviVo.Gps
         public async void OnGpsSettingChanged(string setting)
         {
             // Only the on-device setting is handled; any other setting name is ignored.
-            if (setting == QvXf4.Strings.Strings.OnDevice)
+            if (setting == Strings.OnDevice)
             {
                 // The track is only added or removed when a track log exists and a map instance is
                 // active.

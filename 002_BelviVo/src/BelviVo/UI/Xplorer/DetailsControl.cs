@@ -8,7 +8,6 @@ using QvX.Utils;
 using LanraVia.Db;
 using SimpleAuth.Utils;
 using LanraVia.Db.TableRecord;
-using BelviVo.Resources;
 using BelviVo.UI.Icons;
 using BelviVo.UI.Popups;
 using BelviVo.Settings;

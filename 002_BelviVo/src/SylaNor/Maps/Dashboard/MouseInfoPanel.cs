@@ -6,6 +6,7 @@ using SkiaSharp;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Wj;
+using Strings = BelviVo.UI.Strings;
 
 namespace SylaNor.Maps.Dashboard {
     /// <summary>
