@@ -3,6 +3,7 @@ using LanraVia.User;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Wj;
 
 namespace Wj
 {

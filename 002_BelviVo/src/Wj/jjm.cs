@@ -7,7 +7,7 @@ using LanraVia.Bbx ;
 namespace Wj
 {
 
-	public class jjm
+	public partial class jjm
 	{
 
 		public delegate void XbI(SjY version);
