@@ -1,6 +1,6 @@
 namespace LanraVia
 {
-    public class ALLOWEDSupport
+    public interface ALLOWEDSupport
     {
     }
 }

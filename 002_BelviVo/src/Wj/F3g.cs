@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class F3g
+    public interface F3g
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class G3P
+    public interface G3P
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class LwV
+    public interface LwV
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class h3n<T>
+    public interface h3n<T>
     {
     }
 }

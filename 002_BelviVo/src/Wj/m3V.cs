@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class m3V<T>
+    public interface m3V<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class tjC
+    public interface tjC
     {
     }
 }

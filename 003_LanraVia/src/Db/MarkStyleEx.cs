@@ -10,8 +10,14 @@ namespace LanraVia.Db
         {
         }
 
-        public static class WhichExtra
+        public enum WhichExtra
         {
+            Trail,
+            Break,
+            Direction,
+            Dot,
+            LabelLines,
+            Trp
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public class QvxLocalization
+    public interface QvxLocalization
     {
     }
 }

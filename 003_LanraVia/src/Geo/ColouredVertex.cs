@@ -1,6 +1,6 @@
 namespace LanraVia.Geo
 {
-    public class ColouredVertex
+    public struct ColouredVertex
     {
     }
 }

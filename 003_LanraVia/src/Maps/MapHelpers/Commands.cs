@@ -1,6 +1,20 @@
 namespace LanraVia.Maps.MapHelpers
 {
-    public class Commands
+    public enum Commands
     {
+        GetMapControl,
+        GetControl,
+        GetWorld,
+        ShowMarkInMap,
+        SetWorldmode,
+        ScrollCursorIntoView,
+        MapWizard,
+        IsWorldmode,
+        HasBaseMap,
+        GetMapForm,
+        GetMapControlQvX1,
+        GetDrawItems,
+        GetBase,
+        FindLayerControl
     }
 }

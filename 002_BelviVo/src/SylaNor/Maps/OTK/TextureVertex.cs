@@ -1,6 +1,6 @@
 namespace SylaNor.Maps.OTK
 {
-    public class TextureVertex
+    public struct TextureVertex
     {
     }
 }

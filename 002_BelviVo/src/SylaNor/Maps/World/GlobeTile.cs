@@ -24,9 +24,9 @@ namespace SylaNor.Maps.World
         internal LocationArea _area;
         private bool _dontNeedAnymore;
         private Dictionary<Layer,IGraphicsRendererImg32> _graphicsCache;
-        private Img32 _image;
-        private Img32 _cachedImage;
-        private List<Img32> _cachedImages;
+        private Img32.Image _image;
+        private Img32.Image _cachedImage;
+        private List<Img32.Image> _cachedImages;
         private int _textureId;
         private int _textureIdOld;
         private CancellationTokenSource _createTextureCancelTokenSource;
@@ -133,7 +133,7 @@ namespace SylaNor.Maps.World
             }
         }
 
-        private bool IsSameImages(List<Img32> a, List<Img32> b)
+        private bool IsSameImages(List<Img32.Image> a, List<Img32.Image> b)
         {
             // Null lists or different counts never match, so the first build always composes.
             if (a == null || b == null || a.Count != b.Count)
@@ -173,7 +173,7 @@ namespace SylaNor.Maps.World
                 var graphicscache = GetLayers(false);
 
 
-                List<Img32> cachedimages = new List<Img32>();
+                List<Img32.Image> cachedimages = new List<Img32.Image>();
 
                 foreach (var layer in graphicscache)
                 {
@@ -181,7 +181,7 @@ namespace SylaNor.Maps.World
                         return null;
 
                     var cachedtile =
-                        layer.TilePreparer.U1qU(Key) as Img32 ;
+                        layer.TilePreparer.U1qU(Key) as Img32.Image ;
 
                     if (cachedtile != null)
                         cachedimages.Add(cachedtile);
@@ -199,8 +199,8 @@ namespace SylaNor.Maps.World
                     // The target image is created only when at least one layer has a cached tile;
                     // with none, the result is null and BindTexture keeps the empty texture.
                     if (graphicrender.Image == null)
-                        graphicrender.Image = new Img32(mapsize.Width, mapsize.Height, Img32Channels.U8C4);
-                    ((Img32) graphicrender.Image).CopyFromOverlay(ci);
+                        graphicrender.Image = new Img32.Image(mapsize.Width, mapsize.Height, Img32Channels.U8C4);
+                    ((Img32.Image) graphicrender.Image).CopyFromOverlay(ci);
                 }
 
                 // Composite and source list are stored only when internal caches are enabled;
@@ -208,10 +208,10 @@ namespace SylaNor.Maps.World
                 if (QvxApp.Settings.Maps.TestDebug.UseInternalCaches)
                 {
                     _cachedImages = cachedimages;
-                    _cachedImage = (Img32) graphicrender.Image;
+                    _cachedImage = (Img32.Image) graphicrender.Image;
                 }
 
-                return (Img32) graphicrender.Image;
+                return (Img32.Image) graphicrender.Image;
             }, canceltoken).ContinueWith((task) =>
             {
                 // A cancelled build re-raises the flag so the next Render starts a fresh build;

@@ -1,6 +1,0 @@
-namespace SylaNor.Commands
-{
-    public class ScrollCursorIntoView
-    {
-    }
-}
