@@ -1,0 +1,6 @@
+namespace CrtImplementationDetails
+{
+    internal struct GcRootString
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrtImplementationDetails
+{
+    internal enum Progress
+    {
+        NotStarted
+    }
+}

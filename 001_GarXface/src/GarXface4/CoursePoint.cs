@@ -1,0 +1,9 @@
+namespace GarXface4
+{
+    internal struct CoursePoint
+    {
+        internal enum CoursePointTypes
+        {
+        }
+    }
+}

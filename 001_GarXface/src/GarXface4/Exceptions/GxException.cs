@@ -1,0 +1,6 @@
+namespace GarXface4.Exceptions
+{
+    internal struct GxException
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GarXface4
+{
+    internal struct GxObject
+    {
+    }
+}

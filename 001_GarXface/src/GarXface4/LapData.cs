@@ -1,0 +1,13 @@
+namespace GarXface4
+{
+    internal struct LapData
+    {
+        internal enum IntensityTypes
+        {
+        }
+
+        internal enum TriggerMethods
+        {
+        }
+    }
+}

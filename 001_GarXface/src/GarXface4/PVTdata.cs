@@ -1,0 +1,9 @@
+namespace GarXface4
+{
+    internal struct PVTdata
+    {
+        internal enum FixTypes
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LansaRioMessageLogger
+{
+    internal struct MsgLoggerDevice
+    {
+    }
+}

@@ -1,0 +1,3 @@
+internal struct __std_exception_data
+{
+}
