@@ -9,7 +9,7 @@ namespace GarXface
     /// Owns one native Gps object and, when they are set, a COM port device and a USB device, all
     /// released together in CleanUp.
     /// </summary>
-    unsafe public class Gps : IDisposable
+    unsafe public partial class Gps : IDisposable
     {
         EventHandlers.NotifyTotalHandler NotifyTotalEvent;
         EventHandlers.NotifyCurrentHandler NotifyCurrentEvent;

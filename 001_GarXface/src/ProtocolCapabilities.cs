@@ -29,6 +29,54 @@ namespace GarXface
             }
         }
 
+        unsafe public int WptProtocol
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_WptProtocol_get(m_pProtocolCapabilities);
+            }
+        }
+
+        unsafe public int WptDataType
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_WptDataType_get(m_pProtocolCapabilities);
+            }
+        }
+
+        unsafe public int RteProtocol
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_RteProtocol_get(m_pProtocolCapabilities);
+            }
+        }
+
+        unsafe public int RteDataType
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_RteDataType_get(m_pProtocolCapabilities);
+            }
+        }
+
+        unsafe public int TrkProtocol
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_TrkProtocol_get(m_pProtocolCapabilities);
+            }
+        }
+
+        unsafe public int PVTProtocol
+        {
+            get
+            {
+                return (int)Module1.GarXface4_ProtocolCapabilities_PVTProtocol_get(m_pProtocolCapabilities);
+            }
+        }
+
         #region IDisposable Members
 
         unsafe private void m_Dispose()

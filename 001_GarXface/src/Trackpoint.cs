@@ -5,7 +5,7 @@ namespace GarXface
     /// <summary>
     /// Managed wrapper over a native trackpoint, with the same ownership rule as Waypoint.
     /// </summary>
-    unsafe public class Trackpoint : IDisposable
+    unsafe public partial class Trackpoint : IDisposable
     {
         #region Attributes
 

@@ -7,7 +7,7 @@ namespace GarXface
     /// Managed wrapper over a native waypoint. It frees the native object only when this wrapper
     /// made it itself; wrappers made over list entries leave the entry to its list.
     /// </summary>
-    unsafe public class Waypoint : ICloneable, IDisposable
+    unsafe public partial class Waypoint : ICloneable, IDisposable
     {
         #region Constants
 

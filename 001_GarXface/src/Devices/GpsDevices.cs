@@ -83,6 +83,11 @@ namespace GarXface.Devices
     {
         GarXface4.GpsUsbDevice* m_pDevice;
         //------------------------------------------------------------
+        public GpsUsbDevice(string DeviceName)
+        {
+            Initialize(DeviceName, false);
+        }
+        //------------------------------------------------------------
         void
         CleanUp()
         {

@@ -19,16 +19,15 @@ namespace GarXface.Math
         #region Static Boilerplate methods
 
         /// <summary>
-        /// The device time is turned into a time_t value first and then into a DateTime, which is
-        /// returned boxed as a ValueType.
+        /// The device time is turned into a time_t value first and then into a local DateTime.
         /// </summary>
-        public static ValueType GarminTimeToDateTime(UInt32 WeekNumberDays, double TimeOfWeek, UInt32 LeapSeconds)
+        public static DateTime GarminTimeToDateTime(UInt32 WeekNumberDays, double TimeOfWeek, UInt32 LeapSeconds)
         {
             return Module1.DateTime_From_time_t(
                 Module1.rz(WeekNumberDays, TimeOfWeek, LeapSeconds, true));
         }
 
-        public static ValueType GarminTimeToDateTime(UInt32 GarminTime)
+        public static DateTime GarminTimeToDateTime(UInt32 GarminTime)
         {
             return Module1.DateTime_From_time_t(
                 Module1.rz(GarminTime));

@@ -1,0 +1,68 @@
+namespace GarXface
+{
+    /// <summary>
+    /// Position, altitude and depth. Module1.cs has no waypoint natives for them but the natives
+    /// of the native Location (a position, two heights and a time), which the native waypoint is;
+    /// they are reached by a cast.
+    /// </summary>
+    unsafe public partial class Waypoint
+    {
+        #region Position
+
+        /// <summary>
+        /// Semicircles.
+        /// </summary>
+        public int Latitude
+        {
+            get
+            {
+                return Module1.kp(Module1.GarXface4_RunData_LocationClass_GetLocation((GarXface4.Location*)m_pWpt));
+            }
+            set
+            {
+                Module1.kr(Module1.GarXface4_RunData_LocationClass_GetLocation((GarXface4.Location*)m_pWpt), value);
+            }
+        }
+
+        /// <summary>
+        /// Semicircles.
+        /// </summary>
+        public int Longitude
+        {
+            get
+            {
+                return Module1.kq(Module1.GarXface4_RunData_LocationClass_GetLocation((GarXface4.Location*)m_pWpt));
+            }
+            set
+            {
+                Module1.ks(Module1.GarXface4_RunData_LocationClass_GetLocation((GarXface4.Location*)m_pWpt), value);
+            }
+        }
+
+        public float Altitude
+        {
+            get
+            {
+                return Module1.GarXface4_RunData_LocationClass_Altitude_get((GarXface4.Location*)m_pWpt);
+            }
+            set
+            {
+                Module1.GarXface4_RunData_LocationClass_Altitude_set((GarXface4.Location*)m_pWpt, value);
+            }
+        }
+
+        public float Depth
+        {
+            get
+            {
+                return Module1.GarXface4_RunData_LocationClass_Elevation_get((GarXface4.Location*)m_pWpt);
+            }
+            set
+            {
+                Module1.GarXface4_RunData_LocationClass_Elevation_set((GarXface4.Location*)m_pWpt, value);
+            }
+        }
+
+        #endregion
+    }
+}
