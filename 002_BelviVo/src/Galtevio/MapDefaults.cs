@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
-using GarXface4Net;
 using System.Device;
 using System.Device.Location;
 using System.Net.Http;

@@ -6,8 +6,6 @@ using LanraVia.Db;
 using LanraVia.Db.Style;
 using QvX.Geo;
 
-using GarXface4Net;
-
 using BelviVo.Native;
 using BelviVo.Settings;
 using BelviVo.UI;

@@ -1,4 +1,3 @@
-using GarXface4Net;
 using QvWpd;
 using LanraVia;
 using LanraVia.Db;

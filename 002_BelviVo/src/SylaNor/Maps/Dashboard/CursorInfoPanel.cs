@@ -1,4 +1,3 @@
-using GarXface4Net;
 using LanraVia;
 using LanraVia.Db;
 using QvX.Geo;

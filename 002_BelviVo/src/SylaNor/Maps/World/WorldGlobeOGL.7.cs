@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using LanraVia.Db;
 using BelviVo.UI.Maps;
 using VectorTileRenderer.Style;
-using GarXface4Net;
 using System.Drawing.Imaging;
 using eto = Eto.Drawing;
 using Eto.Forms;
