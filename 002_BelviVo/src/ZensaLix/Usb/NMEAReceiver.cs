@@ -302,7 +302,7 @@ namespace ZensaLix.Usb
                                     {
                                         string stringoutput = serial.ReadLine();
 
-                                        var coordinate = GarXface.ExtractNmeaGpsInfo(stringoutput);
+                                        var coordinate = LanraVia.Gps.NMEA.ExtractNmeaGpsInfo(stringoutput);
                                         if (coordinate != null)
                                         {
                                             // A year of 1 is DateTime's default value, meaning the
