@@ -15,7 +15,6 @@ using Point = Eto.Drawing.Point;
 using Eto.Forms;
 using Eto.Drawing;
 using static LanraVia.Db.EnumsConsts;
-using BelviVo.UI.Resources;
 using LanraVia;
 
 namespace QvxPhotos

@@ -22,7 +22,7 @@ namespace Wj
 	/// </summary>
 	public class IFs: TableLayout, IPresenterExtra
 	{
-		public IFs( ButtonWithProgress bt, Action<Module, bool> toggle)
+		public IFs( ButtonWithProgress bt, Action<Uc, bool> toggle)
 		{
 			_toggle = toggle;
 			list = new ListPresenter( default(LanraVia.Db.SelectionCreator), this, null, false, false, false, SortColumnChanged, OnCellFormatting );
@@ -110,7 +110,7 @@ namespace Wj
 			/// the toggle callback, and a Module1 snapshot, which the grid columns bind to by
 			/// property name.
 			/// </summary>
-			public ModulesTreeGridItem(Module module) : base(null)
+			public ModulesTreeGridItem(Uc module) : base(null)
 			{
 				this.Module1 = new Module1( module );
 
@@ -123,7 +123,7 @@ namespace Wj
 				private set { _module = value; }
 			}
 
-			public Module Module { get; private set; }
+			public Uc Module { get; private set; }
 
 		}
 
@@ -152,7 +152,7 @@ namespace Wj
 			string _activationStatusAsString;
 			string _orderStatusAsString;
 
-			public Module1( Module m )
+			public Module1( Uc m )
 			{
 				this.Name = m.Name;
 				this.QvArticleNo = m.QvArticleNo;
@@ -410,11 +410,11 @@ namespace Wj
 			if (_currentSortingColumn == null)
 				_currentSortingColumn = list.jja(4);
 
-			IEnumerable<Module> mods;
+			IEnumerable<Uc> mods;
 			if( _currentSortingColumn == null )
 				mods = modules;
 			else
-				mods = ( _currentSortingColumn as PresenterGridColumn ).Q95a<Module>( modules );
+				mods = ( _currentSortingColumn as PresenterGridColumn ).Q95a<Uc>( modules );
 
 			// Rows are created lazily, but the collection constructor enumerates them once, so
 			// each refresh builds a fresh set of items.
@@ -423,7 +423,7 @@ namespace Wj
 			list.DataStore = new TreeGridItemCollection( ite );
 		}
 
-		private readonly Action<Module, bool> _toggle;
+		private readonly Action<Uc, bool> _toggle;
 
 		private ListPresenter list;
 		private GridColumn _currentSortingColumn;

@@ -1,6 +1,8 @@
 namespace Wj
 {
-    public class IbG
+    public enum IbG
     {
+        Interleaved,
+        Planar
     }
 }

@@ -50,14 +50,6 @@ namespace Wj
 			this.PWf.Text = (((HFA)BelviVo.QvxApp.AccountManager).jbM().Verified ? "" : AppResources.AccountVerifyHint1);
 		}
 
-		internal void OnBusyChanged(bool busy)
-		{
-			if (!busy)
-			{
-				this.lWH();
-			}
-		}
-
 		private async void OnSendSingleClick(object sender, EventArgs e)
 		{
 			try

@@ -1,6 +1,8 @@
 namespace Wj
 {
-    public class fbP
+    public enum fbP
     {
+        TopLeft,
+        BottomLeft
     }
 }

@@ -1,6 +1,8 @@
 namespace Wj
 {
-    public class sF8
+    public enum sF8
     {
+        Linear,
+        FillOutliers
     }
 }

@@ -1,6 +1,9 @@
 namespace Wj
 {
-    public class v1m
+    public enum v1m
     {
+        Unchanged,
+        Color,
+        Grayscale
     }
 }

@@ -1,6 +1,12 @@
 namespace Wj
 {
-    public class xFt
+    public enum xFt
     {
+        Default,
+        Auto,
+        Linear,
+        Cubic,
+        Area,
+        HighQuality
     }
 }

@@ -1,6 +1,7 @@
 namespace Wj
 {
-    public class zFP
+    public enum zFP
     {
+        HersheyDuplex
     }
 }

@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public class CommandManagerShared
+    public interface CommandManagerShared
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public class MarkvasCommandManager
+    public interface MarkvasCommandManager
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public class ObservableVariable
+    public interface ObservableVariable
     {
     }
 }

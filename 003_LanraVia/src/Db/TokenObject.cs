@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public class TokenObject
+    public interface TokenObject
     {
     }
 }

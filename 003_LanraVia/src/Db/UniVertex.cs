@@ -1,6 +1,6 @@
 namespace LanraVia.Db
 {
-    public struct UniVertex
+    public struct UniVertex : SylaNor.Shader.IUpdate
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace LanraVia.Geo
 {
-    public struct ColouredVertex
+    public struct ColouredVertex : SylaNor.Shader.IUpdate
     {
     }
 }

@@ -44,7 +44,7 @@ namespace BelviVo.Gps
         [MethodImpl(MethodImplOptions.NoInlining)]
         static object GetXplorerManager()
         {
-            return LanraviaApp.XplorerManager;
+            return QvxApp.XplorerManager;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         static object GetInfoDialogs(XplorerManager xplorerManager)
@@ -110,7 +110,7 @@ namespace BelviVo.Gps
         {
             try
             {
-                var wp = LanraviaApp.MapsManager.Active._mapControlQvm3.CursorLocation.ToWp("Navigation end");
+                var wp = QvxApp.MapsManager.Active._mapControlQvm3.CursorLocation.ToWp("Navigation end");
                 // The target waypoint gets the MyLocation default style before guidance starts.
                 DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.MyLocation, wp);
                 await NaviManagerCreate.NavigateTo(new WaypointEx(wp, null), false);
@@ -125,7 +125,7 @@ namespace BelviVo.Gps
             try
             {
                 // Only the first marked item of the selection becomes the target.
-                await NaviManagerCreate.NavigateTo(LanraviaApp.CommandManager.Selection.MarkExFirstItem, false);
+                await NaviManagerCreate.NavigateTo(QvxApp.CommandManager.Selection.MarkExFirstItem, false);
             }
             catch (Exception)
             {
@@ -155,7 +155,7 @@ namespace BelviVo.Gps
                     _runLoopFlags = RunLoopFlags.UpdateUI;
                     // The stored position is cleared on every open map, not just the active one,
                     // so no map keeps showing a stale location.
-                    foreach (var mapControl in LanraviaApp.MapsManager)
+                    foreach (var mapControl in QvxApp.MapsManager)
                         mapControl._mapControlQvm3.MyLocation = null;
                 }
 

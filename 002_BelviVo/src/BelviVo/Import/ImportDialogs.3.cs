@@ -14,12 +14,6 @@ namespace BelviVo.Import
 {
     public partial class ImportDialogs
     {
-        public DialogEx dialog;
-        public BelviVo.UI.ReportProgressControl progress;
-        public List<CheckBox> chkAll;
-        public string startfolder;
-        public TextBoxReadonly txtResults;
-        public List<string> _files;
 
         /// <summary>
         /// Runs as async void from the UI, so an exception outside the per-type try block is not

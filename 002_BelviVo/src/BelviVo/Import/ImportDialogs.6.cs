@@ -44,7 +44,7 @@ namespace BelviVo.Import
         /// </summary>
         public static async Task AdvancedImport_Dialog()
         {
-            var advanced = new MigrationAdvancedDialog();
+            var advanced = new ImportDialogs();
             advanced.dialog = null;
             string title = AppResources.Migrate1;
             string intro = AppResources.Migrate2;

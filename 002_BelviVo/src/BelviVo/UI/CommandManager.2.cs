@@ -216,49 +216,6 @@ namespace BelviVo.UI
             });
         }
 
-        public async Task UpdateAfterChange(Selection selection, Control control, WhatsChanging whatschanging)
-        {
-            Action<PropertyGrid> action = delegate (PropertyGrid a) { a.UpdateAfterChange(selection, control); };
-
-            // Listeners are notified one at a time on the thread pool, each awaited before the
-            // next. A listener that throws aborts the rest of the update.
-            foreach (IMessageListener item in _moreUpdater)
-            {
-                await Task.Run(() => item.OnNotification(UpdateNotificationType.Changed, selection, control, whatschanging));
-            }
-
-            // When the list explorer's tree shows the layer structure as a property grid only, and
-            // basic changes apply to all selected data, only the property grid is refreshed. The
-            // listeners above have already been notified, and the tree, map and editor are
-            // skipped.
-            if ((((IPropertyGridSyncer)AllControls<XplorWithListView>.ActiveInstance)?.TreeParent._ViewforLayerStructure.Equals((object)eControlType.PropertyGridOnly) ?? false) && AppSettings.CurrentSettings.ApplyBasicChangesToAllSelectedData)
-            {
-                action(AllControls<PropertyGrid>.ActiveInstance);
-
-                return;
-            }
-
-            await (AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterChange(selection, control, whatschanging));
-
-            // A pure visibility change leaves properties untouched, so the property grid is not
-            // rebuilt for it.
-            if (whatschanging != WhatsChanging.Visibility)
-            {
-                await (AllControls<PropertyGrid>.Instances.ActiveInstance?.UpdateAfterChange(selection, control));
-            }
-
-            AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterChange(selection, control);
-
-            AllControls<MarkEditControl>.ActiveInstance?.UpdateAfterChange(selection, control);
-        }
-
-        public async Task UpdateAfterNew(Selection selection, bool selectionisparentofnewdata)
-        {
-            await (AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterNew(selection, selectionisparentofnewdata));
-
-            AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterNew(selection);
-        }
-
         public async Task UpdateAfterUnitsChange()
         {
             await AllControls<PropertyGrid>.Instances.UpdateAfterUnitsChange();

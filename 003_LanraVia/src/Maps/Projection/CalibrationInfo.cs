@@ -2,5 +2,8 @@ namespace LanraVia.Maps.Projection
 {
     public class CalibrationInfo
     {
+        public class CalibrationPoint
+        {
+        }
     }
 }

@@ -91,10 +91,6 @@ namespace BelviVo.UI.Xplorer
         #endregion
 
         #region Properties
-        LanraVia.Db.Selection _selection {
-            get { return iwj; }
-            set { iwj = value; }
-        }
         #endregion
         public async Task<bool> auK ( LanraVia.Db.Selection a, Control b = null ) {
             ContextMenu c = _list.ContextMenu;

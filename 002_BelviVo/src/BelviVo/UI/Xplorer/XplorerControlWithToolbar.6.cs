@@ -80,7 +80,7 @@ namespace BelviVo.UI.Xplorer {
         /// list redraw below still runs unless a new mark comes from the tree with selectparent
         /// true.
         /// </summary>
-        protected virtual async Task UpdateAfterNew(Selection selection, bool selectparent = false) {
+        public virtual async Task UpdateAfterNew(Selection selection, bool selectparent = false) {
             // select the created/modified in Tree and List AKA TreeGrid
             if (selection.IsNewMark && selectparent == false) {
                 // we can't really change selection in tree, but we can reveal correct list by clicking on markex first

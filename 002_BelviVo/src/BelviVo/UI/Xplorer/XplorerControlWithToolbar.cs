@@ -208,12 +208,6 @@ namespace BelviVo.UI.Xplorer
             }
         }
 
-        public async System.Threading.Tasks.Task UpdateAfterNew(Selection selection,bool selectionisparentofnewdata)          
-        {
-             ListControl.SubForm.UpdateAfterNew(selection, selectionisparentofnewdata);
-             DetailsControl.UpdateAfterNew(selection, selectionisparentofnewdata);                     
-        }
-
         public async System.Threading.Tasks.Task UpdateAfterUnitsChange()
         {
             DetailsControl.UpdateAfterUnitsChange();

@@ -1,6 +1,6 @@
 namespace SylaNor.Maps.OTK
 {
-    public struct TextureVertex
+    public struct TextureVertex : SylaNor.Shader.IUpdate
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace SylaNor.Maps.OTK
 {
-    public struct TextureVertexNormal
+    public struct TextureVertexNormal : SylaNor.Shader.IUpdate
     {
     }
 }

@@ -19,6 +19,7 @@ using SylaNor.Maps.Export;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.Scene;
 using SylaNor.Maps.World.Shape;
+using System.Drawing;
 
 namespace SylaNor.Maps.World {
     public partial class MapmarksRendererWorld : IRenderObject {

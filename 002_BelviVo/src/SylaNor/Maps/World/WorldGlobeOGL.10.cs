@@ -15,7 +15,6 @@ using LanraVia.Geo;
 using LanraVia.Tiles;
 using BelviVo;
 using BelviVo.UI;
-using SylaNor.Commands;
 using SylaNor.Maps.Export;
 using QvxMouseUi = SylaNor.Maps.QvxMouse;
 using static SylaNor.Maps.World.WorldGlobe;

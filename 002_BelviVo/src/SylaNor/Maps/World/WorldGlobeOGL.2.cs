@@ -69,12 +69,6 @@ namespace SylaNor.Maps.World
             }
         }
 
-        private void ClearRenderObjects()
-        {
-            foreach (var layer in Layer)
-                RenderObjectTools.Clear(layer.RenderObjectsWorld);
-        }
-
         public Coordinate Center
         {
             get { return _camGeo; }

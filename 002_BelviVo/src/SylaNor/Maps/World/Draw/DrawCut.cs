@@ -109,26 +109,26 @@ namespace SylaNor.Maps.World.Draw
               if (rx == null) return false;
               CursorName = (string)Wj.SJ0.Q903(19690);
               // Undo snapshot of the parent is taken before the cut changes it.
-              LanraviaApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
               neu = (IMarkEx)TrackProzessor.Cut(rx, _cutObject.Mark as RouteWaypoint);
-              await LanraviaApp.CommandManager.l2n(x, _manager.ReportProgress, true);
-              await LanraviaApp.CommandManager.l2n(neu, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.l2n(x, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.l2n(neu, _manager.ReportProgress, true);
               }
             else if (_cutObject is TrackpointEx && x is TrackEx tx)
               {
               CursorName = (string)Wj.SJ0.Q903(19690);
-              LanraviaApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
               neu = TrackProzessor.Cut(tx, _cutObject.Mark as Trackpoint);
-              LanraviaApp.CommandManager.A2S(x, false, true);
+              QvxApp.CommandManager.A2S(x, false, true);
               }
             else return false;
 
             // The new part is saved before it is shown and given its own undo entry, so undo
             // refers to a stored element.
             neu.Save(true);
-            LanraviaApp.MapsManager.Active.l8z(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
-            LanraviaApp.UndoManager.KwF(neu, WhatsChanging.element);
-            await LanraviaApp.CommandManager.UpdateAfterNew(new Selection(neu), false);
+            QvxApp.MapsManager.Active.l8z(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+            QvxApp.UndoManager.KwF(neu, WhatsChanging.element);
+            await QvxApp.CommandManager.UpdateAfterNew(new Selection(neu), false);
             // Cursor returns to scissors after every completed cut.
             CursorName = _defaultCursor;
             return true;

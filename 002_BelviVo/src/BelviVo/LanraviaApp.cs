@@ -1,6 +1,0 @@
-namespace BelviVo
-{
-    public static class LanraviaApp
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace BelviVo
-{
-    public class TrackProzessor
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace ErxWin
-{
-    public enum dbL
-    {
-    }
-}

@@ -1,0 +1,7 @@
+namespace Wj
+{
+    public enum iFS
+    {
+        Float = 5
+    }
+}

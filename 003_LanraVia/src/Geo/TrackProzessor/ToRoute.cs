@@ -1,6 +1,0 @@
-namespace LanraVia.Geo.TrackProzessor
-{
-    public class ToRoute
-    {
-    }
-}
