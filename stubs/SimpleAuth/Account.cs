@@ -1,0 +1,7 @@
+// Replacement for Account of SimpleAuth: the signed-in account a sign-in hands back.
+namespace SimpleAuth
+{
+    public class Account
+    {
+    }
+}
