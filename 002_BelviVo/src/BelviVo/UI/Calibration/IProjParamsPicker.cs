@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Eto.Forms;
-using Proj4CSharp.Parameters;
+using static Proj4CSharp.Parameters;
 using LanraVia;
 using LanraVia.Db;
 
