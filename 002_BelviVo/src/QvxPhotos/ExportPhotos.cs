@@ -131,7 +131,6 @@ namespace QvxPhotos
       {
         Size = new Eto.Drawing.Size(350, 350)
       };
-      dialog.Initialize();
 
       await dialog.ShowModalAsync();
     }

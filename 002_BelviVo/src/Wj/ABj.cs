@@ -465,8 +465,8 @@ namespace Wj
 
 			GL.BindTexture(TextureTarget.Texture2D, texture);
 			float anisotropy;
-			GL.GetFloat(GetPName.MaxTextureMaxAnisotropyExt, out anisotropy);
-			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMaxAnisotropyExt, anisotropy);
+			GL.GetFloat((GetPName)ExtTextureFilterAnisotropic.MaxTextureMaxAnisotropyExt, out anisotropy);
+			GL.TexParameter(TextureTarget.Texture2D, (TextureParameterName)ExtTextureFilterAnisotropic.TextureMaxAnisotropyExt, anisotropy);
 			var filter = !linearFilter ? (int) TextureMagFilter.Nearest : (int) TextureMagFilter.Linear;
 			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, filter);
 			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, filter);

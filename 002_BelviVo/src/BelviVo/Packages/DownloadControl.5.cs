@@ -93,7 +93,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 		if( mdevargs.Buttons != MouseButtons.Alternate )	return;
 
 		var currentlistitem = _list.SelectedItem as ListPresenterItem;
-		var menuitems = new Eto.Forms.MenuItemCollection();
+		var menuitems = new System.Collections.Generic.List<Eto.Forms.MenuItem>();
 
 		if( currentlistitem == null )	return;
 

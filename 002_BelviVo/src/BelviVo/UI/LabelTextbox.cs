@@ -136,7 +136,7 @@ namespace BelviVo.UI
                     };
                 };
 
-                t.AutoSelectMode = AutoSelectMode.Word;
+                t.AutoSelectMode = AutoSelectMode.OnFocus;
             };
         }
     }

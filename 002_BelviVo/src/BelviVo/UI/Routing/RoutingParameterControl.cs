@@ -311,7 +311,7 @@ namespace BelviVo.UI.Routing
 
                     if (LanraVia.Navi.RouterDbFactory.CheckDeleteOldQmr(out deleteQuestion))
                     {
-                        if (Helper.Ifq(deleteQuestion, null, MessageBoxDefaultButton.None))
+                        if (Helper.Ifq(deleteQuestion, null, MessageBoxDefaultButton.Default))
                         {
                             string result;
                             LanraVia.Navi.RouterDbFactory.DeleteOldQmr(out result);

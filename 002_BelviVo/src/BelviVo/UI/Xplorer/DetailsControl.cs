@@ -39,7 +39,7 @@ namespace BelviVo.UI.Xplorer
             LoadComplete += det_LoadComplete;
 
             _table = new TableLayout(1, 3);
-            _table.Add(new Panel { Padding = 3, Content = _lazyTabControl }, column: 0, row: 2, xscale: true, yscale: true);
+            _table.Add(new Panel { Padding = 3, Content = _lazyTabControl }, x: 0, y: 2, xscale: true, yscale: true);
 
             //Info (title)
             if (!string.IsNullOrEmpty(title))
@@ -50,7 +50,7 @@ namespace BelviVo.UI.Xplorer
                     Padding = new Padding(12, 12, 6, 12),
                     Content = new Label {Text = title}
                 };
-                _table.Add(titleText, column: 0, row: 0, true, false);
+                _table.Add(titleText, x: 0, y: 0, true, false);
             }
 
             InitUi();
@@ -143,7 +143,7 @@ namespace BelviVo.UI.Xplorer
 
             {
                 StackLayout toolbarRating = StandardLayouts.Horizontal(_optionsButton, _saveButton.ToolStripButton(), new StackLayoutItem(_txtName, true), _ratingControl, StandardLayouts.Horizontal(_previousCommand.ToolStripButton(), _nextCommand.ToolStripButton(), (object)0, (object)new Padding(0)), new Padding(3), 0.85f);
-                _table.Add(toolbarRating, column: 0, row: 1, xscale: true, yscale: false);
+                _table.Add(toolbarRating, x: 0, y: 1, xscale: true, yscale: false);
             }
         }
 

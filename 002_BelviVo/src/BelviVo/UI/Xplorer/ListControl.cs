@@ -40,7 +40,7 @@ namespace BelviVo.UI.Xplorer
 
             _listControl.Rows.Add(new Eto.Forms.TableRow(_listPanel) { ScaleHeight = true });
 
-            _textFilter = new Eto.Forms.ComboBox { PlaceholderText = "Filter Rows of Data" };
+            _textFilter = new Eto.Forms.ComboBox { ToolTip = "Filter Rows of Data" };
 
             // Blank entries at both ends of the filter list let the user return to no filter.
             _textFilter.Items.Add(string.Empty);

@@ -84,7 +84,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			var result = new PresenterGridColumn
 			{
-				DataCell = new TextBoxCell((string)cellcontents) { TextAlignment = a, VerticalAlignment = VerticalAlignment.Stretch,TextWrap= multiline},
+				DataCell = new TextBoxCell((string)cellcontents) { TextAlignment = a, VerticalAlignment = VerticalAlignment.Stretch},
 				             HeaderText = (string)headertext,
 				             SortColumn = sqlcolumnname,
 				             Sortable=!PresenterGridColumn.IsNonSortableColumn(sqlcolumnname),

@@ -146,13 +146,13 @@ namespace BelviVo.UI.Xplorer
             var fontBold = SystemFonts.Bold(SystemFonts.Default().Size + 1);
             var label1 = new Label();
             label1.Font = fontBold;
-            label1.BindDataContext(c => c.Text, _binding1, DualBindingMode.TwoWay);
+            label1.BindDataContext(c => c.Text, Binding.Property<string>(_binding1), DualBindingMode.TwoWay);
 
             var label2 = new Label();
-            label2.BindDataContext(c => c.Text, _binding2, DualBindingMode.TwoWay);
+            label2.BindDataContext(c => c.Text, Binding.Property<string>(_binding2), DualBindingMode.TwoWay);
 
             var label3 = new Label();
-            label3.BindDataContext(c => c.Text, _binding3,
+            label3.BindDataContext(c => c.Text, Binding.Property<string>(_binding3),
                 DualBindingMode.TwoWay);
             
             // Spacing of 1 between the three lines and no padding keep the cell compact.
