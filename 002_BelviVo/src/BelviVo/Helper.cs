@@ -1,5 +1,4 @@
 using Eto.Forms;
-using Microsoft.WindowsAPICodePack.Sensors;
 using LanraVia;
 using LanraVia.Localization;
 using System;

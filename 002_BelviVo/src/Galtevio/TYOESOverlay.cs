@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Itinero.Algorithms;
 using OpenTK.Graphics.OpenGL;
-using OpenTK.GLControl;
 using LanraVia;
 using OpenTK;
-using ClipperLib;
-using mapbox.vector;
 using Newtonsoft.Json;
 using OpenTK.Graphics;
 using LanraVia.Db;
@@ -17,12 +13,9 @@ using QvX.Jobs;
 using QvX.Native;
 using QvX.Qmv;
 using QvX.Toolkit;
-using Point = ClipperLib.IntPoint;
-using Itinero.Network.Enumerators.Edges;
 using System.Net.WebSockets;
 using System.Windows.Forms;
 
-using System.Device;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -36,7 +29,6 @@ using SkiaSharp;
 
 
 using QvX.Env.Tab;
-using Svg = SkiaSharp.Extended.Svg;
 
 using QvX.Env.Files;
 

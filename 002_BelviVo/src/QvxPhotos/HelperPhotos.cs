@@ -1,4 +1,3 @@
-using MetadataExtractor.Util;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Db.Style;

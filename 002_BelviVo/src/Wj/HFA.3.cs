@@ -1,6 +1,5 @@
 namespace Wj
 {
-    using mapbox.vector.tile;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

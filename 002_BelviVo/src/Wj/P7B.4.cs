@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using System.Device.Location;
 using LanraVia;
 using Newtonsoft.Json.Linq;
 using System.Security.Cryptography;
@@ -15,12 +14,9 @@ using QvX.Qxw;
 using QvWpd;
 using System.Runtime.CompilerServices;
 using System.Net.Http;
-using GeoJSON.Net.Geometry;
 using System.Collections;
 using QvLoc;
 using QvX.Dialog;
-using Eto.Wpf.Forms;
-using Eto.Wpf.Controls;
 
 namespace Wj
 {

@@ -1,4 +1,3 @@
-using Eto.Wpd.Winforms;
 using GarminLib;
 using LanraVia.Db;
 using LanraVia.Db.Style;
@@ -23,7 +22,6 @@ using BelviVo.UI.Xplorer;
 using Eto.Forms;
 using BelviVo.Gps;
 using static BelviVo.UI.StatusButton;
-using System.Device.Location;
 using Microsoft.Win32;
 using Eto;
 

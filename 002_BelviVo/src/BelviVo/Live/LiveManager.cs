@@ -1,6 +1,5 @@
 using Eto.Drawing;
 using Eto.Forms;
-using Microsoft.WindowsAPICodePack.Sensors;
 using LanraVia;
 using LanraVia.Db;
 using QvX.Geo;

@@ -27,7 +27,6 @@ using BelviVo;
 using BelviVo.UI;
 using BelviVo.UI.Map;
 using UsLocation = UsLib.Location;
-using Feature = Itinero.LocalGeo.Feature;
 using QvxLib.Apps.Maps;
 
 namespace BelviVo.Oem

@@ -1,6 +1,5 @@
 using Eto.Drawing;
 
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 
 using BelviVo.Json;
 

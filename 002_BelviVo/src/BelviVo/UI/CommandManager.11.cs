@@ -15,7 +15,6 @@ using BelviVo.UI.Search;
 using BelviVo.UI.Xplorer;
 using System;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using static LanraVia.Gui.Controls.Map;
 
 namespace BelviVo.UI

@@ -19,7 +19,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Eto.OpenTK.ErxWin;
 using SylaNor.Marks;
 using SylaNor.UI.GssSldStyle;
 using SylaNor.Gps;

@@ -1,7 +1,5 @@
 using Eto.Drawing;
 using Eto.Forms;
-using MiscUtil;
-using MiscUtil.IO;
 using LanraVia.Db;
 using QvX.Editors.UI;
 using QvX.Editors.UI.PropertyGridUIItems;
@@ -32,7 +30,6 @@ using QvxKompassNetRT.util;
 using QvxPanasonicFZ1.plugin;
 using QvxQstListApp;
 using QvxWindowsNative;
-using SimpleAuth.Windows.Common.Helpers;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;

@@ -11,7 +11,6 @@ using BelviVo;
 using QvxPhotos;
 using System;
 using System.Collections.Generic;
-using System.Device.Location;
 using System.Threading.Tasks;
 using System.Windows.Documents;
 

@@ -1,10 +1,6 @@
 using System;
 using Eto.Drawing;
 using Eto.Forms;
-using Eto.Wpf.Forms;
-using Eto.Wpf.Forms.Controls;
-using Eto.Wpf.Forms.Menu;
-using Eto.Wpf.Forms.ToolBar;
 using LanraVia.Db;
 using QvX.Diagnostics;
 using LanraVia.Localization;

@@ -2,7 +2,6 @@ using LanraVia.Portal.QVXPluginTools;
 using Newtonsoft.Json;
 using System.Net.Http;
 using QVX.ConnectorHelpers;
-using P4CS;
 using System.Collections.Concurrent;
 using System.Xml.XPath;
 using System.Xml.Serialization;

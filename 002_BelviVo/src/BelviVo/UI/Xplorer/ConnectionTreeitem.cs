@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using TcxReader.Entities;
 using System.Threading.Tasks;
 using Erx.Files;
 using QvX.Watches.Gadgetbridge;

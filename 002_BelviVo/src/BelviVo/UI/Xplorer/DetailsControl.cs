@@ -6,7 +6,6 @@ using QvX.Api;
 using QvX.UI;
 using QvX.Utils;
 using LanraVia.Db;
-using SimpleAuth.Utils;
 using LanraVia.Db.TableRecord;
 using BelviVo.Resources;
 using BelviVo.UI.Icons;

@@ -9,7 +9,6 @@ using QvX.MapItems;
 using QvX.Utilities.Process;
 using QvX.Webserver;
 using SkiaSharp;
-using SkiaSharp.Views.Desktop;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Device.Location;
 using System.Linq;
 using Eto.Forms;
 using LanraVia.Db;

@@ -2,8 +2,6 @@
 // ACHTUNG: ab hier ausschliesslich bedeutungsschwangere ERX-Erweiterungen
 //-------------------------------------------------------------------------------------------
 using Eto.Forms;
-using Itinero.Data.Network;
-using ItineroHelper;
 using Newtonsoft.Json;
 using LanraVia.Db;
 using QvX.Geo;

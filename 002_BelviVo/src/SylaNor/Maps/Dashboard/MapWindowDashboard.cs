@@ -16,9 +16,7 @@ using BelviVo.UI;
 using BelviVo.UI.Maps;
 using SylaNor.Maps.World;
 using Eto.Forms;
-using Wpd;
 using QvX.Abstractions;
-using Wpd.UI;
 
 
 namespace SylaNor.Maps.Dashboard

@@ -1,5 +1,4 @@
 using Etier.IconHelper;
-using GeoJSON.Net.Geometry;
 using OpenTK;
 using LanraVia;
 using LanraVia.Db;

@@ -1,4 +1,3 @@
-using GeoJSON.Net;
 using GeoJSON.Net.Geometry;
 using Mapbox.Vector.Tile;
 using LanraVia.Db;

@@ -8,9 +8,7 @@ using SylaNor.Maps.Scene;
 using PointF = SkiaSharp.SKPointI;
 
 using SylaNor.Maps.World;
-using SharpFont;
 using Eto.Forms;
-using Eto.Wpf.Forms;
 using LanraVia.Db;
 using QvX.QA;
 using LanraVia;

@@ -1,4 +1,3 @@
-using mapbox.vector.tile;
 using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
@@ -12,8 +11,6 @@ using SylaNor.ApiOsm;
 using SylaNor.ApiServices.MapMatch;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World;
-using SharpFont;
-using SkiaSharp.Extended.Svg;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Eto;
-using MapsforgeCsBasic.PathGeneration;
-using MapsforgeShared;
 using mapseedIf;
 using Ogr2OgrDataSource;
 using OpenTK;

@@ -1,8 +1,6 @@
 using Eto.Drawing;
-using MetadataExtractor.Util;
 using OpenTK;
 using OpenTK.Graphics;
-using Proj4Net.Projections;
 using BelviVo;
 using BelviVo.Gps;
 using BelviVo.Settings;
@@ -15,7 +13,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using LanraVia.Db;
 using BelviVo.UI.Maps;
-using VectorTileRenderer.Style;
 using GarXface4Net;
 using System.Drawing.Imaging;
 using eto = Eto.Drawing;

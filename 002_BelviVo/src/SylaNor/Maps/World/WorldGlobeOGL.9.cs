@@ -7,7 +7,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using Eto.Threading;
 using GarminZoneViewer.DrawingObjects;
-using MetadataExtractor;
 using Newtonsoft.Json;
 using OpenTK;
 using LanraVia;

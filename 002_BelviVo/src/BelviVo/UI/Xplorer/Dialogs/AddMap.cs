@@ -8,7 +8,6 @@ using Eto.Forms;
 using SylaNor.Base;
 using QvX.Tiles;
 using System.Threading.Tasks;
-using SimpleAuth;
 using QvX.Settings;
 using System;
 using SkiaSharp;
@@ -20,7 +19,6 @@ using SylaNor.Interfaces;
 using SylaNor.Geo;
 using SylaNor.Maps;
 using static LanraVia.Db.FeatureImporterProc;
-using Itinero;
 
 namespace BelviVo.UI.Xplorer.Dialogs
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Wpd;
 using Eto.Forms;
 using Eto.Drawing;
 using LanraVia;

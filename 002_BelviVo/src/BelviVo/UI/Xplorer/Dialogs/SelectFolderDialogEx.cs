@@ -6,7 +6,6 @@ using BelviVo.Settings.Controls;
 using Eto.Drawing;
 using Eto.Forms;
 using ShadersGL;
-using System.Device.Location;
 using System.Drawing.Imaging;
 using System.IO;
 using SylaNor.Maps;
