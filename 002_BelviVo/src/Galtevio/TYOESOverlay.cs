@@ -2,24 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Itinero.Algorithms;
 using OpenTK.Graphics.OpenGL;
-using OpenTK.GLControl;
 using LanraVia;
 using OpenTK;
-using ClipperLib;
-using mapbox.vector;
 using Newtonsoft.Json;
 using OpenTK.Graphics;
 using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Qmv;
-using Point = ClipperLib.IntPoint;
-using Itinero.Network.Enumerators.Edges;
 using System.Net.WebSockets;
 using System.Windows.Forms;
 
-using System.Device;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -29,7 +22,6 @@ using System.Runtime.CompilerServices;
 using SkiaSharp;
 
 
-using Svg = SkiaSharp.Extended.Svg;
 using Wj;
 
 

@@ -1,4 +1,3 @@
-using Eto.Wpd.Winforms;
 using LanraVia.Db;
 using LanraVia.Db.Style;
 using LanraVia.Gps;
@@ -14,7 +13,6 @@ using BelviVo.UI.Xplorer;
 using Eto.Forms;
 using BelviVo.Gps;
 using static BelviVo.UI.StatusButton;
-using System.Device.Location;
 using Microsoft.Win32;
 using Eto;
 

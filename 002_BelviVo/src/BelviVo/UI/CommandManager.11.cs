@@ -9,7 +9,6 @@ using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer;
 using System;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 
 namespace BelviVo.UI
 {

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Eto.OpenTK.ErxWin;
 using SylaNor.Marks;
 using BelviVo.UI.Maps;
 using BelviVo;

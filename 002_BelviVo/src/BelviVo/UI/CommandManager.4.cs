@@ -1,7 +1,5 @@
 using Eto.Drawing;
 using Eto.Forms;
-using MiscUtil;
-using MiscUtil.IO;
 using LanraVia.Db;
 using LanraVia.Gps;
 using LanraVia.NetDrop;
@@ -9,7 +7,6 @@ using BelviVo.Gps;
 using BelviVo.Import;
 using BelviVo.Settings;
 using BelviVo.UI.Dialogs;
-using SimpleAuth.Windows.Common.Helpers;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;

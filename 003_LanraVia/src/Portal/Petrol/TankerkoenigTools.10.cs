@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System.Net.Http;
-using P4CS;
 using System.Collections.Concurrent;
 using System.Xml.XPath;
 using System.Xml.Serialization;

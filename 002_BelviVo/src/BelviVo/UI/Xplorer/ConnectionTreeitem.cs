@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using TcxReader.Entities;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 

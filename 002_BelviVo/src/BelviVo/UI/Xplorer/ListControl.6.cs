@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using LanraVia.DragDrop;
 using LanraVia.Db;
 using SkiaSharp;
-using SkiaSharp.Views.Desktop;
 using System;
 using System.IO;
 using System.Linq;

@@ -15,8 +15,6 @@ using BelviVo.UI;
 using BelviVo.UI.Maps;
 using SylaNor.Maps.World;
 using Eto.Forms;
-using Wpd;
-using Wpd.UI;
 
 
 namespace SylaNor.Maps.Dashboard

@@ -1,4 +1,3 @@
-using GeoJSON.Net.Geometry;
 using OpenTK;
 using LanraVia;
 using LanraVia.Db;

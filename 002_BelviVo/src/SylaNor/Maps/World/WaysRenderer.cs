@@ -1,4 +1,3 @@
-using mapbox.vector.tile;
 using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
@@ -8,8 +7,6 @@ using LanraVia.Db.Style;
 using LanraVia.Qmv;
 using SylaNor.Maps.OTK;
 using SylaNor.Maps.World;
-using SharpFont;
-using SkiaSharp.Extended.Svg;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

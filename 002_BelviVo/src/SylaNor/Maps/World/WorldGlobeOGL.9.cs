@@ -6,7 +6,6 @@ using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
 using Eto.Threading;
-using MetadataExtractor;
 using Newtonsoft.Json;
 using OpenTK;
 using LanraVia;

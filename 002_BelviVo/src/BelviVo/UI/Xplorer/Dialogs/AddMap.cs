@@ -6,13 +6,11 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.Tiles;
 using System.Threading.Tasks;
-using SimpleAuth;
 using System;
 using SkiaSharp;
 using System.Collections.Generic;
 using SylaNor.Maps;
 using static LanraVia.Db.FeatureImporterProc;
-using Itinero;
 
 namespace BelviVo.UI.Xplorer.Dialogs
 {
