@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace BelviVo.UI
 {
-   public partial class CommandManager : Command
+   public partial class CommandManager
    {
       /// <summary>
       /// Refreshes every open explorer with the new data, then passes the selection to each extra

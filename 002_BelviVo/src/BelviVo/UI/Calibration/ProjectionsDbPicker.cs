@@ -6,7 +6,6 @@ using Eto.Drawing;
 
 using Eto.Forms;
 
-using QvLoc.Base.Linq;
 using LanraVia.Localization;
 using BelviVo.UI.Xplorer;
 

@@ -47,7 +47,6 @@ namespace BelviVo.UI.Xplorer
             Refresh();
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         List<Command> IDetails.ToolbarCommands { get => new List<Command>(); }
 
 

@@ -4,10 +4,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using Wj = Garx7.GM;
 
 namespace SylaNor.Maps.Scene
 {
+    using Wj = Garx7.GM;
+
     public class SharpfontLabelRenderer : IDisposable
     {
         private Library _lib;

@@ -10,6 +10,7 @@ using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Maps.Projection;
 using SylaNor.Maps.Scene;
+using SylaNor.Maps.Source.Ecw;
 
 namespace SylaNor.Maps.Source
 {

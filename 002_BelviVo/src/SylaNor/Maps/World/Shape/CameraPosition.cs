@@ -18,7 +18,7 @@ namespace SylaNor.Maps.World.Shape
 		internal Vector3 Lookat;
 		internal bool Ok;
 		internal float  AltWorld;
-		internal Size   ViewportSize;
+		internal Size<int>   ViewportSize;
 		internal int Level;
 		internal Coordinate GeoPosition;
 		internal double ResolutionMeterPerPixel;

@@ -1,0 +1,6 @@
+namespace QvxPhotos
+{
+    public class ImageBitmap
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QvxPhotos
+{
+    public static class PixelAccess
+    {
+    }
+}

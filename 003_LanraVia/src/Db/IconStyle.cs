@@ -1,9 +1,0 @@
-namespace LanraVia.Db
-{
-    public class IconStyle
-    {
-        public class IconLink
-        {
-        }
-    }
-}

@@ -1,7 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum NCSCellSizeUnitType
-    {
-        ECW_CELL_UNITS_DEGREES
-    }
-}

@@ -1,7 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum NCSError
-    {
-        NCS_INCOMPATIBLE_COORDINATE_DATUM
-    }
-}

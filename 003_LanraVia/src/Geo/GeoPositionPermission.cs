@@ -1,8 +1,0 @@
-namespace LanraVia.Geo
-{
-    public enum GeoPositionPermission
-    {
-        Denied,
-        Granted
-    }
-}

@@ -1,6 +1,0 @@
-namespace LanraVia.Maps.Projection
-{
-    public interface IProjection
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace LanraVia.Qmv
-{
-    public class CvFont
-    {
-    }
-}

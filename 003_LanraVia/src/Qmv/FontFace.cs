@@ -1,7 +1,0 @@
-namespace LanraVia.Qmv
-{
-    public enum FontFace
-    {
-        HersheyDuplex
-    }
-}
