@@ -2,5 +2,6 @@ namespace LanraVia.Db
 {
     public interface ITreeItemsSort
     {
+        string InternalSortName { get; }
     }
 }

@@ -1,6 +1,9 @@
+using System.Threading.Tasks;
+
 namespace LanraVia.Portal
 {
     public interface IOnlinePortal
     {
+        Task<SearchResults> Search(SearchJob thissearch);
     }
 }

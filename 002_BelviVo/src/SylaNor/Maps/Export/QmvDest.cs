@@ -91,7 +91,7 @@ namespace SylaNor.Maps.Export
             }
         }
 
-        bool IDestination.CheckParameter(out string reportstr)
+        bool IDestination.P1d0(out string reportstr)
         {
             reportstr = string.Empty;
             try
@@ -109,7 +109,7 @@ namespace SylaNor.Maps.Export
             return false;
         }
 
-        bool IDestination.GetParameter(IMapControlQvx1 mapcontrol, out string reportstr)
+        bool IDestination.c1dn(IMapControlQvx1 mapcontrol, out string reportstr)
         {
             // DestParams is cleared on each failure so that a stale target from an earlier call is
             // never carried forward.

@@ -41,7 +41,7 @@ namespace SylaNor.Maps.Export
         }
 
 
-        bool IDestination.CheckPageSize(out string error)
+        bool IDestination.P1d0(out string error)
         {
             try
             {
@@ -256,7 +256,7 @@ namespace SylaNor.Maps.Export
 
 
 
-        bool IDestination.ValidateParameters(IMapControlQvx1 mapcontrol, out string error)
+        bool IDestination.c1dn(IMapControlQvx1 mapcontrol, out string error)
         {
             SaveFilePickerControl control = _filePicker;
             string value = control != null ? control.Value : null;
