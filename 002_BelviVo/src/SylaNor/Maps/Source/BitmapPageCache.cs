@@ -158,10 +158,10 @@ namespace SylaNor.Maps.Source
         }
 
  
-        protected override async Task _render(System.Threading.CancellationToken ct, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected override async Task N1iV(System.Threading.CancellationToken ct, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
   
-            await base._render(ct, graphics);
+            await base.N1iV(ct, graphics);
 
             float y = 0;
 

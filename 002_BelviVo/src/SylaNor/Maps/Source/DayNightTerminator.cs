@@ -33,14 +33,14 @@ namespace SylaNor.Maps.Source
             TilePreparer.Refresh();
         }
 
-        public override void ImmediateTrigger(IMarkEx mark, WhatsChanging whats)
+        public override void y1PB(IMarkEx mark, WhatsChanging whats)
         {
-            base.ImmediateTrigger(mark, whats);
+            base.y1PB(mark, whats);
         }
 
-        protected override async Task Draw(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
-            await base.Draw(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
 
             // only refresh when the minute changes as this is sufficiently exact
             var now = DateTime.UtcNow;

@@ -44,11 +44,11 @@ namespace SylaNor.Maps.Source
     }
 
 
-    public override void Changed(IMarkEx it, WhatsChanging whatsChanging)
+    public override void y1PB(IMarkEx it, WhatsChanging whatsChanging)
     {
       // Only MarkCreated reaches the manager; every change still goes to the base class.
       if (whatsChanging == WhatsChanging.MarkCreated) _manager.OnMarkChanged(it.Mark as MapItem, whatsChanging);
-      base.Changed(it, whatsChanging);
+      base.y1PB(it, whatsChanging);
     }
   }
 }

@@ -49,10 +49,10 @@ namespace SylaNor.Maps.Source
 			TilePreparer = new TilePreparerForVector();
 			base.Init(markEx, mapControl, reportProgress);
 		}
-		public override void Sync(IMarkEx markEx, WhatsChanging whats)
+		public override void y1PB(IMarkEx markEx, WhatsChanging whats)
 		{
 			MarkEx = markEx;
-			base.Sync(markEx, whats);
+			base.y1PB(markEx, whats);
 		}
 		/// <summary>
 		/// Gets the first hit on the drawing entities within the given area.
@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Source
 		/// <param name="parameter">the area around the hit position, or another hit parameter that is tested against the whole drawing.</param>
 		/// <param name="hits">This list receives the hit drawing entity or the drawing.</param>
 		/// <returns>Task</returns>
-		public override async Task Search(object parameter, List<IMarkEx> hits)
+		public override async Task d1PG(object parameter, List<IMarkEx> hits)
 		{
 			if (parameter is LocationArea)
 			{
@@ -111,9 +111,9 @@ namespace SylaNor.Maps.Source
 				return base.Contains(markEx);
 		}
 
-		protected override async Task OnPrepareTilesInvoked(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-			await base.OnPrepareTilesInvoked(cancellationtoken, graphics);
+			await base.N1iV(cancellationtoken, graphics);
 			// Cancellation is checked after the base preparation so no image is rendered for an
 			// abandoned tile.
 			if (cancellationtoken.IsCancellationRequested)

@@ -240,7 +240,7 @@ namespace SylaNor.Maps.Source
                 NCSFunctions.CloseFileView(_fileViewPointer, true);
         }
 
-        public override void Init(IMarkEx mark, IMapControlLanravia1 mapControl, ReportProgressDelegate reportProgress)
+        public override void Init(IMarkEx mark, IMapControlQvx1 mapControl, ReportProgressDelegate reportProgress)
         {
             base.Init(mark, mapControl, reportProgress);
         }
@@ -253,11 +253,11 @@ namespace SylaNor.Maps.Source
         /// <param name="mainlayer"></param>
         /// <param name="cancellationtoken"></param>
         /// <returns></returns>
-        public override async Task<bool> RenderJobAsync(
-            LocationArea tile, IGraphicsRendererImg32 graphics, MainWindow mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> m191(
+            LocationArea tile, IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // If the base declines the tile, nothing is read.
-            if (!await base.RenderJobAsync(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             try

@@ -26,9 +26,9 @@ namespace SylaNor.Maps.Source
             }
         }
 
-        protected async override Task OnPaintVbo(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected async override Task N1iV(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
-            await base.OnPaintVbo(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
 
             // Skips the redraw while the tile still lies inside the area stored by the last redraw
             // and the zoom level is unchanged. Panning within that stored area reuses the existing
@@ -48,7 +48,7 @@ namespace SylaNor.Maps.Source
             }
         }
 
-        public override void OnChanged(IMarkEx mark, WhatsChanging whats)
+        public override void y1PB(IMarkEx mark, WhatsChanging whats)
         {
             if (whats == WhatsChanging.Name)
             {
@@ -57,7 +57,7 @@ namespace SylaNor.Maps.Source
                 this._currentMapDetailBig = null;
             }
 
-            base.OnChanged(mark, whats);
+            base.y1PB(mark, whats);
         }
 
         private DrawingEntity CreateGrid(string name, Segment segment, double value, GridSettings settings)

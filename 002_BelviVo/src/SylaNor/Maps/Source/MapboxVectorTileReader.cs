@@ -82,9 +82,9 @@ namespace SylaNor.Maps.Source
 			OnInitialized();
 		}
 
-		protected override async Task DrawAllItemsAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-				await base.DrawAllItemsAsync(cancellationtoken, graphics);
+				await base.N1iV(cancellationtoken, graphics);
 
 				foreach (WebTile webtile in WebTiles.TileListArea(_tile, _tile.Level, 0, 1000))
 				{

@@ -73,9 +73,9 @@ namespace SylaNor.Maps.Source
             ProjectionMap.Id = ToString();
         }
 
-        public override void ChangedSettings(IMarkEx locale, WhatsChanging whatsChanging)
+        public override void y1PB(IMarkEx locale, WhatsChanging whatsChanging)
         {
-            base.ChangedSettings(locale, whatsChanging);
+            base.y1PB(locale, whatsChanging);
 
             _mapItem = (MapItem)locale.Mark;
             _vmapSettings = _mapItem.Vecmapsettings;
@@ -118,12 +118,12 @@ namespace SylaNor.Maps.Source
         /// <summary>
         /// reset from menu, f.e.
         /// </summary>
-        public override void ResetLastRenderModel()
+        public override void t1i7()
         {
             RenderStatistic = "";
         }
 
-        public override void UpdateStatisticString()
+        public override void y1ia()
         {
             RenderStatistic = String.Format("POIs: {0} | Tile Cache: {1} | Labels/Lines/Pts {2}", Units.FormatInt1000(_poiCache.Count), Units.FormatInt1000(_tileCache.Count), Units.FormatInt1000(l2));
         }
@@ -138,15 +138,15 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        protected override void ClearRenderCaches()
+        protected override void Transformation2Bitmap()
         {
-            base.ClearRenderCaches();
+            base.Transformation2Bitmap();
             ClearCache();
         }
 
-        protected override async Task RenderInitAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
-            await base.RenderInitAsync(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
 
             // This lists the tiles around the current tile at its level, at most 1000.
             foreach (WebTile tile in WebTiles.TileListArea(_tile, _tile.Level, 0, 1000))

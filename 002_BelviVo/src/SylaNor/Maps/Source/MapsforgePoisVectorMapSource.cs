@@ -146,9 +146,9 @@ namespace SylaNor.Maps.Source
 			YpF();
 		}
 
-		public override void FilesystemChanged(IMarkEx a, WhatsChanging whatsChanged)
+		public override void y1PB(IMarkEx a, WhatsChanging whatsChanged)
 		{
-			base.FilesystemChanged(a, whatsChanged);
+			base.y1PB(a, whatsChanged);
 
 			_mapItem = (MapItem)a.Mark;
 			_vmapSettings = (VecmapSettings)_mapItem.Vecmapsettings;
@@ -178,7 +178,7 @@ namespace SylaNor.Maps.Source
 			}
 		}
 
-		public override void StatusTextChanged()
+		public override void y1ia()
 		{
 			RenderStatistic = String.Format("Pois:{0}", _poisRenderer.Count);
 		}
@@ -193,21 +193,21 @@ namespace SylaNor.Maps.Source
 			_poisRenderer.Clear();
 		}
 
-		protected override void ReleaseTileData()
+		protected override void Transformation2Bitmap()
 		{
-			base.ReleaseTileData();
+			base.Transformation2Bitmap();
 			ClearPoiRenderer();
 		}
 
-		public override async Task Pick(object parameter, List<IMarkEx> hits)
+		public override async Task d1PG(object parameter, List<IMarkEx> hits)
 		{
 			_poisRenderer.Pick(parameter, hits);
 		}
 
 		
-		protected override async Task RenderAsyncWorld(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-			await base.RenderAsyncWorld(cancellationtoken, graphics);
+			await base.N1iV(cancellationtoken, graphics);
 
 			// ZoomOffsetPois shifts the zoom used for points; for example, zoom 14 with offset -1
 			// renders points as at zoom 13.

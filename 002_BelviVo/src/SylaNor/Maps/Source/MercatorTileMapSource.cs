@@ -72,7 +72,7 @@ namespace SylaNor.Maps.Source
 
     
 
-        protected override void InitCalibrationInterpolator()
+        protected override void Calibrate()
         {
             var size = BitmapSizePixel;
             CalibrationInfo calibration = CalibrationInfo.CreateMercator(size.Width, size.Height);
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override List<LocationArea> GetMercatorGrid()
+        public override List<LocationArea> j1i6()
         {
             return _globe;
         }
@@ -96,11 +96,11 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override async Task<bool> DrawTile(LocationArea tile, IGraphicsRendererImg32 graphics,
-            MapLayer mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics,
+            Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // Base drawing decides first whether this tile should be drawn at all.
-            if (!await base.DrawTile(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             if (_tileLoader == null)

@@ -23,7 +23,7 @@ namespace SylaNor.Maps.Source
 
 
         // querySizeDegree ==========================================================================
-        protected override double b1iF(int aQueryTilesize)
+        protected override double Idpvalue(int aQueryTilesize)
         {
             // Zero means not yet chosen; the size is picked once from the service URL and cached,
             // e.g. 1 degree for overpas, 45 for gisserver, else 10.
@@ -37,7 +37,7 @@ namespace SylaNor.Maps.Source
         }
 
         // doMultiQuery -> SearchResults ==============================================================
-        protected override async Task<SearchResults> j1iS(LocationArea tile1, string tilekey, int queryCnt, Category cat)
+        protected override async Task<SearchResults> GetServerPois(LocationArea tile1, string tilekey, int queryCnt, Category cat)
         {
             eSearchWhere searchwhere;
             // If Source names no known value, searchwhere keeps the enum default.
@@ -57,7 +57,7 @@ namespace SylaNor.Maps.Source
             return found;
         }
 
-        protected override void k1i8(IEnumerable<PoiMark> marks, Category cat, int queryCnt)
+        protected override void SavePoi(IEnumerable<PoiMark> marks, Category cat, int queryCnt)
         {
             var marks1 = marks.ToList();
 

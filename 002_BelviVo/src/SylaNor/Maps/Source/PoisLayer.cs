@@ -66,7 +66,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override void UpdateAttributes(IMarkEx markex, WhatsChanging what)
+        public override void y1PB(IMarkEx markex, WhatsChanging what)
         {
             MarkEx = markex;
 
@@ -119,7 +119,7 @@ namespace SylaNor.Maps.Source
                     break;
             }
 
-            base.UpdateAttributes(markex, what);
+            base.y1PB(markex, what);
         }
 
         public override void Dispose()
@@ -132,7 +132,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override async Task NearitemLoad(object parameter, List<IMarkEx> hits)
+        public override async Task d1PG(object parameter, List<IMarkEx> hits)
         {
             _poisRenderer.ClickfoundPoicats(parameter, hits);
         }
@@ -172,10 +172,10 @@ namespace SylaNor.Maps.Source
         }
 
 
-        protected override async Task Render(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
             // Base rendering runs first, then the points are placed over it.
-            await base.Render(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
 
             // When printing, only points already loaded are put in the scene; nothing is fetched.
             if (graphics.IsPrinting)

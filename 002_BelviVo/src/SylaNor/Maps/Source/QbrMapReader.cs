@@ -140,9 +140,9 @@ namespace SylaNor.Maps.Source
         /// <summary>
         /// get the tiles into mapview
         /// </summary>
-        public override async Task<bool> RenderAsync(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
         {
-            if (!await base.RenderAsync(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             // choose the map level (one map can have several zoom levels)

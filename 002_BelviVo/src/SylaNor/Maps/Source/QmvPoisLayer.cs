@@ -43,11 +43,11 @@ namespace SylaNor.Maps.Source
             _renderThemeEx = rt;
         }
 
-        protected override string GENERIC_GetName(int levelMin)
+        protected override string Idmixstring(int levelMin)
         {
             return _cachePoiGeneric + levelMin;
         }
-        protected override double GetPoiLayerSizeDegreeByScreen(int scenelevel)
+        protected override double Idpvalue(int scenelevel)
         {
 
             double s = TileLevel.GetTileWidthDegree(scenelevel);
@@ -57,7 +57,7 @@ namespace SylaNor.Maps.Source
             return Math.Min(45, s * 10);
         }
 
-        protected override async Task<SearchResults> GetPoisInArea(LocationArea tile1, string needle, int scenelevel, Category cat)
+        protected override async Task<SearchResults> GetServerPois(LocationArea tile1, string needle, int scenelevel, Category cat)
         {
             var s = _vecMap.GetStylePoiFilter(cat, (_mapex.PoiSource as IPoiSource));
             var query = _vecMap.GetPoisInArea(tile1.North, tile1.South, tile1.East, tile1.West, scenelevel, s);
@@ -65,14 +65,14 @@ namespace SylaNor.Maps.Source
             return sr;
         }
 
-        protected override int GetPoiLevelMin(Category cat)
+        protected override int Minlayer(Category cat)
         {
             var st = _vecMap.GetStylePoiFilter(cat, (_mapex.PoiSource as IPoiSource));
             int y = _vecMap.GetPoisMinLayer(st);
             return y;
         }
 
-        protected override void RenderPoisByCategory(IEnumerable<PoiMark> marks, Category cat, int scenelevel)
+        protected override void SavePoi(IEnumerable<PoiMark> marks, Category cat, int scenelevel)
         {
             foreach (var p in marks)
             {

@@ -104,7 +104,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         _mapControl.SetRenderLoopFlag(eRenderLoopFlags.MeshDirty);
     }
 
-    public async override Task HitTest(object parameter, List<IMarkEx> hits)
+    public async override Task d1PG(object parameter, List<IMarkEx> hits)
     {
         try
         {
@@ -127,7 +127,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         return false;
     }
 
-    public override void Change(IMarkEx map, WhatsChanging how)
+    public override void y1PB(IMarkEx map, WhatsChanging how)
     {
         if (how == WhatsChanging.DatabaseItemChanged)
         {
@@ -152,11 +152,11 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         TilePreparer?.ClearBitmaps();
     }
 
-    public override void ClearStatistics()
+    public override void t1i7()
     {
         RenderStatistic = "";
     }
-    public override void CollectStatistics()
+    public override void y1ia()
     {
         var cachedFeature = QvxApp.Settings.Maps.QmvExpertEditMode;
         if (cachedFeature)
@@ -179,9 +179,9 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     }
     public override bool Visible => _allQmv.Any(q => q.Visible);
 
-    protected override void NeedReproject()
+    protected override void Transformation2Bitmap()
     {
-        base.NeedReproject();
+        base.Transformation2Bitmap();
         // Base reprojection clears the way cache only. Cached tile images are kept.
         NeedReproject(false);
 
@@ -202,10 +202,10 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     }
 
         
-    protected override async Task GetTileImages(CancellationToken cancellationtoken,
+    protected override async Task N1iV(CancellationToken cancellationtoken,
         IGraphicsRendererImg32 graphics)
     {
-        await base.GetTileImages(cancellationtoken, graphics);
+        await base.N1iV(cancellationtoken, graphics);
         if (cancellationtoken.IsCancellationRequested) return;
         // An overlay requests reprojection on every tile fetch.
         if (_isOverlay)

@@ -303,7 +303,7 @@ namespace SylaNor.Maps.Source
 			if (Boundingbox.IsGlobal)
 				return;
 
-			var loc = GetGlobeTiles();
+			var loc = j1i6();
 
 			if (loc == null)
 				return;
@@ -576,7 +576,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				hits.Add(this.MarkEx);
 		}
 
-		public virtual void OnPropertiesChanged(IMarkEx mx, LanraVia.Db.WhatsChanging whatsChanging)
+		public virtual void y1PB(IMarkEx mx, LanraVia.Db.WhatsChanging whatsChanging)
 		{
 			MarkEx = mx;
 			Visible = !MarkEx.Hidden;
@@ -623,7 +623,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			use	= false;		//Do not paint anything by default
 		}
 
-		public virtual List<LocationArea> GetGlobeTiles()
+		public virtual List<LocationArea> j1i6()
 		{
 			// The parts are built once and cached, so a later change of BitmapSizePixel or
 			// MinLevel does not change them.
@@ -702,7 +702,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		/// <summary>
 		/// Decide whether the tile has to be drawn.
 		/// </summary>
-		public virtual async Task<bool> PrepareWorkerThreadTask(LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, IMap layer, CancellationToken cancellationToken)
+		public virtual async Task<bool> m191(LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, Wj.FbB layer, CancellationToken cancellationToken)
 		{
 			if (tile.FullyCovering)
 				return false;

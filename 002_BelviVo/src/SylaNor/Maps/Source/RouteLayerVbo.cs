@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Source {
             base.Dispose();
         }
 
-        public override async Task OnMouseHit(object parameter, List<IMarkEx> hits) {
+        public override async Task d1PG(object parameter, List<IMarkEx> hits) {
             if(parameter is LocationArea bb) {
                 // A cheap bounding box test comes before the waypoint and line hit tests.
                 if(!bb.IsIntersecting(Boundingbox))
@@ -146,12 +146,12 @@ namespace SylaNor.Maps.Source {
             }
         }
 
-        protected override async Task RenderScene(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics) {
+        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics) {
             // The scene is only rendered for printing; on screen the world render objects draw the
             // route.
             if(!graphics.IsPrinting)
                 return;
-            await base.RenderScene(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
             Printing.Print(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
             _rwpRenderer.ExportBitmap(_scene, _tile, graphics.ExportParameter);

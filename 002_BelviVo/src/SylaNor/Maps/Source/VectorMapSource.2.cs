@@ -161,7 +161,15 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        public virtual Task MarksChangedAsync(object sender, List<IMarkEx> marks)
+        public virtual void y1ia()
+        {
+        }
+
+        public virtual void t1i7()
+        {
+        }
+
+        public virtual Task d1PG(object sender, List<IMarkEx> marks)
         {
             return Task.CompletedTask;
         }
@@ -171,7 +179,7 @@ namespace SylaNor.Maps.Source
             return markEx.IsSame(this.MarkEx);
         }
 
-        public virtual void MarkChanged(IMarkEx m, WhatsChanging whatsChanging)
+        public virtual void y1PB(IMarkEx m, WhatsChanging whatsChanging)
         {
             // A Value change copies only the inner mark into the existing wrapper; any other
             // change replaces the wrapper.

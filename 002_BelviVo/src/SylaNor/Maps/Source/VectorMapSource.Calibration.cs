@@ -80,13 +80,13 @@ namespace SylaNor.Maps.Source
 			this._scene = new Scene.SkiaRenderer(xLeft, yTop, width, height, graphics.Width, graphics.Height);
 			_scene.Setup(_tile.Level, _vmapSettings);
 
-			await RenderTileAsync(cancellationtoken, graphics);
+			await N1iV(cancellationtoken, graphics);
 			await _scene.RenderAsync(graphics, cancellationtoken);
 
 			return true;
 		}
 
-		protected virtual async Task RenderTileAsync(CancellationToken cancellationtoken, Scene.IGraphicsRendererImg32 graphics)
+		protected virtual async Task N1iV(CancellationToken cancellationtoken, Scene.IGraphicsRendererImg32 graphics)
 		{
 			// The ratio is integer division before adding 1: viewport 1000 and tile 512 gives 1 +
 			// 1 = 2.
@@ -115,7 +115,7 @@ namespace SylaNor.Maps.Source
 		/// Calibrate projection for all globes - all tiles
 		/// </summary>
 		/// <returns>Rectangles of tiles</returns>
-		public virtual List<LocationArea> GlobeTilesAll()
+		public virtual List<LocationArea> j1i6()
 		{
 			// used also by other radars for proper calibration
 			if (_noproj && _globeTiles == null)

@@ -58,7 +58,7 @@ namespace SylaNor.Maps.Source
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      public override void OnMarkExChanged(LanraVia.Db.IMarkEx mE, WhatsChanging whatsChanging)
+      public override void y1PB(LanraVia.Db.IMarkEx mE, WhatsChanging whatsChanging)
       {
          this.Visible = !mE.Hidden;
 
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.Source
                this._renderer.UpdateDrawingEntity(drawingEntity, 1f, 0);
             }
          }
-         base.OnMarkExChanged(mE, whatsChanging);
+         base.y1PB(mE, whatsChanging);
 
          // Redraw is requested on every change, including kinds handled by neither branch above,
          // so visibility changes still show.
@@ -93,7 +93,7 @@ namespace SylaNor.Maps.Source
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      public async override Task ShowPickResult(object parameter, List<LanraVia.Db.IMarkEx> hits)
+      public async override Task d1PG(object parameter, List<LanraVia.Db.IMarkEx> hits)
       {
          if (parameter is LanraVia.Geo.LocationArea)
          {
@@ -143,7 +143,7 @@ namespace SylaNor.Maps.Source
 
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      protected override async Task RenderAsync(CancellationToken cancellationToken, IGraphicsRendererImg32 graphics)
+      protected override async Task N1iV(CancellationToken cancellationToken, IGraphicsRendererImg32 graphics)
       {
          // Drawing happens through the registered WaysRenderer, so this raster path does no
          // rendering.

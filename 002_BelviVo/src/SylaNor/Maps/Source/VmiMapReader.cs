@@ -50,17 +50,17 @@ namespace SylaNor.Maps.Source
             base.Init(mark, control, reportProgress);
         }
 
-        protected override void ImportCalibration()
+        protected override void Calibrate()
         {
             // The opened reader doubles as the map's projection; calibration points stay empty.
             ProjectionMap = _vmiThread;
             _calPointInterpolator = CalibrationPointInterpolation.CreateEmpty(MarkEx.Mark.Name);
         }
-        public override async Task<bool> GetVisibleTileImg32(LocationArea tile, IGraphicsRendererImg32 graphics, RenderLayer mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // Base call decides visibility and sets _sourceRect and _needReproject used below; a
             // false result means nothing to draw for this tile.
-            if (!await base.GetVisibleTileImg32(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             Img32 image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);

@@ -41,9 +41,9 @@ namespace SylaNor.Maps.Source
             _autorefreshTimer.Dispose();
         }
 
-        protected override void MapBusyChanged_SetIcon()
+        protected override void Transformation2Bitmap()
         {
-            base.MapBusyChanged_SetIcon();
+            base.Transformation2Bitmap();
             begin_autorefreshTimer();
         }
 
@@ -66,9 +66,9 @@ namespace SylaNor.Maps.Source
             TilePreparer.Refresh();
         }
 
-        protected override async Task loadDataAsync(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected override async Task N1iV(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
-            await base.loadDataAsync(cancellationtoken, graphics);
+            await base.N1iV(cancellationtoken, graphics);
 
             string levelKey = (string)_tile.LevelKey;
             // Tiles already asked are skipped, keyed by level key.
