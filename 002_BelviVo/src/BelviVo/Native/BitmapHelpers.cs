@@ -62,7 +62,7 @@ namespace BelviVo.Native
                         {
                             // A timestamp is added to the name so repeated shots do not overwrite
                             // each other.
-                            filename = Path.Combine(LanraVia.QvxApp.TempDir, LanraVia.HelperX.AddNowToFilename(Wj.SJ0.Q903(162536))) + Wj.SJ0.Q903(728);
+                            filename = Path.Combine(BelviVo.QvxApp.TempDir, LanraVia.HelperX.AddNowToFilename(Wj.SJ0.Q903(162536))) + Wj.SJ0.Q903(728);
                         }
                         bmp.Save(filename, ImageFormat.Jpeg);
                     }
