@@ -96,11 +96,11 @@ namespace BelviVo
                 }
                 else
                 {
-                    LoginPrompt.Show();
+                    YFl.InvokeOnApplication();
                 }
             }
 
-            UsageLog.Write(UsageLog.Event.AppStart, "", 0, "");
+            tFO.f5R(tFO.ebf.AppStart, "", 0, "");
         }
 
         #endregion
@@ -181,9 +181,9 @@ namespace BelviVo
 
         #region Versions
 
-        private static AppVersion _actualVersion;
+        private static SjY _actualVersion;
 
-        internal static AppVersion ActualVersion
+        internal static SjY ActualVersion
         {
             get => _actualVersion;
             set
@@ -204,8 +204,8 @@ namespace BelviVo
             // version may be set from another thread.
             Application.Instance.Invoke(() =>
             {
-                PlatformDependant.WriteableDbs = ActualVersion.HasFeature(VersionFeature.WriteableDbs);
-                FeatureSwitch.Apply(ActualVersion);
+                PlatformDependant.WriteableDbs = ActualVersion.y1hd(Qjd.WriteableDbs);
+                Pjf.HlW(ActualVersion);
 
                 if (MainWindow == null)
                     return;
@@ -272,7 +272,7 @@ namespace BelviVo
         {
             try
             {
-                UsageLog.Write(UsageLog.Event.AppExit, "", 0, "");
+                tFO.f5R(tFO.ebf.AppExit, "", 0, "");
 
                 LiveManager.Stop();
 
@@ -435,7 +435,7 @@ namespace BelviVo
 
             FileOperations = new LocalFileOperations(HomeDir);
 
-            AccountManager = new Account.AccountManager(HomeDir);
+            AccountManager = new HFA(HomeDir);
 
             #region INI einlesen
 

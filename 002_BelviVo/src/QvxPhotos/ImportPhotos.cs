@@ -203,7 +203,7 @@ namespace QvxPhotos
                 StackLayout layout = null;
                 // The layout is only built when this feature is available; otherwise a null layout
                 // is handed to the form.
-                if (QvxApp.ActualVersion.HasFeature(VersionFeature.ImportOther))
+                if (QvxApp.ActualVersion.y1hd(Wj.Qjd.ImportOther))
                 {
                     var groupfileOptions = new StackLayoutItem(dbnamecontrol, true);
                     layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).ToControl(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);

@@ -46,7 +46,7 @@ namespace Wj
                     // rejected fingerprint, with the same separator between each.
                     info.Append(string.Concat(new string[] { LanraVia.Localization.AppResources.AccountInvalidLic, SJ0.Q903(1692), this.jbM().ElA(), SJ0.Q903(1692), this.jbM().Fingerprint }));
                     this.mbB(true);
-                    this.Dbt(Jj3.Vl6(kFH.X5P().Xv()));
+                    this.Dbt(Jj3.createNew(kFH.X5P().Xv()));
                     // Credentials are reloaded from the replacement licence so they stay
                     // consistent with what Dbt just stored.
                     this.Mb3(new LanraVia.User.Authentification() { UserPassword64 = this.jbM().Auth64 });
@@ -140,7 +140,7 @@ namespace Wj
                 this.Dbt(licenseFile.KFY());
                 if (this.jbM() == null)
                 {
-                    this.Dbt(Jj3.Vl6(kFH.X5P().Xv()));
+                    this.Dbt(Jj3.createNew(kFH.X5P().Xv()));
                 }
                 LanraVia.User.Authentification auth = new LanraVia.User.Authentification();
                 auth.UserPassword64 = this.jbM().Auth64;

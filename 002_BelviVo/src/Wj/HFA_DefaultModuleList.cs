@@ -65,7 +65,7 @@ namespace Wj
 
                 // The customer flag set earlier when the server returned an empty result is
                 // overwritten here on every run that gets this far.
-                jbM().JtlKunde = await P7B.KFE(Ybv(), jbM().KdNr);
+                jbM().JtlKunde = await P7B.KFE(Ybv(), jbM().ClientId);
                 await P7B.dFW(jbM(), Ybv());
 
                 // Im Localen Version die Modulen des Users sind gueltig
@@ -87,7 +87,7 @@ namespace Wj
                 if (jbM().Modules == null)
                     jbM().Modules = new List<Uc>();
 
-                L76 defaults = await P7B.oFe(DefaultSettings, jbM().KdNr);
+                L76 defaults = await P7B.oFe(DefaultSettings, jbM().ClientId);
                 jbM().Defaults = defaults.Values;
                 jbM().ApplyDefaults();
                 jbM().CheckModules();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace Wj {
-    public class Jj3 {
+    public partial class Jj3 {
 	    private string _Auth64;
 	    
 	    [Newtonsoft.Json.JsonProperty("Auth64")]

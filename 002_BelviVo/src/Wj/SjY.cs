@@ -1,6 +1,48 @@
 namespace Wj
 {
-    public class SjY
+    /// <summary>
+    /// An edition of the program: what it allows (y1hd) and what it shows (u1hC). The editions
+    /// implement it with their own members; QvxApp.ActualVersion holds the running one.
+    /// </summary>
+    public interface SjY
     {
+        string Name { get; }
+
+        string QvArticleNo { get; }
+
+        /// <summary>
+        /// The licence module the edition was chosen by; null for an edition without one.
+        /// </summary>
+        Uc a1hc();
+
+        void E1hi(Uc value);
+
+        bool y1hd(string featureName);
+
+        bool y1hd(Qjd feature);
+
+        bool u1hC(Qjd licenseKey);
+
+        /// <summary>
+        /// Whether a command of this feature may run; the same answer as y1hd.
+        /// </summary>
+        bool AllowedBusy(Qjd feature) => y1hd(feature);
+
+        /// <summary>
+        /// Whether a command of this feature is shown; the same answer as u1hC.
+        /// </summary>
+        bool VisibleBusy(Qjd feature) => u1hC(feature);
+
+        /// <summary>
+        /// Article number and name handed to the "feature not in this edition" report.
+        /// </summary>
+        string pyN => QvArticleNo;
+
+        string pyi => Name;
+
+        /// <summary>
+        /// The subscription type the edition is sold as: its article number.
+        /// </summary>
+        string qyf => QvArticleNo;
     }
 }

@@ -6,7 +6,7 @@ using LanraVia.Localization;
 using QvxUserShared;
 
 namespace Wj {
-    public class Uc : IEquatable<Uc> {
+    public partial class Uc : IEquatable<Uc> {
         int _id;
         /// <summary>
         /// Get or set Id

@@ -146,7 +146,7 @@ namespace Wj {
 						this.btnMenu.Enabled = !inProgress & QvxApp.AccountManager.GetAuthentification().IsOk;
 						// Login is offered only when demo use is allowed and the running version
 						// is a beta.
-						this.btnLogin.Visible = QvxApp.OemConfig.AllowDemo && QvxApp.ActualVersion is BetaVersion;
+						this.btnLogin.Visible = QvxApp.OemConfig.AllowDemo && QvxApp.ActualVersion is Fjo;
 						this.btnLogin.Enabled = !inProgress;
 
 						this.labAccount.Text = QvxApp.AccountManager.GetAccountName();

@@ -21,7 +21,7 @@ namespace Wj
 			try
 			{
 				this.FWM.ReportProgress("", eReportStatus.Begin, 0);
-				string result = await ((HFA)BelviVo.QvxApp.AccountManager).aKz((from f in this.RWt
+				string result = await ((HFA)BelviVo.QvxApp.AccountManager).SubmitSerialsAsync((from f in this.RWt
 						select ew.bwb.bwl(f)).ToList<Tuple<string, string>>());
 				// Runs before the Completed report, so the account's reply is written into PWf
 				// only after the button has left its progress state.
@@ -57,7 +57,7 @@ namespace Wj
 				this.OWa.ReportProgress("", eReportStatus.Begin, 0);
 				// The two text fields are sent as a one-item list, through the same call the list
 				// button uses.
-				string result = await ((HFA)BelviVo.QvxApp.AccountManager).aKz(new List<Tuple<string, string>>
+				string result = await ((HFA)BelviVo.QvxApp.AccountManager).SubmitSerialsAsync(new List<Tuple<string, string>>
 				{
 					new Tuple<string, string>(this.FWI.Text, this.nWc.Text)
 				});

@@ -97,7 +97,7 @@ namespace Wj
         }
     }
 
-    public class kFH
+    public partial class kFH
     {
         static jM m_Ooxx;
         internal static jM Ooxx { get { return m_Ooxx; } private set

@@ -1,6 +1,12 @@
+using Wj;
+
 namespace LanraVia.Bbx
 {
-    public class Erx_780
+    /// <summary>
+    /// An edition whose article number and feature list are not in the program's sources: it
+    /// matches no licence module and allows only Qjd.Basic.
+    /// </summary>
+    public class Erx_780 : gjz
     {
     }
 }

@@ -11,6 +11,7 @@ using BelviVo.UI.Xplorer;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using AllowedFeature = Wj.Qjd;
 
 
 namespace BelviVo.Gps

@@ -127,7 +127,7 @@ namespace BelviVo.Import
             StackLayout layout;
             // Without the ImportOther feature, only boxes 0, 1 and 8 are placed. The others are
             // still created and stay in chkAll but are not shown.
-            if (QvxApp.ActualVersion.HasFeature(Feature.ImportOther))
+            if (QvxApp.ActualVersion.y1hd(Wj.Qjd.ImportOther))
             {
                 layout = StandardLayouts.Vertical(
                     new Label { Text = intro },

@@ -235,9 +235,9 @@ namespace BelviVo.Import
         {
             if (ext == SJ0.Q903(136020) || ext == SJ0.Q903(136032))
             {
-                return QvxApp.AccountManager.IsAllowed(AccountFunction.ImportGpx);
+                return QvxApp.AccountManager.IsAllowed(Wj.Qjd.ImportGpx);
             }
-            return QvxApp.AccountManager.IsAllowed(AccountFunction.ImportOther);
+            return QvxApp.AccountManager.IsAllowed(Wj.Qjd.ImportOther);
         }
 
         private async Task<bool> ImportFile(string file, eDatatypes datatype, bool alwaysallow = false)

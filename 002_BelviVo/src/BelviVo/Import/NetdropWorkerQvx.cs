@@ -15,19 +15,19 @@ using System.Threading.Tasks;
 
 namespace BelviVo.Import
 {
-    public class NetDropWorkerQvx : IWorkerPlatform, IAllowedWorker
+    public class NetDropWorkerQvx : IWorkerPlatform, Wj.tjC
     {
         DropSettings _settings;
         bool _ok;
 
-        Allowed _allowed;
+        Wj.Qjd _allowed;
 
         public NetDropWorkerQvx(DropSettings set)
         {
             // The settings must be assigned before AllowedInitially, because setting it runs
             // SetAllowed, which may write Listening on SettingsInstance.
             SettingsInstance = set;
-            AllowedInitially = Allowed.NetDrop;
+            AllowedInitially = Wj.Qjd.NetDrop;
         }
 
         public DropSettings SettingsInstance
@@ -147,26 +147,26 @@ namespace BelviVo.Import
             return gb;
         }
 
-        public Allowed Allowed
+        public Wj.Qjd Allowed
         {
             get => _allowed;
             set => _allowed = value;
         }
 
-        public Allowed AllowedInitially
+        public Wj.Qjd AllowedInitially
         {
             set 
             {
                 Allowed = value;
-                SetAllowed((VersionInfo)QvxApp.ActualVersion);
+                SetAllowed(QvxApp.ActualVersion);
             }
         }
 
-        public void SetAllowed(VersionInfo version)
+        public void SetAllowed(Wj.SjY version)
         {
             // _ok records whether the running version has the feature in Allowed; it drives the
             // status text, the switcher's enabled state and the group title prefix.
-            _ok = version.HasFeature(Allowed);
+            _ok = version.y1hd(Allowed);
 
             // Without the feature, listening is forced off so a stored true value cannot keep the
             // worker receiving drops.

@@ -17,6 +17,7 @@ using BelviVo.UI.Map;
 using UsLocation = UsLib.Location;
 using QvxLib.Apps.Maps;
 using Wj;
+using eWhat = Wj.Qjd;
 
 namespace BelviVo.Oem
 {

@@ -10,6 +10,7 @@ using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Icons;
 using LanraVia;
+using AppPermission = Wj.Qjd;
 
 namespace BelviVo.UI
 {

@@ -13,7 +13,7 @@ namespace BelviVo.UI
     /// Custom tab page whose content is only created (lazy) when it is first needed.
     /// </summary>
     public class LazyTabPage :
-        TabPage, ALLOWEDSupport
+        TabPage, Wj.tjC
     {
         private bool _ok;
 
@@ -154,22 +154,22 @@ namespace BelviVo.UI
         /// <summary>
         /// Allowed attribute
         /// </summary>
-        public Features Allowed { get; set; }
+        public Wj.Qjd Allowed { get; set; }
 
         /// <summary>
         /// SetAllowed method
         /// Enables the content and marks the tab text depending on whether the version allows the feature.
         /// </summary>
         /// <param name="version">Version that is checked against the allowed features.</param>
-        public void SetAllowed(AppVersion version)
+        public void SetAllowed(Wj.SjY version)
         {
             // With no feature set the page is left untouched, and _ok keeps its constructor value
             // of true.
-            if (Allowed == Features.None)
+            if (Allowed == Wj.Qjd.None)
             {
                 return;
             }
-            _ok = version.IsAllowed(Allowed);
+            _ok = version.y1hd(Allowed);
             if (Content != null)
             {
                 (Content as Control).Enabled = _ok;
@@ -182,7 +182,7 @@ namespace BelviVo.UI
         /// <summary>
         /// Property AllowedInitially
         /// </summary>
-        public Features AllowedInitially
+        public Wj.Qjd AllowedInitially
         {
             set
             {
@@ -190,7 +190,7 @@ namespace BelviVo.UI
                 // Applies the restriction at once, even before the content is built; LazyLoad
                 // reapplies it to the content later.
                 SetAllowed(QvxApp.ActualVersion);
-                AllowedHelper.Update(this);
+                Wj.Pjf.KlN(this);
             }
         }
     }

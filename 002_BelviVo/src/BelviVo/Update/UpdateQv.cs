@@ -128,7 +128,7 @@ namespace BelviVo.Update
 					}
 				}
 
-				if (!VersionCheck.IsAllowed(_update.Version))
+				if (!Wj.VersionCheck.IsAllowed(_update.Version))
 					return;
 
 				await Task.Run(async () =>

@@ -73,7 +73,7 @@ namespace BelviVo.UI.Xplorer
 
         async Task ReceiveMarks()
         {
-            if (!QvxApp.AccountManager.IsAllowed(Features.GpsSendReceive))
+            if (!QvxApp.AccountManager.IsAllowed(Wj.Qjd.GpsSendReceive))
                 return;
 
             var provider = (IGpsDataProvider)_device.Gps;

@@ -274,7 +274,7 @@ namespace BelviVo.UI.Xplorer
 
             // Check Account
             var licenses = ProfileLicenses.Of(routex.Profile);
-            bool unlicensed = !((AccountManager)QvxApp.AccountManager).HasLicenses(licenses);
+            bool unlicensed = !((Wj.HFA)QvxApp.AccountManager).HasLicenses(licenses);
             // The old alternatives belong to the previous result, so they are cleared before
             // calculating; they are rebuilt only when the result is ok.
             _alternativeRoutesSelectorPanel.Content = null;

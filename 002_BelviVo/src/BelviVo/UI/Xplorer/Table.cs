@@ -17,7 +17,7 @@ using static LanraVia.Db.EnumsConsts;
 
 namespace BelviVo.UI.Xplorer;
 
-public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
+public partial class Table : ListPresenterTreeItem, ITreeItemsSort, Wj.tjC
 {
     static Color _backColor, _foreColor;
 
@@ -25,13 +25,13 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
 
     bool _allowed;
 
-    public SlxApp Allowed { get; set; }
-    public SlxApp AllowedInitially { get; set; }
+    public Wj.Qjd Allowed { get; set; }
+    public Wj.Qjd AllowedInitially { get; set; }
 
-    public void SetAllowed(SlxLicense _)
+    public void SetAllowed(Wj.SjY _)
     {
         CanHaveTreeChildren = Datatype is eDatatypes.Tracks or eDatatypes.Route or eDatatypes.Project or eDatatypes.Drawing or eDatatypes.Map;
-        _allowed = Allowed == 0 || _.Includes(Allowed);
+        _allowed = Allowed == 0 || _.y1hd(Allowed);
         if (!_allowed)
         {
             CanHaveTreeChildren = false;
@@ -96,7 +96,7 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
     {
         if (!_allowed)
         {
-            var license = SlxLicenses.GetAll().FirstOrDefault(l => l.Includes(Allowed));
+            var license = Wj.jjm.DQF().FirstOrDefault(l => l.y1hd(Allowed));
             var message = string.Format(Xlator.xJ0("WinProjX/Qv2/UI/Xplorer/Table.cs.15"), Datatype, license.Name);
             return new List<string>() { message };
         }

@@ -239,7 +239,7 @@ namespace SylaNor.Maps.Source
             // Elevation maps also need the elevation shader to be licensed.
             if (map.IsDem)
             {
-                if (!QvxApp.AccountManager.IsShaderValid(QvxShader.DemShader))
+                if (!QvxApp.AccountManager.IsShaderValid(Wj.Qjd.DemShader))
                     return false;
             }
 

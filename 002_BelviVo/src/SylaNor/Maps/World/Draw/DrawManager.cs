@@ -17,6 +17,7 @@ using static BelviVo.QvxApp;
 using BelviVo.UI.Icons;
 using static BelviVo.Helper;
 using BelviVo.UI.Maps;
+using eDrawGroup = Wj.Qjd;
 
 namespace SylaNor.Maps.World.Draw
 {

@@ -1,8 +1,0 @@
-namespace SylaNor.Maps.World.Draw
-{
-    public enum eDrawGroup
-    {
-        EditInMap,
-        EditInMap2
-    }
-}

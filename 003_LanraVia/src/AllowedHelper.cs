@@ -1,6 +1,0 @@
-namespace LanraVia
-{
-    public static class AllowedHelper
-    {
-    }
-}

@@ -1,8 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum VersionFeature
-    {
-        ImportOther,
-        WriteableDbs
-    }
-}

@@ -1,8 +1,0 @@
-namespace LanraVia
-{
-    public enum Features
-    {
-        GpsSendReceive,
-        None
-    }
-}

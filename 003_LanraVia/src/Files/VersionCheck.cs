@@ -1,6 +1,0 @@
-namespace LanraVia.Files
-{
-    public static class VersionCheck
-    {
-    }
-}
