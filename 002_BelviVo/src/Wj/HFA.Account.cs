@@ -71,6 +71,14 @@ namespace Wj
             return true;
         }
 
+        /// <summary>
+        /// Switches the given modules on, on the licence server.
+        /// </summary>
+        internal Task zbQ(List<Uc> modules)
+        {
+            return UpdateModulesAsync(modules);
+        }
+
         internal Task Ubl()
         {
             return DeactivateAsync();

@@ -450,7 +450,7 @@ namespace Wj
 							}
 							// Listeners are told only after a 200 response that carries an
 							// activation token. In every other case the list is left as it was.
-							this.OnModuleListChanged(this.GetAuthentication(), this.p_ModuleList);
+							this.OnModuleListChanged?.Invoke();
 							return;
 						}
 					}

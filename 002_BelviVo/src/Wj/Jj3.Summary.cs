@@ -9,5 +9,13 @@ namespace Wj
         {
             return (Modules == null ? Clientname : ToString()) + toPrfsLine();
         }
+
+        /// <summary>
+        /// Works out the activation status of every module on this computer.
+        /// </summary>
+        public void CheckModules()
+        {
+            ModuleLicensing.UpdateModuleRelations(this);
+        }
     }
 }

@@ -61,6 +61,13 @@ namespace Wj
         public List<a7O> Clients { get; set; } = new List<a7O>();
 
         /// <summary>
+        /// A bought module that may be switched on here: ordered, unlocked, not expired, not
+        /// activated yet.
+        /// </summary>
+        [JsonIgnore]
+        public bool CanSwitchOn => LU();
+
+        /// <summary>
         /// True for a module the catalogue does not know (status Useless): it is not counted.
         /// </summary>
         public bool FoT()

@@ -10,7 +10,7 @@ namespace Wj
         /// <summary>
         /// The fingerprint of this computer: its name and the addresses of its network adapters.
         /// </summary>
-        internal static jM X5P()
+        public static jM X5P()
         {
             List<string> ids = new List<string> { Environment.MachineName };
             try
@@ -31,7 +31,7 @@ namespace Wj
         /// True when a stored fingerprint belongs to this computer: at least half of its ids are
         /// found here. An empty fingerprint belongs to no computer.
         /// </summary>
-        internal static bool L50(string fingerprint)
+        public static bool L50(string fingerprint)
         {
             jM stored = new jM(fingerprint);
             int count = stored.bZ().Count();
