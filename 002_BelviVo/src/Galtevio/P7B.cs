@@ -54,7 +54,7 @@ namespace Wj
 			}
 			else
 			{
-				result = await P7B.oFN(new a7O
+				result = await P7B.SaveClient(new a7O
 				{
 					JtlKunde = jtlkunde
 				});
@@ -69,7 +69,7 @@ namespace Wj
 			L76 result = await P7B.jK7(deviceid);
 			if (result == null)
 			{
-				await P7B.uK9(deviceid, str);
+				await P7B.RegisterDevices(deviceid, str);
 				result = await P7B.jK7(deviceid);
 				// Set only when the order had to be created here.
 				result.UKy = true;

@@ -63,7 +63,19 @@ namespace Wj
             p_objSyncRoot = new object();
             p_objReportLock = new object();
             tbE = Path.Combine(homeDir, "Licence.dat");
-            LoadLicenseAndRefresh();
+            LoadLicense();
+            // A file that could not be read leaves no record: this computer starts a fresh one,
+            // which holds no licence.
+            if (jbM() == null)
+            {
+                Dbt(Jj3.createNew(kFH.X5P().Xv()));
+            }
+            if (Ybv() == null)
+            {
+                Mb3(new Authentification { UserPassword64 = jbM().Auth64 });
+                Jb1(new Authentification { UserPassword64 = jbM().AuthEr64 });
+            }
+            RefreshLicenseInfo();
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Wj
                     // it survives the reload and is added back.
                     var mEr = jbM().Modules?.FirstOrDefault(mM => mM.Typ == ETyp.IS_Erfahrungsschatz);
 
-                    jbM().Modules = await P7B.TKs(jbM().ClientId);
+                    jbM().Modules = await P7B.GetClientOrders(jbM().ClientId);
 
                     if (mEr != null)
                         jbM().Modules.Add(mEr);

@@ -23,7 +23,7 @@ namespace Wj
             a7O request = new a7O();
             request.JtlKunde = personaldata.JtlKunde;
             request.Email = auth.Username;
-            personaldata.ClientId = await P7B.RFC(request);
+            personaldata.ClientId = await P7B.SaveClient(request);
             // A returned id of zero or less means linking failed.
             return personaldata.ClientId > 0;
         }

@@ -21,7 +21,7 @@ namespace Wj
 		internal static async Task<int> KFE(object auth, int clientid)
 		{
 			Authentification Authentification = (Authentification)auth;
-			List<Uc> modules = await TKs(clientid);
+			List<Uc> modules = await GetClientOrders(clientid);
 			List<int> deviceids = yK6(modules);
 			foreach (int item in deviceids)
 			{
