@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public class TransformationInfoStruct
+    public struct TransformationInfoStruct
     {
     }
 }
