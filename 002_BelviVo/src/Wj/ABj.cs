@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using Eto.Drawing;
 using OpenTK.Graphics.OpenGL;
 using BelviVo;
+using Galtevio;
 using SylaNor.Maps.OTK;
 
 namespace Wj
@@ -51,7 +52,7 @@ namespace Wj
 			J19<H3X<byte>> image =
 				new J19<H3X<byte>>(handle.AddrOfPinnedObject(), width, height, nBV.U0A<H3X<byte>>().W0f() * width, handle,
 					delegate(object x) { ((GCHandle)x).Free(); });
-			this.r6I((H3X<byte>[,]) C6R.jkw(image));
+			this.r6I((H3X<byte>[,]) Img.ImageToRgba(image));
 			this.Wsq(flipVertical, swapChannels);
 		}
 
@@ -96,7 +97,7 @@ namespace Wj
 			this.MsN(image, new RectangleF(0, 0, this.Width, this.q6L()));
 		}
 
-		public void esE(ABj image, lw3 position, bool centered = false)
+		public void esE(ABj image, IntPoint position, bool centered = false)
 		{
 			this.FsC(image, position.X, position.Y, centered);
 		}
@@ -304,10 +305,10 @@ namespace Wj
 			ABj abj = new ABj(width, height);
 			using (J19<H3X<byte>> sourceImage = Y6L.mTd<H3X<byte>>(this.l6a()))
 			{
-				A1F source = Q1B.Ai1(sourceImage);
+				IplImage source = IplImageExtensions.ToIplImage(sourceImage);
 				using (J19<H3X<byte>> targetImage = Y6L.mTd<H3X<byte>>(abj.l6a()))
 				{
-					A1F target = Q1B.Ai1(targetImage);
+					IplImage target = IplImageExtensions.ToIplImage(targetImage);
 					BFg.Lsv(source, target, xFt.HighQuality);
 					return abj;
 				}
@@ -319,10 +320,10 @@ namespace Wj
 			ABj abj = new ABj(this.Width, this.q6L());
 			using (J19<H3X<byte>> sourceImage = Y6L.mTd<H3X<byte>>(this.l6a()))
 			{
-				A1F source = Q1B.Ai1(sourceImage);
+				IplImage source = IplImageExtensions.ToIplImage(sourceImage);
 				using (J19<H3X<byte>> targetImage = Y6L.mTd<H3X<byte>>(abj.l6a()))
 				{
-					A1F target = Q1B.Ai1(targetImage);
+					IplImage target = IplImageExtensions.ToIplImage(targetImage);
 					BFg.Ssy(source, target, value);
 				}
 			}
@@ -335,10 +336,10 @@ namespace Wj
 			ABj abj = new ABj(this.Width, this.q6L());
 			using (J19<H3X<byte>> sourceImage = Y6L.mTd<H3X<byte>>(this.l6a()))
 			{
-				A1F source = Q1B.Ai1(sourceImage);
+				IplImage source = IplImageExtensions.ToIplImage(sourceImage);
 				using (J19<H3X<byte>> targetImage = Y6L.mTd<H3X<byte>>(abj.l6a()))
 				{
-					A1F target = Q1B.Ai1(targetImage);
+					IplImage target = IplImageExtensions.ToIplImage(targetImage);
 					BFg.JsL(source, target, sourcePoints, targetPoints);
 					return abj;
 				}

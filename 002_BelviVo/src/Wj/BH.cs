@@ -2,6 +2,7 @@ namespace Wj
 {
     using System;
     using System.Reflection;
+    using Galtevio;
 
     public static class SBg
     {
@@ -90,12 +91,12 @@ namespace Wj
             C0C = 255
         };
 
-        public static void i04(s3F<byte> color, ref l3y<byte> gray)
+        public static void i04(s3F<byte> color, ref Luminance<byte> gray)
         {
             // Weights red 2, green 5, blue 1 out of 8; white gives (510 + 1275 + 255) >> 3 = 255,
             // so the result always fits a byte.
             var c = (int)(color.C0C * 2 + color.J0E * 4 + color.J0E + color.E0o) >> 3;
-            gray.KP4 = (byte)c;
+            gray.Value = (byte)c;
         }
 
         public static void o08(s3F<byte> color, ref H3X<byte> result)
@@ -117,29 +118,29 @@ namespace Wj
             result.APg = alpha;
         }
 
-        public static void o0R(s3F<byte> color, ref V3C<byte> hsv)
+        public static void o0R(s3F<byte> color, ref Hsv<byte> hsv)
         {
             var min = (byte)(color.C0C < color.J0E ? (color.C0C < color.E0o ? color.C0C : color.E0o) : (color.J0E < color.E0o ? color.J0E : color.E0o));
 
             var max = (byte)(color.C0C > color.J0E ? (color.C0C > color.E0o ? color.C0C : color.E0o) : (color.J0E > color.E0o ? color.J0E : color.E0o));
-            hsv.MPm = max;
+            hsv.Value = max;
 
             // Black has no hue or saturation, and this return also keeps the division below from
             // dividing by zero.
-            if (hsv.MPm == 0)
+            if (hsv.Value == 0)
             {
-                hsv.PPV = 0;
-                hsv.JPR = 0;
+                hsv.Hue = 0;
+                hsv.Saturation = 0;
                 return;
             }
 
             // 255 * (max - min) / max stays between 0 and 255; a grey gives 0 and leaves the hue
             // undefined.
-            hsv.JPR = (byte)(255 * (max - min) / max);
+            hsv.Saturation = (byte)(255 * (max - min) / max);
 
-            if (hsv.JPR == 0)
+            if (hsv.Saturation == 0)
             {
-                hsv.PPV = 0;
+                hsv.Hue = 0;
                 return;
             }
 
@@ -166,7 +167,7 @@ namespace Wj
             }
 
             // Halving keeps 0..359 degrees within a byte, so 300 degrees is stored as 150.
-            hsv.PPV = (byte)(hue / 2);
+            hsv.Hue = (byte)(hue / 2);
         }
 
 

@@ -5,6 +5,7 @@ using global::System.Runtime.CompilerServices;
 using global::System.Windows.Media.Imaging;
 using global::Eto.Drawing;
 using ErxWin;
+using Galtevio;
 
 public static class BitmapPixelExtensions
 {
@@ -41,7 +42,7 @@ public static class BitmapPixelExtensions
       switch (data.BitsPerPixel)
       {
         case 8:
-          pixels = ReadPixels<l3y<byte>>(data);
+          pixels = ReadPixels<Luminance<byte>>(data);
           break;
         case 24:
           pixels = ReadPixels<s3F<byte>>(data);
@@ -63,10 +64,10 @@ public static class BitmapPixelExtensions
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static s3F<byte>[,] ToBgrPixels(this object bitmap) => (s3F<byte>[,]) C6R.nk4(bitmap.ToPixelArray());
+  public static s3F<byte>[,] ToBgrPixels(this object bitmap) => (s3F<byte>[,]) Img.ToRgb(bitmap.ToPixelArray());
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static H3X<byte>[,] ToBgraPixels(this object bitmap) => C6R.fk8(bitmap.ToPixelArray()).AsBgraPixels();
+  public static H3X<byte>[,] ToBgraPixels(this object bitmap) => Img.ToRgba(bitmap.ToPixelArray()).AsBgraPixels();
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static ABj ToBgraImage(this object bitmap) => new ABj(bitmap.ToBgraPixels());
@@ -86,9 +87,9 @@ public static class BitmapPixelExtensions
         case 8:
         {
           Palette palette = bitmap.GetPalette();
-          upC<l3y<byte>, H3X<byte>> converter = new upC<l3y<byte>, H3X<byte>>((l3y<byte> paletteIndex, ref H3X<byte> bgra) =>
+          upC<Luminance<byte>, H3X<byte>> converter = new upC<Luminance<byte>, H3X<byte>>((Luminance<byte> paletteIndex, ref H3X<byte> bgra) =>
           {
-            byte index = paletteIndex.KP4;
+            byte index = paletteIndex.Value;
             // Palette components are floats from 0 to 1; the byte cast keeps only the integer
             // part, so a scaled value like 254.99 becomes 254.
             bgra.tPf = (byte) palette[(int) index].Bb;
@@ -98,14 +99,14 @@ public static class BitmapPixelExtensions
             // each resolved pixel is made fully opaque.
             bgra.APg = byte.MaxValue;
           });
-          pixels = YpY.OTt<l3y<byte>, H3X<byte>>(ReadPixels<l3y<byte>>(data), converter);
+          pixels = YpY.OTt<Luminance<byte>, H3X<byte>>(ReadPixels<Luminance<byte>>(data), converter);
           break;
         }
         case 24:
-          pixels = (H3X<byte>[,]) C6R.Jks(ReadPixels<s3F<byte>>(data));
+          pixels = (H3X<byte>[,]) Img.RgbToRgba(ReadPixels<s3F<byte>>(data));
           break;
         case 32:
-          pixels = (H3X<byte>[,]) C6R.fk8(ReadPixels<H3X<byte>>(data));
+          pixels = (H3X<byte>[,]) Img.ToRgba(ReadPixels<H3X<byte>>(data));
           break;
         default:
           // Formats other than 8, 24 or 32 bits are round-tripped through a JPEG encoding and read
@@ -174,7 +175,7 @@ public static class BitmapPixelExtensions
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static Bitmap ToBitmap(this J19<l3y<byte>> image) => CopyToBitmapCore((object) image, IndexedPixelFormat);
+  public static Bitmap ToBitmap(this J19<Luminance<byte>> image) => CopyToBitmapCore((object) image, IndexedPixelFormat);
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static Bitmap ToBitmap(this J19<s3F<byte>> image) => CopyToBitmapCore((object) image, PixelFormat.Format24bppRgb);
@@ -187,7 +188,7 @@ public static class BitmapPixelExtensions
   {
     // The wrapper is disposed only after CopyToBitmapCore has copied out of it, so the new bitmap
     // does not depend on it.
-    using (J19<l3y<byte>> image = Y6L.mTd<l3y<byte>>((l3y<byte>[,]) pixels))
+    using (J19<Luminance<byte>> image = Y6L.mTd<Luminance<byte>>((Luminance<byte>[,]) pixels))
     {
       return CopyToBitmapCore((object) image, IndexedPixelFormat);
     }
@@ -237,7 +238,7 @@ public static class BitmapPixelExtensions
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static Bitmap ToConvertedBitmap(this J19<l3y<byte>> image) => ConvertToBitmapCore((object) image, IndexedPixelFormat);
+  public static Bitmap ToConvertedBitmap(this J19<Luminance<byte>> image) => ConvertToBitmapCore((object) image, IndexedPixelFormat);
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static Bitmap ToConvertedBitmap(this J19<s3F<byte>> image) => ConvertToBitmapCore((object) image, PixelFormat.Format24bppRgb);

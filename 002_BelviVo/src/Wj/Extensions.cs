@@ -22,7 +22,7 @@ public static int PZc(this FwN a)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 public static qwJ xZh(this FwN a)
 		{
-			return new qwJ(lw3.Fhn, a);
+			return new qwJ(IntPoint.Empty, a);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,5 @@
+using Galtevio;
+
 namespace Wj
 {
     public static class G3c
@@ -5,16 +7,16 @@ namespace Wj
         /// <summary>
         /// Extension shortcut that returns the grey value instead of filling a ref argument.
         /// </summary>
-        public static l3y<byte> A0N(this s3F<byte> color)
+        public static Luminance<byte> A0N(this s3F<byte> color)
         {
-            var gray = default(l3y<byte>);
+            var gray = default(Luminance<byte>);
             s3F<byte>.i04(color, ref gray);
             return gray;
         }
 
-        public static V3C<byte> k0W(this s3F<byte> color)
+        public static Hsv<byte> k0W(this s3F<byte> color)
         {
-            var hsv = default(V3C<byte>);
+            var hsv = default(Hsv<byte>);
             s3F<byte>.o0R(color, ref hsv);
             return hsv;
         }

@@ -1,4 +1,5 @@
 using System;
+using Galtevio;
 
 namespace Wj
 {
@@ -45,7 +46,7 @@ namespace Wj
         /// <summary>
         /// Grey ignores alpha, using the same weights as the three-channel conversion.
         /// </summary>
-        public static void UPQ(H3X<byte> color, ref l3y<byte> gray)
+        public static void UPQ(H3X<byte> color, ref Luminance<byte> gray)
         {
             var c = default(s3F<byte>);
             bPl(color, ref c);

@@ -1,6 +1,7 @@
 namespace Wj {
     using System;
     using System.Collections.Generic;
+    using Galtevio;
     
     public static class IplImageExtensions {
         
@@ -13,50 +14,50 @@ namespace Wj {
             // Keys pair a channel count with a depth; each entry here must have a matching entry
             // in imageFactories so a round trip finds its picture class again.
             imageTypes.Add(typeof(s3F<float>), new ImageType(3, IplImage.Obo.Depth32F));
-            imageTypes.Add(typeof(l3y<float>), new ImageType(1, IplImage.Obo.Depth32F));
+            imageTypes.Add(typeof(Luminance<float>), new ImageType(1, IplImage.Obo.Depth32F));
             imageTypes.Add(typeof(H3X<float>), new ImageType(4, IplImage.Obo.Depth32F));
             imageTypes.Add(typeof(s3F<byte>), new ImageType(3, IplImage.Obo.Depth8U));
-            imageTypes.Add(typeof(l3y<byte>), new ImageType(1, IplImage.Obo.Depth8U));
+            imageTypes.Add(typeof(Luminance<byte>), new ImageType(1, IplImage.Obo.Depth8U));
             imageTypes.Add(typeof(H3X<byte>), new ImageType(4, IplImage.Obo.Depth8U));
             imageTypes.Add(typeof(s3F<ushort>), new ImageType(3, IplImage.Obo.Depth16U));
-            imageTypes.Add(typeof(l3y<ushort>), new ImageType(1, IplImage.Obo.Depth16U));
+            imageTypes.Add(typeof(Luminance<ushort>), new ImageType(1, IplImage.Obo.Depth16U));
             imageTypes.Add(typeof(H3X<ushort>), new ImageType(4, IplImage.Obo.Depth16U));
             imageTypes.Add(typeof(s3F<short>), new ImageType(3, IplImage.Obo.Depth16S));
-            imageTypes.Add(typeof(l3y<short>), new ImageType(1, IplImage.Obo.Depth16S));
+            imageTypes.Add(typeof(Luminance<short>), new ImageType(1, IplImage.Obo.Depth16S));
             imageTypes.Add(typeof(H3X<short>), new ImageType(4, IplImage.Obo.Depth16S));
             imageTypes.Add(typeof(s3F<sbyte>), new ImageType(3, IplImage.Obo.Depth8S));
-            imageTypes.Add(typeof(l3y<sbyte>), new ImageType(1, IplImage.Obo.Depth8S));
+            imageTypes.Add(typeof(Luminance<sbyte>), new ImageType(1, IplImage.Obo.Depth8S));
             imageTypes.Add(typeof(H3X<sbyte>), new ImageType(4, IplImage.Obo.Depth8S));
             imageTypes.Add(typeof(s3F<int>), new ImageType(3, IplImage.Obo.Depth32S));
-            imageTypes.Add(typeof(l3y<int>), new ImageType(1, IplImage.Obo.Depth32S));
+            imageTypes.Add(typeof(Luminance<int>), new ImageType(1, IplImage.Obo.Depth32S));
             imageTypes.Add(typeof(H3X<int>), new ImageType(4, IplImage.Obo.Depth32S));
             imageTypes.Add(typeof(s3F<double>), new ImageType(3, IplImage.Obo.Depth64F));
-            imageTypes.Add(typeof(l3y<double>), new ImageType(1, IplImage.Obo.Depth64F));
+            imageTypes.Add(typeof(Luminance<double>), new ImageType(1, IplImage.Obo.Depth64F));
             imageTypes.Add(typeof(H3X<double>), new ImageType(4, IplImage.Obo.Depth64F));
             
             // Reverse map of imageTypes, keyed by the same channel count and depth pairs; adding a
             // picture class means adding it to both tables.
             imageFactories = new Dictionary<ImageType, ImageFactory>();
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth32F), ImageFactory.Create<s3F<float>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth32F), ImageFactory.Create<l3y<float>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth32F), ImageFactory.Create<Luminance<float>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth32F), ImageFactory.Create<H3X<float>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth8U), ImageFactory.Create<s3F<byte>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth8U), ImageFactory.Create<l3y<byte>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth8U), ImageFactory.Create<Luminance<byte>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth8U), ImageFactory.Create<H3X<byte>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth16U), ImageFactory.Create<s3F<ushort>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth16U), ImageFactory.Create<l3y<ushort>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth16U), ImageFactory.Create<Luminance<ushort>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth16U), ImageFactory.Create<H3X<ushort>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth16S), ImageFactory.Create<s3F<short>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth16S), ImageFactory.Create<l3y<short>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth16S), ImageFactory.Create<Luminance<short>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth16S), ImageFactory.Create<H3X<short>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth8S), ImageFactory.Create<s3F<sbyte>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth8S), ImageFactory.Create<l3y<sbyte>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth8S), ImageFactory.Create<Luminance<sbyte>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth8S), ImageFactory.Create<H3X<sbyte>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth32S), ImageFactory.Create<s3F<int>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth32S), ImageFactory.Create<l3y<int>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth32S), ImageFactory.Create<Luminance<int>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth32S), ImageFactory.Create<H3X<int>>());
             imageFactories.Add(new ImageType(3, IplImage.Obo.Depth64F), ImageFactory.Create<s3F<double>>());
-            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth64F), ImageFactory.Create<l3y<double>>());
+            imageFactories.Add(new ImageType(1, IplImage.Obo.Depth64F), ImageFactory.Create<Luminance<double>>());
             imageFactories.Add(new ImageType(4, IplImage.Obo.Depth64F), ImageFactory.Create<H3X<double>>());
         }
         

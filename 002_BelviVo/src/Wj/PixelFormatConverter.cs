@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Wj
 {
-    internal abstract class PixelFormatConverter
+    internal abstract partial class PixelFormatConverter
     {
         private static Dictionary<Type, ConvertHandler> converters;
 

@@ -33,9 +33,9 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static lw3 Vh8(this Qwb point)
+        public static IntPoint Vh8(this Qwb point)
         {
-            lw3 result = default(lw3);
+            IntPoint result = default(IntPoint);
             // The casts truncate toward zero, so -1.7 becomes -1 rather than -2.
             result.X = (int)point.X;
             result.Y = (int)point.Y;
@@ -124,9 +124,9 @@ namespace Wj
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static lw3 vhO(this Qwb point)
+        public static IntPoint vhO(this Qwb point)
         {
-            return lw3.mhI(point);
+            return IntPoint.FromRound(point);
         }
 
 
@@ -328,13 +328,13 @@ namespace Wj
         // Returns the length of a polyline in pixels
         //
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double nhC(this IList<lw3> polyline)
+        public static double nhC(this IList<IntPoint> polyline)
         {
             double polylineLength = 0;
 
             for (int i = 1; i < polyline.Count; i++)
             {
-                polylineLength += xw6.Dhw(polyline[i - 1], polyline[i]);
+                polylineLength += IntPointExtensions.DistanceTo(polyline[i - 1], polyline[i]);
             }
 
             return polylineLength;
@@ -345,22 +345,22 @@ namespace Wj
         // at that point (in degrees). Pixels must be > 0
         //
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static lw3 lhN(this IList<lw3> polyline, double pixels, out float angle)
+        public static IntPoint lhN(this IList<IntPoint> polyline, double pixels, out float angle)
         {
             double currentLength = 0;
 
             for (int i = 1; i < polyline.Count; i++)
             {
-                lw3 start = polyline[i - 1];
-                lw3 end = polyline[i];
+                IntPoint start = polyline[i - 1];
+                IntPoint end = polyline[i];
 
-                double segmentLength = xw6.Dhw(start, end);
+                double segmentLength = IntPointExtensions.DistanceTo(start, end);
                 // The first segment whose end passes the requested distance holds the point.
                 // Example: segments of 10 and 20 with pixels = 15 give fraction (15 - 10) / 20 =
                 // 0.25 along the second segment.
                 if ((currentLength + segmentLength) > pixels)
                 {
-                    double segmentLengthDiv = xw6.Dhw(start, end);
+                    double segmentLengthDiv = IntPointExtensions.DistanceTo(start, end);
                     double fraction = (pixels - currentLength) / segmentLengthDiv;
                     double px = (start.X + ((end.X - start.X) * fraction));
                     double py = (start.Y + ((end.Y - start.Y) * fraction));
@@ -372,26 +372,26 @@ namespace Wj
 
                     // Truncating toward zero can move the result by up to one pixel from the exact
                     // point on the segment.
-                    return new lw3((int)px, (int)py);
+                    return new IntPoint((int)px, (int)py);
                 }
 
                 currentLength += segmentLength;
             }
 
             // A distance at or beyond the total length, or a polyline with fewer than two points,
-            // gives lw3.Fhn and an angle of 0.
+            // gives IntPoint.Empty and an angle of 0.
             angle = 0;
-            return lw3.Fhn;
+            return IntPoint.Empty;
         }
 
         //
         // Returns True, if the point (x, y) lies inside the polygon
         //
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool rhW(this IList<lw3> polygon, float x, float y)
+        public static bool rhW(this IList<IntPoint> polygon, float x, float y)
         {
             bool result = false;
-            lw3 p1, p2;
+            IntPoint p1, p2;
 
             // Fewer than three vertices enclose no area, so the result is always false.
             if (polygon.Count < 3)
@@ -399,10 +399,10 @@ namespace Wj
                 return result;
             }
 
-            lw3 oldPoint = new lw3(polygon[polygon.Count - 1].X, polygon[polygon.Count - 1].Y);
+            IntPoint oldPoint = new IntPoint(polygon[polygon.Count - 1].X, polygon[polygon.Count - 1].Y);
             for (int i = 0; i < polygon.Count; i++)
             {
-                lw3 newPoint = new lw3(polygon[i].X, polygon[i].Y);
+                IntPoint newPoint = new IntPoint(polygon[i].X, polygon[i].Y);
 
                 if (newPoint.X > oldPoint.X)
                 {
@@ -431,7 +431,7 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static qwJ Ahe(this IEnumerable<lw3> polyPoints)
+        public static qwJ Ahe(this IEnumerable<IntPoint> polyPoints)
         {
             if (!polyPoints.Any())
             {
@@ -445,7 +445,7 @@ namespace Wj
             int top = int.MaxValue;
             int bottom = int.MinValue;
 
-            foreach (lw3 p in polyPoints)
+            foreach (IntPoint p in polyPoints)
             {
                 if (p.X < left)
                 {
@@ -469,11 +469,11 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Qwb Qhz(this IEnumerable<lw3> polyPoints)
+        public static Qwb Qhz(this IEnumerable<IntPoint> polyPoints)
         {
             Qwb mean = new Qwb();
             int count = 0;
-            foreach(lw3 p in polyPoints)
+            foreach(IntPoint p in polyPoints)
             {
                 mean.X += p.X;
                 mean.Y += p.Y;
@@ -487,7 +487,7 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool qa7(this IEnumerable<lw3> polyPoints)
+        public static bool qa7(this IEnumerable<IntPoint> polyPoints)
         {
             // for quads only
             if (polyPoints.Count() != 4)
@@ -498,7 +498,7 @@ namespace Wj
             qwJ box = polyPoints.Ahe();
             bool tl = false, tr = false, br = false, bl = false;
 
-            foreach(lw3 p in polyPoints)
+            foreach(IntPoint p in polyPoints)
             {
                 if (box.kaB() == p.Y)
                 {
@@ -529,15 +529,15 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<lw3> Aa9(this IEnumerable<lw3> points, float threshold)
+        public static List<IntPoint> Aa9(this IEnumerable<IntPoint> points, float threshold)
         {
             float sqThresh = threshold * threshold;
-            List<lw3> snaps = new List<lw3>();
+            List<IntPoint> snaps = new List<IntPoint>();
 
-            foreach (lw3 p in points)
+            foreach (IntPoint p in points)
             {
                 bool shouldAdd = true;
-                foreach (lw3 s in snaps)
+                foreach (IntPoint s in snaps)
                 {
                     // The differences and their squares are int, so coordinates far apart can
                     // overflow before the comparison with the float threshold.

@@ -1,7 +1,10 @@
 namespace Wj
 {
+    /// <summary>
+    /// Line type of the native drawing routines.
+    /// </summary>
     public enum QFh
     {
-        L8
+        L8 = 8
     }
 }

@@ -7,33 +7,33 @@ namespace Wj
     internal static unsafe class CvNative
     {
         [DllImport("opencv_world320", EntryPoint = "cvCloneImage", CallingConvention = CallingConvention.Cdecl)]
-        public static extern A1F* CloneImage(A1F* image);
+        public static extern IplImage* CloneImage(IplImage* image);
         [DllImport("opencv_world320", EntryPoint = "cvReleaseImage", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void ReleaseImage(ref A1F* image);
+        public static extern void ReleaseImage(ref IplImage* image);
         [DllImport("opencv_world320", EntryPoint = "cvAddWeighted", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void AddWeighted(A1F* first, double alpha, A1F* second, double beta, double gamma, A1F* destination);
+        public static extern void AddWeighted(IplImage* first, double alpha, IplImage* second, double beta, double gamma, IplImage* destination);
         [DllImport("opencv_world320", EntryPoint = "cvPolyLine", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void PolyLine(A1F* image, [In] IntPtr[] points, [In] int[] pointCounts, int contourCount, [MarshalAs(UnmanagedType.Bool)] bool isClosed, Wj.bF2 color, int thickness, Wj.QFh lineType, int shift);
+        public static extern void PolyLine(IplImage* image, [In] IntPtr[] points, [In] int[] pointCounts, int contourCount, [MarshalAs(UnmanagedType.Bool)] bool isClosed, Wj.bF2 color, int thickness, Wj.QFh lineType, int shift);
         [DllImport("opencv_world320", EntryPoint = "cvFillPoly", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void FillPoly(A1F* image, [In] IntPtr[] points, [In] int[] pointCounts, int contourCount, Wj.bF2 color, Wj.QFh lineType, int shift);
+        public static extern void FillPoly(IplImage* image, [In] IntPtr[] points, [In] int[] pointCounts, int contourCount, Wj.bF2 color, Wj.QFh lineType, int shift);
         [DllImport("opencv_world320", EntryPoint = "cvResize", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void Resize(A1F* source, A1F* destination, xFt interpolation = xFt.Linear);
+        public static extern void Resize(IplImage* source, IplImage* destination, xFt interpolation = xFt.Linear);
         [DllImport("opencv_world320", EntryPoint = "cv2DRotationMatrix", CallingConvention = CallingConvention.Cdecl)]
         public static extern void RotationMatrix2D(Qwb center, double angle, double scale, IntPtr mapMatrix);
         [DllImport("opencv_world320", EntryPoint = "cvWarpAffine", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void WarpAffine(A1F* source, A1F* destination, IntPtr mapMatrix, sF8 flags, Wj.bF2 fillValue);
+        public static extern void WarpAffine(IplImage* source, IplImage* destination, IntPtr mapMatrix, sF8 flags, Wj.bF2 fillValue);
         [DllImport("opencv_world320", EntryPoint = "cvCreateMat", CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr CreateMat(int rows, int columns, iFS type);
         [DllImport("opencv_world320", EntryPoint = "cvrotate", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void Rotate(A1F* source, A1F* destination, int mode);
+        public static extern void Rotate(IplImage* source, IplImage* destination, int mode);
         [DllImport("opencv_world320", EntryPoint = "cvGetPerspectiveTransform", CallingConvention = CallingConvention.Cdecl)]
         public static extern void GetPerspectiveTransform(Wj.Qwb[] sourcePoints, Wj.Qwb[] destinationPoints, IntPtr mapMatrix);
         [DllImport("opencv_world320", EntryPoint = "cvWarpPerspective", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void WarpPerspective(A1F* source, A1F* destination, IntPtr mapMatrix, sF8 flags, Wj.bF2 fillValue);
+        public static extern void WarpPerspective(IplImage* source, IplImage* destination, IntPtr mapMatrix, sF8 flags, Wj.bF2 fillValue);
         [DllImport("opencv_world320", EntryPoint = "cvInitFont", CallingConvention = CallingConvention.Cdecl)]
         public static extern void InitFont(ref Wj.CFn font, zFP fontFace, double horizontalScale, double verticalScale, double shear, int thickness, Wj.QFh lineType);
         [DllImport("opencv_world320", EntryPoint = "cvPutText", CallingConvention = CallingConvention.Cdecl)]
-        public static extern void PutText(A1F* image, [MarshalAs(UnmanagedType.LPStr)] string text, Wj.lw3 origin, ref Wj.CFn font, Wj.bF2 color);
+        public static extern void PutText(IplImage* image, [MarshalAs(UnmanagedType.LPStr)] string text, Wj.IntPoint origin, ref Wj.CFn font, Wj.bF2 color);
         [DllImport("opencv_world320", EntryPoint = "cvGetTextSize", CallingConvention = CallingConvention.Cdecl)]
         public static extern void GetTextSize([MarshalAs(UnmanagedType.LPStr)] string text, ref Wj.CFn font, ref Wj.FwN size, ref int baseline);
     }
@@ -68,7 +68,7 @@ namespace Wj
     public static class BFg
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void Ssy(this A1F source, A1F destination, double angle)
+        public static unsafe void Ssy(this IplImage source, IplImage destination, double angle)
         {
             IntPtr matrix = default;
             Wj.bF2 fillValue = default;
@@ -76,12 +76,12 @@ namespace Wj
             matrix = Wj.CvNative.CreateMat(2, 3, iFS.Float);
             // Rotates about the image centre at scale 1; integer halving puts the centre of a
             // 101-wide image at 50.
-            Wj.CvNative.RotationMatrix2D(new Wj.Qwb(source.kir / 2, source.vic / 2), angle, 1, matrix);
+            Wj.CvNative.RotationMatrix2D(new Wj.Qwb(source.Width / 2, source.Height / 2), angle, 1, matrix);
             // Destination pixels that map from outside the source are filled with the zero scalar.
             Wj.CvNative.WarpAffine(&source, &destination, matrix, sF8.Linear | sF8.FillOutliers, fillValue);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void JsL(this A1F source, A1F destination, object sourcePoints, object destinationPoints)
+        public static unsafe void JsL(this IplImage source, IplImage destination, object sourcePoints, object destinationPoints)
         {
             IntPtr matrix = default;
             // A perspective transform needs a 3 by 3 matrix, unlike the 2 by 3 used for rotation.
@@ -90,13 +90,13 @@ namespace Wj
             Wj.CvNative.WarpPerspective(&source, &destination, matrix, sF8.Linear, default(Wj.bF2));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void Lsv(this A1F source, A1F destination, Wj.xFt interpolation = Wj.xFt.Auto)
+        public static unsafe void Lsv(this IplImage source, IplImage destination, Wj.xFt interpolation = Wj.xFt.Auto)
         {
             // Auto picks by pixel count: enlarging (for example 100x100 to 200x200) uses cubic,
             // while shrinking or equal size uses area.
             if (interpolation == xFt.Auto)
             {
-                if (source.kir * source.vic < destination.kir * destination.vic)
+                if (source.Width * source.Height < destination.Width * destination.Height)
                     interpolation = xFt.Cubic;
                 else
                     interpolation = xFt.Area;
@@ -104,11 +104,11 @@ namespace Wj
             Wj.CvNative.Resize(&source, &destination, interpolation);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void ks3(this A1F a, System.Collections.Generic.List<Wj.lw3[]> b, Wj.H3X<byte> c, int d, bool e)
+        public static unsafe void ks3(this IplImage a, System.Collections.Generic.List<Wj.IntPoint[]> b, Wj.H3X<byte> c, int d, bool e)
         {
             double f = 0;
             double g = 0;
-            Wj.A1F* h = null;
+            Wj.IplImage* h = null;
             // Only a partly transparent colour takes the blending path; alpha 0 and 255 both draw
             // straight onto the image.
             if (c.APg > 0 && c.APg < 255)
@@ -148,7 +148,7 @@ namespace Wj
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void Qsx(this A1F a, System.Collections.Generic.List<Wj.lw3[]> b, Wj.H3X<byte> c)
+        public static unsafe void Qsx(this IplImage a, System.Collections.Generic.List<Wj.IntPoint[]> b, Wj.H3X<byte> c)
         {
             int[] d = new int[b.Count];
             GCHandle[] e = new GCHandle[b.Count];
@@ -164,7 +164,7 @@ namespace Wj
                 e[h].Free();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe void bsp(this A1F image, object text, Wj.CFn font, Wj.lw3 origin, Wj.H3X<byte> color)
+        public static unsafe void bsp(this IplImage image, object text, Wj.CFn font, Wj.IntPoint origin, Wj.H3X<byte> color)
         {
             // The text is cast to string, so other types throw InvalidCastException, and it is
             // marshalled as an ANSI string.

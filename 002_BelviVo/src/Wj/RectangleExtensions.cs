@@ -46,7 +46,7 @@ namespace Wj
             // A default size means no bounds were given, and the result is not clipped; otherwise
             // it is clipped to a rectangle of that size placed at the origin.
             if (!constrainToBounds.nZd())
-                result.faa(new qwJ(default(lw3), constrainToBounds));
+                result.faa(new qwJ(default(IntPoint), constrainToBounds));
 
             return result;
         }
@@ -73,7 +73,7 @@ namespace Wj
             }
             // Same rule as in Expand: a default size means no clipping.
             if (!constrainToBounds.nZd())
-                result.faa(new qwJ(default(lw3), constrainToBounds));
+                result.faa(new qwJ(default(IntPoint), constrainToBounds));
             return result;
         }
 
@@ -85,23 +85,23 @@ namespace Wj
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static lw3 Center(this qwJ a)
+        public static IntPoint Center(this qwJ a)
         {
             // Integer division rounds down, so for odd sizes the center leans toward the top-left.
-            return new lw3(a.X + a.Width / 2, a.Y + a.La8() / 2);
+            return new IntPoint(a.X + a.Width / 2, a.Y + a.La8() / 2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static lw3[] Corners(this qwJ a)
+        public static IntPoint[] Corners(this qwJ a)
         {
             // Order is top-left, top-right, bottom-right, bottom-left, walking the outline
             // clockwise on screen.
-            return new lw3[]
+            return new IntPoint[]
             {
-                new lw3(a.X, a.Y),
-                new lw3(a.Aag(), a.Y),
-                new lw3(a.Aag(), a.ca2()),
-                new lw3(a.X, a.ca2())
+                new IntPoint(a.X, a.Y),
+                new IntPoint(a.Aag(), a.Y),
+                new IntPoint(a.Aag(), a.ca2()),
+                new IntPoint(a.X, a.ca2())
             };
         }
 

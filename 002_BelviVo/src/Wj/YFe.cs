@@ -13,7 +13,7 @@ internal static TColor[,] g5W<TColor>(this object image, FwN size, xF0 method) w
                 case xF0.aQk:
                     return OFk.rdP<TColor>(image, size);
                 case xF0.Cdd:
-                    return pFm.Cdb<TColor>(image, size);
+                    return PixelFormatConverter.ConvertToArray<TColor>(image, size);
                 default:
                     throw new NotSupportedException();
             }

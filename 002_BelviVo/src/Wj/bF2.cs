@@ -1,6 +1,13 @@
 namespace Wj
 {
-    public class bF2
+    /// <summary>
+    /// Four-channel scalar of the native routines (blue, green, red, alpha).
+    /// </summary>
+    public struct bF2
     {
+        public double isl;
+        public double usQ;
+        public double csF;
+        public double LsK;
     }
 }

@@ -1,10 +1,14 @@
 namespace Wj
 {
+    /// <summary>
+    /// Flip direction of GpV.gTj.
+    /// </summary>
+    [System.Flags]
     public enum ept
     {
-        Vertical,
-        Horizontal,
-        Both,
-        FlipVertical
+        Horizontal = 1,
+        Vertical = 2,
+        FlipVertical = Vertical,
+        Both = Horizontal | Vertical
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Galtevio;
 
 namespace Wj
 {
@@ -11,11 +12,11 @@ namespace Wj
         {
             // The native reader returns a pointer that this method does not free itself; ownership
             // passes to the wrapper built on the next line.
-            A1F* native = L1v.yAJ((string)fileName, mode);
+            IplImage* native = L1v.yAJ((string)fileName, mode);
             // The release callback captures the native pointer, so the returned image frees the
             // buffer only when its owner runs the callback; a zero pointer is skipped so nothing
             // is freed twice or from null.
-            return Q1B.miG(*native, new Action<object>(state =>
+            return IplImageExtensions.ToImage(*native, new Action<object>(state =>
             {
                 if ((nuint)native == 0u)
                 {
@@ -49,11 +50,11 @@ namespace Wj
         /// <summary>
         /// 以灰度读取图像文件
         /// </summary>
-        public static J19<l3y<byte>> LoadGray(this object fileName)
+        public static J19<Luminance<byte>> LoadGray(this object fileName)
         {
             // As with LoadBgr, a null result means the decoded image did not come back as
             // single-channel bytes.
-            return (object)Read(fileName, v1m.Grayscale) as J19<l3y<byte>>;
+            return (object)Read(fileName, v1m.Grayscale) as J19<Luminance<byte>>;
         }
 
         /// <summary>
@@ -62,12 +63,12 @@ namespace Wj
         /// <returns>成功时为 true，图像无法转换时为 false</returns>
         public static unsafe bool TrySave(object image, object fileName)
         {
-            A1F native = default(A1F);
+            IplImage native = default(IplImage);
             try
             {
                 // Only the conversion to the native header is guarded; a false result means this
                 // step threw, and nothing has been written yet.
-                native = Q1B.Ai1(image);
+                native = IplImageExtensions.ToIplImage(image);
             }
             catch
             {
@@ -84,7 +85,7 @@ namespace Wj
         {
             // The native header only describes the caller's image; no copy is disposed here, so
             // the caller keeps ownership.
-            A1F native = Q1B.Ai1(image);
+            IplImage native = IplImageExtensions.ToIplImage(image);
             L1v.rAo((string)fileName, &native, IntPtr.Zero);
         }
 
@@ -94,7 +95,7 @@ namespace Wj
             // be used outside this block.
             using (J19<TColor> converted = Y6L.mTd<TColor>(image))
             {
-                A1F native = Q1B.Ai1(converted);
+                IplImage native = IplImageExtensions.ToIplImage(converted);
                 L1v.rAo((string)fileName, &native, IntPtr.Zero);
             }
         }
@@ -106,37 +107,37 @@ namespace Wj
         {
             // Without a suffix the pixel format is 8-bit grayscale; each named variant below picks
             // only the channel layout and element type.
-            Save<l3y<byte>>(image, fileName);
+            Save<Luminance<byte>>(image, fileName);
         }
 
         public static void SaveGraySByte(this object image, object fileName)
         {
-            Save<l3y<sbyte>>(image, fileName);
+            Save<Luminance<sbyte>>(image, fileName);
         }
 
         public static void SaveGrayInt16(this object image, object fileName)
         {
-            Save<l3y<short>>(image, fileName);
+            Save<Luminance<short>>(image, fileName);
         }
 
         public static void SaveGrayUInt16(this object image, object fileName)
         {
-            Save<l3y<ushort>>(image, fileName);
+            Save<Luminance<ushort>>(image, fileName);
         }
 
         public static void SaveGrayInt32(this object image, object fileName)
         {
-            Save<l3y<int>>(image, fileName);
+            Save<Luminance<int>>(image, fileName);
         }
 
         public static void SaveGraySingle(this object image, object fileName)
         {
-            Save<l3y<float>>(image, fileName);
+            Save<Luminance<float>>(image, fileName);
         }
 
         public static void SaveGrayDouble(this object image, object fileName)
         {
-            Save<l3y<double>>(image, fileName);
+            Save<Luminance<double>>(image, fileName);
         }
 
         public static void SaveBgr(this object image, object fileName)
@@ -211,7 +212,7 @@ namespace Wj
 
         public static byte[] AsJpegGray(this object image, int quality = 95)
         {
-            return AsJpeg<l3y<byte>>(image, quality);
+            return AsJpeg<Luminance<byte>>(image, quality);
         }
 
         public static byte[] AsJpegBgr(this object image, int quality = 95)
@@ -221,7 +222,7 @@ namespace Wj
 
         public static byte[] AsJpegGray16(this object image, int quality = 95)
         {
-            return AsJpeg<l3y<ushort>>(image, quality);
+            return AsJpeg<Luminance<ushort>>(image, quality);
         }
 
         public static byte[] AsJpegBgr16(this object image, int quality = 95)
@@ -231,7 +232,7 @@ namespace Wj
 
         public static byte[] AsPngGray(this object image, int compression = 3)
         {
-            return AsPng<l3y<byte>>(image, compression);
+            return AsPng<Luminance<byte>>(image, compression);
         }
 
         public static byte[] AsPngBgr(this object image, int compression = 3)
@@ -246,7 +247,7 @@ namespace Wj
 
         public static byte[] AsPngGray16(this object image, int compression = 3)
         {
-            return AsPng<l3y<ushort>>(image, compression);
+            return AsPng<Luminance<ushort>>(image, compression);
         }
 
         public static byte[] AsPngBgr16(this object image, int compression = 3)
@@ -263,7 +264,7 @@ namespace Wj
         {
             // A null parameter list leaves the encoder settings to the format chosen by the
             // extension.
-            return jra<l3y<byte>>(image, extension, null);
+            return jra<Luminance<byte>>(image, extension, null);
         }
 
         public static byte[] AsBytesBgr(this object image, object extension)
@@ -278,7 +279,7 @@ namespace Wj
 
         public static byte[] AsBytesGray16(this object image, object extension)
         {
-            return jra<l3y<ushort>>(image, extension, null);
+            return jra<Luminance<ushort>>(image, extension, null);
         }
 
         public static byte[] AsBytesBgr16(this object image, object extension)
@@ -323,9 +324,9 @@ namespace Wj
             return krL<s3F<byte>>(image, v1m.Color);
         }
 
-        public static l3y<byte>[,] ToGrayArray(this object image)
+        public static Luminance<byte>[,] ToGrayArray(this object image)
         {
-            return krL<l3y<byte>>(image, v1m.Grayscale);
+            return krL<Luminance<byte>>(image, v1m.Grayscale);
         }
     }
 }

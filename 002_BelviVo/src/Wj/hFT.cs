@@ -1,19 +1,20 @@
 using System;
 using System.Runtime.CompilerServices;
+using Galtevio;
 
 namespace Wj
 {
     public static class hFT
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-public static l3y<float>[,] i5o(this object image, Pwc region)
+public static Luminance<float>[,] i5o(this object image, Pwc region)
         {
-            l3y<float>[,] result = new l3y<float>[(int)region.FIY(), (int)region.Width];
+            Luminance<float>[,] result = new Luminance<float>[(int)region.FIY(), (int)region.Width];
 
-            using (J19<l3y<float>> source = Y6L.mTd<l3y<float>>(image))
+            using (J19<Luminance<float>> source = Y6L.mTd<Luminance<float>>(image))
             {
-                using (J19<l3y<float>> target = Y6L.mTd<l3y<float>>(result))
-                    InterpolateRegion<l3y<float>>(source, region.Location, target);
+                using (J19<Luminance<float>> target = Y6L.mTd<Luminance<float>>(result))
+                    InterpolateRegion<Luminance<float>>(source, region.Location, target);
             }
 
             return result;

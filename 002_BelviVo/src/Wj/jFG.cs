@@ -9,8 +9,8 @@ namespace Wj
         public s3F<byte>[,] tdS() { return pixels; }
         public void CdB(s3F<byte>[,] a) { pixels = a; }
 
-        public int Width => Y6L.Width(tdS());
-        public int Rd4() { return Y6L.KTb(tdS()); }
+        public int Width => Y6L.Width<s3F<byte>>(tdS());
+        public int Rd4() { return Y6L.KTb<s3F<byte>>(tdS()); }
         /// <summary>
         /// Fixed at three channels per pixel.
         /// </summary>
@@ -59,8 +59,8 @@ namespace Wj
             int targetHeight = Rd4();
             int targetWidth = Width;
             int sourceOffset = 0;
-            int sourceHeight = Y6L.KTb(a);
-            int sourceWidth = Y6L.Width(a);
+            int sourceHeight = Y6L.KTb<H3X<byte>>(a);
+            int sourceWidth = Y6L.Width<H3X<byte>>(a);
             int columns = sourceWidth;
             int rows = sourceHeight;
             // Negative offsets skip leading source rows or columns; positive ones move the write
@@ -140,11 +140,11 @@ namespace Wj
             J19<s3F<byte>> target = null;
             try
             {
-                A1F sourceView = Wrap(source);
+                IplImage sourceView = Wrap(source);
                 target = Y6L.mTd<s3F<byte>>(result.tdS());
                 try
                 {
-                    A1F targetView = Wrap(target);
+                    IplImage targetView = Wrap(target);
                     BFg.Lsv(sourceView, targetView, xFt.Default);
                 }
                 finally
@@ -188,11 +188,11 @@ namespace Wj
             J19<s3F<byte>> target = null;
             try
             {
-                A1F sourceView = Wrap(source);
+                IplImage sourceView = Wrap(source);
                 target = Y6L.mTd<s3F<byte>>((s3F<byte>[,])GetPixels(result));
                 try
                 {
-                    A1F targetView = Wrap(target);
+                    IplImage targetView = Wrap(target);
                     RotateInto(sourceView, targetView, a);
                 }
                 finally
@@ -269,10 +269,10 @@ namespace Wj
         internal static object GetSource(object a) { return ((ABj)a).l6a(); }
         internal static int AbsoluteValue(int a) { return Math.Abs(a); }
         internal static int Larger(int a, int b) { return Math.Max((int)(a), (int)(b)); }
-        internal static A1F Wrap(object a) { return Q1B.Ai1(a); }
+        internal static IplImage Wrap(object a) { return IplImageExtensions.ToIplImage(a); }
         internal static void DisposeObject(object a) { ((IDisposable)a).Dispose(); }
         internal static object GetPixels(object a) { return ((jFG)a).tdS(); }
-        internal static void RotateInto(A1F a, A1F b, double c) { BFg.Ssy(a, b, c); }
+        internal static void RotateInto(IplImage a, IplImage b, double c) { BFg.Ssy(a, b, c); }
         internal static int GetWidth(object a) { return ((jFG)a).Width; }
         internal static int GetHeight(object a) { return ((jFG)a).Rd4(); }
         internal static object Crop(object a, int b, int c, int d, int e) { return ((jFG)a).NdH(b, c, d, e); }

@@ -1,8 +1,12 @@
 namespace Wj
 {
+    /// <summary>
+    /// Flags of the native warp routines.
+    /// </summary>
+    [System.Flags]
     public enum sF8
     {
-        Linear,
-        FillOutliers
+        Linear = 1,
+        FillOutliers = 8
     }
 }

@@ -1,6 +1,7 @@
 namespace Wj
 {
-    public class upC<T0,T1>
-    {
-    }
+    /// <summary>
+    /// Converts one pixel into another, writing the result into the target.
+    /// </summary>
+    public delegate void upC<TSource, TTarget>(TSource source, ref TTarget target);
 }

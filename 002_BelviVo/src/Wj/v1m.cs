@@ -1,9 +1,12 @@
 namespace Wj
 {
+    /// <summary>
+    /// Read mode of the native image reader.
+    /// </summary>
     public enum v1m
     {
-        Unchanged,
-        Color,
-        Grayscale
+        Unchanged = -1,
+        Grayscale = 0,
+        Color = 1
     }
 }

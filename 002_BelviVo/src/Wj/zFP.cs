@@ -1,7 +1,10 @@
 namespace Wj
 {
+    /// <summary>
+    /// Font face of the native text routines.
+    /// </summary>
     public enum zFP
     {
-        HersheyDuplex
+        HersheyDuplex = 2
     }
 }

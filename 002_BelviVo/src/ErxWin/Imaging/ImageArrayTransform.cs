@@ -12,7 +12,7 @@ namespace ErxWin.Imaging
 			qwJ area = new qwJ(0, 0, Y6L.Width<T>(source), Y6L.KTb<T>(source));
 			// This passes a whole-image area and a default (zero) offset, so every pixel is
 			// transformed into the new array.
-			qTu<T>(source, area, array, default(lw3), options);
+			qTu<T>(source, area, array, default(IntPoint), options);
 			return array;
 		}
 	}

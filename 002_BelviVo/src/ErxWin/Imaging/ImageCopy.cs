@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Wj;
+using Galtevio;
 
 namespace ErxWin.Imaging
 {
@@ -133,7 +134,7 @@ namespace ErxWin.Imaging
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void CopyToRegion<T>(this object source, object destination, lw3 location) where T : struct
+		public static void CopyToRegion<T>(this object source, object destination, IntPoint location) where T : struct
 		{
 			// The target region has the size of the whole source and sits at location inside the
 			// destination.
@@ -148,7 +149,7 @@ namespace ErxWin.Imaging
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool CopyOverlap<T>(this object source, object destination, lw3 offset) where T : struct
+		public static bool CopyOverlap<T>(this object source, object destination, IntPoint offset) where T : struct
 		{
 			qwJ sourceBounds = new qwJ(0, 0, Y6L.Width<T>(source), Y6L.KTb<T>(source));
 			qwJ destinationBounds = new qwJ(offset.X, offset.Y, Y6L.Width<T>(destination), Y6L.KTb<T>(destination));
@@ -234,7 +235,7 @@ namespace ErxWin.Imaging
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void CopyClipped<T>(this object source, object destination, lw3 offset) where T : struct
+		public static void CopyClipped<T>(this object source, object destination, IntPoint offset) where T : struct
 		{
 			using (J19<T> sourceImage = Y6L.mTd<T>(source))
 			{
@@ -318,11 +319,11 @@ namespace ErxWin.Imaging
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void CopyMasked<T>(this object source, object destination, object mask) where T : struct
 		{
-			l3y<byte>[,] maskArray = (l3y<byte>[,])mask;
+			Luminance<byte>[,] maskArray = (Luminance<byte>[,])mask;
 			T[,] destinationArray = (T[,])destination;
 			T[,] sourceArray = (T[,])source;
 			// The source, mask and destination must all have the same size.
-			if (Y6L.FT5<T>(sourceArray) != Y6L.FT5<l3y<byte>>(maskArray) || Y6L.FT5<T>(sourceArray) != Y6L.FT5<T>(destinationArray))
+			if (Y6L.FT5<T>(sourceArray) != Y6L.FT5<Luminance<byte>>(maskArray) || Y6L.FT5<T>(sourceArray) != Y6L.FT5<T>(destinationArray))
 			{
 				throw new Exception(SJ0.Q903(16922));
 			}
@@ -338,7 +339,7 @@ namespace ErxWin.Imaging
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void CopyMaskedRegion<T>(this object source, qwJ sourceArea, object destination, lw3 destinationOffset, object destinationMask)
+		public static void CopyMaskedRegion<T>(this object source, qwJ sourceArea, object destination, IntPoint destinationOffset, object destinationMask)
 		{
 			bool[,] maskArray = (bool[,])destinationMask;
 			T[,] destinationArray = (T[,])destination;

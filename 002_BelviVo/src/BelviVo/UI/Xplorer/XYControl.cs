@@ -759,7 +759,7 @@ namespace BelviVo.UI.Xplorer
 
             _scene.q19R(img, default(CancellationToken));
 
-            _imgGraph.Image = (Eto.Drawing.Image)Wj.dFz.xsR(((Wj.ABj)img.Image).l6a());
+            _imgGraph.Image = (Eto.Drawing.Image)Wj.BitmapPixelExtensions.BgraPixelsToBitmap(((Wj.ABj)img.Image).l6a());
         }
 
         void DrawAxisBackground()

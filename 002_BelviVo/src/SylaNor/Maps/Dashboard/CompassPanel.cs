@@ -129,7 +129,7 @@ namespace SylaNor.Maps.Dashboard
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ABj RenderSymbol(MarkStyle markStyle, double angle)
 		{
-			ABj bitmap = new ABj(dFz.vst(QvxApp.StyleFactory.GetBitmap(markStyle, -1f, ""))).S6Q(IconSize, IconSize, true);
+			ABj bitmap = new ABj(BitmapPixelExtensions.ReadBgraPixels(QvxApp.StyleFactory.GetBitmap(markStyle, -1f, ""))).S6Q(IconSize, IconSize, true);
 			// At zero angle the rotation step is skipped and the scaled bitmap is returned as it
 			// is.
 			if (angle == 0.0)

@@ -177,7 +177,7 @@ namespace SylaNor.Maps.Export
 
             internal void ProcessTile(Wj.ABj image, int x, int y, int page, LanraVia.Tiles.WebTile webtile)
             {
-                var which = (Bitmap)Wj.dFz.xsR(image.l6a());
+                var which = (Bitmap)Wj.BitmapPixelExtensions.BgraPixelsToBitmap(image.l6a());
                 cache.Add(new Tuple<Bitmap, int, int, int>(which, x, y, page));
             }
 

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Eto.Drawing;
+using Galtevio;
 using Newtonsoft.Json;
 using LanraVia;
 using LanraVia.Db;
@@ -1067,12 +1068,12 @@ namespace SylaNor.Maps.Source
             // is kept.
             int lines = unpacked.Length / principalheader.lTileHeight;
 
-            var source = new J19<l3y<byte>>(bitmapHandle.AddrOfPinnedObject(),
+            var source = new J19<Luminance<byte>>(bitmapHandle.AddrOfPinnedObject(),
                 principalheader.lTileWidth, principalheader.lTileHeight, lines,
                 bitmapHandle, x => { ((GCHandle)x).Free(); });
 
-            var palette = new upC<l3y<byte>, H3X<byte>>(
-                (l3y<byte> paletteindex, ref H3X<byte> bgra) =>
+            var palette = new upC<Luminance<byte>, H3X<byte>>(
+                (Luminance<byte> paletteindex, ref H3X<byte> bgra) =>
                 {
                     // Maps a palette index to 3 bytes in the palette; the result is always opaque.
                     var p = (byte)paletteindex * 3;
@@ -1083,7 +1084,7 @@ namespace SylaNor.Maps.Source
                     bgra.APg = 255;
                 });
 
-            return new ABj(YpY.OTt<l3y<byte>, H3X<byte>>(GpV.gTj<l3y<byte>>(C6R.dk2(source), (ept)2), palette));
+            return new ABj(YpY.OTt<Luminance<byte>, H3X<byte>>(GpV.gTj<Luminance<byte>>(Img.ImageToLuminance(source), (ept)2), palette));
         }
 
         /// <summary>

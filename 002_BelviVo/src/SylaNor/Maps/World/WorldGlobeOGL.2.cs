@@ -26,7 +26,7 @@ namespace SylaNor.Maps.World
                 return;
 
             OpenTK.Graphics.OpenGL.GL.Viewport(0, 0, width, height);
-            _vpRect = new ViewportRect(0, 0, width, height);
+            _vpRect = new Wj.qwJ(0, 0, width, height);
 
             foreach (IRenderObject renderObject in _renderObjectsScreen)
                 renderObject.Resize(new Vector3(width, height, 0));
@@ -204,7 +204,7 @@ namespace SylaNor.Maps.World
             // previous matrices are kept.
             if (CamPosition.Equals(Vector3.Zero))
                 return;
-            if (_vpRect == ViewportRect.Empty)
+            if (_vpRect == Wj.qwJ.mae)
                 return;
 
             try

@@ -136,7 +136,7 @@ namespace BelviVo.UI.Maps.Dialogs
 				_image.Image = null;
 
 				if (_parameter.Prepare.TestImage != null)
-					_image.Image = dFz.xsR(_parameter.Prepare.TestImage.l6a());
+					_image.Image = BitmapPixelExtensions.BgraPixelsToBitmap(_parameter.Prepare.TestImage.l6a());
 
 				// The start button is enabled only when the refresh completed without an exception
 				// and WMO on the preparation returns true.
