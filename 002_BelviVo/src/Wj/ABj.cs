@@ -258,7 +258,7 @@ namespace Wj
 			{
 				string path = Path.Combine(QvxApp.TempDir,
 					string.Concat(SJ0.Q903(15634), this.GetHashCode().ToString(), SJ0.Q903(434), format.ToLower()));
-				g1i.jwb(this.l6a(), path);
+				g1i.SaveBgra(this.l6a(), path);
 				bytes = File.ReadAllBytes(path);
 				File.Delete(path);
 			}

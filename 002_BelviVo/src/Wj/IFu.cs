@@ -1,6 +1,9 @@
 namespace Wj
 {
-    public class IFu
+    /// <summary>
+    /// Push button; its members are those of the Eto button.
+    /// </summary>
+    public class IFu : Eto.Forms.Button
     {
     }
 }

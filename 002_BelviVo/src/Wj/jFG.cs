@@ -34,7 +34,7 @@ namespace Wj
         public jFG(byte[] a)
         {
             RJo.KP9YRz();
-            CdB(g1i.zrZ(a));
+            CdB(g1i.ToBgrArray(a));
         }
 
         public void Tdy(bool a, bool b)

@@ -82,7 +82,7 @@ namespace BelviVo.Oem
 
         public Server GetDefaultVectorTileServer(Authentification auth)
         {
-            return QvxLib.Apps.Maps.wF.Y9(auth);
+            return Wj.wF.Y9(auth);
         }
 
         /// <summary>

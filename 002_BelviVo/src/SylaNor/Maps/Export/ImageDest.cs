@@ -158,7 +158,7 @@ namespace SylaNor.Maps.Export
 
 				//Save as file
 				if (_filePicker.TBg(filename, out string file))
-					Wj.g1i.jwb(dest.l6a(), file);
+					Wj.g1i.SaveBgra(dest.l6a(), file);
 			});
 
 			await task;

@@ -205,9 +205,9 @@ namespace SylaNor.Maps.Export
                     // with the tiles added.
                     _parameter.Prepare.ProcessTileAction = (image, x, y, page, webtile) =>
                     {
-                        if (!image.IsEmpty())
+                        if (!image.V6p())
                         {
-                            byte[] bitmap = image.GetBitmapBytes(_parameter.QmzImageFormat.ToString());
+                            byte[] bitmap = image.A69(_parameter.QmzImageFormat.ToString());
                             webtile.RecalcBounds();
                             // Ids start at 1001 because the counter begins at 1000 and is
                             // pre-incremented. The bounding box spans half a zoom step around the

@@ -153,7 +153,7 @@ namespace SylaNor.Maps.Export
                 // stream. This callback is only valid while qmzmanager is undisposed.
                 _parameter.Prepare.ProcessTileAction = (image, x, y, pageIndex, webtile) =>
                 {
-                    var data = image.Encode(_parameter.QmzImageFormat.ToString());
+                    var data = image.A69(_parameter.QmzImageFormat.ToString());
                     qmzmanager.AddTile(data, webtile);
                 };
 

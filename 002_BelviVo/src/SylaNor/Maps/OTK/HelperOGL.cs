@@ -9,7 +9,7 @@ using MO = System.Runtime.CompilerServices.MethodImplOptions;
 
 namespace SylaNor.Maps.OTK
 {
-	public static class HelperOGL
+	public static partial class HelperOGL
 	{
 		/// <summary>
 		/// Created lazily on first read and reused after that. The GL name belongs to whichever

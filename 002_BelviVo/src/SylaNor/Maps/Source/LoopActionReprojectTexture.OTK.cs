@@ -73,7 +73,7 @@ namespace SylaNor.Maps.Source
 			var window = new GameWindow();
 			window.MakeCurrent();
 			windowcleanup = window;
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			//	we create our textures and geometry on this thread !
 			//	it must be recreated when resoution changes by a significant amount - see SetBounds above
@@ -106,25 +106,25 @@ namespace SylaNor.Maps.Source
 					new VertexAttribute("position" , 3 , VertexAttribPointerType.Float , 20, 0, false) , 
 					new VertexAttribute("texuv" , 2 , VertexAttribPointerType.Float, 20, sizeof(float) * 3 , false)
 				});
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			//	get offscreen target going
 			fb = GL.GenFramebuffer();
 			GL.BindFramebuffer(FramebufferTarget.Framebuffer, fb);	//	-> fb
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			rb = GL.GenRenderbuffer();
 			GL.BindRenderbuffer(RenderbufferTarget.Renderbuffer, rb);		//	-> rb	fb
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 			// The renderbuffer is sized once per loop start, so the read-back size must match the
 			// size given here, which is why SetBounds restarts on change.
 			GL.RenderbufferStorage(RenderbufferTarget.Renderbuffer, RenderbufferStorage.Rgba8, _bmpWidth, _bmpHeight );
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 			GL.FramebufferRenderbuffer(FramebufferTarget.Framebuffer, FramebufferAttachment.ColorAttachment0, RenderbufferTarget.Renderbuffer, rb);
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			if (GL.CheckFramebufferStatus(FramebufferTarget.Framebuffer) != FramebufferErrorCode.FramebufferComplete)
-				HelperOGL.GetError();
+				HelperOGL.Supress();
 
 			GL.Viewport(0, 0, _bmpWidth, _bmpHeight);
 			GL.Disable(EnableCap.DepthTest);
@@ -160,34 +160,34 @@ namespace SylaNor.Maps.Source
 			GL.ClearColor(0, 0, 0, 0f);
 			GL.Clear(ClearBufferMask.ColorBufferBit);
 
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			// Each job brings its own moved grid points, so the uv coordinates are loaded again
 			// before every draw.
 			_vertexBuffer.SetCoordinates(_job.Uv);		//	re-specify, since _job changes
 			_vertexArray.UseShader(_shader);
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
-			var tex = _job.Bmp1.ToTexture(true, false);
+			var tex = _job.Bmp1.u6i(true, false);
 			GL.BindTexture(TextureTarget.Texture2D, tex);
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			_vertexArray.Render();
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			//	read back
 			_job.Bmp2 = new ABj(_bmpWidth, _bmpHeight);
-			var data = Y6L.Wrap<H3X<byte>>(_job.Bmp2.GetImageData());
+			var data = Y6L.mTd<H3X<byte>>(_job.Bmp2.l6a());
 			try
 			{
-				GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelFormat(32), PixelType.UnsignedByte, data.ImageData );
+				GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelDataFormat(32), PixelType.UnsignedByte, data.ImageData );
 			}
 			finally
 			{
 				data?.Dispose();
 			}
 
-			HelperOGL.GetError();
+			HelperOGL.Supress();
 
 			// A texture is made per job from Bmp1 and deleted after read-back so textures do not
 			// pile up across jobs.

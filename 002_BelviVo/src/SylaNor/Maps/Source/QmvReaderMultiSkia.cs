@@ -242,7 +242,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     private void RenderImageTileFromCache(QmvImageTile image)
     {
         // Cached images always go to draw order 1 and fill the whole tile.
-        _scene.Add(1, 0, 0, image.Image.Height, image.Image.Width, image.Image, true);
+        _scene.Add(1, 0, 0, image.Image.q6L(), image.Image.Width, image.Image, true);
     }
 
     private async Task<QmvImageTile> GetImageTileFromWeb(LocationArea webtile, int width, int height,
