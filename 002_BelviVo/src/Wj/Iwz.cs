@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Wj
+{
+    /// <summary>
+    /// Render jobs of one map layer, as the job loop (Mb7) drives them.
+    /// </summary>
+    public interface Iwz
+    {
+        /// <summary>
+        /// The number of jobs not yet done.
+        /// </summary>
+        int g1qs();
+
+        ICollection<tbj> w1p0();
+
+        /// <summary>
+        /// The number of jobs rendering now.
+        /// </summary>
+        int h1qE();
+
+        void O1pH(bool value);
+
+        Task DoJob(tbj job);
+    }
+}
