@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Files;
+using Path = System.IO.Path;
 using BelviVo;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
