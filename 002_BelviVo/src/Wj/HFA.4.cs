@@ -29,7 +29,7 @@ namespace Wj
                     if (flag2)
                     {
                         HFA.w57 = true;
-                        YFl.L5I();
+                        YFl.InvokeOnApplication();
                     }
                 }
                 else

@@ -580,7 +580,7 @@ namespace Wj
 			}
 			// The refusal is reported before the prompt, so it is reported even if the user then
 			// accepts. The prompt is shown only with a valid subscription.
-			YFl.F5h(articleNo, name, moduleUsageAllowed, Qjd.Navi);
+			YFl.AskToOpenModuleInfo(articleNo, name, moduleUsageAllowed, Qjd.Navi);
 			if (this.HasValidSubscription() && Helper.Ifq(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
 			{
 				this.p_bEnteredByMe = true;
@@ -625,7 +625,7 @@ namespace Wj
 			// The refusal is reported against the first remaining module only.
 			string qvArticleNo = enumerable.First<Uc>().QvArticleNo;
 			string name = enumerable.First<Uc>().Name;
-			YFl.F5h(qvArticleNo, name, moduleUsageAllowed, Qjd.Navi);
+			YFl.AskToOpenModuleInfo(qvArticleNo, name, moduleUsageAllowed, Qjd.Navi);
 			if (this.HasValidSubscription() && Helper.Ifq(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
 			{
 				this.p_bEnteredByMe = true;
@@ -643,7 +643,7 @@ namespace Wj
 			// The last entry with the current subscription type is used. If there is none, nulls
 			// are passed to the report.
 			SjY sjY = jjm.DQF().LastOrDefault((SjY r) => r.qyf == this.p_Authentication.SubscriptionType);
-			YFl.Q5a((sjY != null) ? sjY.pyN : null, (sjY != null) ? sjY.pyi : null, feature);
+			YFl.AskToOpenInfo((sjY != null) ? sjY.pyN : null, (sjY != null) ? sjY.pyi : null, feature);
 			return false;
 		}
 

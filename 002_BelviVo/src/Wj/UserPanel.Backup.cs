@@ -93,14 +93,14 @@ namespace Wj
             {
                 try
                 {
-                    ((BelviVo.UI.ButtonWithProgress) YFl.U52).ReportProgress.Invoke("", (LanraVia.eReportStatus) 1, 0);
+                    ((BelviVo.UI.ButtonWithProgress) YFl.activateButton).ReportProgress.Invoke("", (LanraVia.eReportStatus) 1, 0);
                     await BelviVo.QvxApp.AccountManager.VbF();
                     wWl.x5c();
                 }
                 catch (System.Exception ex)
                 {
                     BelviVo.Helper.zfJ(ex, false, null);
-                    ((BelviVo.UI.ButtonWithProgress) YFl.U52).ReportProgress.Invoke(SJ0.Q903(145106), (LanraVia.eReportStatus) 5, 0);
+                    ((BelviVo.UI.ButtonWithProgress) YFl.activateButton).ReportProgress.Invoke(SJ0.Q903(145106), (LanraVia.eReportStatus) 5, 0);
                     HNz.Invoke(false);
                 }
             }

@@ -58,7 +58,7 @@ namespace Wj
                         YFl.M5w.O4p();
                         YFl.M5w.AbortButton.Text = LanraVia.Localization.AppResources.CloseButton;
                         YFl.M5w.Closed += new EventHandler<EventArgs>(YFl.T5y);
-                        YFl.M5w.Closing += new EventHandler<CancelEventArgs>(YFl.Q5Z);
+                        YFl.M5w.Closing += new EventHandler<CancelEventArgs>(YFl.ConfirmDataLoss);
 
                         // If the modal task is already complete, execution falls through to
                         // GetResult without suspending.

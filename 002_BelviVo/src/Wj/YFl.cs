@@ -131,7 +131,7 @@ namespace Wj
             var text = string.Format(string.Concat((string)Ahc(), (string)chM(6586), (string)Xh3()), kind, name, detail);
             if (Helper.Ifq(text, null, MessageBoxDefaultButton.OK))
             {
-                nhV(string.Concat(chM(9080), name));
+                Helper.uf8(string.Concat(chM(9080), name));
             }
         }
 
@@ -156,7 +156,7 @@ namespace Wj
 
             if (Helper.Ifq(string.Format(AppResources.AccountNewArticleNotActivated, message, Nh2(QvxApp.AccountManager)), null, MessageBoxDefaultButton.OK))
             {
-                yhe();
+                p5A();
             }
         }
 
@@ -195,7 +195,7 @@ namespace Wj
                 string target = (string)chM(9168);
                 if (Helper.Ifq(string.Format((string)euQ(), ((g77)lub()).AppName, ((g77)lub()).ShopName), null, MessageBoxDefaultButton.OK))
                 {
-                    nhV(quI(lub(), target));
+                    Helper.uf8(quI(lub(), target));
                 }
             }
 

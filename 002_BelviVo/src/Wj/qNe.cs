@@ -1,6 +1,0 @@
-namespace Wj
-{
-    public class qNe
-    {
-    }
-}
