@@ -141,7 +141,7 @@ namespace SylaNor.Maps.Source
 			
 			GL.DeleteFramebuffer(fb);											//	-> 
 			
-			HelperOGL.DisposeSafely(ref _vertexArray);															//	clean up after ourselves - must be done each time...
+			HelperOGL.DeallocateVertexArray(ref _vertexArray);															//	clean up after ourselves - must be done each time...
 			
 			windowcleanup?.Dispose();
 		}

@@ -257,7 +257,7 @@ namespace SylaNor.Maps.Source
                 // Only levels above 3 are written back to the view-tile cache, and only when
                 // internal caches are enabled.
                 if (tilelevel > 3 && QvxApp.Settings.Maps.TestDebug.UseInternalCaches)
-                    _imageCache?.SaveMapTile(tile, g1i.Krd(target.l6a(), 3));
+                    _imageCache?.SaveMapTile(tile, g1i.AsPngBgra(target.l6a(), 3));
             }
 
             if (_needReproject)
