@@ -279,7 +279,7 @@ namespace Wj
             IFs watcher = new IFs(_buttonLicenseFromDisk, fileChanged);
             // Primes the watcher once with null so the button state is set before any file is
             // seen.
-            watcher.f5Q(null);
+            watcher.Update(null);
             return watcher;
         }
         #endregion
