@@ -22,7 +22,7 @@ public static int PZc(this FwN a)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 public static qwJ xZh(this FwN a)
 		{
-			return new qwJ(lw3.Fhn, a);
+			return new qwJ(IntPoint.Empty, a);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -119,7 +119,7 @@ namespace SylaNor.World
 			Init();
 			_shader.cGw(shader_params);
 			GL.LineWidth(1);
-			HelperOGL.UGz();
+			HelperOGL.Supress();
 			// Depth testing is turned off so the crosshair draws over all map geometry, then
 			// turned back on. Any early exit between the two would leave depth testing off.
 			GL.Disable(EnableCap.DepthTest);
