@@ -27,7 +27,7 @@ namespace SylaNor.Maps.Dashboard
     public BusyPanel()
     {
       _element = DashElement.Busy;
-      _backColor = ((Color)16777215);
+      _backColor = (Wj.H3X<byte>.FPF(16777215));
       Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight | PanelAllign.CenterHorizontally;
       X = 0;
       Y = 0;
@@ -37,7 +37,7 @@ namespace SylaNor.Maps.Dashboard
       FontSize = 11;
     }
 
-    public override async Task R1dL(params object[] parameter)
+    public override async Task SetData(params object[] parameter)
     {
       _mapcontrol = (IMapControlQvx1)parameter[0];
       _text = (string)parameter[1];

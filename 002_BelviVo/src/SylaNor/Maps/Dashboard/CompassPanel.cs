@@ -141,7 +141,7 @@ namespace SylaNor.Maps.Dashboard
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override async Task R1dL(params object[] parameter)
+		public override async Task SetData(params object[] parameter)
 		{
 			Height = Width + 2 * FontSize;
 			Coordinate coordinate = parameter[0] as Coordinate;

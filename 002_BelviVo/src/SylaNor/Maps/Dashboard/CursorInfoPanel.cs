@@ -25,7 +25,7 @@ namespace SylaNor.Maps.Dashboard
 
 		public override List<DashElementInfos> AvailableInfos => availableInfos;
 
-		public override async Task R1dL(params object[] parameter)
+		public override async Task SetData(params object[] parameter)
 		{
 			// A parameter equal to this marker value only requests a texture refresh and skips the
 			// text rebuild.

@@ -21,7 +21,7 @@ namespace SylaNor.Maps.Dashboard
 
         public override List<DashElementInfos> AvailableInfos => _elementInfos;
 
-        public override async Task Update(params object[] parameter)
+        public override async Task SetData(params object[] parameter)
         {
             if (parameter[0] is Coordinate coord)
             {
@@ -65,7 +65,7 @@ namespace SylaNor.Maps.Dashboard
             // readout.
             var text = __textStatus;
             HelperX.AddToString(ref text, "#text.current", __textCurrent);
-            TextToPaint(text);
+            ttT(text);
         }
     }
 }

@@ -22,8 +22,8 @@ namespace SylaNor.Maps.Dashboard
             // with a mark arrives.
             ttT("-"); // das ist wichtig, damit sich nicht die Höhe auf 0 ändert bei einem neuen Text, und der Renderer das erste Mal anzeigt
             FontSize = 20;
-            _backColor = Eto.Drawing.Color.FromArgb(0, 0, 0, 140);
-            _foreColor = Eto.Drawing.Colors.White;
+            _backColor = new Wj.H3X<byte>(0, 0, 0, 140);
+            _foreColor = Wj.H3X<byte>.bPs();
 
             TopOffset = 300;
         }
@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Dashboard
         string textc = "";
         string texts = "";
 
-        public override async Task R1dL(params object[] parameter)
+        public override async Task SetData(params object[] parameter)
         {
             // Anything but a TrackEx as the first parameter leaves the text unchanged. An empty
             // parameter array throws here.

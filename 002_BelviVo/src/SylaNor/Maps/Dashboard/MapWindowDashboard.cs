@@ -464,7 +464,7 @@ namespace SylaNor.Maps.Dashboard
             {
                 // Panels are tested in list order, and the first hit stops the search. An earlier
                 // panel covering the point shadows later ones.
-                if (panel.TestHit(x, y, ref code))
+                if (panel.d1PG(x, y, ref code))
                     return true;
             }
             return false;

@@ -22,9 +22,9 @@ namespace SylaNor.Maps.Dashboard {
             // DistMouseCursor, so elevation starts off.
             _dashElementInfos = new List<DashElementInfos>() { DashElementInfos.Coordinates, DashElementInfos.Elevation, DashElementInfos.DistMouseCursor };
 
-            SetText("waiting for data...");
-            _foreColor = SKColors_.Black;
-            _backColor = SKColors_.White;
+            ttT("waiting for data...");
+            _foreColor = H3X<byte>.bP5();
+            _backColor = H3X<byte>.bPs();
             Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
             ElementInfos = DashElementInfos.Coordinates | DashElementInfos.DistMouseCursor;
             X = 0;
@@ -41,7 +41,7 @@ namespace SylaNor.Maps.Dashboard {
         /// The first parameter is the reference coordinate and the second is the current pointer
         /// coordinate; a null pointer leaves the old text shown.
         /// </summary>
-        public override async Task OnUpdateData(params object[] parameter) {
+        public override async Task SetData(params object[] parameter) {
             var oldMouseCoo = parameter[0] as Coordinate;
             var mouseCoo = parameter[1] as Coordinate;
 
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.Dashboard {
                 }
             }
 
-            SetText(text);
+            ttT(text);
         }
     }
 }

@@ -15,12 +15,12 @@ namespace SylaNor.Maps.Dashboard
 
         public override List<DashElementInfos> AvailableInfos => _elementInfos;
 
-        public override async Task Update(params object[] parameter)
+        public override async Task SetData(params object[] parameter)
         {
             // A string is painted as is and skips the status handling below.
             if (parameter[0] is string s)
             {
-                TextToPaint(s);
+                ttT(s);
                 return;
             }
 
@@ -58,7 +58,7 @@ namespace SylaNor.Maps.Dashboard
             else
                 status.DontTalk = true;
 
-            TextToPaint(text);
+            ttT(text);
         }
     }
 }

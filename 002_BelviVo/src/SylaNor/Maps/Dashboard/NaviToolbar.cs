@@ -44,8 +44,8 @@ namespace SylaNor.Maps.Dashboard
 
         internal override void Init()
         {
-            _foreColor = Eto.Drawing.Colors.White;
-            _backColor = Eto.Drawing.Color.FromArgb(0, 0, 0, 140);
+            _foreColor = Wj.H3X<byte>.bPs();
+            _backColor = new Wj.H3X<byte>(0, 0, 0, 140);
             X = 0;
             if (App.Wpf)
             {

@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Dashboard
         /// parameter[0] picks the update kind: 1 carries the frame rate text, 5 carries the camera
         /// values at fixed slots (1 heading, 2, 3, 4, 5 frame rate, 7 height).
         /// </summary>
-        public override async Task R1dL(params object[] parameter)
+        public override async Task SetData(params object[] parameter)
         {
             if ((int)parameter[0] == 1)
             {

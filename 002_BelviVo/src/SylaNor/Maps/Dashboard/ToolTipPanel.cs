@@ -29,10 +29,10 @@ namespace SylaNor.Maps.Dashboard
             _showDelay = 300;
             _hideDelay = 5000;
             // Due time and period of -1 (Timeout.Infinite) create both timers stopped; they start
-            // only through Change, so nothing fires before R1dL is called.
+            // only through Change, so nothing fires before SetData is called.
             _timerShow = new Timer(o => OnTimedEvent(null), null, -1, -1);
             _timerHide = new Timer(ElementHide, null, -1, -1);
-            _backColor = new Color<byte>(177, 255, 243, 250);
+            _backColor = new Wj.H3X<byte>(177, 255, 243, 250);
             Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
             _dontRender = true;
         }
@@ -48,7 +48,7 @@ namespace SylaNor.Maps.Dashboard
         /// </summary>
         /// <param name="parameter"></param>
         /// <returns></returns>
-        public override async Task R1dL(params object[] parameter)
+        public override async Task SetData(params object[] parameter)
         {
             if (parameter == null)
             {
@@ -94,7 +94,7 @@ namespace SylaNor.Maps.Dashboard
                 var info = String.Join("\n", _objectsUnderMouse._found.Where(f=>!(f is Weather)).Select(Text));
                 if (!String.IsNullOrEmpty(info))
                 {
-                    SetText(info);
+                    ttT(info);
                     _dontRender = false;
                     _mapControlQvx1.MapForceRerender(eRenderLoopFlags.Render);
                     // One-shot hide after _hideDelay (5000 ms) from the moment the text is shown.

@@ -1,6 +1,0 @@
-namespace SylaNor
-{
-    public static class ElementInfos
-    {
-    }
-}
