@@ -46,11 +46,11 @@ namespace SylaNor.Maps.World.Shape
             }
 
             // SetLevel must run before the offset is taken, because
-            // Get3DCoordinateAccordingToPosition scales by _factor, which SetLevel sets.
+            // ToVector scales by _factor, which SetLevel sets.
             SetLevel(_mainLayer.MinLevel, Vector3.Zero);
             // The offset makes the bounding-box centre the scene origin, and every later
             // conversion subtracts it.
-            Offset = Get3DCoordinateAccordingToPosition(_bb.Center);
+            Offset = ToVector(_bb.Center);
         }
 
         public Vector3 Offset
@@ -89,11 +89,11 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual Coordinate GetCoordinateAccordingTo3DCoordinate(Vector3 pos3D)
+        public virtual Coordinate ToCoordinate(Vector3 pos3D)
         {
             Coordinate coordinate = new Coordinate() { Unit = _bb.Unit };
 
-            // This reverses Get3DCoordinateAccordingToPosition: the offset is added back first,
+            // This reverses ToVector: the offset is added back first,
             // and the sum is then divided by the scale factor.
             coordinate.Longitude = (pos3D.X + Offset.X) / _factor;
             coordinate.Latitude = (pos3D.Y + Offset.Y) / _factor;
@@ -119,7 +119,7 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual Vector3 Get3DCoordinateAccordingToPosition(Coordinate pos)
+        public virtual Vector3 ToVector(Coordinate pos)
         {
             double lat;
             double lon;
@@ -229,9 +229,9 @@ namespace SylaNor.Maps.World.Shape
                     // For metre destinations, Latitude is flipped against the bounding-box height
                     // before the coordinate is built with its components in the order given here.
                     if (destination.Unit == eUnits.METER)
-                        newcamPos.Position = Get3DCoordinateAccordingToPosition(new Coordinate((float)_bb.Height - destination.Latitude, destination.Longitude) { Unit = eUnits.METER });
+                        newcamPos.Position = ToVector(new Coordinate((float)_bb.Height - destination.Latitude, destination.Longitude) { Unit = eUnits.METER });
                     else
-                        newcamPos.Position = Get3DCoordinateAccordingToPosition(destination);
+                        newcamPos.Position = ToVector(destination);
 
                     // Centering keeps the current height and only moves the camera across the
                     // plane.
@@ -257,7 +257,7 @@ namespace SylaNor.Maps.World.Shape
                     // into scene units.
                     _defaults.LimitAltWorld(ref dist);
 
-                    newcamPos.Position = Get3DCoordinateAccordingToPosition(area.Center);
+                    newcamPos.Position = ToVector(area.Center);
                     newcamPos.Position.Z = (float)(dist * _factor);
                     newcamPos.Lookat = GetLookAt(newcamPos.Position);
                     newcamPos.Ok = true;
@@ -322,7 +322,7 @@ namespace SylaNor.Maps.World.Shape
 
                     // The scale may have changed, so the scene position is rebuilt from the
                     // geographic position at the new factor.
-                    newcamPos.Position = Get3DCoordinateAccordingToPosition(newcamPos.GeoPosition);
+                    newcamPos.Position = ToVector(newcamPos.GeoPosition);
                     newcamPos.Position.Z = camPos.Position.Z;
                     newcamPos.Lookat = GetLookAt(newcamPos.Position);
                     newcamPos.Ok = true;
