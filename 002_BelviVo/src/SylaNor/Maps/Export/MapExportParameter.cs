@@ -129,7 +129,7 @@ namespace SylaNor.Maps.Export
 			Prepare.info_printingscalefactor = Math.Min(pfx, pfy);
 			}
 		//---------------------------------------------------------------------
-		public void CreatePages(IMapSource mapSource)
+		public void CreatePages(Wj.FbB mapSource)
 			{
 			// Frames drawn by the user replace the computed page grid; each drawing entity becomes
 			// one page.

@@ -17,7 +17,7 @@ namespace SylaNor.Maps.Source
         IBitmapPageCacheX _cache = null;
         class BitmapPageCacheX<T> : IBitmapPageCacheX where T:struct, IPixel
         {
-            public BitmapPageCacheX(T[,] bitmap, int bpp, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress, MapSourceBase mapsource, int MaxPageWidth)
+            public BitmapPageCacheX(T[,] bitmap, int bpp, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress, Wj.FbB mapsource, int MaxPageWidth)
             {
                 _maxWidthPage = MaxPageWidth;
                 _bbp = bpp;

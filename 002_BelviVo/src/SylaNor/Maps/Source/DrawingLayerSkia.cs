@@ -6,7 +6,6 @@ using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Maps;
 using LanraVia.Qmv;
-using static SylaNor.Maps.Layer;
 using SylaNor.Maps.Scene;
 using static System.Console;
 using LanraVia;

@@ -5,6 +5,7 @@ using LanraVia.Geo;
 using LanraVia.Localization;
 using LanraVia.Maps.Projection;
 using SylaNor.Maps.World;
+using Wj;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,7 +114,7 @@ namespace SylaNor.Maps.Source
       if (a == null)
         return 1d;
       // First() throws if the map reports no areas, so a map with no areas is not handled here.
-      LocationArea area = ((Map) a).GetAreas().First();
+      LocationArea area = ((FbB) a).j1i6().First();
       // The ratio is worked out before the unit check, but it is only returned for pixel areas.
       // With height 300 and width 400 the scale is 0.75.
       double scale = area.Height / area.Width;
@@ -129,13 +130,13 @@ namespace SylaNor.Maps.Source
     public static bool IsShadingLayer(this object a) => a is DemShadingLayer;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static Map GetEditorProjects(this List<Map> a) => a.Find(l => l.IsVectorLayer());
+    public static FbB GetEditorProjects(this List<FbB> a) => a.Find(l => l.IsVectorLayer());
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool IsVectorLayer(this object a)
     {
       // A map only counts as a vector layer at draw order 0.
-      return ((Map) a).DrawOrder == 0 && ((IMarkEx) ((Map) a).MarkEx).Datatype == EnumsConsts.eDatatypes.VectorLayer;
+      return ((FbB) a).DrawOrder == 0 && ((IMarkEx) ((FbB) a).MarkEx).Datatype == EnumsConsts.eDatatypes.VectorLayer;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -149,7 +150,7 @@ namespace SylaNor.Maps.Source
         return;
       if (a is DrawingLayerVbo)
         return;
-      Map map = (Map) a;
+      FbB map = (FbB) a;
       if (map.RenderObjectScreen != null)
         ((IRenderObject) map.RenderObjectScreen).IsMouseOver = value;
       RenderObjectTools.SetMouseOver(map.RenderObjectsWorld, value);
@@ -159,7 +160,7 @@ namespace SylaNor.Maps.Source
     public static bool Editable(this object a, object o)
     {
       if (o is CatEx || o is FileEx)
-        return DbExtensions.IsChildOf((IMarkEx) ((Map) a).MarkEx, o as IMarkEx);
+        return DbExtensions.IsChildOf((IMarkEx) ((FbB) a).MarkEx, o as IMarkEx);
       return false;
     }
 
@@ -168,7 +169,7 @@ namespace SylaNor.Maps.Source
     /// row. With height 1000 and Y 250, the pixel coordinate passed in has 750 first and X second.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static Coordinate PxToLocation(this object a, object p) => ((Map) a).GetLocation(new Coordinate(((Map) a).BitmapSizePixel.Height - ((CalibrationInfo.Point) p).Y.Value, ((CalibrationInfo.Point) p).X.Value, LanraVia.Geo.Units.eUnits.Pixel));
+    public static Coordinate PxToLocation(this object a, object p) => ((FbB) a).t19o(new Coordinate(((FbB) a).BitmapSizePixel.Height - ((CalibrationInfo.Point) p).Y.Value, ((CalibrationInfo.Point) p).X.Value, LanraVia.Geo.Units.eUnits.Pixel));
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static LocationArea ScreenBoundsToArea(this object a, object p)
@@ -176,7 +177,7 @@ namespace SylaNor.Maps.Source
       // AreaToRect takes the area in map units and returns the screen rectangle; only the vertical
       // axis is then flipped.
       Rectangle rectangle = a.AreaToRect(p);
-      int height = ((Map) a).BitmapSizePixel.Height;
+      int height = ((FbB) a).BitmapSizePixel.Height;
       // Pixel areas count rows from the bottom, so screen rows are flipped against the bitmap
       // height. With height 1000, screen top 100 and bottom 300, north is 900 and south is 700.
       return new LocationArea(height - rectangle.Top, rectangle.Left, height - rectangle.Bottom, rectangle.Right)
@@ -188,20 +189,20 @@ namespace SylaNor.Maps.Source
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static Rectangle AreaToRect(this object a, object world)
     {
-      Map map = (Map) a;
+      FbB map = (FbB) a;
       LocationArea area = (LocationArea) world;
       // All eight edge and corner points are projected, not just two corners. On a rotated or
       // curved projection an edge midpoint can lie outside its corners' extent.
       float[] xs = new float[8];
       float[] ys = new float[8];
-      map.GetPixel(area.Northwest, out xs[0], out ys[0]);
-      map.GetPixel(area.NortCenter, out xs[1], out ys[1]);
-      map.GetPixel(area.Northeast, out xs[2], out ys[2]);
-      map.GetPixel(area.WestCenter, out xs[3], out ys[3]);
-      map.GetPixel(area.EastCenter, out xs[4], out ys[4]);
-      map.GetPixel(area.Southwest, out xs[5], out ys[5]);
-      map.GetPixel(area.SouthCenter, out xs[6], out ys[6]);
-      map.GetPixel(area.Southeast, out xs[7], out ys[7]);
+      map.u19Y(area.Northwest, out xs[0], out ys[0]);
+      map.u19Y(area.NortCenter, out xs[1], out ys[1]);
+      map.u19Y(area.Northeast, out xs[2], out ys[2]);
+      map.u19Y(area.WestCenter, out xs[3], out ys[3]);
+      map.u19Y(area.EastCenter, out xs[4], out ys[4]);
+      map.u19Y(area.Southwest, out xs[5], out ys[5]);
+      map.u19Y(area.SouthCenter, out xs[6], out ys[6]);
+      map.u19Y(area.Southeast, out xs[7], out ys[7]);
       // The casts cut off fractions, so the rectangle can be up to one pixel smaller than the
       // projected extent.
       int left = (int) xs.Min();
@@ -219,15 +220,15 @@ namespace SylaNor.Maps.Source
       // passes through as it is.
       if (area.Unit != LanraVia.Geo.Units.eUnits.Pixel)
         return area;
-      Map map = (Map) a;
-      Coordinate northwest = map.GetLocation(area.Northwest);
-      Coordinate southwest = map.GetLocation(area.Southwest);
-      Coordinate northeast = map.GetLocation(area.Northeast);
-      Coordinate southeast = map.GetLocation(area.Southeast);
-      Coordinate northCenter = map.GetLocation(area.NortCenter);
-      Coordinate southCenter = map.GetLocation(area.SouthCenter);
-      Coordinate westCenter = map.GetLocation(area.WestCenter);
-      Coordinate eastCenter = map.GetLocation(area.EastCenter);
+      FbB map = (FbB) a;
+      Coordinate northwest = map.t19o(area.Northwest);
+      Coordinate southwest = map.t19o(area.Southwest);
+      Coordinate northeast = map.t19o(area.Northeast);
+      Coordinate southeast = map.t19o(area.Southeast);
+      Coordinate northCenter = map.t19o(area.NortCenter);
+      Coordinate southCenter = map.t19o(area.SouthCenter);
+      Coordinate westCenter = map.t19o(area.WestCenter);
+      Coordinate eastCenter = map.t19o(area.EastCenter);
       // North takes the largest latitude and South the smallest, so the result covers all eight
       // projected points. Centre points only count toward their own edge.
       LocationArea result = new LocationArea()

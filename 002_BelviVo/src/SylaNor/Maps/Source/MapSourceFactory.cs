@@ -263,13 +263,13 @@ namespace SylaNor.Maps.Source
         /// Order matters: online poi layers and http urls are handled before any local file check,
         /// because their urls are not paths.
         /// </summary>
-        public static MapSourceBase CreateMapSource(IMarkEx m, IMapControlQvxMap ctrl)
+        public static Wj.FbB CreateMapSource(IMarkEx m, IMapControlQvxMap ctrl)
         {
             var map = (MapItem)((MapEx)m).Mark;
 
             try
             {
-                MapSourceBase newmapsource = null;
+                Wj.FbB newmapsource = null;
 
                 var reportprogress = ctrl.ReportProgress;
 

@@ -16,6 +16,7 @@ using LanraVia.Qmv;
 using LanraVia.Tiles;
 using SylaNor.Maps.Scene;
 using SylaNor.Maps.World;
+using Wj;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
 using Point = Eto.Drawing.Point;
@@ -25,7 +26,7 @@ using Size = Eto.Drawing.Size;
 
 namespace SylaNor.Maps.Source
 {
-	public class RasterMapSource : IMap, IDisposable
+	public class RasterMapSource : FbB, IDisposable
 	{
 		#region Fields
 		/// <summary>
@@ -78,7 +79,7 @@ namespace SylaNor.Maps.Source
 		/// <summary>
 		/// The basemap of the map control.
 		/// </summary>
-		protected IMap _mainLayer => _mapControl.Layer.Basemap;
+		protected FbB _mainLayer => _mapControl.Layer.Basemap;
 
 		public IRenderObject RenderObjectScreen
 		{
@@ -317,10 +318,10 @@ namespace SylaNor.Maps.Source
 
 			// The corners of the pixel extent are turned into world coordinates, giving a closed
 			// ring: the first corner is repeated at the end.
-			var topleft = Position2UV(info.Northwest);
-			var bottomleft = Position2UV(info.Southwest);
-			var topright = Position2UV(info.Northeast);
-			var bottomright = Position2UV(info.Southeast);
+			var topleft = t19o(info.Northwest);
+			var bottomleft = t19o(info.Southwest);
+			var topright = t19o(info.Northeast);
+			var bottomright = t19o(info.Southeast);
 
 			ListLatLon way = new ListLatLon();
 
@@ -405,9 +406,9 @@ GetTileMeshPositions(area, sourceRect, renderer );
 					double longitude = area.West + x * advLongitude;
 					Coordinate c = new Coordinate(latitude, longitude);
 					c.Unit = area.Unit;
-					Coordinate mapcoord = _mainLayer.Position2UV(c);
+					Coordinate mapcoord = _mainLayer.t19o(c);
 
-					UV2Position(mapcoord, out float sx, out float sy);
+					u19Y(mapcoord, out float sx, out float sy);
 					// Mesh positions are relative to the source rectangle and clipped to 0..1, so
 					// mesh points outside the rectangle take the colour of its edge.
 					float px = (sx - sourceRect.Left) / sourceRect.Width;
@@ -457,7 +458,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			return retVal;
 		}
 
-		public virtual void UV2Position(LanraVia.Geo.Coordinate a, out float px, out float py)
+		public virtual void u19Y(LanraVia.Geo.Coordinate a, out float px, out float py)
 		{
 			double ix, iy;
 			if (a.Unit == LanraVia.Geo.Units.eUnits.PICTUREPIXEL)
@@ -479,7 +480,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			py = (float)iy;
 		}
 
-		public virtual Coordinate Position2UV(Coordinate a)
+		public virtual Coordinate t19o(Coordinate a)
 		{
 			double X = a.Longitude;
 
@@ -558,7 +559,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		}
 
 		#region LifeCycle
-		public async Task OnLoadCalPointMouseDown(object parameter, List<IMarkEx> hits)
+		public async Task d1PG(object parameter, List<IMarkEx> hits)
 		{
 			if (parameter is LocationArea)
 			{
@@ -618,7 +619,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		public event EventHandler Disposed;
 		#endregion LifeCycle
 
-		public virtual void GetVisibleArea(out bool use)
+		public virtual void z19I(out bool use)
 		{
 			use	= false;		//Do not paint anything by default
 		}
@@ -735,7 +736,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			return true;
 		}
 
-		private bool IsOtherMapLayer(IMap layer)
+		private bool IsOtherMapLayer(FbB layer)
 		{
 			if (layer == this)
 				return false;

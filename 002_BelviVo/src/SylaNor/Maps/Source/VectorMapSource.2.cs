@@ -8,10 +8,11 @@ using LanraVia.Geo;
 using LanraVia.Qmv;
 using LanraVia.Tiles;
 using SylaNor.Maps.World;
+using Wj;
 
 namespace SylaNor.Maps.Source
 {
-    public partial class VectorMapSource : IMapSource, IDisposable
+    public partial class VectorMapSource : FbB, IDisposable
     {
         /// <summary>
         /// Set by Init; _mainLayer and the tile preparer read the basemap through it, so rendering
@@ -98,7 +99,7 @@ namespace SylaNor.Maps.Source
         /// Resolved on each access, so a basemap swap takes effect without reinitializing this
         /// source.
         /// </summary>
-        protected IMapSource _mainLayer => _mapControl.Layer.Basemap;
+        protected FbB _mainLayer => _mapControl.Layer.Basemap;
 
         public VectorMapSource()
         {
@@ -148,7 +149,7 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        public virtual void IsBusy(out bool busy)
+        public virtual void z19I(out bool busy)
         {
             busy = false;
         }

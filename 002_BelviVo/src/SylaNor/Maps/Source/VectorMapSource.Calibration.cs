@@ -21,7 +21,7 @@ namespace SylaNor.Maps.Source
 		/// <param name="graphics"></param>
 		/// <param name="mapSource"></param>
 		/// <param name="cancellationtoken"></param>
-		public async Task<bool> Render(LocationArea tile, Scene.IGraphicsRendererImg32 graphics, IMapSource mapSource, CancellationToken cancellationtoken)
+		public async Task<bool> m191(LocationArea tile, Scene.IGraphicsRendererImg32 graphics, Wj.FbB mapSource, CancellationToken cancellationtoken)
 		{
 			if (!Visible)
 				return false;
@@ -58,8 +58,8 @@ namespace SylaNor.Maps.Source
 
 				// The scene uses pixel bounds, but the level setup and the web tile lookup below
 				// need lat/lon, so the corners are converted through the basemap.
-				Coordinate northWest = (Coordinate)_mainLayer.XY2LatLonLocal(tile.Northwest);
-				Coordinate southEast = (Coordinate)_mainLayer.XY2LatLonLocal(tile.Southeast);
+				Coordinate northWest = (Coordinate)_mainLayer.t19o(tile.Northwest);
+				Coordinate southEast = (Coordinate)_mainLayer.t19o(tile.Southeast);
 				_tile = new LocationArea(northWest.Latitude, northWest.Longitude, southEast.Latitude, southEast.Longitude) { Level = tile.Level };
 			}
 			else
@@ -154,13 +154,13 @@ namespace SylaNor.Maps.Source
 		/// <param name="coo"></param>
 		/// <param name="x"></param>
 		/// <param name="y"></param>
-		public void LatLon2PixelXYLocal(Coordinate coo, out float x, out float y)
+		public void u19Y(Coordinate coo, out float x, out float y)
 		{
 			if (_noproj)
 			{
 				if (_needReproject)
 				{
-					_mainLayer.LatLon2PixelXYLocal(coo, out x, out y);
+					_mainLayer.u19Y(coo, out x, out y);
 					return;
 				}
 
@@ -189,7 +189,7 @@ namespace SylaNor.Maps.Source
 		/// For a pixel on the rendered bitmap, where is the location in "real world" latlon?
 		/// </summary>
 		/// <param name="coo"></param>
-		public Coordinate XY2LatLonLocal(Coordinate coo)
+		public Coordinate t19o(Coordinate coo)
 		{
 			if (_noproj)
 				return coo;
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.Source
 			rx = new float[stop];
 			ry = new float[stop];
 			for (int i = 0; i < stop; ++i)
-				LatLon2PixelXYLocal(new Coordinate(seg[i].Lat, seg[i].Lon), out rx[i], out ry[i]);
+				u19Y(new Coordinate(seg[i].Lat, seg[i].Lon), out rx[i], out ry[i]);
 		}
 
 		protected void ToXY(ListLatLon latLonAll, out float[] x, out float[] y)
@@ -269,7 +269,7 @@ namespace SylaNor.Maps.Source
 			y = new float[count];
 
 			for (int i = 0; i < count; i++)
-				LatLon2PixelXYLocal(new Coordinate(latLonAll[i]), out x[i], out y[i]);
+				u19Y(new Coordinate(latLonAll[i]), out x[i], out y[i]);
 		}
 
 		protected bool CalculateTrafficJamXY(ListLatLon lls,
@@ -286,12 +286,12 @@ namespace SylaNor.Maps.Source
 			if (StressLevel)
 			{
 				var latLonRepresentative = (LanraVia.Qmv.LatLon)lls.Center;
-				LatLon2PixelXYLocal(new Coordinate(latLonRepresentative), out x, out y);
+				u19Y(new Coordinate(latLonRepresentative), out x, out y);
 				return true;
 			}
 
 			// Uses the middle point by index, not by length: with 5 points that is lls[2].
-			LatLon2PixelXYLocal(new Coordinate(lls[n / 2]), out x, out y);
+			u19Y(new Coordinate(lls[n / 2]), out x, out y);
 
 			if (!segNwValue.Equals("route", StringComparison.CurrentCultureIgnoreCase) &&
 				!segNwValue.ContainsCaseInvariant("ferry"))

@@ -23,7 +23,7 @@ namespace SylaNor.Maps.World
         [SuppressMessage("ReSharper", "InconsistentNaming")]
         internal LocationArea _area;
         private bool _dontNeedAnymore;
-        private Dictionary<Layer,IGraphicsRendererImg32> _graphicsCache;
+        private Dictionary<Wj.FbB,IGraphicsRendererImg32> _graphicsCache;
         private Img32.Image _image;
         private Img32.Image _cachedImage;
         private List<Img32.Image> _cachedImages;
@@ -267,14 +267,14 @@ namespace SylaNor.Maps.World
             return graphicrender;
         }
 
-        private List<Layer> GetLayers(bool onlymainmap)
+        private List<Wj.FbB> GetLayers(bool onlymainmap)
         {
             if (onlymainmap)
             {
-                return new List<Layer>() {_mapControlQvx1.Layer.Basemap};  
+                return new List<Wj.FbB>() {_mapControlQvx1.Layer.Basemap};  
             }
 
-            List<Layer> graphicscache = new List<Layer>();
+            List<Wj.FbB> graphicscache = new List<Wj.FbB>();
 
             try
             {

@@ -1,4 +1,5 @@
 using SylaNor.Maps.Source;
+using Wj;
 using System.Collections.Generic;
 using System.Linq;
 using LanraVia;
@@ -8,16 +9,16 @@ using static LanraVia.Db.EnumsConsts;
 
 namespace SylaNor.Maps.World
 {
-	public class Layers : ConcurrentList<MapLayer>
+	public class Layers : ConcurrentList<FbB>
 	{
-		MapLayer _basemap;
-		Dictionary<string, MapLayer> _layerCache;       // required to get the containing layer of a vectorLayer marker quickly
-		List<MapLayer> _wpLayerCache;       // required to get the containing layer of a waypoint quickly
+		FbB _basemap;
+		Dictionary<string, FbB> _layerCache;       // required to get the containing layer of a vectorLayer marker quickly
+		List<FbB> _wpLayerCache;       // required to get the containing layer of a waypoint quickly
 
 		/// <summary>
 		/// Thread safe 
 		/// </summary>
-		public MapLayer Basemap
+		public FbB Basemap
 		{
 			get { return _basemap; }
 			private set
@@ -26,7 +27,7 @@ namespace SylaNor.Maps.World
 			}
 		}
 
-		public MapLayer GetContainingMapLayerVLref(IMarkEx markex)
+		public FbB GetContainingMapLayerVLref(IMarkEx markex)
 		{
 			if (markex is WaypointEx)
 			{
@@ -42,7 +43,7 @@ namespace SylaNor.Maps.World
 			{
 				// Built lazily on the first non-waypoint lookup and reused until a layer change
 				// resets it. Dictionary.Add throws if two layers share the same UID string.
-				_layerCache = new Dictionary<string, MapLayer>();
+				_layerCache = new Dictionary<string, FbB>();
 				foreach (var layer in this)
 				{
 					string layerKey = UID.Create(layer.MarkEx).ToString();
@@ -51,7 +52,7 @@ namespace SylaNor.Maps.World
 			}
 
 			string key = UID.Create(markex).ToString();
-			MapLayer mapLayer;
+			FbB mapLayer;
 			// A marker is found only when its own UID equals a layer's UID. Otherwise the result
 			// is null; Contains is not consulted on this path.
 			if (_layerCache.TryGetValue(key, out mapLayer))
@@ -65,7 +66,7 @@ namespace SylaNor.Maps.World
 			_wpLayerCache = null;
 		}
 
-		public MapLayer GetContainingMapLayer(IMarkEx markex)
+		public FbB GetContainingMapLayer(IMarkEx markex)
 		{
 			foreach (var v in this)
 				if (v.Contains(markex))
@@ -77,7 +78,7 @@ namespace SylaNor.Maps.World
 		/// Add at bottom. Thread safe.
 		/// </summary>
 		/// <param name="layer"></param>
-		public void AddLayer(MapLayer layer)
+		public void AddLayer(FbB layer)
 		{
 			Add(layer);     // thread safe
 			// Every change to the list must reset both caches, or lookups would return layers that
@@ -91,7 +92,7 @@ namespace SylaNor.Maps.World
 		/// Add at top. Thread safe.
 		/// </summary>
 		/// <param name="layer"></param>
-		public void InsertLayerTop(MapLayer layer)
+		public void InsertLayerTop(FbB layer)
 		{
 			Remove(layer);
 			DeInitVisibilityLookupCache();
@@ -116,7 +117,7 @@ namespace SylaNor.Maps.World
 		/// </summary>
 		/// <param name="layer"></param>
 		/// <returns></returns>
-		public bool RemoveLayer(MapLayer layer)
+		public bool RemoveLayer(FbB layer)
 		{
 			bool removed = Remove(layer);
 			DeInitVisibilityLookupCache();
@@ -141,7 +142,7 @@ namespace SylaNor.Maps.World
 		/// </summary>
 		private void InternalQuickRefresh()
 		{
-			MapLayer basemap = null;
+			FbB basemap = null;
 			foreach (var c in this)
 				if (MapSourceExtensions.IsBasemap(c))
 				{
@@ -155,7 +156,7 @@ namespace SylaNor.Maps.World
 
 		public List<IDemReader> Dems { get; private set; }
 
-		public MapLayer FirstVisibeMap
+		public FbB FirstVisibeMap
 		{
 			get
 			{

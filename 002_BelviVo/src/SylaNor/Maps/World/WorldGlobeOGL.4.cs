@@ -174,7 +174,7 @@ namespace SylaNor.Maps.World
 
             // A closed main layer only needs the visible tiles refreshed; an open one gets its
             // globe and meshes rebuilt.
-            _mainLayer.IsClosed(out var mainLayerClosed);
+            _mainLayer.z19I(out var mainLayerClosed);
 
             if (!mainLayerClosed)
             {

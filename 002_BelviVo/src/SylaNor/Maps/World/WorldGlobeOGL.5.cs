@@ -219,7 +219,7 @@ namespace SylaNor.Maps.World
 			return;
 		}
 
-		bool IsOtherActiveLayer(MapLayer layer)
+		bool IsOtherActiveLayer(Wj.FbB layer)
 		{
 			if (!layer.Visible)
 				return false;

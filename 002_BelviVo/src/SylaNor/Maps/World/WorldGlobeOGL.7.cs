@@ -132,15 +132,15 @@ namespace SylaNor.Maps.World
                             // Reassigning the cursor to itself appears intended to refresh its
                             // displayed values in the new units.
                             GeoCursor = _geoCursor;
-                            MapLayer layer = Layer.Find(IsUnitsLayer);
+                            Wj.FbB layer = Layer.Find(IsUnitsLayer);
                             if (layer != null)
-                                layer.Recalculate(layer.MarkEx, WhatsChanging.All);
+                                layer.y1PB(layer.MarkEx, WhatsChanging.All);
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.QmvRefresh))
                         {
-                            foreach (MapLayer layer in Layer.Where(IsQmvLayer))
+                            foreach (Wj.FbB layer in Layer.Where(IsQmvLayer))
                             {
-                                layer.Recalculate(layer.MarkEx, WhatsChanging.Calculation);
+                                layer.y1PB(layer.MarkEx, WhatsChanging.Calculation);
                             }
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.DashSettingsChanged))

@@ -15,7 +15,7 @@ namespace SylaNor.Maps.World.Shape
 
     public class Flat3D : IWorldShape
    {
-        protected LanraVia.Maps.MainLayer _mainLayer;
+        protected Wj.FbB _mainLayer;
         protected LanraVia.Geo.LocationArea _bb;
         protected double _factor;
         protected CamSettings _defaults;
@@ -24,14 +24,14 @@ namespace SylaNor.Maps.World.Shape
         private float _fovy;
         private float _ar;
 
-        public Flat3D(LanraVia.Maps.MainLayer mainLayer)
+        public Flat3D(Wj.FbB mainLayer)
         {
             Offset = Vector3.Zero;
             _ar = 1;  // Aspektratio
             _altScale = 1; // make it bigger to prevent artefacts
             _defaults.FovY = 60;    // Blickwinkel
             _mainLayer = mainLayer;
-            _bb = new LanraVia.Geo.LocationArea(_mainLayer.MaxLevelBoundingBox ) ;
+            _bb = new LanraVia.Geo.LocationArea(_mainLayer.Boundingbox ) ;
 
             double latWorld = Math.Max(_bb.Width, _bb.Height);
 
@@ -99,7 +99,7 @@ namespace SylaNor.Maps.World.Shape
             coordinate.Latitude = (pos3D.Y + Offset.Y) / _factor;
             coordinate.Altitude = pos3D.Z / _altScale;
 
-            return (Coordinate)_mainLayer.GetCoordinateDown(coordinate);
+            return (Coordinate)_mainLayer.t19o(coordinate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -129,7 +129,7 @@ namespace SylaNor.Maps.World.Shape
             if (pos.Unit == eUnits.DEGREE && _bb.Unit == LanraVia.Geo.Units.eUnits.METER)
             {
                 float x, y;
-                _mainLayer.GetXYFromCoord(pos, out x, out y);
+                _mainLayer.u19Y(pos, out x, out y);
                 lon = x;
                 lat = (float)_bb.Height - y;
             }

@@ -11,7 +11,7 @@ namespace SylaNor.Maps.World.Shape
 	/// </summary>
 	public class FlatOrtho : Flat3DNoAlt
 	{
-		public FlatOrtho(MapLayer manager) : base(manager)
+		public FlatOrtho(Wj.FbB manager) : base(manager)
 		{
 		}
 	}
