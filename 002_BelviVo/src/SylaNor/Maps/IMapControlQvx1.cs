@@ -1,6 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using LanraVia;
+using LanraVia.Db;
+using LanraVia.Geo;
+using LanraVia.Map;
+using LanraVia.Maps;
+using OpenTK;
+using SylaNor.Maps.Export;
+using SylaNor.Maps.World;
+using SylaNor.Maps.World.Draw;
+using SylaNor.Maps.World.Shape;
+using Wj;
+
 namespace SylaNor.Maps
 {
-    public interface IMapControlQvx1
+    /// <summary>
+    /// The view of a map window: its layers, camera and render loop.
+    /// </summary>
+    public interface IMapControlQvx1 : IDisposable
     {
+        int UniqueId { get; }
+
+        bool Active { get; set; }
+
+        Layers Layer { get; }
+
+        IWorldShape WorldShape { get; }
+
+        DrawManager DrawInMap { get; }
+
+        Worldmodes Worldmode { get; set; }
+
+        /// <summary>
+        /// The visible area; setting it moves the camera there.
+        /// </summary>
+        LocationArea CurrentMapDetail { get; set; }
+
+        Coordinate Center { get; set; }
+
+        float Zoom { get; set; }
+
+        float AltWorld { get; set; }
+
+        /// <summary>
+        /// View direction in degrees, 0 is north up.
+        /// </summary>
+        float ViewDirection { get; set; }
+
+        /// <summary>
+        /// The tile level shown.
+        /// </summary>
+        int Level { get; }
+
+        /// <summary>
+        /// Width and height of the view in pixels.
+        /// </summary>
+        Vector2 ViewportSize { get; }
+
+        double ResolutionMeterPerPixel { get; }
+
+        double ResolutionDegreePerPixel { get; }
+
+        Coordinate GeoCursor { get; set; }
+
+        Coordinate GeoMouse { get; }
+
+        Coordinate MyLocation { set; }
+
+        ReportProgressDelegate ReportProgress { get; }
+
+        event MapControlContentChangedDelegate OnContentChanged;
+
+        /// <summary>
+        /// Asks the render loop for the work the flags name; mouse and key events bring their
+        /// state.
+        /// </summary>
+        void v1PJ(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null);
+
+        /// <summary>
+        /// Releases a GL resource on the render thread at the next pass.
+        /// </summary>
+        void c1PD(IDisposable glResource);
+
+        void SetFocus();
+
+        /// <summary>
+        /// Renders the map for an export; prepare only sets up the view.
+        /// </summary>
+        Task n1Ps(MapExportParameter parameter, bool prepare);
+
+        /// <summary>
+        /// Screen position of a world position.
+        /// </summary>
+        Vector2 P1cq(Vector3 world);
+
+        /// <summary>
+        /// World position under a screen position.
+        /// </summary>
+        Vector3 u1cp(int x, int y);
+
+        void h1PW(params FbB[] newlayers);
+
+        void R1PN(params FbB[] oldlayers);
+
+        /// <summary>
+        /// Adds points (waypoints, photos) to the view.
+        /// </summary>
+        void H1Pu(params IMarkEx[] pois);
+
+        /// <summary>
+        /// Removes points from the view.
+        /// </summary>
+        void a1PK(params IMarkEx[] pois);
+
+        /// <summary>
+        /// Removes maps from the view.
+        /// </summary>
+        void m1Pt(params IMarkEx[] maps);
+
+        /// <summary>
+        /// Marks shown in the view have changed.
+        /// </summary>
+        void Y1P3(WhatsChanging whats, Selection marks);
+
+        List<IMarkEx> GetLoadedMarks(EnumsConsts.eDatatypes mFilter);
     }
 }

@@ -206,7 +206,7 @@ namespace SylaNor.Maps
                // mark's layer before it is handed to the view.
                shp.Visible = !mapex.Hidden;
                shp.DrawOrder = mapex.Mark.Layer;
-               _mapControlQvx1.J1Pg(shp);
+               _mapControlQvx1.h1PW(shp);
                needsLoad = true;
             }
          }

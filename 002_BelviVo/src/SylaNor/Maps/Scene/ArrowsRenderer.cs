@@ -110,7 +110,7 @@ namespace SylaNor.Maps.Scene
         {
             if (_vertexArray != null)
             {
-                _mapControl.RemoveVA(_vertexArray);
+                _mapControl.c1PD(_vertexArray);
             }
         }
 

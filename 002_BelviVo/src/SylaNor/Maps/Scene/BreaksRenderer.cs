@@ -160,7 +160,7 @@ namespace SylaNor.Maps.Scene
             {
                 // The array is handed to the control for the next render cycle instead of being
                 // disposed here.
-                _mapControl.NextRenderCycle(_vertexArray);
+                _mapControl.c1PD(_vertexArray);
             }
         }
 

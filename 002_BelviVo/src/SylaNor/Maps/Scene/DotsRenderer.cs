@@ -12,7 +12,7 @@ namespace SylaNor.Maps.Scene
 	{
 	public class DotsRenderer : IRenderObject
 		{
-		IMapControlLanravia1 _mapControl;
+		IMapControlQvx1 _mapControl;
 		Segments _segments;
 		IVertexArray _vertexArray;
 		IVertexArray _newVA;
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.Scene
 		public void Dispose()
 			{
 			if(_vertexArray != null)
-				_mapControl.Dispose_VertexArray(_vertexArray);
+				_mapControl.c1PD(_vertexArray);
 			}
 
 		public bool MouseEvent(OpenTK.Vector3 world_point, Coordinate world_coordinate, ref List<object> info_out)

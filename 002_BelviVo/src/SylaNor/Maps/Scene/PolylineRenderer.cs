@@ -148,7 +148,7 @@ namespace SylaNor.Maps.Scene
             _isOutside = false;
 
             // Requests another render pass so the pending array gets swapped in and drawn.
-            _mapControl.ResetRenderLoopFlags(SylaNor.Maps.World.eRenderLoopFlags.Render);
+            _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
         public void CalculateVisibleBoundingBox(IRenderObject visibleObject, QvxRectF rect, bool mouseOver)
@@ -262,7 +262,7 @@ namespace SylaNor.Maps.Scene
             _dotsRenderer?.Dispose();
             _breaksRenderer?.Dispose();
             if (_vertexArray != null)
-                _mapControl.ScheduleDispose(_vertexArray);
+                _mapControl.c1PD(_vertexArray);
         }
 
         public bool GetRandomPixel(Vector3 global, Coordinate randomCoord, ref List<object> experiences)

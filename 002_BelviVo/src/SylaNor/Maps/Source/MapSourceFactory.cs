@@ -263,7 +263,7 @@ namespace SylaNor.Maps.Source
         /// Order matters: online poi layers and http urls are handled before any local file check,
         /// because their urls are not paths.
         /// </summary>
-        public static Wj.FbB CreateMapSource(IMarkEx m, IMapControlQvxMap ctrl)
+        public static Wj.FbB CreateMapSource(IMarkEx m, IMapControlQvx1 ctrl)
         {
             var map = (MapItem)((MapEx)m).Mark;
 
@@ -368,7 +368,7 @@ namespace SylaNor.Maps.Source
                             // otherwise the new child joins the reader already on the control.
                             if (qmvreader != null && map.Layer == 0)
                             {
-                                ctrl.RemoveLayers(new[] { qmvreader });
+                                ctrl.R1PN(new[] { qmvreader });
                                 qmvreader = null;
                             }
 

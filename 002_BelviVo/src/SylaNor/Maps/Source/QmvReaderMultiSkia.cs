@@ -101,7 +101,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // dirty.
         RenderObjectsWorld = _allQmv.Select(x => x.RenderObject).ToList();
         NeedReproject(true);
-        _mapControl.SetRenderLoopFlag(eRenderLoopFlags.MeshDirty);
+        _mapControl.v1PJ(eRenderLoopFlags.MeshDirty);
     }
 
     public async override Task d1PG(object parameter, List<IMarkEx> hits)

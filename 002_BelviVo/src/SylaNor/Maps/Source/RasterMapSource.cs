@@ -555,7 +555,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				_calpointsRenderer.Add(new CalpointEx(cal, MarkEx), false, true);
 			}
 
-			_mapControl.TriggerRender(eRenderLoopFlags.TileMeshCreated);
+			_mapControl.v1PJ(eRenderLoopFlags.TileMeshCreated);
 		}
 
 		#region LifeCycle
@@ -588,7 +588,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			{
 				Calibrate();
 				ReloadCalpoints();
-				_mapControl.TriggerRender(eRenderLoopFlags.CaliOrShapeChanged);
+				_mapControl.v1PJ(eRenderLoopFlags.CaliOrShapeChanged);
 			}
 			else if (whatsChanging == WhatsChanging.ShowCalpoints)
 			{

@@ -14,8 +14,6 @@ using LanraVia.Tiles;
 using BelviVo;
 using BelviVo.UI;
 using SylaNor.Maps.Export;
-using QvxMouseUi = SylaNor.Maps.QvxMouse;
-using static SylaNor.Maps.World.WorldGlobe;
 
 namespace SylaNor.Maps.World
 {
@@ -45,7 +43,7 @@ namespace SylaNor.Maps.World
         /// Exports the chosen map area; when prepare is true only the page layout or area is
         /// computed and no pixels are read or written.
         /// </summary>
-        public async Task ExportMap(MapExportParameter parameter, bool prepare)
+        public async Task n1Ps(MapExportParameter parameter, bool prepare)
         {
             parameter.Error = null;
             parameter.Status = ExportStatus.Preparing;

@@ -68,7 +68,7 @@ namespace SylaNor.Maps.World
         #endregion
 
 
-        public void UpdateMapContent(WhatsChanging whats, Selection sel)
+        public void Y1P3(WhatsChanging whats, Selection sel)
         {
             {
                 // Suppresses render events while each matching layer is updated, so the redraw

@@ -15,7 +15,6 @@ using BelviVo.UI.Maps;
 using System.Drawing.Imaging;
 using eto = Eto.Drawing;
 using Eto.Forms;
-using static SylaNor.Maps.O2GL;
 
 namespace SylaNor.Maps.World
 {

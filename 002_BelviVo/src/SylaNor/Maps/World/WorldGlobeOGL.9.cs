@@ -58,7 +58,7 @@ namespace SylaNor.Maps.World {
                 return;
             }
 
-            var coordinate = WorldShape.ToCoordinate(mousePos);
+            var coordinate = WorldShape.F1iP(mousePos);
             if (coordinate is null) return;
 
             if (mouse.state == eMouseStatus.none) {

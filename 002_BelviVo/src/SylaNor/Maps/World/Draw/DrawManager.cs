@@ -198,7 +198,7 @@ namespace SylaNor.Maps.World.Draw
                     }
                     _magnet.ClearRubberband();
                     _magnet.IsActive = magnetActive;
-                    _mapControl.Invalidate(eRenderLoopFlags.Render);
+                    _mapControl.v1PJ(eRenderLoopFlags.Render);
                 }))
                 {
                     MenuText = _active.UsePointCommandLabel + " " + pointOrPoly.Name

@@ -143,7 +143,7 @@ namespace SylaNor.Maps.World.Draw
                 if (mouse.state == LanraVia.Maps.eMouseStatus.Move)
                 {
                     _newCoordinate = coo;
-                    var r = rubberband.WorldShape.ToVector(coo);
+                    var r = rubberband.WorldShape.L1ic(coo);
                     // A shape with no anchor is offset by its own point coordinate; an anchored
                     // shape, or one without a point mark, is offset by the rubberband vector
                     // instead.

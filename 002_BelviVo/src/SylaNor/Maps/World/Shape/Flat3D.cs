@@ -13,7 +13,7 @@ namespace SylaNor.Maps.World.Shape
     /// The Flat3D class represents a two-dimensional terrain (meaning, a flat projection of the earth) blown up to 3D
     /// 
 
-    public class Flat3D : IWorldShape
+    public partial class Flat3D : IWorldShape
    {
         protected Wj.FbB _mainLayer;
         protected LanraVia.Geo.LocationArea _bb;
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Matrix4 GetProjectionMatrix(MatrixBase matrixLocal)
+        public Matrix4 GetProjectionMatrix(Wj.qwJ matrixLocal)
         {
             _ar = (float)matrixLocal.Width / (float)matrixLocal.Height;
             _fovy = _defaults.GetFovY(matrixLocal.Height);

@@ -13,7 +13,7 @@ using Matrix4 = OpenTK.Matrix4;
 
 namespace SylaNor.Maps.World.Shape
 {
-    public class Globe3D : IWorldShape
+    public partial class Globe3D : IWorldShape
     {
         private CamSettings _defaults;
 
@@ -177,7 +177,7 @@ namespace SylaNor.Maps.World.Shape
             return c;
         }
 
-        public Matrix4 ProjectionMatrix(SylaNor.Maps.IGLCanvas a)
+        public Matrix4 ProjectionMatrix(Wj.qwJ a)
         {
             var fieldOfViewdeg = _defaults.GetPerspective(a.Height);
             var aspectRatio = a.Width / (float)a.Height;

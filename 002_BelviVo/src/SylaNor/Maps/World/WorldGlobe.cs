@@ -1,6 +1,0 @@
-namespace SylaNor.Maps.World
-{
-    public class WorldGlobe
-    {
-    }
-}
