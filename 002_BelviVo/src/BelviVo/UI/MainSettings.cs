@@ -423,11 +423,11 @@ namespace BelviVo.UI
 				}
 
 				var listPanel = new Panel();
-				listPanel.Content = (Control)MapWindowDashboard.Tty(settings.Maps.MapDashbord);
+				listPanel.Content = (Control)MapWindowDashboard.CreateMapSettingsControl(settings.Maps.MapDashbord);
 
 				var mapDashboardControl = new Panel
 				{
-					Content = (Control)MapWindowDashboard.rtL(settings.Maps.NaviDashbord)
+					Content = (Control)MapWindowDashboard.CreateNaviSettingsControl(settings.Maps.NaviDashbord)
 				};
 
 				var resetButton = new Wj.IFu { Text = AppResources.ResetDefaultValues };

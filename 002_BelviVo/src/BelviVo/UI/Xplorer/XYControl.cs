@@ -631,7 +631,7 @@ namespace BelviVo.UI.Xplorer
             _diagram = new Diagram(_widthY, _widthGraph * _zoom, _heightGraph, _heightX);
 
             _scene = new SkiaRenderer { DontUseTree = true };
-            _scene.z198(LanraVia.HelperX.Argb2Color(255, 255, 255, 255));
+            _scene.SetBackColor(LanraVia.HelperX.Argb2Color(255, 255, 255, 255));
 
 
             bool a = false;
@@ -757,7 +757,7 @@ namespace BelviVo.UI.Xplorer
 
             IGraphicsRendererImg32 img = new GraphicsRendererImg32OpenCv(_panelGraph.Width, _panelGraph.Height, 0, true);
 
-            _scene.q19R(img, default(CancellationToken));
+            _scene.RenderAsync(img, default(CancellationToken));
 
             _imgGraph.Image = (Eto.Drawing.Image)Wj.dFz.xsR(((Wj.ABj)img.Image).l6a());
         }

@@ -23,7 +23,7 @@ namespace SylaNor.Maps.Dashboard
     /// <summary>
     /// Dashboard for the map window.
     /// </summary>
-    public class MapWindowDashboard : IRenderObject
+    public partial class MapWindowDashboard : IRenderObject
     {
 
         private static int _vp_perc;
@@ -376,7 +376,7 @@ namespace SylaNor.Maps.Dashboard
         }
 
         Dictionary<DashElement, object[]> _lastParameter;
-        public void SetData(DashElement element, params object[] parameter)
+        public void EtG(DashElement element, params object[] parameter)
         {
             var p = Panels.Find(x => x.Element == element);
             if (p == null)
@@ -413,7 +413,7 @@ namespace SylaNor.Maps.Dashboard
             // speed, "Update"}.
             oldp.Add("Update");
 
-            SetData(element, oldp.ToArray());
+            EtG(element, oldp.ToArray());
         }
 
         public void UpdateSettings()
@@ -452,7 +452,7 @@ namespace SylaNor.Maps.Dashboard
             }
         }
 
-        public bool TestHit(Vector3 p, Coordinate c, ref List<object> code)
+        public bool d1PG(Vector3 p, Coordinate c, ref List<object> code)
         {
             if (Hidden)
                 return false;

@@ -106,11 +106,11 @@ namespace SylaNor.Maps.Scene
             float[] x1= new float[] { x};
             float[] y1 = new float[] { y };
 
-            AddLine(draworder, x1, y1, style, label, null, true);
+            E19l(draworder, x1, y1, style, label, null, true);
 
         }
 
-        public void AddLine(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label , int[] InnerBorders=null, bool dont_convert_points = false)
+        public void E19l(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label , int[] InnerBorders=null, bool dont_convert_points = false)
         {
             // Text and label styles without text add no element at all.
             if ((style.IsPolylineText || style.IsLabel) && string.IsNullOrEmpty(label))
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.Scene
         }
         #endregion
 
-        public void SetFactors(float zoom, VecmapSettings settings)
+        public void Setup(float zoom, VecmapSettings settings)
         {
             float baseFactor = 1.3f;
             float scale = BelviVo.QvxApp.Settings.Maps.RenderScaleFactor * _tileScaleFactor;
@@ -230,7 +230,7 @@ namespace SylaNor.Maps.Scene
             _tileScaleFactor = 1f;
         }
 
-        public async Task Render(IGraphicsRendererImg32 graphicrenderer, CancellationToken cancellationtoken)
+        public async Task RenderAsync(IGraphicsRendererImg32 graphicrenderer, CancellationToken cancellationtoken)
         {
             // The background is filled before the null image check, and the flag is cleared only
             // after a full pass, so a cancelled or empty render fills it again next time.

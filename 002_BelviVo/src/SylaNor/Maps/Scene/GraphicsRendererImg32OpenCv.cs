@@ -88,7 +88,7 @@ namespace SylaNor.Maps.Scene
         /// The incoming encoded tile is decoded and then resized to this renderer's size, replacing
         /// the current image.
         /// </summary>
-        public void PutTileConverted(byte[] img)
+        public void SetImageData(byte[] img)
         {
             Img32.Image resizedImage = new Img32.Image(img);
             Image = resizedImage.GetResized(Width, Height, true);

@@ -130,7 +130,7 @@ namespace SylaNor.Maps.Scene
 					using (new SKAutoCanvasRestore(canvas))
 						{
 						canvas.RotateDegrees((float)f.Angle, f.Point1.X, f.Point1.Y);
-						SkiaRenderer.DrawText(canvas, f, fontfactor);
+						SkiaRenderer.DrawLabel(canvas, f, fontfactor);
 						continue;
 						}
 					}
@@ -142,7 +142,7 @@ namespace SylaNor.Maps.Scene
 						continue;
 					}
 
-				SkiaRenderer.DrawText(canvas, f, fontfactor);
+				SkiaRenderer.DrawLabel(canvas, f, fontfactor);
 				}
 			
 			}

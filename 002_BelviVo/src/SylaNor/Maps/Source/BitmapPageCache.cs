@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Source
                 // Each character is one fifteenth of the width. The text is drawn at the
                 // horizontal centre, one character height down.
                 float charWdt = width / 15f;
-                dst = SylaNor.Maps.Scene.SkiaRenderer.RenderDebugInfo(text, charWdt, null);
+                dst = SylaNor.Maps.Scene.SkiaRenderer.CreateTextImage(text, charWdt, null);
 
                 ((RasterImage)graphics).rasterizeObject(dst, width / 2, (int)charWdt, true);
             }
@@ -176,7 +176,7 @@ namespace SylaNor.Maps.Source
                 float[] xa = { Left, cap.Width - Width, cap.Width - Width, Left, Left };
                 float[] ya = { y, y, cap.Height - Width, cap.Height - Width, y };
 
-                this._scene.AddPolygon_Layer(0, xa, ya, SampleStyles._styleMagenta, null, null, true);
+                this._scene.E19l(0, xa, ya, SampleStyles._styleMagenta, null, null, true);
 
 
             int charSz = (int)(cap.Height/25f);

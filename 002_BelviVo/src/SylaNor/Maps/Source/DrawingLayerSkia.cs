@@ -142,7 +142,7 @@ namespace SylaNor.Maps.Source
 
 			var skiarenderer = new SkiaRenderer((double)offsetx, (double)offsety, (double)(right - offsetx), (double)(bottom - offsety), width, height);
 			var settings = new VecmapSettings();
-			skiarenderer.Prepare(_tile.Level, settings);
+			skiarenderer.Setup(_tile.Level, settings);
 
 			foreach (DrawingEntity index in (MarkEx as DrawingEx).DREs)
 			{
@@ -152,7 +152,7 @@ namespace SylaNor.Maps.Source
 				float[] lats;
 				float[] longs;
 				SegmentToWebMercator22(index.Segment, out lats, out longs);
-				skiarenderer.DrawEntity(1, lats, longs, mainstyle, auxstyle, index.EntityType);
+				skiarenderer.AddDrawing(1, lats, longs, mainstyle, auxstyle, index.EntityType);
 			}
 			graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);
 			graphics.NeedBackground = MapSourceExtensions.IsClipping(this);

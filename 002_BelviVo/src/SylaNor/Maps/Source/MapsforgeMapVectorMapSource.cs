@@ -215,7 +215,7 @@ namespace SylaNor.Maps.Source
                 return;
             }
 
-            _scene.Add(draworder, tile.Left, tile.Top, tile.Bottom, tile.Right, tile.Image, false);
+            _scene.AddImage(draworder, tile.Left, tile.Top, tile.Bottom, tile.Right, tile.Image, false);
         }
 
         MfImageTile ExtractNextTile(WebTile smalltile, int invLevel, int w, int h, CancellationToken cancellationtoken)
@@ -252,7 +252,7 @@ namespace SylaNor.Maps.Source
 
             GraphicsRendererImg32OpenCv wayImage = new GraphicsRendererImg32OpenCv(w, h, 8, true);
             // The finished image is 8-bit and holds all ways collected above.
-            tilerenderer.RenderTo(wayImage, CancellationToken.None); // std. not passing cancelled
+            tilerenderer.RenderAsync(wayImage, CancellationToken.None); // std. not passing cancelled
 
             MfImageTile tile = new MfImageTile();
             tile.Left = left; tile.Top = top; tile.Right = right; tile.Bottom = bottom;
@@ -360,20 +360,20 @@ namespace SylaNor.Maps.Source
                         offset = (mapsforgeWay.Layer - 5) * 50;
                     }
                     // The +1 puts a line above an area that has the same draworder.
-                    sideDataSave.Add(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.E19l(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsArea)
                 {
                     // Outlines go one step above filled areas with the same draworder, so the
                     // outline is never covered by the fill.
                     int offset = !dataStyle.IsFilledArea ? 1 : 0;
-                    sideDataSave.Add(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.E19l(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsPolylineText)
                 {
                     string labeltext = mapsforgeWay.Tags.FirstOrDefault(t => t.Key == dataStyle.K)?.Value;
                     if (string.IsNullOrEmpty(labeltext)) continue;
-                    sideDataSave.Add(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
+                    sideDataSave.E19l(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
                 }
                 else if (dataStyle.IsLabel)
                 {
@@ -383,7 +383,7 @@ namespace SylaNor.Maps.Source
                     if (dataStyle.K == "") continue;
                     Coordinate ci = latlons.LabelPoint(style.HasAreas);
                     ToMercator(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
-                    sideDataSave.Add(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
+                    sideDataSave.E19l(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
                 }
             }
         }

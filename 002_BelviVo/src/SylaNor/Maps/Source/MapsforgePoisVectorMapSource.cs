@@ -245,7 +245,7 @@ namespace SylaNor.Maps.Source
 				// visible category, after that category's points are drawn.
 				if (graphics.IsPrinting)
 				{
-					_scene.AddDrawingInstruction(_tile.Level, _vmapSettings);
+					_scene.Setup(_tile.Level, _vmapSettings);
 					_poisRenderer.PrepareRenderpart(_scene, _tile, graphics.ExportParameter);
 				}
 			}

@@ -242,7 +242,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     private void RenderImageTileFromCache(QmvImageTile image)
     {
         // Cached images always go to draw order 1 and fill the whole tile.
-        _scene.Add(1, 0, 0, image.Image.Height, image.Image.Width, image.Image, true);
+        _scene.AddImage(1, 0, 0, image.Image.Height, image.Image.Width, image.Image, true);
     }
 
     private async Task<QmvImageTile> GetImageTileFromWeb(LocationArea webtile, int width, int height,
@@ -273,7 +273,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             }
 
             var vecmapSettings = qmv.VecmapSettings;
-            renderer.SetLevel(_tile.Level, vecmapSettings);
+            renderer.Setup(_tile.Level, vecmapSettings);
             var zoom = _currentZoom + vecmapSettings.ZoomOffset;
             // The negated comparison also catches NaN, so any zoom below 1 or not a number becomes
             // 1 before it is used for tile and line queries.
@@ -308,7 +308,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // without cancellation, the image is always completed and can be cached.
         var graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);
         graphics.NeedBackground = this.IsBaseLayer();
-        await renderer.Render(graphics, CancellationToken.None);
+        await renderer.RenderAsync(graphics, CancellationToken.None);
         var result = new QmvImageTile { Left = upperx, Top = uppery, Right = lowerx, Bottom = lowery, Image = graphics.Image };
         return result;
     }
@@ -328,7 +328,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             _mainLayer.u19Y(new Coordinate(tile.Top, tile.Left), out var left, out var top);
             _mainLayer.u19Y(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
             var image = new Img32((byte[])tile.Bitmap, tile.OverzoomRect);
-            scene.Add(single.Draworder, left, top, bottom, right, image, false);
+            scene.AddImage(single.Draworder, left, top, bottom, right, image, false);
         }
     }
 
@@ -393,7 +393,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             if (single.IsLine)
             {
                 if (!renderRoads) continue;
-                scene.Add(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.E19l(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsArea)
             {
@@ -401,7 +401,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
                 // Outline-only areas go one draw order above filled areas of the same style, so
                 // outlines draw over the fills.
                 var offset = !single.IsFilledArea ? 1 : 0;
-                scene.Add(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.E19l(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsPoi)
             {
@@ -411,7 +411,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             {
                 var label = QmvHelper.GetLabelK(line, single.K);
                 if (string.IsNullOrEmpty(label)) continue;
-                scene.Add(single.Draworder, points, extents, single, label, null, false);
+                scene.E19l(single.Draworder, points, extents, single, label, null, false);
             }
         }
     }

@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World {
 
             private void createLabelBitmap(SingleStyle style, string label) {
                 float fontsize = style.Size * mm.VmsFontfactor * QvxApp.Settings.Maps.RenderScaleFactor;
-                _labelBitmap = (ABitmap)SkiaRenderer.Q1m(label, fontsize, style);
+                _labelBitmap = (ABitmap)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
                 int width = _labelBitmap.Width;
                 int height = _labelBitmap.Height;
                 float offsety = 0f;
@@ -738,7 +738,7 @@ namespace SylaNor.Maps.World {
         }
 
         public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
-            target.c19x(pars);
+            target.SetExportFactors(pars);
             IBasemap m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
             var y = new float[1];

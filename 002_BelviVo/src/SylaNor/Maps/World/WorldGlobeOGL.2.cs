@@ -51,7 +51,7 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.Prepare(_globe, _vpRect, false);
+                    overlay.G1P7(_globe, _vpRect, false);
 
                 RenderObjectTools.PrepareView(layer.RenderObjectsWorld, _globe, _vpRect, true);
             }
@@ -63,7 +63,7 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.Prepare(_globe, _vpRect, true);
+                    overlay.G1P7(_globe, _vpRect, true);
 
                 RenderObjectTools.PrepareData(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
             }

@@ -48,8 +48,8 @@ namespace SylaNor.Maps.World
 
 				// The dashboard is filled only after the coordinate is assigned, so both entries
 				// show the new position.
-				_mapDashboard.FillDashboard(DashElement.NaviCurrent, _myLocationMark);
-				_mapDashboard.FillDashboard(DashElement.NaviInstructions, _myLocationMark);
+				_mapDashboard.EtG(DashElement.NaviCurrent, _myLocationMark);
+				_mapDashboard.EtG(DashElement.NaviInstructions, _myLocationMark);
 
 				Invalidate(eRenderLoopFlags.Render);
 			}
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World
 				// when nothing was found.
 				_firstMarkAtCursor = _objectsUnderMouse._found?.FirstOrDefault();
 
-				_mapDashboard.FillDashboard(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
+				_mapDashboard.EtG(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
 
 				if (dhv!=null)
 					dhv();

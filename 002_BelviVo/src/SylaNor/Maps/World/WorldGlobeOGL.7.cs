@@ -126,8 +126,8 @@ namespace SylaNor.Maps.World
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.UnitsChanged))
                         {
-                            _mapDashboard.Refresh();
-                            _gpsDashboard.Refresh();
+                            _mapDashboard.UpdateSettings();
+                            _gpsDashboard.UpdateSettings();
                             // Reassigning the cursor to itself appears intended to refresh its
                             // displayed values in the new units.
                             GeoCursor = _geoCursor;
@@ -144,8 +144,8 @@ namespace SylaNor.Maps.World
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.DashSettingsChanged))
                         {
-                            _mapDashboard.ApplySettings(QvxApp.Settings.Maps.MapDashbord);
-                            _gpsDashboard.ApplySettings(QvxApp.Settings.Maps.NaviDashbord);
+                            _mapDashboard.Copy(QvxApp.Settings.Maps.MapDashbord);
+                            _gpsDashboard.Copy(QvxApp.Settings.Maps.NaviDashbord);
                             _crossHair.Hidden = !QvxApp.Settings.Maps.MouseCrosshair;
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.SaveRenderbuffer))
@@ -185,7 +185,7 @@ namespace SylaNor.Maps.World
                         _fpsCounter.Start();
                         Render();
                         _fpsCounter.Stop();
-                        _mapDashboard.UpdateElement(DashElement.Camera, 5,  _camViewDirection,
+                        _mapDashboard.EtG(DashElement.Camera, 5,  _camViewDirection,
                                           _globe.TilesCount, _tileLevel, QvxApp.Settings.Maps.LevelOffset,
                                           _fpsCounter.ToString(), CamPosition, _altWorld);
                     }

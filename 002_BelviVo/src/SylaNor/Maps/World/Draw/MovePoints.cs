@@ -125,10 +125,10 @@ namespace SylaNor.Maps.World.Draw
                     _movingObject.NeedRecalc = true;
                     // The position details panel is added to each dashboard only if none of that
                     // type exists yet, so repeated moves never add duplicates.
-                    if (BelviVo.QvxApp.Settings.Maps.MapDashbord.Items.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
-                        BelviVo.QvxApp.Settings.Maps.MapDashbord.AddPanel(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
-                    if (BelviVo.QvxApp.Settings.Maps.NaviDashbord.Items.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
-                        BelviVo.QvxApp.Settings.Maps.NaviDashbord.AddPanel(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
+                    if (BelviVo.QvxApp.Settings.Maps.MapDashbord.Panels.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
+                        BelviVo.QvxApp.Settings.Maps.MapDashbord.Panels.Add(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
+                    if (BelviVo.QvxApp.Settings.Maps.NaviDashbord.Panels.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
+                        BelviVo.QvxApp.Settings.Maps.NaviDashbord.Panels.Add(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
                     // The object is saved before the moving reference is cleared and the selection
                     // reset.
                     await _movingObject.Save(false);
