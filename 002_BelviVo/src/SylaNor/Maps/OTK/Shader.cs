@@ -9,7 +9,7 @@ namespace SylaNor.Maps.OTK
     /// <summary>
     /// Represents a shader program.
     /// </summary>
-    public sealed class Shader
+    public sealed partial class Shader
     {
         /// <summary>
         /// The version of the glsl code as reported by the driver.

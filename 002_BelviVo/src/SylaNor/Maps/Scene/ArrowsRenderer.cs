@@ -72,12 +72,12 @@ namespace SylaNor.Maps.Scene
             {
                 // A pending buffer is swapped in here, during rendering, rather than when it is
                 // built; the previous buffer is disposed before it is replaced.
-                _shader = (OTK.ShaderProgram)OTK.ShaderCache.GetShader(_mapControl.UniqueId, _newVA.IShaderType);
+                _shader = (OTK.ShaderProgram)OTK.ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
 
                 if (_vertexArray != null)
                     _vertexArray.Dispose();
                 _vertexArray = _newVA;
-                _vertexArray.BindToShader(_shader);
+                _vertexArray.y1PB(_shader);
                 // Clearing the pending buffer means later frames reuse the current one until the
                 // data or scale changes again.
                 _newVA = null;
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.Scene
             }
             if (_vertexArray != null)
             {
-                _shader = (OTK.ShaderProgram)OTK.ShaderCache.GetShader(_mapControl.UniqueId, _vertexArray.IShaderType);
+                _shader = (OTK.ShaderProgram)OTK.ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
             }
             else
                 return false;
@@ -102,7 +102,7 @@ namespace SylaNor.Maps.Scene
             // The buffers hold GPS coordinates, so the world shape's offset is passed to the
             // shader.
             extra.Add(new Tuple<string, object>("eyeOffset", _mapControl.WorldShape.Offset));
-            _shader.SetUniforms(shader_params, extra.ToArray());
+            _shader.cGw(shader_params, extra.ToArray());
 
             OTK.VboGeometries.Polylines.Draw(_shader, _vertexArray, _style, 1f, 3f);
         }

@@ -118,21 +118,21 @@ namespace SylaNor.Maps.Scene
             // disposed and the new one uploaded on the render path rather than where it was built.
             if (_newVA != null)
             {
-                _shader = ShaderCache.GetShader(_mapControl.UniqueId, _newVA.IShaderType);
+                _shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
 
                 if (_vertexArray != null)
                     _vertexArray.Dispose();
 
                 _vertexArray = _newVA;
 
-                _vertexArray.UpdateBuffer(_shader);
+                _vertexArray.y1PB(_shader);
                 // Clearing the pending array makes later renders reuse the uploaded buffer instead
                 // of swapping again.
                 _newVA = null;
             }
             else if(_vertexArray != null)
             {
-                _shader = ShaderCache.GetShader(_mapControl.UniqueId, _vertexArray.IShaderType);
+                _shader = ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
             }
             else
             {
@@ -149,7 +149,7 @@ namespace SylaNor.Maps.Scene
                 return;
 
             var origin = new Tuple<string, object>("uOrigin", _mapControl.WorldShape.Offset);
-            _shader.SetParams(shader_params, origin);
+            _shader.cGw(shader_params, origin);
             VboGeometries.Polylines.Draw(_shader, _vertexArray, _style, 1f, 3f);
         }
 

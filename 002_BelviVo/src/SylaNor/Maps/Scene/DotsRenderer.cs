@@ -69,18 +69,18 @@ namespace SylaNor.Maps.Scene
 				{
 				// The shader is looked up per control, so every swap fetches it again for the new
 				// array's shader type.
-				_shader = ShaderCache.GetProgram(_mapControl.UniqueId, _newVA.IShaderType);
+				_shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
 				if(_vertexArray != null)
 					_vertexArray.Dispose();
 				_vertexArray = _newVA;
-				_vertexArray.SetShader(_shader);
+				_vertexArray.y1PB(_shader);
 				_newVA = null;
 				return true;
 				}
 			
 			if(_vertexArray != null)
 				{
-				_shader = ShaderCache.GetProgram(_mapControl.UniqueId, _vertexArray.IShaderType);
+				_shader = ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
 				return true;
 				}
 			return false;
@@ -94,7 +94,7 @@ namespace SylaNor.Maps.Scene
 			// The world offset is applied in the shader because the reduced geometry is stored
 			// relative to it.
 			var offsetparam = new Tuple<string, object>("u_worldOffset", _mapControl.WorldShape.Offset); //wegen reduced only at render nach dem relativieren!!!
-			_shader.UniformparamPolyline(shader_params, offsetparam);
+			_shader.cGw(shader_params, offsetparam);
 			VboGeometries.Polylines.Render(_shader, _vertexArray, _style, 1f, 3f);
 
 

@@ -165,7 +165,7 @@ namespace SylaNor.Maps.Scene
             if (va == null)
                 return;
 
-            _isOutside = va.BoundingBox.InverseIntersect(_mapControl, rect);
+            _isOutside = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, rect);
 
             _arrowsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
             _dotsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
@@ -179,12 +179,12 @@ namespace SylaNor.Maps.Scene
             {
                 // A freshly built array replaces the current one only here, on the render path, so
                 // the old array is disposed and the swap happens where GL calls run.
-                _shader = ShaderCache.GetShader(_mapControl.UniqueId, _newVA.IShaderType);
+                _shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
                 _vertexArray?.Dispose();
                 _vertexArray = _newVA;
                 // The new array is rendered once with its shader as part of the swap, before the
                 // uniforms for this frame are set.
-                _vertexArray.Render(_shader);
+                _vertexArray.y1PB(_shader);
                 _newVA = null;
                 return true;
             }
@@ -192,7 +192,7 @@ namespace SylaNor.Maps.Scene
             if (_vertexArray == null)
                 return false;
 
-            _shader = ShaderCache.GetShader(_mapControl.UniqueId, _vertexArray.IShaderType);
+            _shader = ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
 
             return true;
         }
@@ -216,7 +216,7 @@ namespace SylaNor.Maps.Scene
             var tUniform_mapOffset = new Tuple<string, object>("mapOffset", 
                 _mapControl.WorldShape.Offset);
             var tUniform_zDepth = new Tuple<string, object>("zDepth", 0.5f);
-            _shader.Activate(shader_params, tUniform_mapOffset,tUniform_zDepth);
+            _shader.cGw(shader_params, tUniform_mapOffset,tUniform_zDepth);
 
             // Depth testing is off while the line and its arrows, dots and breaks draw, and turned
             // back on only at the end of this method; an early return before this point leaves it
@@ -231,7 +231,7 @@ namespace SylaNor.Maps.Scene
                 // A zero or negative width skips the draw call entirely.
                 if (lineWidth > 0)
                 {
-                    _shader.SetUniform("lineWidth", lineWidth);
+                    _shader.RG2("lineWidth", lineWidth);
                     _vertexArray.Render();
                 }
             }

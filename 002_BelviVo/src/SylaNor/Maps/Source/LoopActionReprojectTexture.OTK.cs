@@ -95,7 +95,7 @@ namespace SylaNor.Maps.Source
 				Tuple.Create<string, object>("modelview_matrix",	modelview)
 			};
 
-			_shader.AddUniforms(u);
+			_shader.cGw(u);
 
 			// The mesh covers the unit square with _segments subdivisions; it is built once here,
 			// so a new density only takes effect through SetBounds restarting the loop.
@@ -165,7 +165,7 @@ namespace SylaNor.Maps.Source
 			// Each job brings its own moved grid points, so the uv coordinates are loaded again
 			// before every draw.
 			_vertexBuffer.SetCoordinates(_job.Uv);		//	re-specify, since _job changes
-			_vertexArray.UseShader(_shader);
+			_vertexArray.y1PB(_shader);
 			HelperOGL.GetError();
 
 			var tex = _job.Bmp1.ToTexture(true, false);

@@ -857,7 +857,7 @@ namespace SylaNor.Maps.World {
             // Depth testing is off so markers always draw over the terrain; it is turned back on
             // at the end.
             GL.Disable(EnableCap.DepthTest);
-            _vertexArray.K19u();
+            _vertexArray.Bind();
 
             _updateVisibles();
 
@@ -910,7 +910,7 @@ namespace SylaNor.Maps.World {
             }
 
             // restore GL state
-            _vertexArray.d19t();
+            _vertexArray.UnBind();
             GL.BindTexture(TextureTarget.Texture2D, 0);
             GL.Enable(EnableCap.DepthTest);
         }

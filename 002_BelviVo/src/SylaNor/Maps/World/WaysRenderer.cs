@@ -96,7 +96,7 @@ namespace SylaNor.Maps.World
                 draworder = draworder,
                 id = i.Id,
                 pointscount = (i.Segment as List<IMarkPoint>).Count,
-                outsideview = va.BoundingBox.fMi(_mapControl, _viewportRect),
+                outsideview = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect),
             };
             _ways.Add(w);
             _needsort = true;
@@ -117,7 +117,7 @@ namespace SylaNor.Maps.World
                 draworder = style.Draworder,
                 id = id,
                 pointscount = (segments as List<Segment>).Count,
-                outsideview = va.BoundingBox.fMi(_mapControl, _viewportRect),
+                outsideview = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect),
             };
             _ways.Add(w);
             _needsort = true;
@@ -165,7 +165,7 @@ namespace SylaNor.Maps.World
                         vaf = VboGeometries.Polylines.EM1(li, _mapControl.WorldShape);
                     w.va = vaf;
                 }
-                w.outsideview = w.va.BoundingBox.fMi(_mapControl, _viewportRect);
+                w.outsideview = w.va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect);
                 _ways.Add(w);
             }
             _needsort = true;
@@ -212,7 +212,7 @@ namespace SylaNor.Maps.World
                     var w = wenum.Current;
                     // Visibility is computed against the new viewport before that viewport is
                     // stored for ways added later.
-                    w.outsideview = w.va.BoundingBox.fMi(_mapControl, viewportRect);
+                    w.outsideview = w.va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, viewportRect);
 
                 }
             }
@@ -222,13 +222,13 @@ namespace SylaNor.Maps.World
         {
             if (_shader == null)
             {
-                _shader = ShaderCache.aGP(
+                _shader = ShaderCache.Get(
                     _mapControl.UniqueId,
                     typeof(Polyline));
             }
             if (_shaderDashed == null)
             {
-                _shaderDashed = ShaderCache.aGP(
+                _shaderDashed = ShaderCache.Get(
                     _mapControl.UniqueId,
                     typeof(Polyline.WithDash));
             }

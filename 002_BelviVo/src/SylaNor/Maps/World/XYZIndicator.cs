@@ -31,9 +31,9 @@ namespace SylaNor.Maps.World
 			set
 			{
 				// The buffer and shader must already exist before Cursor is set, or this throws.
-				_vertexBuffer.Update(7, value);
+				_vertexBuffer.iMh(7, value);
 				// The array is rebuilt against the shader after each buffer update.
-				_vertexArray.Initialize(_shader);
+				_vertexArray.y1PB(_shader);
 			}
 		}
 
@@ -51,8 +51,8 @@ namespace SylaNor.Maps.World
 			if (Hidden)
 				return;
 
-			_shader.Bind();
-			_shader.SetUniforms(shader_params);
+			_shader.Use();
+			_shader.cGw(shader_params);
 
 			// Line width is global GL state and stays at 3 for whatever draws next.
 			GL.LineWidth(3f);

@@ -448,7 +448,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 return;
             }
 
-            vertexArray.K19u();
+            vertexArray.Bind();
             shader.RG2(Wj.SJ0.Q903(19650), (object)num);
 
             if (StyleExtensions.RenderOuterColor(style))
@@ -457,7 +457,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 // The outline width is scaled by the same two factors as the line width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)(width * QvxApp.Settings.Maps.RenderScaleFactor * renderscale));
                 shader.RG2(Wj.SJ0.Q903(19636), (object)outerColour);
-                vertexArray.s19K();
+                vertexArray.RenderRaw();
             }
 
             if (StyleExtensions.RenderInnerColor(style))
@@ -466,10 +466,10 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 // The extra width is reset to 0 so the fill pass does not keep the outline width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)0f);
                 shader.RG2(Wj.SJ0.Q903(19636), (object)innerColour);
-                vertexArray.s19K();
+                vertexArray.RenderRaw();
             }
 
-            vertexArray.d19t();
+            vertexArray.UnBind();
         }
 
         internal static void RenderLine(object program, object geometry, object options, float renderscale, Vector2 viewport)

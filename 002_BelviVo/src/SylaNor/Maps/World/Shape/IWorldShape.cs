@@ -20,6 +20,11 @@ namespace SylaNor.Maps.World.Shape
         float Radius { get; }
 
         /// <summary>
+        /// Unit normal of the surface at a world position.
+        /// </summary>
+        Vector3 Normal(Vector3 world);
+
+        /// <summary>
         /// World position of a coordinate.
         /// </summary>
         Vector3 L1ic(Coordinate coordinate);
