@@ -119,7 +119,7 @@ namespace SylaNor.World
 			Init();
 			_shader.cGw(shader_params);
 			GL.LineWidth(1);
-			HelperOGL.UGz();
+			HelperOGL.GetError();
 			// Depth testing is turned off so the crosshair draws over all map geometry, then
 			// turned back on. Any early exit between the two would leave depth testing off.
 			GL.Disable(EnableCap.DepthTest);

@@ -9,7 +9,7 @@ using MO = System.Runtime.CompilerServices.MethodImplOptions;
 
 namespace SylaNor.Maps.OTK
 {
-	public static class HelperOGL
+	public static partial class HelperOGL
 	{
 		/// <summary>
 		/// Created lazily on first read and reused after that. The GL name belongs to whichever
@@ -250,11 +250,11 @@ namespace SylaNor.Maps.OTK
 		}
 
 		[M(MO.NoInlining)]
-		public static Matrix2 Rotate(double degrees, ShapeBuffer shape)
+		public static Matrix2 Rotate(double degrees, System.Drawing.SizeF shape)
         {
 			// Nonuniform scale around the rotation keeps the rotation circular in shape pixels
 			// rather than in width units.
-			float scale = shape.Width / shape.ShapePixelHeight();
+			float scale = shape.Width / shape.Height;
 			double radians = degrees * (Math.PI / 180);
 			float cos = (float)Math.Cos(radians);
 			float sin = (float)Math.Sin(radians);

@@ -62,7 +62,7 @@ namespace SylaNor.Maps.OTK
             {
                 // GL.ReadPixels fills rows from the bottom upward, so row 0 of the bitmap is the
                 // bottom of the drawn image.
-                GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelFormat(32), PixelType.UnsignedByte, image.ImageData);
+                GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelDataFormat(32), PixelType.UnsignedByte, image.ImageData);
             }
             return bitmap;
         }

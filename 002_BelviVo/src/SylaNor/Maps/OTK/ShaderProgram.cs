@@ -39,7 +39,7 @@ namespace SylaNor.Maps.OTK
             // A negative location means the uniform is absent or was optimised out, so it is left
             // out of the map and later sets of it are skipped.
             if(uniformLocation < 0)
-               HelperOGL.CheckGLErrors();
+               HelperOGL.GetError();
             else
                _uniformLocations.Add(i, uniformLocation);
          }
@@ -126,7 +126,7 @@ namespace SylaNor.Maps.OTK
             Matrix2 m = (Matrix2)obj;
             GL.UniformMatrix2(location, false, ref m);
          }
-         HelperOGL.CheckGLErrors();
+         HelperOGL.GetError();
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)] public void Dispose()

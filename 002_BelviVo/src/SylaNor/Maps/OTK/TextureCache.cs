@@ -21,7 +21,7 @@ namespace SylaNor.Maps.OTK
          if(!_textureCache.ContainsKey(key))
          {      
             var image = QvxApp.StyleFactory.GetBitmap((LanraVia.Db.IMarkStyle)symbol, 0f, "");
-            var texture_id = HelperOGL.LoadImage(image);
+            var texture_id = HelperOGL.UploadGI(image);
             _textureCache.AddItem(key, Tuple.Create<int, Eto.Drawing.SizeF>(texture_id, new Eto.Drawing.SizeF(image.Width, image.Height)));
          }
          var tup = _textureCache[key];
@@ -38,7 +38,7 @@ namespace SylaNor.Maps.OTK
          {
             using (var image = BelviVo.UI.EtoHelper.GetCachedIconImage(((SingleStyle)symbol).Image, ((SingleStyle)symbol).ImageSrc, new_size))
             {
-               var texture_id = HelperOGL.LoadImage(image);
+               var texture_id = HelperOGL.UploadGI(image);
                _textureCache.AddItem(key, Tuple.Create<int, Eto.Drawing.SizeF>(texture_id, new Eto.Drawing.SizeF(image.Width, image.Height)));
             }
          }
@@ -56,7 +56,7 @@ namespace SylaNor.Maps.OTK
          foreach (var i in _textureCache.Values)
          {
             int texture_id = i.Item1;
-            HelperOGL.FreeTexture(ref texture_id);
+            HelperOGL.DeleteTexture(ref texture_id);
          }
       }
 

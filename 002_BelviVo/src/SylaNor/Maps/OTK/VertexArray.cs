@@ -48,7 +48,7 @@ namespace SylaNor.Maps.OTK
             // leaking a GL handle.
             HandleCleanup();
             _handle = GL.GenVertexArray();
-            HelperOGL.UGz();
+            HelperOGL.GetError();
             // Attributes are stored in whichever vertex array is bound, so the bind must come
             // before the loop.
             Bind();
@@ -120,7 +120,7 @@ namespace SylaNor.Maps.OTK
         public void Bind()
         {
             GL.BindVertexArray((uint)_handle);
-            HelperOGL.UGz();
+            HelperOGL.GetError();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +137,7 @@ namespace SylaNor.Maps.OTK
             if (_handle != 0)
             {
                 GL.DeleteVertexArray((uint)_handle);
-                HelperOGL.UGz();
+                HelperOGL.GetError();
                 _handle = 0;
             }
 

@@ -141,7 +141,7 @@ namespace SylaNor.Maps.Source
 			
 			GL.DeleteFramebuffer(fb);											//	-> 
 			
-			HelperOGL.DisposeSafely(ref _vertexArray);															//	clean up after ourselves - must be done each time...
+			HelperOGL.DeallocateVertexArray(ref _vertexArray);															//	clean up after ourselves - must be done each time...
 			
 			windowcleanup?.Dispose();
 		}
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.Source
 			var data = Y6L.Wrap<H3X<byte>>(_job.Bmp2.GetImageData());
 			try
 			{
-				GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelFormat(32), PixelType.UnsignedByte, data.ImageData );
+				GL.ReadPixels(0, 0, _bmpWidth, _bmpHeight, HelperOGL.GetPixelDataFormat(32), PixelType.UnsignedByte, data.ImageData );
 			}
 			finally
 			{

@@ -48,7 +48,7 @@ namespace SylaNor.Maps.World
         }
         public void Dispose()
         {
-            HelperOGL.DeleteVertexArray(ref _vertexArray);
+            HelperOGL.DeallocateVertexArray(ref _vertexArray);
 
             HelperOGL.DeleteTexture(ref _textureId);
         }
@@ -386,7 +386,7 @@ namespace SylaNor.Maps.World
             if (_hasNewVertexBuffer)
             {
                 _hasNewVertexBuffer = false;
-                HelperOGL.DeleteVertexArray(ref _vertexArray);
+                HelperOGL.DeallocateVertexArray(ref _vertexArray);
             }
             if (_vertexArray != null)
                 return;

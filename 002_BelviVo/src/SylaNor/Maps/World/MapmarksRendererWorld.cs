@@ -96,7 +96,7 @@ namespace SylaNor.Maps.World {
 
             public void Dispose() {
                 if (Flag == TextureType.Label) {
-                    HelperOGL.VGN(ref Id);
+                    HelperOGL.DeleteTexture(ref Id);
                 }
             }
 
@@ -873,7 +873,7 @@ namespace SylaNor.Maps.World {
                     loadTexture(item);
                 }
                 // The last bound id is tracked so an unchanged texture is not bound again.
-                HelperOGL.KGE(item.Id, ref lastid);
+                HelperOGL.BindTexture(item.Id, ref lastid);
 
                 _shader.RG2(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
 
@@ -883,7 +883,7 @@ namespace SylaNor.Maps.World {
                     var id = item.Flag == TextureType.IconMarkStyle
                                  ? (item.mm.Markex.Mark as IMarkPoint).Course - _mapControl.ViewDirection
                                  : item.Flag == TextureType.Label ? 90 + item.Angle - _mapControl.ViewDirection : 0;
-                    Matrix2 mat = HelperOGL.LGC(id, item.SizePixel);
+                    Matrix2 mat = HelperOGL.Rotate(id, item.SizePixel);
 
                     _shader.RG2(Wj.SJ0.Q903(19456), (object)mat);
                 }

@@ -263,7 +263,7 @@ namespace SylaNor.Maps.World
 
             _shader.cGw(shader_params);
             GL.LineWidth(2);
-            HelperOGL.UGz();
+            HelperOGL.GetError();
             // Depth testing is off only for this draw so terrain and objects never hide the
             // outline; it is turned on again so later objects are unaffected.
             GL.Disable(EnableCap.DepthTest);

@@ -188,7 +188,7 @@ namespace SylaNor.Maps.World
         {
             // Rotation angle is measured around the viewport centre between the previous and the
             // current mouse position; NaN or zero means no rotation.
-            float deltaDegree = HelperOGL.GetAngle(_vpRect.Width / 2, _vpRect.Height / 2, s.x_prev, s.y_prev, s.x, s.y);
+            float deltaDegree = HelperOGL.Angle(_vpRect.Width / 2, _vpRect.Height / 2, s.x_prev, s.y_prev, s.x, s.y);
             if (float.IsNaN(deltaDegree))
                 return;
             if (deltaDegree == 0)
@@ -230,9 +230,9 @@ namespace SylaNor.Maps.World
             // In SkyBox mode pitch is measured against the direction from the origin to the
             // camera; otherwise it is measured against the fixed Z axis.
             if (Worldmode == LanraVia.Maps.Worldmodes.SkyBox)
-                _camAnglePitch = HelperOGL.GetAngle(Vector3.Zero, CamPosition, retFront);
+                _camAnglePitch = HelperOGL.Angle(Vector3.Zero, CamPosition, retFront);
             else
-                _camAnglePitch = HelperOGL.GetAngle(Vector3.Zero, new Vector3(0, 0, 1), retFront);
+                _camAnglePitch = HelperOGL.Angle(Vector3.Zero, new Vector3(0, 0, 1), retFront);
 
             // GetAngle can yield NaN, for instance for degenerate vectors; the pitch is then
             // treated as 0 so later comparisons stay defined.

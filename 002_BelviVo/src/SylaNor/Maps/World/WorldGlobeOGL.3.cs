@@ -89,9 +89,9 @@ namespace SylaNor.Maps.World
             _aniCurrent.Mode = 1;
             // Position, look-at and up vector turn by the same axis and angle to keep the camera
             // frame consistent.
-            CamPosition = HelperOGL.RotateVector3(CamPosition, RotationCenter, RotationAxis, RotAngle);
-            CamLookat = HelperOGL.RotateVector3(CamLookat, RotationCenter, RotationAxis, RotAngle);
-            CamUp = HelperOGL.RotateVector3(CamUp, RotationCenter, RotationAxis, RotAngle);
+            CamPosition = HelperOGL.Rotate(CamPosition, RotationCenter, RotationAxis, RotAngle);
+            CamLookat = HelperOGL.Rotate(CamLookat, RotationCenter, RotationAxis, RotAngle);
+            CamUp = HelperOGL.Rotate(CamUp, RotationCenter, RotationAxis, RotAngle);
             Render(eRenderLoopFlags.CamChanged);
         }
         #endregion Animate

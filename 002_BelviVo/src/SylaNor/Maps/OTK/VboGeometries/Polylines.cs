@@ -299,7 +299,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                     Vector3 position = worldShape.L1ic(points[i].Coordinate) + worldShape.Offset;
                     // The colour is looked up by the global vertex index (num + 1), not by the
                     // index within the segment.
-                    Color4 color = HelperOGL.jMK(((ISegmentColors)cols).GetColor1(num + 1));
+                    Color4 color = HelperOGL.ToColor4(((ISegmentColors)cols).GetColor1(num + 1));
                     vertexBuffer.BMA(new ColouredVertex(position, color));
                     if (num2 == 0)
                     {
@@ -453,7 +453,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
 
             if (StyleExtensions.RenderOuterColor(style))
             {
-                Vector4 outerColour = HelperOGL.lMb(HelperOGL.jMK(style.Color2));
+                Vector4 outerColour = HelperOGL.ToColor4(style.Color2).ToVector4();
                 // The outline width is scaled by the same two factors as the line width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)(width * QvxApp.Settings.Maps.RenderScaleFactor * renderscale));
                 shader.RG2(Wj.SJ0.Q903(19636), (object)outerColour);
@@ -462,7 +462,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
 
             if (StyleExtensions.RenderInnerColor(style))
             {
-                Vector4 innerColour = HelperOGL.lMb(HelperOGL.jMK(style.Color1));
+                Vector4 innerColour = HelperOGL.ToColor4(style.Color1).ToVector4();
                 // The extra width is reset to 0 so the fill pass does not keep the outline width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)0f);
                 shader.RG2(Wj.SJ0.Q903(19636), (object)innerColour);
@@ -484,7 +484,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
             }
 
             // The line width is set only when the fill colour's alpha is above zero.
-            Vector4 colour = HelperOGL.lMb(HelperOGL.jMK(style.Color1));
+            Vector4 colour = HelperOGL.ToColor4(style.Color1).ToVector4();
             if (colour.W > 0f)
             {
                 GL.LineWidth(num);

@@ -90,7 +90,7 @@ namespace SylaNor.Maps.World.Draw
       this._appendingObject = (IMarkEx) tourPlanner.MarkEx;
       this._insertIdx = int.MaxValue;
       this._parent = (IMarkEx) tourPlanner.MarkEx;
-      this._col4 = HelperOGL.jMK(((this._parent.Mark as IMarkStyle).Color1));
+      this._col4 = HelperOGL.ToColor4(((this._parent.Mark as IMarkStyle).Color1));
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ namespace SylaNor.Maps.World.Draw
       if (this.g1ib(objects))
       {
         this._appendingObject = this._appendableObject;
-        this._col4 = HelperOGL.jMK(((this._parent.Mark as IMarkStyle).Color1));
+        this._col4 = HelperOGL.ToColor4(((this._parent.Mark as IMarkStyle).Color1));
         Coordinate start = this._appendableObject.Coordinate();
         rubberband?.dyB(this._col4, start, start, DrawingEntityType.LineString);
         return true;
@@ -254,7 +254,7 @@ namespace SylaNor.Maps.World.Draw
         QvxApp.UndoManager.KwF(this._parent, WhatsChanging.Points, callback);
         pointAdded = (this._parent as IMarkWithPointsEx).AddPoint(point, this._insertIdx);
         QvxApp.CommandManager.c2w(this._parent);
-        this._col4 = HelperOGL.jMK(((this._parent as DrawingEx).NewEntityStyle as IMarkStyle).Color1);
+        this._col4 = HelperOGL.ToColor4(((this._parent as DrawingEx).NewEntityStyle as IMarkStyle).Color1);
         entityType = (this._parent as DrawingEx).NewEntityType;
       }
       else if (this._parent is RouteEx)

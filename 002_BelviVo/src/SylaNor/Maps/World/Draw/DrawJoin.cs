@@ -165,7 +165,7 @@ namespace SylaNor.Maps.World.Draw
                 if (mx == null) return false;
 
                 mx1 = mx;
-                _col4 = HelperOGL.jMK((_parent.Mark as IMarkStyle).Color1);
+                _col4 = HelperOGL.ToColor4((_parent.Mark as IMarkStyle).Color1);
 
                 var start = mx1.Coordinate();
                 rubberband?.dyB(_col4, start, start, DrawingEntityType.Line);

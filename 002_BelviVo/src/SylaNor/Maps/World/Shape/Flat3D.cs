@@ -284,7 +284,7 @@ namespace SylaNor.Maps.World.Shape
                     {
                         // Rotation only turns the up vector around the vertical axis, so the view
                         // keeps looking straight down.
-                        newcamPos.Up = HelperOGL.RotateAroundAxis(camPos.Up, Vector3.Zero, new Vector3(0, 0, 1), -deltaangle);
+                        newcamPos.Up = HelperOGL.Rotate(camPos.Up, Vector3.Zero, new Vector3(0, 0, 1), -deltaangle);
                         newcamPos.Ok = true;
                     }
                     break;

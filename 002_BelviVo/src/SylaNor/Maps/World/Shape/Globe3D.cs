@@ -234,21 +234,21 @@ namespace SylaNor.Maps.World.Shape
         }
         public Vector3 Normal(Vector3 world)
         {
-            return HelperOGL.UnitVector(world);
+            return HelperOGL.Normalize(world);
         }
 
         public Vector3 Normal2(Vector3 a)
         {
-            return HelperOGL.UnitVector(a);
+            return HelperOGL.Normalize(a);
         }
 
         public Vector3 Terrain(Vector3 a)
         {
-            return (HelperOGL.UnitVector(a) * _defaults.Radius);
+            return (HelperOGL.Normalize(a) * _defaults.Radius);
         }
          public Vector3 AddHill(Vector3 a)
         {
-            return (HelperOGL.UnitVector(a) * _defaults.Radius)* 1.2f;
+            return (HelperOGL.Normalize(a) * _defaults.Radius)* 1.2f;
         }
 
         private CameraPosition RotateCamera(CameraPosition a, Vector3 axis, Vector3 center, float angle)
@@ -257,9 +257,9 @@ namespace SylaNor.Maps.World.Shape
             // unchanged.
             if (axis == center) return a;
             var rotated = new CameraPosition();
-            rotated.Position = HelperOGL.RotateAround(a.Position, center, axis, angle);
-            rotated.Lookat = HelperOGL.RotateAround(a.Lookat, center, axis, angle);
-            rotated.Up = HelperOGL.RotateAround(a.Up, center, axis, angle);
+            rotated.Position = HelperOGL.Rotate(a.Position, center, axis, angle);
+            rotated.Lookat = HelperOGL.Rotate(a.Lookat, center, axis, angle);
+            rotated.Up = HelperOGL.Rotate(a.Up, center, axis, angle);
             rotated.Ok = true;
             return rotated;
         }
