@@ -92,7 +92,7 @@ namespace SylaNor.Maps.World
             CamPosition = HelperOGL.Rotate(CamPosition, RotationCenter, RotationAxis, RotAngle);
             CamLookat = HelperOGL.Rotate(CamLookat, RotationCenter, RotationAxis, RotAngle);
             CamUp = HelperOGL.Rotate(CamUp, RotationCenter, RotationAxis, RotAngle);
-            Render(eRenderLoopFlags.CamChanged);
+            v1PJ(eRenderLoopFlags.CamChanged);
         }
         #endregion Animate
         #region Calc Geometry
@@ -233,7 +233,7 @@ namespace SylaNor.Maps.World
 			// Moves look-at and position by the same delta, so the view direction stays unchanged.
 			CamLookat = HelperOGL.TranslateVector3(CamLookat, vpNew);
             CamPosition += vpNew;
-            Render(eRenderLoopFlags.CamChanged);
+            v1PJ(eRenderLoopFlags.CamChanged);
 		}
 		private void TranslateWindowSpace(float vpX, float VpY)
 		{
@@ -260,7 +260,7 @@ namespace SylaNor.Maps.World
 				_photosLayer.MapmarksRenderer.yZJ(pois);
 			else
 				_wpsLayer.MapmarksRenderer.yZJ(pois);
-			Render(eRenderLoopFlags.Render);
+			v1PJ(eRenderLoopFlags.Render);
 			Lva(Yvm());
 			var c = dhv;
 			if (c != null)
@@ -332,12 +332,12 @@ namespace SylaNor.Maps.World
 		public void h1PW(params FbB[] newlayers)
 		{
 			AddLayers(newlayers);
-			Render(eRenderLoopFlags.UpdateVisibleTiles);
+			v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
 		}
 		public void R1PN(params FbB[] oldlayers)
 		{
 			RemoveLayers(oldlayers);
-			Render(eRenderLoopFlags.LayerDirty);
+			v1PJ(eRenderLoopFlags.LayerDirty);
 
 			_globe?.eyt();
 		}

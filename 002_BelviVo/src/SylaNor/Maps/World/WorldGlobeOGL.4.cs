@@ -92,18 +92,18 @@ namespace SylaNor.Maps.World
 
                 if (whats == WhatsChanging.QmvChanged)
                 {
-                    Redraw(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
+                    v1PJ(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
                 }
                 else if (whats == WhatsChanging.MeshChanged)
                 {
                     // Invoked before the mesh is rebuilt.
                     dhv?.Invoke();
                     CreateGlobeMesh();
-                    Redraw(eRenderLoopFlags.Render);
+                    v1PJ(eRenderLoopFlags.Render);
                 }
                 else
                 {
-                    Redraw(eRenderLoopFlags.LayerDirty);
+                    v1PJ(eRenderLoopFlags.LayerDirty);
                 }
             }
         }
@@ -180,11 +180,11 @@ namespace SylaNor.Maps.World
             {
                 vn9(_globe);
                 CreateGlobeMesh();
-                Redraw(eRenderLoopFlags.LayerDirty);
+                v1PJ(eRenderLoopFlags.LayerDirty);
             }
             else
             {
-                Redraw(eRenderLoopFlags.UpdateVisibleTiles);
+                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
             }
 
             Lva(Yvm());
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.World
             // detail or the main layer area.
             if (XnQ(pyramidLayer) != 0)
             {
-                Redraw(eRenderLoopFlags.UpdateVisibleTiles);
+                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace SylaNor.Maps.World
             // old one.
             DrawInMap.WorldShape = WorldShape;  //Scheme is independant       
 
-            Redraw(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
+            v1PJ(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
         }
 
 

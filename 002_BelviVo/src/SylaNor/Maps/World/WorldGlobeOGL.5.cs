@@ -51,7 +51,7 @@ namespace SylaNor.Maps.World
 				_mapDashboard.EtG(DashElement.NaviCurrent, _myLocationMark);
 				_mapDashboard.EtG(DashElement.NaviInstructions, _myLocationMark);
 
-				Invalidate(eRenderLoopFlags.Render);
+				v1PJ(eRenderLoopFlags.Render);
 			}
 		}
 

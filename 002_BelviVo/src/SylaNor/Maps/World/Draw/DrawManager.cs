@@ -20,7 +20,7 @@ using BelviVo.UI.Maps;
 
 namespace SylaNor.Maps.World.Draw
 {
-    public class DrawManager : IRenderObject
+    public partial class DrawManager : IRenderObject
     {
         readonly ObjectsUnderMouse _objectsUnderMouse;
         readonly Rubberband _rubberBand;
