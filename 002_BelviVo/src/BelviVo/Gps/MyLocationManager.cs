@@ -69,9 +69,9 @@ namespace BelviVo.Gps
                     // beforehand.
                     f = _naviManager.GetZoomdata().Bearing;
                 }
-                activeMcm._mapControlQvm3.Rotation = (int)f;
+                activeMcm._mapControlQvm3.ViewDirection = (int)f;
 
-                LocationArea bbox = activeMcm._mapControlQvm3.BoundingBox;
+                LocationArea bbox = activeMcm._mapControlQvm3.CurrentVisibleMapDetail;
                 Coordinate pos;
                 // With Vehicle centring the target point is shifted along the course, so more of
                 // the map ahead of the position is shown. Otherwise the map is centred exactly on
@@ -89,7 +89,7 @@ namespace BelviVo.Gps
                 // threshold.
                 if (IsNavigating && _naviManager.IsInAutoZoom)
                 {
-                    activeMcm._mapControlQvm3.SetCenter(pos);
+                    activeMcm._mapControlQvm3.Center = pos;
                 }
                 else
                 {
@@ -102,7 +102,7 @@ namespace BelviVo.Gps
                     if (dpperc > 5)
                     {
                         //more than 5% more -> start autocenter...
-                        activeMcm._mapControlQvm3.SetCenter(pos);
+                        activeMcm._mapControlQvm3.Center = pos;
                     }
                 }
 

@@ -20,7 +20,7 @@ namespace SylaNor.Maps
    /// implementing IMap using WorldControl
    /// it's a link between them
    /// </summary>
-   public class WorldMapControl : IMapControlQvm3
+   public partial class WorldMapControl : IMapControlQvm3
    {
       private IMapControlQvx1 _mapControlQvx1;
 

@@ -252,7 +252,7 @@ namespace BelviVo.UI.Xplorer
 
             MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
             if (mapControl != null)
-                mapControl._mapControlQvm3.RemoveFromMap(_preview);
+                mapControl._mapControlQvm3.RemoveMark(_preview);
 
             // The preview is cleared even when no map is active; otherwise Save would keep taking
             // the preview path.
