@@ -151,7 +151,7 @@ namespace Wj
 					Size tileSize = ((FbB)(mapControl as IMapControlQvx1).Layer.Basemap).OriginalTilePixelSize;
 
 					var renderer = new GraphicsRendererImg32OpenCv(tileSize.Width, tileSize.Height, BelviVo.QvxApp.Settings.Maps.TileSegmentCount, true);
-					renderer.NeedBackground = MapSourceExtensions.Spv((FbB)tile);
+					renderer.NeedBackground = MapSourceExtensions.IsClipping((FbB)tile);
 
 					try
 					{

@@ -94,7 +94,7 @@ namespace BelviVo.Planning
             // When no map is active, or it has no drawing manager, the null checks skip the map
             // toggle.
             MapControlWithToolbar mm = QvxApp.MapsManager.ActiveInstance;
-            object wasiM = mm == null ? null : mm._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapControlQvX1);
+            object wasiM = mm == null ? null : mm._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm);
             IMapControlQvx1 mc = wasiM as IMapControlQvx1;
             DrawManager d = mc?.DrawInMap;
             d?.SetTourPlanningActive(active, this);

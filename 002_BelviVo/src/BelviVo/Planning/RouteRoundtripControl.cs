@@ -111,7 +111,7 @@ namespace BelviVo.Planning
 			// Refresh Map
 			var map = QvxApp.MapsManager.ActiveInstance;
 			// With no active map or draw control, the null-conditionals skip the map refresh.
-			var draw = map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetControl) as SylaNor.Maps.IMapControlQvx1;
+			var draw = map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1;
 			var ds = (SylaNor.Maps.World.Draw.DrawManager)draw?.DrawInMap;
 			ds?.mvI(active, this);
 		}

@@ -47,6 +47,8 @@ namespace SylaNor.Maps
                return _mapControlQvx1.Worldmode == Worldmodes.World;
             case Commands.GetMapForm:
                return _mapControlQvx1;
+            case Commands.HasBaseMap:
+               return _mapControlQvx1.Layer.Basemap != null;
             case Commands.ScrollCursorIntoView:
                // A non-mark argument becomes null here, and that null is passed on to the shape
                // lookup.

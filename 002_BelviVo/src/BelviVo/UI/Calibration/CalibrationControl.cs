@@ -466,7 +466,7 @@ namespace BelviVo.UI.Calibration
 			string filename;
 			// An empty path means the source file cannot be found; the returned name is still
 			// shown as the failure.
-			string file = MapSourceExtensions.wpc(_mapex.Mark as MapItem, out filename);
+			string file = MapSourceExtensions.GetMapPath(_mapex.Mark as MapItem, out filename);
 
 			if (string.IsNullOrEmpty(file))
 			{
@@ -588,7 +588,7 @@ namespace BelviVo.UI.Calibration
 			// Uses the cached field without a lookup; if the layer was disposed, nothing happens.
 			if (_maplayer == null)
 				return;
-			var scrn = MapSourceExtensions.Yp1(_maplayer, SelectedPoint.CalPoint.MapPoint);
+			var scrn = MapSourceExtensions.PxToLocation(_maplayer, SelectedPoint.CalPoint.MapPoint);
 			if (scrn != null)
 				_mapControl.Center = scrn;
 		}

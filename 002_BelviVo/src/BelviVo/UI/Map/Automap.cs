@@ -114,7 +114,7 @@ namespace BelviVo.UI.Map
                 {
                     // Rows whose map item yields no file from mph are shown in red; any exception
                     // here leaves the row unformatted rather than breaking grid drawing.
-                    if ( !MapSourceExtensions.mph(( e.Item as SearchTreeGridItem ).Mark as MapItem, out string filename) )
+                    if ( !MapSourceExtensions.IsNewMapAndFolderNotExist(( e.Item as SearchTreeGridItem ).Mark as MapItem, out string filename) )
                         e.BackgroundColor = Eto.Drawing.Colors.Red;
                 }
             }

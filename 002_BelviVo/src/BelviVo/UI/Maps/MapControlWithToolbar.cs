@@ -132,7 +132,7 @@ namespace BelviVo.UI.Maps
 
 		public async Task UpdateAfterUnitsChange()
 		{
-			(_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetWorld) as IMapControlQvx1).v1PJ(eRenderLoopFlags.UnitsChanged);
+			(_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).v1PJ(eRenderLoopFlags.UnitsChanged);
 		}
 
 		#region Maptoolbar functions
@@ -212,7 +212,7 @@ namespace BelviVo.UI.Maps
 			Globe3DCheckButton = new CheckButtonEx(OnGlobeChanged, AppResources.SettingGlobe, Keys.None, Wj.SJ0.Q903(142502), Wj.SJ0.Q903(142516), Wj.Qjd.None);
 			Globe3DCheckButton.yB7(_mapControlQvm3.Worldmode == Worldmodes.Globe);
 
-			DrawManager drawManager = (_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetWorld) as IMapControlQvx1).DrawInMap;
+			DrawManager drawManager = (_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).DrawInMap;
 			drawManager.DvL(this);
 
 			new GoogleEarth(_mapControlQvm3);

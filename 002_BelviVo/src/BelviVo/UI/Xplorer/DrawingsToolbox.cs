@@ -79,7 +79,7 @@ namespace BelviVo.UI.Xplorer
 
           var map = QvxApp.MapsManager.ActiveInstance;
           // With no active map or no draw control this is null and the mode switch is skipped.
-          DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetControl) as IMapControlQvx1)?.DrawInMap;
+          DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
           if (drawInmap != null)
             drawInmap.OnSwitchMode(active, _planner);
         };
@@ -136,7 +136,7 @@ namespace BelviVo.UI.Xplorer
       _checkAction(QvxApp.Settings.Maps.NewDrawingType, false);
 
       var map = QvxApp.MapsManager.ActiveInstance;
-      DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetControl) as IMapControlQvx1)?.DrawInMap;
+      DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
       if (drawInmap != null)
         drawInmap.OnSwitchMode(false, null);
 

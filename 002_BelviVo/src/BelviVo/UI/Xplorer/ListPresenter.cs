@@ -347,7 +347,7 @@ namespace BelviVo.UI.Xplorer
 
                 // The draw manager gets the first mark of the app-wide selection, not of this
                 // view.
-                var mapcontrol = QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapControl, Array.Empty<object>());
+                var mapcontrol = QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm, Array.Empty<object>());
                 var drawmanager = (mapcontrol as IMapControlQvx1).DrawInMap;
                 if (drawmanager != null)
                     drawmanager.yva(items, QvxApp.CommandManager.Selection.MarkFirstItem, true, true);

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // Any failure to find the layer leaves _mapLayer as it was before the call;
                 // Refresh clears it first, so a lookup failure there counts as "not loaded".
-                _mapLayer = _activeMap._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.FindLayerControl, _details._selection.MarkExFirstItem) as ICacheLayer;
+                _mapLayer = _activeMap._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.ScrollCursorIntoView, _details._selection.MarkExFirstItem) as ICacheLayer;
             }
             catch (Exception )
             {

@@ -94,7 +94,7 @@ namespace SylaNor.Maps.Export
                 exportLevel = bestLevel;
                 parameter.PrintResolutionFactor = 1d;
             }
-            else if (SylaNor.Maps.Source.MapSourceExtensions.qp3(baselayer))
+            else if (SylaNor.Maps.Source.MapSourceExtensions.IsCommonTileMap(baselayer))
             {
                 exportLevel = parameter.ExportLevel;
             }
@@ -175,7 +175,7 @@ namespace SylaNor.Maps.Export
             parameter.PreviewDrawing.ClearPoints();
             for (int pageIndex = 0; pageIndex < preparation.Pages.Count; pageIndex++)
             {
-                LocationArea pageArea = SylaNor.Maps.Source.MapSourceExtensions.Jpt(baselayer, preparation.Pages[pageIndex].areapixel);
+                LocationArea pageArea = SylaNor.Maps.Source.MapSourceExtensions.AreaToPixel(baselayer, preparation.Pages[pageIndex].areapixel);
                 parameter.PreviewDrawing.AddEntity(DrawingEntity.CreatePrintPage(pageArea, string.Format("Page {0}/{1}", pageIndex + 1, preparation.Pages.Count)));
             }
 

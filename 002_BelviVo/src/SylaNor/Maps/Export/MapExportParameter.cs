@@ -139,7 +139,7 @@ namespace SylaNor.Maps.Export
 				foreach (DrawingEntity entity in PreviewDrawing.DREs)
 					{
 					LocationArea entityAreaWgs = new LocationArea((List<IMarkPoint>)entity.Segment);
-					LocationArea entityAreaPixel = MapSourceExtensions.ToPixelArea(mapSource, entityAreaWgs);
+					LocationArea entityAreaPixel = MapSourceExtensions.ScreenBoundsToArea(mapSource, entityAreaWgs);
 					// With oneIsOk set, at most one page is taken per drawn frame, even when the
 					// scale would need several.
 					NewPage(entityAreaPixel, entityAreaWgs, pages, true);
@@ -149,7 +149,7 @@ namespace SylaNor.Maps.Export
 				}
 
 			Prepare.Pages = new List<Preparation.Page>();
-			LocationArea visibleAreaPixel = MapSourceExtensions.ToPixelArea(mapSource, AreaWgs);
+			LocationArea visibleAreaPixel = MapSourceExtensions.ScreenBoundsToArea(mapSource, AreaWgs);
 			NewPage(visibleAreaPixel, AreaWgs, Prepare.Pages, false);
 			}
 		//---------------------------------------------------------------------

@@ -220,7 +220,7 @@ namespace SylaNor.Maps.Source
             if (map.Calibration.IsCalibrated)
                 map.Calibration.ComputeMapArea(map);
             else
-                MapSourceExtensions.MarkUncalibrated(map);
+                MapSourceExtensions.ComputeMapArea(map);
         }
 
         private void UpdateMetaResults()

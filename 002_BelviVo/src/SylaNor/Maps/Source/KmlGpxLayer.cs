@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source
           }
         }
       }
-      else if (MapSourceExtensions.IsSameMapSource(this, parameter))
+      else if (MapSourceExtensions.IsHit(this, parameter))
       {
         hits.Add(MarkEx);
       }

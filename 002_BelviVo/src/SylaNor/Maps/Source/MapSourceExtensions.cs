@@ -14,7 +14,7 @@ using System.Runtime.CompilerServices;
 
 namespace SylaNor.Maps.Source
 {
-  public static class MapSourceExtensions
+  public static partial class MapSourceExtensions
   {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetMapPath(this object a, out string msg)

@@ -26,7 +26,7 @@ using Size = Eto.Drawing.Size;
 
 namespace SylaNor.Maps.Source
 {
-	public class RasterMapSource : FbB, IDisposable
+	public partial class RasterMapSource : FbB, IDisposable
 	{
 		#region Fields
 		/// <summary>
@@ -436,7 +436,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			if (!_needReproject)
 				return tile;
 
-			return (LocationArea)MapSourceExtensions.ReprojectArea(_mainLayer, tile);
+			return (LocationArea)MapSourceExtensions.AreaToPixel(_mainLayer, tile);
 		}
 
 		/// <summary>
@@ -448,7 +448,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		{
 			Rectangle retVal = Rectangle.Empty;
 			if (bmpPixel.Unit != LanraVia.Geo.Units.eUnits.PICTUREPIXEL)
-				retVal = MapSourceExtensions.GetSourceRect(this, bmpPixel);
+				retVal = MapSourceExtensions.AreaToRect(this, bmpPixel);
 			else if (!_needReproject)
 			{
 				int y = this.BitmapSizePixel.Height;
@@ -551,7 +551,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 					continue;
 
 				var cal=(Waypoint)calPoint.CreateCalWaypoint(number++);
-				cal.Coordinate = MapSourceExtensions.MapPoint2Coordinate(this, calPoint.MapPoint);
+				cal.Coordinate = MapSourceExtensions.PxToLocation(this, calPoint.MapPoint);
 				_calpointsRenderer.Add(new CalpointEx(cal, MarkEx), false, true);
 			}
 

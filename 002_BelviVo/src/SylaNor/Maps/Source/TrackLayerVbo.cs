@@ -81,7 +81,7 @@ namespace SylaNor.Maps.Source
 			}
 			else
 			{
-				if (MapSourceExtensions.fpp(this, parameter))
+				if (MapSourceExtensions.IsHit(this, parameter))
 				{
 					hits.Add(MarkEx);
 				}

@@ -135,7 +135,7 @@ namespace SylaNor.Maps.Source
                }
             }
          }
-         else if (MapSourceExtensions.ShowPickResult(this, parameter))
+         else if (MapSourceExtensions.IsHit(this, parameter))
          {
             hits.Add(this.MarkEx);
          }

@@ -151,7 +151,7 @@ namespace SylaNor.Maps.World
 				}
 			Basemap = basemap;
 			// Dems stays null until the first refresh.
-			Dems = this.Where((l) => MapSourceExtensions.IsDemLayer(l)).Select((l) => (l as DemShadingLayer).DemReader).ToList();
+			Dems = this.Where((l) => MapSourceExtensions.IsShadingLayer(l)).Select((l) => (l as DemShadingLayer).DemReader).ToList();
 		}
 
 		public List<IDemReader> Dems { get; private set; }

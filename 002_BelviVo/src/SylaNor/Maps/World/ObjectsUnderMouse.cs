@@ -131,7 +131,7 @@ namespace SylaNor.Maps.World
                             int countBefore = found.Count;
                             if (map.Visible)
                                 await map.d1PG(locationArea, found);
-                            MapSourceExtensions.jpx(map, found.Count > countBefore);
+                            MapSourceExtensions.SetHighlighted(map, found.Count > countBefore);
                         }
                     }
                     catch (Exception)

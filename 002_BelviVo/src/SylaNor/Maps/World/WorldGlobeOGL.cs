@@ -360,7 +360,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                     var globeLayer = Layer.Find(lay => lay.MapType == Worldmodes.Globe);
                     if (globeLayer != null)
                     {
-                        if (MapSourceExtensions.QpZ(_mainLayer))
+                        if (MapSourceExtensions.IsTransparent(_mainLayer))
                             hPl(Layer, _mainLayer);
                         TPP(globeLayer, 0);
                         vPv(Layer, globeLayer);

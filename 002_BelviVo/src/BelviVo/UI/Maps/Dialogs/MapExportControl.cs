@@ -75,8 +75,8 @@ namespace BelviVo.UI.Maps.Dialogs
 			printscalepicker.Visible = _parameter.ToPrinter;
 			// The export scale picker and export level picker are mutually exclusive, depending on
 			// qp3 of the basemap; neither shows when printing.
-			exportscalepicker.Visible = _parameter.ToPrinter == false && !_mapControl.Layer.Basemap.qp3();
-			exportlevelpicker.Visible = !_parameter.ToPrinter && _mapControl.Layer.Basemap.qp3();
+			exportscalepicker.Visible = _parameter.ToPrinter == false && !_mapControl.Layer.Basemap.IsCommonTileMap();
+			exportlevelpicker.Visible = !_parameter.ToPrinter && _mapControl.Layer.Basemap.IsCommonTileMap();
 		}
 
 		private void MapControl_OnContentChanged()
