@@ -191,7 +191,7 @@ namespace BelviVo.Import
                     }
                     else if (datatype == eDatatypes.Map)
                     {
-                        MapItem mapitem = await MapSourceFactory.CreateMapItem(file, progress);
+                        MapItem mapitem = await MapSourceFactory.FromFileAsync(file, progress);
                         if (mapitem != null)
                         {
                             ImportedMarks = new List<IMarkEx>

@@ -205,7 +205,7 @@ namespace BelviVo.Packages
                 {
                     // Any other ending is tried as a map source. A null result falls through to
                     // the failure report.
-                    LanraVia.Db.MapItem mapitem = await MapSourceFactory.LpP(file, reportprogress);
+                    LanraVia.Db.MapItem mapitem = await MapSourceFactory.FromFileAsync(file, reportprogress);
                     if (mapitem != null)
                     {
                         var newmarkex = new LanraVia.Db.MapEx(mapitem, (LanraVia.Db.ViewModel)null);

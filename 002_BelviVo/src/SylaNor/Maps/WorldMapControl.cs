@@ -193,7 +193,7 @@ namespace SylaNor.Maps
 
          // If the map's file check fails, the message is shown as information and nothing is
          // added, so the caller gets false.
-         if (!MapSourceFactory.KpA(mapex.Mark as MapItem, out string fileError))
+         if (!MapSourceFactory.Activate(mapex.Mark as MapItem, out string fileError))
          {
             BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Information);
             needsLoad = false;
@@ -201,7 +201,7 @@ namespace SylaNor.Maps
 
          else
          {
-            var shp = MapSourceFactory.Wpr(mapex, _mapControlQvx1);
+            var shp = MapSourceFactory.CreateMapSource(mapex, _mapControlQvx1);
             if (shp != null)
             {
                // A new shape takes its visibility from the Hidden flag and its draw order from the
@@ -290,7 +290,7 @@ namespace SylaNor.Maps
       /// </summary>
       public async Task<bool> AddSelection(Selection selection)
       {
-         if (!MapSourceFactory.Wpi(selection, out string fileError))
+         if (!MapSourceFactory.Activate(selection, out string fileError))
          {
             BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Warning);
             return false;

@@ -478,7 +478,7 @@ namespace BelviVo.UI.Calibration
 			{
 				// Parsing runs off the UI thread; progress is reported through the reimport
 				// button.
-				MapItem newmap = await Task.Run(() => MapSourceFactory.GpT(file, _reimportButton.ReportProgress));
+				MapItem newmap = await Task.Run(() => MapSourceFactory.FromFile(file, _reimportButton.ReportProgress));
 				// Goes through the setter so picker and status follow the new calibration without
 				// raising an event before the grid is rebuilt.
 				CalibrationInfo = newmap.Calibration;

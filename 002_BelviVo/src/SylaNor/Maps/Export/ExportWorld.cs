@@ -179,7 +179,7 @@ namespace SylaNor.Maps.Export
                 parameter.PreviewDrawing.AddEntity(DrawingEntity.CreatePrintPage(pageArea, string.Format("Page {0}/{1}", pageIndex + 1, preparation.Pages.Count)));
             }
 
-            FbB previewLayer = _mapControl.Layer.yya(parameter.PreviewDrawing);
+            FbB previewLayer = _mapControl.Layer.GetContainingMapLayer(parameter.PreviewDrawing);
             if (previewLayer != null)
                 previewLayer.y1PB(parameter.PreviewDrawing, WhatsChanging.Entities);
         }

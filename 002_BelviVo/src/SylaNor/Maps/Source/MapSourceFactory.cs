@@ -154,8 +154,8 @@ namespace SylaNor.Maps.Source
                 // Unknown extensions are probed by content, sqlite first and then elevation data;
                 // if neither matches an exception names the extension.
                 default:
-                    if (SqliteMapManager.IsSqliteMap(mapfile))
-                        newmap = SqliteMapManager.ConvertToQmz(mapfile, reportprogress);
+                    if (SqliteMapManager.IsSqliteDb(mapfile))
+                        newmap = SqliteMapManager.GetMapInfo(mapfile, reportprogress);
                     else if (DemTools.IsDem(mapfile))
                         newmap = DemManager.DemMap(mapfile, reportprogress);
 
@@ -391,8 +391,8 @@ namespace SylaNor.Maps.Source
                             return newmapsource;
                         }
                     default:
-                        if (SqliteMapManager.IsSqliteMap(url))
-                            newmapsource = SqliteMapManager.CreateReader(map);
+                        if (SqliteMapManager.IsSqliteDb(url))
+                            newmapsource = SqliteMapManager.GetTilefromMap(map);
                         else if (DemTools.IsDem(url))
                             newmapsource = new DemShadingLayer();
 

@@ -19,7 +19,7 @@ namespace SylaNor.Maps.Source
 
         public MapItem MapInfo   { get => _mapInfo; private set => _mapInfo = value; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)] public void Initialize()
+        [MethodImpl(MethodImplOptions.NoInlining)] public void Init()
         {
 			string queryMetadata = Q903(23888);
 			MapItem m = new MapItem();
@@ -75,7 +75,7 @@ namespace SylaNor.Maps.Source
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        public bool is_arcgis_source(List<SQLite.TableItem> schemae)
+        public bool IsType(List<SQLite.TableItem> schemae)
         {
 			// Both named tables must be present; fewer than two tables can never match.
 			if (schemae.Count >= 2)

@@ -100,7 +100,7 @@ namespace SylaNor.Maps.Source
 		}
 
 
-		public void GetMapData()
+		public void Init()
 		{
 			var metas = Connection.Query<metadata>("select * from metadata");
 			MapInfo = new MapItem
@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source
 			PoiManager.Create(MapInfo, null, null);
 		}
 
-		public bool CheckTables(List<TableItem> tables)
+		public bool IsType(List<TableItem> tables)
 		{
 			// All three tables must exist; a missing table rejects the database.
 			return tables.FirstOrDefault(t => t.name == "poi_data") != null &&

@@ -32,7 +32,7 @@ namespace SylaNor.Maps.Source
 			get => mapDef;
 			private set => mapDef = value;
 		}
-		public void AddMapItemInfo()
+		public void Init()
 		{
 			var min = Connection.ExecuteScalar<int>("SELECT MIN(zoom_level) FROM tiles");
 			var max = Connection.ExecuteScalar<int>("SELECT MAX(zoom_level) FROM tiles");
@@ -121,7 +121,7 @@ namespace SylaNor.Maps.Source
 		/// <summary>
 		/// A database is recognised only when it has both a "tiles" and a "pois" table.
 		/// </summary>
-		public bool Exists(List<SQLite.TableItem> tableNames)
+		public bool IsType(List<SQLite.TableItem> tableNames)
 		{  
 			if (tableNames.Count >= 2)
 				if(tableNames.Any(t=> t.name=="tiles"))

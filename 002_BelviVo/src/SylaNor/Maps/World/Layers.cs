@@ -9,7 +9,7 @@ using static LanraVia.Db.EnumsConsts;
 
 namespace SylaNor.Maps.World
 {
-	public class Layers : ConcurrentList<FbB>
+	public partial class Layers : ConcurrentList<FbB>
 	{
 		FbB _basemap;
 		Dictionary<string, FbB> _layerCache;       // required to get the containing layer of a vectorLayer marker quickly

@@ -304,7 +304,7 @@ namespace SylaNor.Maps.World
 					((IRenderObject)rendererObject).G1P7(_globe, _vpRect, true);
 				}
 			}
-			Layer.ayv();
+			Layer.SortByDrawOrder();
 			((BelviVo.UI.Maps.MapsManager)Yvm()).bV3();
 
 			var c = dhv;

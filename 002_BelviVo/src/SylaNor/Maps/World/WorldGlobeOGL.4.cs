@@ -168,7 +168,7 @@ namespace SylaNor.Maps.World
                     jLX(new[] { layer });
                 }
 
-                var rootLayer = MapSourceFactory.Wpr((MapEx)qn8(), this);
+                var rootLayer = MapSourceFactory.CreateMapSource((MapEx)qn8(), this);
                 AddPyramidLayer(rootLayer);
             }
 

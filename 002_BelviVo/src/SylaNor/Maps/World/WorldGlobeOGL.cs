@@ -349,7 +349,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                     {
                         _mainLayer.DrawOrder = 1;
                         var mlayer = (Wj.FbB)LPN(StandardMaps.EmptyWorld, this);
-                        Layer.ayZ(mlayer);
+                        Layer.AddLayer(mlayer);
                     }
                 }
                 else

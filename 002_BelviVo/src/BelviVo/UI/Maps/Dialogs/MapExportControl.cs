@@ -45,7 +45,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			_mapControl.OnContentChanged -= MapControl_OnContentChanged;
 			QvxApp.CommandManager.U2H(this);
 
-			FbB preview = (FbB)_mapControl.Layer.yya(_parameter.PreviewDrawing);
+			FbB preview = (FbB)_mapControl.Layer.GetContainingMapLayer(_parameter.PreviewDrawing);
 			if (preview != null)
 				_mapControl.R1PN(new FbB[] { preview });
 		}

@@ -153,7 +153,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             foreach (IMarkEx markex in (List<IMarkEx>)markexobj)
             {
                 if (markex is MapEx)
-                    files.AddRange(MapSourceFactory.bpk(markex));
+                    files.AddRange(MapSourceFactory.FilesOfMap(markex));
                 else if (markex is PhotoEx)
                     files.Add((markex.Mark as Photo).PathFile);
             }

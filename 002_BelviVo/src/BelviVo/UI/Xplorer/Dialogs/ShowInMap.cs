@@ -55,7 +55,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         private static async Task ShowInMapIntern(object a)
         {
             var selection = (Selection) a;
-            if (!MapSourceFactory.Wpi(selection, out string message))
+            if (!MapSourceFactory.Activate(selection, out string message))
             {
                 Helper.Cfo(message, MessageBoxType.Warning);
                 return;

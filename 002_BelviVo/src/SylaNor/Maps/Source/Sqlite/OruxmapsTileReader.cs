@@ -26,7 +26,7 @@ namespace SylaNor.Maps.Source.Sqlite
 		public MapItem MapInfo { get; private set; }
 		
 		
-		[MethodImpl(MethodImplOptions.NoInlining)] public void ReadMapInfo()
+		[MethodImpl(MethodImplOptions.NoInlining)] public void Init()
 		{
 			MapItem mapitem = null;
 			string path = Path.GetDirectoryName(Connection.DatabasePath);
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.Source.Sqlite
 		}
 
 
-		public bool IsMapDatabase(List<TableItem> tables)
+		public bool IsType(List<TableItem> tables)
 		{
 			// Only a database holding exactly these two tables, in this order, is recognised.
 			return tables.Count == 2 && tables[0].name == "android_metadata" && tables[1].name == "tiles";

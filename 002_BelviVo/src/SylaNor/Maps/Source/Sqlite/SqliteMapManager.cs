@@ -5,7 +5,6 @@ using System.Linq;
 using LanraVia;
 using LanraVia.Db;
 using SQLite;
-using SylaNor.Maps.Source.OruxTracker;
 
 namespace SylaNor.Maps.Source.Sqlite
 {
@@ -31,7 +30,7 @@ namespace SylaNor.Maps.Source.Sqlite
 			return map;
 		}
 
-		public static ISqliteTileSource GetTilefromMap(MapItem map)
+		public static Wj.FbB GetTilefromMap(MapItem map)
 		{
 			// Not disposed on success because the returned tile source keeps this connection;
 			// AutoClose lets it close itself.
@@ -40,7 +39,7 @@ namespace SylaNor.Maps.Source.Sqlite
 			var sqliteMapInfo = GetMapType(con);
 			if (sqliteMapInfo != null)
 			{
-				return sqliteMapInfo as ISqliteTileSource;
+				return sqliteMapInfo as Wj.FbB;
 			}
 			con.Dispose();
 			return null;
@@ -51,7 +50,7 @@ namespace SylaNor.Maps.Source.Sqlite
 			var tables = db.GetTables().ToList();
 			// Order matters: the first type whose IsType accepts the table list wins, so more
 			// specific layouts must come before looser ones.
-			var mapTypes = new List<Type> { typeof(OruxTrackerMap), typeof(MobacMap), typeof(MapsforgeMap), typeof(MBTiles) };
+			var mapTypes = new List<Type> { typeof(OruxmapsTileReader), typeof(QvmdbCacheTileReader), typeof(MapsforgePoisVectorMapSource), typeof(MapboxRasterTileReader) };
 			foreach (var t in mapTypes)
 			{
 				var item = Activator.CreateInstance(t) as ISqliteMapType;

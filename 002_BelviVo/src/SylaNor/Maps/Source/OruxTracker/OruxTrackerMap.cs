@@ -1,6 +1,0 @@
-namespace SylaNor.Maps.Source.OruxTracker
-{
-    public class OruxTrackerMap
-    {
-    }
-}
