@@ -40,7 +40,7 @@ namespace SylaNor.Maps.Source
 			LocalWebTileManager mq;
 			mq = new LocalWebTileManager(map);
 
-			KxF(mq);
+			Setloader(mq);
 		}
 
 		public LocalWebTileReader()

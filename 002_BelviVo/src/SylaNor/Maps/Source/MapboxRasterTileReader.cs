@@ -91,7 +91,7 @@ namespace SylaNor.Maps.Source
         {
 			MapBoxTileManager manager = new MapBoxTileManager(Connection, progress);
 			// The tile manager is handed over before base initialisation runs.
-			KxF(manager);
+			Setloader(manager);
 			base.Init(mark, map, progress);
 		}
 	}

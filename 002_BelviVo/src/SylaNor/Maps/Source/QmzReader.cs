@@ -43,7 +43,7 @@ namespace SylaNor.Maps.Source
 			// The manager is handed to KxF before the base Init runs, so the base sees the new
 			// tile provider.
 			QmzManager mq =  new QmzManager(File.OpenRead(mit.Url),null, key, reportProgress);
-			KxF(mq);
+			Setloader(mq);
 			base.Init(mark, mp, reportProgress);
 		}
 

@@ -51,7 +51,7 @@ namespace SylaNor.Maps.Source
 			if (mi.UseCache)
 				vm = ((IDbOperations)BelviVo.QvxApp.DatabaseFactory).GetTileCache(mi);
 
-			KxF( new WebTileManager(mi, vm, _reportProgress, false));
+			Setloader( new WebTileManager(mi, vm, _reportProgress, false));
 		}
 
 		public WebTileReader()
