@@ -40,7 +40,7 @@ namespace SylaNor.Maps.Source
 			MapItem mit = (MapItem)mark.Mark;
 
 			string key = BelviVo.QvxApp.Settings.Maps.QmzKey;
-			// The manager is handed to KxF before the base Init runs, so the base sees the new
+			// The manager is handed to Setloader before the base Init runs, so the base sees the new
 			// tile provider.
 			QmzManager mq =  new QmzManager(File.OpenRead(mit.Url),null, key, reportProgress);
 			Setloader(mq);
