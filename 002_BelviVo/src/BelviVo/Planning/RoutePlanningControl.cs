@@ -97,7 +97,7 @@ namespace BelviVo.Planning
             object wasiM = mm == null ? null : mm._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm);
             IMapControlQvx1 mc = wasiM as IMapControlQvx1;
             DrawManager d = mc?.DrawInMap;
-            d?.SetTourPlanningActive(active, this);
+            d?.AppendPoints(active, this);
         }
 
         #region Implementation of IControl

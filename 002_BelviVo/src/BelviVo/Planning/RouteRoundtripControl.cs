@@ -113,7 +113,7 @@ namespace BelviVo.Planning
 			// With no active map or draw control, the null-conditionals skip the map refresh.
 			var draw = map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1;
 			var ds = (SylaNor.Maps.World.Draw.DrawManager)draw?.DrawInMap;
-			ds?.mvI(active, this);
+			ds?.AppendPoints(active, this);
 		}
 
 		public int UniqueId

@@ -213,7 +213,7 @@ namespace BelviVo.UI.Maps
 			Globe3DCheckButton.yB7(_mapControlQvm3.Worldmode == Worldmodes.Globe);
 
 			DrawManager drawManager = (_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).DrawInMap;
-			drawManager.DvL(this);
+			drawManager.CommandHandlerInitialisieren(this);
 
 			new GoogleEarth(_mapControlQvm3);
 

@@ -81,7 +81,7 @@ namespace BelviVo.UI.Xplorer
           // With no active map or no draw control this is null and the mode switch is skipped.
           DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
           if (drawInmap != null)
-            drawInmap.OnSwitchMode(active, _planner);
+            drawInmap.AppendPoints(active, _planner);
         };
 
         Action<DrawingEntityType, string, Keys, string> makeRadiobutton = (enttype, tooltip, keys, icon) => 
@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer
       var map = QvxApp.MapsManager.ActiveInstance;
       DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
       if (drawInmap != null)
-        drawInmap.OnSwitchMode(false, null);
+        drawInmap.AppendPoints(false, null);
 
       // Null when the first item is not a DrawingEx.
       _drex = _selection.MarkExFirstItem as DrawingEx;

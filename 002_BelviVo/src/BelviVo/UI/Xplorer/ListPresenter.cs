@@ -350,7 +350,7 @@ namespace BelviVo.UI.Xplorer
                 var mapcontrol = QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm, Array.Empty<object>());
                 var drawmanager = (mapcontrol as IMapControlQvx1).DrawInMap;
                 if (drawmanager != null)
-                    drawmanager.yva(items, QvxApp.CommandManager.Selection.MarkFirstItem, true, true);
+                    drawmanager.ProcessPopup(items, QvxApp.CommandManager.Selection.MarkFirstItem, true, true);
             }
             catch (Exception)
             {

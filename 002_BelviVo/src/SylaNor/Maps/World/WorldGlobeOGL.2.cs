@@ -120,7 +120,7 @@ namespace SylaNor.Maps.World
                     else if (value == 997)
                         OnCameraPropertyChangeDelta(-3, CenterPoint());
                     else if (value == 995)
-                        DrawInMap.GetIdealSize(zl => CurrentMapDetail = zl);
+                        DrawInMap.SelectByLasso(zl => CurrentMapDetail = zl);
                     else if (value == 0)
                         CurrentMapDetail = (LocationArea)(_mainLayer.MarkEx.GetMapItem() as MapItem).GetMaximumExtent(0d);
                     else if (value == 1)

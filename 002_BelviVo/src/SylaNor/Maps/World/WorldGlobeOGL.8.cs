@@ -63,7 +63,7 @@ namespace SylaNor.Maps.World
 			}
 
 			// Single-press commands are skipped whenever DrawInMap.vvy claims the keys.
-			if (!DrawInMap.vvy(_keys))
+			if (!DrawInMap.ProcessKeys(_keys))
 			{
 				if (_keys.Key('1') || _keys.Key(97))
 				{
@@ -106,7 +106,7 @@ namespace SylaNor.Maps.World
 					// Escape is passed to the draw handler through the mouse key state. If that
 					// handler reports no redraw, the globe handles it instead.
 					_mouse.keys[27] = true;
-					bool redraw = await DrawInMap.WvA(_mouse, null);
+					bool redraw = await DrawInMap.ProcessMouse(_mouse, null);
 					if (!redraw)
 					{
 						_globe.kyM();

@@ -83,7 +83,7 @@ namespace SylaNor.Maps.World {
             if (!_isBusy) { // avoid collision for async await
                 // When the drawing tool consumes the event, none of the state handling or the
                 // render request below runs.
-                if (await DrawInMap.OnMouseAsync(_mouse, coordinate)) return;
+                if (await DrawInMap.ProcessMouse(_mouse, coordinate)) return;
             }
 
             switch (mouse.state) {

@@ -202,7 +202,7 @@ namespace BelviVo.UI.Maps.Dialogs
 				Action<LocationArea> selected = new Action<LocationArea>(OnAreaSelected);
 
 				if (Helper.PfO(AppResources.SelectTwoPointsInMap, null, MessageBoxDefaultButton.OK))
-					_mapControl.DrawInMap.svh(selected);
+					_mapControl.DrawInMap.SelectByLasso(selected);
 			}
 			else
 			{

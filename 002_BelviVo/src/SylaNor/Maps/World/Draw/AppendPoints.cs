@@ -46,7 +46,7 @@ namespace SylaNor.Maps.World.Draw
       private set
       {
         this.cursor = value;
-        this._manager.yvi();
+        this._manager.AdjustCursor();
       }
     }
 

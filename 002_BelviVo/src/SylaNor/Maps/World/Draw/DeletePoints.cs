@@ -30,7 +30,7 @@ namespace SylaNor.Maps.World.Draw
             private set
             {
                 cursor = value;
-                _manager.NotifyCursorChanged();
+                _manager.AdjustCursor();
             }
         }
 

@@ -26,7 +26,7 @@ namespace SylaNor.Maps.World.Draw
       private set
         {
         cursor = value;
-        _manager?.UpdateMap();
+        _manager?.AdjustCursor();
         }
       }
     public string UsePointCommandLabel => "Cut it";

@@ -20,7 +20,7 @@ namespace SylaNor.Maps.World.Draw
         string cursor = null;
         public string CursorName { get => cursor; private set { 
                 cursor = value; 
-                _manager.ForceRepaint();
+                _manager.AdjustCursor();
             }
         }
 

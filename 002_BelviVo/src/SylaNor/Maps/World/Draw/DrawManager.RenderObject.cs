@@ -1,3 +1,5 @@
+using LanraVia.Geo;
+
 namespace SylaNor.Maps.World.Draw
 {
     public partial class DrawManager
@@ -5,5 +7,16 @@ namespace SylaNor.Maps.World.Draw
         public bool Hidden { get; set; }
 
         public bool IsMouseOver { get; set; }
+
+        /// <summary>
+        /// Moves the map and its cursor to a coordinate entered by the user.
+        /// </summary>
+        public void SetFocus(Coordinate coo)
+        {
+            if (!Coordinate.IsCoordinateOk(coo))
+                return;
+            _mapControl.GeoCursor = coo;
+            _mapControl.Center = coo;
+        }
     }
 }

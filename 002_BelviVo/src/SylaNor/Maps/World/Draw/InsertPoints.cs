@@ -28,7 +28,7 @@ namespace SylaNor.Maps.World.Draw
             {
                 cursor = value;
 
-                _manager?.UpdateCursor();
+                _manager?.AdjustCursor();
             } }
 
         public string UsePointCommandLabel => AppResources.DrawInsert;

@@ -29,7 +29,7 @@ namespace SylaNor.Maps.World.Draw
             private set
             {
                 cursor = value;
-                _manager.NewCursorWatch();
+                _manager.AdjustCursor();
             }
         }
 
