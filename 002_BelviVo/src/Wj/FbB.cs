@@ -47,6 +47,16 @@ namespace Wj
 
         IMapProjection ProjectionMap => null;
 
+        /// <summary>
+        /// What the last tiles took, for the debug info.
+        /// </summary>
+        string RenderStatistic => null;
+
+        /// <summary>
+        /// Prepares the layer's tile images on the tile threads.
+        /// </summary>
+        Iwz TilePreparer => null;
+
         IRenderObject RenderObjectScreen { get; }
 
         List<IRenderObject> RenderObjectsWorld { get; }

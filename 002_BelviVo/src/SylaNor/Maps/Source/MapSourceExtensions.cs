@@ -153,7 +153,7 @@ namespace SylaNor.Maps.Source
       FbB map = (FbB) a;
       if (map.RenderObjectScreen != null)
         ((IRenderObject) map.RenderObjectScreen).IsMouseOver = value;
-      RenderObjectTools.SetMouseOver(map.RenderObjectsWorld, value);
+      RenderObjectTools.SetMouseIsOver(map.RenderObjectsWorld, value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

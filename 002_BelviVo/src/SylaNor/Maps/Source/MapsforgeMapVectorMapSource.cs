@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Source
             base.Init(locale, map, reportProgress);
 
             _poisRenderer = new MapmarksRendererWorld(_mapControl, locale.Mark.Name);
-            RenderObjectTools.RemoveAdd(RenderObjectsWorld, _poisRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer);
 
             _mapItem = (MapItem)locale.Mark;
             _vmapSettings = (VecmapSettings)_mapItem.Vecmapsettings;

@@ -125,7 +125,7 @@ namespace SylaNor.Maps.Source
 		public override void Init(IMarkEx loc, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress)
 		{
 			_poisRenderer = new MapmarksRendererWorld(mapcontrol, loc.Mark.Name);
-			RenderObjectTools.Add(RenderObjectsWorld, _poisRenderer);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer);
 
 			_mapItem = (MapItem)loc.Mark;
 			_mapex = loc as MapEx;

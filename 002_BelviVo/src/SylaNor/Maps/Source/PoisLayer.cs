@@ -38,7 +38,7 @@ namespace SylaNor.Maps.Source
         {
             _poisRenderer = new MapmarksRendererWorld(pterm, (string) markex.Mark.Name);
 
-            RenderObjectTools.Add(RenderObjectsWorld, _poisRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer);
 
             markex.Mark.Layer = 70000;
 

@@ -24,7 +24,7 @@ namespace SylaNor.Maps.Source
             _vecMap = vm;
             _mapControl = mapControl;
             _poisRenderer = new MapmarksRendererWorld(mapControl, me.Mark.Name);
-            World.RenderObjectTools.AddRenderObject(RenderObjectsWorld, _poisRenderer); //initial map marks
+            World.RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer); //initial map marks
 
             MarkEx = me;
 

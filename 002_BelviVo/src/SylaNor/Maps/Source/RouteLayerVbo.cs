@@ -42,11 +42,11 @@ namespace SylaNor.Maps.Source {
             _lineRenderer.Init(MarkEx,  WhatsChanging.Rendering);
 
             // Render Track
-            RenderObjectTools.AddRenderObject(RenderObjectsWorld, _lineRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _lineRenderer);
 
             // Render MRPs
             _rwpRenderer        = new MapmarksRendererWorld(_mapControl, (mark.Mark.Name) + Wj.SJ0.Q903(22864));
-            RenderObjectTools.AddRenderObject(RenderObjectsWorld, _rwpRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _rwpRenderer);
 
             RenderWaypoints();
 
@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source {
         }
 
         public override bool Visible {
-            get => !RenderObjectTools.IsHidden(RenderObjectsWorld);
+            get => !RenderObjectTools.GetHidden(RenderObjectsWorld);
             set {
                 RenderObjectTools.SetHidden(RenderObjectsWorld, !value);
             }
@@ -140,7 +140,7 @@ namespace SylaNor.Maps.Source {
                 _lineRendererAlternatives.Init(_routex.TrackAlternatives, WhatsChanging.Rendering);
             } else {
                 if(_lineRendererAlternatives != null) {
-                    RenderObjectTools.RemoveRenderObject(RenderObjectsWorld, _lineRendererAlternatives);
+                    RenderObjectTools.RemoveDisposableList(RenderObjectsWorld, _lineRendererAlternatives);
                     _lineRendererAlternatives = null;
                 }
             }

@@ -82,7 +82,7 @@ namespace SylaNor.Maps.Source
         /// The getter returns the inverse of what HasAllRenderObjectsVisible reports and the setter
         /// passes the inverse value on; both negations must change together.
         /// </summary>
-        public virtual bool Visible { get => !RenderObjectTools.HasAllRenderObjectsVisible(RenderObjectsWorld); set => RenderObjectTools.SetVisibilityOfRenderObjects(RenderObjectsWorld, !value); }
+        public virtual bool Visible { get => !RenderObjectTools.GetHidden(RenderObjectsWorld); set => RenderObjectTools.SetHidden(RenderObjectsWorld, !value); }
         public virtual int DrawOrder { get; set; }
         public virtual int MinLevel { get; internal set; } = 3;
         public virtual int MaxLevel { get; internal set; } = 18;
@@ -200,7 +200,7 @@ namespace SylaNor.Maps.Source
         {
             TilePreparer.Dispose();
             RenderObjectScreen?.Dispose();
-            RenderObjectTools.DisposeAll(RenderObjectsWorld);
+            RenderObjectTools.DisposeList(RenderObjectsWorld);
             Disposed?.Invoke(this, null);
         }
     }

@@ -49,7 +49,7 @@ namespace SylaNor.Maps.Source
          // The renderer is created and registered before base.Init, because this method's own
          // OnMarkExChanged call below dereferences _renderer.
          this._renderer = new WaysRenderer(mapControl);
-         RenderObjectTools.AddRenderObject(this.RenderObjectsWorld, this._renderer);
+         RenderObjectTools.AddIfNotExists(this.RenderObjectsWorld, this._renderer);
 
          base.Init(mE, mapControl, ReportProgress);
          // Forces a full build of the graphics from the current drawing so the layer is populated

@@ -40,7 +40,7 @@ namespace SylaNor.Maps.Source
             // Base Init must run first so _mapControl is set before the renderer is built from it.
             base.Init(_dummy, mapControl, reportProgress);
             MapmarksRenderer = new MapmarksRendererWorld(_mapControl, _name);
-            RenderObjectTools.zyC(RenderObjectsWorld, MapmarksRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, MapmarksRenderer);
         }
 
         // {====================================================================

@@ -24,7 +24,7 @@ namespace SylaNor.Maps.Source
         public override void Init(IMarkEx key, IMapControlQvx1 mapview, ReportProgressDelegate callback)
         {
             _iconsRenderer = new SylaNor.Maps.World.MapmarksRendererWorld(mapview, key.Mark.Name);
-            SylaNor.Maps.World.RenderObjectTools.zyC(this.RenderObjectsWorld, this._iconsRenderer);
+            SylaNor.Maps.World.RenderObjectTools.AddIfNotExists(this.RenderObjectsWorld, this._iconsRenderer);
             base.DrawOrder = 1001;
             _iconCache = new ObjectCache<string, bool>();
             _rnd = new Random();

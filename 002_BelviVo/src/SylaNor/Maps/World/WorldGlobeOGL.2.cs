@@ -53,7 +53,7 @@ namespace SylaNor.Maps.World
                 if (overlay != null)
                     overlay.G1P7(_globe, _vpRect, false);
 
-                RenderObjectTools.PrepareView(layer.RenderObjectsWorld, _globe, _vpRect, true);
+                RenderObjectTools.Initialize(layer.RenderObjectsWorld, _globe, _vpRect, true);
             }
         }
 
@@ -65,7 +65,7 @@ namespace SylaNor.Maps.World
                 if (overlay != null)
                     overlay.G1P7(_globe, _vpRect, true);
 
-                RenderObjectTools.PrepareData(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
+                RenderObjectTools.NotifyChange(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
             }
         }
 
@@ -266,7 +266,7 @@ namespace SylaNor.Maps.World
             if (!_rendered)
                 return Vector3.Zero;
 
-            depth = GetDepth(x, y);
+            depth = HelperOGL.GetDepth(x, y);
             // A depth of 1 is the far plane, meaning no geometry under the pixel, so Vector3.Zero
             // is returned as "no hit".
             if (depth == 1f)

@@ -72,7 +72,7 @@ namespace SylaNor.Maps.World
                     return;
                 _prevAngle = Angle;
 				var center = WorldCenterScreen;
-				DrawDyeAnimation(CameraProperty.DragRotate, new object[] { Angle, center, retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.bOnDragZoomArea } });
+				OnCameraPropertyChangeCoord(CameraProperty.DragRotate, new object[] { Angle, center, retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.bOnDragZoomArea } });
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace SylaNor.Maps.World
                 // Null is ignored; a set does not store the area but animates the camera toward
                 // it.
                 if (value != null)
-                    DrawDyeAnimation(CameraProperty.ShowArea, new object[] { value });
+                    OnCameraPropertyChangeCoord(CameraProperty.ShowArea, new object[] { value });
             }
         }
 
@@ -245,10 +245,10 @@ namespace SylaNor.Maps.World
         public Layers Layer
         {
             get
-            { return dhz; }
+            { return _layer; }
             private set
             {
-                dhz = value;
+                _layer = value;
             }
         }
         Wj.FbB _mainLayer { get { return (Wj.FbB)JvV(Layer); } }
@@ -339,7 +339,7 @@ namespace SylaNor.Maps.World
 			RemoveLayers(oldlayers);
 			v1PJ(eRenderLoopFlags.LayerDirty);
 
-			_globe?.eyt();
+			_globe?.RemoveUnneeded();
 		}
 		#endregion LayerPublic
     }

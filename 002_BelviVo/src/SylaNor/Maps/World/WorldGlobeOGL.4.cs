@@ -219,7 +219,7 @@ namespace SylaNor.Maps.World
                         {
                             // Area and line layers yield one mark per render object rather than
                             // the layer mark itself.
-                            var submarks = RenderObjectTools.RenderObjectsToMarkEx(layer.RenderObjectsWorld);   //creat MarkExs for each segment
+                            var submarks = RenderObjectTools.GetMarks(layer.RenderObjectsWorld);   //creat MarkExs for each segment
                             marks.AddRange(submarks);
 
                         }
@@ -318,7 +318,7 @@ namespace SylaNor.Maps.World
         void ShowMainLayerArea()
         {
             var area = (LocationArea)Ovp(_mainLayer);
-            eLG(CameraProperty.ShowArea, new object[] { area });
+            OnCameraPropertyChangeCoord(CameraProperty.ShowArea, new object[] { area });
         }
 
 

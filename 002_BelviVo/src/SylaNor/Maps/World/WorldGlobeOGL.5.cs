@@ -40,7 +40,7 @@ namespace SylaNor.Maps.World
 					_myLocationMark = (LanraVia.Db.WaypointEx)QvxApp.StandardMapmarks.CreateMyLocationMark();
 
 					_wpsLayer.MapmarksRenderer.ShowMarks(_myLocationMark, true, true);
-					Globe.Invalidate2();
+					v1PJ(eRenderLoopFlags.Render);
 					dhv?.Invoke();
 				}
 
@@ -106,7 +106,7 @@ namespace SylaNor.Maps.World
 			ShowMenu(menu.Items);
 
 			// Waypoint commands are added only when DrawInMap returns false.
-			if (!DrawInMap(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), false, true))
+			if (!DrawInMap.ProcessPopup(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), false, true))
 				menu.Items.AddWaypointCommands(GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), ReportProgress);
 
 			menu.Show(null);

@@ -96,7 +96,7 @@ namespace SylaNor.Maps.World
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.LayerDirty))
                         {
-                            _globe.Dirty();
+                            _globe.UpdateTextures();
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.RedrawAllTiles))
                         {
@@ -122,7 +122,7 @@ namespace SylaNor.Maps.World
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.ScaleFactorChanged))
                         {
                             IRenderLoopScaleFactorChanged();
-                            _globe.Dirty();
+                            _globe.UpdateTextures();
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.UnitsChanged))
                         {

@@ -35,29 +35,29 @@ namespace SylaNor.Maps.World
 
 				if (_keys.Key(107) || _keys.Key(187))
 				{
-					dLf(1f * zoomspeed, fL1());
+					OnCameraPropertyChangeDelta(1f * zoomspeed, CenterPoint());
 				}
 				else if (_keys.Key(109) || _keys.Key(189))
 				{
-					dLf(-1f * zoomspeed, fL1());
+					OnCameraPropertyChangeDelta(-1f * zoomspeed, CenterPoint());
 				}
 				else if (_keys.Key(38))
 				{
-					eLG(CameraProperty.MoveNorth, retUp, zoomspeed, retRight, detail);
+					OnCameraPropertyChangeCoord(CameraProperty.MoveNorth, retUp, zoomspeed, retRight, detail);
 				}
 				else if (_keys.Key(40))
 				{
-					eLG(CameraProperty.MoveSouth, retUp, -zoomspeed, retRight, detail);
+					OnCameraPropertyChangeCoord(CameraProperty.MoveSouth, retUp, -zoomspeed, retRight, detail);
 				}
 				else if (_keys.Key(39))
 				{
-					if (_keys.KeyShift) { eLG(CameraProperty.DragRotate, -zoomspeed * 2f, fL1(), retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.Rotate }); }
-					else eLG(CameraProperty.MoveEast, retRight, zoomspeed, detail);
+					if (_keys.KeyShift) { OnCameraPropertyChangeCoord(CameraProperty.DragRotate, -zoomspeed * 2f, CenterPoint(), retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.Rotate }); }
+					else OnCameraPropertyChangeCoord(CameraProperty.MoveEast, retRight, zoomspeed, detail);
 				}
 				else if (_keys.Key(37))
 				{
-					if (_keys.KeyShift) { eLG(CameraProperty.DragRotate, zoomspeed * 2f, fL1(), retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.Rotate }); }
-					else eLG(CameraProperty.MoveWest, retRight, -zoomspeed, detail);
+					if (_keys.KeyShift) { OnCameraPropertyChangeCoord(CameraProperty.DragRotate, zoomspeed * 2f, CenterPoint(), retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.Rotate }); }
+					else OnCameraPropertyChangeCoord(CameraProperty.MoveWest, retRight, -zoomspeed, detail);
 				}
 				return;
 			}
@@ -71,11 +71,11 @@ namespace SylaNor.Maps.World
 				}
 				else if (_keys.Key('2') || _keys.Key(98))
 				{
-					dLf(3f, fL1());
+					OnCameraPropertyChangeDelta(3f, CenterPoint());
 				}
 				else if (_keys.Key('3') || _keys.Key(99))
 				{
-					dLf(-3f, fL1());
+					OnCameraPropertyChangeDelta(-3f, CenterPoint());
 				}
 				else if (_keys.Key('4') || _keys.Key(100))
 				{
@@ -99,7 +99,7 @@ namespace SylaNor.Maps.World
 				}
 				else if (_keys.Key('N'))
 				{
-					eLG(CameraProperty.ResetNorth);
+					OnCameraPropertyChangeCoord(CameraProperty.ResetNorth);
 				}
 				else if (_keys.Key(27))
 				{
@@ -109,7 +109,7 @@ namespace SylaNor.Maps.World
 					bool redraw = await DrawInMap.ProcessMouse(_mouse, null);
 					if (!redraw)
 					{
-						_globe.kyM();
+						_globe.UpdateTextures();
 					}
 				}
 			}

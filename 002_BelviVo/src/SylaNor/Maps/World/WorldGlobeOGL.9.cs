@@ -50,7 +50,7 @@ namespace SylaNor.Maps.World {
 
             #region update coordinates
 
-            Vector3 mousePos = ScreenToWorld(mouse.x, mouse.y);
+            Vector3 mousePos = u1cp(mouse.x, mouse.y);
             // ScreenToWorld returns Vector3.Zero when the pointer misses the globe, so zero means
             // off the globe here and in the drag and pan checks.
             if (mousePos == Vector3.Zero) {
@@ -108,9 +108,9 @@ namespace SylaNor.Maps.World {
                 case eMouseStatus.drag:
                     if (mouse.button1) {
                         if (mouse.Delta > 0) {
-                            var prevPos = ScreenToWorld(mouse.x_prev, mouse.y_prev);
+                            var prevPos = u1cp(mouse.x_prev, mouse.y_prev);
                             if (mousePos != Vector3.Zero && prevPos != Vector3.Zero && mousePos != prevPos) {
-                                RotateWorld(mousePos, prevPos);
+                                OnCameraPropertyChangeDragMove(mousePos, prevPos);
                                 SetAxisLock(mouse.Key('A'));
                                 _mouse.PutPrev();
                             }
@@ -125,30 +125,30 @@ namespace SylaNor.Maps.World {
                         }
 
                         if (mouse.dragdirection != eMouseStatus.none) {
-                            RotateByDrag(mouse, _rotcenter);
+                            OnCameraPropertyChangeRotate(mouse, _rotcenter);
                             _mouse.PutPrev();
                         }
                     }
                     break;
                 case eMouseStatus.pan:
-                    var deltaPos = ScreenToWorld(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
+                    var deltaPos = u1cp(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
                     if (mousePos != Vector3.Zero && deltaPos != Vector3.Zero && mousePos != deltaPos) {
-                        RotateWorld(mousePos, deltaPos);
+                        OnCameraPropertyChangeDragMove(mousePos, deltaPos);
                         SetAxisLock(mouse.Key('A'));
                     }
                     break;
                 case eMouseStatus.wheel:
-                    ZoomAt(Q_Settings_cam_mousewheelzoomreverse ? -mouse.wheelclicks : mouse.wheelclicks, mousePos);
+                    OnCameraPropertyChangeDelta(Q_Settings_cam_mousewheelzoomreverse ? -mouse.wheelclicks : mouse.wheelclicks, mousePos);
                     // This changes only the local snapshot, not the shared _mouse.
                     mouse.state = eMouseStatus.none;
                     break;
                 case eMouseStatus.pinch:
                     // Pinch ignores the reverse-wheel setting.
-                    ZoomAt(mouse.wheelclicks, mousePos);
+                    OnCameraPropertyChangeDelta(mouse.wheelclicks, mousePos);
                     break;
             }
 
-            RequestRender(eRenderLoopFlags.Render);
+            v1PJ(eRenderLoopFlags.Render);
         }
     }
 }

@@ -375,7 +375,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                 LanraVia.Geo.LocationArea detail = CurrentMapDetail;
                 GLu();
                 CurrentMapDetail = detail;
-                eLG(CameraProperty.ResetNorth);
+                OnCameraPropertyChangeCoord(CameraProperty.ResetNorth);
             }
         }
     }

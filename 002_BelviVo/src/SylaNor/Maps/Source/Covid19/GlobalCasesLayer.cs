@@ -79,9 +79,9 @@ namespace SylaNor.Maps.Source.Covid19
 			MinLevel = 0;
 			MaxLevel = 32;
             _renderer = new WaysRenderer(map_control);
-            SylaNor.Maps.World.RenderObjectTools.zyC(RenderObjectsWorld, _renderer);
+            SylaNor.Maps.World.RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _renderer);
             _iconRenderer = new MapmarksRendererWorld(map_control, Wj.SJ0.Q903(30882));
-            SylaNor.Maps.World.RenderObjectTools.zyC(RenderObjectsWorld, _iconRenderer);
+            SylaNor.Maps.World.RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _iconRenderer);
             MarkexForUpdate = markEx;
             base.Init(markEx, map_control, report_progress);
         }
