@@ -24,7 +24,7 @@ namespace SylaNor.Maps.Source
       _manager = new DemTileCreator(item, _reportProgress);
       // The tile creator is handed the manager before base.Init runs, so the base setup already
       // sees the DEM tile creator.
-      _tileCreator.Mark(_manager);
+      Setloader(_manager);
       // DemReader is copied from the manager once here; callers get null until Init has run.
       DemReader = _manager._demReader;
       base.Init(mark, c, reportProgress);

@@ -135,10 +135,10 @@ namespace SylaNor.Maps.Source
 			GraphicsRendererImg32OpenCv graphics;
 			// The tile's north-west and south-east corners give the image origin and extent in the
 			// same projected units as the entity coordinates.
-			ToWebMercator22(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
+			u19Y(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
 			float right;
 			float bottom;
-			ToWebMercator22(new Coordinate(webtile.South, webtile.East), out right, out bottom);
+			u19Y(new Coordinate(webtile.South, webtile.East), out right, out bottom);
 
 			var skiarenderer = new SkiaRenderer((double)offsetx, (double)offsety, (double)(right - offsetx), (double)(bottom - offsety), width, height);
 			var settings = new VecmapSettings();
@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Source
 				index.GetStyles(out mainstyle, out auxstyle);
 				float[] lats;
 				float[] longs;
-				SegmentToWebMercator22(index.Segment, out lats, out longs);
+				ConvToXY(index.Segment, out lats, out longs);
 				skiarenderer.AddDrawing(1, lats, longs, mainstyle, auxstyle, index.EntityType);
 			}
 			graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);

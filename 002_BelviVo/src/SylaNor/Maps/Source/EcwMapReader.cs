@@ -325,7 +325,7 @@ namespace SylaNor.Maps.Source
                 // The decoded image is in the source projection, so it is reprojected when the
                 // tile needs it.
                 if (_needReproject)
-                    DrawReprojected(tile, graphics, _sourceRect, image);
+                    DrawImage(tile, graphics, _sourceRect, image);
                 else
                     graphics.Image.DrawImage(image);
 

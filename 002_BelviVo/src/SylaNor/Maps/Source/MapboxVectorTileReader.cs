@@ -79,7 +79,7 @@ namespace SylaNor.Maps.Source
 
 			_manager = new WebTileManager(_map, tileCache, progress, true); 
 			ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-			OnInitialized();
+			InitializeTileSource();
 		}
 
 		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source
 			for (int j = 0; j < n; j++)
 			{
 				IPosition position = ls.Coordinates[j];
-				LocationToPixel(new Coordinate(position.Latitude, position.Longitude), out xarray[j], out yarray[j]);
+				u19Y(new Coordinate(position.Latitude, position.Longitude), out xarray[j], out yarray[j]);
 			}
 		}
 	}

@@ -69,7 +69,7 @@ namespace SylaNor.Maps.Source
 
             _renderThemeEx = RenderThemeFactory.GetFromMapItem(_mapItem);
 
-            InitProjection();
+            InitializeTileSource();
             ProjectionMap.Id = ToString();
         }
 
@@ -223,8 +223,8 @@ namespace SylaNor.Maps.Source
             // The bounds must be recalculated before North, West, South and East are read for the
             // mercator corners.
             smalltile.RecalcBounds();
-            ToMercator(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
-            ToMercator(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
+            u19Y(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
+            u19Y(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
 
             // use new tile object
             SkiaRenderer tilerenderer = new SkiaRenderer(left, top, right - left, bottom - top, w, h);
@@ -334,7 +334,7 @@ namespace SylaNor.Maps.Source
             }
 
             float[] xs, ys;
-            ToXYArray(latlons, out xs, out ys);
+            ToXY(latlons, out xs, out ys);
 
             foreach (SingleStyle dataStyle in style.Styles)
             {
@@ -382,7 +382,7 @@ namespace SylaNor.Maps.Source
                     // A label needs a key. A style with an empty K never yields a label.
                     if (dataStyle.K == "") continue;
                     Coordinate ci = latlons.LabelPoint(style.HasAreas);
-                    ToMercator(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
+                    u19Y(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
                     sideDataSave.E19l(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
                 }
             }

@@ -143,7 +143,7 @@ namespace SylaNor.Maps.Source
 			// The renderer, theme, cache and poi source are set up before the base Init runs.
 			base.Init(loc, mapcontrol, progress);
 
-			YpF();
+			InitializeTileSource();
 		}
 
 		public override void y1PB(IMarkEx a, WhatsChanging whatsChanged)

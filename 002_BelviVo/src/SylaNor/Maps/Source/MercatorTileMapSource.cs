@@ -193,7 +193,7 @@ namespace SylaNor.Maps.Source
                         bitmap.Draw(boxBitmap, (RectangleF) destRect);
                     }
 
-                    DrawProjected(tile, graphics, rect, bitmap);
+                    DrawImage(tile, graphics, rect, bitmap);
                 }
 
                 WebTiles.SetTileSize(256, 256);

@@ -260,7 +260,7 @@ namespace SylaNor.Maps.Source
             }
 
             if (_needReproject)
-                UxD(tile, graphics, (RectangleF)_sourceRect, target);
+                DrawImage(tile, graphics, (RectangleF)_sourceRect, target);
 
             var strdebug = string.Concat(new[]
             {

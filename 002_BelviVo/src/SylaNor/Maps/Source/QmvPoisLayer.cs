@@ -15,7 +15,7 @@ using SylaNor.Maps.World;
 
 namespace SylaNor.Maps.Source
 {
-    public class QmvPoisLayer : PoisLayer
+    public partial class QmvPoisLayer : PoisLayer
     {
         private VectorMap _vecMap;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -371,7 +372,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         }
         if (!visible) return;
 
-        ProjectLatLons(line.LatLons, out var points, out var extents);
+        ToXY(line.LatLons, out var points, out var extents);
         foreach (var single in style.Styles)
         {
             if (!HelperX.IsBetween(zoom, single.MinZoom, single.MaxZoom)) continue;

@@ -44,7 +44,7 @@ namespace SylaNor.Maps.Source {
             BitmapSizePixel = new Eto.Drawing.Rectangle(_cache.BitmapSize);
 
             // Size of original tile in Pixels at 100% Zoom
-            var tilearea = OriginalTileLocationArea()[0];
+            var tilearea = j1i6()[0];
             // The loop below halves both sides until neither exceeds 500, keeping the aspect
             // ratio. For example, 1200x800 becomes 600x400 and then 300x200.
             OriginalTilePixelSize = new Size((int)tilearea.Width, (int)tilearea.Height);
@@ -70,7 +70,7 @@ namespace SylaNor.Maps.Source {
                 return false;
 
             if(_needReproject)
-                DrawReprojected(tile, graphics, (RectangleF)_sourceRect, page);
+                DrawImage(tile, graphics, (RectangleF)_sourceRect, page);
             else {
                 // When the map does not need any displacenent, it can be drawned on the first raster layer directly...
                 ((ImageAbgr32)graphics.Image).DrawDibits(page);

@@ -339,7 +339,7 @@ public class TiffMapReader:RasterMapSource
 		}
 
 		if (_needReproject)
-			UxD(tile, graphics, _sourceRect, target);
+			DrawImage(tile, graphics, _sourceRect, target);
 
 		return true;
 	}

@@ -70,7 +70,7 @@ namespace SylaNor.Maps.Source
                 return false;
 
             if (_needReproject)
-                Reproject(tile, graphics, _sourceRect, image);
+                DrawImage(tile, graphics, _sourceRect, image);
             else
                 graphics.Image.Draw(image);
 

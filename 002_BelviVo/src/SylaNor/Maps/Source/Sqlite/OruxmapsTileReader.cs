@@ -187,7 +187,7 @@ namespace SylaNor.Maps.Source.Sqlite
 
 				if (_needReproject)
 				{
-					ReprojectImage(tile, graphics, (RectangleF)_sourceRect, image);
+					DrawImage(tile, graphics, (RectangleF)_sourceRect, image);
 				}
 
 				done = true;
