@@ -183,13 +183,13 @@ namespace SylaNor.Maps.Source
         }
         // Called once per route, so each call replaces the previous points and the call after the
         // loop leaves only the waypoints.
-        _iconRenderer.SetPoints(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
+        _iconRenderer.SZC(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
       }
 
       foreach (IMarkEx wp in _wps)
         start.Join(wp.BoundingBox);
 
-      _iconRenderer.SetPoints(_wps.ToArray());
+      _iconRenderer.SZC(_wps.ToArray());
       _renderer.Fertig();
 
     }

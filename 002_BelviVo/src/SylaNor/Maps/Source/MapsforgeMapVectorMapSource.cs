@@ -86,7 +86,7 @@ namespace SylaNor.Maps.Source
             {
                 _tileCache.Clear();
                 _poiCache.Clear();
-                _poisRenderer.Clear();
+                _poisRenderer.wyQ();
 
                 RenderThemeEx render = _renderThemeEx;
 
@@ -131,7 +131,7 @@ namespace SylaNor.Maps.Source
         void ClearCache()
         {
             _poiCache.Clear();
-            _poisRenderer.Clear();
+            _poisRenderer.wyQ();
         }
 
         void ClearTileCache()

@@ -190,7 +190,7 @@ namespace SylaNor.Maps.Source
 			// that is no longer drawn.
 			RenderStatistic = "";
 			_cache.Clear();
-			_poisRenderer.Clear();
+			_poisRenderer.wyQ();
 		}
 
 		protected override void Transformation2Bitmap()
@@ -201,7 +201,7 @@ namespace SylaNor.Maps.Source
 
 		public override async Task d1PG(object parameter, List<IMarkEx> hits)
 		{
-			_poisRenderer.Pick(parameter, hits);
+			_poisRenderer.oZu(parameter, hits);
 		}
 
 		
@@ -246,7 +246,7 @@ namespace SylaNor.Maps.Source
 				if (graphics.IsPrinting)
 				{
 					_scene.Setup(_tile.Level, _vmapSettings);
-					_poisRenderer.PrepareRenderpart(_scene, _tile, graphics.ExportParameter);
+					_poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
 				}
 			}
 		}

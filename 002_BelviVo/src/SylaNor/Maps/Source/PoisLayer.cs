@@ -87,7 +87,7 @@ namespace SylaNor.Maps.Source
             {
                 case WhatsChanging.RendererXml:
 
-                    _poisRenderer.Clear();
+                    _poisRenderer.wyQ();
                     // Clearing the job cache makes every tile reload under the new theme.
                     _jobCache?.Clear();
 
@@ -109,7 +109,7 @@ namespace SylaNor.Maps.Source
                     {
                         if (visibleCats.Find(c => c.Key == cat.Key) != null) continue;
 
-                        _poisRenderer.RemoveRender(cat.Key);
+                        _poisRenderer.lZo(cat.Key);
 
                         foreach (var lastlevelid in _jobCache.Where(j => j.Key.Contains(cat.Key)))
                         {
@@ -134,7 +134,7 @@ namespace SylaNor.Maps.Source
 
         public override async Task d1PG(object parameter, List<IMarkEx> hits)
         {
-            _poisRenderer.ClickfoundPoicats(parameter, hits);
+            _poisRenderer.oZu(parameter, hits);
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.Source
             // When printing, only points already loaded are put in the scene; nothing is fetched.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.LoadLoadedPoisToScene(_scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
             }
             else if (!cancellationtoken.IsCancellationRequested)
             {
@@ -195,7 +195,7 @@ namespace SylaNor.Maps.Source
             // When printing, nothing is fetched; only already loaded points go to the scene.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.LoadLoadedPoisToScene(scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Sy7(scene, _tile, graphics.ExportParameter);
                 return;
             }
 

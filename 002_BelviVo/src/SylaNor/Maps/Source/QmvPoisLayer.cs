@@ -133,7 +133,7 @@ namespace SylaNor.Maps.Source
                     var html = _vecMap.IsT4A() ? _vecMap.MakeInfoT4A(poi.Info, idmap) :
                         new TagsList(poi.Info).ToInfo(idmap);
 
-                    _poisRenderer.AddPoiWithStyle(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,
+                    _poisRenderer.FZe(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,
                         _vmapSettings.IconFactor, _vmapSettings.FontFactor, html, cat.Key, visibilityOnMap: false, id: poi.Id);
                 }
             }

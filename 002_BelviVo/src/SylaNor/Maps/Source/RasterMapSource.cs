@@ -552,7 +552,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 
 				var cal=(Waypoint)calPoint.CreateCalWaypoint(number++);
 				cal.Coordinate = MapSourceExtensions.PxToLocation(this, calPoint.MapPoint);
-				_calpointsRenderer.Add(new CalpointEx(cal, MarkEx), false, true);
+				_calpointsRenderer.uZE(new CalpointEx(cal, MarkEx), false, true);
 			}
 
 			_mapControl.v1PJ(eRenderLoopFlags.TileMeshCreated);
@@ -568,7 +568,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				if ((MarkEx as MapEx).ShowCalpoints)
 				{
 					if (_calpointsRenderer != null)
-						_calpointsRenderer.Hit(parameter, hits);
+						_calpointsRenderer.oZu(parameter, hits);
 				}
 				else if (Boundingbox.IsIntersecting(parameter as LocationArea))
 					hits.Add(MarkEx);

@@ -67,7 +67,7 @@ namespace SylaNor.Maps.Source {
                 if(!bb.IsIntersecting(Boundingbox))
                     return;
                 var wpHits = new List<IMarkEx>();
-                if(_rwpRenderer.OnMouseHit(parameter, wpHits)) {
+                if(_rwpRenderer.oZu(parameter, wpHits)) {
                     // Only relevant waypoints count, and PointIdx is the index among the stations,
                     // so markers that are not stations never shift the numbering.
                     var wp = wpHits.Find(r=> (r.Mark as RouteWaypoint)?.IsRelevant == true);
@@ -154,19 +154,19 @@ namespace SylaNor.Maps.Source {
             await base.N1iV(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
             Printing.Print(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
-            _rwpRenderer.ExportBitmap(_scene, _tile, graphics.ExportParameter);
+            _rwpRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
         }
 
         void RenderWaypoints() {
-            _rwpRenderer.Invalidate();
+            _rwpRenderer.dyF();
             // When the mark flag suppresses labels, the waypoint renderer is left invalidated and
             // empty, so no markers are drawn.
             if(!HelperX.IsFlagNotSet(((IMark)_routex.Mark).Flags, (int) eFlags.DontRenderMarkLabel))
                 return;
-            _rwpRenderer.RenderNrLabel(_routex);
+            _rwpRenderer.KZN(_routex);
             foreach(var rwp in _routex.RWPs) {
                 if(rwp.IsRelevant)
-                    _rwpRenderer.AddMark(new RouteWaypointEx(rwp, _routex), false, false);
+                    _rwpRenderer.uZE(new RouteWaypointEx(rwp, _routex), false, false);
             }
         }
 

@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Source
         public override void Dispose()
         {
             base.Dispose();
-            _iconsRenderer.Clear();
+            _iconsRenderer.wyQ();
             _iconCache.Clear();
             _autorefreshTimer.Dispose();
         }
@@ -49,7 +49,7 @@ namespace SylaNor.Maps.Source
 
         private void begin_autorefreshTimer()
         {
-            _iconsRenderer.Clear();
+            _iconsRenderer.wyQ();
             _iconCache.Clear();
 
             // 3,600,000 ms, used as both the first delay and the period.
@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Source
 
         private void OnRefreshTimerTick(object e)
         {
-            _iconsRenderer.Clear();
+            _iconsRenderer.wyQ();
             _iconCache.Clear();
             // Both are cleared first, so the reloaded tiles miss the cache and are asked again.
             TilePreparer.Refresh();
@@ -91,7 +91,7 @@ namespace SylaNor.Maps.Source
             if (results.HasResult)
             {
                 // Only the first result is shown.
-                _iconsRenderer.SetPois(results.Marks.FirstOrDefault(), false, true);
+                _iconsRenderer.uZE(results.Marks.FirstOrDefault(), false, true);
             }
             // The tile is recorded even when the search found nothing, so each tile is asked only
             // once per refresh period.

@@ -25,7 +25,7 @@ namespace SylaNor.Maps.World
 				// mark.
 				if (value == null) {
 					if (_myLocationMark != null) {
-						_wpsLayer.MapmarksRenderer.RemoveMarks(_myLocationMark);
+						_wpsLayer.MapmarksRenderer.yZJ(_myLocationMark);
 						QvxApp.MapsManager.InvalidateAll();
 						dhv?.Invoke();
 						_myLocationMark = null;
@@ -39,7 +39,7 @@ namespace SylaNor.Maps.World
 
 					_myLocationMark = (LanraVia.Db.WaypointEx)QvxApp.StandardMapmarks.CreateMyLocationMark();
 
-					_wpsLayer.MapmarksRenderer.ShowMarks(_myLocationMark, true, true);
+					_wpsLayer.MapmarksRenderer.uZE(_myLocationMark, true, true);
 					v1PJ(eRenderLoopFlags.Render);
 					dhv?.Invoke();
 				}
