@@ -11,7 +11,7 @@ using Wj;
 
 namespace SylaNor.Maps.World
 {
-    public class Rubberband : IRenderObject
+    public partial class Rubberband : IRenderObject
     {
         VertexBuffer<ColouredVertex> _vertexBuffer;
         VertexArray<ColouredVertex> _vertexArray;
@@ -103,7 +103,7 @@ namespace SylaNor.Maps.World
             Hidden = false;
         }
 
-        public void UpdatePosition(object sender, WhatsChanging change)
+        public void y1PB(object sender, WhatsChanging change)
         {
             Coordinate c = (sender as Coordinate);
 
@@ -226,7 +226,7 @@ namespace SylaNor.Maps.World
             // Each vertex is 28 bytes: three position floats (12 bytes) and four colour floats (16
             // bytes), matching the stride and the colour offset of 12 below.
             _vertexBuffer = new VertexBuffer<ColouredVertex>(28, 8, 2);
-            // Five placeholder vertices at the origin carry the colour; UpdatePosition moves them
+            // Five placeholder vertices at the origin carry the colour; y1PB moves them
             // to real positions.
             _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
             _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));

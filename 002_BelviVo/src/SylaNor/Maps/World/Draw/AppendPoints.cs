@@ -169,7 +169,7 @@ namespace SylaNor.Maps.World.Draw
         if (this.FindAppendableEnd(objects, coo))
         {
           this.CursorName = "CloakRequest";
-          magnet.Rv5((this._appendableObject.Mark as IMarkPoint).Coordinate);
+          magnet.ApplySnap((this._appendableObject.Mark as IMarkPoint).Coordinate);
           return false;
         }
         if (this._appendingObject == null)
@@ -182,7 +182,7 @@ namespace SylaNor.Maps.World.Draw
         // off.
         if (mouse.Key(27))
         {
-          rubberband?.uy4();
+          rubberband?.Hide();
           if ((this._parent as IMarkWithPointsEx).AddPoint(null, int.MaxValue))
             return true;
           this._appendingObject = null;
@@ -191,7 +191,7 @@ namespace SylaNor.Maps.World.Draw
           this.CursorName = this._defaultCursor + Wj.SJ0.Q903(164600);
           return true;
         }
-        Coordinate snapped = magnet.cv6(coo, objects);
+        Coordinate snapped = magnet.OnMouseMove(coo, objects);
         rubberband?.y1PB(snapped, WhatsChanging.Points);
         this.CursorName = this._defaultCursor;
         return false;
@@ -210,7 +210,7 @@ namespace SylaNor.Maps.World.Draw
         this._appendingObject = this._appendableObject;
         this._col4 = HelperOGL.ToColor4(((this._parent.Mark as IMarkStyle).Color1));
         Coordinate start = this._appendableObject.Coordinate();
-        rubberband?.dyB(this._col4, start, start, DrawingEntityType.LineString);
+        rubberband?.SetVertex(this._col4, start, start, DrawingEntityType.LineString);
         return true;
       }
 
@@ -229,7 +229,7 @@ namespace SylaNor.Maps.World.Draw
       Action<Selection> callback = s =>
       {
         this._parent = s.MarkExFirstItem;
-        rubberband?.ByS();
+        rubberband?.Hide();
         needRubberInit = false;
       };
 
@@ -239,7 +239,7 @@ namespace SylaNor.Maps.World.Draw
         {
           Coordinate = coo
         };
-        magnet.svd(trackpoint);
+        magnet.SetHighlight(trackpoint);
         TrackEx track = this._parent as TrackEx;
         // Undo is recorded before each insert so it captures the state before the change.
         QvxApp.UndoManager.KwF(track, WhatsChanging.Points, callback);
@@ -250,7 +250,7 @@ namespace SylaNor.Maps.World.Draw
       {
         Trackpoint point = new Trackpoint();
         point.Coordinate = coo;
-        magnet.svd(point);
+        magnet.SetHighlight(point);
         QvxApp.UndoManager.KwF(this._parent, WhatsChanging.Points, callback);
         pointAdded = (this._parent as IMarkWithPointsEx).AddPoint(point, this._insertIdx);
         QvxApp.CommandManager.c2w(this._parent);
@@ -263,7 +263,7 @@ namespace SylaNor.Maps.World.Draw
         {
           Coordinate = coo
         };
-        magnet.svd(rtewp);
+        magnet.SetHighlight(rtewp);
         RouteEx route = this._parent as RouteEx;
         QvxApp.UndoManager.KwF(route, WhatsChanging.Points, callback);
         // A round trip keeps one start point, so each click replaces the points instead of
@@ -282,7 +282,7 @@ namespace SylaNor.Maps.World.Draw
           Coordinate = coo
         };
         waypoint.IdCat = this._parent.Mark.IdCat;
-        magnet.svd(waypoint);
+        magnet.SetHighlight(waypoint);
         await QvxApp.Settings.Gps.pSg(waypoint);
         WaypointEx waypointEx = new WaypointEx(waypoint, (ViewModel) this._parent.Viewmodel);
         await waypointEx.Save(true);
@@ -297,9 +297,9 @@ namespace SylaNor.Maps.World.Draw
       // If the drawing accepted the point, the guide line is removed; otherwise it is restarted at
       // the new point in the drawing's entity colour and type.
       if (pointAdded)
-        rubberband?.uy4();
+        rubberband?.Hide();
       else if (needRubberInit)
-        rubberband?.dyB(this._col4, coo, coo, entityType);
+        rubberband?.SetVertex(this._col4, coo, coo, entityType);
       this.CursorName = this._defaultCursor;
       return true;
     }

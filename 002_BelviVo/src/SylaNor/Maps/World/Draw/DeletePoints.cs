@@ -106,7 +106,7 @@ namespace SylaNor.Maps.World.Draw
                 }
 
                 CursorName = "Cursor.Unsupported";
-                magnet.SnapTo(_deletableObject.Coordinate());
+                magnet.ApplySnap(_deletableObject.Coordinate());
                 return false;
             }
 

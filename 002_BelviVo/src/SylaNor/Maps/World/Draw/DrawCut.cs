@@ -88,7 +88,7 @@ namespace SylaNor.Maps.World.Draw
               {
               CursorName = (string)Wj.SJ0.Q903(19702);
               var location = (Coordinate)DbExtensions.Coordinate(_cutObject);
-              magnet.Rv5(location);
+              magnet.ApplySnap(location);
               }
             else
               {

@@ -119,7 +119,7 @@ namespace SylaNor.Maps.World.Draw
                     if (FindNearestEnd(objects, coo, out mx, out _))
                     {
                         CursorName = "<join-point-cursor>";
-                        magnet.Rv5((mx.Mark as IMarkPoint).Coordinate);
+                        magnet.ApplySnap((mx.Mark as IMarkPoint).Coordinate);
                     }
                     else
                     {
@@ -133,7 +133,7 @@ namespace SylaNor.Maps.World.Draw
                 if (mouse.Key(27))
                 {
                     mx1 = null;
-                    rubberband?.uy4();
+                    rubberband?.Hide();
 
                     return true;
                 }
@@ -145,7 +145,7 @@ namespace SylaNor.Maps.World.Draw
                 // itself.
                 if (FindNearestEnd(objects, coo, out mx, out _) && mx1.GetType() == mx.GetType() && !mx1.Parent().IsSame(mx.Parent()))
                 {
-                    magnet.Rv5((mx.Mark as IMarkPoint).Coordinate);
+                    magnet.ApplySnap((mx.Mark as IMarkPoint).Coordinate);
                     rubberband?.y1PB((mx.Mark as IMarkPoint).Coordinate, WhatsChanging.Position);
                 }
 
@@ -168,7 +168,7 @@ namespace SylaNor.Maps.World.Draw
                 _col4 = HelperOGL.ToColor4((_parent.Mark as IMarkStyle).Color1);
 
                 var start = mx1.Coordinate();
-                rubberband?.dyB(_col4, start, start, DrawingEntityType.Line);
+                rubberband?.SetVertex(_col4, start, start, DrawingEntityType.Line);
 
                 return true;
             }
@@ -208,7 +208,7 @@ namespace SylaNor.Maps.World.Draw
             mx1 = null;
             mx2 = null;
             // The guide line is restarted at the click position after the join.
-            rubberband?.dyB(_col4, coo, coo, DrawingEntityType.Line);
+            rubberband?.SetVertex(_col4, coo, coo, DrawingEntityType.Line);
 
             return true;
         }

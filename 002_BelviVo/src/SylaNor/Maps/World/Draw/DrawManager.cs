@@ -83,7 +83,7 @@ namespace SylaNor.Maps.World.Draw
             {
                 // The snap preview from the previous mouse event is cleared before the tool draws
                 // a new one.
-                _magnet.ClearRubberband();
+                _magnet.CheckHighlight();
                 bool retVal = await _active.u1iL(mouse, coo, _objectsUnderMouse._found, _rubberBand, _magnet);
                 // Escape stops the active tool only when the tool itself did not consume the
                 // event; the stop is marshalled to the UI thread and the key counts as handled.
@@ -114,8 +114,8 @@ namespace SylaNor.Maps.World.Draw
         void Activate(IDrawInMap aDrawTool, bool activate)
         {
             _active.IsActive = false;
-            _rubberBand.ClearRubberband();
-            _magnet.ClearRubberband();
+            _rubberBand.Hide();
+            _magnet.CheckHighlight();
             aDrawTool.IsActive = activate;
             _active = activate ? aDrawTool : _notDrawing;
             if (activate)
@@ -196,7 +196,7 @@ namespace SylaNor.Maps.World.Draw
                     catch (Exception)
                     {
                     }
-                    _magnet.ClearRubberband();
+                    _magnet.CheckHighlight();
                     _magnet.IsActive = magnetActive;
                     _mapControl.v1PJ(eRenderLoopFlags.Render);
                 }))

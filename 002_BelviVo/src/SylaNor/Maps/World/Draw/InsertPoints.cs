@@ -127,7 +127,7 @@ namespace SylaNor.Maps.World.Draw
                         // Hovering a segment only updates the snap and cursor and does not consume
                         // the event.
                         if (g1ib(objects) == true) {
-                            magnet.Rv5(coo);
+                            magnet.ApplySnap(coo);
                             CursorName = "PointerInsert";
                             return false;
                         }
@@ -143,7 +143,7 @@ namespace SylaNor.Maps.World.Draw
                             _movingObject = null;
 
                             if (rubberband != null)
-                                rubberband.uy4();
+                                rubberband.Hide();
                             else
                                 Debug.Assert(false);
 
@@ -154,7 +154,7 @@ namespace SylaNor.Maps.World.Draw
 
                         // The snapped coordinate, not the raw mouse position, drives both the
                         // preview and the point being moved.
-                        coo = magnet.cv6(coo, objects);
+                        coo = magnet.OnMouseMove(coo, objects);
 
                         if (rubberband != null)
                             rubberband.y1PB(coo, WhatsChanging.WhatsMoving);
@@ -200,7 +200,7 @@ namespace SylaNor.Maps.World.Draw
                             return false;
 
                         CursorName = CoordinateIcon.Add;
-                        magnet.svd(_movingObject.Mark);
+                        magnet.SetHighlight(_movingObject.Mark);
 
                         // Elevation is filled in before the point is committed, so the stored
                         // point and the undo entry carry the final height.
@@ -226,7 +226,7 @@ namespace SylaNor.Maps.World.Draw
                         _movingObject = null;
 
                         if (rubberband != null)
-                            rubberband.uy4();
+                            rubberband.Hide();
                         else
                             Debug.Assert(false);
 

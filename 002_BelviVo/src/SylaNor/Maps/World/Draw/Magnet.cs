@@ -8,7 +8,7 @@ using LanraVia.Geo;
 
 namespace SylaNor.Maps.World.Draw
 {
-    public class Magnet
+    public partial class Magnet
     {
         public bool IsActive
         {

@@ -112,14 +112,14 @@ namespace SylaNor.Maps.World.Draw
                     else
                         await Eto.Forms.Application.Instance.InvokeAsync(async () => await BelviVo.QvxApp.CommandManager.UpdateAfterChange(new LanraVia.Db.Selection(_movingObject), null, LanraVia.Db.WhatsChanging.Selection));
                     CursorName = LanraVia.Localization.AppResources.DrawAdvSelect;
-                    magnet.SetPosition(coo);
+                    magnet.ApplySnap(coo);
                 }
                 else
                 {
                     _movableObject = null;
                     // The rubberband is updated with the last hover coordinate, not the click
                     // position, so the drop happens where the object was last drawn.
-                    rubberband.Update(_movingObject, false, _newCoordinate);
+                    rubberband.Tyw(_movingObject, false, _newCoordinate);
                     if (_movingObject.Mark is LanraVia.Db.IMarkPoint pos)
                         LanraVia.Db.DbExtensions.Move(pos, _newCoordinate);
                     _movingObject.NeedRecalc = true;
@@ -157,7 +157,7 @@ namespace SylaNor.Maps.World.Draw
                         CursorName = (mouse.Dx == 0) ? LanraVia.Localization.UILocalize.DrawMoveV : LanraVia.Localization.UILocalize.DrawMoveH;
                     else
                     {
-                        magnet.SetPosition(_newCoordinate);
+                        magnet.ApplySnap(_newCoordinate);
                         CursorName = _defaultCursor + ": " + _movingObject.Name;
                     }
                     // The current position becomes the previous one, so the next Dx and Dy are
@@ -172,12 +172,12 @@ namespace SylaNor.Maps.World.Draw
                     {
                         CursorName = LanraVia.Localization.AppResources.DrawAdvSelect;
                         // Without a candidate, the magnet falls back to the pointer position.
-                        magnet.SetPosition(_movableObject?.Mark is LanraVia.Db.IMarkPoint pm ? pm.Coordinate : coo);
+                        magnet.ApplySnap(_movableObject?.Mark is LanraVia.Db.IMarkPoint pm ? pm.Coordinate : coo);
                         // Every passed object except the candidate is redrawn, using its own
                         // recalc flag.
                         foreach (var obj in objects)
                             if (obj != _movableObject)
-                                rubberband.Update(obj, obj.NeedRecalc, coo);
+                                rubberband.Tyw(obj, obj.NeedRecalc, coo);
                     }
                     else
                         CursorName = null;

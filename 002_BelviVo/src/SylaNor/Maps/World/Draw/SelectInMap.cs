@@ -84,7 +84,7 @@ namespace SylaNor.Maps.World.Draw
 				}
 				else if (mouse.state == eMouseStatus.Move)
 				{
-					rubberband.Move(coo, WhatsChanging.End);
+					rubberband.y1PB(coo, WhatsChanging.End);
 				}
 				else if (mouse.state == eMouseStatus.Up)
 				{
@@ -93,7 +93,7 @@ namespace SylaNor.Maps.World.Draw
 					if (_c1 == null)
 					{
 						_c1 = coo;
-						rubberband.Begin(_color, coo, coo, DrawingEntityType.Rectangle);
+						rubberband.SetVertex(_color, coo, coo, DrawingEntityType.Rectangle);
 						return true;
 					}
 
