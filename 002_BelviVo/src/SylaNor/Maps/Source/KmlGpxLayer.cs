@@ -160,7 +160,7 @@ namespace SylaNor.Maps.Source
     }
     void UpdateRenderers()
     {
-      _renderer.Clear();
+      _renderer.Iyi();
 
       // Collects the combined extent of all tracks, routes and waypoints.
       LocationArea start = new LocationArea();
@@ -169,7 +169,7 @@ namespace SylaNor.Maps.Source
       {
         start.Join(track.BoundingBox);
         if (track.Mark.RenderInnerColor())
-          _renderer.Add((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
+          _renderer.Oy0((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
       }
 
       foreach (RouteEx item in _routes)
@@ -179,7 +179,7 @@ namespace SylaNor.Maps.Source
         if (xrouteEx.Mark.RenderInnerColor())
         {
           SingleStyle singleStyle = (SingleStyle)xrouteEx.Mark.ToInnerLineStyle(1f);
-          _renderer.Add(xrouteEx.Track, singleStyle, 1f, 0L);
+          _renderer.Oy0(xrouteEx.Track, singleStyle, 1f, 0L);
         }
         // Called once per route, so each call replaces the previous points and the call after the
         // loop leaves only the waypoints.
@@ -190,7 +190,7 @@ namespace SylaNor.Maps.Source
         start.Join(wp.BoundingBox);
 
       _iconRenderer.SZC(_wps.ToArray());
-      _renderer.Fertig();
+      _renderer.XyA();
 
     }
   }

@@ -71,18 +71,18 @@ namespace SylaNor.Maps.Source
          // UpdateVbos here.
          if (whatsChanging == WhatsChanging.Everything)
          {
-            this._renderer.Clear();
+            this._renderer.Iyi();
             foreach (var drawingEntity in drawingEx.DREs)
             {
-               this._renderer.SetOrUpdateDrawingEntity(drawingEntity, 1f, 0);
+               this._renderer.iy6(drawingEntity, 1f, 0);
             }
-            this._renderer.UpdateVbos();
+            this._renderer.XyA();
          }
          else if (whatsChanging == WhatsChanging.Additively)
          {
             foreach (var drawingEntity in drawingEx.DREs)
             {
-               this._renderer.UpdateDrawingEntity(drawingEntity, 1f, 0);
+               this._renderer.jys(drawingEntity, 1f, 0);
             }
          }
          base.y1PB(mE, whatsChanging);
@@ -98,7 +98,7 @@ namespace SylaNor.Maps.Source
          if (parameter is LanraVia.Geo.LocationArea)
          {
             // Any previous selection is cleared before a new pick is tested.
-            this._renderer.UpdateDisplayState(null, LanraVia.Db.WhatsChanging.Update);
+            this._renderer.y1PB(null, LanraVia.Db.WhatsChanging.Update);
 
             var p = parameter as LanraVia.Geo.LocationArea;
             // The drawing's overall bounds are tested first so a pick outside them skips the
@@ -115,7 +115,7 @@ namespace SylaNor.Maps.Source
                      // wide, points and segments within 10 units count.
                      if (drawingEntity.Segment.HitPoint(p.Center, p.Width / 5.0) >= 0)
                      {
-                        this._renderer.UpdateDisplayState(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                         // A point hit selects that entity and ends the pick at once, so at most
                         // one point hit is reported.
@@ -127,7 +127,7 @@ namespace SylaNor.Maps.Source
                      int idx = drawingEntity.Segment.HitLine(p.Center, p.Width / 5.0, true);
                      if (idx >= 0)
                      {
-                        this._renderer.UpdateDisplayState(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
                         this.MarkEx.MouseHit = new LanraVia.Maps.MouseHit { LineIdx = idx };
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                      }

@@ -75,7 +75,7 @@ namespace SylaNor.Maps.World
             if (l != null)
             {
                 var ms = (IMarkStyle)i;
-                l.col = ms.Color1.jMK().lMb();
+                l.col = HelperOGL.ToColor4(ms.Color1).ToVector4();
                 l.width = (ms.Size1.StyleSizeToLinePixel()) * factor;
                 // The draw order changes here without setting _needsort, so the sorted list is not
                 // rebuilt for this change alone.
@@ -90,7 +90,7 @@ namespace SylaNor.Maps.World
             var l = (IMarkStyle)i;
             var w = new Way
             {
-                col = l.Color1.jMK().lMb(),
+                col = HelperOGL.ToColor4(l.Color1).ToVector4(),
                 width = (l.Size1.StyleSizeToLinePixel()) * factor,
                 va = va,
                 draworder = draworder,
@@ -146,7 +146,7 @@ namespace SylaNor.Maps.World
             {
                 var w = new Way
                 {
-                    col = styleandidx.Color.jMK().lMb(),
+                    col = HelperOGL.ToColor4(styleandidx.Color).ToVector4(),
                     width = (styleandidx.Size) * factor,
                     draworder = styleandidx.Draworder,
                     id = li.Id,
