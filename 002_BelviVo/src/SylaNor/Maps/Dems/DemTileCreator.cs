@@ -49,11 +49,11 @@ namespace SylaNor.Maps.Dems
         {
             MapInfo = info;
             var shaderType = (ColorShader.ShaderType)info.Vecmapsettings.DemShaderType;
-            _shader = ColorShader.pt7(shaderType);
+            _shader = ColorShader.GetShader(shaderType);
             // Keep a separate hillshade shader to overlay on other shader types.
             if (shaderType != ColorShader.ShaderType.Hillshading)
             {
-                _hillShader = ColorShader.pt7(ColorShader.ShaderType.Hillshading);
+                _hillShader = ColorShader.GetShader(ColorShader.ShaderType.Hillshading);
             }
         }
 
@@ -131,7 +131,7 @@ namespace SylaNor.Maps.Dems
             }
 
             VecmapSettings vs = MapInfo.Vecmapsettings;
-            ABj tile1 = _shader.WtF(elevations, pixWide, pixHigh, bb, _demReader.NO_ELEVATION_VALUE, vs.HillShadeSunAngle, vs.HillShadeZFactor);
+            ABj tile1 = _shader.CalculateShader(elevations, pixWide, pixHigh, bb, _demReader.NO_ELEVATION_VALUE, vs.HillShadeSunAngle, vs.HillShadeZFactor);
             // A zero width from the colour shader means no tile is returned.
             if (tile1.Width == 0)
             {

@@ -132,7 +132,7 @@ namespace SylaNor.Maps.Export
                 if (factor == 0d)
                 {
                     LocationArea firstTile = page.Tiles[0];
-                    await new GlobeTile(firstTile, QvxApp.Settings.Maps.TileSegmentCount, _mapControl).Jyu(parameter, true);
+                    await new GlobeTile(firstTile, QvxApp.Settings.Maps.TileSegmentCount, _mapControl).GetGraphicsAsync(parameter, true);
                     factor = firstTile.Factor;
                     preparation.level = firstTile.Level;
                     if (factor == 0d)
@@ -168,7 +168,7 @@ namespace SylaNor.Maps.Export
             // With no tile under the cursor, a tile is picked from the middle of the first page.
             // For example, 3 rows by 4 columns gives index 12 / 2 - 4 / 2 = 4.
             LocationArea previewTile = cursorTile ?? centerPage.Tiles[centerPage.Rows * centerPage.Columns / 2 - centerPage.Columns / 2];
-            IGraphicsRendererImg32 renderer = await new GlobeTile(previewTile, QvxApp.Settings.Maps.TileSegmentCount, _mapControl).Jyu(parameter, false);
+            IGraphicsRendererImg32 renderer = await new GlobeTile(previewTile, QvxApp.Settings.Maps.TileSegmentCount, _mapControl).GetGraphicsAsync(parameter, false);
             parameter.Prepare.TestImage = renderer.Image.J6F(preparation.out_exportscale, true);
             parameter.EMR();
 
@@ -203,7 +203,7 @@ namespace SylaNor.Maps.Export
                     for (int column = 0; column < page.Columns; column++)
                     {
                         int index = row * page.Columns + column;
-                        IGraphicsRendererImg32 renderer = await new GlobeTile(page.Tiles[index], QvxApp.Settings.Maps.TileSegmentCount, _mapControl).Jyu(parameter, false);
+                        IGraphicsRendererImg32 renderer = await new GlobeTile(page.Tiles[index], QvxApp.Settings.Maps.TileSegmentCount, _mapControl).GetGraphicsAsync(parameter, false);
 
                         // When the first tile has web tile coordinates, the others are derived by
                         // offset. For example, a first tile at X 10, Y 20 gives column 2, row 1

@@ -35,7 +35,7 @@ namespace SylaNor.Maps.Export
 			{
 				parameter.Prepare = new Preparation();
 				parameter.Prepare.Limits =
-					Limits.fMu(_mapControl.Layer.SaveList());
+					Limits.GetLimits(_mapControl.Layer.SaveList());
 
 				parameter.ReportProgress = _progress;
 

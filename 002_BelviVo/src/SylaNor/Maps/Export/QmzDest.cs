@@ -268,7 +268,7 @@ namespace SylaNor.Maps.Export
                 return false;
             }
 
-            if (!Limits.Verify(_parameter, out error))
+            if (!Limits.CheckQmzKey(_parameter, out error))
             {
                 _parameter.DestParams = null;
                 return false;

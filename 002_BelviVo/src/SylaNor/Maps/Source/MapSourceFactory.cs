@@ -96,7 +96,7 @@ namespace SylaNor.Maps.Source
                 case ".tiff":
                     // Raster formats first build the map item from the calibration data, then the
                     // reader adds size and tile info to it.
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     var rd = new TiffMapReader(mapfile);
                     try
                     {
@@ -116,13 +116,13 @@ namespace SylaNor.Maps.Source
                 case ".png":
                 case ".jpg":
                 case ".bmp":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new StandardRasterMapReader(mapfile, 0).FillTileInfo(newmap);
                     newmap.Layer = 10;
                     break;
 
                 case ".ecw":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new EcwMapReader(mapfile).DecodeECWHeader(newmap);
                     newmap.Layer = 10;
                     break;
@@ -146,7 +146,7 @@ namespace SylaNor.Maps.Source
                     break;
 
                 case ".qbr":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new QbrMapReader().ReadHeader(mapfile, newmap);
                     newmap.Layer = 10;
                     break;

@@ -188,7 +188,7 @@ namespace SylaNor.Maps.Source
                         if (data != null)
                             boxBitmap = new DrawableBitmap(data);
                         else
-                            boxBitmap = EmptyBitmap.CreateTile(tileblocks[0].X, tileblocks[0].Y, tile.Level);
+                            boxBitmap = EmptyBitmap.Upd(tileblocks[0].X, tileblocks[0].Y, tile.Level);
 
                         bitmap.Draw(boxBitmap, (RectangleF) destRect);
                     }
@@ -207,10 +207,10 @@ namespace SylaNor.Maps.Source
                 if (data != null)
                     graphics.SetImageData(data);
                 else
-                    graphics.Image = EmptyBitmap.Create(OriginalTilePixelSize.Width);
+                    graphics.Image = EmptyBitmap.Pps(OriginalTilePixelSize.Width);
             }
 
-            DebugInfoLayer.Draw(OriginalTilePixelSize.Width, _tileLoader.LastTileInfo,
+            DebugInfoLayer.RenderEqualizer(OriginalTilePixelSize.Width, _tileLoader.LastTileInfo,
                 graphics.Image);
             return true;
         }

@@ -267,7 +267,7 @@ namespace SylaNor.Maps.Source
                 _sourceRect.Left.ToString(), ",", _sourceRect.Top.ToString(), ", ", tilelevel.ToString(), ", ",
                 _sourceRect.Width.ToString(), ", ", extra.ToString()
             });
-            DebugInfoLayer.nxP(OriginalTilePixelSize.Width, strdebug, graphics.Image);
+            DebugInfoLayer.RenderEqualizer(OriginalTilePixelSize.Width, strdebug, graphics.Image);
 
             return true;
         }

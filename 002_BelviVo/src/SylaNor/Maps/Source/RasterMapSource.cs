@@ -260,7 +260,7 @@ namespace SylaNor.Maps.Source
 
 		public virtual void Init(LanraVia.Db.IMarkEx mx, IMapControlQvx1 mapControl, ReportProgressDelegate reportProgress)
 		{
-			DebugInfoLayer.EventInfo(null,null);
+			DebugInfoLayer.MapControlChanged(null,null);
 			_mapControl = mapControl;
 			_reportProgress = reportProgress;
 			MarkEx = mx;

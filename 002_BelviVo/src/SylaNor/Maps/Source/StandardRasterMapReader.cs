@@ -77,7 +77,7 @@ namespace SylaNor.Maps.Source {
                 }
 
             // Logging
-            DebugInfoLayer.SetQueryRectInfo(OriginalTilePixelSize.Width, $"{_sourceRect.Left}/{_sourceRect.Top} - {_sourceRect.Width}", graphics.Image);
+            DebugInfoLayer.RenderEqualizer(OriginalTilePixelSize.Width, $"{_sourceRect.Left}/{_sourceRect.Top} - {_sourceRect.Width}", graphics.Image);
 
             // The factor from GetPage is stored only once the page has been drawn.
             tile.Factor = factor;

@@ -43,7 +43,7 @@ namespace SylaNor.Maps.World
         public void RemoveUnneeded()
         {
             foreach (var tile in _globeTiles)
-                tile.Value.uyY();
+                tile.Value.CancelMeshUpdate();
         }
         public void UpdateTextures()
         {
@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World
                 if (!tilelocations.ContainsKey(kvp.Key))
                 {
                     kvp.Value.DontNeedAnymore = true;
-                    kvp.Value.uyY();
+                    kvp.Value.CancelMeshUpdate();
                     skipped++;
                 }
                 else
@@ -181,7 +181,7 @@ namespace SylaNor.Maps.World
 
             foreach (GlobeTile tile in _globeTiles.Values)
             {
-                if (tile.oyU(front, back, null, ref intersections))
+                if (tile.HitTest(front, back, null, ref intersections))
                 {
                     return (Vector3) intersections[0];
                 }
@@ -209,7 +209,7 @@ namespace SylaNor.Maps.World
             {
                 // The point's unit is set to each tile's own area unit before testing that tile.
                 point.Unit = tile._area.Unit;
-                if (tile.oyU(m, tile_front, point, ref intersections))
+                if (tile.HitTest(m, tile_front, point, ref intersections))
                 {
                     return true;
                 }

@@ -820,7 +820,7 @@ namespace SylaNor.Maps.World {
                     break;
 
                 case TextureType.IconMarkStyle:
-                    item.Id = TextureCache.oG8(item.mm.Markex.Mark as IMarkStyle, _mapControl.UniqueId, out Eto.Drawing.SizeF marksize);
+                    item.Id = TextureCache.GetImageForSvg(item.mm.Markex.Mark as IMarkStyle, _mapControl.UniqueId, out Eto.Drawing.SizeF marksize);
                     item.SizePixel = new SizeF(marksize.Width * factor, marksize.Height * factor);
                     break;
 
@@ -828,14 +828,14 @@ namespace SylaNor.Maps.World {
                     // SVG images are rasterised at the current pixel width and keep their computed
                     // size.
                     if (item.mm.Poistyle.ImageSrc.IsSvgFile()) {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, (int)item.SizePixel.Width, out Eto.Drawing.SizeF _);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, (int)item.SizePixel.Width, out Eto.Drawing.SizeF _);
                     }
                     else if (item.mm.Poistyle.Size != 0f) {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, (int)item.mm.Poistyle.Size, out Eto.Drawing.SizeF imagesize);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, (int)item.mm.Poistyle.Size, out Eto.Drawing.SizeF imagesize);
                         item.SizePixel = new SizeF(imagesize.Width, imagesize.Height);
                     }
                     else {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, 0, out Eto.Drawing.SizeF defaultsize);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, 0, out Eto.Drawing.SizeF defaultsize);
                         item.SizePixel = new SizeF(defaultsize.Width * factor, defaultsize.Height * factor);
                     }
                     break;

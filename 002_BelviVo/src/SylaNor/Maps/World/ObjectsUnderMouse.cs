@@ -13,7 +13,7 @@ using Wj;
 
 namespace SylaNor.Maps.World
 {
-    public class ObjectsUnderMouse
+    public partial class ObjectsUnderMouse
     {
         public delegate void FoundObjectsDelegate(List<IMarkEx> found);
 
@@ -45,7 +45,7 @@ namespace SylaNor.Maps.World
                 var found = _found;
                 if (found == null)
                     return false;
-                return found.Find(f => f is TextPanel) != null;
+                return found.Find(f => f is DashTextPanel) != null;
             }
         }
 
@@ -70,7 +70,7 @@ namespace SylaNor.Maps.World
             // A new list replaces the old one instead of clearing it, so a list already handed to
             // subscribers is not changed afterwards.
             _found = new List<IMarkEx>();
-            foreach (Basemap map in _mapControlQvx1.Layer)
+            foreach (Wj.FbB map in _mapControlQvx1.Layer)
             {
                 if (map.Visible)
                     await map.d1PG(locationArea, _found);
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World
 
         public void CheckMapObjects(Coordinate coo, List<IMarkEx> found)
         {
-            foreach (Basemap map in _mapControlQvx1.Layer.Where(m => m.MarkEx is MapEx).ToList())
+            foreach (Wj.FbB map in _mapControlQvx1.Layer.Where(m => m.MarkEx is MapEx).ToList())
                 map.d1PG(coo, found);
 
             //add basemap

@@ -189,7 +189,7 @@ namespace SylaNor.Maps.World
 			// With nothing found, every mark on the mouse coordinate is collected into the same
 			// list.
 			if (foundMarks.Count == 0) {
-				_objectsUnderMouse.LookingForAllMarksOnCoordinate(_geoMouse, foundMarks);
+				_objectsUnderMouse.CheckMapObjects(_geoMouse, foundMarks);
 			}
 
 			if (foundMarks.Count == 1) {

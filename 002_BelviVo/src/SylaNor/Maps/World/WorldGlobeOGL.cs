@@ -224,7 +224,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
         _worldMode = lPZ(EPo(VPs(QvxApp.Settings)));
         _renderObjectsWorld = new List<IRenderObject>();
         _objectsUnderMouse = new ObjectsUnderMouse(this);
-        _objectsUnderMouse.FoundObjects += OnFoundObjects;
+        _objectsUnderMouse.OnFoundObjects += OnFoundObjects;
 
         Layer = new Layers();
         _wpsLayer = new WaypointsLayerWorld("MapPointsWorld");

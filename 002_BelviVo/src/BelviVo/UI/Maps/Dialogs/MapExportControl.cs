@@ -59,7 +59,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			// A new Preparation is created before hVO, because hVO reads Prepare.TestImage and WMO
 			// from it.
 			_parameter.Prepare = new Preparation();
-			_parameter.Prepare.Limits = Limits.fMu(_mapControl.Layer.SaveList());
+			_parameter.Prepare.Limits = Limits.GetLimits(_mapControl.Layer.SaveList());
 
 			await hVO();
 

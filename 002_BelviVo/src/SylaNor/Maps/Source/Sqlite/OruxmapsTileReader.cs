@@ -222,7 +222,7 @@ namespace SylaNor.Maps.Source.Sqlite
 			string sql = "SELECT * FROM tiles WHERE x = ? AND y = ? AND z = ?";
 			var res = Connection.QueryVec<OruxmapsTile>(sql, x, y, z).FirstOrDefault();
 			// Missing tiles fall back to an empty tile so the loop keeps drawing the rest.
-			return res != null ? new ArrayBitmap((byte[]) res.image) : EmptyBitmap.GetTile(x, y, z);
+			return res != null ? new ArrayBitmap((byte[]) res.image) : EmptyBitmap.Upd(x, y, z);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,7 +3,7 @@ using LanraVia;
 
 namespace SylaNor.Maps.World.Shape
 {
-	public struct CamSettings
+	public partial struct CamSettings
 	{
 		public  float  Radius;
 		public  float  FovY;

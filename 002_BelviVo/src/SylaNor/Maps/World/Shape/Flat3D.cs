@@ -255,7 +255,7 @@ namespace SylaNor.Maps.World.Shape
 
                     // The distance is clamped to the world altitude limits before it is scaled
                     // into scene units.
-                    _defaults.LimitAltWorld(ref dist);
+                    _defaults.ClipAlt(ref dist);
 
                     newcamPos.Position = ToVector(area.Center);
                     newcamPos.Position.Z = (float)(dist * _factor);

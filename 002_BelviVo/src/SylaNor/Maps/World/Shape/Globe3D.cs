@@ -152,7 +152,7 @@ namespace SylaNor.Maps.World.Shape
                         // Otherwise the height is worked out from the area and clamped to the
                         // allowed range.
                         double zoom = area.IsSinglePoint ? b.AltWorld : SeeArea(area);
-                        _defaults.LimitAltitude(ref zoom);
+                        _defaults.ClipAlt(ref zoom);
                         var center = area.Center;
                         center.Altitude = zoom;
                         c.Position = Location(center);
@@ -179,7 +179,7 @@ namespace SylaNor.Maps.World.Shape
 
         public Matrix4 ProjectionMatrix(Wj.qwJ a)
         {
-            var fieldOfViewdeg = _defaults.GetPerspective(a.Height);
+            var fieldOfViewdeg = _defaults.GetFovY(a.Height);
             var aspectRatio = a.Width / (float)a.Height;
             // The perspective angle from GetPerspective is in degrees; the factor converts it to
             // the radians OpenTK expects.
