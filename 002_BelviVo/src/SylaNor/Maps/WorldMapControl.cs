@@ -378,7 +378,7 @@ namespace SylaNor.Maps
                   MapLegend.vmj(item);
                   break;
                case eDatatypes.Drawing:
-                  var temp = DrawingLayerFactory.b37(item);
+                  var temp = DrawingLayerFactory.GetDrawingLayer(item);
                   if (temp != null)
                   {
                      temp.Init(item, _mapControlQvx1, ReportProgress);

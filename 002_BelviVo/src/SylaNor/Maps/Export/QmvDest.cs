@@ -119,7 +119,7 @@ namespace SylaNor.Maps.Export
                 reportstr = SJ0.Q903(129126);
                 return false;
             }
-            if (!mapcontrol.Layer.Basemap.qp3())
+            if (!mapcontrol.Layer.Basemap.IsCommonTileMap())
             {
                 _parameter.DestParams = null;
                 reportstr = Resources7.r6164;

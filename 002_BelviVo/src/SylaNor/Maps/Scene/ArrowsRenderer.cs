@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Scene
             {
                 subSegments.AddRange(seg.SubDivideDegree(dp));
             }
-            _newVA = OTK.VboGeometries.Polylines.GetVbo(subSegments, _mapControl.WorldShape);// polylines in gps coords
+            _newVA = OTK.VboGeometries.Polylines.CreateLines(subSegments, _mapControl.WorldShape);// polylines in gps coords
             // The scale used is recorded so RenderStateChanged rebuilds only when the map
             // resolution differs from it.
             _resolutionDP = _mapControl.ResolutionDegreePerPixel;
@@ -104,7 +104,7 @@ namespace SylaNor.Maps.Scene
             extra.Add(new Tuple<string, object>("eyeOffset", _mapControl.WorldShape.Offset));
             _shader.cGw(shader_params, extra.ToArray());
 
-            OTK.VboGeometries.Polylines.Draw(_shader, _vertexArray, _style, 1f, 3f);
+            OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
         }
         public void Dispose()
         {

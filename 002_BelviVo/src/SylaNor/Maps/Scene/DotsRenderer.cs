@@ -10,7 +10,7 @@ using SylaNor.Maps.World.Shape;
 
 namespace SylaNor.Maps.Scene
 	{
-	public class DotsRenderer : IRenderObject
+	public partial class DotsRenderer : IRenderObject
 		{
 		IMapControlQvx1 _mapControl;
 		Segments _segments;

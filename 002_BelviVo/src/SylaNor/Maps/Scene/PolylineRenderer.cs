@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Scene
             _mapControl = mapControl;
         }
 
-        public void SetItem(object rmark, WhatsChanging whatsChanging)
+        public void y1PB(object rmark, WhatsChanging whatsChanging)
         {
             IMark mark = (rmark as IMarkEx)?.Mark;
             Segments segments;
@@ -78,7 +78,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_arrowsRenderer == null)
                     _arrowsRenderer = new ArrowsRenderer(_mapControl);
-                _arrowsRenderer.SetItem(new List<object>{segments, _style},whatsChanging);
+                _arrowsRenderer.HandleWorldPropertyChange(new List<object>{segments, _style},whatsChanging);
             }
             else
             {
@@ -90,7 +90,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_breaksRenderer == null)
                     _breaksRenderer = new BreaksRenderer(_mapControl);
-                _breaksRenderer.SetItem(new List<object> { segments,_style }, whatsChanging);
+                _breaksRenderer.Receive(new List<object> { segments,_style }, whatsChanging);
             }
             else
             {
@@ -102,7 +102,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_dotsRenderer == null)
                     _dotsRenderer = new DotsRenderer(_mapControl);
-                _dotsRenderer.SetItem(new List<object> { segments, _style }, whatsChanging);
+                _dotsRenderer.OnFrontendChange(new List<object> { segments, _style }, whatsChanging);
             }
             else
             {
@@ -167,9 +167,9 @@ namespace SylaNor.Maps.Scene
 
             _isOutside = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, rect);
 
-            _arrowsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
-            _dotsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
-            _breaksRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
+            _arrowsRenderer?.RenderStateChanged(visibleObject, rect, mouseOver);
+            _dotsRenderer?.OnRender(visibleObject, rect, mouseOver);
+            _breaksRenderer?.UpdateNow(visibleObject, rect, mouseOver);
         }
 
         private bool PrepareRender()

@@ -99,7 +99,7 @@ namespace SylaNor.Maps.Source
 
 			// The mesh covers the unit square with _segments subdivisions; it is built once here,
 			// so a new density only takes effect through SetBounds restarting the loop.
-			_vertexBuffer = TileMesh.DefineForVertices(new LocationArea(1d, 0d, 0d, 1d), _segments, new Simple());
+			_vertexBuffer = TileMesh.CreateFlatMesh(new LocationArea(1d, 0d, 0d, 1d), _segments, new Simple());
 
 			_vertexArray = new VertexArray<TextureVertex>(_vertexBuffer
 				, new []{

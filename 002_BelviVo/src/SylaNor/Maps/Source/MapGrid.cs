@@ -222,7 +222,7 @@ namespace SylaNor.Maps.Source
 
             drawing.DREs = list;
             // This reports DrawingList rather than Name, so the stored area survives the update.
-            this.OnChanged(drawing, WhatsChanging.DrawingList);
+            this.y1PB(drawing, WhatsChanging.DrawingList);
         }
 
         private async Task RedrawDegreeGrid(CancellationToken cancellationtoken, GridSettings settings)
@@ -331,7 +331,7 @@ namespace SylaNor.Maps.Source
             }
 
             drawing.DREs = list;
-            this.OnChanged(drawing, WhatsChanging.DrawingList);
+            this.y1PB(drawing, WhatsChanging.DrawingList);
         }
     }
 }

@@ -157,7 +157,7 @@ namespace SylaNor.Maps.Source
 
                 RenderThemeEx.SetRenderTheme(renderTheme, null);
             }
-            this.PoisLayer.lvJ(RenderThemeEx);
+            this.PoisLayer.SET_RenderThemeEx(RenderThemeEx);
 
 
             // A poi source is created only once per map; it is needed by GetStylePoiFilter below.

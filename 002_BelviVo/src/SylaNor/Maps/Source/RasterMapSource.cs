@@ -231,7 +231,7 @@ namespace SylaNor.Maps.Source
 			if (_reprojector == null)
 				_reprojector = new LoopActionReprojectTexture();
 
-			_reprojector.Setup(width, height, segments);
+			_reprojector.SetBounds(width, height, segments);
 			return _reprojector;
 		}
 

@@ -39,7 +39,7 @@ namespace SylaNor.Maps.Source {
             // Mark Rendering
             _routex = MarkEx as RouteEx;
             _lineRenderer       = new PolylineRenderer(_mapControl);
-            _lineRenderer.Init(MarkEx,  WhatsChanging.Rendering);
+            _lineRenderer.y1PB(MarkEx,  WhatsChanging.Rendering);
 
             // Render Track
             RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _lineRenderer);
@@ -137,7 +137,7 @@ namespace SylaNor.Maps.Source {
                     var idx = RenderObjectsWorld.IndexOf(_lineRenderer);
                     RenderObjectsWorld.Insert(idx, _lineRendererAlternatives);
                 }
-                _lineRendererAlternatives.Init(_routex.TrackAlternatives, WhatsChanging.Rendering);
+                _lineRendererAlternatives.y1PB(_routex.TrackAlternatives, WhatsChanging.Rendering);
             } else {
                 if(_lineRendererAlternatives != null) {
                     RenderObjectTools.RemoveDisposableList(RenderObjectsWorld, _lineRendererAlternatives);
@@ -153,7 +153,7 @@ namespace SylaNor.Maps.Source {
                 return;
             await base.N1iV(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
-            Printing.Print(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
+            Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
             _rwpRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
         }
 

@@ -118,7 +118,7 @@ namespace SylaNor.Maps.Source
 				await base.N1iV(cancellationtoken, graphics);
 
 				SegmentColors.Create(MarkEx.Mark as IMark, MarkEx.Track as Segments, false, ref _segmentColors);
-				Printing.h1H(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
+				Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
 			}
 		}
 

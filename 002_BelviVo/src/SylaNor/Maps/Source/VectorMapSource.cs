@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Source
          base.Init(mE, mapControl, ReportProgress);
          // Forces a full build of the graphics from the current drawing so the layer is populated
          // right after initialisation.
-         this.OnMarkExChanged(this.MarkEx, WhatsChanging.Everything);
+         this.y1PB(this.MarkEx, WhatsChanging.Everything);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]

@@ -18,7 +18,7 @@ namespace SylaNor.Maps.Source
 
         public LanraVia.Db.MapItem Import(string mapfile)
         {
-            MapItem map = new LoopActionVmi().VmiFile2MapItem(mapfile);
+            MapItem map = new LoopActionVmi().Find(mapfile);
             return map;
         }
 

@@ -354,7 +354,7 @@ namespace SylaNor.Maps.World
 
             var createmeshtask = Task.Run(() =>
             {
-                var mesh = TileMesh.yyp(_area, _segments, _mapControlQvx1, canceltoken);
+                var mesh = TileMesh.CreateShapeMesh(_area, _segments, _mapControlQvx1, canceltoken);
                 return mesh;
             }, canceltoken);
 

@@ -462,7 +462,7 @@ namespace SylaNor.Maps.World.Draw
             Activate(_drawAppend, v);
             if (v)
             {
-                (_drawAppend as AppendPoints).ConnectTourPlanner(tourPlanner);
+                (_drawAppend as AppendPoints).VvQ(tourPlanner);
                 MapsManager.ActiveInstance?.SetFocus();
             }
         }
