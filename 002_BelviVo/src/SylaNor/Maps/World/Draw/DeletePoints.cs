@@ -15,7 +15,7 @@ using BelviVo.UI.Xplorer.Dialogs;
 namespace SylaNor.Maps.World.Draw
 {
     //***********************************************************************************************
-    public class DeletePoints : IDrawInMap
+    public partial class DeletePoints : IDrawInMap
     {
         private StatusButton _button = null;
         private DrawManager _manager = null;
