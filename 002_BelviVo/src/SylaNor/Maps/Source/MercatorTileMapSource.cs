@@ -20,7 +20,7 @@ namespace SylaNor.Maps.Source
     /// <summary>
     /// Represents a base class for a map source using mercator tiles.
     /// </summary>
-    public class MercatorTileMapSource :RasterMapSource
+    public partial class MercatorTileMapSource :RasterMapSource
     {
         private ITileLoader _tileLoader;
         private List<LocationArea> _globe;

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                         else if (settings.Option == NewMapOtion.WebTileMapOnline)
                         {
                             var mapsource = new MercatorTileMapSource( );
-                            var map= mapsource.GetTileMap();
+                            var map= mapsource.BaseMap();
                             if(map!=null)
                                newmaps.Add(DbHelper.NewMarkEx(map, destination.DestViewmodel, dbop));
                         }
