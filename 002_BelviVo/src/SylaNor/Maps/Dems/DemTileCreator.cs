@@ -142,7 +142,7 @@ namespace SylaNor.Maps.Dems
             // hillshading is never applied twice.
             if (_hillShader != null)
             {
-                ABj tile3 = _hillShader.WtF(elevations, pixWide, pixHigh, bb, _demReader.NO_ELEVATION_VALUE, vs.HillShadeSunAngle, vs.HillShadeZFactor);
+                ABj tile3 = _hillShader.CalculateShader(elevations, pixWide, pixHigh, bb, _demReader.NO_ELEVATION_VALUE, vs.HillShadeSunAngle, vs.HillShadeZFactor);
                 tile1.S6P(128);
                 tile1.dsz(tile3);
             }
