@@ -20,7 +20,7 @@ namespace SylaNor.Maps
    /// implementing IMap using WorldControl
    /// it's a link between them
    /// </summary>
-   public class WorldMapControl : IMapControlQvm3
+   public partial class WorldMapControl : IMapControlQvm3
    {
       private IMapControlQvx1 _mapControlQvx1;
 
@@ -47,6 +47,8 @@ namespace SylaNor.Maps
                return _mapControlQvx1.Worldmode == Worldmodes.World;
             case Commands.GetMapForm:
                return _mapControlQvx1;
+            case Commands.HasBaseMap:
+               return _mapControlQvx1.Layer.Basemap != null;
             case Commands.ScrollCursorIntoView:
                // A non-mark argument becomes null here, and that null is passed on to the shape
                // lookup.
@@ -191,7 +193,7 @@ namespace SylaNor.Maps
 
          // If the map's file check fails, the message is shown as information and nothing is
          // added, so the caller gets false.
-         if (!MapSourceFactory.KpA(mapex.Mark as MapItem, out string fileError))
+         if (!MapSourceFactory.Activate(mapex.Mark as MapItem, out string fileError))
          {
             BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Information);
             needsLoad = false;
@@ -199,14 +201,14 @@ namespace SylaNor.Maps
 
          else
          {
-            var shp = MapSourceFactory.Wpr(mapex, _mapControlQvx1);
+            var shp = MapSourceFactory.CreateMapSource(mapex, _mapControlQvx1);
             if (shp != null)
             {
                // A new shape takes its visibility from the Hidden flag and its draw order from the
                // mark's layer before it is handed to the view.
                shp.Visible = !mapex.Hidden;
                shp.DrawOrder = mapex.Mark.Layer;
-               _mapControlQvx1.J1Pg(shp);
+               _mapControlQvx1.h1PW(shp);
                needsLoad = true;
             }
          }
@@ -288,7 +290,7 @@ namespace SylaNor.Maps
       /// </summary>
       public async Task<bool> AddSelection(Selection selection)
       {
-         if (!MapSourceFactory.Wpi(selection, out string fileError))
+         if (!MapSourceFactory.Activate(selection, out string fileError))
          {
             BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Warning);
             return false;
@@ -376,7 +378,7 @@ namespace SylaNor.Maps
                   MapLegend.vmj(item);
                   break;
                case eDatatypes.Drawing:
-                  var temp = DrawingLayerFactory.b37(item);
+                  var temp = DrawingLayerFactory.GetDrawingLayer(item);
                   if (temp != null)
                   {
                      temp.Init(item, _mapControlQvx1, ReportProgress);

@@ -466,7 +466,7 @@ namespace BelviVo.UI.Calibration
 			string filename;
 			// An empty path means the source file cannot be found; the returned name is still
 			// shown as the failure.
-			string file = MapSourceExtensions.wpc(_mapex.Mark as MapItem, out filename);
+			string file = MapSourceExtensions.GetMapPath(_mapex.Mark as MapItem, out filename);
 
 			if (string.IsNullOrEmpty(file))
 			{
@@ -478,7 +478,7 @@ namespace BelviVo.UI.Calibration
 			{
 				// Parsing runs off the UI thread; progress is reported through the reimport
 				// button.
-				MapItem newmap = await Task.Run(() => MapSourceFactory.GpT(file, _reimportButton.ReportProgress));
+				MapItem newmap = await Task.Run(() => MapSourceFactory.FromFile(file, _reimportButton.ReportProgress));
 				// Goes through the setter so picker and status follow the new calibration without
 				// raising an event before the grid is rebuilt.
 				CalibrationInfo = newmap.Calibration;
@@ -588,7 +588,7 @@ namespace BelviVo.UI.Calibration
 			// Uses the cached field without a lookup; if the layer was disposed, nothing happens.
 			if (_maplayer == null)
 				return;
-			var scrn = MapSourceExtensions.Yp1(_maplayer, SelectedPoint.CalPoint.MapPoint);
+			var scrn = MapSourceExtensions.PxToLocation(_maplayer, SelectedPoint.CalPoint.MapPoint);
 			if (scrn != null)
 				_mapControl.Center = scrn;
 		}

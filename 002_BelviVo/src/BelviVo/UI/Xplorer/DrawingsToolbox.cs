@@ -79,9 +79,9 @@ namespace BelviVo.UI.Xplorer
 
           var map = QvxApp.MapsManager.ActiveInstance;
           // With no active map or no draw control this is null and the mode switch is skipped.
-          DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetControl) as IMapControlQvx1)?.DrawInMap;
+          DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
           if (drawInmap != null)
-            drawInmap.OnSwitchMode(active, _planner);
+            drawInmap.AppendPoints(active, _planner);
         };
 
         Action<DrawingEntityType, string, Keys, string> makeRadiobutton = (enttype, tooltip, keys, icon) => 
@@ -136,9 +136,9 @@ namespace BelviVo.UI.Xplorer
       _checkAction(QvxApp.Settings.Maps.NewDrawingType, false);
 
       var map = QvxApp.MapsManager.ActiveInstance;
-      DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetControl) as IMapControlQvx1)?.DrawInMap;
+      DrawManager drawInmap = (map?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
       if (drawInmap != null)
-        drawInmap.OnSwitchMode(false, null);
+        drawInmap.AppendPoints(false, null);
 
       // Null when the first item is not a DrawingEx.
       _drex = _selection.MarkExFirstItem as DrawingEx;

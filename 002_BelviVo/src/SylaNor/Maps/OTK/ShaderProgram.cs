@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace SylaNor.Maps.OTK
 {
    /// <summary>
-   /// Wraps one linked GL program and the uniform locations found at construction; SetUniform only
+   /// Wraps one linked GL program and the uniform locations found at construction; RG2 only
    /// reaches names found then.
    /// </summary>
    public sealed class ShaderProgram
@@ -39,7 +39,7 @@ namespace SylaNor.Maps.OTK
             // A negative location means the uniform is absent or was optimised out, so it is left
             // out of the map and later sets of it are skipped.
             if(uniformLocation < 0)
-               HelperOGL.Supress();
+               HelperOGL.GetError();
             else
                _uniformLocations.Add(i, uniformLocation);
          }
@@ -76,18 +76,18 @@ namespace SylaNor.Maps.OTK
       /// The program is bound first because the uniform calls apply to the current program;
       /// optional values come last and overwrite main ones with the same name.
       /// </summary>
-      [MethodImpl(MethodImplOptions.NoInlining)] public void SetForRender(List<Tuple<string, object>> main_shader_params, params Tuple<string, object>[] optional_shader_params)
+      [MethodImpl(MethodImplOptions.NoInlining)] public void cGw(List<Tuple<string, object>> main_shader_params, params Tuple<string, object>[] optional_shader_params)
       {
          Use();
          foreach(var i in main_shader_params)
             if(_uniformLocations.ContainsKey(i.Item1))
-               SetUniform(i.Item1, i.Item2);
+               RG2(i.Item1, i.Item2);
          foreach(var i in optional_shader_params)
             if(_uniformLocations.ContainsKey(i.Item1))
-               SetUniform(i.Item1, i.Item2);
+               RG2(i.Item1, i.Item2);
       }
 
-      [MethodImpl(MethodImplOptions.NoInlining)] public void SetUniform(string key, object obj)
+      [MethodImpl(MethodImplOptions.NoInlining)] public void RG2(string key, object obj)
       {
          if(!_uniformLocations.ContainsKey(key))
             return;
@@ -126,7 +126,7 @@ namespace SylaNor.Maps.OTK
             Matrix2 m = (Matrix2)obj;
             GL.UniformMatrix2(location, false, ref m);
          }
-         HelperOGL.Supress();
+         HelperOGL.GetError();
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)] public void Dispose()

@@ -42,13 +42,13 @@ namespace SylaNor.Maps.OTK
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Set(ShaderProgram program)
+        public void y1PB(ShaderProgram program)
         {
             // Any earlier array is deleted first, so calling Set again replaces it instead of
             // leaking a GL handle.
             HandleCleanup();
             _handle = GL.GenVertexArray();
-            HelperOGL.Supress();
+            HelperOGL.GetError();
             // Attributes are stored in whichever vertex array is bound, so the bind must come
             // before the loop.
             Bind();
@@ -120,7 +120,7 @@ namespace SylaNor.Maps.OTK
         public void Bind()
         {
             GL.BindVertexArray((uint)_handle);
-            HelperOGL.Supress();
+            HelperOGL.GetError();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +137,7 @@ namespace SylaNor.Maps.OTK
             if (_handle != 0)
             {
                 GL.DeleteVertexArray((uint)_handle);
-                HelperOGL.Supress();
+                HelperOGL.GetError();
                 _handle = 0;
             }
 

@@ -10,9 +10,9 @@ using SylaNor.Maps.World.Shape;
 
 namespace SylaNor.Maps.Scene
 	{
-	public class DotsRenderer : IRenderObject
+	public partial class DotsRenderer : IRenderObject
 		{
-		IMapControlLanravia1 _mapControl;
+		IMapControlQvx1 _mapControl;
 		Segments _segments;
 		IVertexArray _vertexArray;
 		IVertexArray _newVA;
@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Scene
 			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * LanraviaApp.Settings.Maps.RenderScaleFactor * 5;
 			var minresolution = _resolutionDP * size;
 			var r = _segments.ReducedSimple(minresolution, out int outpoints);
-			_newVA = VboGeometries.Polylines.Creator(r, _mapControl.WorldShape);
+			_newVA = OTK.VboGeometries.Polylines.Creator(r, _mapControl.WorldShape);
 			}
 
 
@@ -69,18 +69,18 @@ namespace SylaNor.Maps.Scene
 				{
 				// The shader is looked up per control, so every swap fetches it again for the new
 				// array's shader type.
-				_shader = ShaderCache.GetProgram(_mapControl.UniqueId, _newVA.IShaderType);
+				_shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
 				if(_vertexArray != null)
 					_vertexArray.Dispose();
 				_vertexArray = _newVA;
-				_vertexArray.SetShader(_shader);
+				_vertexArray.y1PB(_shader);
 				_newVA = null;
 				return true;
 				}
 			
 			if(_vertexArray != null)
 				{
-				_shader = ShaderCache.GetProgram(_mapControl.UniqueId, _vertexArray.IShaderType);
+				_shader = ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
 				return true;
 				}
 			return false;
@@ -94,8 +94,8 @@ namespace SylaNor.Maps.Scene
 			// The world offset is applied in the shader because the reduced geometry is stored
 			// relative to it.
 			var offsetparam = new Tuple<string, object>("u_worldOffset", _mapControl.WorldShape.Offset); //wegen reduced only at render nach dem relativieren!!!
-			_shader.UniformparamPolyline(shader_params, offsetparam);
-			VboGeometries.Polylines.Render(_shader, _vertexArray, _style, 1f, 3f);
+			_shader.cGw(shader_params, offsetparam);
+			OTK.VboGeometries.Polylines.Render(_shader, _vertexArray, _style, 1f, 3f);
 
 
 
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.Scene
 		public void Dispose()
 			{
 			if(_vertexArray != null)
-				_mapControl.Dispose_VertexArray(_vertexArray);
+				_mapControl.c1PD(_vertexArray);
 			}
 
 		public bool MouseEvent(OpenTK.Vector3 world_point, Coordinate world_coordinate, ref List<object> info_out)

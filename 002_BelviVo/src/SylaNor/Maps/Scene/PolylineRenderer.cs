@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Scene
             _mapControl = mapControl;
         }
 
-        public void SetItem(object rmark, WhatsChanging whatsChanging)
+        public void y1PB(object rmark, WhatsChanging whatsChanging)
         {
             IMark mark = (rmark as IMarkEx)?.Mark;
             Segments segments;
@@ -78,7 +78,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_arrowsRenderer == null)
                     _arrowsRenderer = new ArrowsRenderer(_mapControl);
-                _arrowsRenderer.SetItem(new List<object>{segments, _style},whatsChanging);
+                _arrowsRenderer.HandleWorldPropertyChange(new List<object>{segments, _style},whatsChanging);
             }
             else
             {
@@ -90,7 +90,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_breaksRenderer == null)
                     _breaksRenderer = new BreaksRenderer(_mapControl);
-                _breaksRenderer.SetItem(new List<object> { segments,_style }, whatsChanging);
+                _breaksRenderer.Receive(new List<object> { segments,_style }, whatsChanging);
             }
             else
             {
@@ -102,7 +102,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (_dotsRenderer == null)
                     _dotsRenderer = new DotsRenderer(_mapControl);
-                _dotsRenderer.SetItem(new List<object> { segments, _style }, whatsChanging);
+                _dotsRenderer.OnFrontendChange(new List<object> { segments, _style }, whatsChanging);
             }
             else
             {
@@ -122,33 +122,33 @@ namespace SylaNor.Maps.Scene
             // set.
             if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Track))
             {
-                _newVA = VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, false);
+                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, false);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.YellowJam))
             {
-                _newVA = VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, true);
+                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, true);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Dashed))
             {
                 _isDashed = true;
-                _newVA = VboGeometries.Polylines.DMp(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.DMp(segments, _mapControl.WorldShape);
             }
             else if ((_segmentedColors =  SegmentColors.Create(mark, segments, 
                 true, out segmentColors)))
             {
-                _newVA = VboGeometries.Polylines.lMt(segments, _mapControl.WorldShape,
+                _newVA = OTK.VboGeometries.Polylines.lMt(segments, _mapControl.WorldShape,
                     segmentColors);
             }
             else
             {
-                _newVA = VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
             }
 
             // New geometry is assumed visible until the next bounding box pass decides otherwise.
             _isOutside = false;
 
             // Requests another render pass so the pending array gets swapped in and drawn.
-            _mapControl.ResetRenderLoopFlags(SylaNor.Maps.World.eRenderLoopFlags.Render);
+            _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
         public void CalculateVisibleBoundingBox(IRenderObject visibleObject, QvxRectF rect, bool mouseOver)
@@ -165,11 +165,11 @@ namespace SylaNor.Maps.Scene
             if (va == null)
                 return;
 
-            _isOutside = va.BoundingBox.InverseIntersect(_mapControl, rect);
+            _isOutside = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, rect);
 
-            _arrowsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
-            _dotsRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
-            _breaksRenderer?.CalculateVisibleBoundingBox(visibleObject, rect, mouseOver);
+            _arrowsRenderer?.RenderStateChanged(visibleObject, rect, mouseOver);
+            _dotsRenderer?.OnRender(visibleObject, rect, mouseOver);
+            _breaksRenderer?.UpdateNow(visibleObject, rect, mouseOver);
         }
 
         private bool PrepareRender()
@@ -179,12 +179,12 @@ namespace SylaNor.Maps.Scene
             {
                 // A freshly built array replaces the current one only here, on the render path, so
                 // the old array is disposed and the swap happens where GL calls run.
-                _shader = ShaderCache.GetShader(_mapControl.UniqueId, _newVA.IShaderType);
+                _shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
                 _vertexArray?.Dispose();
                 _vertexArray = _newVA;
                 // The new array is rendered once with its shader as part of the swap, before the
                 // uniforms for this frame are set.
-                _vertexArray.Render(_shader);
+                _vertexArray.y1PB(_shader);
                 _newVA = null;
                 return true;
             }
@@ -192,7 +192,7 @@ namespace SylaNor.Maps.Scene
             if (_vertexArray == null)
                 return false;
 
-            _shader = ShaderCache.GetShader(_mapControl.UniqueId, _vertexArray.IShaderType);
+            _shader = ShaderCache.Get(_mapControl.UniqueId, _vertexArray.IShaderType);
 
             return true;
         }
@@ -216,7 +216,7 @@ namespace SylaNor.Maps.Scene
             var tUniform_mapOffset = new Tuple<string, object>("mapOffset", 
                 _mapControl.WorldShape.Offset);
             var tUniform_zDepth = new Tuple<string, object>("zDepth", 0.5f);
-            _shader.Activate(shader_params, tUniform_mapOffset,tUniform_zDepth);
+            _shader.cGw(shader_params, tUniform_mapOffset,tUniform_zDepth);
 
             // Depth testing is off while the line and its arrows, dots and breaks draw, and turned
             // back on only at the end of this method; an early return before this point leaves it
@@ -231,7 +231,7 @@ namespace SylaNor.Maps.Scene
                 // A zero or negative width skips the draw call entirely.
                 if (lineWidth > 0)
                 {
-                    _shader.SetUniform("lineWidth", lineWidth);
+                    _shader.RG2("lineWidth", lineWidth);
                     _vertexArray.Render();
                 }
             }
@@ -239,12 +239,12 @@ namespace SylaNor.Maps.Scene
             {
                 if (_isDashed)
                 {
-                    VboGeometries.Polylines.lMg(_shader, _vertexArray, _style, thickness,
+                    OTK.VboGeometries.Polylines.lMg(_shader, _vertexArray, _style, thickness,
                         _mapControl.ViewportSize);
                 }
                 else
                 {
-                    VboGeometries.Polylines.kMn(_shader, _vertexArray, _style, thickness, 4f);
+                    OTK.VboGeometries.Polylines.kMn(_shader, _vertexArray, _style, thickness, 4f);
                 }
             }
 
@@ -262,7 +262,7 @@ namespace SylaNor.Maps.Scene
             _dotsRenderer?.Dispose();
             _breaksRenderer?.Dispose();
             if (_vertexArray != null)
-                _mapControl.ScheduleDispose(_vertexArray);
+                _mapControl.c1PD(_vertexArray);
         }
 
         public bool GetRandomPixel(Vector3 global, Coordinate randomCoord, ref List<object> experiences)

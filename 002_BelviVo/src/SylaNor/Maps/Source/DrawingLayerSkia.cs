@@ -6,7 +6,6 @@ using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Maps;
 using LanraVia.Qmv;
-using static SylaNor.Maps.Layer;
 using SylaNor.Maps.Scene;
 using static System.Console;
 using LanraVia;
@@ -136,14 +135,14 @@ namespace SylaNor.Maps.Source
 			GraphicsRendererImg32OpenCv graphics;
 			// The tile's north-west and south-east corners give the image origin and extent in the
 			// same projected units as the entity coordinates.
-			ToWebMercator22(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
+			u19Y(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
 			float right;
 			float bottom;
-			ToWebMercator22(new Coordinate(webtile.South, webtile.East), out right, out bottom);
+			u19Y(new Coordinate(webtile.South, webtile.East), out right, out bottom);
 
 			var skiarenderer = new SkiaRenderer((double)offsetx, (double)offsety, (double)(right - offsetx), (double)(bottom - offsety), width, height);
 			var settings = new VecmapSettings();
-			skiarenderer.Prepare(_tile.Level, settings);
+			skiarenderer.Setup(_tile.Level, settings);
 
 			foreach (DrawingEntity index in (MarkEx as DrawingEx).DREs)
 			{
@@ -152,8 +151,8 @@ namespace SylaNor.Maps.Source
 				index.GetStyles(out mainstyle, out auxstyle);
 				float[] lats;
 				float[] longs;
-				SegmentToWebMercator22(index.Segment, out lats, out longs);
-				skiarenderer.DrawEntity(1, lats, longs, mainstyle, auxstyle, index.EntityType);
+				ConvToXY(index.Segment, out lats, out longs);
+				skiarenderer.AddDrawing(1, lats, longs, mainstyle, auxstyle, index.EntityType);
 			}
 			graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);
 			graphics.NeedBackground = MapSourceExtensions.IsClipping(this);

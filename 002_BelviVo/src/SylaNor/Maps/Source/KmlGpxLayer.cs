@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source
           }
         }
       }
-      else if (MapSourceExtensions.IsSameMapSource(this, parameter))
+      else if (MapSourceExtensions.IsHit(this, parameter))
       {
         hits.Add(MarkEx);
       }
@@ -160,7 +160,7 @@ namespace SylaNor.Maps.Source
     }
     void UpdateRenderers()
     {
-      _renderer.Clear();
+      _renderer.Iyi();
 
       // Collects the combined extent of all tracks, routes and waypoints.
       LocationArea start = new LocationArea();
@@ -169,7 +169,7 @@ namespace SylaNor.Maps.Source
       {
         start.Join(track.BoundingBox);
         if (track.Mark.RenderInnerColor())
-          _renderer.Add((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
+          _renderer.Oy0((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
       }
 
       foreach (RouteEx item in _routes)
@@ -179,18 +179,18 @@ namespace SylaNor.Maps.Source
         if (xrouteEx.Mark.RenderInnerColor())
         {
           SingleStyle singleStyle = (SingleStyle)xrouteEx.Mark.ToInnerLineStyle(1f);
-          _renderer.Add(xrouteEx.Track, singleStyle, 1f, 0L);
+          _renderer.Oy0(xrouteEx.Track, singleStyle, 1f, 0L);
         }
         // Called once per route, so each call replaces the previous points and the call after the
         // loop leaves only the waypoints.
-        _iconRenderer.SetPoints(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
+        _iconRenderer.SZC(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
       }
 
       foreach (IMarkEx wp in _wps)
         start.Join(wp.BoundingBox);
 
-      _iconRenderer.SetPoints(_wps.ToArray());
-      _renderer.Fertig();
+      _iconRenderer.SZC(_wps.ToArray());
+      _renderer.XyA();
 
     }
   }

@@ -95,11 +95,11 @@ namespace SylaNor.Maps.Source
 				Tuple.Create<string, object>("modelview_matrix",	modelview)
 			};
 
-			_shader.AddUniforms(u);
+			_shader.cGw(u);
 
 			// The mesh covers the unit square with _segments subdivisions; it is built once here,
 			// so a new density only takes effect through SetBounds restarting the loop.
-			_vertexBuffer = TileMesh.DefineForVertices(new LocationArea(1d, 0d, 0d, 1d), _segments, new Simple());
+			_vertexBuffer = TileMesh.CreateFlatMesh(new LocationArea(1d, 0d, 0d, 1d), _segments, new Simple());
 
 			_vertexArray = new VertexArray<TextureVertex>(_vertexBuffer
 				, new []{
@@ -165,8 +165,8 @@ namespace SylaNor.Maps.Source
 			// Each job brings its own moved grid points, so the uv coordinates are loaded again
 			// before every draw.
 			_vertexBuffer.SetCoordinates(_job.Uv);		//	re-specify, since _job changes
-			_vertexArray.UseShader(_shader);
-			HelperOGL.Supress();
+			_vertexArray.y1PB(_shader);
+			HelperOGL.GetError();
 
 			var tex = _job.Bmp1.u6i(true, false);
 			GL.BindTexture(TextureTarget.Texture2D, tex);

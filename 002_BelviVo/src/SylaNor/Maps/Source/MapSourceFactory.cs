@@ -96,7 +96,7 @@ namespace SylaNor.Maps.Source
                 case ".tiff":
                     // Raster formats first build the map item from the calibration data, then the
                     // reader adds size and tile info to it.
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     var rd = new TiffMapReader(mapfile);
                     try
                     {
@@ -116,13 +116,13 @@ namespace SylaNor.Maps.Source
                 case ".png":
                 case ".jpg":
                 case ".bmp":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new StandardRasterMapReader(mapfile, 0).FillTileInfo(newmap);
                     newmap.Layer = 10;
                     break;
 
                 case ".ecw":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new EcwMapReader(mapfile).DecodeECWHeader(newmap);
                     newmap.Layer = 10;
                     break;
@@ -146,7 +146,7 @@ namespace SylaNor.Maps.Source
                     break;
 
                 case ".qbr":
-                    newmap = CalConverter.GetMapFromCalFile(mapfile);
+                    newmap = CalConverter.Convert(mapfile);
                     new QbrMapReader().ReadHeader(mapfile, newmap);
                     newmap.Layer = 10;
                     break;
@@ -154,8 +154,8 @@ namespace SylaNor.Maps.Source
                 // Unknown extensions are probed by content, sqlite first and then elevation data;
                 // if neither matches an exception names the extension.
                 default:
-                    if (SqliteMapManager.IsSqliteMap(mapfile))
-                        newmap = SqliteMapManager.ConvertToQmz(mapfile, reportprogress);
+                    if (SqliteMapManager.IsSqliteDb(mapfile))
+                        newmap = SqliteMapManager.GetMapInfo(mapfile, reportprogress);
                     else if (DemTools.IsDem(mapfile))
                         newmap = DemManager.DemMap(mapfile, reportprogress);
 
@@ -263,13 +263,13 @@ namespace SylaNor.Maps.Source
         /// Order matters: online poi layers and http urls are handled before any local file check,
         /// because their urls are not paths.
         /// </summary>
-        public static MapSourceBase CreateMapSource(IMarkEx m, IMapControlQvxMap ctrl)
+        public static Wj.FbB CreateMapSource(IMarkEx m, IMapControlQvx1 ctrl)
         {
             var map = (MapItem)((MapEx)m).Mark;
 
             try
             {
-                MapSourceBase newmapsource = null;
+                Wj.FbB newmapsource = null;
 
                 var reportprogress = ctrl.ReportProgress;
 
@@ -368,7 +368,7 @@ namespace SylaNor.Maps.Source
                             // otherwise the new child joins the reader already on the control.
                             if (qmvreader != null && map.Layer == 0)
                             {
-                                ctrl.RemoveLayers(new[] { qmvreader });
+                                ctrl.R1PN(new[] { qmvreader });
                                 qmvreader = null;
                             }
 
@@ -391,8 +391,8 @@ namespace SylaNor.Maps.Source
                             return newmapsource;
                         }
                     default:
-                        if (SqliteMapManager.IsSqliteMap(url))
-                            newmapsource = SqliteMapManager.CreateReader(map);
+                        if (SqliteMapManager.IsSqliteDb(url))
+                            newmapsource = SqliteMapManager.GetTilefromMap(map);
                         else if (DemTools.IsDem(url))
                             newmapsource = new DemShadingLayer();
 

@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Source
             base.Init(locale, map, reportProgress);
 
             _poisRenderer = new MapmarksRendererWorld(_mapControl, locale.Mark.Name);
-            RenderObjectTools.RemoveAdd(RenderObjectsWorld, _poisRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer);
 
             _mapItem = (MapItem)locale.Mark;
             _vmapSettings = (VecmapSettings)_mapItem.Vecmapsettings;
@@ -69,7 +69,7 @@ namespace SylaNor.Maps.Source
 
             _renderThemeEx = RenderThemeFactory.GetFromMapItem(_mapItem);
 
-            InitProjection();
+            InitializeTileSource();
             ProjectionMap.Id = ToString();
         }
 
@@ -86,7 +86,7 @@ namespace SylaNor.Maps.Source
             {
                 _tileCache.Clear();
                 _poiCache.Clear();
-                _poisRenderer.Clear();
+                _poisRenderer.wyQ();
 
                 RenderThemeEx render = _renderThemeEx;
 
@@ -131,7 +131,7 @@ namespace SylaNor.Maps.Source
         void ClearCache()
         {
             _poiCache.Clear();
-            _poisRenderer.Clear();
+            _poisRenderer.wyQ();
         }
 
         void ClearTileCache()
@@ -215,7 +215,7 @@ namespace SylaNor.Maps.Source
                 return;
             }
 
-            _scene.Add(draworder, tile.Left, tile.Top, tile.Bottom, tile.Right, tile.Image, false);
+            _scene.AddImage(draworder, tile.Left, tile.Top, tile.Bottom, tile.Right, tile.Image, false);
         }
 
         MfImageTile ExtractNextTile(WebTile smalltile, int invLevel, int w, int h, CancellationToken cancellationtoken)
@@ -223,8 +223,8 @@ namespace SylaNor.Maps.Source
             // The bounds must be recalculated before North, West, South and East are read for the
             // mercator corners.
             smalltile.RecalcBounds();
-            ToMercator(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
-            ToMercator(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
+            u19Y(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
+            u19Y(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
 
             // use new tile object
             SkiaRenderer tilerenderer = new SkiaRenderer(left, top, right - left, bottom - top, w, h);
@@ -252,7 +252,7 @@ namespace SylaNor.Maps.Source
 
             GraphicsRendererImg32OpenCv wayImage = new GraphicsRendererImg32OpenCv(w, h, 8, true);
             // The finished image is 8-bit and holds all ways collected above.
-            tilerenderer.RenderTo(wayImage, CancellationToken.None); // std. not passing cancelled
+            tilerenderer.RenderAsync(wayImage, CancellationToken.None); // std. not passing cancelled
 
             MfImageTile tile = new MfImageTile();
             tile.Left = left; tile.Top = top; tile.Right = right; tile.Bottom = bottom;
@@ -334,7 +334,7 @@ namespace SylaNor.Maps.Source
             }
 
             float[] xs, ys;
-            ToXYArray(latlons, out xs, out ys);
+            ToXY(latlons, out xs, out ys);
 
             foreach (SingleStyle dataStyle in style.Styles)
             {
@@ -360,20 +360,20 @@ namespace SylaNor.Maps.Source
                         offset = (mapsforgeWay.Layer - 5) * 50;
                     }
                     // The +1 puts a line above an area that has the same draworder.
-                    sideDataSave.Add(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.E19l(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsArea)
                 {
                     // Outlines go one step above filled areas with the same draworder, so the
                     // outline is never covered by the fill.
                     int offset = !dataStyle.IsFilledArea ? 1 : 0;
-                    sideDataSave.Add(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.E19l(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsPolylineText)
                 {
                     string labeltext = mapsforgeWay.Tags.FirstOrDefault(t => t.Key == dataStyle.K)?.Value;
                     if (string.IsNullOrEmpty(labeltext)) continue;
-                    sideDataSave.Add(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
+                    sideDataSave.E19l(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
                 }
                 else if (dataStyle.IsLabel)
                 {
@@ -382,8 +382,8 @@ namespace SylaNor.Maps.Source
                     // A label needs a key. A style with an empty K never yields a label.
                     if (dataStyle.K == "") continue;
                     Coordinate ci = latlons.LabelPoint(style.HasAreas);
-                    ToMercator(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
-                    sideDataSave.Add(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
+                    u19Y(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
+                    sideDataSave.E19l(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
                 }
             }
         }

@@ -100,7 +100,7 @@ namespace SylaNor.Maps.Source
 		}
 
 
-		public void GetMapData()
+		public void Init()
 		{
 			var metas = Connection.Query<metadata>("select * from metadata");
 			MapInfo = new MapItem
@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source
 			PoiManager.Create(MapInfo, null, null);
 		}
 
-		public bool CheckTables(List<TableItem> tables)
+		public bool IsType(List<TableItem> tables)
 		{
 			// All three tables must exist; a missing table rejects the database.
 			return tables.FirstOrDefault(t => t.name == "poi_data") != null &&
@@ -125,7 +125,7 @@ namespace SylaNor.Maps.Source
 		public override void Init(IMarkEx loc, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress)
 		{
 			_poisRenderer = new MapmarksRendererWorld(mapcontrol, loc.Mark.Name);
-			RenderObjectTools.Add(RenderObjectsWorld, _poisRenderer);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer);
 
 			_mapItem = (MapItem)loc.Mark;
 			_mapex = loc as MapEx;
@@ -143,7 +143,7 @@ namespace SylaNor.Maps.Source
 			// The renderer, theme, cache and poi source are set up before the base Init runs.
 			base.Init(loc, mapcontrol, progress);
 
-			YpF();
+			InitializeTileSource();
 		}
 
 		public override void y1PB(IMarkEx a, WhatsChanging whatsChanged)
@@ -190,7 +190,7 @@ namespace SylaNor.Maps.Source
 			// that is no longer drawn.
 			RenderStatistic = "";
 			_cache.Clear();
-			_poisRenderer.Clear();
+			_poisRenderer.wyQ();
 		}
 
 		protected override void Transformation2Bitmap()
@@ -201,7 +201,7 @@ namespace SylaNor.Maps.Source
 
 		public override async Task d1PG(object parameter, List<IMarkEx> hits)
 		{
-			_poisRenderer.Pick(parameter, hits);
+			_poisRenderer.oZu(parameter, hits);
 		}
 
 		
@@ -245,8 +245,8 @@ namespace SylaNor.Maps.Source
 				// visible category, after that category's points are drawn.
 				if (graphics.IsPrinting)
 				{
-					_scene.AddDrawingInstruction(_tile.Level, _vmapSettings);
-					_poisRenderer.PrepareRenderpart(_scene, _tile, graphics.ExportParameter);
+					_scene.Setup(_tile.Level, _vmapSettings);
+					_poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
 				}
 			}
 		}

@@ -20,7 +20,7 @@ namespace SylaNor.Maps.Source
     /// <summary>
     /// Represents a base class for a map source using mercator tiles.
     /// </summary>
-    public class MercatorTileMapSource :RasterMapSource
+    public partial class MercatorTileMapSource :RasterMapSource
     {
         private ITileLoader _tileLoader;
         private List<LocationArea> _globe;
@@ -130,9 +130,9 @@ namespace SylaNor.Maps.Source
                     var areatile = new LocationArea(tile.North, tile.West, tile.South, tile.East);
                     areatile.Unit = eUnits.pixel;
                     Coordinate latlng_nw =
-                        (Coordinate) _mainLayer.ToLatLng(areatile.Northwest);
+                        (Coordinate) _mainLayer.t19o(areatile.Northwest);
                     Coordinate latlng_se =
-                        (Coordinate) _mainLayer.ToLatLng(areatile.Southeast);
+                        (Coordinate) _mainLayer.t19o(areatile.Southeast);
 
                     tileMercator = new LocationArea(latlng_nw.Latitude, latlng_nw.Longitude, latlng_se.Latitude,
                         latlng_se.Longitude);
@@ -188,12 +188,12 @@ namespace SylaNor.Maps.Source
                         if (data != null)
                             boxBitmap = new DrawableBitmap(data);
                         else
-                            boxBitmap = EmptyBitmap.CreateTile(tileblocks[0].X, tileblocks[0].Y, tile.Level);
+                            boxBitmap = EmptyBitmap.Upd(tileblocks[0].X, tileblocks[0].Y, tile.Level);
 
                         bitmap.Draw(boxBitmap, (RectangleF) destRect);
                     }
 
-                    DrawProjected(tile, graphics, rect, bitmap);
+                    DrawImage(tile, graphics, rect, bitmap);
                 }
 
                 WebTiles.SetTileSize(256, 256);
@@ -207,10 +207,10 @@ namespace SylaNor.Maps.Source
                 if (data != null)
                     graphics.SetImageData(data);
                 else
-                    graphics.Image = EmptyBitmap.Create(OriginalTilePixelSize.Width);
+                    graphics.Image = EmptyBitmap.Pps(OriginalTilePixelSize.Width);
             }
 
-            DebugInfoLayer.Draw(OriginalTilePixelSize.Width, _tileLoader.LastTileInfo,
+            DebugInfoLayer.RenderEqualizer(OriginalTilePixelSize.Width, _tileLoader.LastTileInfo,
                 graphics.Image);
             return true;
         }

@@ -261,14 +261,14 @@ namespace SylaNor.Maps.Source
             }
 
             if (_needReproject)
-                UxD(tile, graphics, (RectangleF)_sourceRect, target);
+                DrawImage(tile, graphics, (RectangleF)_sourceRect, target);
 
             var strdebug = string.Concat(new[]
             {
                 _sourceRect.Left.ToString(), ",", _sourceRect.Top.ToString(), ", ", tilelevel.ToString(), ", ",
                 _sourceRect.Width.ToString(), ", ", extra.ToString()
             });
-            DebugInfoLayer.nxP(OriginalTilePixelSize.Width, strdebug, graphics.Image);
+            DebugInfoLayer.RenderEqualizer(OriginalTilePixelSize.Width, strdebug, graphics.Image);
 
             return true;
         }

@@ -15,7 +15,7 @@ using SylaNor.Maps.World;
 
 namespace SylaNor.Maps.Source
 {
-    public class QmvPoisLayer : PoisLayer
+    public partial class QmvPoisLayer : PoisLayer
     {
         private VectorMap _vecMap;
 
@@ -24,7 +24,7 @@ namespace SylaNor.Maps.Source
             _vecMap = vm;
             _mapControl = mapControl;
             _poisRenderer = new MapmarksRendererWorld(mapControl, me.Mark.Name);
-            World.RenderObjectTools.AddRenderObject(RenderObjectsWorld, _poisRenderer); //initial map marks
+            World.RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _poisRenderer); //initial map marks
 
             MarkEx = me;
 
@@ -133,7 +133,7 @@ namespace SylaNor.Maps.Source
                     var html = _vecMap.IsT4A() ? _vecMap.MakeInfoT4A(poi.Info, idmap) :
                         new TagsList(poi.Info).ToInfo(idmap);
 
-                    _poisRenderer.AddPoiWithStyle(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,
+                    _poisRenderer.FZe(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,
                         _vmapSettings.IconFactor, _vmapSettings.FontFactor, html, cat.Key, visibilityOnMap: false, id: poi.Id);
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -101,7 +102,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // dirty.
         RenderObjectsWorld = _allQmv.Select(x => x.RenderObject).ToList();
         NeedReproject(true);
-        _mapControl.SetRenderLoopFlag(eRenderLoopFlags.MeshDirty);
+        _mapControl.v1PJ(eRenderLoopFlags.MeshDirty);
     }
 
     public async override Task d1PG(object parameter, List<IMarkEx> hits)
@@ -242,14 +243,14 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     private void RenderImageTileFromCache(QmvImageTile image)
     {
         // Cached images always go to draw order 1 and fill the whole tile.
-        _scene.Add(1, 0, 0, image.Image.q6L(), image.Image.Width, image.Image, true);
+        _scene.AddImage(1, 0, 0, image.Image.Height, image.Image.Width, image.Image, true);
     }
 
     private async Task<QmvImageTile> GetImageTileFromWeb(LocationArea webtile, int width, int height,
         CancellationToken cancellationtoken)
     {
-        ToWorld(new Coordinate(webtile.North, webtile.West), out var upperx, out var uppery);
-        ToWorld(new Coordinate(webtile.South, webtile.East), out var lowerx, out var lowery);
+        u19Y(new Coordinate(webtile.North, webtile.West), out var upperx, out var uppery);
+        u19Y(new Coordinate(webtile.South, webtile.East), out var lowerx, out var lowery);
 
         var renderer = new SkiaRenderer(upperx, uppery, lowerx - upperx, lowery - uppery, width, height);
         foreach (var qmv in _allQmv)
@@ -273,7 +274,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             }
 
             var vecmapSettings = qmv.VecmapSettings;
-            renderer.SetLevel(_tile.Level, vecmapSettings);
+            renderer.Setup(_tile.Level, vecmapSettings);
             var zoom = _currentZoom + vecmapSettings.ZoomOffset;
             // The negated comparison also catches NaN, so any zoom below 1 or not a number becomes
             // 1 before it is used for tile and line queries.
@@ -308,7 +309,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // without cancellation, the image is always completed and can be cached.
         var graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);
         graphics.NeedBackground = this.IsBaseLayer();
-        await renderer.Render(graphics, CancellationToken.None);
+        await renderer.RenderAsync(graphics, CancellationToken.None);
         var result = new QmvImageTile { Left = upperx, Top = uppery, Right = lowerx, Bottom = lowery, Image = graphics.Image };
         return result;
     }
@@ -325,10 +326,10 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             if (!single.IsTile) continue;
             // Tile corners are projected through the main layer, not through ToWorld of this
             // source.
-            _mainLayer.ToWorld(new Coordinate(tile.Top, tile.Left), out var left, out var top);
-            _mainLayer.ToWorld(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
+            _mainLayer.u19Y(new Coordinate(tile.Top, tile.Left), out var left, out var top);
+            _mainLayer.u19Y(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
             var image = new Img32((byte[])tile.Bitmap, tile.OverzoomRect);
-            scene.Add(single.Draworder, left, top, bottom, right, image, false);
+            scene.AddImage(single.Draworder, left, top, bottom, right, image, false);
         }
     }
 
@@ -371,7 +372,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         }
         if (!visible) return;
 
-        ProjectLatLons(line.LatLons, out var points, out var extents);
+        ToXY(line.LatLons, out var points, out var extents);
         foreach (var single in style.Styles)
         {
             if (!HelperX.IsBetween(zoom, single.MinZoom, single.MaxZoom)) continue;
@@ -393,7 +394,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             if (single.IsLine)
             {
                 if (!renderRoads) continue;
-                scene.Add(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.E19l(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsArea)
             {
@@ -401,7 +402,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
                 // Outline-only areas go one draw order above filled areas of the same style, so
                 // outlines draw over the fills.
                 var offset = !single.IsFilledArea ? 1 : 0;
-                scene.Add(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.E19l(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsPoi)
             {
@@ -411,7 +412,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             {
                 var label = QmvHelper.GetLabelK(line, single.K);
                 if (string.IsNullOrEmpty(label)) continue;
-                scene.Add(single.Draworder, points, extents, single, label, null, false);
+                scene.E19l(single.Draworder, points, extents, single, label, null, false);
             }
         }
     }

@@ -39,14 +39,14 @@ namespace SylaNor.Maps.Source {
             // Mark Rendering
             _routex = MarkEx as RouteEx;
             _lineRenderer       = new PolylineRenderer(_mapControl);
-            _lineRenderer.Init(MarkEx,  WhatsChanging.Rendering);
+            _lineRenderer.y1PB(MarkEx,  WhatsChanging.Rendering);
 
             // Render Track
-            RenderObjectTools.AddRenderObject(RenderObjectsWorld, _lineRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _lineRenderer);
 
             // Render MRPs
             _rwpRenderer        = new MapmarksRendererWorld(_mapControl, (mark.Mark.Name) + Wj.SJ0.Q903(22864));
-            RenderObjectTools.AddRenderObject(RenderObjectsWorld, _rwpRenderer);
+            RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _rwpRenderer);
 
             RenderWaypoints();
 
@@ -67,7 +67,7 @@ namespace SylaNor.Maps.Source {
                 if(!bb.IsIntersecting(Boundingbox))
                     return;
                 var wpHits = new List<IMarkEx>();
-                if(_rwpRenderer.OnMouseHit(parameter, wpHits)) {
+                if(_rwpRenderer.oZu(parameter, wpHits)) {
                     // Only relevant waypoints count, and PointIdx is the index among the stations,
                     // so markers that are not stations never shift the numbering.
                     var wp = wpHits.Find(r=> (r.Mark as RouteWaypoint)?.IsRelevant == true);
@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source {
         }
 
         public override bool Visible {
-            get => !RenderObjectTools.IsHidden(RenderObjectsWorld);
+            get => !RenderObjectTools.GetHidden(RenderObjectsWorld);
             set {
                 RenderObjectTools.SetHidden(RenderObjectsWorld, !value);
             }
@@ -137,10 +137,10 @@ namespace SylaNor.Maps.Source {
                     var idx = RenderObjectsWorld.IndexOf(_lineRenderer);
                     RenderObjectsWorld.Insert(idx, _lineRendererAlternatives);
                 }
-                _lineRendererAlternatives.Init(_routex.TrackAlternatives, WhatsChanging.Rendering);
+                _lineRendererAlternatives.y1PB(_routex.TrackAlternatives, WhatsChanging.Rendering);
             } else {
                 if(_lineRendererAlternatives != null) {
-                    RenderObjectTools.RemoveRenderObject(RenderObjectsWorld, _lineRendererAlternatives);
+                    RenderObjectTools.RemoveDisposableList(RenderObjectsWorld, _lineRendererAlternatives);
                     _lineRendererAlternatives = null;
                 }
             }
@@ -153,20 +153,20 @@ namespace SylaNor.Maps.Source {
                 return;
             await base.N1iV(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
-            Printing.Print(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
-            _rwpRenderer.ExportBitmap(_scene, _tile, graphics.ExportParameter);
+            Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
+            _rwpRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
         }
 
         void RenderWaypoints() {
-            _rwpRenderer.Invalidate();
+            _rwpRenderer.dyF();
             // When the mark flag suppresses labels, the waypoint renderer is left invalidated and
             // empty, so no markers are drawn.
             if(!HelperX.IsFlagNotSet(((IMark)_routex.Mark).Flags, (int) eFlags.DontRenderMarkLabel))
                 return;
-            _rwpRenderer.RenderNrLabel(_routex);
+            _rwpRenderer.KZN(_routex);
             foreach(var rwp in _routex.RWPs) {
                 if(rwp.IsRelevant)
-                    _rwpRenderer.AddMark(new RouteWaypointEx(rwp, _routex), false, false);
+                    _rwpRenderer.uZE(new RouteWaypointEx(rwp, _routex), false, false);
             }
         }
 

@@ -8,10 +8,11 @@ using LanraVia.Geo;
 using LanraVia.Qmv;
 using LanraVia.Tiles;
 using SylaNor.Maps.World;
+using Wj;
 
 namespace SylaNor.Maps.Source
 {
-    public partial class VectorMapSource : IMapSource, IDisposable
+    public partial class VectorMapSource : FbB, IDisposable
     {
         /// <summary>
         /// Set by Init; _mainLayer and the tile preparer read the basemap through it, so rendering
@@ -81,7 +82,7 @@ namespace SylaNor.Maps.Source
         /// The getter returns the inverse of what HasAllRenderObjectsVisible reports and the setter
         /// passes the inverse value on; both negations must change together.
         /// </summary>
-        public virtual bool Visible { get => !RenderObjectTools.HasAllRenderObjectsVisible(RenderObjectsWorld); set => RenderObjectTools.SetVisibilityOfRenderObjects(RenderObjectsWorld, !value); }
+        public virtual bool Visible { get => !RenderObjectTools.GetHidden(RenderObjectsWorld); set => RenderObjectTools.SetHidden(RenderObjectsWorld, !value); }
         public virtual int DrawOrder { get; set; }
         public virtual int MinLevel { get; internal set; } = 3;
         public virtual int MaxLevel { get; internal set; } = 18;
@@ -98,7 +99,7 @@ namespace SylaNor.Maps.Source
         /// Resolved on each access, so a basemap swap takes effect without reinitializing this
         /// source.
         /// </summary>
-        protected IMapSource _mainLayer => _mapControl.Layer.Basemap;
+        protected FbB _mainLayer => _mapControl.Layer.Basemap;
 
         public VectorMapSource()
         {
@@ -148,7 +149,7 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        public virtual void IsBusy(out bool busy)
+        public virtual void z19I(out bool busy)
         {
             busy = false;
         }
@@ -199,7 +200,7 @@ namespace SylaNor.Maps.Source
         {
             TilePreparer.Dispose();
             RenderObjectScreen?.Dispose();
-            RenderObjectTools.DisposeAll(RenderObjectsWorld);
+            RenderObjectTools.DisposeList(RenderObjectsWorld);
             Disposed?.Invoke(this, null);
         }
     }

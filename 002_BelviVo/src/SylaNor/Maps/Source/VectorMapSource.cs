@@ -49,12 +49,12 @@ namespace SylaNor.Maps.Source
          // The renderer is created and registered before base.Init, because this method's own
          // OnMarkExChanged call below dereferences _renderer.
          this._renderer = new WaysRenderer(mapControl);
-         RenderObjectTools.AddRenderObject(this.RenderObjectsWorld, this._renderer);
+         RenderObjectTools.AddIfNotExists(this.RenderObjectsWorld, this._renderer);
 
          base.Init(mE, mapControl, ReportProgress);
          // Forces a full build of the graphics from the current drawing so the layer is populated
          // right after initialisation.
-         this.OnMarkExChanged(this.MarkEx, WhatsChanging.Everything);
+         this.y1PB(this.MarkEx, WhatsChanging.Everything);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
@@ -71,25 +71,25 @@ namespace SylaNor.Maps.Source
          // UpdateVbos here.
          if (whatsChanging == WhatsChanging.Everything)
          {
-            this._renderer.Clear();
+            this._renderer.Iyi();
             foreach (var drawingEntity in drawingEx.DREs)
             {
-               this._renderer.SetOrUpdateDrawingEntity(drawingEntity, 1f, 0);
+               this._renderer.iy6(drawingEntity, 1f, 0);
             }
-            this._renderer.UpdateVbos();
+            this._renderer.XyA();
          }
          else if (whatsChanging == WhatsChanging.Additively)
          {
             foreach (var drawingEntity in drawingEx.DREs)
             {
-               this._renderer.UpdateDrawingEntity(drawingEntity, 1f, 0);
+               this._renderer.jys(drawingEntity, 1f, 0);
             }
          }
          base.y1PB(mE, whatsChanging);
 
          // Redraw is requested on every change, including kinds handled by neither branch above,
          // so visibility changes still show.
-         this._mapControl.RequestRedraw(eRenderLoopFlags.Render);
+         this._mapControl.v1PJ(eRenderLoopFlags.Render);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
@@ -98,7 +98,7 @@ namespace SylaNor.Maps.Source
          if (parameter is LanraVia.Geo.LocationArea)
          {
             // Any previous selection is cleared before a new pick is tested.
-            this._renderer.UpdateDisplayState(null, LanraVia.Db.WhatsChanging.Update);
+            this._renderer.y1PB(null, LanraVia.Db.WhatsChanging.Update);
 
             var p = parameter as LanraVia.Geo.LocationArea;
             // The drawing's overall bounds are tested first so a pick outside them skips the
@@ -115,7 +115,7 @@ namespace SylaNor.Maps.Source
                      // wide, points and segments within 10 units count.
                      if (drawingEntity.Segment.HitPoint(p.Center, p.Width / 5.0) >= 0)
                      {
-                        this._renderer.UpdateDisplayState(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                         // A point hit selects that entity and ends the pick at once, so at most
                         // one point hit is reported.
@@ -127,7 +127,7 @@ namespace SylaNor.Maps.Source
                      int idx = drawingEntity.Segment.HitLine(p.Center, p.Width / 5.0, true);
                      if (idx >= 0)
                      {
-                        this._renderer.UpdateDisplayState(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
                         this.MarkEx.MouseHit = new LanraVia.Maps.MouseHit { LineIdx = idx };
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                      }
@@ -135,7 +135,7 @@ namespace SylaNor.Maps.Source
                }
             }
          }
-         else if (MapSourceExtensions.ShowPickResult(this, parameter))
+         else if (MapSourceExtensions.IsHit(this, parameter))
          {
             hits.Add(this.MarkEx);
          }

@@ -18,7 +18,7 @@ namespace SylaNor.Maps.Source
 
         public LanraVia.Db.MapItem Import(string mapfile)
         {
-            MapItem map = new LoopActionVmi().VmiFile2MapItem(mapfile);
+            MapItem map = new LoopActionVmi().Find(mapfile);
             return map;
         }
 
@@ -70,7 +70,7 @@ namespace SylaNor.Maps.Source
                 return false;
 
             if (_needReproject)
-                Reproject(tile, graphics, _sourceRect, image);
+                DrawImage(tile, graphics, _sourceRect, image);
             else
                 graphics.Image.Draw(image);
 

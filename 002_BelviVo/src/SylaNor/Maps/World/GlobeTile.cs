@@ -23,7 +23,7 @@ namespace SylaNor.Maps.World
         [SuppressMessage("ReSharper", "InconsistentNaming")]
         internal LocationArea _area;
         private bool _dontNeedAnymore;
-        private Dictionary<Layer,IGraphicsRendererImg32> _graphicsCache;
+        private Dictionary<Wj.FbB,IGraphicsRendererImg32> _graphicsCache;
         private Img32.Image _image;
         private Img32.Image _cachedImage;
         private List<Img32.Image> _cachedImages;
@@ -229,7 +229,7 @@ namespace SylaNor.Maps.World
                     // replacement is uploaded.
                     _textureIdOld = _textureId;
                     _textureId = 0;
-                    _mapControlQvx1.DoRender(eRenderLoopFlags.Render);
+                    _mapControlQvx1.v1PJ(eRenderLoopFlags.Render);
                 }
             });
         }
@@ -267,14 +267,14 @@ namespace SylaNor.Maps.World
             return graphicrender;
         }
 
-        private List<Layer> GetLayers(bool onlymainmap)
+        private List<Wj.FbB> GetLayers(bool onlymainmap)
         {
             if (onlymainmap)
             {
-                return new List<Layer>() {_mapControlQvx1.Layer.Basemap};  
+                return new List<Wj.FbB>() {_mapControlQvx1.Layer.Basemap};  
             }
 
-            List<Layer> graphicscache = new List<Layer>();
+            List<Wj.FbB> graphicscache = new List<Wj.FbB>();
 
             try
             {
@@ -354,7 +354,7 @@ namespace SylaNor.Maps.World
 
             var createmeshtask = Task.Run(() =>
             {
-                var mesh = TileMesh.yyp(_area, _segments, _mapControlQvx1, canceltoken);
+                var mesh = TileMesh.CreateShapeMesh(_area, _segments, _mapControlQvx1, canceltoken);
                 return mesh;
             }, canceltoken);
 
@@ -375,7 +375,7 @@ namespace SylaNor.Maps.World
                         // UpdateVertexArray; a null mesh leaves the previous buffer in place.
                         _hasNewVertexBuffer = true;
                         _vertexBuffer = task.Result;
-                        _mapControlQvx1.DoRender(eRenderLoopFlags.TileMeshCreated);
+                        _mapControlQvx1.v1PJ(eRenderLoopFlags.TileMeshCreated);
                     }
                 }
             });

@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World {
 
             private void createLabelBitmap(SingleStyle style, string label) {
                 float fontsize = style.Size * mm.VmsFontfactor * QvxApp.Settings.Maps.RenderScaleFactor;
-                _labelBitmap = (ABitmap)SkiaRenderer.Q1m(label, fontsize, style);
+                _labelBitmap = (ABitmap)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
                 int width = _labelBitmap.Width;
                 int height = _labelBitmap.Height;
                 float offsety = 0f;
@@ -738,7 +738,7 @@ namespace SylaNor.Maps.World {
         }
 
         public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
-            target.c19x(pars);
+            target.SetExportFactors(pars);
             IBasemap m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
             var y = new float[1];
@@ -820,7 +820,7 @@ namespace SylaNor.Maps.World {
                     break;
 
                 case TextureType.IconMarkStyle:
-                    item.Id = TextureCache.oG8(item.mm.Markex.Mark as IMarkStyle, _mapControl.UniqueId, out Eto.Drawing.SizeF marksize);
+                    item.Id = TextureCache.GetImageForSvg(item.mm.Markex.Mark as IMarkStyle, _mapControl.UniqueId, out Eto.Drawing.SizeF marksize);
                     item.SizePixel = new SizeF(marksize.Width * factor, marksize.Height * factor);
                     break;
 
@@ -828,14 +828,14 @@ namespace SylaNor.Maps.World {
                     // SVG images are rasterised at the current pixel width and keep their computed
                     // size.
                     if (item.mm.Poistyle.ImageSrc.IsSvgFile()) {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, (int)item.SizePixel.Width, out Eto.Drawing.SizeF _);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, (int)item.SizePixel.Width, out Eto.Drawing.SizeF _);
                     }
                     else if (item.mm.Poistyle.Size != 0f) {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, (int)item.mm.Poistyle.Size, out Eto.Drawing.SizeF imagesize);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, (int)item.mm.Poistyle.Size, out Eto.Drawing.SizeF imagesize);
                         item.SizePixel = new SizeF(imagesize.Width, imagesize.Height);
                     }
                     else {
-                        item.Id = TextureCache.YGV(item.mm.Poistyle, _mapControl.UniqueId, 0, out Eto.Drawing.SizeF defaultsize);
+                        item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, 0, out Eto.Drawing.SizeF defaultsize);
                         item.SizePixel = new SizeF(defaultsize.Width * factor, defaultsize.Height * factor);
                     }
                     break;
@@ -857,7 +857,7 @@ namespace SylaNor.Maps.World {
             // Depth testing is off so markers always draw over the terrain; it is turned back on
             // at the end.
             GL.Disable(EnableCap.DepthTest);
-            _vertexArray.K19u();
+            _vertexArray.Bind();
 
             _updateVisibles();
 
@@ -883,7 +883,7 @@ namespace SylaNor.Maps.World {
                     var id = item.Flag == TextureType.IconMarkStyle
                                  ? (item.mm.Markex.Mark as IMarkPoint).Course - _mapControl.ViewDirection
                                  : item.Flag == TextureType.Label ? 90 + item.Angle - _mapControl.ViewDirection : 0;
-                    Matrix2 mat = HelperOGL.LGC(id, item.SizePixel);
+                    Matrix2 mat = HelperOGL.Rotate(id, item.SizePixel);
 
                     _shader.RG2(Wj.SJ0.Q903(19456), (object)mat);
                 }
@@ -910,7 +910,7 @@ namespace SylaNor.Maps.World {
             }
 
             // restore GL state
-            _vertexArray.d19t();
+            _vertexArray.UnBind();
             GL.BindTexture(TextureTarget.Texture2D, 0);
             GL.Enable(EnableCap.DepthTest);
         }

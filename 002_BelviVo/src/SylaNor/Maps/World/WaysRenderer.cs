@@ -75,7 +75,7 @@ namespace SylaNor.Maps.World
             if (l != null)
             {
                 var ms = (IMarkStyle)i;
-                l.col = ms.Color1.jMK().lMb();
+                l.col = HelperOGL.ToColor4(ms.Color1).ToVector4();
                 l.width = (ms.Size1.StyleSizeToLinePixel()) * factor;
                 // The draw order changes here without setting _needsort, so the sorted list is not
                 // rebuilt for this change alone.
@@ -85,18 +85,18 @@ namespace SylaNor.Maps.World
         }
         public void iy6(DrawingEntity i, float factor = 1, int draworder = 0)
         {
-            var va = VboGeometries.Polylines.BMG(i.SegmentFullGeometrie().AsSegments(), _mapControl.WorldShape);
+            var va = OTK.VboGeometries.Polylines.BMG(i.SegmentFullGeometrie().AsSegments(), _mapControl.WorldShape);
 
             var l = (IMarkStyle)i;
             var w = new Way
             {
-                col = l.Color1.jMK().lMb(),
+                col = HelperOGL.ToColor4(l.Color1).ToVector4(),
                 width = (l.Size1.StyleSizeToLinePixel()) * factor,
                 va = va,
                 draworder = draworder,
                 id = i.Id,
                 pointscount = (i.Segment as List<IMarkPoint>).Count,
-                outsideview = va.BoundingBox.fMi(_mapControl, _viewportRect),
+                outsideview = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect),
             };
             _ways.Add(w);
             _needsort = true;
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.World
             // with the same object get the same id.
             if (id == 0)
                 id = segments.GetHashCode();
-            var va = VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
+            var va = OTK.VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
 
             var w = new Way
             {
@@ -117,7 +117,7 @@ namespace SylaNor.Maps.World
                 draworder = style.Draworder,
                 id = id,
                 pointscount = (segments as List<Segment>).Count,
-                outsideview = va.BoundingBox.fMi(_mapControl, _viewportRect),
+                outsideview = va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect),
             };
             _ways.Add(w);
             _needsort = true;
@@ -146,7 +146,7 @@ namespace SylaNor.Maps.World
             {
                 var w = new Way
                 {
-                    col = styleandidx.Color.jMK().lMb(),
+                    col = HelperOGL.ToColor4(styleandidx.Color).ToVector4(),
                     width = (styleandidx.Size) * factor,
                     draworder = styleandidx.Draworder,
                     id = li.Id,
@@ -156,16 +156,16 @@ namespace SylaNor.Maps.World
                 if (styleandidx.Dashes != null)
                 {
                     if (vad == null)
-                        vad = VboGeometries.Polylines.gMx(li, _mapControl.WorldShape);
+                        vad = OTK.VboGeometries.Polylines.gMx(li, _mapControl.WorldShape);
                     w.va = vad;
                     w.dashes = styleandidx.Dashes;
                 } else
                 {
                     if (vaf == null)
-                        vaf = VboGeometries.Polylines.EM1(li, _mapControl.WorldShape);
+                        vaf = OTK.VboGeometries.Polylines.EM1(li, _mapControl.WorldShape);
                     w.va = vaf;
                 }
-                w.outsideview = w.va.BoundingBox.fMi(_mapControl, _viewportRect);
+                w.outsideview = w.va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect);
                 _ways.Add(w);
             }
             _needsort = true;
@@ -212,7 +212,7 @@ namespace SylaNor.Maps.World
                     var w = wenum.Current;
                     // Visibility is computed against the new viewport before that viewport is
                     // stored for ways added later.
-                    w.outsideview = w.va.BoundingBox.fMi(_mapControl, viewportRect);
+                    w.outsideview = w.va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, viewportRect);
 
                 }
             }
@@ -222,13 +222,13 @@ namespace SylaNor.Maps.World
         {
             if (_shader == null)
             {
-                _shader = ShaderCache.aGP(
+                _shader = ShaderCache.Get(
                     _mapControl.UniqueId,
                     typeof(Polyline));
             }
             if (_shaderDashed == null)
             {
-                _shaderDashed = ShaderCache.aGP(
+                _shaderDashed = ShaderCache.Get(
                     _mapControl.UniqueId,
                     typeof(Polyline.WithDash));
             }

@@ -51,9 +51,9 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.Prepare(_globe, _vpRect, false);
+                    overlay.G1P7(_globe, _vpRect, false);
 
-                RenderObjectTools.PrepareView(layer.RenderObjectsWorld, _globe, _vpRect, true);
+                RenderObjectTools.Initialize(layer.RenderObjectsWorld, _globe, _vpRect, true);
             }
         }
 
@@ -63,9 +63,9 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.Prepare(_globe, _vpRect, true);
+                    overlay.G1P7(_globe, _vpRect, true);
 
-                RenderObjectTools.PrepareData(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
+                RenderObjectTools.NotifyChange(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
             }
         }
 
@@ -100,7 +100,7 @@ namespace SylaNor.Maps.World
         {
             get
             {
-                return (float)WorldShape.ZoomlevelIndex(CameraProperty.Zoom, CurrentCameraPosition);
+                return (float)WorldShape.T1id(CameraProperty.Zoom, CurrentCameraPosition);
             }
             set
             {
@@ -120,7 +120,7 @@ namespace SylaNor.Maps.World
                     else if (value == 997)
                         OnCameraPropertyChangeDelta(-3, CenterPoint());
                     else if (value == 995)
-                        DrawInMap.GetIdealSize(zl => CurrentMapDetail = zl);
+                        DrawInMap.SelectByLasso(zl => CurrentMapDetail = zl);
                     else if (value == 0)
                         CurrentMapDetail = (LocationArea)(_mainLayer.MarkEx.GetMapItem() as MapItem).GetMaximumExtent(0d);
                     else if (value == 1)
@@ -170,9 +170,9 @@ namespace SylaNor.Maps.World
             _altWorld = newCamPos.AltWorld;
             // The geo coordinate is derived from the new 3D position so that Center stays in step
             // with the camera.
-            _camGeo = WorldShape.ToCoordinate(newCamPos.Position);
+            _camGeo = WorldShape.F1iP(newCamPos.Position);
 
-            Invalidate(eRenderLoopFlags.CamChanged);
+            v1PJ(eRenderLoopFlags.CamChanged);
         }
         private void OnCameraPropertyChangeDelta(float delta, Vector3 focus)
         {
@@ -188,7 +188,7 @@ namespace SylaNor.Maps.World
         {
             // Rotation angle is measured around the viewport centre between the previous and the
             // current mouse position; NaN or zero means no rotation.
-            float deltaDegree = HelperOGL.Angle(_vpRect.Width / 2, _vpRect.La8() / 2, s.x_prev, s.y_prev, s.x, s.y);
+            float deltaDegree = HelperOGL.Angle(_vpRect.Width / 2, _vpRect.Height / 2, s.x_prev, s.y_prev, s.x, s.y);
             if (float.IsNaN(deltaDegree))
                 return;
             if (deltaDegree == 0)
@@ -211,7 +211,7 @@ namespace SylaNor.Maps.World
             {
                 _viewWorld = Matrix4.LookAt(CamPosition, CamLookat, CamUp);
                 // The combined view*projection matrix and its inverse drive screen/world
-                // conversion in Get3DByCoordinates and ScreenPositionFromPoint.
+                // conversion in Get3DByCoordinates and P1cq.
                 _frustrumMatrix = _viewWorld * _projWorld;
                 _frustrumMatrixInverse = Matrix4.Invert(_frustrumMatrix);
             }
@@ -243,10 +243,10 @@ namespace SylaNor.Maps.World
             // vector is used to find the ground point that gives the view direction.
             Vector3 middle = _camAnglePitch < 20 ? retUp :retFront;
             var p = WorldShape.Intersect(CamPosition, middle);
-            Coordinate c = WorldShape.ToCoordinate(p);
+            Coordinate c = WorldShape.F1iP(p);
            
             _camViewDirection = (float)WorldShape.AzimuthLamp(_camGeo, c);
-            _sichtweiteGrad = (float)WorldShape.ZoomlevelIndex(CameraProperty.Sichtweite, CurrentCameraPosition);
+            _sichtweiteGrad = (float)WorldShape.T1id(CameraProperty.Sichtweite, CurrentCameraPosition);
         }
 
         private Vector3 Get3DByCoordinates(int x, int y, float depth)
@@ -254,19 +254,19 @@ namespace SylaNor.Maps.World
             return WorldShape.IntersectClippingHelper(new Vector3(x, y, depth), _vpRect.X, _vpRect.Y, _vpRect.Width, _vpRect.La8(),
                                       0f, 1f, _frustrumMatrixInverse);
         }
-        public Vector2 ScreenPositionFromPoint(Vector3 wow)
+        public Vector2 P1cq(Vector3 wow)
         {
             return WorldShape.FromClippingHelper(wow, _vpRect.X, _vpRect.Y, _vpRect.Width, _vpRect.La8(),
                                                   _frustrumMatrix);
         }
-        public Vector3 get3DGlPosFromOwnCoordAtZ(int x, int y)
+        public Vector3 u1cp(int x, int y)
         {
             float depth = 0;
             // Depth can only be read once a frame has been rendered.
             if (!_rendered)
                 return Vector3.Zero;
 
-            depth = GetDepth(x, y);
+            depth = HelperOGL.GetDepth(x, y);
             // A depth of 1 is the far plane, meaning no geometry under the pixel, so Vector3.Zero
             // is returned as "no hit".
             if (depth == 1f)

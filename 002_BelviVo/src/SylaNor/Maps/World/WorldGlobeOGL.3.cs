@@ -72,7 +72,7 @@ namespace SylaNor.Maps.World
                     return;
                 _prevAngle = Angle;
 				var center = WorldCenterScreen;
-				DrawDyeAnimation(CameraProperty.DragRotate, new object[] { Angle, center, retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.bOnDragZoomArea } });
+				OnCameraPropertyChangeCoord(CameraProperty.DragRotate, new object[] { Angle, center, retRight, new CurrentMouseKeysStatus() { dragdirection = eMouseStatus.bOnDragZoomArea } });
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace SylaNor.Maps.World
             CamPosition = HelperOGL.Rotate(CamPosition, RotationCenter, RotationAxis, RotAngle);
             CamLookat = HelperOGL.Rotate(CamLookat, RotationCenter, RotationAxis, RotAngle);
             CamUp = HelperOGL.Rotate(CamUp, RotationCenter, RotationAxis, RotAngle);
-            Render(eRenderLoopFlags.CamChanged);
+            v1PJ(eRenderLoopFlags.CamChanged);
         }
         #endregion Animate
         #region Calc Geometry
@@ -198,7 +198,7 @@ namespace SylaNor.Maps.World
                 // Null is ignored; a set does not store the area but animates the camera toward
                 // it.
                 if (value != null)
-                    DrawDyeAnimation(CameraProperty.ShowArea, new object[] { value });
+                    OnCameraPropertyChangeCoord(CameraProperty.ShowArea, new object[] { value });
             }
         }
 
@@ -233,7 +233,7 @@ namespace SylaNor.Maps.World
 			// Moves look-at and position by the same delta, so the view direction stays unchanged.
 			CamLookat = HelperOGL.TranslateVector3(CamLookat, vpNew);
             CamPosition += vpNew;
-            Render(eRenderLoopFlags.CamChanged);
+            v1PJ(eRenderLoopFlags.CamChanged);
 		}
 		private void TranslateWindowSpace(float vpX, float VpY)
 		{
@@ -245,10 +245,10 @@ namespace SylaNor.Maps.World
         public Layers Layer
         {
             get
-            { return dhz; }
+            { return _layer; }
             private set
             {
-                dhz = value;
+                _layer = value;
             }
         }
         Wj.FbB _mainLayer { get { return (Wj.FbB)JvV(Layer); } }
@@ -260,7 +260,7 @@ namespace SylaNor.Maps.World
 				_photosLayer.MapmarksRenderer.yZJ(pois);
 			else
 				_wpsLayer.MapmarksRenderer.yZJ(pois);
-			Render(eRenderLoopFlags.Render);
+			v1PJ(eRenderLoopFlags.Render);
 			Lva(Yvm());
 			var c = dhv;
 			if (c != null)
@@ -304,7 +304,7 @@ namespace SylaNor.Maps.World
 					((IRenderObject)rendererObject).G1P7(_globe, _vpRect, true);
 				}
 			}
-			Layer.ayv();
+			Layer.SortByDrawOrder();
 			((BelviVo.UI.Maps.MapsManager)Yvm()).bV3();
 
 			var c = dhv;
@@ -332,14 +332,14 @@ namespace SylaNor.Maps.World
 		public void h1PW(params FbB[] newlayers)
 		{
 			AddLayers(newlayers);
-			Render(eRenderLoopFlags.UpdateVisibleTiles);
+			v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
 		}
 		public void R1PN(params FbB[] oldlayers)
 		{
 			RemoveLayers(oldlayers);
-			Render(eRenderLoopFlags.LayerDirty);
+			v1PJ(eRenderLoopFlags.LayerDirty);
 
-			_globe?.eyt();
+			_globe?.RemoveUnneeded();
 		}
 		#endregion LayerPublic
     }

@@ -40,7 +40,7 @@ namespace SylaNor.Maps.World
                 _geoMouse = value;
                 // Runs after _geoMouse is stored so the dashboard shows the new mouse position;
                 // the altitude is set on the value first.
-                _mapDashboard.EditElement(DashElement.Mouse, _geoCursor, _geoMouse);
+                _mapDashboard.EtG(DashElement.Mouse, _geoCursor, _geoMouse);
             }
         }
 
@@ -68,7 +68,7 @@ namespace SylaNor.Maps.World
         #endregion
 
 
-        public void UpdateMapContent(WhatsChanging whats, Selection sel)
+        public void Y1P3(WhatsChanging whats, Selection sel)
         {
             {
                 // Suppresses render events while each matching layer is updated, so the redraw
@@ -92,18 +92,18 @@ namespace SylaNor.Maps.World
 
                 if (whats == WhatsChanging.QmvChanged)
                 {
-                    Redraw(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
+                    v1PJ(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
                 }
                 else if (whats == WhatsChanging.MeshChanged)
                 {
                     // Invoked before the mesh is rebuilt.
                     dhv?.Invoke();
                     CreateGlobeMesh();
-                    Redraw(eRenderLoopFlags.Render);
+                    v1PJ(eRenderLoopFlags.Render);
                 }
                 else
                 {
-                    Redraw(eRenderLoopFlags.LayerDirty);
+                    v1PJ(eRenderLoopFlags.LayerDirty);
                 }
             }
         }
@@ -168,23 +168,23 @@ namespace SylaNor.Maps.World
                     jLX(new[] { layer });
                 }
 
-                var rootLayer = MapSourceFactory.Wpr((MapEx)qn8(), this);
+                var rootLayer = MapSourceFactory.CreateMapSource((MapEx)qn8(), this);
                 AddPyramidLayer(rootLayer);
             }
 
             // A closed main layer only needs the visible tiles refreshed; an open one gets its
             // globe and meshes rebuilt.
-            _mainLayer.IsClosed(out var mainLayerClosed);
+            _mainLayer.z19I(out var mainLayerClosed);
 
             if (!mainLayerClosed)
             {
                 vn9(_globe);
                 CreateGlobeMesh();
-                Redraw(eRenderLoopFlags.LayerDirty);
+                v1PJ(eRenderLoopFlags.LayerDirty);
             }
             else
             {
-                Redraw(eRenderLoopFlags.UpdateVisibleTiles);
+                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
             }
 
             Lva(Yvm());
@@ -219,7 +219,7 @@ namespace SylaNor.Maps.World
                         {
                             // Area and line layers yield one mark per render object rather than
                             // the layer mark itself.
-                            var submarks = RenderObjectTools.RenderObjectsToMarkEx(layer.RenderObjectsWorld);   //creat MarkExs for each segment
+                            var submarks = RenderObjectTools.GetMarks(layer.RenderObjectsWorld);   //creat MarkExs for each segment
                             marks.AddRange(submarks);
 
                         }
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.World
             // detail or the main layer area.
             if (XnQ(pyramidLayer) != 0)
             {
-                Redraw(eRenderLoopFlags.UpdateVisibleTiles);
+                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace SylaNor.Maps.World
             // old one.
             DrawInMap.WorldShape = WorldShape;  //Scheme is independant       
 
-            Redraw(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
+            v1PJ(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
         }
 
 
@@ -318,7 +318,7 @@ namespace SylaNor.Maps.World
         void ShowMainLayerArea()
         {
             var area = (LocationArea)Ovp(_mainLayer);
-            eLG(CameraProperty.ShowArea, new object[] { area });
+            OnCameraPropertyChangeCoord(CameraProperty.ShowArea, new object[] { area });
         }
 
 

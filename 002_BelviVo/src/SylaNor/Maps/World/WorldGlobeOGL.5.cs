@@ -25,7 +25,7 @@ namespace SylaNor.Maps.World
 				// mark.
 				if (value == null) {
 					if (_myLocationMark != null) {
-						_wpsLayer.MapmarksRenderer.RemoveMarks(_myLocationMark);
+						_wpsLayer.MapmarksRenderer.yZJ(_myLocationMark);
 						QvxApp.MapsManager.InvalidateAll();
 						dhv?.Invoke();
 						_myLocationMark = null;
@@ -39,8 +39,8 @@ namespace SylaNor.Maps.World
 
 					_myLocationMark = (LanraVia.Db.WaypointEx)QvxApp.StandardMapmarks.CreateMyLocationMark();
 
-					_wpsLayer.MapmarksRenderer.ShowMarks(_myLocationMark, true, true);
-					Globe.Invalidate2();
+					_wpsLayer.MapmarksRenderer.uZE(_myLocationMark, true, true);
+					v1PJ(eRenderLoopFlags.Render);
 					dhv?.Invoke();
 				}
 
@@ -48,10 +48,10 @@ namespace SylaNor.Maps.World
 
 				// The dashboard is filled only after the coordinate is assigned, so both entries
 				// show the new position.
-				_mapDashboard.FillDashboard(DashElement.NaviCurrent, _myLocationMark);
-				_mapDashboard.FillDashboard(DashElement.NaviInstructions, _myLocationMark);
+				_mapDashboard.EtG(DashElement.NaviCurrent, _myLocationMark);
+				_mapDashboard.EtG(DashElement.NaviInstructions, _myLocationMark);
 
-				Invalidate(eRenderLoopFlags.Render);
+				v1PJ(eRenderLoopFlags.Render);
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World
 				// when nothing was found.
 				_firstMarkAtCursor = _objectsUnderMouse._found?.FirstOrDefault();
 
-				_mapDashboard.FillDashboard(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
+				_mapDashboard.EtG(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
 
 				if (dhv!=null)
 					dhv();
@@ -106,7 +106,7 @@ namespace SylaNor.Maps.World
 			ShowMenu(menu.Items);
 
 			// Waypoint commands are added only when DrawInMap returns false.
-			if (!DrawInMap(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), false, true))
+			if (!DrawInMap.ProcessPopup(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), false, true))
 				menu.Items.AddWaypointCommands(GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), ReportProgress);
 
 			menu.Show(null);
@@ -189,7 +189,7 @@ namespace SylaNor.Maps.World
 			// With nothing found, every mark on the mouse coordinate is collected into the same
 			// list.
 			if (foundMarks.Count == 0) {
-				_objectsUnderMouse.LookingForAllMarksOnCoordinate(_geoMouse, foundMarks);
+				_objectsUnderMouse.CheckMapObjects(_geoMouse, foundMarks);
 			}
 
 			if (foundMarks.Count == 1) {
@@ -219,7 +219,7 @@ namespace SylaNor.Maps.World
 			return;
 		}
 
-		bool IsOtherActiveLayer(MapLayer layer)
+		bool IsOtherActiveLayer(Wj.FbB layer)
 		{
 			if (!layer.Visible)
 				return false;

@@ -15,7 +15,6 @@ using BelviVo.UI.Maps;
 using System.Drawing.Imaging;
 using eto = Eto.Drawing;
 using Eto.Forms;
-using static SylaNor.Maps.O2GL;
 
 namespace SylaNor.Maps.World
 {
@@ -97,7 +96,7 @@ namespace SylaNor.Maps.World
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.LayerDirty))
                         {
-                            _globe.Dirty();
+                            _globe.UpdateTextures();
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.RedrawAllTiles))
                         {
@@ -123,30 +122,30 @@ namespace SylaNor.Maps.World
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.ScaleFactorChanged))
                         {
                             IRenderLoopScaleFactorChanged();
-                            _globe.Dirty();
+                            _globe.UpdateTextures();
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.UnitsChanged))
                         {
-                            _mapDashboard.Refresh();
-                            _gpsDashboard.Refresh();
+                            _mapDashboard.UpdateSettings();
+                            _gpsDashboard.UpdateSettings();
                             // Reassigning the cursor to itself appears intended to refresh its
                             // displayed values in the new units.
                             GeoCursor = _geoCursor;
-                            MapLayer layer = Layer.Find(IsUnitsLayer);
+                            Wj.FbB layer = Layer.Find(IsUnitsLayer);
                             if (layer != null)
-                                layer.Recalculate(layer.MarkEx, WhatsChanging.All);
+                                layer.y1PB(layer.MarkEx, WhatsChanging.All);
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.QmvRefresh))
                         {
-                            foreach (MapLayer layer in Layer.Where(IsQmvLayer))
+                            foreach (Wj.FbB layer in Layer.Where(IsQmvLayer))
                             {
-                                layer.Recalculate(layer.MarkEx, WhatsChanging.Calculation);
+                                layer.y1PB(layer.MarkEx, WhatsChanging.Calculation);
                             }
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.DashSettingsChanged))
                         {
-                            _mapDashboard.ApplySettings(QvxApp.Settings.Maps.MapDashbord);
-                            _gpsDashboard.ApplySettings(QvxApp.Settings.Maps.NaviDashbord);
+                            _mapDashboard.Copy(QvxApp.Settings.Maps.MapDashbord);
+                            _gpsDashboard.Copy(QvxApp.Settings.Maps.NaviDashbord);
                             _crossHair.Hidden = !QvxApp.Settings.Maps.MouseCrosshair;
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.SaveRenderbuffer))
@@ -186,7 +185,7 @@ namespace SylaNor.Maps.World
                         _fpsCounter.Start();
                         Render();
                         _fpsCounter.Stop();
-                        _mapDashboard.UpdateElement(DashElement.Camera, 5,  _camViewDirection,
+                        _mapDashboard.EtG(DashElement.Camera, 5,  _camViewDirection,
                                           _globe.TilesCount, _tileLevel, QvxApp.Settings.Maps.LevelOffset,
                                           _fpsCounter.ToString(), CamPosition, _altWorld);
                     }

@@ -44,13 +44,13 @@ namespace SylaNor.Maps.World {
 
             // Clears the tooltip first; it is shown again only when the pointer is idle over the
             // globe.
-            _mapDashboard.UpdateElement(DashElement.Tooltip, null);
+            _mapDashboard.EtG(DashElement.Tooltip, null);
 
             #endregion
 
             #region update coordinates
 
-            Vector3 mousePos = ScreenToWorld(mouse.x, mouse.y);
+            Vector3 mousePos = u1cp(mouse.x, mouse.y);
             // ScreenToWorld returns Vector3.Zero when the pointer misses the globe, so zero means
             // off the globe here and in the drag and pan checks.
             if (mousePos == Vector3.Zero) {
@@ -58,11 +58,11 @@ namespace SylaNor.Maps.World {
                 return;
             }
 
-            var coordinate = WorldShape.ToCoordinate(mousePos);
+            var coordinate = WorldShape.F1iP(mousePos);
             if (coordinate is null) return;
 
             if (mouse.state == eMouseStatus.none) {
-                _mapDashboard.UpdateElement(DashElement.Tooltip, new object[] { mouse, _firstMarkAtCursor });
+                _mapDashboard.EtG(DashElement.Tooltip, new object[] { mouse, _firstMarkAtCursor });
                 GeoMouse = coordinate;
                 _geoMouseWorld = mousePos;
 
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.World {
             if (!_isBusy) { // avoid collision for async await
                 // When the drawing tool consumes the event, none of the state handling or the
                 // render request below runs.
-                if (await DrawInMap.OnMouseAsync(_mouse, coordinate)) return;
+                if (await DrawInMap.ProcessMouse(_mouse, coordinate)) return;
             }
 
             switch (mouse.state) {
@@ -108,9 +108,9 @@ namespace SylaNor.Maps.World {
                 case eMouseStatus.drag:
                     if (mouse.button1) {
                         if (mouse.Delta > 0) {
-                            var prevPos = ScreenToWorld(mouse.x_prev, mouse.y_prev);
+                            var prevPos = u1cp(mouse.x_prev, mouse.y_prev);
                             if (mousePos != Vector3.Zero && prevPos != Vector3.Zero && mousePos != prevPos) {
-                                RotateWorld(mousePos, prevPos);
+                                OnCameraPropertyChangeDragMove(mousePos, prevPos);
                                 SetAxisLock(mouse.Key('A'));
                                 _mouse.PutPrev();
                             }
@@ -125,30 +125,30 @@ namespace SylaNor.Maps.World {
                         }
 
                         if (mouse.dragdirection != eMouseStatus.none) {
-                            RotateByDrag(mouse, _rotcenter);
+                            OnCameraPropertyChangeRotate(mouse, _rotcenter);
                             _mouse.PutPrev();
                         }
                     }
                     break;
                 case eMouseStatus.pan:
-                    var deltaPos = ScreenToWorld(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
+                    var deltaPos = u1cp(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
                     if (mousePos != Vector3.Zero && deltaPos != Vector3.Zero && mousePos != deltaPos) {
-                        RotateWorld(mousePos, deltaPos);
+                        OnCameraPropertyChangeDragMove(mousePos, deltaPos);
                         SetAxisLock(mouse.Key('A'));
                     }
                     break;
                 case eMouseStatus.wheel:
-                    ZoomAt(Q_Settings_cam_mousewheelzoomreverse ? -mouse.wheelclicks : mouse.wheelclicks, mousePos);
+                    OnCameraPropertyChangeDelta(Q_Settings_cam_mousewheelzoomreverse ? -mouse.wheelclicks : mouse.wheelclicks, mousePos);
                     // This changes only the local snapshot, not the shared _mouse.
                     mouse.state = eMouseStatus.none;
                     break;
                 case eMouseStatus.pinch:
                     // Pinch ignores the reverse-wheel setting.
-                    ZoomAt(mouse.wheelclicks, mousePos);
+                    OnCameraPropertyChangeDelta(mouse.wheelclicks, mousePos);
                     break;
             }
 
-            RequestRender(eRenderLoopFlags.Render);
+            v1PJ(eRenderLoopFlags.Render);
         }
     }
 }

@@ -224,7 +224,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
         _worldMode = lPZ(EPo(VPs(QvxApp.Settings)));
         _renderObjectsWorld = new List<IRenderObject>();
         _objectsUnderMouse = new ObjectsUnderMouse(this);
-        _objectsUnderMouse.FoundObjects += OnFoundObjects;
+        _objectsUnderMouse.OnFoundObjects += OnFoundObjects;
 
         Layer = new Layers();
         _wpsLayer = new WaypointsLayerWorld("MapPointsWorld");
@@ -349,7 +349,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                     {
                         _mainLayer.DrawOrder = 1;
                         var mlayer = (Wj.FbB)LPN(StandardMaps.EmptyWorld, this);
-                        Layer.ayZ(mlayer);
+                        Layer.AddLayer(mlayer);
                     }
                 }
                 else
@@ -360,7 +360,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                     var globeLayer = Layer.Find(lay => lay.MapType == Worldmodes.Globe);
                     if (globeLayer != null)
                     {
-                        if (MapSourceExtensions.QpZ(_mainLayer))
+                        if (MapSourceExtensions.IsTransparent(_mainLayer))
                             hPl(Layer, _mainLayer);
                         TPP(globeLayer, 0);
                         vPv(Layer, globeLayer);
@@ -375,7 +375,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
                 LanraVia.Geo.LocationArea detail = CurrentMapDetail;
                 GLu();
                 CurrentMapDetail = detail;
-                eLG(CameraProperty.ResetNorth);
+                OnCameraPropertyChangeCoord(CameraProperty.ResetNorth);
             }
         }
     }

@@ -45,7 +45,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			_mapControl.OnContentChanged -= MapControl_OnContentChanged;
 			QvxApp.CommandManager.U2H(this);
 
-			FbB preview = (FbB)_mapControl.Layer.yya(_parameter.PreviewDrawing);
+			FbB preview = (FbB)_mapControl.Layer.GetContainingMapLayer(_parameter.PreviewDrawing);
 			if (preview != null)
 				_mapControl.R1PN(new FbB[] { preview });
 		}
@@ -59,7 +59,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			// A new Preparation is created before hVO, because hVO reads Prepare.TestImage and WMO
 			// from it.
 			_parameter.Prepare = new Preparation();
-			_parameter.Prepare.Limits = Limits.fMu(_mapControl.Layer.SaveList());
+			_parameter.Prepare.Limits = Limits.GetLimits(_mapControl.Layer.SaveList());
 
 			await hVO();
 
@@ -75,8 +75,8 @@ namespace BelviVo.UI.Maps.Dialogs
 			printscalepicker.Visible = _parameter.ToPrinter;
 			// The export scale picker and export level picker are mutually exclusive, depending on
 			// qp3 of the basemap; neither shows when printing.
-			exportscalepicker.Visible = _parameter.ToPrinter == false && !_mapControl.Layer.Basemap.qp3();
-			exportlevelpicker.Visible = !_parameter.ToPrinter && _mapControl.Layer.Basemap.qp3();
+			exportscalepicker.Visible = _parameter.ToPrinter == false && !_mapControl.Layer.Basemap.IsCommonTileMap();
+			exportlevelpicker.Visible = !_parameter.ToPrinter && _mapControl.Layer.Basemap.IsCommonTileMap();
 		}
 
 		private void MapControl_OnContentChanged()
@@ -202,7 +202,7 @@ namespace BelviVo.UI.Maps.Dialogs
 				Action<LocationArea> selected = new Action<LocationArea>(OnAreaSelected);
 
 				if (Helper.PfO(AppResources.SelectTwoPointsInMap, null, MessageBoxDefaultButton.OK))
-					_mapControl.DrawInMap.svh(selected);
+					_mapControl.DrawInMap.SelectByLasso(selected);
 			}
 			else
 			{

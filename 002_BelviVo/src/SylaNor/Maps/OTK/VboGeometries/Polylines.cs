@@ -448,28 +448,28 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 return;
             }
 
-            vertexArray.K19u();
+            vertexArray.Bind();
             shader.RG2(Wj.SJ0.Q903(19650), (object)num);
 
             if (StyleExtensions.RenderOuterColor(style))
             {
-                Vector4 outerColour = HelperOGL.ToVector4(HelperOGL.ToColor4(style.Color2));
+                Vector4 outerColour = HelperOGL.ToColor4(style.Color2).ToVector4();
                 // The outline width is scaled by the same two factors as the line width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)(width * QvxApp.Settings.Maps.RenderScaleFactor * renderscale));
                 shader.RG2(Wj.SJ0.Q903(19636), (object)outerColour);
-                vertexArray.s19K();
+                vertexArray.RenderRaw();
             }
 
             if (StyleExtensions.RenderInnerColor(style))
             {
-                Vector4 innerColour = HelperOGL.ToVector4(HelperOGL.ToColor4(style.Color1));
+                Vector4 innerColour = HelperOGL.ToColor4(style.Color1).ToVector4();
                 // The extra width is reset to 0 so the fill pass does not keep the outline width.
                 shader.RG2(Wj.SJ0.Q903(35542), (object)0f);
                 shader.RG2(Wj.SJ0.Q903(19636), (object)innerColour);
-                vertexArray.s19K();
+                vertexArray.RenderRaw();
             }
 
-            vertexArray.d19t();
+            vertexArray.UnBind();
         }
 
         internal static void RenderLine(object program, object geometry, object options, float renderscale, Vector2 viewport)
@@ -484,7 +484,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
             }
 
             // The line width is set only when the fill colour's alpha is above zero.
-            Vector4 colour = HelperOGL.ToVector4(HelperOGL.ToColor4(style.Color1));
+            Vector4 colour = HelperOGL.ToColor4(style.Color1).ToVector4();
             if (colour.W > 0f)
             {
                 GL.LineWidth(num);

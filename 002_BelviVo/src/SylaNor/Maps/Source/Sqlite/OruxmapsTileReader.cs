@@ -26,7 +26,7 @@ namespace SylaNor.Maps.Source.Sqlite
 		public MapItem MapInfo { get; private set; }
 		
 		
-		[MethodImpl(MethodImplOptions.NoInlining)] public void ReadMapInfo()
+		[MethodImpl(MethodImplOptions.NoInlining)] public void Init()
 		{
 			MapItem mapitem = null;
 			string path = Path.GetDirectoryName(Connection.DatabasePath);
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.Source.Sqlite
 		}
 
 
-		public bool IsMapDatabase(List<TableItem> tables)
+		public bool IsType(List<TableItem> tables)
 		{
 			// Only a database holding exactly these two tables, in this order, is recognised.
 			return tables.Count == 2 && tables[0].name == "android_metadata" && tables[1].name == "tiles";
@@ -187,7 +187,7 @@ namespace SylaNor.Maps.Source.Sqlite
 
 				if (_needReproject)
 				{
-					ReprojectImage(tile, graphics, (RectangleF)_sourceRect, image);
+					DrawImage(tile, graphics, (RectangleF)_sourceRect, image);
 				}
 
 				done = true;
@@ -222,7 +222,7 @@ namespace SylaNor.Maps.Source.Sqlite
 			string sql = "SELECT * FROM tiles WHERE x = ? AND y = ? AND z = ?";
 			var res = Connection.QueryVec<OruxmapsTile>(sql, x, y, z).FirstOrDefault();
 			// Missing tiles fall back to an empty tile so the loop keeps drawing the rest.
-			return res != null ? new ArrayBitmap((byte[]) res.image) : EmptyBitmap.GetTile(x, y, z);
+			return res != null ? new ArrayBitmap((byte[]) res.image) : EmptyBitmap.Upd(x, y, z);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,7 +26,7 @@ namespace SylaNor.Maps.World.Draw
       private set
         {
         cursor = value;
-        _manager?.UpdateMap();
+        _manager?.AdjustCursor();
         }
       }
     public string UsePointCommandLabel => "Cut it";
@@ -88,7 +88,7 @@ namespace SylaNor.Maps.World.Draw
               {
               CursorName = (string)Wj.SJ0.Q903(19702);
               var location = (Coordinate)DbExtensions.Coordinate(_cutObject);
-              magnet.Rv5(location);
+              magnet.ApplySnap(location);
               }
             else
               {

@@ -29,7 +29,7 @@ namespace SylaNor.Maps.World.Draw
             private set
             {
                 cursor = value;
-                _manager.NewCursorWatch();
+                _manager.AdjustCursor();
             }
         }
 
@@ -71,7 +71,7 @@ namespace SylaNor.Maps.World.Draw
         LanraVia.Db.IMarkEx _movableObject;
         LanraVia.Geo.Coordinate _newCoordinate;
 
-        public bool CanCursorPointAtPos(System.Collections.Generic.List<LanraVia.Db.IMarkEx> mark_list)
+        public bool g1ib(System.Collections.Generic.List<LanraVia.Db.IMarkEx> mark_list)
         {
             if (mark_list == null || mark_list.Count == 0)
                 return false;
@@ -87,18 +87,18 @@ namespace SylaNor.Maps.World.Draw
             return true;
         }
 
-        public async System.Threading.Tasks.Task RubberbandAsync(System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, LanraVia.Geo.Coordinate coo)
+        public async System.Threading.Tasks.Task M1ih(System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, LanraVia.Geo.Coordinate coo)
         {
             // Setting this flag first makes the forced left click count as a click, and it keeps
             // later left drags from being taken as clicks.
             _drawOnce = true;
-            await PointerPositionChangedAsync(new LanraVia.Maps.CurrentMouseKeysStatus { state = LanraVia.Maps.eMouseStatus.LeftClick }, coo, objects, rubberband, magnet);
+            await u1iL(new LanraVia.Maps.CurrentMouseKeysStatus { state = LanraVia.Maps.eMouseStatus.LeftClick }, coo, objects, rubberband, magnet);
         }
         bool _drawOnce = false;
 
-        public async System.Threading.Tasks.Task<bool> PointerPositionChangedAsync(LanraVia.Maps.CurrentMouseKeysStatus mouse, LanraVia.Geo.Coordinate coo, System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public async System.Threading.Tasks.Task<bool> u1iL(LanraVia.Maps.CurrentMouseKeysStatus mouse, LanraVia.Geo.Coordinate coo, System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
-            // The first click picks up the candidate found by CanCursorPointAtPos; the second
+            // The first click picks up the candidate found by g1ib; the second
             // click drops and saves it.
             if (mouse.state == LanraVia.Maps.eMouseStatus.LeftClick || (mouse.state == LanraVia.Maps.eMouseStatus.LeftDragged && _drawOnce == false))
             {
@@ -112,23 +112,23 @@ namespace SylaNor.Maps.World.Draw
                     else
                         await Eto.Forms.Application.Instance.InvokeAsync(async () => await BelviVo.QvxApp.CommandManager.UpdateAfterChange(new LanraVia.Db.Selection(_movingObject), null, LanraVia.Db.WhatsChanging.Selection));
                     CursorName = LanraVia.Localization.AppResources.DrawAdvSelect;
-                    magnet.SetPosition(coo);
+                    magnet.ApplySnap(coo);
                 }
                 else
                 {
                     _movableObject = null;
                     // The rubberband is updated with the last hover coordinate, not the click
                     // position, so the drop happens where the object was last drawn.
-                    rubberband.Update(_movingObject, false, _newCoordinate);
+                    rubberband.Tyw(_movingObject, false, _newCoordinate);
                     if (_movingObject.Mark is LanraVia.Db.IMarkPoint pos)
                         LanraVia.Db.DbExtensions.Move(pos, _newCoordinate);
                     _movingObject.NeedRecalc = true;
                     // The position details panel is added to each dashboard only if none of that
                     // type exists yet, so repeated moves never add duplicates.
-                    if (BelviVo.QvxApp.Settings.Maps.MapDashbord.Items.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
-                        BelviVo.QvxApp.Settings.Maps.MapDashbord.AddPanel(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
-                    if (BelviVo.QvxApp.Settings.Maps.NaviDashbord.Items.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
-                        BelviVo.QvxApp.Settings.Maps.NaviDashbord.AddPanel(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
+                    if (BelviVo.QvxApp.Settings.Maps.MapDashbord.Panels.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
+                        BelviVo.QvxApp.Settings.Maps.MapDashbord.Panels.Add(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
+                    if (BelviVo.QvxApp.Settings.Maps.NaviDashbord.Panels.Where(o => o is SylaNor.Maps.Dashboard.IDashPanel d).Select(o => (SylaNor.Maps.Dashboard.IDashPanel)o).FirstOrDefault(o => o.DashType == "[add] POSITION DETAILS") == null)
+                        BelviVo.QvxApp.Settings.Maps.NaviDashbord.Panels.Add(new SylaNor.Maps.Dashboard.IDashPanel { DashType = "[add] POSITION DETAILS", CodeParam01 = "1" });
                     // The object is saved before the moving reference is cleared and the selection
                     // reset.
                     await _movingObject.Save(false);
@@ -143,7 +143,7 @@ namespace SylaNor.Maps.World.Draw
                 if (mouse.state == LanraVia.Maps.eMouseStatus.Move)
                 {
                     _newCoordinate = coo;
-                    var r = rubberband.WorldShape.ToVector(coo);
+                    var r = rubberband.WorldShape.L1ic(coo);
                     // A shape with no anchor is offset by its own point coordinate; an anchored
                     // shape, or one without a point mark, is offset by the rubberband vector
                     // instead.
@@ -157,7 +157,7 @@ namespace SylaNor.Maps.World.Draw
                         CursorName = (mouse.Dx == 0) ? LanraVia.Localization.UILocalize.DrawMoveV : LanraVia.Localization.UILocalize.DrawMoveH;
                     else
                     {
-                        magnet.SetPosition(_newCoordinate);
+                        magnet.ApplySnap(_newCoordinate);
                         CursorName = _defaultCursor + ": " + _movingObject.Name;
                     }
                     // The current position becomes the previous one, so the next Dx and Dy are
@@ -172,12 +172,12 @@ namespace SylaNor.Maps.World.Draw
                     {
                         CursorName = LanraVia.Localization.AppResources.DrawAdvSelect;
                         // Without a candidate, the magnet falls back to the pointer position.
-                        magnet.SetPosition(_movableObject?.Mark is LanraVia.Db.IMarkPoint pm ? pm.Coordinate : coo);
+                        magnet.ApplySnap(_movableObject?.Mark is LanraVia.Db.IMarkPoint pm ? pm.Coordinate : coo);
                         // Every passed object except the candidate is redrawn, using its own
                         // recalc flag.
                         foreach (var obj in objects)
                             if (obj != _movableObject)
-                                rubberband.Update(obj, obj.NeedRecalc, coo);
+                                rubberband.Tyw(obj, obj.NeedRecalc, coo);
                     }
                     else
                         CursorName = null;

@@ -13,9 +13,9 @@ namespace SylaNor.Maps.World.Shape
     /// The Flat3D class represents a two-dimensional terrain (meaning, a flat projection of the earth) blown up to 3D
     /// 
 
-    public class Flat3D : IWorldShape
+    public partial class Flat3D : IWorldShape
    {
-        protected LanraVia.Maps.MainLayer _mainLayer;
+        protected Wj.FbB _mainLayer;
         protected LanraVia.Geo.LocationArea _bb;
         protected double _factor;
         protected CamSettings _defaults;
@@ -24,14 +24,14 @@ namespace SylaNor.Maps.World.Shape
         private float _fovy;
         private float _ar;
 
-        public Flat3D(LanraVia.Maps.MainLayer mainLayer)
+        public Flat3D(Wj.FbB mainLayer)
         {
             Offset = Vector3.Zero;
             _ar = 1;  // Aspektratio
             _altScale = 1; // make it bigger to prevent artefacts
             _defaults.FovY = 60;    // Blickwinkel
             _mainLayer = mainLayer;
-            _bb = new LanraVia.Geo.LocationArea(_mainLayer.MaxLevelBoundingBox ) ;
+            _bb = new LanraVia.Geo.LocationArea(_mainLayer.Boundingbox ) ;
 
             double latWorld = Math.Max(_bb.Width, _bb.Height);
 
@@ -46,11 +46,11 @@ namespace SylaNor.Maps.World.Shape
             }
 
             // SetLevel must run before the offset is taken, because
-            // Get3DCoordinateAccordingToPosition scales by _factor, which SetLevel sets.
+            // ToVector scales by _factor, which SetLevel sets.
             SetLevel(_mainLayer.MinLevel, Vector3.Zero);
             // The offset makes the bounding-box centre the scene origin, and every later
             // conversion subtracts it.
-            Offset = Get3DCoordinateAccordingToPosition(_bb.Center);
+            Offset = ToVector(_bb.Center);
         }
 
         public Vector3 Offset
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Matrix4 GetProjectionMatrix(MatrixBase matrixLocal)
+        public Matrix4 GetProjectionMatrix(Wj.qwJ matrixLocal)
         {
             _ar = (float)matrixLocal.Width / (float)matrixLocal.Height;
             _fovy = _defaults.GetFovY(matrixLocal.Height);
@@ -89,17 +89,17 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual Coordinate GetCoordinateAccordingTo3DCoordinate(Vector3 pos3D)
+        public virtual Coordinate ToCoordinate(Vector3 pos3D)
         {
             Coordinate coordinate = new Coordinate() { Unit = _bb.Unit };
 
-            // This reverses Get3DCoordinateAccordingToPosition: the offset is added back first,
+            // This reverses ToVector: the offset is added back first,
             // and the sum is then divided by the scale factor.
             coordinate.Longitude = (pos3D.X + Offset.X) / _factor;
             coordinate.Latitude = (pos3D.Y + Offset.Y) / _factor;
             coordinate.Altitude = pos3D.Z / _altScale;
 
-            return (Coordinate)_mainLayer.GetCoordinateDown(coordinate);
+            return (Coordinate)_mainLayer.t19o(coordinate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -119,7 +119,7 @@ namespace SylaNor.Maps.World.Shape
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual Vector3 Get3DCoordinateAccordingToPosition(Coordinate pos)
+        public virtual Vector3 ToVector(Coordinate pos)
         {
             double lat;
             double lon;
@@ -129,7 +129,7 @@ namespace SylaNor.Maps.World.Shape
             if (pos.Unit == eUnits.DEGREE && _bb.Unit == LanraVia.Geo.Units.eUnits.METER)
             {
                 float x, y;
-                _mainLayer.GetXYFromCoord(pos, out x, out y);
+                _mainLayer.u19Y(pos, out x, out y);
                 lon = x;
                 lat = (float)_bb.Height - y;
             }
@@ -229,9 +229,9 @@ namespace SylaNor.Maps.World.Shape
                     // For metre destinations, Latitude is flipped against the bounding-box height
                     // before the coordinate is built with its components in the order given here.
                     if (destination.Unit == eUnits.METER)
-                        newcamPos.Position = Get3DCoordinateAccordingToPosition(new Coordinate((float)_bb.Height - destination.Latitude, destination.Longitude) { Unit = eUnits.METER });
+                        newcamPos.Position = ToVector(new Coordinate((float)_bb.Height - destination.Latitude, destination.Longitude) { Unit = eUnits.METER });
                     else
-                        newcamPos.Position = Get3DCoordinateAccordingToPosition(destination);
+                        newcamPos.Position = ToVector(destination);
 
                     // Centering keeps the current height and only moves the camera across the
                     // plane.
@@ -255,9 +255,9 @@ namespace SylaNor.Maps.World.Shape
 
                     // The distance is clamped to the world altitude limits before it is scaled
                     // into scene units.
-                    _defaults.LimitAltWorld(ref dist);
+                    _defaults.ClipAlt(ref dist);
 
-                    newcamPos.Position = Get3DCoordinateAccordingToPosition(area.Center);
+                    newcamPos.Position = ToVector(area.Center);
                     newcamPos.Position.Z = (float)(dist * _factor);
                     newcamPos.Lookat = GetLookAt(newcamPos.Position);
                     newcamPos.Ok = true;
@@ -322,7 +322,7 @@ namespace SylaNor.Maps.World.Shape
 
                     // The scale may have changed, so the scene position is rebuilt from the
                     // geographic position at the new factor.
-                    newcamPos.Position = Get3DCoordinateAccordingToPosition(newcamPos.GeoPosition);
+                    newcamPos.Position = ToVector(newcamPos.GeoPosition);
                     newcamPos.Position.Z = camPos.Position.Z;
                     newcamPos.Lookat = GetLookAt(newcamPos.Position);
                     newcamPos.Ok = true;
