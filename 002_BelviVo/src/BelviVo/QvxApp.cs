@@ -155,7 +155,7 @@ namespace BelviVo
 
         #region Manager
 
-        public static GeneralOem OemConfig { get; set; }
+        public static g77 OemConfig { get; set; }
         public static Settings.Settings Settings { get; set; }
         public static SettingsUser SettingsUser { get; set; }
         public static MapsManager MapsManager { get; private set; }

@@ -20,7 +20,7 @@ using Wj;
 
 namespace BelviVo.Oem
 {
-    class Dorvafen : ARoot
+    partial class Dorvafen : g77
     {
         public Dorvafen()
         {

@@ -10,7 +10,6 @@ using LanraVia;
 using LanraVia.Files;
 using LanraVia.Localization;
 using static LanraVia.PlatformDependant;
-using QvXApp;
 using BelviVo.Settings;
 using BelviVo.UI;
 
@@ -200,9 +199,9 @@ namespace BelviVo.Update
 			{
 				if (_progress!=null)
 					_progress.ReportProgress("Getting info", eReportStatus.Processing, 0);
-				var url = (QvxApp.OemConfig as QvXApp.OemConfig).UpdateTxt;
+				var url = (QvxApp.OemConfig as Wj.g77).UpdateTxt;
 
-				var result = await HelperWeb.DownloadAsyncResult((QvxApp.OemConfig as QvXApp.OemConfig).UpdateXml);
+				var result = await HelperWeb.DownloadAsyncResult((QvxApp.OemConfig as Wj.g77).UpdateXml);
 				if (!result.IsOk) throw new Exception(result.ErrorMessage);
 
 				Exception exception;

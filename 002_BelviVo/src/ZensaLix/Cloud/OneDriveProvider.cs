@@ -175,6 +175,11 @@ namespace ZensaLix.Cloud
             await Delete((markex.Mark as FileItem).Properties);
         }
 
+        Task<List<IMarkEx>> IExternalDataProvider.Receive()
+        {
+            throw new NotSupportedException();
+        }
+
         public Task<string> GetAccountInfo()
         {
             string accountinfo = L.LL.SuccesfulConnect;

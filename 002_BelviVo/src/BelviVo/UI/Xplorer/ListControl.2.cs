@@ -2,7 +2,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.DragDrop;
 using LanraVia.Localization;
-using QvXApp;
 using BelviVo.UI.DragDrop;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,0 @@
-namespace BelviVo.Oem
-{
-    public class GeneralOem
-    {
-    }
-}

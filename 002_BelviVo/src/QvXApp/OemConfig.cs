@@ -1,6 +1,0 @@
-namespace QvXApp
-{
-    public class OemConfig
-    {
-    }
-}
