@@ -40,7 +40,7 @@ namespace BelviVo
                 // and logged below.
                 await Task.Run(() =>
                 {
-                    Helper.ifU(folder, "");
+                    Helper.CreateFolder(folder, "");
                     foreach (IMarkEx v in sel)
                     {
                         // Marks that are not file items, or that have no source path, are skipped.
@@ -55,7 +55,7 @@ namespace BelviVo
                     }
                 });
                 // The success message is reached only if every copy finished without throwing.
-                Helper.Cfo(Wj.SJ0.Q903(179768) + AppResources.TextSuccess + Wj.SJ0.Q903(6586) + sel.ToString() + Wj.SJ0.Q903(179786) + folder, MessageBoxType.Information);
+                Helper.Message(Wj.SJ0.Q903(179768) + AppResources.TextSuccess + Wj.SJ0.Q903(6586) + sel.ToString() + Wj.SJ0.Q903(179786) + folder, MessageBoxType.Information);
             }
             catch (Exception ex)
             {
@@ -87,7 +87,7 @@ namespace BelviVo
                     // missing.
                     if (!Directory.Exists(backupfolder))
                     {
-                        Helper.ifU(backupfolder, "");
+                        Helper.CreateFolder(backupfolder, "");
                         await QvxApp.CommandManager.UpdateAfterNew(sel, false);
                     }
 
@@ -155,7 +155,7 @@ namespace BelviVo
             if (diff.TotalDays > QvxApp.Settings.XPlorer.BackupWarningDays)
             {
                 string msg = QvLoc.Resources.Resources7.r6180;
-                var res = Helper.YfY(String.Format(msg, last.ToShortDateString()), Wj.SJ0.Q903(131426), MessageBoxDefaultButton.Yes);
+                var res = Helper.MessageBoxShowYesNoCancel(String.Format(msg, last.ToShortDateString()), Wj.SJ0.Q903(131426), MessageBoxDefaultButton.Yes);
                 if (res == DialogResult.Cancel)
                 {
                     ok = true;
@@ -237,7 +237,7 @@ namespace BelviVo
                     List<FileProperties> files = QvxApp.FileOperations.GetFiles(QvxApp.HomeDir, Wj.SJ0.Q903(179636), false, false);
 
                     string folder = Path.Combine(QvxApp.HomeDir, Wj.SJ0.Q903(131452));
-                    Helper.ifU(folder, "");
+                    Helper.CreateFolder(folder, "");
 
                     string file = "Backup-" + LanraVia.HelperX.NowToString() + Wj.SJ0.Q903(179676);
                     file = Path.Combine(folder, file);
@@ -298,7 +298,7 @@ namespace BelviVo
                 // The error text is both shown to the user and returned, so the dialog's result
                 // box shows it too.
                 result = HelperX.CreateExeptionMessage(ex, false, null);
-                Helper.Cfo(result, MessageBoxType.Warning);
+                Helper.Message(result, MessageBoxType.Warning);
                 return new Tuple<string, bool>(result, false);
             }
         }

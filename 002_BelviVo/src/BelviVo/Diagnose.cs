@@ -64,7 +64,7 @@ namespace BelviVo
 				MessageBoxType mesboxtype = MessageBoxType.Information;
 				if (ev.EventType == EventType.Error) mesboxtype = MessageBoxType.Error;
 				if (ev.EventType == EventType.Warning) mesboxtype = MessageBoxType.Warning;
-				Helper.Alert(ev.ToStringFull(), mesboxtype);
+				Helper.Message(ev.ToStringFull(), mesboxtype);
 			}
 		}
 		string IDiagnose.GetAllMessages(EventType whichtype, string source)

@@ -12,7 +12,7 @@ using System.Windows.Threading;
 
 namespace BelviVo
 {
-	public class Helper
+	public partial class Helper
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void WaitForIdle()

@@ -412,7 +412,7 @@ namespace BelviVo
             PlatformDependant.AppNameShort = SJ0.Q903(179856);
             String homeDir = Path.Combine(ts, OemConfig.RootFolder);
 
-            if (!Helper.EnsureDir(homeDir, ""))
+            if (!Helper.CreateFolder(homeDir, ""))
             {
                 QuitWithError(SJ0.Q903(179874) + homeDir);
                 return false;
@@ -420,7 +420,7 @@ namespace BelviVo
 
             // A failed redirect read aborts startup. An empty redirect keeps the default home
             // folder under the common documents folder.
-            if (!Helper.TryReadRedirect(homeDir, out String redirectedDir))
+            if (!Helper.TryGetQlikLauncherPath(homeDir, out String redirectedDir))
                 return false;
 
             HomeDir = String.IsNullOrEmpty(redirectedDir) ? homeDir : redirectedDir;
@@ -502,41 +502,41 @@ namespace BelviVo
 
             // The home folder is checked again because a redirect may point to a folder that does
             // not exist yet.
-            Helper.EnsureDir(HomeDir, "");
+            Helper.CreateFolder(HomeDir, "");
 
             MapsRoot = Path.Combine(HomeDir, SJ0.Q903(179986));
-            Helper.EnsureDir(MapsRoot, "");
+            Helper.CreateFolder(MapsRoot, "");
 
             MapCacheRoot = Path.Combine(HomeDir, SJ0.Q903(146458));
-            Helper.EnsureDir(MapCacheRoot, "");
+            Helper.CreateFolder(MapCacheRoot, "");
 
             DbRoot = Path.Combine(HomeDir, SJ0.Q903(175094));
-            Helper.EnsureDir(DbRoot, "");
+            Helper.CreateFolder(DbRoot, "");
 
             // Needs DbRoot and MapCacheRoot to exist first, so it is created only after both
             // folders are ensured.
             DatabaseFactory = new LocalDbOperations(HomeDir, DbRoot, MapCacheRoot, FileOperations, Diagnose);
 
             ExportRoot = Path.Combine(HomeDir, SJ0.Q903(152484));
-            Helper.EnsureDir(ExportRoot, "");
+            Helper.CreateFolder(ExportRoot, "");
 
             ImportRoot = Path.Combine(HomeDir, SJ0.Q903(179998));
-            Helper.EnsureDir(ImportRoot, "");
+            Helper.CreateFolder(ImportRoot, "");
 
             PackageRoot = Path.Combine(HomeDir, SJ0.Q903(180014));
-            Helper.EnsureDir(PackageRoot, "");
+            Helper.CreateFolder(PackageRoot, "");
 
             RoutingRoot = Path.Combine(HomeDir, SJ0.Q903(180034));
-            Helper.EnsureDir(RoutingRoot, "");
+            Helper.CreateFolder(RoutingRoot, "");
 
             RenderthemeRoot = Path.Combine(HomeDir, SJ0.Q903(180052));
-            Helper.EnsureDir(RenderthemeRoot, "");
+            Helper.CreateFolder(RenderthemeRoot, "");
 
             SymbolsDir = Path.Combine(HomeDir, SJ0.Q903(180080));
-            Helper.EnsureDir(SymbolsDir, "");
+            Helper.CreateFolder(SymbolsDir, "");
 
             TempDir = Path.Combine(HomeDir, SJ0.Q903(180098));
-            Helper.EnsureDir(TempDir, "");
+            Helper.CreateFolder(TempDir, "");
 
             DownloadsDir = FileSystem.GetDownloadsFolder();
 

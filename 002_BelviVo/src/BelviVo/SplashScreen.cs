@@ -23,7 +23,7 @@ namespace BelviVo
             _window.Show();            
             // Pumps pending UI events so the window paints before loading continues on this
             // thread.
-            Helper.DoEvents();
+            Helper.WaitForIdle();
         }
 
         private static Control create_window_content()
@@ -51,7 +51,7 @@ namespace BelviVo
 
             // The argument must be a string or null, otherwise the cast throws.
             _label.Text = (string)status;
-            Helper.DoEvents();
+            Helper.WaitForIdle();
         }
 
         public static void Close()

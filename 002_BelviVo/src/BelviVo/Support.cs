@@ -57,7 +57,7 @@ namespace BelviVo
             }
 
             // Yes is the default button; any other answer stops before the body is built.
-            if (!Helper.ConfirmYesNo(AppResources.SupportEmailHint, null, MessageBoxDefaultButton.Yes))
+            if (!Helper.MessageBoxShowYesNo(AppResources.SupportEmailHint, null, MessageBoxDefaultButton.Yes))
             {
                 return;
             }

@@ -156,7 +156,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                BelviVo.Helper.Cfo(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), Eto.Forms.MessageBoxType.Information);
+                BelviVo.Helper.Message(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), Eto.Forms.MessageBoxType.Information);
             }
         }
 

@@ -581,7 +581,7 @@ namespace Wj
 			// The refusal is reported before the prompt, so it is reported even if the user then
 			// accepts. The prompt is shown only with a valid subscription.
 			YFl.F5h(articleNo, name, moduleUsageAllowed, Qjd.Navi);
-			if (this.HasValidSubscription() && Helper.Ifq(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
+			if (this.HasValidSubscription() && Helper.MessageBoxShowYesNo(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
 			{
 				this.p_bEnteredByMe = true;
 				return true;
@@ -626,7 +626,7 @@ namespace Wj
 			string qvArticleNo = enumerable.First<Uc>().QvArticleNo;
 			string name = enumerable.First<Uc>().Name;
 			YFl.F5h(qvArticleNo, name, moduleUsageAllowed, Qjd.Navi);
-			if (this.HasValidSubscription() && Helper.Ifq(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
+			if (this.HasValidSubscription() && Helper.MessageBoxShowYesNo(SJ0.Q903(8154), null, MessageBoxDefaultButton.Yes))
 			{
 				this.p_bEnteredByMe = true;
 				return true;

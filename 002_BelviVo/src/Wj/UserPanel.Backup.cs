@@ -57,7 +57,7 @@ namespace Wj
                 }
                 catch (System.Exception ex)
                 {
-                    BelviVo.Helper.Cfo(ex.Message, Eto.Forms.MessageBoxType.Warning);
+                    BelviVo.Helper.Message(ex.Message, Eto.Forms.MessageBoxType.Warning);
                     qNe.ReportProgress.Invoke(SJ0.Q903(145106), (LanraVia.eReportStatus) 5, 0);
                     // Busy is cleared only on failure, so the panel is not left marked busy after
                     // an error.
@@ -83,7 +83,7 @@ namespace Wj
                         RFK.e5m(LanraVia.HelperX.CreateExeptionMessage(ex, true, null), SJ0.Q903(191332), true);
                     }
 
-                    BelviVo.Helper.zfJ(ex, false, null);
+                    BelviVo.Helper.ShowErrorMessage(ex, false, null);
                     zW7.ReportProgress.Invoke(SJ0.Q903(145106), (LanraVia.eReportStatus) 5, 0);
                     HNz.Invoke(false);
                 }
@@ -99,7 +99,7 @@ namespace Wj
                 }
                 catch (System.Exception ex)
                 {
-                    BelviVo.Helper.zfJ(ex, false, null);
+                    BelviVo.Helper.ShowErrorMessage(ex, false, null);
                     ((BelviVo.UI.ButtonWithProgress) YFl.U52).ReportProgress.Invoke(SJ0.Q903(145106), (LanraVia.eReportStatus) 5, 0);
                     HNz.Invoke(false);
                 }

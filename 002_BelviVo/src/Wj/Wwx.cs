@@ -76,7 +76,7 @@ namespace Wj
             {
                 BelviVo.QvxApp.OemConfig.v1hO(result, isnew, out string notAddedTableName);
                 if (!String.IsNullOrEmpty(notAddedTableName))
-                    BelviVo.Helper.Cfo(String.Format(LanraVia.Localization.AppResources.OnlineMapsAdded, LanraVia.Localization.AppResources.DbOnlineMapsPois, notAddedTableName), Eto.Forms.MessageBoxType.Information);
+                    BelviVo.Helper.Message(String.Format(LanraVia.Localization.AppResources.OnlineMapsAdded, LanraVia.Localization.AppResources.DbOnlineMapsPois, notAddedTableName), Eto.Forms.MessageBoxType.Information);
             }
 
             // The connection manager is notified only when a new file was created.
@@ -259,7 +259,7 @@ namespace Wj
             // while the message quotes only the configured maximum; at that point the caller gets
             // null, so every caller must handle a null result.
             if (_knownDbs.Count >= BelviVo.QvxApp.OemConfig.MaxCountDbs + 5)
-            { BelviVo.Helper.Cfo(string.Format("Cannot open more than {0} databases simultaniously. Please deactivate a layer/database by pressing the minus sign in Layers manager", BelviVo.QvxApp.OemConfig.MaxCountDbs), Eto.Forms.MessageBoxType.Information); return null; }
+            { BelviVo.Helper.Message(string.Format("Cannot open more than {0} databases simultaniously. Please deactivate a layer/database by pressing the minus sign in Layers manager", BelviVo.QvxApp.OemConfig.MaxCountDbs), Eto.Forms.MessageBoxType.Information); return null; }
 
             // Files whose content is not SQLite are refused with null before any connection is
             // attempted.
@@ -446,7 +446,7 @@ namespace Wj
             // An existing destination is always refused here, regardless of the overwrite flag.
             if (_fileHandler.FileExists(filenamenew))
             {
-                BelviVo.Helper.Cfo(LanraVia.Localization.AppResources.MessageFileExists + ": " + filenamenew, Eto.Forms.MessageBoxType.Information);
+                BelviVo.Helper.Message(LanraVia.Localization.AppResources.MessageFileExists + ": " + filenamenew, Eto.Forms.MessageBoxType.Information);
                 return (false);
             }
 

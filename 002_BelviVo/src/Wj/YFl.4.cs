@@ -31,7 +31,7 @@ namespace Wj
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 				this.FWM.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
 			}
 		}
@@ -67,7 +67,7 @@ namespace Wj
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 				this.OWa.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
 			}
 		}

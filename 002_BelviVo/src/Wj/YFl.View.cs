@@ -20,7 +20,7 @@ namespace Wj
 
 		private async void OnDeactivateThisDevice(object s, EventArgs e)
 		{
-			if (!Helper.PfO(AppResources.LicDeactivateAllThisDevice, null, MessageBoxDefaultButton.Cancel))
+			if (!Helper.MessageBoxShowOkCancel(AppResources.LicDeactivateAllThisDevice, null, MessageBoxDefaultButton.Cancel))
 				return;
 
 			try
@@ -39,14 +39,14 @@ namespace Wj
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 				deactivateButton.ReportProgress(eReportStatus.Error + AppResources.ErrorUnknown, eReportStatus.Error, 0);
 			}
 		}
 
 		private async void OnDeactivateAllDevices(object s, EventArgs e)
 		{
-			if (Helper.PfO(AppResources.LicDeactivateAllDevices, null, MessageBoxDefaultButton.Cancel))
+			if (Helper.MessageBoxShowOkCancel(AppResources.LicDeactivateAllDevices, null, MessageBoxDefaultButton.Cancel))
 			{
 				try
 				{
@@ -59,7 +59,7 @@ namespace Wj
 				}
 				catch (Exception ex)
 				{
-					Helper.zfJ(ex, false, null);
+					Helper.ShowErrorMessage(ex, false, null);
 					deactivateButton.ReportProgress(eReportStatus.Error + AppResources.ErrorUnknown, eReportStatus.Error, 0);
 				}
 			}

@@ -120,16 +120,16 @@ namespace Wj
             var text = string.Format(string.Concat((string)Xh4(), (string)chM(9020), (string)Xh3(), SJ0.Q903(9050)),
                 new object[] { name, detail, usage.ToString(), kind == Qjd.Navi ? "" : kind.ToString() });
             // The follow-up action runs only when the dialog returns true.
-            if (Helper.Ifq(text, null, MessageBoxDefaultButton.OK))
+            if (Helper.MessageBoxShowYesNo(text, null, MessageBoxDefaultButton.OK))
             {
-                Helper.uf8(string.Concat(SJ0.Q903(9080), name));
+                Helper.OpenUrl(string.Concat(SJ0.Q903(9080), name));
             }
         }
 
         internal static void AskToOpenInfo(object name, object detail, Qjd kind = Qjd.Navi)
         {
             var text = string.Format(string.Concat((string)Ahc(), (string)chM(6586), (string)Xh3()), kind, name, detail);
-            if (Helper.Ifq(text, null, MessageBoxDefaultButton.OK))
+            if (Helper.MessageBoxShowYesNo(text, null, MessageBoxDefaultButton.OK))
             {
                 nhV(string.Concat(chM(9080), name));
             }
@@ -154,7 +154,7 @@ namespace Wj
                 ? AppResources.AccountThisArticleIsNew
                 : string.Format(AppResources.AccountTheseArticlesAreNew, count);
 
-            if (Helper.Ifq(string.Format(AppResources.AccountNewArticleNotActivated, message, Nh2(QvxApp.AccountManager)), null, MessageBoxDefaultButton.OK))
+            if (Helper.MessageBoxShowYesNo(string.Format(AppResources.AccountNewArticleNotActivated, message, Nh2(QvxApp.AccountManager)), null, MessageBoxDefaultButton.OK))
             {
                 yhe();
             }
@@ -171,7 +171,7 @@ namespace Wj
             {
                 khB(QvxApp.AccountManager);
                 var txt = string.Format((string)ahz(), bu8(QvxApp.AccountManager), ju9());
-                ((CancelEventArgs)e).Cancel = !Helper.PfO(txt, null, MessageBoxDefaultButton.OK);
+                ((CancelEventArgs)e).Cancel = !Helper.MessageBoxShowOkCancel(txt, null, MessageBoxDefaultButton.OK);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Wj
             if (!khB(QvxApp.AccountManager))
             {
                 string target = (string)chM(9168);
-                if (Helper.Ifq(string.Format((string)euQ(), ((g77)lub()).AppName, ((g77)lub()).ShopName), null, MessageBoxDefaultButton.OK))
+                if (Helper.MessageBoxShowYesNo(string.Format((string)euQ(), ((g77)lub()).AppName, ((g77)lub()).ShopName), null, MessageBoxDefaultButton.OK))
                 {
                     nhV(quI(lub(), target));
                 }

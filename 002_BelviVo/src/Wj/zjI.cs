@@ -49,9 +49,9 @@ public class zjI
 		if (qvxAssemblyVersion > lastSetup.Version)
 		{
 			ShowExpiredMessage(string.Format(AppResources.Maintenance1 + SJ0.Q903(1692) + AppResources.Maintenance2, qvxAssemblyVersion, actualVersion.Expires, lastSetup.Alm()), actualVersion.QvArticleNo, string.Empty);
-			if (Helper.Ifq(string.Format(AppResources.Maintenance3, lastSetup.Alm()), null, MessageBoxDefaultButton.Yes))
+			if (Helper.MessageBoxShowYesNo(string.Format(AppResources.Maintenance3, lastSetup.Alm()), null, MessageBoxDefaultButton.Yes))
 			{
-				Helper.uf8(lastSetup.Alm());
+				Helper.OpenUrl(lastSetup.Alm());
 			}
 			// Replaces the actual version after the expired notice so the check does not act on
 			// the same version again.
@@ -126,9 +126,9 @@ public class zjI
 		{
 			text = text + SJ0.Q903(6586) + string.Format(AppResources.Maintenance6, coupon);
 		}
-		if (Helper.Ifq(text, null, MessageBoxDefaultButton.Yes))
+		if (Helper.MessageBoxShowYesNo(text, null, MessageBoxDefaultButton.Yes))
 		{
-			Helper.uf8(((g77)QvxApp.OemConfig).q1hR(articleNo));
+			Helper.OpenUrl(((g77)QvxApp.OemConfig).q1hR(articleNo));
 		}
 	}
 

@@ -297,7 +297,7 @@ namespace BelviVo.Database
         {
             ListPresenterTreeItem node = RemoveConnectionCommand.CommandParameter as ListPresenterTreeItem;
 
-            if (!Helper.QuestionBox(
+            if (!Helper.MessageBoxShowYesNo(
                     string.Format(AppResources.ConnRemove, node.Mark.Name),
                     null, MessageBoxDefaultButton.OK)) return;
 

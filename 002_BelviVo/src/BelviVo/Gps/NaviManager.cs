@@ -163,7 +163,7 @@ namespace BelviVo.Gps
             string stop = AppResources.NaviStop;
             // Returning false without touching state keeps navigation running when the user
             // declines.
-            if (!Helper.PfO(stop + "\n" + dest!.Mark.Name + gpxname, stop, MessageBoxDefaultButton.OK))
+            if (!Helper.MessageBoxShowOkCancel(stop + "\n" + dest!.Mark.Name + gpxname, stop, MessageBoxDefaultButton.OK))
                 return false;
 
             // Restore the original dest
@@ -270,7 +270,7 @@ namespace BelviVo.Gps
             // refused.
             if (HelperX.IsFlagSet(_active.Mark.Flags, 16777216))  //=1<<24)       // it was already a backroute?
             {
-                Helper.Cfo(AppResources.NaviBackAlready, Eto.Forms.MessageBoxType.Information);
+                Helper.Message(AppResources.NaviBackAlready, Eto.Forms.MessageBoxType.Information);
                 return;
             }
 
@@ -292,7 +292,7 @@ namespace BelviVo.Gps
             if (recalc == null || recalc.RWPs.Count == 0
                 || Calculations.CalcDistanceMeter(recalc.RWPs[recalc.RWPs.Count - 1].Coordinate, _location) < 100)
             {
-                Helper.Cfo(AppResources.NaviBackStillAtStart, Eto.Forms.MessageBoxType.Information);
+                Helper.Message(AppResources.NaviBackStillAtStart, Eto.Forms.MessageBoxType.Information);
                 return;
             }
 
@@ -379,7 +379,7 @@ namespace BelviVo.Gps
 
                 if (active!.PointsCount == 0)
                 {
-                    Helper.Cfo(Wj.SJ0.Q903(181168) + AppResources.MessNoPointsNav, Eto.Forms.MessageBoxType.Information);
+                    Helper.Message(Wj.SJ0.Q903(181168) + AppResources.MessNoPointsNav, Eto.Forms.MessageBoxType.Information);
                     return;
                 }
 

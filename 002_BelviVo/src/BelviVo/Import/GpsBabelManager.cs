@@ -31,7 +31,7 @@ namespace BelviVo.Import
         // Success means either a zero exit code or a recognised phrase in the tool's error output,
         // and in both cases the temp file must exist. A tool run that reports a problem but still
         // writes output is imported.
-        if ((Helper.yf4(path, out string output, out string error, arguments, true, true, null) == 0 || LanraVia.Extensions.ContainsCaseInvariant(error, (string)Wj.SJ0.Q903(181482))) && File.Exists(tempFile))
+        if ((Helper.RunProcess(path, out string output, out string error, arguments, true, true, null) == 0 || LanraVia.Extensions.ContainsCaseInvariant(error, (string)Wj.SJ0.Q903(181482))) && File.Exists(tempFile))
         {
           Result = output;
           ImportManager faktreport = new ImportManager(null);
@@ -60,8 +60,8 @@ namespace BelviVo.Import
       s = (string)Wj.SJ0.Q903(5274);
       if (!File.Exists(s))
       {
-        if (Helper.Ifq(Resources7.r6157, null, MessageBoxDefaultButton.OK))
-          Helper.uf8(Wj.SJ0.Q903(135934));
+        if (Helper.MessageBoxShowYesNo(Resources7.r6157, null, MessageBoxDefaultButton.OK))
+          Helper.OpenUrl(Wj.SJ0.Q903(135934));
         // Returns false even when the user opens the download location.
         return false;
       }

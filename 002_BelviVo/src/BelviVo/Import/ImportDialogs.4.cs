@@ -91,7 +91,7 @@ namespace BelviVo.Import
       }
       else
       {
-         Helper.Cfo(SJ0.Q903(181918), MessageBoxType.Information);
+         Helper.Message(SJ0.Q903(181918), MessageBoxType.Information);
       }
     }
   }

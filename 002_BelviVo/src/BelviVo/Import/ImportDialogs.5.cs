@@ -12,7 +12,7 @@ using LanraVia.Localization;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
-using Helper = BelviVo.UI.Xplorer.Helper;
+using Helper = BelviVo.Helper;
 using FilesManager = LanraVia.Files.FilesManager;
 
 namespace BelviVo.Import
@@ -36,7 +36,7 @@ namespace BelviVo.Import
             }
             catch (Exception e)
             {
-                Helper.ShowErrorAlert(e, false, null);
+                Helper.ShowErrorMessage(e, false, null);
             }
         }
 
@@ -152,7 +152,7 @@ namespace BelviVo.Import
                             }
                             catch (QvxAccessViolationException e)
                             {
-                                Helper.ShowErrorAlert(new QvxAccessViolationException(AppResources.InvalidFileOrNothingSelected, e),
+                                Helper.ShowErrorMessage(new QvxAccessViolationException(AppResources.InvalidFileOrNothingSelected, e),
                                     (args, a) =>
                                     {
                                     });

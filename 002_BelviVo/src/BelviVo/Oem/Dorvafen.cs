@@ -167,11 +167,11 @@ namespace BelviVo.Oem
 
             // Each of these buttons only shows a notice with an empty text. All of them start with
             // AllowedInitially set to eWhat.Basic.
-            var gisprop = new StatusButtonEx((s, e) => Helper.ShowHinweis("")) { AllowedInitially = eWhat.Basic, Text = AppResources.DatabaseProperties };
-            var gisdatenfix = new StatusButtonEx((s, e) => Helper.ShowHinweis("")) { AllowedInitially = eWhat.Basic, Text = "GIS-Daten reparieren (OSM-Maps und GeoPackage-Karten)" };
-            var itterstreich = new StatusButtonEx((s, e) => Helper.ShowHinweis("")) { AllowedInitially = eWhat.Basic, Text = AppResources.InteractiveMenu };
-            var clearCache = new StatusButtonEx((s, e) => Helper.ShowHinweis("")) { AllowedInitially = eWhat.Basic, Text = AppResources.TextClearDownloadcachedMaps };
-            var info = new StatusButtonEx((s, e) => Helper.ShowHinweis("")) { AllowedInitially = eWhat.Basic, Text = "" };
+            var gisprop = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.DatabaseProperties };
+            var gisdatenfix = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = "GIS-Daten reparieren (OSM-Maps und GeoPackage-Karten)" };
+            var itterstreich = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.InteractiveMenu };
+            var clearCache = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.TextClearDownloadcachedMaps };
+            var info = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = "" };
 
             // The order of these Add calls is the order in which the items appear in the Tools
             // menu.
@@ -200,7 +200,7 @@ namespace BelviVo.Oem
         static async void _DownloadUpdate()
         {
             var r = await HelperWeb.DownloadAsyncResult("https://www.navi-vendor.example/x4299/?id=GalsaNix%20lite%20Version%201.0.29%20redevoRevo", HelperWeb.eWhat.mIO);
-            Helper.ShowHinweis(r.IsOk ? r.ResultAsString : "FAIL");
+            Helper.Message(r.IsOk ? r.ResultAsString : "FAIL");
         }
 
     }

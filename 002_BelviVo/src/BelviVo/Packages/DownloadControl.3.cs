@@ -28,7 +28,7 @@ namespace BelviVo.Packages
             // package name instead of opening the map.
             if (list == null || list.Count <= 0)
             {
-                Helper.Cfo(AppResources.TextNotFound + Wj.SJ0.Q903(188498) + qmpfile.Name, MessageBoxType.Information);
+                Helper.Message(AppResources.TextNotFound + Wj.SJ0.Q903(188498) + qmpfile.Name, MessageBoxType.Information);
             }
             else
             {

@@ -28,7 +28,7 @@ namespace BelviVo.Packages
 
         async Task OnDelete(File qmpfile)
         {
-            if (Helper.Confirm(string.Format(AppResources.PackageDeleteMessage, qmpfile.Name), null, Eto.Forms.MessageBoxDefaultButton.OK))
+            if (Helper.MessageBoxShowOkCancel(string.Format(AppResources.PackageDeleteMessage, qmpfile.Name), null, Eto.Forms.MessageBoxDefaultButton.OK))
             {
                 var mkInPackage = await _qmpManager.GetInstalledMarkex(qmpfile.Url);
 
@@ -46,7 +46,7 @@ namespace BelviVo.Packages
 
                     if (!string.IsNullOrEmpty(message))
                     {
-                        Helper.ShowMessage(message, Eto.Forms.MessageBoxType.Information);
+                        Helper.Message(message, Eto.Forms.MessageBoxType.Information);
                     }
 
                     // The archive name is the last '/'-separated segment of the package URL inside

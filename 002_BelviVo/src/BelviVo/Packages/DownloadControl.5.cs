@@ -77,7 +77,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 		}
 		catch( Exception zmk )
 		{	_progress.ReportProgress( N[180298], eReportStatus.Error, 0			) ;
-			Helper.ErrorAlert( zmk, false												) ;
+			Helper.ShowErrorMessage( zmk, false												) ;
 		}
 	}
 

@@ -85,7 +85,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
             // A category named after the UPDATE status means at least one package has an update.
             if (categories.Contains(PackageManager.eNewPackageStatus.UPDATE.ToString()))
             {
-                Helper.ShowMessage(AppResources.PackageUpdatesAvailable, MessageBoxType.Information);
+                Helper.Message(AppResources.PackageUpdatesAvailable, MessageBoxType.Information);
             }
         }
 

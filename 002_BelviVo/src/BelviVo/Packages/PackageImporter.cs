@@ -94,7 +94,7 @@ namespace BelviVo.Packages
                         // import and returns false, and the finally block still disposes the
                         // package manager.
                         if (!string.IsNullOrEmpty(packagemanager.Info.Info))
-                            if (!Helper.PfO(packagemanager.Info.Info, null, Eto.Forms.MessageBoxDefaultButton.Yes))
+                            if (!Helper.MessageBoxShowOkCancel(packagemanager.Info.Info, null, Eto.Forms.MessageBoxDefaultButton.Yes))
                                 return res_success;
 
                         Tuple<int, string> unpacked = await packagemanager.UnpackFiles(default_file_importer, qvfile);

@@ -75,7 +75,7 @@ namespace BelviVo.QmvrCompiler
             var sbe = new StatusButtonEx(
                 (s, e) =>
                 {
-                    Helper.uf8(picker.SelectedItem);
+                    Helper.OpenUrl(picker.SelectedItem);
                 })
             {
                 Image = IconFactory.J8p(Wj.SJ0.Q903(136062), 0, 2),
@@ -114,7 +114,7 @@ namespace BelviVo.QmvrCompiler
             // Without render themes no map can be built, so the dialog is not opened.
             if (!await RenderThemeFactory.LnG(start.ReportProgress))
             {
-                Helper.Cfo(Wj.SJ0.Q903(182942), MessageBoxType.Information);
+                Helper.Message(Wj.SJ0.Q903(182942), MessageBoxType.Information);
                 return;
             }
             var settings = (CompilerSettings)QvxApp.Settings.CompilerSettings;

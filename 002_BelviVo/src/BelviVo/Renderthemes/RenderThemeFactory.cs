@@ -189,7 +189,7 @@ namespace BelviVo.Renderthemes
             }
             catch (Exception e)
             {
-                Helper.Cfo(LanraVia.HelperX.CreateExeptionMessage(e, true, null), MessageBoxType.Information);
+                Helper.Message(LanraVia.HelperX.CreateExeptionMessage(e, true, null), MessageBoxType.Information);
                 reportprogress?.Invoke("", eReportStatus.Finished, 0);
             }
             return false;
@@ -402,7 +402,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
 
             string url = Wj.SJ0.Q903(180990);
 
-            if (!Helper.Ifq(LanraVia.Localization.AppResources.QmvShpnotfoundDownload, null, MessageBoxDefaultButton.OK))
+            if (!Helper.MessageBoxShowYesNo(LanraVia.Localization.AppResources.QmvShpnotfoundDownload, null, MessageBoxDefaultButton.OK))
                 return null;
 
             string zippath = Path.Combine(_renderThemeRoot, Path.Combine(Wj.SJ0.Q903(180828), Wj.SJ0.Q903(180862), Wj.SJ0.Q903(181096)));

@@ -107,7 +107,7 @@ namespace BelviVo.Settings
             Action<object, object> act = (i, o) =>
             {
                 QvxApp.Settings.SetCulture(Culture);
-                Helper.ShowMessageBox(string.Format(AppResources.PleaseRestartAppSetting, StandardLayouts.t8r(246) + Culture));
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, StandardLayouts.t8r(246) + Culture));
             };
 
             // The picker is bound to this string. Null is replaced with an empty string before the

@@ -390,7 +390,7 @@ namespace BelviVo.Settings
             // displays the reset values instead of the old ones.
             reset.Click += (s, e) =>
             {
-                if (!Helper.AskYesNo(AppResources.MarksResetColorsPopup.Value(), null, MessageBoxDefaultButton.OK))
+                if (!Helper.MessageBoxShowYesNo(AppResources.MarksResetColorsPopup.Value(), null, MessageBoxDefaultButton.OK))
                     return;
                 // This resets the stored user styles for all style types, not only the one
                 // selected in the picker.

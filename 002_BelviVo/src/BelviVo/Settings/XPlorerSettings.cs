@@ -155,7 +155,7 @@ namespace BelviVo.Settings
             Action<object, object> act = (s, v) =>
             {
                 if (restartmessage) return;
-                Helper.ShowMessageBox(string.Format(AppResources.PleaseRestartAppSetting, StandardLayouts.t8r(240)));
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, StandardLayouts.t8r(240)));
                 restartmessage = true;
             };
 

@@ -45,7 +45,7 @@ namespace BelviVo.UI
                     // true unless _active is outside the list.
                     t.ActiveChanged(t.Equals(_active));
                 }
-                Helper.Speak("Focused on " + _active?.Title);
+                BelviVo.Native.Speech.WithText("Focused on " + _active?.Title, false);
             }
         }
         /// <summary>

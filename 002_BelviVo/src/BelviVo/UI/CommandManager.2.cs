@@ -52,7 +52,7 @@ namespace BelviVo.UI
             }
             catch (Exception ex)
             {
-                Helper.MessageBoxShow(ex.ToString(), MessageBoxType.Error);
+                Helper.Message(ex.ToString(), MessageBoxType.Error);
             }
         }
 
@@ -299,7 +299,7 @@ namespace BelviVo.UI
             }
             catch (Exception exception)
             {
-                Helper.MessageBoxShow(exception.ToString(), MessageBoxType.Error);
+                Helper.Message(exception.ToString(), MessageBoxType.Error);
             }
         }
 

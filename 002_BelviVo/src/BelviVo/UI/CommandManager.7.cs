@@ -61,7 +61,7 @@ namespace BelviVo.UI
 			{
 				// Every failure is reported here and returns false, so callers never see the
 				// exception.
-				Helper.HandleException(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 				return false;
 			}
 		}

@@ -20,7 +20,7 @@ namespace BelviVo.UI
             // A profile that fails the check only shows a warning, and nothing is calculated.
             if (!Profile.IsOk(routex.Profile, out string error))
             {
-                Helper.ShowMessage(markex.Mark.Name + "" + error, MessageBoxType.Warning);
+                Helper.Message(markex.Mark.Name + "" + error, MessageBoxType.Warning);
                 return;
             }
 
@@ -39,14 +39,14 @@ namespace BelviVo.UI
             {
                 if (status.IsError)
                 {
-                    Helper.ShowMessage(markex.Mark.Name + "" + status.Error.Message, MessageBoxType.Warning);
+                    Helper.Message(markex.Mark.Name + "" + status.Error.Message, MessageBoxType.Warning);
                     // The error and incomplete handlers run through Application.Instance.Invoke,
                     // and the method returns before any save or refresh.
                     Application.Instance.Invoke(OnRouteCalculationError);
                 }
                 else
                 {
-                    Helper.ShowMessage(markex.Mark.Name + "" + status.ResultSummary, MessageBoxType.Warning);
+                    Helper.Message(markex.Mark.Name + "" + status.ResultSummary, MessageBoxType.Warning);
                     Application.Instance.Invoke(OnRouteCalculationIncomplete);
                 }
                 return;

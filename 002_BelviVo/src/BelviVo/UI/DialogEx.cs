@@ -90,7 +90,7 @@ namespace BelviVo.UI
         public void SetExtraLink(string text, string link)
         {
             // Each call adds another handler, so calling this twice opens both links on one click.
-            _extraLink.Click += (a, b) => { Helper.OpenLink(link); };
+            _extraLink.Click += (a, b) => { Helper.OpenUrl(link); };
             _extraLink.Text = text;
             _extraLink.Visible = true;
         }

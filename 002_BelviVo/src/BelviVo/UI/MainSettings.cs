@@ -437,7 +437,7 @@ namespace BelviVo.UI
 					// are not rebuilt while the dialog stays open. The defaults are assigned again
 					// the next time this factory runs, which is why the prompt asks the user to
 					// restart.
-					if (Helper.Ifq(resetButton.Text + "?\n" + string.Format(AppResources.PleaseRestartAppSetting, ""), null, MessageBoxDefaultButton.OK))
+					if (Helper.MessageBoxShowYesNo(resetButton.Text + "?\n" + string.Format(AppResources.PleaseRestartAppSetting, ""), null, MessageBoxDefaultButton.OK))
 					{
 						settings.Maps.MapDashbord = null;
 						settings.Maps.NaviDashbord = null;

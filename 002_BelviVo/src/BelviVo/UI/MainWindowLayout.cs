@@ -100,7 +100,7 @@ namespace BelviVo.UI
 					previewbutton.Size = new Eto.Drawing.Size((int)((int)v * EtoHelper.ScreenDpiFactor + 4), (int)((int)v * EtoHelper.ScreenDpiFactor + 4));
 					if (!restartmessage)
 					{
-						Helper.ShowMessage(string.Format(LanraVia.Localization.AppResources.PleaseRestartAppSetting, "Toolbar-Size"), Eto.Forms.MessageBoxType.Information);
+						Helper.Message(string.Format(LanraVia.Localization.AppResources.PleaseRestartAppSetting, "Toolbar-Size"), Eto.Forms.MessageBoxType.Information);
 					}
 					restartmessage = true;
 				};

@@ -183,7 +183,7 @@ namespace BelviVo.UI
             QvxApp.Settings.Maps.UseShader150 = chkDebugShader150.Checked.Value;
             if (!restartmessage1)
             {
-                Helper.Cfo(string.Format(AppResources.PleaseRestartAppSetting, "Shader 2.5/3.3"), MessageBoxType.Information);
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, "Shader 2.5/3.3"), MessageBoxType.Information);
 				restartmessage1 = true;
             }
         }
@@ -216,7 +216,7 @@ namespace BelviVo.UI
             // the multisampling value.
             if (!restartmessage2)
             {
-                Helper.Cfo(string.Format(AppResources.PleaseRestartAppSetting, AppResources.MapSettingMultiSampling), MessageBoxType.Information);
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, AppResources.MapSettingMultiSampling), MessageBoxType.Information);
             }
             restartmessage2 = true;
         }

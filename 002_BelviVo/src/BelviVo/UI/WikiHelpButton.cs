@@ -14,7 +14,7 @@ namespace BelviVo.UI
 			// The click opens the page given as wikilink.
 			base.Click += delegate
 			{
-                Helper.Bfm(wikilink);
+                Helper.OpenWiki(wikilink);
 			};
         }
     }

@@ -120,7 +120,7 @@ namespace BelviVo.Update
 
 				if (System.IO.File.Exists(file) && QvxApp.FileOperations.GetSize(file) == (long)(ulong)_update.Filesize)
 				{
-					if (Helper.Ask(string.Format(LanraVia.Localization.AppResources.MessageExistsOverwrite, file), null, MessageBoxDefaultButton.OK) == false)
+					if (Helper.MessageBoxShowYesNo(string.Format(LanraVia.Localization.AppResources.MessageExistsOverwrite, file), null, MessageBoxDefaultButton.OK) == false)
 					{
 						_update.UpdateFile = file;
 						return;
@@ -148,7 +148,7 @@ namespace BelviVo.Update
 			}
 			catch (Exception ex)
 			{
-				Helper.Alert(HelperX.CreateExeptionMessage(ex), MessageBoxType.Information);
+				Helper.Message(HelperX.CreateExeptionMessage(ex), MessageBoxType.Information);
 			}
 			finally
 			{
@@ -158,12 +158,12 @@ namespace BelviVo.Update
 
 		private void BtnUpdate_Click(object sender, EventArgs e)
 		{
-			if (Helper.Ask(LanraVia.Localization.AppResources.UpdateEndAndInstall, null, MessageBoxDefaultButton.OK) == false)
+			if (Helper.MessageBoxShowYesNo(LanraVia.Localization.AppResources.UpdateEndAndInstall, null, MessageBoxDefaultButton.OK) == false)
 			{
 				return;
 			}
 
-			Helper.InstallFileInShell(_update.UpdateFile);
+			Helper.RunProcess(_update.UpdateFile);
 			QvxApp.CloseSoft(true);
 		}
 

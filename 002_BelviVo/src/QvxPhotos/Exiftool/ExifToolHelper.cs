@@ -18,8 +18,8 @@ namespace QvxPhotos.Exiftool
 
             if (!File.Exists(exe))
             {
-                if (Helper.Ifq(QvLoc.Resources.Resources7.r6157, null, Eto.Forms.MessageBoxDefaultButton.OK))
-                    Helper.uf8(SJ0.Q903(5366));
+                if (Helper.MessageBoxShowYesNo(QvLoc.Resources.Resources7.r6157, null, Eto.Forms.MessageBoxDefaultButton.OK))
+                    Helper.OpenUrl(SJ0.Q903(5366));
 
                 return false;
             }

@@ -193,7 +193,7 @@ namespace SylaNor.Maps
          // added, so the caller gets false.
          if (!MapSourceFactory.KpA(mapex.Mark as MapItem, out string fileError))
          {
-            BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Information);
+            BelviVo.Helper.Message(fileError, Eto.Forms.MessageBoxType.Information);
             needsLoad = false;
          }
 
@@ -290,7 +290,7 @@ namespace SylaNor.Maps
       {
          if (!MapSourceFactory.Wpi(selection, out string fileError))
          {
-            BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Warning);
+            BelviVo.Helper.Message(fileError, Eto.Forms.MessageBoxType.Warning);
             return false;
          }
 

@@ -548,7 +548,7 @@ namespace BelviVo.UI.Calibration
 			if (SelectedPoint == null)
 				return;
 
-			if (!Helper.PfO(string.Format(AppResources.AskDelete, SelectedPoint.Name), null, MessageBoxDefaultButton.OK))
+			if (!Helper.MessageBoxShowOkCancel(string.Format(AppResources.AskDelete, SelectedPoint.Name), null, MessageBoxDefaultButton.OK))
 				return;
 
 			// Removed by reference, so only this point goes even if another has equal values.
@@ -570,7 +570,7 @@ namespace BelviVo.UI.Calibration
 			// pixel values.
 			string text = _setButton.ToolTip + SJ0.Q903(144666);
 			var selitem = SelectedPoint;
-			if (!Helper.PfO(string.Format(text, mappixel.Item1, mappixel.Item2), null, MessageBoxDefaultButton.OK))
+			if (!Helper.MessageBoxShowOkCancel(string.Format(text, mappixel.Item1, mappixel.Item2), null, MessageBoxDefaultButton.OK))
 				return;
 
 			// selitem is non-null here because the set button is enabled only with a selection.
@@ -635,7 +635,7 @@ namespace BelviVo.UI.Calibration
 				// value again and calls this handler once more with false.
 				if (_chkCalpoints.Value.Value)
 				{
-					Helper.Cfo(AppResources.CaliHint2, MessageBoxType.Information);
+					Helper.Message(AppResources.CaliHint2, MessageBoxType.Information);
 					_chkCalpoints.Value = false;
 					return;
 				}

@@ -61,7 +61,7 @@ namespace BelviVo.UI.Calibration
             // Help is opened only when the selection is a Projdef; no selection does nothing.
             var proj = _combo.SelectedValue as Projdef;
             if (proj != null)
-                Helper.OpenHelp(string.Format("{0}", proj.Proj));
+                Helper.OpenWiki(string.Format("{0}", proj.Proj));
         }
     }
     

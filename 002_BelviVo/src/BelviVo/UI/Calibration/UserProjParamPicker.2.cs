@@ -128,11 +128,11 @@ namespace BelviVo.UI.Calibration
                 // The object is built only to see whether construction throws; its message is
                 // shown in the warning.
                 _ = new LanraVia.Maps.Projection.Proj4(Value.Source);
-                Helper.Cfo(Wj.SJ0.Q903(144076), MessageBoxType.Information);
+                Helper.Message(Wj.SJ0.Q903(144076), MessageBoxType.Information);
             }
             catch (Exception exception)
             {
-                Helper.Cfo(Wj.SJ0.Q903(144116) + exception.Message, MessageBoxType.Warning);
+                Helper.Message(Wj.SJ0.Q903(144116) + exception.Message, MessageBoxType.Warning);
             }
         }
 

@@ -246,11 +246,11 @@ namespace BelviVo.UI.Calibration
             try
             {
                 new LanraVia.Maps.Projection.Proj4(Value.Source);
-                Helper.Cfo(Wj.SJ0.Q903(144076), MessageBoxType.Information);
+                Helper.Message(Wj.SJ0.Q903(144076), MessageBoxType.Information);
             }
             catch (Exception ex)
             {
-                Helper.Cfo(Wj.SJ0.Q903(144116) + ex.Message, MessageBoxType.Warning);
+                Helper.Message(Wj.SJ0.Q903(144116) + ex.Message, MessageBoxType.Warning);
             }
         }
 

@@ -51,7 +51,7 @@ namespace BelviVo.UI.Controls
             LinkButton help = new LinkButton() { Text = AppResources.HelpPageTitle };
             // The link is hidden, not removed, when no chapter is given.
             help.Visible = !String.IsNullOrEmpty(wikichapter);
-            help.Click += (s, e) => { Helper.OpenWikiChapter(wikichapter); };
+            help.Click += (s, e) => { Helper.OpenWiki(wikichapter); };
 
             Button ok = null;
             if( okaction != null )

@@ -54,7 +54,7 @@ namespace BelviVo.UI.Map
             }
             else
             {
-                Helper.Cfo(AppResources.GECopyFirst, MessageBoxType.Information);
+                Helper.Message(AppResources.GECopyFirst, MessageBoxType.Information);
             }
         }
 
@@ -81,18 +81,18 @@ namespace BelviVo.UI.Map
                     throw new Exception(AppResources.GENotInstalled + Environment.NewLine + erdPath);
                 }
 
-                Helper.SendFileToEx(erdPath, tempFile);
+                Helper.RunProcess(erdPath, tempFile);
             }
             catch (Exception ex)
             {
                 // Every failure, including a KML write error, ends in one message; choosing yes
                 // opens the help page.
-                if (Helper.Ifq("Error while exporting Google Earth:" + Environment.NewLine +
+                if (Helper.MessageBoxShowYesNo("Error while exporting Google Earth:" + Environment.NewLine +
                                Environment.NewLine + ex.Message + Environment.NewLine +
                                Environment.NewLine + AppResources.HelpPageTitle + ":" + Environment.NewLine +
                                helpAddress, null, MessageBoxDefaultButton.Yes))
                 {
-                    Helper.Bfm(helpAddress);
+                    Helper.OpenWiki(helpAddress);
                 }
             }
         }

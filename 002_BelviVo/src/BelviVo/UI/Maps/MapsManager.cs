@@ -103,7 +103,7 @@ namespace BelviVo.UI.Maps
       }
       catch (Exception ex)
       {
-        Helper.Cfo(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), MessageBoxType.Error);
+        Helper.Message(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), MessageBoxType.Error);
         return null;
       }
     }
@@ -328,7 +328,7 @@ namespace BelviVo.UI.Maps
           // The load error is reported once per map window, so a project with three windows shows
           // the same warning three times.
           if (!string.IsNullOrEmpty(projectex.LoadError))
-            Helper.Cfo(projectex.LoadError + Wj.SJ0.Q903(902), MessageBoxType.Warning);
+            Helper.Message(projectex.LoadError + Wj.SJ0.Q903(902), MessageBoxType.Warning);
         }
         ProjectManagerControl.CurrentProject = projectex;
       }
@@ -489,7 +489,7 @@ namespace BelviVo.UI.Maps
       clearlistcommand.Text = AppResources.TextClearHistory;
       clearlistcommand.Click += delegate (object sender, EventArgs e)
       {
-        if (Helper.Ifq(clearlistcommand.Text, null, MessageBoxDefaultButton.Yes))
+        if (Helper.MessageBoxShowYesNo(clearlistcommand.Text, null, MessageBoxDefaultButton.Yes))
           QvxApp.Settings.Maps.RecentShown.Clear();
       };
       menuitems.Add(new SeparatorMenuItem());

@@ -13,7 +13,7 @@ namespace BelviVo.UI.Maps
         {
             // The prompt gets an extra note when there are unsaved changes; cancelling leaves
             // everything as it was.
-            if (!Helper.Ifq(AppResources.AskNewProject + (Dirty ? Wj.SJ0.Q903(141974) : ""), null, MessageBoxDefaultButton.OK)) return;
+            if (!Helper.MessageBoxShowYesNo(AppResources.AskNewProject + (Dirty ? Wj.SJ0.Q903(141974) : ""), null, MessageBoxDefaultButton.OK)) return;
             QvxApp.MapsManager.gVt();
             CurrentProject = null;
         }

@@ -125,7 +125,7 @@ namespace BelviVo.UI.Routing
             // nothing is changed.
             if (rte.RWPs.Count == 0)
             {
-                Helper.Cfo(AppResources.RoundtripNoStart, MessageBoxType.Information);
+                Helper.Message(AppResources.RoundtripNoStart, MessageBoxType.Information);
                 return;
             }
             RouteWaypoint start = rte.RWPs[0];

@@ -310,11 +310,11 @@ namespace BelviVo.UI.Routing
 
                     if (LanraVia.Navi.RouterDbFactory.CheckDeleteOldQmr(out deleteQuestion))
                     {
-                        if (Helper.Ifq(deleteQuestion, null, MessageBoxDefaultButton.Default))
+                        if (Helper.MessageBoxShowYesNo(deleteQuestion, null, MessageBoxDefaultButton.Default))
                         {
                             string result;
                             LanraVia.Navi.RouterDbFactory.DeleteOldQmr(out result);
-                            Helper.Cfo(result, MessageBoxType.Information);
+                            Helper.Message(result, MessageBoxType.Information);
                         }
                     }
 
@@ -323,7 +323,7 @@ namespace BelviVo.UI.Routing
                     // Shown when no routing data file is present at all, after any deletion
                     // offered above.
                     if (!LanraVia.Navi.RouterDbFactory.CheckIsThereAnyQmr(out MessageText))
-                        Helper.Cfo(MessageText, MessageBoxType.Information);
+                        Helper.Message(MessageText, MessageBoxType.Information);
                 };
 
                 timer.Start();
@@ -488,7 +488,7 @@ namespace BelviVo.UI.Routing
 
                 _pickProfile.WwU(temp_profile);
             }
-            catch (Exception ex) { Helper.zfJ(ex, false, null); }
+            catch (Exception ex) { Helper.ShowErrorMessage(ex, false, null); }
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace BelviVo.UI.Routing
             if (_help.Tag == null)
                 return;
 
-            Helper.Bfm((string)_help.Tag);
+            Helper.OpenWiki((string)_help.Tag);
         }
 
         private void OnExpandedChanged(object a, EventArgs b)

@@ -42,7 +42,7 @@ namespace BelviVo.UI.Xplorer
             if (_selection.Dirty)
                 while (true)
                 {
-                    if (Helper.AskOkCancel(AppResources.NaviCancelRecalc, null, MessageBoxDefaultButton.OK))
+                    if (Helper.MessageBoxShowOkCancel(AppResources.NaviCancelRecalc, null, MessageBoxDefaultButton.OK))
                     {
                         // Dirty is cleared before Reload so the discarded edits are not reported
                         // as unsaved again.

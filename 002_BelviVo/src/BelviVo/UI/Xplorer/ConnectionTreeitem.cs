@@ -102,7 +102,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // Errors are reported instead of thrown, so the caller gets whatever cursor
                 // existed before, possibly null.
-                Helper.EI(ex);
+                Helper.ShowErrorMessage(ex);
             }
             finally
             {
@@ -125,7 +125,7 @@ namespace BelviVo.UI.Xplorer
             if (!connOk)
             {
                 // Show message
-                Helper.MI(_cloudService.StatusText, MessageBoxType.Information);
+                Helper.Message(_cloudService.StatusText, MessageBoxType.Information);
             }
             else
             {

@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer
                         // Drops the pending save so the failed edit is not retried.
                         _save = false;
                         ResetAll(true, false);
-                        Helper.SetErrorLabel(ex, false, null);
+                        Helper.ShowErrorMessage(ex, false, null);
                     }
                 }
                 finally

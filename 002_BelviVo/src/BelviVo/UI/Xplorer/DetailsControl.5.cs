@@ -30,7 +30,7 @@ namespace BelviVo.UI.Xplorer
 			// before refreshing.
 			if (_selection?.Dirty == true)
 			{
-				var question = Helper.YesNoCancel(LanraVia.Localization.AppResources.AskSaveChanged + Wj.SJ0.Q903(6586) + _selection,
+				var question = Helper.MessageBoxShowYesNoCancel(LanraVia.Localization.AppResources.AskSaveChanged + Wj.SJ0.Q903(6586) + _selection,
 					Wj.SJ0.Q903(133812),
 					MessageBoxDefaultButton.Cancel);
 				switch (question)
@@ -95,7 +95,7 @@ namespace BelviVo.UI.Xplorer
 			}
 			catch (Exception ex)
 			{
-				Helper.HandleException(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 			}
 			finally
 			{

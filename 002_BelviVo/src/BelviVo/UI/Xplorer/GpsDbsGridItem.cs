@@ -79,7 +79,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // On failure the exception is shown and _cursor keeps its prior value, which is
                 // null after a reset.
-                Helper.ExceptionMessage(e);
+                Helper.ShowErrorMessage(e);
             }
 
             // Hide the work in progress indicator

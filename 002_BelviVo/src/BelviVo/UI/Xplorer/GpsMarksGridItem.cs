@@ -112,7 +112,7 @@ namespace BelviVo.UI.Xplorer
             }
             catch (Exception ex)
             {
-                Helper.HandleException(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
             }
 
             // Reset outside the try so an exception, already handled above, cannot leave the item

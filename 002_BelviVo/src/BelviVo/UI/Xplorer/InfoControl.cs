@@ -158,7 +158,7 @@ namespace BelviVo.UI.Xplorer
                         // let's cancel here since we want to open url in new window
                         e.Cancel = true;
 
-                        Helper.uf8(e.Uri.AbsoluteUri);
+                        Helper.OpenUrl(e.Uri.AbsoluteUri);
                     };
                 }
 

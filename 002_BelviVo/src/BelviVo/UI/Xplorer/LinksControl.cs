@@ -142,7 +142,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
     {
         if (!(_list.SelectedItem is LinkTreeGridItem item))
             return false;
-        Helper.uf8(item.Link.Address);
+        Helper.OpenUrl(item.Link.Address);
 
 
         return true;
@@ -183,7 +183,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         {
             if (currentlistitem is LinkTreeGridItem l)
             {
-                Helper.uf8(l.Link.Address);
+                Helper.OpenUrl(l.Link.Address);
             }
         }
 

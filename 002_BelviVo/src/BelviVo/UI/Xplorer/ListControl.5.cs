@@ -32,7 +32,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // A failed paste or record is handled here instead of escaping the async drop
                 // handler.
-                Helper.HandleException(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
             }
         }
 

@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
             // cache database is then in use.
             if (_mapLayer != null)
             {
-                Helper.ShowMessage(Wj.SJ0.Q903(146472), MessageBoxType.Warning);
+                Helper.Message(Wj.SJ0.Q903(146472), MessageBoxType.Warning);
                 return;
             }
             try
@@ -108,7 +108,7 @@ namespace BelviVo.UI.Xplorer
                     _cacheinfoLabel.Text = Wj.SJ0.Q903(146686);
                     return;
                 }
-                if (!Helper.Confirm(LanraVia.Localization.AppResources.TextClearCache + Wj.SJ0.Q903(1692) + fcache, null, MessageBoxDefaultButton.OK)) return;
+                if (!Helper.MessageBoxShowOkCancel(LanraVia.Localization.AppResources.TextClearCache + Wj.SJ0.Q903(1692) + fcache, null, MessageBoxDefaultButton.OK)) return;
                 var conn = LanraVia.Db.FileEx.Create(fcache, QvxApp.DatabaseFactory);
                 if (!QvxApp.DatabaseFactory.DeleteDbs(conn)) return;
                 _cacheinfoLabel.Text = Wj.SJ0.Q903(146668);
@@ -137,7 +137,7 @@ namespace BelviVo.UI.Xplorer
         private void _datacacheButton_Click(object sender, EventArgs e)
         {
             LanraVia.Db.CopyPasteSelections.Init(LanraVia.Db.FileEx.Create(QvxApp.DatabaseFactory.GetTileCache(_map).GetConenction().DatabasePath, QvxApp.DatabaseFactory), LanraVia.DragDrop.DropAction.Copy);
-            Helper.ShowMessage(Wj.SJ0.Q903(146736), MessageBoxType.Information);
+            Helper.Message(Wj.SJ0.Q903(146736), MessageBoxType.Information);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

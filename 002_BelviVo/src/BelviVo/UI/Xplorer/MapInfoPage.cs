@@ -93,7 +93,7 @@ namespace BelviVo.UI.Xplorer
             // GetInfoServerAndPath explains why.
             if (string.IsNullOrEmpty(s))
             {
-                Helper.ShowMessage(message, MessageBoxType.Warning);
+                Helper.Message(message, MessageBoxType.Warning);
                 return;
             }
             QvxApp.CommandManager.OpenInfoDisc(s);

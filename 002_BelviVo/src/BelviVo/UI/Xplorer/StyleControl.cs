@@ -155,7 +155,7 @@ namespace BelviVo.UI.Xplorer
 
         private void ongeSetDef(object s, EventArgs r)
         {
-            if (!Helper.MessageBox(btnSetDefault.Text, null, MessageBoxDefaultButton.OK))
+            if (!Helper.MessageBoxShowOkCancel(btnSetDefault.Text, null, MessageBoxDefaultButton.OK))
                 return;
 
             Setdef();

@@ -69,7 +69,7 @@ namespace BelviVo.UI.Xplorer
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 			}
 
 			_search._status.ReportProgress("", eReportStatus.Finished, 0);
@@ -77,7 +77,7 @@ namespace BelviVo.UI.Xplorer
 
 		async void UncommandDelete(object sender, EventArgs e)
 		{
-			if (!Helper.PfO(AppResources.TextDelete + " " + _selection.ToString(), null, MessageBoxDefaultButton.OK)) return;
+			if (!Helper.MessageBoxShowOkCancel(AppResources.TextDelete + " " + _selection.ToString(), null, MessageBoxDefaultButton.OK)) return;
 
 			_search._status.ReportProgress(AppResources.TextDelete + " " + _selection.ToString(), eReportStatus.Start, 0);
 			_search.Enabled = false;
@@ -90,7 +90,7 @@ namespace BelviVo.UI.Xplorer
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 			}
 			finally
 			{
@@ -106,7 +106,7 @@ namespace BelviVo.UI.Xplorer
 			// A newly constructed Selection is never null, so this check does not stop an empty
 			// trash; the command stays disabled until a search returns results.
 			if (sel == null) return;
-			if (!Helper.PfO(String.Format(LanraVia.Localization.AppResources.MessageConfirmPermanentDelete, sel.Count), null, MessageBoxDefaultButton.OK)) return;
+			if (!Helper.MessageBoxShowOkCancel(String.Format(LanraVia.Localization.AppResources.MessageConfirmPermanentDelete, sel.Count), null, MessageBoxDefaultButton.OK)) return;
 
 			_search._status.ReportProgress(AppResources.TextDelete + " " + sel.ToString(), eReportStatus.Start, 0);
 			_search.Enabled = false;
@@ -119,7 +119,7 @@ namespace BelviVo.UI.Xplorer
 			}
 			catch (Exception ex)
 			{
-				Helper.zfJ(ex, false, null);
+				Helper.ShowErrorMessage(ex, false, null);
 			}
 			finally
 			{

@@ -84,12 +84,12 @@ namespace BelviVo.UI.Xplorer
                                 var tmp = vmp.GetFilenameForEditingRenderTheme(_renderThemePicker.SelectedItem);
                                 // Asks for confirmation with the target path shown, because
                                 // File.Create below overwrites any existing file at that path.
-                                if (!Helper.PfO(_renderThemeEdit.ToolTip + "\n\n" + tmp, null, MessageBoxDefaultButton.OK))
+                                if (!Helper.MessageBoxShowOkCancel(_renderThemeEdit.ToolTip + "\n\n" + tmp, null, MessageBoxDefaultButton.OK))
                                     return;
                                 using (var fs = File.Create(tmp)) 
                                     vmp.ExportRenderTheme(fs, _renderThemePicker.SelectedItem);
 
-                                Helper.uf8(tmp);
+                                Helper.OpenUrl(tmp);
                             }
                             finally
                             {

@@ -596,7 +596,7 @@ namespace BelviVo.UI.Xplorer
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, true, null);
+                Helper.ShowErrorMessage(ex, true, null);
             }
         }
 

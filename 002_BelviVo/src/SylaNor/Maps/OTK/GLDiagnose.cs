@@ -46,7 +46,7 @@ public static bool ShowMessage()
             // The dialog is only raised the first time; later calls still return false so the
             // caller keeps treating graphics as unavailable.
             if (!_messageShown)
-                Helper.Cfo(_initError, Eto.Forms.MessageBoxType.Error);
+                Helper.Message(_initError, Eto.Forms.MessageBoxType.Error);
 
             _messageShown = true;
             return false;

@@ -149,7 +149,7 @@ namespace SylaNor.Maps.Source
         }
         catch (Exception e)
         {
-          Helper.ShowExceptionMessage(e, false, null);
+          Helper.ShowErrorMessage(e, false, null);
         }
       }
       finally

@@ -310,7 +310,7 @@ namespace SylaNor.Maps.Source
                 {
                     if (!map.UrlFolderExists(out _))
                     {
-                        Helper.ShowMessage(AppResources.MessageFileNotFound + " " + url, MessageBoxType.Information);
+                        Helper.Message(AppResources.MessageFileNotFound + " " + url, MessageBoxType.Information);
                         return null;
                     }
 
@@ -323,7 +323,7 @@ namespace SylaNor.Maps.Source
                 // throwing.
                 if (!File.Exists(url))
                 {
-                    Helper.ShowMessage(AppResources.MessageFileNotFound + " " + url, MessageBoxType.Information);
+                    Helper.Message(AppResources.MessageFileNotFound + " " + url, MessageBoxType.Information);
                     return null;
                 }
 
@@ -400,7 +400,7 @@ namespace SylaNor.Maps.Source
                         // created.
                         if (newmapsource == null)
                         {
-                            Helper.ShowMessage(string.Format(AppResources.MapNotSupported, url), MessageBoxType.Warning);
+                            Helper.Message(string.Format(AppResources.MapNotSupported, url), MessageBoxType.Warning);
                             return null;
                         }
 
@@ -413,7 +413,7 @@ namespace SylaNor.Maps.Source
             }
             catch (Exception e)
             {
-                Helper.Throw(e, false, "Error creating map object: " + map?.Url);
+                Helper.ShowErrorMessage(e, false, "Error creating map object: " + map?.Url);
                 return null;
             }
         }

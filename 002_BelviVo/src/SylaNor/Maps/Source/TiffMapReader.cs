@@ -240,7 +240,7 @@ public class TiffMapReader:RasterMapSource
 		}
 		else if (!string.IsNullOrEmpty(geotiffInfo))
 		{
-			BelviVo.Helper.Cfo("No calibration found in Tiff file!" + Environment.NewLine + Environment.NewLine +
+			BelviVo.Helper.Message("No calibration found in Tiff file!" + Environment.NewLine + Environment.NewLine +
 			                        geotiffInfo, Eto.Forms.MessageBoxType.Information);
 		}
 

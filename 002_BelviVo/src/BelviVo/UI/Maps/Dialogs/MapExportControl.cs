@@ -201,7 +201,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			{
 				Action<LocationArea> selected = new Action<LocationArea>(OnAreaSelected);
 
-				if (Helper.PfO(AppResources.SelectTwoPointsInMap, null, MessageBoxDefaultButton.OK))
+				if (Helper.MessageBoxShowOkCancel(AppResources.SelectTwoPointsInMap, null, MessageBoxDefaultButton.OK))
 					_mapControl.DrawInMap.svh(selected);
 			}
 			else

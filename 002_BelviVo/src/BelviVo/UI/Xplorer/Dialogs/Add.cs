@@ -104,7 +104,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                             string folder = Path.Combine(dbViewmodel.MarkFirstItem.Source, textboxFolder.Text.Trim());
 
                             // Create a non existing folder
-                            Helper.ifU(folder, "");
+                            Helper.CreateFolder(folder, "");
 
                             refresh_action(dbViewmodel);
                         }

@@ -97,7 +97,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     }
                     catch (Exception ex)
                     {
-                        Helper.ShowError(ex);
+                        Helper.ShowErrorMessage(ex);
                     }
                 };
 

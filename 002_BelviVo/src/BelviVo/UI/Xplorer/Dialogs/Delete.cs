@@ -49,7 +49,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             {
                 if (deleteSelection.Any((IMarkEx m) => m == QvxApp.MyLocationManager.TrackLog))
                 {
-                    Helper.Cfo(
+                    Helper.Message(
                         Wj.SJ0.Q903(188506) +
                         Environment.NewLine + Environment.NewLine +
                         deleteSelection.ToString(),
@@ -70,7 +70,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             }
             string caption = AppResources.AppBarDeleteButtonText;
             // A new mark is deleted without confirmation; every other selection needs a Yes.
-            if (!deleteSelection.IsNewMark && !Helper.PfO(message, caption, MessageBoxDefaultButton.Yes))
+            if (!deleteSelection.IsNewMark && !Helper.MessageBoxShowOkCancel(message, caption, MessageBoxDefaultButton.Yes))
                 return;
             try
             {
@@ -133,7 +133,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
             }
             finally
             {
@@ -170,7 +170,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             }
             if (string.IsNullOrEmpty(text))
                 return true;
-            DialogResult dialogResult = Helper.YfY(string.Format(AppResources.AskDeleteRelatedMapfiles, LanraVia.Geo.Units.FormatSizeMem(size, LanraVia.Geo.Units.eSizeUnit.Auto, false)) + Wj.SJ0.Q903(6586) + text, null, MessageBoxDefaultButton.No);
+            DialogResult dialogResult = Helper.MessageBoxShowYesNoCancel(string.Format(AppResources.AskDeleteRelatedMapfiles, LanraVia.Geo.Units.FormatSizeMem(size, LanraVia.Geo.Units.eSizeUnit.Auto, false)) + Wj.SJ0.Q903(6586) + text, null, MessageBoxDefaultButton.No);
             if (dialogResult == DialogResult.Cancel)
             {
                 return false;

@@ -233,7 +233,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     // sent again; SentOk is reset each time the dialog opens.
                     if (selection.SentOk)
                     {
-                        if (!Helper.Ifq(AppResources.DataWasSentAlready + Wj.SJ0.Q903(1692) + AppResources.QuestionSendAgain, null, MessageBoxDefaultButton.OK))
+                        if (!Helper.MessageBoxShowYesNo(AppResources.DataWasSentAlready + Wj.SJ0.Q903(1692) + AppResources.QuestionSendAgain, null, MessageBoxDefaultButton.OK))
                         {
                             return;
                         }

@@ -57,7 +57,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             var selection = (Selection) a;
             if (!MapSourceFactory.Wpi(selection, out string message))
             {
-                Helper.Cfo(message, MessageBoxType.Warning);
+                Helper.Message(message, MessageBoxType.Warning);
                 return;
             }
 

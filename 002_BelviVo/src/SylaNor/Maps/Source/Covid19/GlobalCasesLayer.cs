@@ -175,7 +175,7 @@ namespace SylaNor.Maps.Source.Covid19
 			}
 			catch (Exception e)
 			{
-				BelviVo.Helper.zfJ(e, false, null);
+				BelviVo.Helper.ShowErrorMessage(e, false, null);
 			}
 		}
 		

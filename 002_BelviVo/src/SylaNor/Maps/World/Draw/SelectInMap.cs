@@ -135,7 +135,7 @@ namespace SylaNor.Maps.World.Draw
 								// run on the UI thread.
 								Application.Instance.Invoke(() =>
 								{
-									Helper.ShowMessage(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), track.Mark.Name), MessageBoxType.Information);
+									Helper.Message(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), track.Mark.Name), MessageBoxType.Information);
 									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
@@ -161,7 +161,7 @@ namespace SylaNor.Maps.World.Draw
 									sel.AddRange(rtwpls);
 									Application.Instance.Invoke(() =>
 									{
-										Helper.ShowMessage(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), route.Mark.Name), MessageBoxType.Information);
+										Helper.Message(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), route.Mark.Name), MessageBoxType.Information);
 										QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 									});
 								}
@@ -179,7 +179,7 @@ namespace SylaNor.Maps.World.Draw
 								var sel = new LanraVia.Db.Selection(w2);
 								Application.Instance.Invoke(() =>
 								{
-									Helper.ShowMessage(string.Format(AppResources.SelectedPoints, sel.ToString()), MessageBoxType.Information);
+									Helper.Message(string.Format(AppResources.SelectedPoints, sel.ToString()), MessageBoxType.Information);
 									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
