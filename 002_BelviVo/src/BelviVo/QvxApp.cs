@@ -36,7 +36,7 @@ using Wj;
 
 namespace BelviVo
 {
-    public class QvxApp : Application
+    public partial class QvxApp : Application
     {
         private string[] _args;
         private string _error;

@@ -152,7 +152,7 @@ namespace Wj
             catch (CryptographicException)
             {
                 new r7F((string)this.tbE).Reset();
-                BelviVo.QvxApp.ofZ(LanraVia.Localization.AppResources.AccountErrorReadingLic);
+                BelviVo.QvxApp.QuitWithError(LanraVia.Localization.AppResources.AccountErrorReadingLic);
             }
             catch (Exception ex)
             {

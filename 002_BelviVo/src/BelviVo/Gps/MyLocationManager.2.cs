@@ -35,12 +35,12 @@ public partial class MyLocationManager
 
     private void OnGpsCommandExecuted(object sender, EventArgs e)
     {
-        HandleGpsCommandExecuted(sender, e);
+        GpsStatusButton_Click(sender, e);
     }
 
     private void OnCenterCommandExecuted(object sender, EventArgs e)
     {
-        HandleCenterCommandExecuted(sender, e);
+        RefreshLocation_Click(sender, e);
     }
 
     private void OnRefreshRequested(object sender, EventArgs e)
@@ -52,7 +52,7 @@ public partial class MyLocationManager
     {
         // While a route is being followed the user is asked first; declining leaves both tracking
         // and navigation running.
-        if (IsNavigating && !_naviManager.ConfirmStopNavigation(""))
+        if (IsNavigating && !_naviManager.VgS(""))
             return;
 
         RunLoop(RunLoopFlags.UpdateUI | RunLoopFlags.Stop);
@@ -79,10 +79,10 @@ public partial class MyLocationManager
 
     private void UpdatePositionUI()
     {
-        SetDashboardGpsRunning(Dashboard, _isRunning);
-        SetDashboardNavigating(Dashboard, IsNavigating);
+        SetShowGpsCurrent(Dashboard, _isRunning);
+        SetShowNaviInstructions(Dashboard, IsNavigating);
         // The panel stays visible when pinned, even with no rows to show.
-        Dashboard.Hidden = !IsDashboardPinned(Dashboard) && !HasDashboardRows(Dashboard);
+        Dashboard.Hidden = !GetShowGpsCurrent(Dashboard) && !GetShowNaviInstructions(Dashboard);
 
         ((MapsManager)QvxApp.MapsManager).TriggerRedraw(SylaNor.Maps.World.eRenderLoopFlags.Render);
     }

@@ -57,7 +57,7 @@ namespace BelviVo.Gps
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void StartNavigationService(NaviManager naviManager, object rtb)
         {
-            naviManager.NavigationSrvc(rtb);
+            naviManager.Xgn(rtb);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -111,7 +111,7 @@ namespace BelviVo.Gps
                 var wp = QvxApp.MapsManager.Active._mapControlQvm3.CursorLocation.ToWp("Navigation end");
                 // The target waypoint gets the MyLocation default style before guidance starts.
                 DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.MyLocation, wp);
-                await NaviManagerCreate.NavigateTo(new WaypointEx(wp, null), false);
+                await NaviManagerCreate.sgV(new WaypointEx(wp, null), false);
             }
             catch (Exception)
             {
@@ -123,7 +123,7 @@ namespace BelviVo.Gps
             try
             {
                 // Only the first marked item of the selection becomes the target.
-                await NaviManagerCreate.NavigateTo(QvxApp.CommandManager.Selection.MarkExFirstItem, false);
+                await NaviManagerCreate.sgV(QvxApp.CommandManager.Selection.MarkExFirstItem, false);
             }
             catch (Exception)
             {
@@ -160,7 +160,7 @@ namespace BelviVo.Gps
                 if (TakeRunLoopFlag(RunLoopFlags.UpdateUI))
                 {
                     UpdateLocation();
-                    UpdateDashboard();
+                    UpdatePositionUI();
                 }
 
                 // A direct connect is tried first. Only if _gps is still null is a search started
@@ -169,9 +169,9 @@ namespace BelviVo.Gps
                 if (TakeRunLoopFlag(RunLoopFlags.NeedDevice))
                 {
                     if (_gps == null)
-                        await ConnectGpsAsync();
+                        await SwitchForPositioning();
                     if (_gps == null)
-                        Task.Run(new Action(SearchGpsDevice));
+                        Task.Run(new Action(RestartRunLoopDelayed));
                 }
 
                 // Flags set during this pass leave _runLoopFlags nonzero, so the next pass starts

@@ -45,7 +45,7 @@ namespace BelviVo.Gps
             // nothing is loaded.
             var route = QvxApp.DatabaseFactory.CreateFromUid(LanraVia.Db.UID.Create(QvxApp.Settings.Navi.ActiveRouteUid, QvxApp.DatabaseFactory), out name);
             if (route != null)
-                await NaviManagerCreate.BookmarkDbDefaultMarkEx(route, false);
+                await NaviManagerCreate.sgV(route, false);
         }
 
         public async void OnGpsSettingChanged(string setting)
@@ -98,7 +98,7 @@ namespace BelviVo.Gps
             DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.Waypoint, wayPoint);
             var markEx = new WaypointEx(wayPoint, null);
             await QvxApp.DatabaseFactory.CreateAndInsert(markEx, DefaultDbs.DbType.UserInputs, DefaultDbs.GetTableName(DefaultDbs.TableType.Overlay));
-            ((InfoDialogManager)QvxApp.Xplorer.InfoDialogManager).ShowCreateDialog(markEx, showInMap, string.Empty, null, null, null);
+            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogManager).ShowCreateDialog(markEx, showInMap, string.Empty, null, null, null);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace BelviVo.Gps
                 // A maneuver is fetched only when the fix value is above zero.
                 if ((int)Location.More.Fix > 0 && _naviManager != null)
                 {
-                    await _naviManager.GetManeuverAsync();
+                    await _naviManager.dg8();
                 }
 
                 Run(RunLoopFlags.UpdateUI);
@@ -120,7 +120,7 @@ namespace BelviVo.Gps
 
                 if (IsNavigating)
                 {
-                    _naviManager.UpdateNavigation();
+                    _naviManager.SgX();
                 }
                 else
                 {

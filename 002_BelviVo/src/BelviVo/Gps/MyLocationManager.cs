@@ -33,7 +33,7 @@ namespace BelviVo.Gps
                 if (_naviManager == null)
                     _naviManager = new NaviManager(this);
 
-				_naviManager?.InitIfNeeded();
+				_naviManager?.Dispose();
 
                 return _naviManager;
             }
@@ -67,7 +67,7 @@ namespace BelviVo.Gps
                     // Only _naviManager is dereferenced here, with no null check. User orientation
                     // relies on the navi manager having been created through NaviManagerCreate
                     // beforehand.
-                    f = _naviManager.GetZoomdata().Bearing;
+                    f = _naviManager.Bgm();
                 }
                 activeMcm._mapControlQvm3.Rotation = (int)f;
 
@@ -134,7 +134,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(StopGpsCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(OnStopGps);
                 cmd.Text = AppResources.GpsMenuStopText;
                 cmd.Allowed = AllowedFeature.Navi;
                 manager.StopGpsCommand = cmd;
@@ -143,7 +143,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager locationDevice = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(GpsOnlineCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(GpsStatusButton_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0897;
                 cmd.ToolTip = QvLoc.Resources.Resources7.r0897;
                 cmd.Shortcut = Keys.F4;
@@ -169,7 +169,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(CenterLocatonCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(RefreshLocation_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0113;
                 cmd.Image = IconFactory.LocatorCenteringIcon(0, 2);
                 cmd.ToolbarGroup = "Action";
@@ -179,7 +179,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(GpsInfosCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(ShowGpsInfo);
                 cmd.Text = AppResources.GpsMenuDeviceText + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -188,7 +188,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(ActivelogInfoCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(ViewActiveLogInfos);
                 cmd.Text = AppResources.GpsMenuDeviceText + AppResources.GpsMenuActiveLogSubMenu + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -200,7 +200,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(StartNaviCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(StartNavi_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0488;
 
                 cmd.Image = IconFactory.NavigationIcon(0, 2);
@@ -332,11 +332,11 @@ namespace BelviVo.Gps
             }
             else if (currtag == "CenterLocation")
             {
-                QvxApp.LocationManager.CenterLocatonCommand.Execute();
+                QvxApp.MyLocationManager.CenterLocatonCommand.Execute();
             }
             else if (currtag == "MOB")
             {
-                QvxApp.LocationManager.MOBCommand.Execute();
+                QvxApp.MyLocationManager.MOBCommand.Execute();
             }
             else if (currtag == "Menu")
             {
@@ -400,14 +400,14 @@ namespace BelviVo.Gps
 
         private void StartNavi_Click(Object s, EventArgs e)
         {
-            NaviManagerCreate.RunNavi(null);
+            NaviManagerCreate.Xgn(null);
         }
 
         /// <summary>
         /// This is async void, so exceptions escaping outside the try cannot be awaited by callers.
         /// CreateGps runs outside the try.
         /// </summary>
-        private async void StartGps()
+        internal async void StartGps()
         {
             CreateGps();
 
@@ -430,7 +430,7 @@ namespace BelviVo.Gps
             finally
             {
                 UpdateCommands();
-                UpdateMainFrameToAnyChanges();
+                UpdatePositionUI();
             }
         }
 
@@ -452,7 +452,7 @@ namespace BelviVo.Gps
         /// Tolerates being called when already stopped. It then only clears the state and refreshes
         /// the UI.
         /// </summary>
-        private async Task Stop()
+        internal async Task Stop()
         {
             if (_gps != null)
             {
@@ -467,7 +467,7 @@ namespace BelviVo.Gps
             _gps = null;
             TrackLog = null;
             UpdateCommands();
-            UpdateMainFrameToAnyChanges();
+            UpdatePositionUI();
         }
     }
 }

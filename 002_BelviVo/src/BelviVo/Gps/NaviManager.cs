@@ -340,7 +340,7 @@ namespace BelviVo.Gps
             // Stored so that dg8 can start the route once a fix arrives.
             _pendingDest = dest;
 
-            _locationManager.ynD();
+            _locationManager.StartGps();
 
             _dashboard.EtG(DashElement.NaviInstructions, AppResources.NaviWaitingFix + ": " + dest.Mark.Name);
             UpdateNaviButtonStatus();

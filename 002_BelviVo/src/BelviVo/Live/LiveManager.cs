@@ -132,7 +132,7 @@ namespace BelviVo.Live
 				if (newid)
 				{
 					QvxApp.Settings.Live.ShareMyUID = result.NewRecordId;
-					QvxApp.kfI(false);
+					QvxApp.SaveSettings(false);
 				}
 
 				// Without a caller's delegate, progress goes to the main window.

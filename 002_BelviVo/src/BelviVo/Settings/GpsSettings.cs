@@ -512,7 +512,7 @@ namespace BelviVo.Settings
 		    // used in the control.
 		    tracklogshowinmapparameter.ValueChangedAction = (s, v) =>
 		    {
-			    QvxApp.MyLocationManager.OnSettingChanged("State of the track-log ShowInMap parameter");
+			    QvxApp.MyLocationManager.OnGpsSettingChanged("State of the track-log ShowInMap parameter");
 		    };
 
 		    // Values 75, 50 and 0 map to low, medium and full. Full is 0, and the default of 50 is

@@ -44,7 +44,7 @@ namespace BelviVo.UI
 
             // Location manager and selection commands are told before the command states below are
             // recomputed.
-            QvxApp.MyLocationManager.OnSelectionChanged(selection);
+            QvxApp.MyLocationManager.UpdateActivelogInfoCommandStatus(selection);
             this.UpdateSelectionCommands(selection);
 
             // Editing needs a non-empty writable selection of one datatype outside the internal

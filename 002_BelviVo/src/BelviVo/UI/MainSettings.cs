@@ -496,7 +496,7 @@ namespace BelviVo.UI
 
 		private static void OnDialogClosing(object s, EventArgs e)
 		{
-			QvxApp.kfI(false);
+			QvxApp.SaveSettings(false);
 
 		}
 	}

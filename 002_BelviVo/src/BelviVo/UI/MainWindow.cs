@@ -76,7 +76,7 @@ namespace BelviVo.UI
 			CreateToolbar();
 			CreateStatusbar();
 
-			QvxApp.Pfc();
+			QvxApp.OnActualVersionChanged();
 
 			var all = new TableLayout();
 			all.Rows.Add(new TableRow(_mainToolbar));
@@ -284,7 +284,7 @@ namespace BelviVo.UI
 
 		public void CreateMenu()
 		{
-			var quitCommand = new StatusButtonEx((s, e) => QvxApp.PfL(false))
+			var quitCommand = new StatusButtonEx((s, e) => QvxApp.Shutdown(false))
 			{ Text = LanraVia.Localization.AppResources.MenuQuit, Shortcut = Application.Instance.CommonModifier | Keys.Q };
 
 			var aboutCommand = new StatusButtonEx((s, e) => { new AboutDialog().ShowModalAsync(); })

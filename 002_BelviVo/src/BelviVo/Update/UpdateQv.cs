@@ -164,7 +164,7 @@ namespace BelviVo.Update
 			}
 
 			Helper.RunProcess(_update.UpdateFile);
-			QvxApp.CloseSoft(true);
+			QvxApp.CloseMainWindow(true);
 		}
 
 		private async Task Check()

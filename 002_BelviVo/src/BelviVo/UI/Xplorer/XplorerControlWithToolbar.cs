@@ -45,7 +45,7 @@ namespace BelviVo.UI.Xplorer
         {
             // The id comes from the application-wide counter, so each panel instance gets its own
             // value.
-            UniqueId = QvxApp.NextUniqueId();
+            UniqueId = DbExtensions.NewNextID;
             DetailsControl = new DetailsControl(this, null, null);
             ListControl = new ListControl(this);
             TreeControl = new TreeControl(this);
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Xplorer
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
             // combined by the toolbar, and ApplyToolbarDefaults picks a default button per group.
-            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.Commands).ImportPhotoCommand.Button,_arrangePanels.Button,null);
+            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.CommandManager).ImportPhotoCommand.Button,_arrangePanels.Button,null);
 
             Rows.Add(new TableRow(_toolbar));
             var r = new TableRow(new TableCell( (_splitContainer1) ));
