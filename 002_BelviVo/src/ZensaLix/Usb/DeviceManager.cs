@@ -11,7 +11,7 @@ using Wj;
 
 namespace ZensaLix.Usb
 {
-    public class DeviceManager
+    public partial class DeviceManager
     {
         private DeviceDetecting _deviceWatcher;
 

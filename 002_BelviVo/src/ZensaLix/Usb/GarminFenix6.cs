@@ -15,7 +15,7 @@ namespace ZensaLix.Usb
     {
         IDevice _device;
         IFileOperations _fileOperations;
-        private PortableDevice _pdDevice;
+        private QvWpd.PortableDevice _pdDevice;
         IGpsDataProvider _gps;
         public event GpsStatusChangedDelegate OnGpsStatusChanged;
         public event GpsLocationChangedDelegate OnGpsLocationChanged;
@@ -113,7 +113,7 @@ namespace ZensaLix.Usb
                 {
                     try
                     {
-                        _pdDevice = _device.Source as PortableDevice;
+                        _pdDevice = _device.Source as QvWpd.PortableDevice;
                         // The connection has to be open before CheckFenix can browse folders or
                         // download files.
                         _pdDevice.Connect();

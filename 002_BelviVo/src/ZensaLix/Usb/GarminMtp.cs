@@ -19,7 +19,7 @@ namespace ZensaLix.Usb
     {
         private IDevice _device;
         private IFileOperations _fileOperations;
-        PortableDevice _pdDevice;
+        QvWpd.PortableDevice _pdDevice;
         IGpsDataProvider _gps;
 
         public GarminMtp(IDevice device, IFileOperations fileoperations)
@@ -41,7 +41,7 @@ namespace ZensaLix.Usb
                 {
                     try
                     {
-                        _pdDevice = _device.Source as PortableDevice;
+                        _pdDevice = _device.Source as QvWpd.PortableDevice;
                         _pdDevice.Connect();
                         CheckZumo();
                     }

@@ -13,12 +13,12 @@ namespace ZensaLix.Usb
     /// </summary>
     class MtpFileOperations : IFileOperations, IDisposable
     {
-        private PortableDevice _device;
+        private QvWpd.PortableDevice _device;
         private PortableDeviceFolder _rootFolder;
 
         List<string> _tempDirs;
 
-        public MtpFileOperations(PortableDevice device, PortableDeviceFolder rootfolder)
+        public MtpFileOperations(QvWpd.PortableDevice device, PortableDeviceFolder rootfolder)
         {
             _tempDirs = new List<string>();
 

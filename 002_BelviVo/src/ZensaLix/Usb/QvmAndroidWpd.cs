@@ -27,7 +27,7 @@ namespace ZensaLix.Usb
         // QVM
         private PortableDeviceFolder _rootFolderDbs;
 
-        private PortableDevice _pdDevice;
+        private QvWpd.PortableDevice _pdDevice;
 
         public QvmAndroidWpd(IDevice device, IFileOperations fileoperations)
         {
@@ -47,7 +47,7 @@ namespace ZensaLix.Usb
                 // Capabilities.
                 if (_device.Devicetype == DeviceType.Windows8)
                 {
-                    _pdDevice = _device.Source as PortableDevice;
+                    _pdDevice = _device.Source as QvWpd.PortableDevice;
                     try
                     {
                         // Every public operation connects on entry and disconnects in finally, so
@@ -119,7 +119,7 @@ namespace ZensaLix.Usb
             try
             {
                 var ret = new List<IMarkEx>();
-                _pdDevice = _device.Source as PortableDevice;
+                _pdDevice = _device.Source as QvWpd.PortableDevice;
 
                 try
                 {
@@ -163,7 +163,7 @@ namespace ZensaLix.Usb
         {
             try
             {
-                _pdDevice = _device.Source as PortableDevice;
+                _pdDevice = _device.Source as QvWpd.PortableDevice;
 
                 try
                 {

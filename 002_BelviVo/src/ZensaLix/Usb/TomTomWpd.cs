@@ -169,7 +169,7 @@ namespace ZensaLix.Usb
                         // The cast yields null when Source is not a PortableDevice; the exception
                         // from Connect is then swallowed by the empty catch, and Disconnect in
                         // finally runs on null.
-                        _pdDevice = _device.Source as PortableDevice;
+                        _pdDevice = _device.Source as QvWpd.PortableDevice;
                         _pdDevice.Connect();
                         CheckTomTom();
                         }

@@ -7,7 +7,7 @@ namespace ZensaLix.Usb
 {
 	public class WpdHelper
 	{
-		internal static void Send(PortableDevice device, string destfolderid, List<string> files, bool delete)
+		internal static void Send(QvWpd.PortableDevice device, string destfolderid, List<string> files, bool delete)
 		{
 			// Any exception stops the remaining files unsent and is swallowed, so callers cannot
 			// tell how many files arrived.

@@ -1,0 +1,6 @@
+namespace QvWpd
+{
+    public class PortableDeviceFile : PortableDeviceObject
+    {
+    }
+}
