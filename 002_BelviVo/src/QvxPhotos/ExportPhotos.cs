@@ -123,7 +123,7 @@ namespace QvxPhotos
       Eto.Forms.StackLayout panel = StandardLayouts.Standard_StackLayout(
         StandardLayouts.Standard_OS_HBoxLayout(browseButton, lblFolder),
         btnLink,
-        QvxApp.Settings.PhotoSettings.CreatePicker(0),
+        QvxApp.Settings.PhotoSettings.GetGui3(0),
         StandardLayouts.Standard_ApplyCancel(btnBrowse),
         progress);
 

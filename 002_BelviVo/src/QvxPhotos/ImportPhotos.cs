@@ -206,7 +206,7 @@ namespace QvxPhotos
                 if (QvxApp.ActualVersion.HasFeature(VersionFeature.ImportOther))
                 {
                     var groupfileOptions = new StackLayoutItem(dbnamecontrol, true);
-                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).ToControl(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
+                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).GetGui(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
                 }
 
                 btnSelectFolder.Click += async (s1, b1) =>

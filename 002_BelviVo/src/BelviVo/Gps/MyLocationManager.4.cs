@@ -92,7 +92,7 @@ namespace BelviVo.Gps
             wayPoint.Coordinate = Location;
             // Stored in UTC rather than local time.
             wayPoint.Datetime = DateTime.UtcNow;
-            await QvxApp.Settings.Gps.SetMobName(wayPoint);
+            await QvxApp.Settings.Gps.SetNewWpName(wayPoint);
             // The default style is applied after naming and before wrapping, so the stored mark
             // carries it.
             DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.Waypoint, wayPoint);

@@ -413,7 +413,7 @@ namespace BelviVo.Gps
 
             try
             {
-                _gps?.Start(QvxApp.Settings.Gps.GpsPort, QvxApp.Settings.Gps.GpsBaud, (int)QvxApp.Settings.Gps.GpsReadtimeout);
+                _gps?.Start(QvxApp.Settings.Gps.ManualComPort, QvxApp.Settings.Gps.ManualComBaud, (int)QvxApp.Settings.Gps.GpsReadtimeout);
                 RunLoop(MyLocationManager.RunLoopFlags.NeedDevice | MyLocationManager.RunLoopFlags.UpdateUI);
 
                 // The handler is subscribed only after a successful start. Stop unsubscribes it,

@@ -84,7 +84,7 @@ namespace BelviVo.Planning
                 // The profile is read before FinishPlanning and before MarkEx is cleared, and
                 // saved so the next new route starts with it.
                 Profile profile = (MarkEx.Mark as Route).Profile;
-                QvxApp.Settings.Navi.SetProfile(profile);
+                QvxApp.Settings.Navi.SetDataFromProfile(profile);
                 await TourPlanning.FinishPlanning(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;

@@ -128,14 +128,14 @@ namespace BelviVo.QmvrCompiler
             var rtPicker = new OptionPicker<string>(Wj.SJ0.Q903(183072), labelWidth, valueWidth, 0);
             rtPicker.ValueLabels = RenderThemeFactory.NamesRt;
             rtPicker.Values = RenderThemeFactory.FilesRt;
-            rtPicker.SelectedItem = settings.PSy(RenderThemeFactory.FilesRt);
+            rtPicker.SelectedItem = settings.DetermineCurrentDefaultRt(RenderThemeFactory.FilesRt);
             rtPicker.OnNewValue += v => settings.DefaultRt = v;
             StatusButtonEx rtButton = PickerButtonGenerator(rtPicker);
 
             var tmPicker = new OptionPicker<string>(Wj.SJ0.Q903(183098), labelWidth, valueWidth, 0);
             tmPicker.ValueLabels = RenderThemeFactory.NamesTm;
             tmPicker.Values = RenderThemeFactory.FilesTm;
-            tmPicker.SelectedItem = settings.xSL(RenderThemeFactory.FilesTm);
+            tmPicker.SelectedItem = settings.DetermineCurrentDefaultTm(RenderThemeFactory.FilesTm);
             tmPicker.OnNewValue += v => settings.DefaultTm = v;
             StatusButtonEx tmButton = PickerButtonGenerator(tmPicker);
 

@@ -22,7 +22,7 @@ namespace BelviVo.Settings
     /// are given this instance and a key string, so a key string must stay in step with the setting
     /// it edits.
     /// </summary>
-    public class GpsSettings
+    public partial class GpsSettings
     {
 	    private bool installDeviceWatcher = true;
 

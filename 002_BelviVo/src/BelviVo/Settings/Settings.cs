@@ -15,7 +15,7 @@ using LanraVia.Dems;
 using LanraVia.Localization;
 
 [Serializable]
-public class Settings
+public partial class Settings
 {
 	private readonly string version;
 
@@ -277,7 +277,7 @@ public class Settings
 	{
 		SetCulture((string)General.Culture);
 
-		this.Live.CheckAccuracyRatingSettings();
+		this.Live.ClearSharedSettings();
 
 		// Dashboards saved with 3 panels get a NaviToolbar as the fourth. This check runs before
 		// the 4-panel one, so an old 3-panel dashboard ends up with 5 panels in a single load.

@@ -118,5 +118,10 @@ namespace BelviVo.Settings
         private bool mapEdit;
         private bool mapGoogleEarthToolbar;
         private bool mapMultimapToolbar;
+
+        /// <summary>
+        /// The default button of the groups that have no setting of their own.
+        /// </summary>
+        public bool DefaultButton { get; set; } = true;
     }
 }

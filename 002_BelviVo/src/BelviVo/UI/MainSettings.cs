@@ -179,8 +179,8 @@ namespace BelviVo.UI
 				var n1 = 140;
 				var n2 = 80;
 
-				Control layoutControl = (Control)settings.General.ySC(n1, n2);
-				Control generalControl = (Control)settings.General.hSN();
+				Control layoutControl = (Control)settings.General.GetLanguageUserControl(n1, n2);
+				Control generalControl = (Control)settings.General.GetCommunicationUserControl();
 
 				var appGroup = new GroupBox();
 				appGroup.Text = AppResources.AppUI;
@@ -190,7 +190,7 @@ namespace BelviVo.UI
 						layoutControl
 					});
 
-				Control xplorerControl = (Control)settings.XPlorer.ISE();
+				Control xplorerControl = (Control)settings.XPlorer.GetGeneralUserControl();
 				Control userControl = (Control)QvxApp.SettingsUser.JSJ();
 				Control moreControl = Wj.HjB.D9z();
 
@@ -210,7 +210,7 @@ namespace BelviVo.UI
 		{
 			return new SettingsTreeGridItem(() =>
 			{
-				Control panel = ((UnitsSettings)settings.Units).sSt();
+				Control panel = ((UnitsSettings)settings.Units).GetControl();
 
 				return StandardLayouts.E86(
 					StandardLayouts.q8k(AppResources.SettingUnits),
@@ -223,7 +223,7 @@ namespace BelviVo.UI
 		{
 			return new SettingsTreeGridItem(() =>
 			{
-				Control marksControl = (Control)((MapSettings)settings.Maps).TSU();
+				Control marksControl = (Control)((MapSettings)settings.Maps).GetMarkStylePicker();
 
 				return StandardLayouts.E86(
 					StandardLayouts.q8k(AppResources.MarksDefault),
@@ -284,11 +284,11 @@ namespace BelviVo.UI
 			return new SettingsTreeGridItem(() =>
 			{
 				var rcr = new RoutingParameterControl(((BelviVo.Settings.Settings)QvxApp.Settings).Navi, false);
-				rcr.OnParameterChanged += profile => QvxApp.Settings.Navi.SSR(profile);
+				rcr.OnParameterChanged += profile => QvxApp.Settings.Navi.SetDataFromProfile(profile);
 				return StandardLayouts.E86(
 					StandardLayouts.q8k(AppResources.NaviPageTitle),
 					rcr.LOw(true),
-					((NaviSettings)settings.Navi).CSm()
+					((NaviSettings)settings.Navi).BuildMyControl()
 					);
 			}, AppResources.NaviPageTitle, 500);
 		}
@@ -297,7 +297,7 @@ namespace BelviVo.UI
 		{
 			return new SettingsTreeGridItem(() =>
 			{
-				var control = ((PhotoSettings)settings.PhotoSettings).wSG(0);
+				var control = ((PhotoSettings)settings.PhotoSettings).GetGui2(0);
 				return StandardLayouts.E86(
 					StandardLayouts.q8k(AppResources.TextDbPhotos),
 					control,
@@ -311,10 +311,10 @@ namespace BelviVo.UI
 			return new SettingsTreeGridItem(() =>
 			{
 				var gpsSettings = (GpsSettings)settings.Gps;
-				var gpsControl = gpsSettings.uSS();
-				var isInited = gpsSettings.WSB();
-				var newWP = settings.Gps.GS2();
-				var isActive = gpsSettings.fSw();
+				var gpsControl = gpsSettings.GetUsbConnection();
+				var isInited = gpsSettings.GetOutputGroup();
+				var newWP = settings.Gps.GetPOIGroup();
+				var isActive = gpsSettings.GetMapGroup();
 
 				return StandardLayouts.E86(
 					StandardLayouts.q8k(AppResources.GpsReceiver),
@@ -368,8 +368,8 @@ namespace BelviVo.UI
 		{
 			return new SettingsTreeGridItem(() =>
 			{
-				GroupBox zoomcontrol = settings.Maps.ShowInMap.D9QV();
-				GroupBox wincontrol = settings.Maps.ShowInMap.b9Q4(false);
+				GroupBox zoomcontrol = settings.Maps.ShowInMap.GetInitialZoomGroupbox();
+				GroupBox wincontrol = settings.Maps.ShowInMap.GetReplaceMainmapGroupbox(false);
 
 				// While "always ask" is on, the zoom and window groups are disabled because their
 				// values would not be used.

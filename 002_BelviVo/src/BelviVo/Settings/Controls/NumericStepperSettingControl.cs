@@ -8,7 +8,7 @@ namespace BelviVo.Settings.Controls
     /// Shows one numeric setting as a stepper, read from and written back to the named property of
     /// the settings object by reflection.
     /// </summary>
-    class NumericStepperSettingControl : StackLayout, ISettingsControl
+    partial class NumericStepperSettingControl : StackLayout, ISettingsControl
     {
         public Action<ISettingsControl, object> ValueChangedAction { private get; set; }
 

@@ -378,7 +378,7 @@ namespace BelviVo.UI.Maps
 				// active map. That keeps layer 0 for the main map set below.
 				foreach (IMarkEx mark in selection)
 				{
-					if (mark.Mark.Layer == 0 && (hasBaseMap || parameter.WhichWin == MapSettings.ShowInMapParameters.WhichWinEnum.ActiveMap))
+					if (mark.Mark.Layer == 0 && (hasBaseMap || parameter.WhichWin == MapSettings.ShowInMapParameters.WhichWinEnum.CurrentOverlay))
 						mark.Mark.Layer = 1;
 				}
 

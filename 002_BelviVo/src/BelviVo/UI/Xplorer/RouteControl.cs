@@ -223,7 +223,7 @@ namespace BelviVo.UI.Xplorer
 
             // Update CarSettings
             if(_details._selection.IsBasicDatabaseMarkNew)
-                QvxApp.Settings.Navi.SetLastProfile(_routex.Profile);
+                QvxApp.Settings.Navi.SetDataFromProfile(_routex.Profile);
 
             // RouteEditor
             if (_rwpsControl.ApplyChanges())

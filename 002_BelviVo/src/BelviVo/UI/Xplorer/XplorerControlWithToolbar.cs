@@ -60,7 +60,7 @@ namespace BelviVo.UI.Xplorer
                     Panel1 = ListControl ,
                     Panel2 = DetailsControl ,
                     FixedPanel = SplitterFixedPanel.None,
-                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.Xplorer).ListDetailsRelativePosition) ,
+                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.XPlorer).ListDetailsRelativePosition) ,
                     
                 };
                 _splitContainer2.Panel1MinimumSize = 100;
@@ -72,7 +72,7 @@ namespace BelviVo.UI.Xplorer
                     Panel1 = TreeControl, 
                     Panel2 = _splitContainer2 ,
                     FixedPanel = SplitterFixedPanel.None,
-                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.Xplorer).TreeListRelativePosition) ,
+                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.XPlorer).TreeListRelativePosition) ,
 
                 };
 
@@ -174,8 +174,8 @@ namespace BelviVo.UI.Xplorer
 
         public void Close()
         {
-            ((XPlorerSettings)QvxApp.Settings.Xplorer).ListDetailsRelativePosition = _splitContainer2.RelativePosition;
-            ((XPlorerSettings)QvxApp.Settings.Xplorer).TreeListRelativePosition = _splitContainer1.RelativePosition;
+            ((XPlorerSettings)QvxApp.Settings.XPlorer).ListDetailsRelativePosition = _splitContainer2.RelativePosition;
+            ((XPlorerSettings)QvxApp.Settings.XPlorer).TreeListRelativePosition = _splitContainer1.RelativePosition;
         }
 
         public void SetFocus()
@@ -330,7 +330,7 @@ namespace BelviVo.UI.Xplorer
 
         public void ApplyToolbarDefaults()
         {
-            var settings = (ToolbarSettings)QvxApp.Settings.Toolbar;
+            var settings = (ToolbarSettings)QvxApp.Settings.Toolbars;
             // The "Table" group uses the Xplorer-specific default button, while "View" and "Data"
             // share the general default button setting.
             _toolbar.SetDefaultButton("Table", settings.XplorerDefault);

@@ -88,7 +88,7 @@ namespace SylaNor.Maps.World
             // setting is off; otherwise the camera is first recentred on GeoCursor.
             bool centerOk = ClipMap(Center) == Center; // Ist der Kartenmittelpunkt nicht dargestellt?
                        
-            if (!centerOk || !((MapSettings)TriasSettings.Instance).ZoomCentersCursor)
+            if (!centerOk || !((MapSettings)BelviVo.QvxApp.Settings.Maps).ZoomCentersCursor)
                 return CamLookat;
 
             Center = GeoCursor;

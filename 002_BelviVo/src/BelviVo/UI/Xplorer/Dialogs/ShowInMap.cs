@@ -71,7 +71,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 {Text = "Selection: " + selection};
             bool isGeo =
                 qvm.Active._mapControlQvm3.Worldmode == LanraVia.Maps.Worldmodes.GEO;
-            StackLayout oldnew = StandardLayouts.c8r(showInMapSettings.s9Q8(), showInMapSettings.b9Q4(isGeo),
+            StackLayout oldnew = StandardLayouts.c8r(showInMapSettings.GetInitialZoomWithFirstpoint(), showInMapSettings.GetReplaceMainmapGroupbox(isGeo),
                 VerticalAlignment.Stretch);
             TableLayout ts = StandardLayouts.E86(lblSelection, oldnew);
             // Captured before the dialog opens, so a new window gets the area that was visible
@@ -132,7 +132,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     Orientation = Orientation.Vertical
                 };
                 layout.Items.Add(selectionText);
-                layout.Items.Add(showInMapSettings.D9QV());
+                layout.Items.Add(showInMapSettings.GetInitialZoomGroupbox());
                 layout.Items.Add(lblInfo);
 
                 void DoShow()

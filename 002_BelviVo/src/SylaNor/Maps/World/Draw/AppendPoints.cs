@@ -283,7 +283,7 @@ namespace SylaNor.Maps.World.Draw
         };
         waypoint.IdCat = this._parent.Mark.IdCat;
         magnet.svd(waypoint);
-        await QvxApp.Settings.Gps.pSg(waypoint);
+        await QvxApp.Settings.Gps.SetNewWpName(waypoint);
         WaypointEx waypointEx = new WaypointEx(waypoint, (ViewModel) this._parent.Viewmodel);
         await waypointEx.Save(true);
         QvxApp.UndoManager.KwF(waypointEx, WhatsChanging.New, null);

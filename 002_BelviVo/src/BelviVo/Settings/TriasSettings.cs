@@ -1,6 +1,0 @@
-namespace BelviVo.Settings
-{
-    public class TriasSettings
-    {
-    }
-}
