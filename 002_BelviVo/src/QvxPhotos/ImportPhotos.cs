@@ -138,7 +138,7 @@ namespace QvxPhotos
                         if (!progress.ReportProgress(done + " " + relativeFolderpath, eReportStatus.Running, percent)) break;
                         if (destisphototable)
                         {
-                            await importHandler.ImportFile(fileToDo, eDatatypes.Photos, null, null, false);
+                            await importHandler.Import(fileToDo, eDatatypes.Photos, null, null, false);
                             var datasource = new Selection(importHandler.ImportedMarks);
                             DefaultTables.AssignViewmodelAndCat(datasource, destination);
                             await datasource.Save(true);
@@ -149,10 +149,10 @@ namespace QvxPhotos
                             // folder, so photos from different subfolders go to different tables.
                             var table = HelperX.NameFromFilename(Path.GetDirectoryName(fileToDo).Replace(startfolder, ""));
                             var dbfile = Path.Combine(dbpath, dbnamecontrol.Text);
-                            await importHandler.ImportFile(fileToDo, eDatatypes.Photos, null, null, false);
+                            await importHandler.Import(fileToDo, eDatatypes.Photos, null, null, false);
                             // The result is kept on every pass, so after the loop only the last
                             // returned database is refreshed and opened.
-                            newdb = importHandler.SaveToDatabase(dbfile, QvxApp.ConnectionManager.RootAsSelection, table);
+                            newdb = importHandler.CreateDatabase(dbfile, QvxApp.ConnectionManager.RootAsSelection, table);
                         }
 
                         i++;

@@ -139,7 +139,7 @@ namespace QvxPhotos
             menu.Items.Add(menuShowOnDisc);
             PopupMenuCommandEx menuExport = new PopupMenuCommandEx(async delegate
             {
-                await Export.ExportSelection(_photos, null);
+                await Export.Qql(_photos, null);
             })
             {
                 Text = AppResources.Export + "..."

@@ -128,7 +128,7 @@ namespace BelviVo.Export
 			if (selection.IsPhotos)
 			{
 				parameter.Format = MarksExportFormat.Photos ;
-				dest = DbExportWorker.hq9(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
+				dest = DbExportWorker.From(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
 				grpExportOptions.Content = dest.W15s() ;
 				filePicker.Purpose = dest.FileDialogPurpose ;
 				btnOpenResult.Enabled = false ;
@@ -148,7 +148,7 @@ namespace BelviVo.Export
 				formatPicker.OnNewValue += format =>
 				{
 					parameter.Format = formatPicker.SelectedItem ;
-					dest = DbExportWorker.hq9(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
+					dest = DbExportWorker.From(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
 					grpExportOptions.Content = dest.W15s() ;
 					filePicker.Purpose = dest.FileDialogPurpose ;
 					btnOpenResult.Enabled = false ;
@@ -262,7 +262,7 @@ namespace BelviVo.Export
 			// The print dialog forces the Print format before building its destination. This also
 			// sets the format in the shared parameter used by the export dialog.
 			parameter.Format = MarksExportFormat.Print ;
-			IDbExportDestination	dest = DbExportWorker.hq9(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
+			IDbExportDestination	dest = DbExportWorker.From(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
 			PrinterSettingsControl	printerSettings = new PrinterSettingsControl(true) ;
 
 			IFu						btnExport = new IFu() ;

@@ -26,6 +26,12 @@ using System.Threading.Tasks;
 
       private ReportProgressDelegate _progress;
 
+      public GpxExporter(MarksExportParameter parameter, ReportProgressDelegate progress)
+      {
+         _parameter = parameter;
+         _progress = progress;
+      }
+
       public async Task Export(Selection selection, object moreparameter)
       {
          // File.Create overwrites an existing file; the using block closes the stream even if the

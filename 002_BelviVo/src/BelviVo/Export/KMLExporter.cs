@@ -21,6 +21,15 @@ namespace BelviVo.Export
         private ReportProgressDelegate _progress;
 
         #endregion Fields 
+        #region Constructors (1) 
+
+        public KMLExporter(LanraVia.Export.MarksExportParameter parameter, ReportProgressDelegate progress)
+        {
+            _parameter = parameter;
+            _progress = progress;
+        }
+
+        #endregion Constructors 
         #region Methods (3) 
 
         // Public Methods (3) 

@@ -35,7 +35,7 @@ namespace BelviVo.Import
         {
           Result = output;
           ImportManager faktreport = new ImportManager(null);
-          if (await faktreport.nSs(tempFile, datatype, null, null, false))
+          if (await faktreport.Import(tempFile, datatype, null, null, false))
             data = faktreport.ImportedMarks;
           else
             Error = faktreport.Error;

@@ -53,7 +53,7 @@ namespace BelviVo.Import
             // Assumes the first marked item is a FolderItem; any other item type gives null and
             // fails on the next line.
             var dest_folder = destination.MarkFirstItem as FolderItem;
-            var results = await importer.NSK(files, dest_folder.Source);
+            var results = await importer.Import(files, dest_folder.Source);
             // results counts imported share records; zero or less skips the success message and
             // the refresh.
             if (results > 0)

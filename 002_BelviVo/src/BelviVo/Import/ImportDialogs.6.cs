@@ -20,7 +20,7 @@ namespace BelviVo.Import
             if (e != null)
             {
                 // The selected paths are imported for a single preset category into DefaultDest.
-                Task<Selection> task = WayPOIfiles(e.ToArray(), new List<eDatatypes>
+                Task<Selection> task = ImportFiles(e.ToArray(), new List<eDatatypes>
                 {
                     (eDatatypes)33591382
                 }, DefaultDest);
@@ -121,7 +121,7 @@ namespace BelviVo.Import
             {
                 Text = AppResources.SelectAll
             };
-            advanced.chkSelectAll.CheckedChanged += advanced.OnSelectAllChanged;
+            advanced.chkSelectAll.CheckedChanged += advanced.chkSelectAall;
             advanced.progress = new ReportProgressControl(false, false, false);
             advanced.txtResults = new TextBoxReadonly();
             StackLayout layout;
@@ -153,7 +153,7 @@ namespace BelviVo.Import
             }
             // The handlers are attached here but can only fire once the dialog is shown below. By
             // then the file list and the dialog field have been set.
-            btnpath.Click += advanced.OnChooseFolderClick;
+            btnpath.Click += advanced.chooseimportfolderRun;
             advanced._files = new List<string>();
             btnSearch.Click += advanced.OnSearchClick;
             Action startImport = advanced.OnStartImport;

@@ -87,7 +87,7 @@ namespace BelviVo.Import
             // The device selection itself is the destination for its downloads.
             var destination = device;
             try {
-                await AddFilesDlg(destination);
+                await ImportSelectedFile(destination, RefreshAction);
             } catch (Exception e) {
                 Exceptions.LogException(e);
             }

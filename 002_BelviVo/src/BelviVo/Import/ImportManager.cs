@@ -265,7 +265,7 @@ namespace BelviVo.Import
                 {
                     _reportProgress?.Invoke(SJ0.Q903(181596) + file, eReportStatus.Info, 0);
                     GpsBabelManager md = new GpsBabelManager();
-                    ImportedMarks = await md.Read(file, datatype);
+                    ImportedMarks = await md.UseFile(file, datatype);
                     SetError(md.Error, file);
                 }
                 else if (ext == SJ0.Q903(728) || ext == SJ0.Q903(181542))
@@ -307,7 +307,7 @@ namespace BelviVo.Import
                 else if (ext == SJ0.Q903(136032))
                 {
                     PackageImporter importer = new PackageImporter();
-                    await importer.Import(file, _reportProgress, null, null, false);
+                    await importer.ImportAsync(file, _reportProgress, null, null, false);
                     ImportedMarks = importer.Imported;
                 }
                 else if (ext == SJ0.Q903(152970))

@@ -90,7 +90,7 @@ namespace BelviVo.Import
                         var name = fe.WriteBytesToFile(QvxApp.TempDir);
                         // OR-ing keeps result true if any single file imported, so one success is
                         // enough to trigger the refresh.
-                        result |= await ibs.ImportFile(name, ret2.ReportProgress, null, null, true);
+                        result |= await ibs.ImportAsync(name, ret2.ReportProgress, null, null, true);
                         System.IO.File.Delete(name);
                     }
                 }

@@ -89,7 +89,7 @@ namespace BelviVo.Import
                             if (!progress.WasCancelled)
                                 progress.ReportProgress(null, eReportStatus.report, i++ / files.Length * 85);
 
-                            factory.CreateFile(it, createdbindestfolder);
+                            factory.CreateDatabase(it, createdbindestfolder);
                         }
                     });
 

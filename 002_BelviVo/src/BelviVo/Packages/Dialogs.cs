@@ -46,7 +46,7 @@ namespace BelviVo.Packages
                 Action importaction = async () => {
                     var importer = new PackageImporter();
                     foreach (var file in files) {
-                        await importer.fHL(file, progress.ReportProgress, null, null, true);
+                        await importer.ImportAsync(file, progress.ReportProgress, null, null, true);
                     }
                     if (!importer.Imported.IsEmpty) {
                         await QvxApp.CommandManager.UpdateAfterNew(importer.Imported, false);

@@ -57,7 +57,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 
 			var importer = new PackageImporter();
 
-			await importer.ImportSingle( filename,
+			await importer.ImportAsync( filename,
 										 _progress.ReportProgress,
 										 qvfile,
 										 _filelist.Name,

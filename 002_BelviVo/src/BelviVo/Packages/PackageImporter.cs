@@ -159,7 +159,7 @@ namespace BelviVo.Packages
                     var importManager = new BelviVo.Import.ImportManager(reportprogress);
 
                     var dbdir = BelviVo.Database.ConnectionManager.RootConnection.Source;
-                    Task<int> task = importManager.NSK(new List<string>(new[] { file }), dbdir);
+                    Task<int> task = importManager.Import(new List<string>(new[] { file }), dbdir);
                     await task;
                     int imports = task.GetAwaiter().GetResult();
                     return imports > 0;

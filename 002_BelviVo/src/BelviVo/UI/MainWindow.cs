@@ -312,13 +312,13 @@ namespace BelviVo.UI
 			var packageImportCommand = new StatusButtonEx(async (s, e) => await BelviVo.Packages.Dialogs.SHh())
 			{ Text = LanraVia.Localization.AppResources.PackageImport + "..." };
 
-			var migrateCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.VSZ())
+			var migrateCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.AdvancedImport_Dialog())
 			{ Text = LanraVia.Localization.AppResources.MigrateFrom + "..." };
 
-			var importFilesCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.zSi())
+			var importFilesCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.Import())
 			{ Text = "Import files", Allowed = Wj.Qjd.WriteableDbs };
 
-			var importFolderCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.MSA())
+			var importFolderCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.imgfolder())
 			{ Text = "Import folder", Allowed = Wj.Qjd.WriteableDbs };
 
 			var compileCommand = new StatusButtonEx(async (s, e) => await CompilerUi.SSp())

@@ -152,7 +152,7 @@ namespace ZensaLix.Usb
 				Format = BelviVo.QvxApp.Settings.MarksExportParameter.TomTomSendFormat,
 				TomTomReducePoints = true
 			};
-			var optionsprovider = BelviVo.Export.DbExportWorker.hq9(exportParameter, null, null);
+			var optionsprovider = BelviVo.Export.DbExportWorker.From(exportParameter, null, null);
 			var files = new List<string>();
 			foreach (var markex in marks)
 			{

@@ -504,7 +504,7 @@ namespace BelviVo.UI.Maps
 		{
 			if (files == null || files.Length == 0)
 				return;
-			Selection source = await ImportDialogs.lSa(files, _dtsAllowOpen, null);
+			Selection source = await ImportDialogs.ImportFiles(files, _dtsAllowOpen, null);
 			if (source != null && source.Count > 0)
 				AddSelectionNow(source, DropParameters());
 		}

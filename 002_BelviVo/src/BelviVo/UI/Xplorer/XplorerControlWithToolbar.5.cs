@@ -80,7 +80,7 @@ namespace BelviVo.UI.Xplorer
         /// </summary>
         private async void ImportToSelection()
         {
-            await BelviVo.Import.ImportDialogs.ImportIntoSelection(Selection);
+            await BelviVo.Import.ImportDialogs.SelectAndImportVectorFiles(Selection);
         }
 
         /// <summary>

@@ -130,15 +130,15 @@ namespace SylaNor.Maps.Source
             // One importer runs three times, once per data type; each list is replaced only when
             // its import succeeds, so a failed import leaves that list as it was.
             var importer = new ImportManager(_reportProgress);
-            if (await importer.StartImportAsync(filename, EnumsConsts.eDatatypes.wpt, null, null, true))
+            if (await importer.Import(filename, EnumsConsts.eDatatypes.wpt, null, null, true))
             {
               _wps = importer.ImportedMarks;
             }
-            if (await importer.StartImportAsync(filename, EnumsConsts.eDatatypes.trk, null, null, true))
+            if (await importer.Import(filename, EnumsConsts.eDatatypes.trk, null, null, true))
             {
               _tracks = importer.ImportedMarks;
             }
-            if (await importer.StartImportAsync(filename, EnumsConsts.eDatatypes.rte, null, null, true))
+            if (await importer.Import(filename, EnumsConsts.eDatatypes.rte, null, null, true))
             {
               _routes = importer.ImportedMarks;
             }
