@@ -57,7 +57,7 @@ namespace BelviVo
 			if (ToLog(eventType))
 			{
 				_events.Add(ev);
-				_log.WriteLine(ev.ToStringFull());
+				_log.Ffe(ev.ToStringFull());
 			}
 			if (showMessageBox)
 			{

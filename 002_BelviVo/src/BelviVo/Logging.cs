@@ -5,7 +5,7 @@ using System.IO;
 
 namespace BelviVo
 {
-    public class Logging
+    public partial class Logging
     {
         internal string _file;
         List<string> _cache;

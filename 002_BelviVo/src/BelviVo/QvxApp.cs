@@ -91,7 +91,7 @@ namespace BelviVo
 
                 if (AccountManager.IsLoggedIn())
                 {
-                    UpdateQv.CheckInBackground();
+                    UpdateQv.StartAutoCheck();
                     AccountManager.StartAutoSync();
                 }
                 else
@@ -403,7 +403,7 @@ namespace BelviVo
         private static async Task<bool> InitQv()
         {
             SplashScreen.Status(SJ0.Q903(179836));
-            FileSystem.Init();
+            FileSystem.EnsureSingleApplicationInstance();
 
             #region HomeDir
 
@@ -538,7 +538,7 @@ namespace BelviVo
             TempDir = Path.Combine(HomeDir, SJ0.Q903(180098));
             Helper.CreateFolder(TempDir, "");
 
-            DownloadsDir = FileSystem.GetDownloadsFolder();
+            DownloadsDir = FileSystem.GetDownloadFolder();
 
             #endregion
 
@@ -549,8 +549,8 @@ namespace BelviVo
 
             // SymbolsDir and RenderthemeRoot must be set before the style factory and the render
             // themes are set up.
-            StyleFactory = new MarkStyleFactory<Bitmap>(EtoHelper.LoadBitmap, EtoHelper.ScaleBitmap, EtoHelper.CombineBitmaps, EtoHelper.RenderStyle, RenderThemeFactory.CreateRenderTheme, FileOperations, SymbolsDir);
-            RenderThemeFactory.Init(Settings.Maps.DefaultRenderThemeName, RenderthemeRoot);
+            StyleFactory = new MarkStyleFactory<Bitmap>(EtoHelper.LoadBitmap, EtoHelper.ScaleBitmap, EtoHelper.CombineBitmaps, EtoHelper.RenderStyle, RenderThemeFactory.GetCustomRenderTheme, FileOperations, SymbolsDir);
+            RenderThemeFactory.set_values(Settings.Maps.DefaultRenderThemeName, RenderthemeRoot);
             DefaultStyles.InitDefaultStyles(Settings.Maps.UserStyles);
 
             #region Setting Managers
@@ -574,7 +574,7 @@ namespace BelviVo
 
             #endregion
 
-            HelperWeb.InitNetStuff(Network.IsNetworkOk);
+            HelperWeb.InitNetStuff(Network.Available);
 
             return true;
         }

@@ -40,7 +40,7 @@ namespace Wj
 			var button = new Button { Text = "Update" };
 			button.Click += async (_, __) =>
 			{
-				await DownloadControl.yH7();
+				await DownloadControl.ShowDialog();
 			};
 			
 			Rows.Add(new TableRow(list) { ScaleHeight = true });

@@ -35,7 +35,7 @@ namespace Wj
             _cancellation = new CancellationTokenSource();
             var token = _cancellation.Token;
 
-            Task.Run(() => ProcessTileJobs(az, token), token).ContinueWith(l => HelperSystem.hfp(l, SJ0.Q903(191082)));
+            Task.Run(() => ProcessTileJobs(az, token), token).ContinueWith(l => HelperSystem.CheckTask(l, SJ0.Q903(191082)));
             }
 
         private async Task ProcessTileJobs(Mb7 az, CancellationToken cancellationToken)

@@ -145,7 +145,7 @@ namespace BelviVo.Gps
                         mcwt._mapControlQvm3.MyLocation = Location;
                     }
 
-                    QvxApp.LiveManager.UpdateMyPosition(Location);
+                    QvxApp.LiveManager.SetShareLocation(Location);
 
                     NotifyLocationChanged();
                 }

@@ -22,7 +22,7 @@ using Wj;
 
 namespace BelviVo.Live
 {
-	public class LiveManager
+	public partial class LiveManager
 	{
 		public StatusButtonEx ShareDialogCommand;
 		public StatusButtonEx SharedDialogCommand;
@@ -239,7 +239,7 @@ namespace BelviVo.Live
 				QvxApp.MainWindow.QB4("", eReportStatus.None, 0);
 				return;
 			}
-			if (Network.mqW() == false)
+			if (Network.Available() == false)
 			{
 				QvxApp.MainWindow.QB4(AppResources.TextNoInternet, eReportStatus.Error, 0);
 				return;

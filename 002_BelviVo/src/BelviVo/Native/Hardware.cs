@@ -11,7 +11,7 @@ namespace BelviVo.Native
     /// Static Windows helpers; members carry NoInlining so each stays a separate method in stack
     /// traces and profiles.
     /// </summary>
-    public class Hardware
+    public partial class Hardware
     {
         [DllImport("User32.dll")]
         private static extern void mouse_event(int flags, int dx, int dy, int data, UIntPtr extraInfo);

@@ -13,7 +13,7 @@ namespace BelviVo.Packages
 		static async Task ShowMyPurchases()
 		{
 			App_Settings_QvDownloadServerName = AppResources.QvShopMyPurchases;
-			gfz();
+			Download();
 		}
 
 		/// <summary>

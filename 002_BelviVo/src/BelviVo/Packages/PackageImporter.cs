@@ -71,9 +71,9 @@ namespace BelviVo.Packages
                         return imp.GetAwaiter().GetResult();
                     }
 
-                    if (await BelviVo.Renderthemes.RenderThemeFactory.QnB(packagefile))
+                    if (await BelviVo.Renderthemes.RenderThemeFactory.ImportSimpleRt(packagefile))
                     {
-                        Task<bool> imp = BelviVo.Renderthemes.RenderThemeFactory.qnn(packagefile, reportprogress);
+                        Task<bool> imp = BelviVo.Renderthemes.RenderThemeFactory.LoadFile(packagefile, reportprogress);
                         await imp;
                         return imp.GetAwaiter().GetResult();
                     }

@@ -112,7 +112,7 @@ namespace BelviVo.QmvrCompiler
             };
             txtResults = new TextBoxReadonly();
             // Without render themes no map can be built, so the dialog is not opened.
-            if (!await RenderThemeFactory.LnG(start.ReportProgress))
+            if (!await RenderThemeFactory.LoadSimpleOnly(start.ReportProgress))
             {
                 Helper.Message(Wj.SJ0.Q903(182942), MessageBoxType.Information);
                 return;
@@ -163,7 +163,7 @@ namespace BelviVo.QmvrCompiler
                 settings.UseLandPolygons = shps.IsChecked;
                 if (shps.IsChecked)
                 {
-                    landshapes = await RenderThemeFactory.nnM(false, start.ReportProgress);
+                    landshapes = await RenderThemeFactory.UpdateListImpl(false, start.ReportProgress);
                     if (landshapes == null) shps.Ow0(false);
                 }
             };

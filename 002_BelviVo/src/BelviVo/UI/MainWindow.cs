@@ -175,7 +175,7 @@ namespace BelviVo.UI
 				var dbTitle = "Database";
 				var mapTitle = LanraVia.Localization.AppResources.MapPageTitle;
 
-				DownloadPackageCommand = new StatusButtonEx(async (s, e) => await DownloadControl.gfz())
+				DownloadPackageCommand = new StatusButtonEx(async (s, e) => await DownloadControl.Download())
 				{ Text = LanraVia.Localization.AppResources.PackageDownload + "...", Image = IconFactory.J8p("package__arrow.png", 0, 2), ToolbarGroup = "Planning", Allowed = Wj.Qjd.DownloadMaps };
 
 				SettingsCommand = new StatusButtonEx((s, e) => MainSettings.o45(MainSettings.InitTab.Default))
@@ -297,7 +297,7 @@ namespace BelviVo.UI
 			_ = new StatusButtonEx(OnSizePortrait) { Text = "675 x 1080" };
 			_ = new StatusButtonEx(OnScreenshot) { Text = "Screenshot", Shortcut = Keys.Control | Keys.Shift | Keys.S };
 
-			var updateCommand = new StatusButtonEx((s, e) => UpdateQv.YHv())
+			var updateCommand = new StatusButtonEx((s, e) => UpdateQv.ShowUpdate())
 			{ Text = QvLoc.Resources.Resources7.r0079 + "..." };
 
 			var backupCommand = new StatusButtonEx((s, e) => BackupTools.DfT(false))
@@ -321,10 +321,10 @@ namespace BelviVo.UI
 			var importFolderCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.imgfolder())
 			{ Text = "Import folder", Allowed = Wj.Qjd.WriteableDbs };
 
-			var compileCommand = new StatusButtonEx(async (s, e) => await CompilerUi.SSp())
+			var compileCommand = new StatusButtonEx(async (s, e) => await CompilerUi.CreateQmr())
 			{ Text = LanraVia.Localization.AppResources.QmrNew + "...", Allowed = Wj.Qjd.QmvrCompiler };
 
-			var compileNewCommand = new StatusButtonEx(async (s, e) => await CompilerUi.WSx())
+			var compileNewCommand = new StatusButtonEx(async (s, e) => await CompilerUi.CreateQmv())
 			{ Text = LanraVia.Localization.AppResources.QmvNew + "...", Allowed = Wj.Qjd.QmvrCompiler };
 
 			// MacSetMenu captures the system edit commands before the menu bar is built; on other

@@ -143,7 +143,7 @@ namespace BelviVo.UI.Xplorer
             // report to the same progress control.
             foreach (var item in _details._selection)
             {
-                await QvxApp.LiveManager.HHC(item as WaypointEx, _progress.ReportProgress);
+                await QvxApp.LiveManager.DownloadSharedLocation(item as WaypointEx, _progress.ReportProgress);
             }
         }
 
@@ -170,7 +170,7 @@ namespace BelviVo.UI.Xplorer
             // only after it has finished.
             await System.Threading.Tasks.Task.Run(async () =>
             {
-                await QvxApp.LiveManager.RHE(wpex, newtrackex, fromdate, _progress.ReportProgress);
+                await QvxApp.LiveManager.DownloadTrackOfSharedLocation(wpex, newtrackex, fromdate, _progress.ReportProgress);
             });
 
             QvxApp.XplorerManager.InfoDialogs.KUf(newtrackex, null, null, typeof(SharedTrackControl),null,null );

@@ -349,7 +349,7 @@ namespace BelviVo.UI.Xplorer
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
                     // The stored setting is turned into a display name before it is selected in
                     // the picker.
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     grpTransparency.Visible = true;
                     stepperLineFactor.Visible = true;
@@ -365,7 +365,7 @@ namespace BelviVo.UI.Xplorer
 
                     if (string.IsNullOrEmpty(settings.RenderTheme))
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     stepperZoomoffsetPois.Visible = true;
                     stepperIconFactor.Visible = true;

@@ -67,7 +67,7 @@ namespace SylaNor.Maps.Source
             FileStream file = File.OpenRead(_mapItem.Url);
             _mapsforgeMap = new QvxMapsforge.MapsforgeMap(file);
 
-            _renderThemeEx = RenderThemeFactory.GetFromMapItem(_mapItem);
+            _renderThemeEx = RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
 
             InitProjection();
             ProjectionMap.Id = ToString();
@@ -93,7 +93,7 @@ namespace SylaNor.Maps.Source
                 string oldName = render != null ? render.Name : null;
                 if (oldName != _mapItem.Vecmapsettings.RenderTheme)
                 {
-                    _renderThemeEx = RenderThemeFactory.GetFromMapItem(_mapItem);
+                    _renderThemeEx = RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
                 }
             }
         }

@@ -130,7 +130,7 @@ namespace SylaNor.Maps.Source
 			_mapItem = (MapItem)loc.Mark;
 			_mapex = loc as MapEx;
 
-			_renderThemeEx= RenderThemeFactory.GetRenderthemeEx(_mapItem);
+			_renderThemeEx= RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
 
 			_vmapSettings = (VecmapSettings) _mapItem.Vecmapsettings;
 
@@ -173,7 +173,7 @@ namespace SylaNor.Maps.Source
 			// also differs, so it gets loaded here.
 			if (_renderThemeEx?.Name != _vmapSettings.RenderTheme)
 			{
-				_renderThemeEx = RenderThemeFactory.GetRenderthemeEx(_mapItem);
+				_renderThemeEx = RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
 				_poiSource.RenderthemeEx = _renderThemeEx;
 			}
 		}

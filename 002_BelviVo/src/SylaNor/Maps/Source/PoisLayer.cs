@@ -46,7 +46,7 @@ namespace SylaNor.Maps.Source
 
             _mapex = markex as MapEx;
 
-            _renderThemeEx = RenderThemeFactory.GetByNameOrDefauld(_mapItem);
+            _renderThemeEx = RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
 
             _vmapSettings = (VecmapSettings) _mapItem.Vecmapsettings;
             // Points start at level 12 for offlinepois sources, 1 for .mbtiles and 0 otherwise.
@@ -93,7 +93,7 @@ namespace SylaNor.Maps.Source
 
                     if (_renderThemeEx?.Name != _mapItem.Vecmapsettings.RenderTheme)
                     {
-                        _renderThemeEx = RenderThemeFactory.GetByNameOrDefauld(_mapItem);
+                        _renderThemeEx = RenderThemeFactory.GetMapItemRenderTheme(_mapItem);
 
                         ((MapEx)markex).PoiSource.RenderthemeEx = _renderThemeEx;
                     }

@@ -612,7 +612,7 @@ namespace SylaNor.Maps.World {
             _mapmarks.Add(mmposition);
 
             if (poi.IsSharedLocation())
-                QvxApp.LiveManager.WHY(poi);
+                QvxApp.LiveManager.UpdateSharedMarker(poi);
 
             if (kartestills && poi.Mark is INotifyPropertyChanged) {
                 (poi.Mark as INotifyPropertyChanged).PropertyChanged += (s, e) => {
@@ -649,7 +649,7 @@ namespace SylaNor.Maps.World {
                 (poi.Mark as IMarkStyle).SetDefaultStyle(false);
 
                 if (poi.IsSharedLocation())
-                    QvxApp.LiveManager.WHY(poi);
+                    QvxApp.LiveManager.UpdateSharedMarker(poi);
 
                 toadd.Add(mmposition);
             }
