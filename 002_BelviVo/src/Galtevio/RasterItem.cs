@@ -1,6 +1,16 @@
+using SkiaSharp;
+
 namespace Galtevio
 {
-    public class RasterItem
-    {
-    }
+	/// <summary>
+	/// One image of a raster stream.
+	/// </summary>
+	public class RasterItem
+	{
+		public RasterItem(SKBitmap bitmap) {
+			Bitmap = bitmap;
+		}
+
+		public SKBitmap Bitmap { get; }
+	}
 }

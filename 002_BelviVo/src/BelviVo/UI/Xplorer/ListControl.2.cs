@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using WinFormsExt;
 using LanraVia.Db;
 using LanraVia.Files;
 using BelviVo.Gps;
@@ -48,7 +47,7 @@ namespace BelviVo.UI.Xplorer
                 ((CommandManager) QvxApp.CommandManager).RemoveFromMapCommand.MkWd(),
                 new SeparatorMenuItem(),
 
-                Singleton.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
+                QvxApp.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 ((CommandManager) QvxApp.CommandManager).CutCommand.CreateMenuItem(),
@@ -125,7 +124,7 @@ namespace BelviVo.UI.Xplorer
             guP ( );
         }
         async void Quk ( object a, EventArgs b ) {
-            _xplorer.UpdateCurrentMytracks ( WinFormsExt.Singleton.MyLocationManager.SelectedMytracks.ForceFirst() );
+            _xplorer.UpdateCurrentMytracks ( QvxApp.MyLocationManager.SelectedMytracks.ForceFirst() );
         }
         // returns false if no mark was found in the datastore
         public bool EuT ( IMarkEx a ) {

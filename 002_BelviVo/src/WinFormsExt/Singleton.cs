@@ -1,6 +1,0 @@
-namespace WinFormsExt
-{
-    public class Singleton
-    {
-    }
-}
