@@ -34,7 +34,7 @@ public class BugReport
             {
                 // Fills screenshot through the ref argument. If it stays null, no screenshot is
                 // attached.
-                BitmapHelpers.VqY(((Window)QvxApp.MainWindow!).Bounds, ref screenshot);
+                BitmapHelpers.TakeScreenshot(((Window)QvxApp.MainWindow!).Bounds, ref screenshot);
             }
             // account may be null, in which case the device id is left blank in both body and
             // title.

@@ -34,7 +34,7 @@ namespace Wj
         {
             // The parameter is typed object, so no string conversion or check happens before this
             // call.
-            BelviVo.Native.Recycle.PYI(path);
+            BelviVo.Native.Recycle.DeleteToRecycleBin(path);
         }
     }
 }

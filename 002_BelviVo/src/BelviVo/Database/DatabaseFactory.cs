@@ -1,6 +1,13 @@
 namespace BelviVo.Database
 {
-    public class DatabaseFactory
+    public static class DatabaseFactory
     {
+        /// <summary>
+        /// How a database is opened.
+        /// </summary>
+        public enum Mode
+        {
+            ReadOnly
+        }
     }
 }

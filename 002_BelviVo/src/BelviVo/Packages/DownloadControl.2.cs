@@ -34,9 +34,9 @@ namespace BelviVo.Packages
     /// <summary>
     /// Each row shares the panel's _list.
     /// </summary>
-    PackagefilesTreeGridItem CreateTreeGridItem(File file)
+    BelviVo.UI.Xplorer.PackagefilesTreeGridItem CreateTreeGridItem(File file)
     {
-      return new PackagefilesTreeGridItem(file, _list);
+      return new BelviVo.UI.Xplorer.PackagefilesTreeGridItem(file, _list);
     }
   }
 }

@@ -78,7 +78,7 @@ namespace BelviVo.Packages
                         return imp.GetAwaiter().GetResult();
                     }
 
-                    if (await QvMapSetup.nHa(packagefile))
+                    if (await QvMapSetup.ExtractPackageInfoFromZipfile(packagefile))
                     {
                         Task<bool> imp = QvMapSetup.Import(QvxApp.PackageRoot, default_file_importer, reportprogress);
                         await imp;

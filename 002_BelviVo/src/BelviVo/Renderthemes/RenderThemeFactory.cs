@@ -291,7 +291,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
                         if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(450), Wj.SJ0.Q903(440) }))
                             return HelperX.ReadImageFromResource(icon, null);
                         else if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(141256) }))
-                            return SkiaConversions.CqB(HelperX.ReadImageFromResource(icon, null), 40f, 1f);
+                            return SkiaConversions.GetScaledPng(HelperX.ReadImageFromResource(icon, null), 40f, 1f);
 
                         return null;
                     };
@@ -327,7 +327,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
                     if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(450), Wj.SJ0.Q903(440) }))
                         return File.ReadAllBytes(icon);
                     else if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(141256) }))
-                        return SkiaConversions.uqg(icon, 40);
+                        return SkiaConversions.GetScaledPng(File.ReadAllBytes(icon), 40, 1);
 
                     return null;
                 };

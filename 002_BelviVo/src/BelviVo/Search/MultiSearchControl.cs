@@ -211,7 +211,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		}
 		// Runs after the target changed so dependent option controls can react to the new
 		// database.
-		_options.StartDealWithDepUserControlls();
+		_options.UpdateWhereToolTip();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -15,7 +15,7 @@ namespace BelviVo.Search
     /// Panel that turns the what/where/filter/category/radius pickers and the search text into a
     /// SearchParameter, and back. UiControl holds the built layout.
     /// </summary>
-    public class SearchParameterControl
+    public partial class SearchParameterControl
     {
         OptionPicker<SearchParameter.eWhat> _pickWhat;
         OptionPicker<SearchParameter.eWhere> _pickWhere;

@@ -197,7 +197,7 @@ namespace BelviVo.UI
 				{ Text = dbTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.X, Image = IconFactory.J8p("db--arrow.png", 0, 2), ToolbarGroup = "Show" };
 
 				ProjectManagerCheckButton = new CheckButtonEx(b => ProjectManagerControl.A8n(b), "Project manager", CommandManager.ControlKey | Keys.Shift | Keys.P, "Project manager", "SearchPm", Wj.Qjd.PM);
-				SearchCheckButton = new CheckButtonEx(b => MultiSearchControl.CnA(b), LanraVia.Localization.AppResources.TextSearch, CommandManager.ControlKey | Keys.F, "Search", "SearchPm", Wj.Qjd.Search);
+				SearchCheckButton = new CheckButtonEx(b => MultiSearchControl.PerformClickSearchMenu(b), LanraVia.Localization.AppResources.TextSearch, CommandManager.ControlKey | Keys.F, "Search", "SearchPm", Wj.Qjd.Search);
 			}
 			catch (Exception)
 			{

@@ -18,7 +18,7 @@ namespace BelviVo.Windows
          System.Runtime.CompilerServices.MethodImplOptions.NoInlining), STAThread]
         public static void Main(string[] args)
         {
-            EtoStuff.iq8();
+            EtoStuff.SetupStyles();
             new QvxApp(new Eto.Wpf.Platform(), args).Run();
         }
     }

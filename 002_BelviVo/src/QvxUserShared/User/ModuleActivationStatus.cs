@@ -5,6 +5,10 @@ namespace QvxUserShared.User
         Activated,
         Useless,
         Available,
-        NotActivated
+        NotActivated,
+        NotAvailable,
+        Waiting,
+        Error,
+        ErrorOtherClient
     }
 }

@@ -9,7 +9,7 @@ namespace BelviVo.Settings.Controls
         /// The stepper with its label in front; a size of 0 leaves that width automatic.
         /// </summary>
         public NumericStepperSettingControl(String label, object settingsclass, String propertyname,
-            double minvalue, double maxvalue, int idecimalplaces, double stepincrement, int spacing, int labelsizepixels,
+            double minvalue, double maxvalue, int idecimalplaces, double stepincrement, int spacing = 0, int labelsizepixels = 0,
             int textboxsizepixels = 0)
             : this(label, settingsclass, propertyname, minvalue, maxvalue, idecimalplaces, stepincrement, textboxsizepixels > 0 ? textboxsizepixels : -1)
         {

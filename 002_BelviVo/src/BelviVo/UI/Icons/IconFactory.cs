@@ -39,7 +39,7 @@ namespace BelviVo.UI.Icons
                     // scale: size 24 at factor 1.5 with scale 2 gives (int)36 * 2 = 72 pixels. At
                     // factor 1 the scale is not applied, so 24 stays 24.
                     var size2x = EtoHelper.ScreenDpiFactor == 1f ? size : (int)(size * EtoHelper.ScreenDpiFactor) * scale;
-                    return (Bitmap)SkiaConversions.SvgStreamToBitmap(stream, size2x);
+                    return (Bitmap)SkiaConversions.FileToImage(stream, size2x);
                 }
                 finally
                 {

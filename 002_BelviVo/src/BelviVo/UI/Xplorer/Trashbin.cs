@@ -62,7 +62,7 @@ namespace BelviVo.UI.Xplorer
 				// Restore runs off the UI thread; the list refresh and per-item updates follow on
 				// the UI thread once it completes.
 				await Task.Run(delegate { _selection.Restore(); });
-				_search.Dnh();
+				_search.PerformSearchButtonClick();
 
 				foreach (IMarkEx mark in _selection)
 					await QvxApp.CommandManager.UpdateAfterNew(new Selection(mark), false);
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Xplorer
 			{
 				await DeleteSelection(_selection);
 				_search.Enabled = true;
-				_search.Dnh();
+				_search.PerformSearchButtonClick();
 			}
 			catch (Exception ex)
 			{
@@ -115,7 +115,7 @@ namespace BelviVo.UI.Xplorer
 			{
 				await DeleteSelection(sel);
 				_search.Enabled = true;
-				_search.Dnh();
+				_search.PerformSearchButtonClick();
 			}
 			catch (Exception ex)
 			{

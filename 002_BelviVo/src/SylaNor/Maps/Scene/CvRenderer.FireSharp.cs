@@ -586,7 +586,7 @@ namespace SylaNor.Maps.Scene
             {
                 if (LanraVia.Extensions.IsSvgFile(style.ImageSrc))
                 {
-                    bitmap = BelviVo.Skia.SkiaConversions.sqS(style.Image, style.Size, scale);
+                    bitmap = BelviVo.Skia.SkiaConversions.GetScaledRasterImage(style.Image, style.Size, scale);
                 }
                 else
                 {
