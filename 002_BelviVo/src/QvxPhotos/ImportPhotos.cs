@@ -173,7 +173,7 @@ namespace QvxPhotos
                 }
                 else if (newdb != null)
                 {
-                    await QvxApp.ConnectionManager.Refresh();
+                    await QvxApp.ConnectionManager.InitConnections();
                     await QvxApp.XplorerManager.OpenNewMap(newdb);
                 }
                 var duration = Units.ToStringDuration(DateTime.Now - actionStartTime);

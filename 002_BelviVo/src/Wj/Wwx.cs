@@ -84,7 +84,7 @@ namespace Wj
             {
                 var connectionManager = BelviVo.QvxApp.ConnectionManager;
                 if (connectionManager != null)
-                    connectionManager.Jqd();
+                    connectionManager.InitConnections();
             }
 
             return result;

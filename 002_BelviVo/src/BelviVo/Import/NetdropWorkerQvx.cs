@@ -97,7 +97,7 @@ namespace BelviVo.Import
 
                 if (result)
                 {
-                    await QvxApp.ConnectionManager.RefreshAsync();
+                    await QvxApp.ConnectionManager.InitConnections();
                 }
 
                 // For file drops the returned text is the progress reporter's summary rather than

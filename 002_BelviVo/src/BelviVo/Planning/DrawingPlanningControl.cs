@@ -72,7 +72,7 @@ namespace BelviVo.Planning
                 // receives this same object.
                 MarkEx = dx;
 
-                var selection = await TourPlanning.vgN(MarkEx);
+                var selection = await TourPlanning.CreateTour(MarkEx);
 
                 await _details.ShowDetails(selection, typeof(MarkExDetailsControl));
             }
@@ -81,7 +81,7 @@ namespace BelviVo.Planning
                 // Details are closed before planning ends, while MarkEx still refers to the
                 // current drawing.
                 await _details.uUR();
-                await TourPlanning.DS7(MarkEx);
+                await TourPlanning.DeleteIfEmpty(MarkEx);
 
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 // The drawing is detached from this planner and cleared, so a later switch-on

@@ -74,7 +74,7 @@ namespace BelviVo.Planning
                 // Every new route starts from the navigation profile saved in the settings.
                 MarkEx = new RouteEx(new Route { Name = AppResources.TextNewRoute, Profile = new Profile(QvxApp.Settings.Navi.ProfileFlags, QvxApp.Settings.Navi.RouterDb, QvxApp.Settings.Navi.Truck) }, null);
                 (MarkEx as RouteEx).TourPlanner = this;
-                Selection selection = await TourPlanning.StartPlanning(MarkEx);
+                Selection selection = await TourPlanning.CreateTour(MarkEx);
                 await _details.ShowDetails(selection, typeof(RouteEx));
                 QvxApp.MainWindow.SetCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
             }
@@ -85,7 +85,7 @@ namespace BelviVo.Planning
                 // saved so the next new route starts with it.
                 Profile profile = (MarkEx.Mark as Route).Profile;
                 QvxApp.Settings.Navi.SetDataFromProfile(profile);
-                await TourPlanning.FinishPlanning(MarkEx);
+                await TourPlanning.DeleteIfEmpty(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;
                 QvxApp.MainWindow.RestoreLayout();

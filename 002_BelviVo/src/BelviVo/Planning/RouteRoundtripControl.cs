@@ -85,7 +85,7 @@ namespace BelviVo.Planning
 				routeEx.TourPlanner = this;
 				MarkEx = routeEx;
 
-				var selection = await TourPlanning.vgN(MarkEx);
+				var selection = await TourPlanning.CreateTour(MarkEx);
 				await _details.ShowDetails(selection, typeof(RouteRoundtripControl));
 
 				QvxApp.MainWindow.OBq(BelviVo.UI.MainWindowLayoutCenterMapOrDb.Map);
@@ -100,7 +100,7 @@ namespace BelviVo.Planning
 
 				// The profile flags are read and saved before the plan is finished, while MarkEx
 				// still holds the route.
-				await TourPlanning.DS7(MarkEx);
+				await TourPlanning.DeleteIfEmpty(MarkEx);
 
 				(MarkEx as LanraVia.Db.RouteEx).TourPlanner = null;
 				MarkEx = null;

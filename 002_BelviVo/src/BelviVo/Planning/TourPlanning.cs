@@ -14,7 +14,7 @@ using BelviVo.UI.Controls;
 
 namespace BelviVo.Planning
 {
-	public class TourPlanning
+	public partial class TourPlanning
 	{
 		static Mode _mode;
 		static ITourPlanner _activePlanner;

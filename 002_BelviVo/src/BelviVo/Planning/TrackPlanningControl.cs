@@ -88,7 +88,7 @@ namespace BelviVo.Planning
                 // Each activation starts a fresh, empty route tied to this planner.
                 MarkEx = new TrackEx(new LanraVia.Db.Track { Name = AppResources.TextNewTrack }, null) { TourPlanner = this };
 
-                var selection = await TourPlanning.vgN(MarkEx);
+                var selection = await TourPlanning.CreateTour(MarkEx);
 
                 await _details.ShowDetails(selection, typeof(QvXMapHeadDialog));
             }
@@ -97,7 +97,7 @@ namespace BelviVo.Planning
                 // Closing order matters: the details view is cleared and the route finalized
                 // before the planner link and MarkEx are dropped.
                 await _details.uUR();
-                await TourPlanning.DS7(MarkEx);
+                await TourPlanning.DeleteIfEmpty(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;
             }

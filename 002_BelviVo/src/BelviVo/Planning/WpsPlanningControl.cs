@@ -50,7 +50,7 @@ namespace BelviVo.Planning
                 // Activation always starts from a fresh empty waypoint; TourPlanner links it back
                 // to this planner.
                 MarkEx = new WaypointEx(new Waypoint(), null) { TourPlanner = this };
-                var selection = await TourPlanning.GetDirections(MarkEx);
+                var selection = await TourPlanning.CreateTour(MarkEx);
                 await _details.ShowDetails(selection, null);
             }
             else

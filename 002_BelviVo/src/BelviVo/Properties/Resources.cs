@@ -14,12 +14,6 @@ namespace BelviVo.Properties
 
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager();
 
-        public static CultureInfo Culture
-        {
-            get { return resourceCulture; }
-            set { resourceCulture = value; }
-        }
-
         public static string BackupDb => ResourceManager.GetString("BackupDb", resourceCulture);
         public static string NewXplorerDataset => ResourceManager.GetString("NewXplorerDataset", resourceCulture);
     }

@@ -330,7 +330,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		// stats stays null.
 		if (settings.IsLocalMarks)
 		{
-			stats = await QvxApp.ConnectionManager.lqa(settings.Where, _currDb);
+			stats = await QvxApp.ConnectionManager.GetSearchDatabases(settings.Where, _currDb);
 		}
 		bool isInTour = false;
 		// The account check only runs when a tour source is asked for; for all other searches

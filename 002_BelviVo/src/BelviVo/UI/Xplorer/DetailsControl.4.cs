@@ -8,7 +8,7 @@ namespace BelviVo.UI.Xplorer
     {
         private async void ButtonPlan_onClick(object sender, EventArgs e)
         {
-            await TourPlanning.GS9(_selection.MarkExFirstItem);
+            await TourPlanning.ReactivateIfActive(_selection.MarkExFirstItem);
         }
 
         private async void Button_onReCompute(object sender, EventArgs e)

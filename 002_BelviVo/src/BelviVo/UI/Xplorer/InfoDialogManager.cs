@@ -139,7 +139,7 @@ namespace BelviVo.UI.Xplorer
           if ( form != null )
             form.Close();
           else
-            TourPlanning.CloseMarkDetails(selection.MarkExFirstItem);
+            TourPlanning.CloseIfActive(selection.MarkExFirstItem);
           return;
         }
       }

@@ -29,7 +29,7 @@ public class SelectTable
         TreeGridItem treeGridItemSelected         = null;
         // QlikView Viewmodel
         //
-        var viewModels = await QvxApp.ConnectionManager.GetViewModels(QvxApp.DatabaseFactory.StandardDb(DefaultDbs.DbType.Qvw));
+        var viewModels = await QvxApp.ConnectionManager.GetRootDatabases(QvxApp.DatabaseFactory.StandardDb(DefaultDbs.DbType.Qvw));
 
         //
         // Heart of the Table: Fill the List with Viewmodels and their Categories

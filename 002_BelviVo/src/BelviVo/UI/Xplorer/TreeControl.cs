@@ -109,11 +109,11 @@ namespace BelviVo.UI.Xplorer
 			var store=new TreeGridItemCollection() ;
 
 			//Add the  item for connections
-			store.Add(QvxApp.ConnectionManager.CreateTreeItem(ConnectionManager.RootConnection) as ListPresenterTreeItem);
+			store.Add(QvxApp.ConnectionManager.GetConnectionNode(ConnectionManager.RootConnection) as ListPresenterTreeItem);
 
 			// Connections are added after the root item and before the device list, which sets
 			// their order in the tree.
-			QvxApp.ConnectionManager.CopyTreeToTree(_tree,store); //Re-add all connections of programs and user
+			QvxApp.ConnectionManager.BuildConnectionTree(_tree,store); //Re-add all connections of programs and user
 
 			//Extra item for added databases
 			store.Add(new GpsDeviceList(new GpsDeviceListItem{Name= ConnectionManager.DeviceListConnection.Name,Source=ConnectionManager.DeviceListConnection.Source},_tree));

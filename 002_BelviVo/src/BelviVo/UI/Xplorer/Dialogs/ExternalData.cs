@@ -32,7 +32,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         {
             List<IExternalDataProvider> ret = QvxApp.DeviceManager.GetProvidersForUpload(selection);
 
-            ret.AddRange(QvxApp.ConnectionManager.Nq0(selection));
+            ret.AddRange(QvxApp.ConnectionManager.GetDataProviders(selection));
 
             if (QvxApp.ActualVersion.y1hd(Wj.Qjd.NetDrop))
             {
