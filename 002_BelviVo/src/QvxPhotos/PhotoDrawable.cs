@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace QvxPhotos
 {
-    public class PhotoDrawable : Drawable
+    public partial class PhotoDrawable : Drawable
     {
         public delegate void MoveOverEventHandler(float Px, float Py);
 
