@@ -167,11 +167,11 @@ namespace BelviVo.Oem
 
             // Each of these buttons only shows a notice with an empty text. All of them start with
             // AllowedInitially set to eWhat.Basic.
-            var gisprop = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.DatabaseProperties };
-            var gisdatenfix = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = "GIS-Daten reparieren (OSM-Maps und GeoPackage-Karten)" };
-            var itterstreich = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.InteractiveMenu };
-            var clearCache = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = AppResources.TextClearDownloadcachedMaps };
-            var info = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = eWhat.Basic, Text = "" };
+            var gisprop = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = Qjd.Basic, Text = AppResources.DatabaseProperties };
+            var gisdatenfix = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = Qjd.Basic, Text = "GIS-Daten reparieren (OSM-Maps und GeoPackage-Karten)" };
+            var itterstreich = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = Qjd.Basic, Text = AppResources.InteractiveMenu };
+            var clearCache = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = Qjd.Basic, Text = AppResources.TextClearDownloadcachedMaps };
+            var info = new StatusButtonEx((s, e) => Helper.Message("")) { AllowedInitially = Qjd.Basic, Text = "" };
 
             // The order of these Add calls is the order in which the items appear in the Tools
             // menu.
@@ -181,7 +181,7 @@ namespace BelviVo.Oem
             tools.Items.Add(clearCache);
             tools.Items.Add(info);
 
-            var DownloadUpdate = new StatusButtonEx((s, e) => _DownloadUpdate()) { AllowedInitially = eWhat.Basic, Text = "Live Update" };
+            var DownloadUpdate = new StatusButtonEx((s, e) => _DownloadUpdate()) { AllowedInitially = Qjd.Basic, Text = "Live Update" };
             // The live-update button is the only item in this menu, and the menu text is empty.
             var update = new MainMenuItemEx { Text = "", Items = { DownloadUpdate } };
 

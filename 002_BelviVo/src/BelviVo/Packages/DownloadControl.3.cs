@@ -49,7 +49,7 @@ namespace BelviVo.Packages
 
         private async void OnPressInstallButton(LanraVia.Packages.QvFiles.File qmpfile)
         {
-            await Install(qmpfile);
+            await DownloadFile(qmpfile);
         }
     }
 }

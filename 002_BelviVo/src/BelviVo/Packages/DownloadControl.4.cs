@@ -22,8 +22,8 @@ namespace BelviVo.Packages
         /// </summary>
         async void OnDownload()
         {
-            OnRefreshServerSelect();
-            await DownloadFromServer(_pickServer.SelectedItem);
+            await ReloadServers();
+            await ReloadFiles(_pickServer.SelectedItem);
         }
 
         async Task OnDelete(File qmpfile)

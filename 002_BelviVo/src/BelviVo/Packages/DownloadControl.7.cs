@@ -22,14 +22,14 @@ namespace BelviVo.Packages
 		async void SelectServer(LanraVia.Packages.QvFiles.Server value)
 		{
 			// Runs before the null check, so it also happens when no server is chosen.
-			OHb();
+			Clear();
 			if (value == null)
 				return;
 
 			// The name is stored before the request, so the choice is remembered even if the
 			// request fails.
 			App_Settings_QvDownloadServerName = value.Name;
-			await dHd(value);
+			await ReloadFiles(value);
 		}
 	}
 }

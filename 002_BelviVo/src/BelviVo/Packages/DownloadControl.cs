@@ -81,7 +81,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
         _filter.KeyUp += _filter_KeyUp;
 
         var btnServer = new Button { ToolTip = AllMyData.M.Globals.Menuitem10, Image = UI.Icons.IconFactory.GetImage("server", 0, 2), MinimumSize = EtoHelper.ButtomImageSize, Tag = nameof(btnItemclick) };
-        btnServer.Click += ServerButtonClick;
+        btnServer.Click += OnServerUrlClick;
 
         btnItemclick = new Button { Image = UI.Icons.IconFactory.GetImage(AllMyData.M.Globals.Menuitem10Icon, 0, 2), Size = new(200, 70), Tag = nameof(btnItemclick), Enabled = false };
         btnItemclick.Click += OpenContextmenuOfPresenter;
