@@ -435,7 +435,7 @@ namespace BelviVo
 
             FileOperations = new LocalFileOperations(HomeDir);
 
-            AccountManager = new Account.AccountManager(HomeDir);
+            AccountManager = new HFA(HomeDir);
 
             #region INI einlesen
 

@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public class SecureAuthStorage
+    /// <summary>
+    /// The store the cloud sign-ins keep their tokens in.
+    /// </summary>
+    public class SecureAuthStorage : SimpleAuth.IAuthStorage
     {
     }
 }

@@ -1,3 +1,4 @@
+using Eto.Drawing;
 using Eto.Forms;
 using System;
 using System.Reflection;
