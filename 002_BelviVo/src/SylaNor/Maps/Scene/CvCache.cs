@@ -11,7 +11,7 @@ namespace SylaNor.Maps.Scene
     /// </summary>
     public class CvCache : IDisposable
 {
-        private static Dictionary<string, Img32.Image> _imgCache = new Dictionary<string, Img32.Image>();
+        private static Dictionary<string, Wj.ABj> _imgCache = new Dictionary<string, Wj.ABj>();
         private static Dictionary<string, CvFont>      _fontCache = new Dictionary<string, CvFont>();
 
         public static CvFont getFont(float size, bool outline)
@@ -40,7 +40,7 @@ namespace SylaNor.Maps.Scene
             }
         }
 
-        public static Img32.Image getImage(SingleStyle style, float scale = 1f)
+        public static Wj.ABj getImage(SingleStyle style, float scale = 1f)
         {
             // Keyed by source, style size and scale, so the same symbol at two scales is cached
             // twice.
@@ -48,14 +48,14 @@ namespace SylaNor.Maps.Scene
 
             if (_imgCache.ContainsKey(key) == false)
             {
-                var img = new Img32.Image(style.Image);
+                var img = new Wj.ABj(style.Image);
 
                 // Resizing is skipped only when the scaled size already equals the source width;
                 // height is not compared.
                 if (scale * style.Size != img.Width)
                 {
                     // The product is truncated, not rounded: size 15 at scale 1.5 gives 22 pixels.
-                    img = img.GetResized((int)(style.Size * scale), (int)(style.Size * scale), true);
+                    img = img.S6Q((int)(style.Size * scale), (int)(style.Size * scale), true);
                 }
 
                 _imgCache.Add(key, img);

@@ -10,7 +10,7 @@ namespace SylaNor.Maps.Scene
     {
         private MapExportParameter _exportParameter;
         private bool _needBackground = true;
-        private Img32.Image _image;
+        private Wj.ABj _image;
         private int _width;
         private int _height;
         private int _segments;
@@ -23,7 +23,7 @@ namespace SylaNor.Maps.Scene
 
             if (createImage)
             {
-                Image = new Img32.Image(Width, Height);
+                Image = new Wj.ABj(Width, Height);
             }
         }
 
@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Scene
             ExportParameter = ep;
             // The chained constructor is told not to create the image, so it is created here once
             // after the export parameter is set.
-            Image = new Img32.Image(Width, Height);
+            Image = new Wj.ABj(Width, Height);
         }
 
         public GraphicsRendererImg32OpenCv(int size, int segments) : this(size, size, segments)
@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Scene
             set { _needBackground = value; }
         }
 
-        public Img32.Image Image
+        public Wj.ABj Image
         {
             get { return _image; }
             set { _image = value; }
@@ -90,8 +90,8 @@ namespace SylaNor.Maps.Scene
         /// </summary>
         public void PutTileConverted(byte[] img)
         {
-            Img32.Image resizedImage = new Img32.Image(img);
-            Image = resizedImage.GetResized(Width, Height, true);
+            Wj.ABj resizedImage = new Wj.ABj(img);
+            Image = resizedImage.S6Q(Width, Height, true);
         }
     }
 }

@@ -24,9 +24,9 @@ namespace SylaNor.Maps.World
         internal LocationArea _area;
         private bool _dontNeedAnymore;
         private Dictionary<Layer,IGraphicsRendererImg32> _graphicsCache;
-        private Img32.Image _image;
-        private Img32.Image _cachedImage;
-        private List<Img32.Image> _cachedImages;
+        private Wj.ABj _image;
+        private Wj.ABj _cachedImage;
+        private List<Wj.ABj> _cachedImages;
         private int _textureId;
         private int _textureIdOld;
         private CancellationTokenSource _createTextureCancelTokenSource;
@@ -133,7 +133,7 @@ namespace SylaNor.Maps.World
             }
         }
 
-        private bool IsSameImages(List<Img32.Image> a, List<Img32.Image> b)
+        private bool IsSameImages(List<Wj.ABj> a, List<Wj.ABj> b)
         {
             // Null lists or different counts never match, so the first build always composes.
             if (a == null || b == null || a.Count != b.Count)
@@ -173,7 +173,7 @@ namespace SylaNor.Maps.World
                 var graphicscache = GetLayers(false);
 
 
-                List<Img32.Image> cachedimages = new List<Img32.Image>();
+                List<Wj.ABj> cachedimages = new List<Wj.ABj>();
 
                 foreach (var layer in graphicscache)
                 {
@@ -181,7 +181,7 @@ namespace SylaNor.Maps.World
                         return null;
 
                     var cachedtile =
-                        layer.TilePreparer.U1qU(Key) as Img32.Image ;
+                        layer.TilePreparer.U1qU(Key) as Wj.ABj ;
 
                     if (cachedtile != null)
                         cachedimages.Add(cachedtile);
@@ -199,8 +199,8 @@ namespace SylaNor.Maps.World
                     // The target image is created only when at least one layer has a cached tile;
                     // with none, the result is null and BindTexture keeps the empty texture.
                     if (graphicrender.Image == null)
-                        graphicrender.Image = new Img32.Image(mapsize.Width, mapsize.Height, Img32Channels.U8C4);
-                    ((Img32.Image) graphicrender.Image).CopyFromOverlay(ci);
+                        graphicrender.Image = new Wj.ABj(mapsize.Width, mapsize.Height);
+                    ((Wj.ABj) graphicrender.Image).dsz(ci);
                 }
 
                 // Composite and source list are stored only when internal caches are enabled;
@@ -208,10 +208,10 @@ namespace SylaNor.Maps.World
                 if (QvxApp.Settings.Maps.TestDebug.UseInternalCaches)
                 {
                     _cachedImages = cachedimages;
-                    _cachedImage = (Img32.Image) graphicrender.Image;
+                    _cachedImage = (Wj.ABj) graphicrender.Image;
                 }
 
-                return (Img32.Image) graphicrender.Image;
+                return (Wj.ABj) graphicrender.Image;
             }, canceltoken).ContinueWith((task) =>
             {
                 // A cancelled build re-raises the flag so the next Render starts a fresh build;
@@ -301,7 +301,7 @@ namespace SylaNor.Maps.World
             {
                 if (_image != null)
                 {
-                    _textureId = _image.CreateOpenGLTexture(QvxApp.Settings.Maps.TextureQualityLinear, false);
+                    _textureId = _image.u6i(QvxApp.Settings.Maps.TextureQualityLinear, false);
                     HelperOGL.DeleteTexture(ref _textureIdOld);
                 }
             }
