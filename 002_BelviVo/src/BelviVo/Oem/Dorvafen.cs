@@ -15,7 +15,6 @@ using BelviVo;
 using BelviVo.UI;
 using BelviVo.UI.Map;
 using UsLocation = UsLib.Location;
-using QvxLib.Apps.Maps;
 using Wj;
 
 namespace BelviVo.Oem
@@ -82,7 +81,7 @@ namespace BelviVo.Oem
 
         public Server GetDefaultVectorTileServer(Authentification auth)
         {
-            return QvxLib.Apps.Maps.wF.Y9(auth);
+            return Wj.wF.Y9(auth);
         }
 
         /// <summary>

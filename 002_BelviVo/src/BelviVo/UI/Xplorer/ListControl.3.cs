@@ -4,7 +4,6 @@ using Eto.Forms;
 using Eto.Drawing;
 using LanraVia.DragDrop;
 using BelviVo.Commands;
-using QvxLib;
 using LanraVia.Db;
 
 using Command = Eto.Forms.Command;

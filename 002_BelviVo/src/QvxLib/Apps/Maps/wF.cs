@@ -1,6 +1,0 @@
-namespace QvxLib.Apps.Maps
-{
-    public static class wF
-    {
-    }
-}
