@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace BelviVo.Native
 {
-    public class FileSystem
+    public partial class FileSystem
     {
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
         private static extern int CreateMutex(int securityAttributes, bool initialOwner, string name);
