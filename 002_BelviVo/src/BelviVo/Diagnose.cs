@@ -57,14 +57,14 @@ namespace BelviVo
 			if (ToLog(eventType))
 			{
 				_events.Add(ev);
-				_log.WriteLine(ev.ToStringFull());
+				_log.Ffe(ev.ToStringFull());
 			}
 			if (showMessageBox)
 			{
 				MessageBoxType mesboxtype = MessageBoxType.Information;
 				if (ev.EventType == EventType.Error) mesboxtype = MessageBoxType.Error;
 				if (ev.EventType == EventType.Warning) mesboxtype = MessageBoxType.Warning;
-				Helper.Alert(ev.ToStringFull(), mesboxtype);
+				Helper.Message(ev.ToStringFull(), mesboxtype);
 			}
 		}
 		string IDiagnose.GetAllMessages(EventType whichtype, string source)

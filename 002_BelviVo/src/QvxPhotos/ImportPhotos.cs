@@ -138,7 +138,7 @@ namespace QvxPhotos
                         if (!progress.ReportProgress(done + " " + relativeFolderpath, eReportStatus.Running, percent)) break;
                         if (destisphototable)
                         {
-                            await importHandler.ImportFile(fileToDo, eDatatypes.Photos, null, null, false);
+                            await importHandler.Import(fileToDo, eDatatypes.Photos, null, null, false);
                             var datasource = new Selection(importHandler.ImportedMarks);
                             DefaultTables.AssignViewmodelAndCat(datasource, destination);
                             await datasource.Save(true);
@@ -149,10 +149,10 @@ namespace QvxPhotos
                             // folder, so photos from different subfolders go to different tables.
                             var table = HelperX.NameFromFilename(Path.GetDirectoryName(fileToDo).Replace(startfolder, ""));
                             var dbfile = Path.Combine(dbpath, dbnamecontrol.Text);
-                            await importHandler.ImportFile(fileToDo, eDatatypes.Photos, null, null, false);
+                            await importHandler.Import(fileToDo, eDatatypes.Photos, null, null, false);
                             // The result is kept on every pass, so after the loop only the last
                             // returned database is refreshed and opened.
-                            newdb = importHandler.SaveToDatabase(dbfile, QvxApp.ConnectionManager.RootAsSelection, table);
+                            newdb = importHandler.CreateDatabase(dbfile, QvxApp.ConnectionManager.RootAsSelection, table);
                         }
 
                         i++;
@@ -173,7 +173,7 @@ namespace QvxPhotos
                 }
                 else if (newdb != null)
                 {
-                    await QvxApp.ConnectionManager.Refresh();
+                    await QvxApp.ConnectionManager.InitConnections();
                     await QvxApp.XplorerManager.OpenNewMap(newdb);
                 }
                 var duration = Units.ToStringDuration(DateTime.Now - actionStartTime);
@@ -206,7 +206,7 @@ namespace QvxPhotos
                 if (QvxApp.ActualVersion.y1hd(Wj.Qjd.ImportOther))
                 {
                     var groupfileOptions = new StackLayoutItem(dbnamecontrol, true);
-                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).ToControl(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
+                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).GetGui(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
                 }
 
                 btnSelectFolder.Click += async (s1, b1) =>

@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace QvxPhotos
 {
-    public class PhotoDrawable : Drawable
+    public partial class PhotoDrawable : Drawable
     {
         public delegate void MoveOverEventHandler(float Px, float Py);
 
@@ -139,7 +139,7 @@ namespace QvxPhotos
             menu.Items.Add(menuShowOnDisc);
             PopupMenuCommandEx menuExport = new PopupMenuCommandEx(async delegate
             {
-                await Export.ExportSelection(_photos, null);
+                await Export.Qql(_photos, null);
             })
             {
                 Text = AppResources.Export + "..."

@@ -152,11 +152,11 @@ namespace Wj
             catch (CryptographicException)
             {
                 new r7F((string)this.tbE).Reset();
-                BelviVo.QvxApp.ofZ(LanraVia.Localization.AppResources.AccountErrorReadingLic);
+                BelviVo.QvxApp.QuitWithError(LanraVia.Localization.AppResources.AccountErrorReadingLic);
             }
             catch (Exception ex)
             {
-                BelviVo.Helper.Cfo(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), Eto.Forms.MessageBoxType.Information);
+                BelviVo.Helper.Message(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), Eto.Forms.MessageBoxType.Information);
             }
         }
 

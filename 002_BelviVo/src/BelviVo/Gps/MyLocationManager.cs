@@ -34,7 +34,7 @@ namespace BelviVo.Gps
                 if (_naviManager == null)
                     _naviManager = new NaviManager(this);
 
-				_naviManager?.InitIfNeeded();
+				_naviManager?.Dispose();
 
                 return _naviManager;
             }
@@ -68,7 +68,7 @@ namespace BelviVo.Gps
                     // Only _naviManager is dereferenced here, with no null check. User orientation
                     // relies on the navi manager having been created through NaviManagerCreate
                     // beforehand.
-                    f = _naviManager.GetZoomdata().Bearing;
+                    f = _naviManager.Bgm();
                 }
                 activeMcm._mapControlQvm3.ViewDirection = (int)f;
 
@@ -135,7 +135,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(StopGpsCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(OnStopGps);
                 cmd.Text = AppResources.GpsMenuStopText;
                 cmd.Allowed = AllowedFeature.Navi;
                 manager.StopGpsCommand = cmd;
@@ -144,7 +144,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager locationDevice = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(GpsOnlineCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(GpsStatusButton_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0897;
                 cmd.ToolTip = QvLoc.Resources.Resources7.r0897;
                 cmd.Shortcut = Keys.F4;
@@ -170,7 +170,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(CenterLocatonCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(RefreshLocation_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0113;
                 cmd.Image = IconFactory.LocatorCenteringIcon(0, 2);
                 cmd.ToolbarGroup = "Action";
@@ -180,7 +180,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(GpsInfosCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(ShowGpsInfo);
                 cmd.Text = AppResources.GpsMenuDeviceText + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -189,7 +189,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(ActivelogInfoCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(ViewActiveLogInfos);
                 cmd.Text = AppResources.GpsMenuDeviceText + AppResources.GpsMenuActiveLogSubMenu + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -201,7 +201,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(StartNaviCommand_Execute);
+                StatusButtonEx cmd = new StatusButtonEx(StartNavi_Click);
                 cmd.Text = QvLoc.Resources.Resources7.r0488;
 
                 cmd.Image = IconFactory.NavigationIcon(0, 2);
@@ -333,11 +333,11 @@ namespace BelviVo.Gps
             }
             else if (currtag == "CenterLocation")
             {
-                QvxApp.LocationManager.CenterLocatonCommand.Execute();
+                QvxApp.MyLocationManager.CenterLocatonCommand.Execute();
             }
             else if (currtag == "MOB")
             {
-                QvxApp.LocationManager.MOBCommand.Execute();
+                QvxApp.MyLocationManager.MOBCommand.Execute();
             }
             else if (currtag == "Menu")
             {
@@ -401,20 +401,20 @@ namespace BelviVo.Gps
 
         private void StartNavi_Click(Object s, EventArgs e)
         {
-            NaviManagerCreate.RunNavi(null);
+            NaviManagerCreate.Xgn(null);
         }
 
         /// <summary>
         /// This is async void, so exceptions escaping outside the try cannot be awaited by callers.
         /// CreateGps runs outside the try.
         /// </summary>
-        private async void StartGps()
+        internal async void StartGps()
         {
             CreateGps();
 
             try
             {
-                _gps?.Start(QvxApp.Settings.Gps.GpsPort, QvxApp.Settings.Gps.GpsBaud, (int)QvxApp.Settings.Gps.GpsReadtimeout);
+                _gps?.Start(QvxApp.Settings.Gps.ManualComPort, QvxApp.Settings.Gps.ManualComBaud, (int)QvxApp.Settings.Gps.GpsReadtimeout);
                 RunLoop(MyLocationManager.RunLoopFlags.NeedDevice | MyLocationManager.RunLoopFlags.UpdateUI);
 
                 // The handler is subscribed only after a successful start. Stop unsubscribes it,
@@ -431,7 +431,7 @@ namespace BelviVo.Gps
             finally
             {
                 UpdateCommands();
-                UpdateMainFrameToAnyChanges();
+                UpdatePositionUI();
             }
         }
 
@@ -453,7 +453,7 @@ namespace BelviVo.Gps
         /// Tolerates being called when already stopped. It then only clears the state and refreshes
         /// the UI.
         /// </summary>
-        private async Task Stop()
+        internal async Task Stop()
         {
             if (_gps != null)
             {
@@ -468,7 +468,7 @@ namespace BelviVo.Gps
             _gps = null;
             TrackLog = null;
             UpdateCommands();
-            UpdateMainFrameToAnyChanges();
+            UpdatePositionUI();
         }
     }
 }

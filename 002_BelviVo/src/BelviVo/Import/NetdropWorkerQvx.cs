@@ -90,14 +90,14 @@ namespace BelviVo.Import
                         var name = fe.WriteBytesToFile(QvxApp.TempDir);
                         // OR-ing keeps result true if any single file imported, so one success is
                         // enough to trigger the refresh.
-                        result |= await ibs.ImportFile(name, ret2.ReportProgress, null, null, true);
+                        result |= await ibs.ImportAsync(name, ret2.ReportProgress, null, null, true);
                         System.IO.File.Delete(name);
                     }
                 }
 
                 if (result)
                 {
-                    await QvxApp.ConnectionManager.RefreshAsync();
+                    await QvxApp.ConnectionManager.InitConnections();
                 }
 
                 // For file drops the returned text is the progress reporter's summary rather than

@@ -22,7 +22,7 @@ using Wj;
 
 namespace BelviVo.Live
 {
-	public class LiveManager
+	public partial class LiveManager
 	{
 		public StatusButtonEx ShareDialogCommand;
 		public StatusButtonEx SharedDialogCommand;
@@ -132,7 +132,7 @@ namespace BelviVo.Live
 				if (newid)
 				{
 					QvxApp.Settings.Live.ShareMyUID = result.NewRecordId;
-					QvxApp.kfI(false);
+					QvxApp.SaveSettings(false);
 				}
 
 				// Without a caller's delegate, progress goes to the main window.
@@ -239,7 +239,7 @@ namespace BelviVo.Live
 				QvxApp.MainWindow.QB4("", eReportStatus.None, 0);
 				return;
 			}
-			if (Network.mqW() == false)
+			if (Network.Available() == false)
 			{
 				QvxApp.MainWindow.QB4(AppResources.TextNoInternet, eReportStatus.Error, 0);
 				return;
@@ -278,7 +278,7 @@ namespace BelviVo.Live
 				wp.Save(true);
 				// Flag 8 passes the waypoint to MapsManager.NV1, and flag 131072 speaks its name.
 				if (HelperX.IsFlagSet(w.Flags, 8)) QvxApp.MapsManager.NV1(wp);
-				if (HelperX.IsFlagSet(w.Flags, 131072)) Speech.WYb(w.Name, true);
+				if (HelperX.IsFlagSet(w.Flags, 131072)) Speech.WithText(w.Name, true);
 				await Application.Instance.Invoke(() => ((CommandManager)QvxApp.CommandManager).UpdateAfterChange(new Selection(wp), null, WhatsChanging.Attributes));
 				var nl = wp.SharedLocationTrackEx;
 				if (nl == null) return;

@@ -57,7 +57,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 
 			var importer = new PackageImporter();
 
-			await importer.ImportSingle( filename,
+			await importer.ImportAsync( filename,
 										 _progress.ReportProgress,
 										 qvfile,
 										 _filelist.Name,
@@ -77,7 +77,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 		}
 		catch( Exception zmk )
 		{	_progress.ReportProgress( N[180298], eReportStatus.Error, 0			) ;
-			Helper.ErrorAlert( zmk, false												) ;
+			Helper.ShowErrorMessage( zmk, false												) ;
 		}
 	}
 

@@ -71,14 +71,14 @@ namespace BelviVo.Packages
                         return imp.GetAwaiter().GetResult();
                     }
 
-                    if (await BelviVo.Renderthemes.RenderThemeFactory.QnB(packagefile))
+                    if (await BelviVo.Renderthemes.RenderThemeFactory.ImportSimpleRt(packagefile))
                     {
-                        Task<bool> imp = BelviVo.Renderthemes.RenderThemeFactory.qnn(packagefile, reportprogress);
+                        Task<bool> imp = BelviVo.Renderthemes.RenderThemeFactory.LoadFile(packagefile, reportprogress);
                         await imp;
                         return imp.GetAwaiter().GetResult();
                     }
 
-                    if (await QvMapSetup.nHa(packagefile))
+                    if (await QvMapSetup.ExtractPackageInfoFromZipfile(packagefile))
                     {
                         Task<bool> imp = QvMapSetup.Import(QvxApp.PackageRoot, default_file_importer, reportprogress);
                         await imp;
@@ -94,7 +94,7 @@ namespace BelviVo.Packages
                         // import and returns false, and the finally block still disposes the
                         // package manager.
                         if (!string.IsNullOrEmpty(packagemanager.Info.Info))
-                            if (!Helper.PfO(packagemanager.Info.Info, null, Eto.Forms.MessageBoxDefaultButton.Yes))
+                            if (!Helper.MessageBoxShowOkCancel(packagemanager.Info.Info, null, Eto.Forms.MessageBoxDefaultButton.Yes))
                                 return res_success;
 
                         Tuple<int, string> unpacked = await packagemanager.UnpackFiles(default_file_importer, qvfile);
@@ -159,7 +159,7 @@ namespace BelviVo.Packages
                     var importManager = new BelviVo.Import.ImportManager(reportprogress);
 
                     var dbdir = BelviVo.Database.ConnectionManager.RootConnection.Source;
-                    Task<int> task = importManager.NSK(new List<string>(new[] { file }), dbdir);
+                    Task<int> task = importManager.Import(new List<string>(new[] { file }), dbdir);
                     await task;
                     int imports = task.GetAwaiter().GetResult();
                     return imports > 0;

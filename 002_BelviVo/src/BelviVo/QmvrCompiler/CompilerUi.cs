@@ -75,7 +75,7 @@ namespace BelviVo.QmvrCompiler
             var sbe = new StatusButtonEx(
                 (s, e) =>
                 {
-                    Helper.uf8(picker.SelectedItem);
+                    Helper.OpenUrl(picker.SelectedItem);
                 })
             {
                 Image = IconFactory.J8p(Wj.SJ0.Q903(136062), 0, 2),
@@ -112,9 +112,9 @@ namespace BelviVo.QmvrCompiler
             };
             txtResults = new TextBoxReadonly();
             // Without render themes no map can be built, so the dialog is not opened.
-            if (!await RenderThemeFactory.LnG(start.ReportProgress))
+            if (!await RenderThemeFactory.LoadSimpleOnly(start.ReportProgress))
             {
-                Helper.Cfo(Wj.SJ0.Q903(182942), MessageBoxType.Information);
+                Helper.Message(Wj.SJ0.Q903(182942), MessageBoxType.Information);
                 return;
             }
             var settings = (CompilerSettings)QvxApp.Settings.CompilerSettings;
@@ -128,14 +128,14 @@ namespace BelviVo.QmvrCompiler
             var rtPicker = new OptionPicker<string>(Wj.SJ0.Q903(183072), labelWidth, valueWidth, 0);
             rtPicker.ValueLabels = RenderThemeFactory.NamesRt;
             rtPicker.Values = RenderThemeFactory.FilesRt;
-            rtPicker.SelectedItem = settings.PSy(RenderThemeFactory.FilesRt);
+            rtPicker.SelectedItem = settings.DetermineCurrentDefaultRt(RenderThemeFactory.FilesRt);
             rtPicker.OnNewValue += v => settings.DefaultRt = v;
             StatusButtonEx rtButton = PickerButtonGenerator(rtPicker);
 
             var tmPicker = new OptionPicker<string>(Wj.SJ0.Q903(183098), labelWidth, valueWidth, 0);
             tmPicker.ValueLabels = RenderThemeFactory.NamesTm;
             tmPicker.Values = RenderThemeFactory.FilesTm;
-            tmPicker.SelectedItem = settings.xSL(RenderThemeFactory.FilesTm);
+            tmPicker.SelectedItem = settings.DetermineCurrentDefaultTm(RenderThemeFactory.FilesTm);
             tmPicker.OnNewValue += v => settings.DefaultTm = v;
             StatusButtonEx tmButton = PickerButtonGenerator(tmPicker);
 
@@ -163,7 +163,7 @@ namespace BelviVo.QmvrCompiler
                 settings.UseLandPolygons = shps.IsChecked;
                 if (shps.IsChecked)
                 {
-                    landshapes = await RenderThemeFactory.nnM(false, start.ReportProgress);
+                    landshapes = await RenderThemeFactory.UpdateListImpl(false, start.ReportProgress);
                     if (landshapes == null) shps.Ow0(false);
                 }
             };

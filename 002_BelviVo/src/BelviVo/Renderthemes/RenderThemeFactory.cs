@@ -189,7 +189,7 @@ namespace BelviVo.Renderthemes
             }
             catch (Exception e)
             {
-                Helper.Cfo(LanraVia.HelperX.CreateExeptionMessage(e, true, null), MessageBoxType.Information);
+                Helper.Message(LanraVia.HelperX.CreateExeptionMessage(e, true, null), MessageBoxType.Information);
                 reportprogress?.Invoke("", eReportStatus.Finished, 0);
             }
             return false;
@@ -291,7 +291,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
                         if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(450), Wj.SJ0.Q903(440) }))
                             return HelperX.ReadImageFromResource(icon, null);
                         else if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(141256) }))
-                            return SkiaConversions.CqB(HelperX.ReadImageFromResource(icon, null), 40f, 1f);
+                            return SkiaConversions.GetScaledPng(HelperX.ReadImageFromResource(icon, null), 40f, 1f);
 
                         return null;
                     };
@@ -327,7 +327,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
                     if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(450), Wj.SJ0.Q903(440) }))
                         return File.ReadAllBytes(icon);
                     else if (LanraVia.Files.Filetypes.MatchExtension(icon, new string[] { Wj.SJ0.Q903(141256) }))
-                        return SkiaConversions.uqg(icon, 40);
+                        return SkiaConversions.GetScaledPng(File.ReadAllBytes(icon), 40, 1);
 
                     return null;
                 };
@@ -402,7 +402,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
 
             string url = Wj.SJ0.Q903(180990);
 
-            if (!Helper.Ifq(LanraVia.Localization.AppResources.QmvShpnotfoundDownload, null, MessageBoxDefaultButton.OK))
+            if (!Helper.MessageBoxShowYesNo(LanraVia.Localization.AppResources.QmvShpnotfoundDownload, null, MessageBoxDefaultButton.OK))
                 return null;
 
             string zippath = Path.Combine(_renderThemeRoot, Path.Combine(Wj.SJ0.Q903(180828), Wj.SJ0.Q903(180862), Wj.SJ0.Q903(181096)));

@@ -76,7 +76,7 @@ namespace BelviVo.UI
 			CreateToolbar();
 			CreateStatusbar();
 
-			QvxApp.Pfc();
+			QvxApp.OnActualVersionChanged();
 
 			var all = new TableLayout();
 			all.Rows.Add(new TableRow(_mainToolbar));
@@ -175,7 +175,7 @@ namespace BelviVo.UI
 				var dbTitle = "Database";
 				var mapTitle = LanraVia.Localization.AppResources.MapPageTitle;
 
-				DownloadPackageCommand = new StatusButtonEx(async (s, e) => await DownloadControl.gfz())
+				DownloadPackageCommand = new StatusButtonEx(async (s, e) => await DownloadControl.Download())
 				{ Text = LanraVia.Localization.AppResources.PackageDownload + "...", Image = IconFactory.J8p("package__arrow.png", 0, 2), ToolbarGroup = "Planning", Allowed = Wj.Qjd.DownloadMaps };
 
 				SettingsCommand = new StatusButtonEx((s, e) => MainSettings.o45(MainSettings.InitTab.Default))
@@ -197,7 +197,7 @@ namespace BelviVo.UI
 				{ Text = dbTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.X, Image = IconFactory.J8p("db--arrow.png", 0, 2), ToolbarGroup = "Show" };
 
 				ProjectManagerCheckButton = new CheckButtonEx(b => ProjectManagerControl.A8n(b), "Project manager", CommandManager.ControlKey | Keys.Shift | Keys.P, "Project manager", "SearchPm", Wj.Qjd.PM);
-				SearchCheckButton = new CheckButtonEx(b => MultiSearchControl.CnA(b), LanraVia.Localization.AppResources.TextSearch, CommandManager.ControlKey | Keys.F, "Search", "SearchPm", Wj.Qjd.Search);
+				SearchCheckButton = new CheckButtonEx(b => MultiSearchControl.PerformClickSearchMenu(b), LanraVia.Localization.AppResources.TextSearch, CommandManager.ControlKey | Keys.F, "Search", "SearchPm", Wj.Qjd.Search);
 			}
 			catch (Exception)
 			{
@@ -284,7 +284,7 @@ namespace BelviVo.UI
 
 		public void CreateMenu()
 		{
-			var quitCommand = new StatusButtonEx((s, e) => QvxApp.PfL(false))
+			var quitCommand = new StatusButtonEx((s, e) => QvxApp.Shutdown(false))
 			{ Text = LanraVia.Localization.AppResources.MenuQuit, Shortcut = Application.Instance.CommonModifier | Keys.Q };
 
 			var aboutCommand = new StatusButtonEx((s, e) => { new AboutDialog().ShowModalAsync(); })
@@ -297,7 +297,7 @@ namespace BelviVo.UI
 			_ = new StatusButtonEx(OnSizePortrait) { Text = "675 x 1080" };
 			_ = new StatusButtonEx(OnScreenshot) { Text = "Screenshot", Shortcut = Keys.Control | Keys.Shift | Keys.S };
 
-			var updateCommand = new StatusButtonEx((s, e) => UpdateQv.YHv())
+			var updateCommand = new StatusButtonEx((s, e) => UpdateQv.ShowUpdate())
 			{ Text = QvLoc.Resources.Resources7.r0079 + "..." };
 
 			var backupCommand = new StatusButtonEx((s, e) => BackupTools.DfT(false))
@@ -312,19 +312,19 @@ namespace BelviVo.UI
 			var packageImportCommand = new StatusButtonEx(async (s, e) => await BelviVo.Packages.Dialogs.SHh())
 			{ Text = LanraVia.Localization.AppResources.PackageImport + "..." };
 
-			var migrateCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.VSZ())
+			var migrateCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.AdvancedImport_Dialog())
 			{ Text = LanraVia.Localization.AppResources.MigrateFrom + "..." };
 
-			var importFilesCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.zSi())
+			var importFilesCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.Import())
 			{ Text = "Import files", Allowed = Wj.Qjd.WriteableDbs };
 
-			var importFolderCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.MSA())
+			var importFolderCommand = new StatusButtonEx(async (s, e) => await ImportDialogs.imgfolder())
 			{ Text = "Import folder", Allowed = Wj.Qjd.WriteableDbs };
 
-			var compileCommand = new StatusButtonEx(async (s, e) => await CompilerUi.SSp())
+			var compileCommand = new StatusButtonEx(async (s, e) => await CompilerUi.CreateQmr())
 			{ Text = LanraVia.Localization.AppResources.QmrNew + "...", Allowed = Wj.Qjd.QmvrCompiler };
 
-			var compileNewCommand = new StatusButtonEx(async (s, e) => await CompilerUi.WSx())
+			var compileNewCommand = new StatusButtonEx(async (s, e) => await CompilerUi.CreateQmv())
 			{ Text = LanraVia.Localization.AppResources.QmvNew + "...", Allowed = Wj.Qjd.QmvrCompiler };
 
 			// MacSetMenu captures the system edit commands before the menu bar is built; on other

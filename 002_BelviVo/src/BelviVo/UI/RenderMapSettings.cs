@@ -87,7 +87,7 @@ namespace BelviVo.UI
 
             // Any change in the elevation settings group marks the mesh dirty so the terrain is
             // rebuilt.
-            var groupDem = QvxApp.Settings.Maps.Dem.O9Q2((s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.MeshDirty));
+            var groupDem = QvxApp.Settings.Maps.Dem.GetGroupBox((s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.MeshDirty));
 
 			// LoadSettings fills the controls before any change handler is attached, so the
 			// initial values are neither written back to the settings nor trigger a redraw. Keep
@@ -183,7 +183,7 @@ namespace BelviVo.UI
             QvxApp.Settings.Maps.UseShader150 = chkDebugShader150.Checked.Value;
             if (!restartmessage1)
             {
-                Helper.Cfo(string.Format(AppResources.PleaseRestartAppSetting, "Shader 2.5/3.3"), MessageBoxType.Information);
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, "Shader 2.5/3.3"), MessageBoxType.Information);
 				restartmessage1 = true;
             }
         }
@@ -216,7 +216,7 @@ namespace BelviVo.UI
             // the multisampling value.
             if (!restartmessage2)
             {
-                Helper.Cfo(string.Format(AppResources.PleaseRestartAppSetting, AppResources.MapSettingMultiSampling), MessageBoxType.Information);
+                Helper.Message(string.Format(AppResources.PleaseRestartAppSetting, AppResources.MapSettingMultiSampling), MessageBoxType.Information);
             }
             restartmessage2 = true;
         }

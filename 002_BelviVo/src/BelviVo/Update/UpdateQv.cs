@@ -10,7 +10,6 @@ using LanraVia;
 using LanraVia.Files;
 using LanraVia.Localization;
 using static LanraVia.PlatformDependant;
-using QvXApp;
 using BelviVo.Settings;
 using BelviVo.UI;
 
@@ -121,7 +120,7 @@ namespace BelviVo.Update
 
 				if (System.IO.File.Exists(file) && QvxApp.FileOperations.GetSize(file) == (long)(ulong)_update.Filesize)
 				{
-					if (Helper.Ask(string.Format(LanraVia.Localization.AppResources.MessageExistsOverwrite, file), null, MessageBoxDefaultButton.OK) == false)
+					if (Helper.MessageBoxShowYesNo(string.Format(LanraVia.Localization.AppResources.MessageExistsOverwrite, file), null, MessageBoxDefaultButton.OK) == false)
 					{
 						_update.UpdateFile = file;
 						return;
@@ -149,7 +148,7 @@ namespace BelviVo.Update
 			}
 			catch (Exception ex)
 			{
-				Helper.Alert(HelperX.CreateExeptionMessage(ex), MessageBoxType.Information);
+				Helper.Message(HelperX.CreateExeptionMessage(ex), MessageBoxType.Information);
 			}
 			finally
 			{
@@ -159,13 +158,13 @@ namespace BelviVo.Update
 
 		private void BtnUpdate_Click(object sender, EventArgs e)
 		{
-			if (Helper.Ask(LanraVia.Localization.AppResources.UpdateEndAndInstall, null, MessageBoxDefaultButton.OK) == false)
+			if (Helper.MessageBoxShowYesNo(LanraVia.Localization.AppResources.UpdateEndAndInstall, null, MessageBoxDefaultButton.OK) == false)
 			{
 				return;
 			}
 
-			Helper.InstallFileInShell(_update.UpdateFile);
-			QvxApp.CloseSoft(true);
+			Helper.RunProcess(_update.UpdateFile);
+			QvxApp.CloseMainWindow(true);
 		}
 
 		private async Task Check()
@@ -200,9 +199,9 @@ namespace BelviVo.Update
 			{
 				if (_progress!=null)
 					_progress.ReportProgress("Getting info", eReportStatus.Processing, 0);
-				var url = (QvxApp.OemConfig as QvXApp.OemConfig).UpdateTxt;
+				var url = (QvxApp.OemConfig as Wj.g77).UpdateTxt;
 
-				var result = await HelperWeb.DownloadAsyncResult((QvxApp.OemConfig as QvXApp.OemConfig).UpdateXml);
+				var result = await HelperWeb.DownloadAsyncResult((QvxApp.OemConfig as Wj.g77).UpdateXml);
 				if (!result.IsOk) throw new Exception(result.ErrorMessage);
 
 				Exception exception;

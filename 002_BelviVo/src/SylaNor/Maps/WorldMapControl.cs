@@ -195,7 +195,7 @@ namespace SylaNor.Maps
          // added, so the caller gets false.
          if (!MapSourceFactory.Activate(mapex.Mark as MapItem, out string fileError))
          {
-            BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Information);
+            BelviVo.Helper.Message(fileError, Eto.Forms.MessageBoxType.Information);
             needsLoad = false;
          }
 
@@ -292,7 +292,7 @@ namespace SylaNor.Maps
       {
          if (!MapSourceFactory.Activate(selection, out string fileError))
          {
-            BelviVo.Helper.Cfo(fileError, Eto.Forms.MessageBoxType.Warning);
+            BelviVo.Helper.Message(fileError, Eto.Forms.MessageBoxType.Warning);
             return false;
          }
 

@@ -378,7 +378,7 @@ namespace BelviVo.UI.Maps
 				// active map. That keeps layer 0 for the main map set below.
 				foreach (IMarkEx mark in selection)
 				{
-					if (mark.Mark.Layer == 0 && (hasBaseMap || parameter.WhichWin == MapSettings.ShowInMapParameters.WhichWinEnum.ActiveMap))
+					if (mark.Mark.Layer == 0 && (hasBaseMap || parameter.WhichWin == MapSettings.ShowInMapParameters.WhichWinEnum.CurrentOverlay))
 						mark.Mark.Layer = 1;
 				}
 
@@ -504,7 +504,7 @@ namespace BelviVo.UI.Maps
 		{
 			if (files == null || files.Length == 0)
 				return;
-			Selection source = await ImportDialogs.lSa(files, _dtsAllowOpen, null);
+			Selection source = await ImportDialogs.ImportFiles(files, _dtsAllowOpen, null);
 			if (source != null && source.Count > 0)
 				AddSelectionNow(source, DropParameters());
 		}

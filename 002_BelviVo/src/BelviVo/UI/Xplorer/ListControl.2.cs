@@ -2,13 +2,11 @@ using Eto.Drawing;
 using Eto.Forms;
 using LanraVia.DragDrop;
 using LanraVia.Localization;
-using QvXApp;
 using BelviVo.UI.DragDrop;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using WinFormsExt;
 using LanraVia.Db;
 using LanraVia.Files;
 using BelviVo.Gps;
@@ -49,7 +47,7 @@ namespace BelviVo.UI.Xplorer
                 ((CommandManager) QvxApp.CommandManager).RemoveFromMapCommand.MkWd(),
                 new SeparatorMenuItem(),
 
-                Singleton.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
+                QvxApp.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 ((CommandManager) QvxApp.CommandManager).CutCommand.CreateMenuItem(),
@@ -126,7 +124,7 @@ namespace BelviVo.UI.Xplorer
             guP ( );
         }
         async void Quk ( object a, EventArgs b ) {
-            _xplorer.UpdateCurrentMytracks ( WinFormsExt.Singleton.MyLocationManager.SelectedMytracks.ForceFirst() );
+            _xplorer.UpdateCurrentMytracks ( QvxApp.MyLocationManager.SelectedMytracks.ForceFirst() );
         }
         // returns false if no mark was found in the datastore
         public bool EuT ( IMarkEx a ) {

@@ -84,12 +84,12 @@ namespace BelviVo.UI.Xplorer
                                 var tmp = vmp.GetFilenameForEditingRenderTheme(_renderThemePicker.SelectedItem);
                                 // Asks for confirmation with the target path shown, because
                                 // File.Create below overwrites any existing file at that path.
-                                if (!Helper.PfO(_renderThemeEdit.ToolTip + "\n\n" + tmp, null, MessageBoxDefaultButton.OK))
+                                if (!Helper.MessageBoxShowOkCancel(_renderThemeEdit.ToolTip + "\n\n" + tmp, null, MessageBoxDefaultButton.OK))
                                     return;
                                 using (var fs = File.Create(tmp)) 
                                     vmp.ExportRenderTheme(fs, _renderThemePicker.SelectedItem);
 
-                                Helper.uf8(tmp);
+                                Helper.OpenUrl(tmp);
                             }
                             finally
                             {
@@ -349,7 +349,7 @@ namespace BelviVo.UI.Xplorer
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
                     // The stored setting is turned into a display name before it is selected in
                     // the picker.
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     grpTransparency.Visible = true;
                     stepperLineFactor.Visible = true;
@@ -365,7 +365,7 @@ namespace BelviVo.UI.Xplorer
 
                     if (string.IsNullOrEmpty(settings.RenderTheme))
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     stepperZoomoffsetPois.Visible = true;
                     stepperIconFactor.Visible = true;

@@ -45,7 +45,7 @@ namespace BelviVo.UI.Xplorer
         {
             // The id comes from the application-wide counter, so each panel instance gets its own
             // value.
-            UniqueId = QvxApp.NextUniqueId();
+            UniqueId = DbExtensions.NewNextID;
             DetailsControl = new DetailsControl(this, null, null);
             ListControl = new ListControl(this);
             TreeControl = new TreeControl(this);
@@ -60,7 +60,7 @@ namespace BelviVo.UI.Xplorer
                     Panel1 = ListControl ,
                     Panel2 = DetailsControl ,
                     FixedPanel = SplitterFixedPanel.None,
-                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.Xplorer).ListDetailsRelativePosition) ,
+                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.XPlorer).ListDetailsRelativePosition) ,
                     
                 };
                 _splitContainer2.Panel1MinimumSize = 100;
@@ -72,7 +72,7 @@ namespace BelviVo.UI.Xplorer
                     Panel1 = TreeControl, 
                     Panel2 = _splitContainer2 ,
                     FixedPanel = SplitterFixedPanel.None,
-                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.Xplorer).TreeListRelativePosition) ,
+                    RelativePosition = Convert.ToDouble(((XPlorerSettings)QvxApp.Settings.XPlorer).TreeListRelativePosition) ,
 
                 };
 
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Xplorer
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
             // combined by the toolbar, and ApplyToolbarDefaults picks a default button per group.
-            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.Commands).ImportPhotoCommand.Button,_arrangePanels.Button,null);
+            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.CommandManager).ImportPhotoCommand.Button,_arrangePanels.Button,null);
 
             Rows.Add(new TableRow(_toolbar));
             var r = new TableRow(new TableCell( (_splitContainer1) ));
@@ -174,8 +174,8 @@ namespace BelviVo.UI.Xplorer
 
         public void Close()
         {
-            ((XPlorerSettings)QvxApp.Settings.Xplorer).ListDetailsRelativePosition = _splitContainer2.RelativePosition;
-            ((XPlorerSettings)QvxApp.Settings.Xplorer).TreeListRelativePosition = _splitContainer1.RelativePosition;
+            ((XPlorerSettings)QvxApp.Settings.XPlorer).ListDetailsRelativePosition = _splitContainer2.RelativePosition;
+            ((XPlorerSettings)QvxApp.Settings.XPlorer).TreeListRelativePosition = _splitContainer1.RelativePosition;
         }
 
         public void SetFocus()
@@ -330,7 +330,7 @@ namespace BelviVo.UI.Xplorer
 
         public void ApplyToolbarDefaults()
         {
-            var settings = (ToolbarSettings)QvxApp.Settings.Toolbar;
+            var settings = (ToolbarSettings)QvxApp.Settings.Toolbars;
             // The "Table" group uses the Xplorer-specific default button, while "View" and "Data"
             // share the general default button setting.
             _toolbar.SetDefaultButton("Table", settings.XplorerDefault);

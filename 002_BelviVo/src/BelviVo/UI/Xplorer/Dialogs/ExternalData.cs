@@ -32,7 +32,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         {
             List<IExternalDataProvider> ret = QvxApp.DeviceManager.GetProvidersForUpload(selection);
 
-            ret.AddRange(QvxApp.ConnectionManager.Nq0(selection));
+            ret.AddRange(QvxApp.ConnectionManager.GetDataProviders(selection));
 
             if (QvxApp.ActualVersion.y1hd(Wj.Qjd.NetDrop))
             {
@@ -233,7 +233,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     // sent again; SentOk is reset each time the dialog opens.
                     if (selection.SentOk)
                     {
-                        if (!Helper.Ifq(AppResources.DataWasSentAlready + Wj.SJ0.Q903(1692) + AppResources.QuestionSendAgain, null, MessageBoxDefaultButton.OK))
+                        if (!Helper.MessageBoxShowYesNo(AppResources.DataWasSentAlready + Wj.SJ0.Q903(1692) + AppResources.QuestionSendAgain, null, MessageBoxDefaultButton.OK))
                         {
                             return;
                         }

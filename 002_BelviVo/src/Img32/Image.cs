@@ -1,6 +1,0 @@
-namespace Img32
-{
-    public class Image
-    {
-    }
-}
