@@ -1,13 +1,16 @@
 namespace LanraVia.Db
 {
+    /// <summary>
+    /// The kind of a connection: a local folder of databases, an FTP server or a cloud storage.
+    /// </summary>
     public enum ConnectionType
     {
         Folder,
-        ftp,
-        cloud,
-        Cloud,
+        Local = Folder,
         Ftp,
+        ftp = Ftp,
         FtpCompleteConnection,
-        Local
+        Cloud,
+        cloud = Cloud
     }
 }

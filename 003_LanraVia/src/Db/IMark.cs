@@ -1,6 +1,23 @@
 namespace LanraVia.Db
 {
+    /// <summary>
+    /// A record of a database table: waypoint, route, track, map, photo, drawing, category, file,
+    /// folder... Every record has an id, the id of its category and a name.
+    /// </summary>
     public interface IMark
     {
+        int Id { get; set; }
+        int IdCat { get; set; }
+        string Name { get; set; }
+        string Info { get; set; }
+        int Flags { get; set; }
+        string Source { get; set; }
+        string Summary { get; set; }
+        Links Links { get; set; }
+
+        /// <summary>
+        /// A copy of the record's fields (a new object, same id).
+        /// </summary>
+        IMark Clone { get; }
     }
 }
