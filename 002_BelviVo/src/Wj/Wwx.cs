@@ -19,7 +19,7 @@ namespace Wj
     /// - Creation access save close (onclose save and close async) of db
     /// - keep a db dictionary....
     /// </summary>
-    public class Wwx : IDbOperations
+    public partial class Wwx : IDbOperations
     {
         #region Fields
 

@@ -1,6 +1,14 @@
+using System.Collections.Generic;
+using LanraVia.Xy;
+
 namespace LanraVia.Db
 {
-    public class MoreData
+    /// <summary>
+    /// Data a mark brings for its details: curves for the diagram and a details page of its own.
+    /// </summary>
+    public partial class MoreData
     {
+        public List<CurveData> XYData { get; set; }
+        public DiagranSettings XYSettings { get; set; }
     }
 }

@@ -41,6 +41,14 @@ namespace LanraVia.Db
             return _tableTypes.ContainsKey(a_datatype);
         }
 
+        /// <summary>
+        /// The record class of the datatype, null if it has no table.
+        /// </summary>
+        internal static Type TableTypeOf(eDatatypes a_datatype)
+        {
+            return _tableTypes.TryGetValue(a_datatype, out Type type) ? type : null;
+        }
+
         private readonly HashSet<Type> _tables = new HashSet<Type>();
         private Track _onlineTrack;
 
@@ -193,6 +201,16 @@ namespace LanraVia.Db
             return cat ?? GetOrCreateCategorie(null, a_datatype, out _);
         }
 
+        /// <summary>
+        /// The category with the id, null if there is none.
+        /// </summary>
+        public Categorie GetCategorie(int a_id)
+        {
+            if (a_id == 0 || !HasTable(typeof(Categorie)))
+                return null;
+            return _conn.Find<Categorie>(a_id);
+        }
+
         public int GetOrCreateCategorieId(string a_name, eDatatypes a_datatype)
         {
             return GetOrCreateCategorie(a_name, a_datatype, out _).Id;
@@ -275,7 +293,8 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// Writes the record: a new one (id 0) is added and gets its id.
+        /// Writes the record: a new one (id 0) is added and gets its id; a deleted one is added
+        /// again with its id.
         /// </summary>
         public void SaveMark(IMark a_mark)
         {
@@ -283,7 +302,7 @@ namespace LanraVia.Db
             if (a_mark.Id == 0)
                 _conn.Insert(a_mark);
             else if (_conn.Update(a_mark) == 0)
-                _conn.Insert(a_mark);
+                _conn.InsertOrReplace(a_mark);
         }
 
         public void SaveMap(MapItem a_map)
