@@ -60,6 +60,8 @@ namespace LanraVia.Db
                 return null;
             if (exists && (File.GetAttributes(path) & FileAttributes.ReadOnly) != 0)
                 a_readonly = true;
+            if (!exists)
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
             try
             {
                 var conn = new SQLiteConnectionEx(path, a_readonly, !exists) { AutoClose = a_saveonclose };
@@ -79,7 +81,6 @@ namespace LanraVia.Db
             if (known != null)
                 return known;
             string shortname = DefaultDbs.GetDbNameAndProperties(a_dbType, out eDatatypes datatype, out List<Categorie> cats, out List<string> aliases);
-            Directory.CreateDirectory(_standardDbsLocation);
             string file = aliases.Where(a => !string.IsNullOrEmpty(a)).Select(a => Path.Combine(_standardDbsLocation, a + FileExtensions.Wj)).FirstOrDefault(File.Exists)
                 ?? Path.Combine(_standardDbsLocation, shortname + FileExtensions.Wj);
             var result = OpenDatabase(file, false, datatype, false);

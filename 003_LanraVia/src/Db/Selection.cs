@@ -208,7 +208,12 @@ namespace LanraVia.Db
         /// Records a user keeps in a database (waypoints, routes, tracks, maps, photos,
         /// drawings, projects).
         /// </summary>
-        public bool IsBasicDatabaseMark => Count > 0 && this.All(m => (eDatatypes.AllMarks & m.Datatype) != 0 || m.Datatype == eDatatypes.SharedLocations);
+        public bool IsBasicDatabaseMark => Count > 0 && this.All(IsRecord);
+
+        private static bool IsRecord(IMarkEx a_markex)
+        {
+            return !(a_markex is CatEx) && ((eDatatypes.AllMarks & a_markex.Datatype) != 0 || a_markex.Datatype == eDatatypes.SharedLocations);
+        }
 
         /// <summary>
         /// Such records, not saved yet.
@@ -223,7 +228,7 @@ namespace LanraVia.Db
         /// <summary>
         /// The first record is not saved yet.
         /// </summary>
-        public bool IsNewMark => MarkExFirstItem != null && MarkFirstItem.Id == 0 && (eDatatypes.AllMarks & MarkExFirstItem.Datatype) != 0;
+        public bool IsNewMark => MarkExFirstItem != null && MarkFirstItem.Id == 0 && IsRecord(MarkExFirstItem);
 
         /// <summary>
         /// Files and folders of a device or storage, not of this computer.
@@ -379,7 +384,7 @@ namespace LanraVia.Db
         public void Reload()
         {
             for (int i = 0; i < Count; i++)
-                if (this[i].Viewmodel != null && this[i].Mark.Id != 0 && (eDatatypes.AllMarks & this[i].Datatype) != 0)
+                if (this[i].Viewmodel != null && this[i].Mark.Id != 0 && IsRecord(this[i]))
                     this[i] = this[i].FullCloneFromDb();
             Dirty = false;
         }
@@ -445,7 +450,7 @@ namespace LanraVia.Db
                 return;
             switch (a_point)
             {
-                case TrackpointEx trp when !parent.Equals(null) && !((TrackEx)parent).Points.Contains(trp.Mark):
+                case TrackpointEx trp when !((TrackEx)parent).Points.Contains(trp.Mark):
                     ((TrackEx)parent).InsertPoint(trp.Mark, trp.Mark.Pos - 1);
                     break;
                 case RouteWaypointEx rwp when !((RouteEx)parent).RWPs.Contains(rwp.Mark):
