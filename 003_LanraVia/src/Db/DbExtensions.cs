@@ -33,6 +33,44 @@ namespace LanraVia.Db
         }
 
         /// <summary>
+        /// The record is not saved yet.
+        /// </summary>
+        public static bool IsNewMark(this IMark a_mark)
+        {
+            return a_mark != null && a_mark.Id == 0;
+        }
+
+        /// <summary>
+        /// The record is the file of one of the program's standard databases.
+        /// </summary>
+        public static bool IsStandardDb(this IMark a_mark)
+        {
+            return a_mark is FileItem file && file.IsStandardDb;
+        }
+
+        public static bool Is<T>(this IMark a_mark)
+        {
+            return a_mark is T;
+        }
+
+        /// <summary>
+        /// The point as a station of a route.
+        /// </summary>
+        public static RouteWaypoint ToRwp(this IMark a_mark)
+        {
+            switch (a_mark)
+            {
+                case Waypoint w:
+                    return w.ToRwp;
+                case RouteWaypoint r:
+                    return r;
+                case IMarkPoint p:
+                    return new RouteWaypoint { Name = a_mark.Name, Info = a_mark.Info, Lat = p.Lat, Lon = p.Lon, Alt = p.Alt, Datetime = p.Datetime };
+            }
+            return null;
+        }
+
+        /// <summary>
         /// What the record belongs to: a point its route, track or drawing; a record its table;
         /// a table its database file; a database file its folder. Null for the top.
         /// </summary>

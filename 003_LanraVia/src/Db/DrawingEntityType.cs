@@ -1,25 +1,28 @@
 namespace LanraVia.Db
 {
+    /// <summary>
+    /// The kind of a drawing entity. Names of the same kind in other spellings have its value.
+    /// </summary>
     public enum DrawingEntityType
     {
-        Line,
-        Polygon,
-        Circle,
-        Text,
-        LineString,
-        POLYGON,
-        Point,
-        Rectangle,
-        CIRCLE,
-        ELLIPSE,
-        Icon,
-        LINE,
-        Marker,
         None,
-        POI,
-        POLYLINE,
+        Line,
+        LINE = Line,
         Polyline,
-        RECTANGLE,
+        POLYLINE = Polyline,
+        LineString = Polyline,
+        Polygon,
+        POLYGON = Polygon,
+        Rectangle,
+        RECTANGLE = Rectangle,
+        Circle,
+        CIRCLE = Circle,
+        ELLIPSE,
+        Point,
+        POI = Point,
+        Marker,
+        Icon,
+        Text,
         Route,
         Tour,
         TourIndicator

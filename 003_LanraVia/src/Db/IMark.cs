@@ -19,5 +19,15 @@ namespace LanraVia.Db
         /// A copy of the record's fields (a new object, same id).
         /// </summary>
         IMark Clone { get; }
+
+        /// <summary>
+        /// The file the record stands for (a database, map or photo file...).
+        /// </summary>
+        string FilePath => Source;
+
+        /// <summary>
+        /// The draw order of a map or drawing among the layers of a map window.
+        /// </summary>
+        int Layer { get => 0; set { } }
     }
 }

@@ -75,6 +75,9 @@ namespace LanraVia.Db
             set => VecmapsettingsData = value == null ? null : JsonConvert.SerializeObject(value);
         }
 
+        [Ignore]
+        public string FilePath => Url;
+
         private string Extension => Path.GetExtension(Url ?? "").ToLowerInvariant();
 
         [Ignore]

@@ -7,7 +7,7 @@ namespace LanraVia.Db
     /// A photo: its file (Path, Filename), where and when it was taken, the place found for it
     /// and thumbnails in three sizes.
     /// </summary>
-    public partial class Photo : IMark, IMarkPoint
+    public partial class Photo : IMark, IMarkPoint, IMarkStyle
     {
         /// <summary>
         /// The condition a search text adds for photos, {0} being the text: it is looked for in
@@ -35,6 +35,11 @@ namespace LanraVia.Db
         public double Course { get; set; }
         public DateTime Datetime { get; set; }
         public string Symbol { get; set; }
+        public int Size1 { get; set; }
+        public int Size2 { get; set; }
+        public int Color1 { get; set; }
+        public int Color2 { get; set; }
+        public int Flagstyle { get; set; }
         public string Tags { get; set; }
         public string City { get; set; }
         public string Country { get; set; }
@@ -59,6 +64,9 @@ namespace LanraVia.Db
         [Ignore]
         public double TotalSeconds { get; set; }
 
+        [Ignore]
+        public MarkStyleEx MarkStyleEx { get; set; }
+
         /// <summary>
         /// The file on the device the photo was imported from.
         /// </summary>
@@ -67,6 +75,9 @@ namespace LanraVia.Db
 
         [Ignore]
         public string PathFile => System.IO.Path.Combine(Path ?? "", Filename ?? "");
+
+        [Ignore]
+        public string FilePath => PathFile;
 
         [Ignore]
         public Links Links

@@ -97,6 +97,17 @@ namespace LanraVia.Db
             return result;
         }
 
+        /// <summary>
+        /// Makes the way of the route straight lines between its stations (no routing).
+        /// </summary>
+        public void ApplyAndCalcOffroadProfile()
+        {
+            var stations = JustStations();
+            Mark.Navitrack = stations.Select(r => new Trackpoint { Lat = r.Lat, Lon = r.Lon, Alt = r.Alt }).ToList();
+            RWPs = stations;
+            NeedRecalc = false;
+        }
+
         public bool AddPoint(IMarkPoint a_point, int a_index)
         {
             RouteWaypoint rwp = ToStation(a_point);

@@ -5,7 +5,7 @@ using LanraVia.Localization;
 
 namespace LanraVia.Db.Statistic
 {
-    public class StatsManager : IStatistic
+    public partial class StatsManager : IStatistic
     {
         public double LengthMeters { get; set; }
         public double DurationSeconds { get; set; }
