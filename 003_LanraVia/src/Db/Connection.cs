@@ -18,6 +18,10 @@ namespace LanraVia.Db
         public Links Links { get; set; }
         public ConnectionType Connectiontype { get; set; }
         public Providers Cloudprovider { get; set; }
+        /// <summary>
+        /// A connection of the program (the databases folder), which the user cannot remove.
+        /// </summary>
+        public bool Internal { get; set; }
 
         public bool IsCloudOrFtp => Connectiontype != ConnectionType.Folder;
 

@@ -29,5 +29,10 @@ namespace LanraVia.Db
         /// The draw order of a map or drawing among the layers of a map window.
         /// </summary>
         int Layer { get => 0; set { } }
+
+        /// <summary>
+        /// The stars the user gave the record (0 to 5).
+        /// </summary>
+        int Rating { get => 0; set { } }
     }
 }

@@ -49,6 +49,11 @@ namespace LanraVia.Db
         string Url => Mark?.Source;
         string Path => Viewmodel?.Path;
         bool IsVisible => !Hidden;
+        int Rating => Mark?.Rating ?? 0;
+        /// <summary>
+        /// The record the rating is given to.
+        /// </summary>
+        IMark Rateable => Mark;
         bool IsActivated => !Hidden;
         bool HasActivity => false;
         object Image => null;

@@ -20,6 +20,10 @@ namespace LanraVia.Db
         public bool Hidden { get; set; }
         public MouseHit MouseHit { get; set; }
         public string Name2 { get; set; }
+        /// <summary>
+        /// The id of the point of interest the waypoint shows, 0 if none.
+        /// </summary>
+        public long ID { get; set; }
         public ITourPlanner TourPlanner { get; set; }
         public MoreData MoreData { get; set; }
         /// <summary>
