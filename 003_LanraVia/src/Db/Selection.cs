@@ -356,6 +356,36 @@ namespace LanraVia.Db
             return DbHelper.CountRecords(Datatype, Count);
         }
 
+        /// <summary>
+        /// The info texts of the records, once LoadInfo has read them.
+        /// </summary>
+        public string Info { get; private set; }
+
+        public void LoadInfo()
+        {
+            Info = string.Join(Environment.NewLine, this.Select(m => m.Mark?.Info).Where(i => !string.IsNullOrEmpty(i)));
+        }
+
+        /// <summary>
+        /// Copies the files of a device or storage into the temp folder and hands their paths to
+        /// a_done.
+        /// </summary>
+        public async void Download(Func<List<string>, Task> a_done)
+        {
+            var files = new List<string>();
+            foreach (var m in this)
+            {
+                var provider = m.ExternalDataProvider();
+                if (provider == null || !(m.Mark is FileItem item))
+                    continue;
+                string path = Path.Combine(Path.GetTempPath(), Path.GetFileName(item.Name ?? item.Source));
+                if (await provider.Download(item.Properties, path))
+                    files.Add(path);
+            }
+            if (a_done != null)
+                await a_done(files);
+        }
+
         #endregion
 
         #region Save, delete
