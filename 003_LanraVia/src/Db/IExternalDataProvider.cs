@@ -14,7 +14,10 @@ namespace LanraVia.Db
 
         Capabilities Capabilities { get; }
 
-        Task<List<IMarkEx>> Receive();
+        /// <summary>
+        /// The records of the provider; none from a provider that only stores files.
+        /// </summary>
+        Task<List<IMarkEx>> Receive() => Task.FromResult(new List<IMarkEx>());
 
         Task Send(List<IMarkEx> marks);
 
