@@ -25,8 +25,8 @@ namespace LanraVia.Db
                 case Drawing d: return new DrawingEx(d, a_viewmodel);
                 case Project p: return new ProjectEx(p, a_viewmodel);
                 case Categorie c: return new CatEx(c, a_viewmodel);
-                case FileItem f: return new FileEx(f, a_viewmodel, a_dbOperations);
                 case FolderItem f: return new FolderEx(f, a_dbOperations);
+                case FileItem f: return new FileEx(f, a_viewmodel, a_dbOperations);
                 case Connection c: return new ConnectionEx(c);
                 case Trackpoint p: return new TrackpointEx(p, a_parent as TrackEx);
                 case RouteWaypoint p: return new RouteWaypointEx(p, a_parent as RouteEx);

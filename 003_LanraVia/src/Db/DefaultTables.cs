@@ -95,6 +95,11 @@ namespace LanraVia.Db
             }
         }
 
+        public static void AssignDefaultViewmodelAndCat(IMarkEx a_markex)
+        {
+            AssignDefaultViewmodelAndCat(new Selection(a_markex));
+        }
+
         /// <summary>
         /// The records go to the destination: its table when it is a table of their datatype or a
         /// record of one, else the active table of their datatype in its database.

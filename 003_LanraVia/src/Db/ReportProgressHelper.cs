@@ -1,7 +1,10 @@
 namespace LanraVia.Db
 {
-    public enum ReportProgressHelper
+    public static class ReportProgressHelper
     {
-        DummyReportProgress
+        /// <summary>
+        /// Progress that nobody is shown.
+        /// </summary>
+        public static readonly ReportProgressDelegate DummyReportProgress = delegate { };
     }
 }

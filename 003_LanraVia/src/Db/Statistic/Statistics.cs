@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace LanraVia.Db.Statistic
 {
@@ -27,14 +28,14 @@ namespace LanraVia.Db.Statistic
         public double Area { get; set; }
 
         /// <summary>
-        /// Labels of the statistic flags a track label can show, in the order of the flag values.
+        /// The labels of the statistic values a track label can show.
         /// </summary>
-        public static List<string> TrackStatFlagsLabels => new List<string>(Enum.GetNames(typeof(EnumsConsts.eStatisticFlags)));
+        public static Dictionary<EnumsConsts.eStatisticFlags, string> TrackStatFlagsLabels => Enum.GetValues<EnumsConsts.eStatisticFlags>().ToDictionary(f => f, f => f.ToString());
 
         /// <summary>
         /// A route has no time, so its labels lack the duration.
         /// </summary>
-        public static List<string> RouteStatFlagsLabels => TrackStatFlagsLabels.FindAll(n => n != nameof(EnumsConsts.eStatisticFlags.Duration));
+        public static Dictionary<EnumsConsts.eStatisticFlags, string> RouteStatFlagsLabels => TrackStatFlagsLabels.Where(kv => kv.Key != EnumsConsts.eStatisticFlags.Duration).ToDictionary(kv => kv.Key, kv => kv.Value);
 
         public Statistics Clone()
         {

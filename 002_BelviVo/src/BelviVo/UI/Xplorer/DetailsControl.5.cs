@@ -60,7 +60,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			try
 			{
-				var whatschanging = eWhatIsChanging.Nothing;
+				var whatschanging = WhatsChanging.NoChanges;
 				GetWhatIsChanging(out whatschanging);
 
 				// A nested details control only signals the change; the top-level one performs the
