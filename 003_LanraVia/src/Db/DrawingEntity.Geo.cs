@@ -53,7 +53,7 @@ namespace LanraVia.Db
         public void GetStyles(out SingleStyle a_main, out SingleStyle a_aux)
         {
             a_main = this.ToInnerLineStyle(1f);
-            a_aux = StyleExtensions.RenderOuterColor(this) ? this.ToOutlineLineStyle(1f) : null;
+            a_aux = StyleExtensions.RenderOuterColor((IMarkStyle)this) ? this.ToOutlineLineStyle(1f) : null;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using BelviVo.Renderthemes;
+using LanraVia.Qmv;
 using LanraVia.Pois;
 
 namespace LanraVia.Db
