@@ -13,7 +13,7 @@ namespace LanraVia.Db
         /// The record as the program works with it: the IMarkEx of its kind. A point gets its
         /// route, track or drawing from a_parent.
         /// </summary>
-        public static IMarkEx NewMarkEx(IMark a_mark, ViewModel a_viewmodel, IDbOperations a_dbOperations = null, IMarkEx a_parent = null)
+        public static IMarkEx NewMarkEx(IMark a_mark, ViewModel a_viewmodel = null, IDbOperations a_dbOperations = null, IMarkEx a_parent = null)
         {
             switch (a_mark)
             {

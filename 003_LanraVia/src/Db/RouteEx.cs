@@ -16,6 +16,14 @@ namespace LanraVia.Db
     {
         private List<RouteWaypoint> _rwps;
 
+        /// <summary>
+        /// A new route, not in a database.
+        /// </summary>
+        public RouteEx()
+            : this(new Route(), null)
+        {
+        }
+
         public RouteEx(Route a_mark, ViewModel a_viewmodel)
         {
             Mark = a_mark;

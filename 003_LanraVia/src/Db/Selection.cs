@@ -136,11 +136,11 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// The records by datatype.
+        /// A selection for each datatype of the records.
         /// </summary>
-        public IEnumerable<IGrouping<eDatatypes, IMarkEx>> GroupByDatatype()
+        public List<Selection> GroupByDatatype()
         {
-            return this.GroupBy(m => m.Datatype);
+            return this.GroupBy(m => m.Datatype).Select(g => new Selection(g) { Creator = Creator }).ToList();
         }
 
         public List<ViewModel> DistinctViewmodels => this.Select(m => m.Viewmodel).Where(v => v != null).Distinct().ToList();

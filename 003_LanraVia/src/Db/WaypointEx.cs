@@ -13,6 +13,15 @@ namespace LanraVia.Db
             Viewmodel = a_viewmodel;
         }
 
+        /// <summary>
+        /// A waypoint that shows a point of interest.
+        /// </summary>
+        public WaypointEx(PoiMark a_poi, ViewModel a_viewmodel)
+            : this(a_poi.ToWp, a_viewmodel)
+        {
+            ID = a_poi.OriginalId;
+        }
+
         public Waypoint Mark { get; set; }
         IMark IMarkEx.Mark { get => Mark; set => Mark = (Waypoint)value; }
         public ViewModel Viewmodel { get; set; }
