@@ -9,6 +9,40 @@ namespace LanraVia.Db
     public partial class RouteEx
     {
         private INavi _navi;
+
+        /// <summary>
+        /// A route to a mark with the profile: to a waypoint, along the points of a track or
+        /// through the points of a route.
+        /// </summary>
+        public RouteEx(IMark a_destination, ViewModel a_viewmodel, LanraVia.Navi.Profiles.OptionFlags a_profileFlags, int a_moreOptions, string a_routerDb, LanraVia.Navi.Profiles.Truck a_truck)
+            : this(new Route { Name = a_destination?.Name, IdCat = a_destination?.IdCat ?? 0 }, a_viewmodel)
+        {
+            Mark.Profile = new LanraVia.Navi.Profiles.Profile(a_profileFlags, a_routerDb, a_truck);
+            Mark.Id = 0;
+            switch (a_destination)
+            {
+                case Route route:
+                    RWPs = a_viewmodel == null ? new List<RouteWaypoint>() : a_viewmodel.GetChildren<RouteWaypoint>(route.Id);
+                    break;
+                case Track track:
+                    var points = a_viewmodel == null ? new List<Trackpoint>() : a_viewmodel.GetChildren<Trackpoint>(track.Id);
+                    RWPs = points.Select(p => new RouteWaypoint { Lat = p.Lat, Lon = p.Lon, Alt = p.Alt, Datetime = p.Datetime, Flags = (int)EnumsConsts.RouteFlags.Shape }).ToList();
+                    if (RWPs.Count > 0)
+                    {
+                        RWPs.First().MakeStation();
+                        RWPs.Last().MakeStation();
+                    }
+                    break;
+                default:
+                    var rwp = a_destination.ToRwp();
+                    if (rwp != null)
+                        AddRouteWp(rwp, true);
+                    break;
+            }
+            foreach (var r in RWPs)
+                r.Id = 0;
+            NeedRecalc = true;
+        }
         private Segments _alternatives;
 
         /// <summary>
@@ -50,6 +84,31 @@ namespace LanraVia.Db
                 NeedRecalc = false;
             }
             return status;
+        }
+
+        /// <summary>
+        /// When navigating a route from a place along it, the stations before the nearest one
+        /// are dropped (with a_keepNearest the nearest one stays).
+        /// </summary>
+        public void ModifyStartIfAlreadyHalfway(IMarkEx a_destination, Coordinate a_location, bool a_keepNearest)
+        {
+            if (!(a_destination is RouteEx) || RWPs.Count < 2 || a_location == null)
+                return;
+            var stations = JustStations();
+            int nearest = 0;
+            double best = double.MaxValue;
+            for (int i = 0; i < stations.Count; i++)
+            {
+                double d = Calculations.CalcDistanceMeter(stations[i].Coordinate, a_location);
+                if (d < best)
+                {
+                    best = d;
+                    nearest = i;
+                }
+            }
+            int first = RWPs.IndexOf(stations[a_keepNearest ? nearest : System.Math.Min(nearest + 1, stations.Count - 1)]);
+            if (first > 0)
+                RWPs = RWPs.Skip(first).ToList();
         }
 
         /// <summary>

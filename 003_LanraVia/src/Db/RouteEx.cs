@@ -72,6 +72,47 @@ namespace LanraVia.Db
         public int PointsCount => RWPs.Count;
 
         /// <summary>
+        /// The name of the destination shown while navigating.
+        /// </summary>
+        public string Destination { get; set; }
+
+        /// <summary>
+        /// A copy of the route to calculate again (from where the navigation is now).
+        /// </summary>
+        public RouteEx GetRecalcRoute(object a_from)
+        {
+            var result = Clone;
+            result.Destination = Destination;
+            result.NeedRecalc = true;
+            return result;
+        }
+
+        /// <summary>
+        /// The way back: the route the other way (through its stations only with
+        /// a_justStations).
+        /// </summary>
+        public RouteEx GetBackRoute(bool a_justStations)
+        {
+            var result = CloneReverted();
+            if (a_justStations && result.JustStations().Count >= 2)
+                result.RWPs = result.JustStations();
+            return result;
+        }
+
+        /// <summary>
+        /// The first point is where the navigation starts: a station, and the way must be
+        /// calculated from it.
+        /// </summary>
+        public void SetStartInstruction()
+        {
+            if (RWPs.Count == 0)
+                return;
+            RWPs[0].MakeStation();
+            Renumber();
+            NeedRecalc = true;
+        }
+
+        /// <summary>
         /// The stations of the points (without the shape points).
         /// </summary>
         public static List<RouteWaypoint> JustStations(List<RouteWaypoint> a_rwps)
