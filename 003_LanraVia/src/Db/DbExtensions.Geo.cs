@@ -20,6 +20,15 @@ namespace LanraVia.Db
         }
 
         /// <summary>
+        /// Moves the point to the coordinate.
+        /// </summary>
+        public static void Move(IMarkPoint a_point, Coordinate a_coordinate)
+        {
+            a_point.Lat = a_coordinate.Latitude;
+            a_point.Lon = a_coordinate.Longitude;
+        }
+
+        /// <summary>
         /// A map with a calibration.
         /// </summary>
         public static bool IsMapCalibrated(this IMarkEx a_markex)

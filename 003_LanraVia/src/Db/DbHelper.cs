@@ -37,6 +37,14 @@ namespace LanraVia.Db
         }
 
         /// <summary>
+        /// What the record belongs to (the route or track of a point...).
+        /// </summary>
+        public static IMarkEx GetParent(IMarkEx a_markex)
+        {
+            return a_markex.Parent();
+        }
+
+        /// <summary>
         /// A new record of the table's datatype in the table.
         /// </summary>
         public static IMark NewMark(Categorie a_cat, string a_name)

@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public interface IMarkPointEx
+    /// <summary>
+    /// A point of a route or track as a record of its own.
+    /// </summary>
+    public interface IMarkPointEx : IMarkEx
     {
     }
 }

@@ -7,7 +7,7 @@ namespace LanraVia.Db
     /// <summary>
     /// A point of a route; it is saved with its route.
     /// </summary>
-    public class RouteWaypointEx : IMarkEx
+    public class RouteWaypointEx : IMarkPointEx
     {
         public RouteWaypointEx(RouteWaypoint a_mark, RouteEx a_parent)
         {

@@ -7,7 +7,7 @@ namespace LanraVia.Db
     /// <summary>
     /// A point of a track; it is saved with its track.
     /// </summary>
-    public class TrackpointEx : IMarkEx
+    public class TrackpointEx : IMarkPointEx
     {
         public TrackpointEx(Trackpoint a_mark, TrackEx a_parent)
         {

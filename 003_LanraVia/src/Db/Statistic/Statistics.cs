@@ -26,6 +26,10 @@ namespace LanraVia.Db.Statistic
         public double TimeMoving { get; set; }
         public double TimePaused { get; set; }
         public double Area { get; set; }
+        /// <summary>
+        /// The sport of an activity (from the device that recorded it).
+        /// </summary>
+        public string Sport { get; set; }
 
         /// <summary>
         /// The labels of the statistic values a track label can show.

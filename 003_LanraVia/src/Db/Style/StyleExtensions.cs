@@ -19,6 +19,11 @@ namespace LanraVia.Db.Style
             return a_size / 10f;
         }
 
+        public static int LinePixelToStyleSize(float a_pixel)
+        {
+            return (int)Math.Round(a_pixel * 10);
+        }
+
         public static float StyleSizeToSymbolPixel(int a_size)
         {
             return SYMBOL100 * a_size / 100f;
