@@ -294,6 +294,14 @@ namespace LanraVia.Db
             return "";
         }
 
+        /// <summary>
+        /// The map of a map record, null for other records.
+        /// </summary>
+        public static MapItem GetMapItem(this IMarkEx a_markex)
+        {
+            return a_markex?.Mark as MapItem;
+        }
+
         public static string UidString(this IMarkEx a_markex)
         {
             return UID.Create(a_markex).ToString();

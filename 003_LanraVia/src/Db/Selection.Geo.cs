@@ -51,6 +51,21 @@ namespace LanraVia.Db
         public Coordinate Center => BoundingBox?.Center;
 
         /// <summary>
+        /// Points without a position (0, 0) get the coordinate; true when any did.
+        /// </summary>
+        public bool ApplyCoordinateIfEmpty(Coordinate a_coordinate)
+        {
+            bool applied = false;
+            foreach (var p in this.Select(m => m.Mark).OfType<IMarkPoint>().Where(p => p.Lat == 0 && p.Lon == 0))
+            {
+                p.Lat = a_coordinate.Latitude;
+                p.Lon = a_coordinate.Longitude;
+                applied = true;
+            }
+            return applied;
+        }
+
+        /// <summary>
         /// The position of the first record (its first point).
         /// </summary>
         public Coordinate Startpoint => (MarkFirstItem as IMarkPoint)?.Coordinate ?? (MarkExFirstItem?.FirstPoint()?.Mark as IMarkPoint)?.Coordinate;

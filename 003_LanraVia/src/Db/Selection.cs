@@ -143,6 +143,11 @@ namespace LanraVia.Db
             return this.GroupBy(m => m.Datatype).Select(g => new Selection(g) { Creator = Creator }).ToList();
         }
 
+        /// <summary>
+        /// The files of the records (database files, files of devices).
+        /// </summary>
+        public List<string> Filenames => this.Select(m => m.Mark).OfType<FileItem>().Select(f => f.Source).Where(f => !string.IsNullOrEmpty(f)).ToList();
+
         public List<ViewModel> DistinctViewmodels => this.Select(m => m.Viewmodel).Where(v => v != null).Distinct().ToList();
 
         /// <summary>
@@ -196,6 +201,11 @@ namespace LanraVia.Db
         public bool HasTracksOrRoutesOrWps => this.Any(m => m is TrackEx || m is RouteEx || m is WaypointEx);
 
         public bool IsSingleRoute => IsSingle && IsRoutes;
+        public bool IsSingleMap => IsSingle && this[0] is MapEx;
+        /// <summary>
+        /// Calibration points of a map.
+        /// </summary>
+        public bool IsCalpoint => Count > 0 && this.All(m => m is CalpointEx);
         public bool IsSingleTrack => IsSingle && IsTracks;
         public bool IsSingleWp => IsSingle && IsWaypoints;
         public bool IsSingleDrawing => IsSingle && this[0] is DrawingEx;
@@ -306,6 +316,7 @@ namespace LanraVia.Db
         }
 
         public bool CanShowInfo => Count > 0 && !IsConnection;
+        public bool CanDelete => IsWritable && !IsNewMark && (IsBasicDatabaseMark || IsTrackpointOrRouteWp || IsDrawingEntities || IsCategories);
         public bool CanSave => IsBasicDatabaseMark;
         public bool CanExportSend => IsBasicDatabaseMark && !IsNewMark;
         public bool CanHaveLinks => Count > 0 && this.All(m => m.Mark is Waypoint || m.Mark is Route || m.Mark is Track || m.Mark is MapItem || m.Mark is Photo || m.Mark is Drawing || m.Mark is Project);
