@@ -14,7 +14,8 @@ namespace LanraVia.Db
     /// <summary>
     /// The databases on this computer: the standard databases in the databases folder of the
     /// home folder, tile caches in the map cache folder, and any other database file the user
-    /// opens. Each file is opened once and kept open.
+    /// opens. Each file is opened once and kept open. The diagnose of the program is taken but
+    /// not needed.
     /// </summary>
     public partial class LocalDbOperations : IDbOperations
     {
@@ -22,7 +23,6 @@ namespace LanraVia.Db
         private readonly string _standardDbsLocation;
         private readonly string _tileCachesLocation;
         private readonly IFileOperations _fileOperations;
-        private readonly IDiagnose _diagnose;
         private ViewModel _projectionsDb;
 
         public LocalDbOperations(string a_homeDir, string a_dbRoot, string a_mapCacheRoot, IFileOperations a_fileOperations, IDiagnose a_diagnose)
@@ -31,7 +31,6 @@ namespace LanraVia.Db
             _standardDbsLocation = a_dbRoot;
             _tileCachesLocation = a_mapCacheRoot;
             _fileOperations = a_fileOperations;
-            _diagnose = a_diagnose;
         }
 
         public List<ViewModel> AllDbs => _knownDbs.Values.Where(v => !v.IsDisposed).ToList();

@@ -15,8 +15,8 @@ namespace LanraVia.Db.Style
     /// to the home folder), an image as base64 text, or the name of a symbol of a symbol set (the
     /// folders of the symbols folder); a style without an image is drawn by the platform. The
     /// platform also loads, scales and combines images (T is its image type). Images are kept by
-    /// style and size. The render theme maker and file operations of the platform are taken for
-    /// symbols of render themes and are not needed for the symbol sets.
+    /// style and size. The render theme maker and the file operations are taken but not needed:
+    /// the symbols are files.
     /// </summary>
     public class MarkStyleFactory<T> where T : class
     {
