@@ -286,10 +286,8 @@ namespace LanraVia.Db
             var mapping = _conn.GetMapping(type);
             string nameColumn = mapping.FindColumnWithPropertyName(nameof(IMark.Name)).Name;
             string catColumn = mapping.FindColumnWithPropertyName(nameof(IMark.IdCat)).Name;
-            string sql = "select * from \"" + mapping.TableName + "\" where \"" + nameColumn + "\" = ?";
-            if (a_catId != 0)
-                sql += " and \"" + catColumn + "\" = " + a_catId;
-            return (IMark)_conn.Query(mapping, sql + " limit 1", a_name).FirstOrDefault();
+            string sql = "select * from \"" + mapping.TableName + "\" where \"" + nameColumn + "\" = ? and (? = 0 or \"" + catColumn + "\" = ?) limit 1";
+            return (IMark)_conn.Query(mapping, sql, a_name, a_catId, a_catId).FirstOrDefault();
         }
 
         /// <summary>
