@@ -1,6 +1,13 @@
 namespace LanraVia.Db
 {
-    public class FolderItem
+    /// <summary>
+    /// A folder shown in the explorer; the top folder of a connection knows its connection.
+    /// Source is its path.
+    /// </summary>
+    public class FolderItem : FileItem
     {
+        public Connection Connection { get; set; }
+
+        public new FolderItem Clone => (FolderItem)MemberwiseClone();
     }
 }
