@@ -6,13 +6,6 @@ namespace SylaNor.Maps.OTK
 {
 	public static partial class HelperOGL
 	{
-		/// <summary>
-		/// Moves the point by the offset.
-		/// </summary>
-		public static Vector3 TranslateVector3(Vector3 point, Vector3 offset)
-		{
-			return point + offset;
-		}
 
 		/// <summary>
 		/// Rotation by the angle in degrees for a sprite of the given pixel size; like Rotate for
@@ -31,17 +24,6 @@ namespace SylaNor.Maps.OTK
 				return new Matrix2(1 / scale, 0, 0, 1) * rotation * new Matrix2(scale, 0, 0, 1);
 			}
 			return rotation;
-		}
-
-		/// <summary>
-		/// Sets the fixed-function projection and model-view matrices back to identity.
-		/// </summary>
-		public static void ResetCamera()
-		{
-			GL.MatrixMode(MatrixMode.Projection);
-			GL.LoadIdentity();
-			GL.MatrixMode(MatrixMode.Modelview);
-			GL.LoadIdentity();
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace SylaNor.Maps.Scene
     /// </summary>
     public interface IGraphicsRendererImg32
     {
-        Img32.Image Image { get; set; }
+        Wj.ABj Image { get; set; }
 
         int Width { get; }
 
