@@ -65,7 +65,7 @@ namespace BelviVo
 
             // Size 0 is passed through to IconFactory as given; the icon follows the running
             // version's icon name.
-            var browser = new ImageView { Image = IconFactory.IconOfSize(QvxApp.ActualVersion.GetIconName(), 0) };
+            var browser = new ImageView { Image = IconFactory.GetToolbarIcon(QvxApp.ActualVersion.GetIconName(), 0) };
             tl.Rows.Add(browser);
 
             var txt = new TextBoxReadonly();
@@ -94,7 +94,7 @@ namespace BelviVo
             };
 
             // The null entry sits between picker and button, spacing them to opposite ends.
-            tl.Rows.Add(StandardLayouts.Horizontal(new object[] { pck, null, DefaultButton }));
+            tl.Rows.Add(StandardLayouts.CenterVertical(new object[] { pck, null, DefaultButton }));
 
             return tl;
             ////end

@@ -34,7 +34,7 @@ namespace BelviVo
             string folder = null;
             try
             {
-                QvxApp.MainWindow.QB4(Wj.SJ0.Q903(179768) + sel.ToString(), LanraVia.eReportStatus.Message, 0);
+                QvxApp.MainWindow.ReportProgress(Wj.SJ0.Q903(179768) + sel.ToString(), LanraVia.eReportStatus.Message, 0);
                 folder = Path.Combine(QvxApp.HomeDir, Wj.SJ0.Q903(131452));
                 // Copying runs off the UI thread. Any exception from it is rethrown at the await
                 // and logged below.
@@ -64,7 +64,7 @@ namespace BelviVo
             finally
             {
                 // The status is reset whether the copy succeeded or failed.
-                QvxApp.MainWindow.QB4("", LanraVia.eReportStatus.Finish, 0);
+                QvxApp.MainWindow.ReportProgress("", LanraVia.eReportStatus.Finish, 0);
             }
         }
 
@@ -73,7 +73,7 @@ namespace BelviVo
             Selection selection = (Selection)a;
             try
             {
-                QvxApp.MainWindow.QB4(Wj.SJ0.Q903(179768) + selection.ToString(), LanraVia.eReportStatus.Message, 0);
+                QvxApp.MainWindow.ReportProgress(Wj.SJ0.Q903(179768) + selection.ToString(), LanraVia.eReportStatus.Message, 0);
 
                 await Task.Run(async () =>
                 {
@@ -113,7 +113,7 @@ namespace BelviVo
             }
             finally
             {
-                QvxApp.MainWindow.QB4("", LanraVia.eReportStatus.Finish, 0);
+                QvxApp.MainWindow.ReportProgress("", LanraVia.eReportStatus.Finish, 0);
             }
         }
 

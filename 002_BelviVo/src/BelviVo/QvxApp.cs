@@ -210,7 +210,7 @@ namespace BelviVo
                 if (MainWindow == null)
                     return;
 
-                MainWindow.NewMainMenu();
+                MainWindow.CreateMenu();
                 MainWindow.UpdateStatusVersion();
             });
         }

@@ -30,9 +30,9 @@ namespace BelviVo
         {
             // create logo
             var c = new TableLayout();
-            var b = IconFactory.create_icon(QvxApp.ActualVersion.fix_qv());
+            var b = IconFactory.GetToolbarIcon(QvxApp.ActualVersion.fix_qv());
 
-            var stack = StandardLayouts.horizontal_layout(_label, null, new Label() { Text = HelperAssemblies.AssemblyVersionString });
+            var stack = StandardLayouts.CenterVertical(_label, null, new Label() { Text = HelperAssemblies.AssemblyVersionString });
 
 
             var l = new ImageView() { Image = b};

@@ -39,7 +39,7 @@ namespace BelviVo
                     {
                         if (selection.Count >= 0)
                         {
-                            QvxApp.CommandManager.M2K(selection, null);
+                            QvxApp.CommandManager.UpdateCommands(selection, null, SelectionCreator.TrackPoint);
                         }
 
                         return true;

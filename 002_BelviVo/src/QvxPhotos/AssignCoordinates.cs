@@ -96,7 +96,7 @@ namespace QvxPhotos
 			}
 
 			// set up layout
-			var layout = StandardLayouts.Y8T(label, offsetpicker);
+			var layout = StandardLayouts.VerticalMargin(label, offsetpicker);
 
 			// show the dialog
 			var dialog = new FormEx(AppResources.PhotoAssign2, "Erx", layout, "Ok", null, true, true);

@@ -41,7 +41,7 @@ namespace QvxPhotos
       lblFolder = new Eto.Forms.Label() { Text = QvxApp.Settings.PhotoSettings.ExportFolder };
 
       var btnLink = new LinkButton() { Text = AppResources.TextShowOnDisc };
-      btnLink.Click += (s, e) => QvxApp.CommandManager.LocateFolder(QvxApp.Settings.PhotoSettings.ExportFolder);
+      btnLink.Click += (s, e) => QvxApp.CommandManager.ShowInfoBoxView(QvxApp.Settings.PhotoSettings.ExportFolder);
 
       var btnBrowse = new ButtonEx() { Text = AppResources.Export };
 
@@ -120,11 +120,11 @@ namespace QvxPhotos
         }
       };
 
-      Eto.Forms.StackLayout panel = StandardLayouts.Standard_StackLayout(
-        StandardLayouts.Standard_OS_HBoxLayout(browseButton, lblFolder),
+      Eto.Forms.StackLayout panel = StandardLayouts.VerticalMargin(
+        StandardLayouts.CenterVertical(browseButton, lblFolder),
         btnLink,
         QvxApp.Settings.PhotoSettings.CreatePicker(0),
-        StandardLayouts.Standard_ApplyCancel(btnBrowse),
+        StandardLayouts.CenterVertical(btnBrowse),
         progress);
 
       var dialog = new DialogEx(Wj.SJ0.Q903(171944), Wj.SJ0.Q903(171984) + selection.ToString(), panel, Wj.SJ0.Q903(386), null, true, true, true)

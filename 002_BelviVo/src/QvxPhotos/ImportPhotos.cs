@@ -192,9 +192,9 @@ namespace QvxPhotos
 
                 btnSelectFiles.Text = AppResources.ImportSelectFile + ("[CTRL+I]");
 
-                var commands = StandardLayouts.Commands(btnSelectFolder, btnSelectFiles, null);
+                var commands = StandardLayouts.CenterVertical(btnSelectFolder, btnSelectFiles, null);
                 var source = new Label { Text = AppResources.PhotoImport1 };
-                var sourcelayout = StandardLayouts.Subject(source, commands);
+                var sourcelayout = StandardLayouts.VerticalMargin(source, commands);
 
                 btnImport.Text = AppResources.StartImport;
                 btnImport.Enabled = false;
@@ -206,7 +206,7 @@ namespace QvxPhotos
                 if (QvxApp.ActualVersion.HasFeature(VersionFeature.ImportOther))
                 {
                     var groupfileOptions = new StackLayoutItem(dbnamecontrol, true);
-                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).ToControl(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
+                    layout = StandardLayouts.VerticalMargin(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).ToControl(width), StandardLayouts.CenterVertical(groupfileOptions), StandardLayouts.CenterVertical(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
                 }
 
                 btnSelectFolder.Click += async (s1, b1) =>

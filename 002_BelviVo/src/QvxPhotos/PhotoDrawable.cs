@@ -127,7 +127,7 @@ namespace QvxPhotos
             menu.Items.Add(menuOpenWith);
             Action showondiscaction = delegate
             {
-                QvxApp.CommandManager.ShowOnDisc((_photos.MarkFirstItem as Photo).PathFile);
+                QvxApp.CommandManager.ShowInfoBoxView((_photos.MarkFirstItem as Photo).PathFile);
             };
             PopupMenuCommandEx menuShowOnDisc = new PopupMenuCommandEx(delegate
             {
@@ -164,7 +164,7 @@ namespace QvxPhotos
             })
             {
                 Text = AppResources.TextRefresh,
-                Image = IconFactory.GetIconFromResource("refresh")
+                Image = IconFactory.GetToolbarIcon("refresh")
             };
             menu.Items.Add(menuRefresh);
             menu.Items.Add(new SeparatorMenuItem());

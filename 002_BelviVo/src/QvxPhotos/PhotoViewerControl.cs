@@ -42,7 +42,7 @@ namespace QvxPhotos
 
             // Only the drawable row is flexible, so it takes all the height the toolbar and
             // progress bar leave.
-            this.Content = StandardLayouts.VerticalBoxWithFlexItemScaling(
+            this.Content = StandardLayouts.VerticalMargin(
                 0, new Padding(0),
                 new StackLayoutItem(_toolbar, HorizontalAlignment.Stretch),
                 new StackLayoutItem(_drawable, HorizontalAlignment.Stretch, true),
@@ -59,21 +59,21 @@ namespace QvxPhotos
             var btnZoom = new StatusButtonEx(BtnZoom100_Click)
             {
                 ToolTip = AppResources.ZoomOriginal + "-" + Shortcuts.GetKeyString(Shortcuts.ZoomToFitPhotos),
-                Image = IconFactory.Get("range.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("range.png", 0, 2),
                 ToolbarGroup = "Application",
             };
 
             var share = new StatusButtonEx(BtnFit_Click)
             {
                 ToolTip = AppResources.ZoomMap + "-" + Shortcuts.GetKeyString(Shortcuts.Zoom100Photos),
-                Image = IconFactory.Get("share_g.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("share_g.png", 0, 2),
                 ToolbarGroup = "Application",
             };
 
             var btnMore = new StatusButtonEx( btnMore_Click)
             {
                 ToolTip = AppResources.More,
-                Image = IconFactory.Get("settings_alt9.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("settings_alt9.png", 0, 2),
                 ToolbarGroup = "Application",
             };
             var btnSavePhoto = new WrappingGroupedButtonToolbar(0.85f, btnZoom.Button, share.Button, null, btnMore.Button);

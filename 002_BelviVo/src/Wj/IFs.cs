@@ -44,7 +44,7 @@ namespace Wj
 			};
 			
 			Rows.Add(new TableRow(list) { ScaleHeight = true });
-			Rows.Add(new TableRow(StandardLayouts.c8r(new object[] { button, null, bt })) { ScaleHeight = false });
+			Rows.Add(new TableRow(StandardLayouts.CenterVertical(new object[] { button, null, bt })) { ScaleHeight = false });
 
 			// Subscribed here and removed in OnUnLoad. Without the removal the account manager
 			// would keep this panel alive and keep rebuilding a grid that is no longer shown.

@@ -36,7 +36,7 @@ namespace Wj
             var la_gotoShoplbl = new Label { Text = AppResources.AccountAskGotoShop };
             // The argument order is the order the controls are handed to the layout; the import
             // button and shop label go in as one nested group.
-            return StandardLayouts.Y8T(re, vb_Name, vb_Email, bt_VerifyDemo, la_activateDemolbl, tb_ImportLicenceBox, bt_ActivateDemo0, lb_importlicTipplbl, vb_importLictip, StandardLayouts.c8r(bt_ImportLicenceBtn, la_gotoShoplbl));
+            return StandardLayouts.VerticalMargin(re, vb_Name, vb_Email, bt_VerifyDemo, la_activateDemolbl, tb_ImportLicenceBox, bt_ActivateDemo0, lb_importlicTipplbl, vb_importLictip, StandardLayouts.CenterVertical(bt_ImportLicenceBtn, la_gotoShoplbl));
         }
 
         /// <summary>

@@ -264,7 +264,7 @@ namespace Wj
             // change event.
             _userChanged.Invoke(((HFA)QvxApp.AccountManager).mbZ());
 
-            return StandardLayouts.Y8T(new object[] { txtBd, accountField, passwordField,
+            return StandardLayouts.VerticalMargin(new object[] { txtBd, accountField, passwordField,
                 _buttonLogin, _labelLogin, txtDisplayName, _buttonLogout, activateButton });
         }
         #endregion
@@ -324,8 +324,8 @@ namespace Wj
 
             _buttonImport.Click += Import;
 
-            return StandardLayouts.Y8T(new object[] { header,
-                StandardLayouts.c8r(new object[] { _editArticleNo, _labelArticleNo }),
+            return StandardLayouts.VerticalMargin(new object[] { header,
+                StandardLayouts.CenterVertical(new object[] { _editArticleNo, _labelArticleNo }),
                 _editLicSerial, _buttonImport, _labelImportStatus });
         }
         #endregion
@@ -359,7 +359,7 @@ namespace Wj
             _buttonOta = new ButtonWithProgress((string)ruf(), 150, true, false);
             _buttonOta.Click += OtaClick;
 
-            return StandardLayouts.Y8T(new object[] { header, new Label(), _buttonOta, _labelOtaStatus,
+            return StandardLayouts.VerticalMargin(new object[] { header, new Label(), _buttonOta, _labelOtaStatus,
                 new Label(), _buttonOtaImport, _labelOtaInfo });
         }
         #endregion
@@ -388,7 +388,7 @@ namespace Wj
             link.Text = string.Concat(QuM(), chM(9466));
             link.Click += LinkClick;
 
-            return StandardLayouts.Y8T(new object[] { info, accountField, passwordField, link });
+            return StandardLayouts.VerticalMargin(new object[] { info, accountField, passwordField, link });
         }
 
         private void ServiceValueChanged(object sender, object e)

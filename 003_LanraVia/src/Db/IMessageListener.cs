@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public interface IMessageListener
+    /// <summary>
+    /// A view that the command manager notifies, together with its own views, after changes.
+    /// </summary>
+    public interface IMessageListener : CommandBase
     {
     }
 }

@@ -256,7 +256,7 @@ namespace BelviVo.Database
 	        AddFolderConnectionCommand = new StatusButtonEx(WoAddFolderConnection_Click)
 	        {
 	            Text = AppResources.ConnNewFolder + "...",
-	            Image = IconFactory.GetFromImageResource("ConnectionFolder32.png"),
+	            Image = IconFactory.GetXplorerBitmap("ConnectionFolder32.png"),
 	            Allowed = Qjd.Connections
 	        };
 
@@ -264,7 +264,7 @@ namespace BelviVo.Database
 	        AddCloudConnectionCommand = new StatusButtonEx(AddCloudConnection_Click)
 	        {
 	            Text = AppResources.ConnNewCloud + "...",
-	            Image = IconFactory.GetFromImageResource("cloud-add32.png"),
+	            Image = IconFactory.GetXplorerBitmap("cloud-add32.png"),
 	            Allowed = Qjd.Connections
 	        };
 
@@ -272,7 +272,7 @@ namespace BelviVo.Database
 	        AddFtpConnectionCommand = new StatusButtonEx(AddFtpConnection_Click)
             {
                 Text = AppResources.ConnNewQvmFtp + "...",
-                Image = IconFactory.GetFromImageResource("cloud-add32.png"),
+                Image = IconFactory.GetXplorerBitmap("cloud-add32.png"),
                 Allowed = Qjd.Connections
             };
 
@@ -287,7 +287,7 @@ namespace BelviVo.Database
 	        FtpServerCommand = new StatusButtonEx(AddFtpServer_Click)
 	        {
 	            Text = AppResources.ConnNewQvmFtp,
-	            Image = IconFactory.GetFromImageResource("qv32.png"),
+	            Image = IconFactory.GetXplorerBitmap("qv32.png"),
 	            Allowed = Qjd.Connections
 	        };
         }

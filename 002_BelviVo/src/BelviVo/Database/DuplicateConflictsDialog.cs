@@ -68,7 +68,7 @@ namespace BelviVo.Database
             // starting value.
             newnametextbox.Enabled = solution.Action == eAction.RENAME;
 
-            return StandardLayouts.Y8T(
+            return StandardLayouts.VerticalMargin(
                         new Eto.Forms.Label() { Text = global::QvLoc.Resources.Resources7.r0468 },
                         new Eto.Forms.Label() { Text = a.Name },
                         new EnumSettingGroupboxControl<eAction>("", solution, global::Wj.SJ0.Q903(153600),new System.Collections.Generic.List<eAction>() { eAction.MERGE, eAction.REPLACE, eAction.IGNORE, eAction.RENAME}, new System.Collections.Generic.List<string>() { global::QvLoc.Resources.Resources7.r0459,global::QvLoc.Resources.Resources7.r0460, global::QvLoc.Resources.Resources7.r0306,global::QvLoc.Resources.Resources7.r0471},null, Eto.Forms.Orientation.Vertical, actionchanged), 

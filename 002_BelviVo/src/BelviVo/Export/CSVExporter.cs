@@ -130,13 +130,13 @@ namespace BelviVo.Export
             // The header text is set explicitly here, which overrides the title passed to the
             // ExpanderEx constructor.
             exp.Header = new Label { Text = AppResources.TextColumns + " " + AppResources.AppBarOptionsText };
-            exp.Content = StandardLayouts.Layout(_headerPicker, _pointsPicker);
+            exp.Content = StandardLayouts.VerticalMargin(_headerPicker, _pointsPicker);
 
             _txtPreview = new TextArea { ReadOnly = true };
             _txtPreview.Height = 250;
             UpdateHeaderText();
 
-            return StandardLayouts.Layout(exp, new StackLayoutItem(_txtPreview, HorizontalAlignment.Stretch, true), VerticalAlignment.Stretch);
+            return StandardLayouts.VerticalMargin(exp, new StackLayoutItem(_txtPreview, HorizontalAlignment.Stretch, true), VerticalAlignment.Stretch);
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace BelviVo.Export
 			LinkButton				btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc } ;
 			btnOpenResult.Click += (sender, args) =>
 			{
-				QvxApp.CommandManager.P2y(parameter.File) ;
+				QvxApp.CommandManager.ShowInfoBoxView(parameter.File) ;
 			} ;
 
 			CheckBox				chkEachMarkSeparateFile = new CheckBox
@@ -135,7 +135,7 @@ namespace BelviVo.Export
 
 				grpFile = new GroupBox() ;
 				grpFile.Text = AppResources.MenuFile ;
-				grpFile.Content = StandardLayouts.E86(new object[] { filePicker, pnlSeparateFile, btnOpenResult }) ;
+				grpFile.Content = StandardLayouts.GenericForm(new object[] { filePicker, pnlSeparateFile, btnOpenResult }) ;
 			}
 			else
 			{
@@ -159,7 +159,7 @@ namespace BelviVo.Export
 
 				grpFile = new GroupBox() ;
 				grpFile.Text = AppResources.MenuFile ;
-				grpFile.Content = StandardLayouts.E86(new object[] { formatPicker, filePicker, pnlSeparateFile, btnOpenResult }) ;
+				grpFile.Content = StandardLayouts.GenericForm(new object[] { formatPicker, filePicker, pnlSeparateFile, btnOpenResult }) ;
 			}
 
 			IFu						btnExport = new IFu { Text = SJ0.Q903(188942) } ;
@@ -241,8 +241,8 @@ namespace BelviVo.Export
 				}
 			} ;
 
-			StackLayout				layoutExport = StandardLayouts.c8r(new object[] { btnExport, progress, new Padding(6) }) ;
-			TableLayout				layout = StandardLayouts.E86(new object[] { grpFile, layoutExport, grpExportOptions, new Padding(6) }) ;
+			StackLayout				layoutExport = StandardLayouts.CenterVertical(new object[] { btnExport, progress, new Padding(6) }) ;
+			TableLayout				layout = StandardLayouts.GenericForm(new object[] { grpFile, layoutExport, grpExportOptions, new Padding(6) }) ;
 
 			string					title = SJ0.Q903(171944) ;
 			string					text = SJ0.Q903(171984) + selection.ToString() + SJ0.Q903(188970) ;
@@ -286,9 +286,9 @@ namespace BelviVo.Export
 				btnExport.Enabled = true ;
 			} ;
 
-			StackLayout				layoutPrint = StandardLayouts.c8r(new object[] { btnExport, progress, new Padding(6, 0, 0, 0) }) ;
-			StackLayout				layoutSettings = StandardLayouts.c8r(new object[] { printerSettings, new Padding(6, 10, 0, 0) }) ;
-			TableLayout				layout = StandardLayouts.E86(new object[] { layoutPrint, layoutSettings, dest.W15s(), new Padding(6) }) ;
+			StackLayout				layoutPrint = StandardLayouts.CenterVertical(new object[] { btnExport, progress, new Padding(6, 0, 0, 0) }) ;
+			StackLayout				layoutSettings = StandardLayouts.CenterVertical(new object[] { printerSettings, new Padding(6, 10, 0, 0) }) ;
+			TableLayout				layout = StandardLayouts.GenericForm(new object[] { layoutPrint, layoutSettings, dest.W15s(), new Padding(6) }) ;
 
 			string					title = SJ0.Q903(188384) + AppResources.TextPrint ;
 			string					text = AppResources.TextPrintLists + SJ0.Q903(1692) + selection.ToString() ;

@@ -91,9 +91,9 @@ namespace BelviVo.Export
             GroupBox box = new GroupBox();
             box.Text = "Route capabilities";
 
-            StackLayout layout = StandardLayouts.Y8T(6, _chkFillupPoints, _modelPicker, null);
+            StackLayout layout = StandardLayouts.VerticalMargin(6, _chkFillupPoints, _modelPicker, null);
 
-            box.Content = StandardLayouts.Y8T(layout);
+            box.Content = StandardLayouts.VerticalMargin(layout);
 
             return box;
         }

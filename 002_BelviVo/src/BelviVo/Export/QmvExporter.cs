@@ -99,7 +99,7 @@ using BelviVo.UI.Xplorer.Dialogs;
          var info = new LabelTextbox(AppResources.InfoLabel, String.Empty, 80);
          info.OnNewValue += a => _info = info.Text;
 
-         var middle = StandardLayouts.Y8T(minlevelpicker, StandardLayouts.L8A(info));
+         var middle = StandardLayouts.VerticalMargin(minlevelpicker, StandardLayouts.ToBottomCenter(info));
 
          middle.HorizontalContentAlignment = HorizontalAlignment.Stretch;
          GroupBox group = new GroupBox { Text = ":" + AppResources.AppBarOptionsText };

@@ -63,8 +63,8 @@ namespace BelviVo.Export
             _chkReducePoints.Checked = _parameter.TomTomReducePoints;
             _chkReducePoints.CheckedChanged += _chkReducePoints_CheckedChanged;
 
-            var z = StandardLayouts.Y8T(6, _chkReducePoints, null);
-            gb.Content = StandardLayouts.Y8T(z);
+            var z = StandardLayouts.VerticalMargin(6, _chkReducePoints, null);
+            gb.Content = StandardLayouts.VerticalMargin(z);
             return gb;
         }
 

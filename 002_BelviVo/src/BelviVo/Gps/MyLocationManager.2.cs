@@ -84,7 +84,7 @@ public partial class MyLocationManager
         // The panel stays visible when pinned, even with no rows to show.
         Dashboard.Hidden = !IsDashboardPinned(Dashboard) && !HasDashboardRows(Dashboard);
 
-        ((MapsManager)QvxApp.MapsManager).TriggerRedraw(SylaNor.Maps.World.eRenderLoopFlags.Render);
+        ((MapsManager)QvxApp.MapsManager).NotifyRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
     }
 
     private void UpdateGpsOnlineStatus()

@@ -19,8 +19,6 @@ using ZensaLix.Usb;
 using BelviVo.UI.Dialogs;
 using BelviVo.UI;
 using BelviVo.UI.Controls;
-using static BelviVo.UI.Shortcuts.ShortcutsWasd.ShortcutsWasd;
-using BelviVo.UI.Shortcuts;
 using BelviVo.UI.Icons;
 
 namespace BelviVo.Gps
@@ -69,7 +67,7 @@ namespace BelviVo.Gps
         {
             // Invoke runs the icon change on the UI thread, since this may be called from another
             // thread.
-            Eto.Forms.Application.Instance.Invoke(() => CenterLocatonCommand.Button.Image = IconFactory.GetIcon(name, 0, 2));
+            Eto.Forms.Application.Instance.Invoke(() => CenterLocatonCommand.Button.Image = IconFactory.GetToolbarDynamicIcon(name, 0, 2));
         }
 
         public async void CreateWaypointAtMyLocationAsync()

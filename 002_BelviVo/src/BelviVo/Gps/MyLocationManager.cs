@@ -346,7 +346,7 @@ namespace BelviVo.Gps
                 contextMenu.Items.Add(new SeparatorMenuItem());
                 contextMenu.Items.Add((Command)QvxApp.MainWindow.SettingsCommand, 0);
                 contextMenu.Items.Add(Touchscreenmode.TouchscreenmodeCommand, 0);
-                contextMenu.ShowMenu(null);
+                contextMenu.oB5(null);
             }
         }
 
@@ -373,7 +373,7 @@ namespace BelviVo.Gps
             ctxMenu.Items.Add(new SeparatorMenuItem());
 
             ctxMenu.Items.Add(Touchscreenmode.TouchscreenmodeCommand, 0);
-            ctxMenu.ShowMenu(null);
+            ctxMenu.oB5(null);
         }
 
         private async void StopCommand_Click(object sender, EventArgs e)
@@ -390,12 +390,12 @@ namespace BelviVo.Gps
 
         private void ShowGpsInfo(Object s, EventArgs e)
         {
-            XplorerManager.Instance.InfoDialogs.Show(new GpsDeviceEx(_gps), null, null, null, null, null);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(new GpsDeviceEx(_gps), null, null, null, null, null);
         }
 
         private void ViewActiveLogInfos(Object o, EventArgs e)
         {
-            XplorerManager.Instance.InfoDialogs.Show(TrackLog, null, null, null, null, null);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(TrackLog, null, null, null, null, null);
         }
 
         private void StartNavi_Click(Object s, EventArgs e)

@@ -77,7 +77,7 @@ namespace BelviVo.Gps
             // shown.
             _dashboard.Hidden = !_dashboard.ShowGpsCurrent && !_dashboard.ShowNaviInstructions;
             _dashboard.EtG(DashElement.NaviInstructions, new DashPopupDelegate(Xgn));
-            QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
         }
 
 
@@ -101,7 +101,7 @@ namespace BelviVo.Gps
                 var props_mi = new ButtonMenuItem(OnPropertiesClick)
                 {
                     Text = AppResources.Properties + Wj.SJ0.Q903(135458),
-                    Image = IconFactory.J8p(Wj.SJ0.Q903(28512), 0, 2)
+                    Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(28512), 0, 2)
                 };
                 props_mi.Enabled = _active != null;
 
@@ -557,7 +557,7 @@ namespace BelviVo.Gps
         bool ReportProgress(string message, eReportStatus status = eReportStatus.InWork, int figure = 0)
         {
             _dashboard.EtG(DashElement.NaviInstructions, message);
-            QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
             return true;
         }
 
@@ -569,10 +569,10 @@ namespace BelviVo.Gps
                 Pg2(s.MarkExFirstItem as RouteEx);
                 if (closeonsuccess)
                 {
-                    QvxApp.XplorerManager.InfoDialogs.pUH(s.MarkExFirstItem);
+                    QvxApp.XplorerManager.InfoDialogs.ShowDetails(s.MarkExFirstItem);
                 }
             };
-            QvxApp.XplorerManager.InfoDialogs.KUf(routeex, onready, infomessage, selectedtab, null, null).gUm();
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(routeex, onready, infomessage, selectedtab, null, null).gUm();
         }
 
 

@@ -12,7 +12,7 @@ using LanraVia.Localization;
 using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Xplorer.Dialogs;
-using Helper = BelviVo.UI.Xplorer.Helper;
+using Helper = BelviVo.Helper;
 using FilesManager = LanraVia.Files.FilesManager;
 
 namespace BelviVo.Import
@@ -29,7 +29,7 @@ namespace BelviVo.Import
                 if (newmarks.Count > 0)
                 {
                     DefaultTables.AssignViewmodelAndCat(newmarks, destination);
-                    QvxApp.XplorerManager.InfoDialogs.ShowInfo(newmarks,
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(newmarks,
                         selection => { },
                         string.Format(AppResources.ImportSaveHint, newmarks, destination), null, null, null, null);
                 }
@@ -44,7 +44,7 @@ namespace BelviVo.Import
         {
             var progress = new ReportProgressControl(false, true, false);
             var labelresult = new TextBoxReadonly();
-            var layout = StandardLayouts.CreateVerticalLayout(new object[] { progress, labelresult });
+            var layout = StandardLayouts.VerticalMargin(new object[] { progress, labelresult });
             var title = string.Concat("", AppResources.TextFiles);
             var dialog = new DialogEx("Import", title, layout, "");
             dialog.PrepareDialog();

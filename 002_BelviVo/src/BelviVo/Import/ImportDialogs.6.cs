@@ -129,25 +129,25 @@ namespace BelviVo.Import
             // still created and stay in chkAll but are not shown.
             if (QvxApp.ActualVersion.HasFeature(Feature.ImportOther))
             {
-                layout = StandardLayouts.Vertical(
+                layout = StandardLayouts.VerticalMargin(
                     new Label { Text = intro },
-                    StandardLayouts.LabeledRow(btnpath, advanced.lblFolder),
-                    StandardLayouts.Horizontal(advanced.chkAll[0], advanced.chkAll[1]),
-                    StandardLayouts.Horizontal(advanced.chkAll[2], advanced.chkAll[3], advanced.chkAll[4]),
-                    StandardLayouts.Horizontal(advanced.chkAll[5], advanced.chkAll[6], advanced.chkAll[7]),
-                    StandardLayouts.Horizontal(advanced.chkAll[8], advanced.chkSelectAll),
-                    StandardLayouts.LabeledRow(btnSearch, lblSearch),
+                    StandardLayouts.CenterVertical(btnpath, advanced.lblFolder),
+                    StandardLayouts.CenterVertical(advanced.chkAll[0], advanced.chkAll[1]),
+                    StandardLayouts.CenterVertical(advanced.chkAll[2], advanced.chkAll[3], advanced.chkAll[4]),
+                    StandardLayouts.CenterVertical(advanced.chkAll[5], advanced.chkAll[6], advanced.chkAll[7]),
+                    StandardLayouts.CenterVertical(advanced.chkAll[8], advanced.chkSelectAll),
+                    StandardLayouts.CenterVertical(btnSearch, lblSearch),
                     advanced.progress,
                     new StackLayoutItem(advanced.txtResults, HorizontalAlignment.Stretch, expand: true));
             }
             else
             {
-                layout = StandardLayouts.Vertical(
+                layout = StandardLayouts.VerticalMargin(
                     new Label { Text = intro },
-                    StandardLayouts.LabeledRow(btnpath, advanced.lblFolder),
-                    StandardLayouts.Horizontal(advanced.chkAll[0], advanced.chkAll[1]),
-                    StandardLayouts.Horizontal(advanced.chkAll[8]),
-                    StandardLayouts.LabeledRow(btnSearch, lblSearch),
+                    StandardLayouts.CenterVertical(btnpath, advanced.lblFolder),
+                    StandardLayouts.CenterVertical(advanced.chkAll[0], advanced.chkAll[1]),
+                    StandardLayouts.CenterVertical(advanced.chkAll[8]),
+                    StandardLayouts.CenterVertical(btnSearch, lblSearch),
                     advanced.progress,
                     new StackLayoutItem(advanced.txtResults, HorizontalAlignment.Stretch, expand: true));
             }

@@ -142,7 +142,7 @@ namespace BelviVo.Import
 
             string title = Wj.SJ0.Q903(135910);
 
-            var gb = new GroupBox { Text = LanraVia.Extensions.TogglePrefix(title, Wj.SJ0.Q903(6594), !this._ok), Content = StandardLayouts.StackVertical(new object[] { switcher, lblStatus }) };
+            var gb = new GroupBox { Text = LanraVia.Extensions.TogglePrefix(title, Wj.SJ0.Q903(6594), !this._ok), Content = StandardLayouts.VerticalMargin(new object[] { switcher, lblStatus }) };
 
             return gb;
         }

@@ -33,14 +33,14 @@ namespace BelviVo.Live
 			{
 				Text=AppResources.TextShared,
 				ToolTip = AppResources.TextShared,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(134332), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(134332), 0, 2),
 				Allowed = Qjd.Live
 			};
 			ShareDialogCommand = new StatusButtonEx((a, b) => ShareDialogCommand_Execute(a, b))
 			{
 				Text = AppResources.TextShare,
 				ToolTip = AppResources.TextShare,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(134316), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(134316), 0, 2),
 				Allowed = Qjd.Live
 			};
 		}
@@ -139,7 +139,7 @@ namespace BelviVo.Live
 				var p = reportprogress;
 				if (p == null)
 				{
-                    p = (a, b, c) => QvxApp.MainWindow.QB4(a, b, c);
+                    p = (a, b, c) => QvxApp.MainWindow.ReportProgress(a, b, c);
 				}
 
 				var msg = result.Status;
@@ -236,12 +236,12 @@ namespace BelviVo.Live
 		{
 			if (HjB.klF())
 			{
-				QvxApp.MainWindow.QB4("", eReportStatus.None, 0);
+				QvxApp.MainWindow.ReportProgress("", eReportStatus.None, 0);
 				return;
 			}
 			if (Network.mqW() == false)
 			{
-				QvxApp.MainWindow.QB4(AppResources.TextNoInternet, eReportStatus.Error, 0);
+				QvxApp.MainWindow.ReportProgress(AppResources.TextNoInternet, eReportStatus.Error, 0);
 				return;
 			}
 			// Count is read again on every pass, so markers added or removed during the awaits
@@ -251,7 +251,7 @@ namespace BelviVo.Live
 				try
 				{
 					var wpex = _wps[i];
-					await DownloadSharedLocation(wpex, QvxApp.MainWindow.QB4);
+					await DownloadSharedLocation(wpex, QvxApp.MainWindow.ReportProgress);
 					// StopShareDownload nulls _pollTimer, so a tick that is already running ends
 					// after the current waypoint.
 					if (_pollTimer == null) return; // shutdown poller
@@ -263,7 +263,7 @@ namespace BelviVo.Live
 				}
 			}
 
-			QvxApp.MainWindow.QB4("", eReportStatus.Success, 0);
+			QvxApp.MainWindow.ReportProgress("", eReportStatus.Success, 0);
 		}
 
 		public async Task DownloadSharedLocation(WaypointEx wp, ReportProgressDelegate reportprogress)

@@ -46,7 +46,7 @@ namespace BelviVo.Live
                 {
                     var res = LanraVia.Live.LiveLocation.GetTestId(opickServer.SelectedItem, ((string)txtId.Text).Substring(1));
                     if (!string.IsNullOrEmpty(res))
-                        txtId.V8K(res);
+                        txtId.SetValue(res);
                 }
                 // Fetching stays disabled until the key is longer than three characters.
                 btnQuery.Enabled = txtId.Text.Length > 3;
@@ -84,7 +84,7 @@ namespace BelviVo.Live
                 {
                     // ReloadList is handed over so the grid refreshes after the details are
                     // edited.
-                    QvxApp.XplorerManager.InfoDialogs.KUf(wp, ReloadList, null, null, null, null);
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(wp, ReloadList, null, null, null, null);
                 }
             };
             Padding = 6;
@@ -93,7 +93,7 @@ namespace BelviVo.Live
 
             Rows.Add(opickServer);
             Rows.Add(txtId);
-            Rows.Add(StandardLayouts.c8r(btnQuery, 0));
+            Rows.Add(StandardLayouts.CenterVertical(btnQuery, 0));
             Rows.Add(progress);
             Rows.Add(_list);
         }

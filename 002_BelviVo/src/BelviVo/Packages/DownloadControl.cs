@@ -80,10 +80,10 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         _filter.KeyUp += _filter_KeyUp;
 
-        var btnServer = new Button { ToolTip = AllMyData.M.Globals.Menuitem10, Image = UI.Icons.IconFactory.GetImage("server", 0, 2), MinimumSize = EtoHelper.ButtomImageSize, Tag = nameof(btnItemclick) };
+        var btnServer = new Button { ToolTip = AllMyData.M.Globals.Menuitem10, Image = UI.Icons.IconFactory.GetToolbarDynamicIcon("server", 0, 2), MinimumSize = EtoHelper.ButtomImageSize, Tag = nameof(btnItemclick) };
         btnServer.Click += ServerButtonClick;
 
-        btnItemclick = new Button { Image = UI.Icons.IconFactory.GetImage(AllMyData.M.Globals.Menuitem10Icon, 0, 2), Size = new(200, 70), Tag = nameof(btnItemclick), Enabled = false };
+        btnItemclick = new Button { Image = UI.Icons.IconFactory.GetToolbarDynamicIcon(AllMyData.M.Globals.Menuitem10Icon, 0, 2), Size = new(200, 70), Tag = nameof(btnItemclick), Enabled = false };
         btnItemclick.Click += OpenContextmenuOfPresenter;
 
         _list = new ListPresenter(default(LanraVia.Db.SelectionCreator), this, null, false, false, false, null, null) { ShowHeader = false, GridLines = GridLines.None, AllowMultipleSelection = false };
@@ -93,13 +93,13 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         Padding = gap; Spacing = new Size(gap,gap);
 
-        Rows.Add(StandardLayouts.StandardLayoutRow(_pickServer, btnServer, btnItemclick, null));
-        Rows.Add(_pickCat.StandardLayout1());
-        Rows.Add(_filter.StandardLayout1());
-        Rows.Add(_progress.StandardLayout1());
-        Rows.Add(_lblServerinfo.StandardLayout1());
+        Rows.Add(StandardLayouts.CenterVertical(_pickServer, btnServer, btnItemclick, null));
+        Rows.Add(_pickCat);
+        Rows.Add(_filter);
+        Rows.Add(_progress);
+        Rows.Add(_lblServerinfo);
         Rows.Add(_serverUrl);
-        Rows.Add(_list.StandardLayout1());
+        Rows.Add(_list);
 
         _qvFiles = new LanraVia.Packages.QvFiles();
 

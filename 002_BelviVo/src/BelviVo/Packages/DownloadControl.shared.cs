@@ -45,7 +45,7 @@ namespace BelviVo.Packages
                 {
                     Text = LanraVia.Localization.AppResources.AppBarDeleteButtonText
                 };
-                mnuDelete.Image = IconFactory.Get("fa-trash", 0, 2);
+                mnuDelete.Image = IconFactory.GetToolbarDynamicIcon("fa-trash", 0, 2);
                 mnuDelete.Enabled = false;
 
                 var mnuCopyShareAddress = new ButtonMenuItem();

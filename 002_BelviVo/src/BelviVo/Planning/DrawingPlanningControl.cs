@@ -40,7 +40,7 @@ namespace BelviVo.Planning
         {
             this.UniqueId = DbExtensions.NewNextID;
 
-            Rows.Add(new TableRow(_details = (QvxApp.XplorerManager.InfoDialogs as InfoDialogManager).UUn(AppResources.PlanNewDrawing) ) { ScaleHeight = true });
+            Rows.Add(new TableRow(_details = (QvxApp.XplorerManager.InfoDialogs as InfoDialogManager).CreateEmptyDetail(AppResources.PlanNewDrawing) ) { ScaleHeight = true });
         }
 
 

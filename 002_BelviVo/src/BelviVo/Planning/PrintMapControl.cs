@@ -81,13 +81,13 @@ namespace BelviVo.Planning
             {
                 await _mapExportControl.Start();
 
-                QvxApp.MainWindow.OBq(MainWindowLayoutCenterMapOrDb.Map);
+                QvxApp.MainWindow.ChangeCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
             }
             else
             {
                 _mapExportControl.BVX();
 
-                ((MainWindow)QvxApp.MainWindow).cBO();
+                ((MainWindow)QvxApp.MainWindow).RestoreCenterLayout();
             }
         }
 

@@ -65,12 +65,12 @@ namespace BelviVo.Planning
                 // starting.
                 await _mapExportControl.Start();
 
-                QvxApp.MainWindow.OBq(MainWindowLayoutCenterMapOrDb.Map);
+                QvxApp.MainWindow.ChangeCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
             }
             else
             {
                 _mapExportControl.BVX();
-                QvxApp.MainWindow.cBO();
+                QvxApp.MainWindow.RestoreCenterLayout();
             }
         }
 

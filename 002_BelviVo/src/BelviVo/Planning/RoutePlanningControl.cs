@@ -64,7 +64,7 @@ namespace BelviVo.Planning
             QvxApp.UndoManager.DoUndoable(MarkEx, WhatsChanging.Route, postprocessate);
             (MarkEx as IMarkWithPointsEx).AddPoint((IMarkPoint)point, Int32.MaxValue);
             // The geometry is recalculated only after the point list has changed.
-            await QvxApp.CommandManager.SetRouteGeometry(MarkEx, progress, false);
+            await QvxApp.CommandManager.CalculateRouteAsync(MarkEx, progress, false);
         }
 
         public async Task SetActive(bool active)
@@ -88,7 +88,7 @@ namespace BelviVo.Planning
                 await TourPlanning.FinishPlanning(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;
-                QvxApp.MainWindow.RestoreLayout();
+                QvxApp.MainWindow.RestoreCenterLayout();
             }
 
             // When no map is active, or it has no drawing manager, the null checks skip the map
@@ -142,7 +142,7 @@ namespace BelviVo.Planning
         public RoutePlanningControl()
         {
             _uniqueId = DbExtensions.NewNextID;
-            _details = ((XplorerManager)QvxApp.XplorerManager).InfoDialogs.CreateDetailsControl(AppResources.PlanNewRoute);
+            _details = ((XplorerManager)QvxApp.XplorerManager).InfoDialogs.CreateEmptyDetail(AppResources.PlanNewRoute);
             // ScaleHeight lets the details control take all of the panel's height.
             Rows.Add(new TableRow((TableCell)_details) { ScaleHeight = true });
         }

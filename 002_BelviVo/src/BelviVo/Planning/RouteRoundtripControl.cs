@@ -39,7 +39,7 @@ namespace BelviVo.Planning
 		{
 			// Each instance takes a new ID from the database sequence.
 			_unique_id = DbExtensions.NewNextID;
-			_details = (DetailsControl)QvxApp.XplorerManager.InfoDialogs.UUn(LanraVia.Localization.AppResources.RoundtripHint1);
+			_details = (DetailsControl)QvxApp.XplorerManager.InfoDialogs.CreateEmptyDetail(LanraVia.Localization.AppResources.RoundtripHint1);
 			this.Rows.Add(new Eto.Forms.TableRow(_details) { ScaleHeight = true });
 		}
 
@@ -67,7 +67,7 @@ namespace BelviVo.Planning
 			(this.MarkEx as IMarkWithPointsEx).AddPoint(point, int.MaxValue);
 			// A roundtrip keeps one start point: the old points are cleared and int.MaxValue
 			// appends the new point at the end, then the route is recalculated.
-			await QvxApp.CommandManager.l2n(this.MarkEx, progress, false);
+			await QvxApp.CommandManager.CalculateRouteAsync(this.MarkEx, progress, false);
 		}
 
 		public async System.Threading.Tasks.Task SetActive(bool active)
@@ -88,7 +88,7 @@ namespace BelviVo.Planning
 				var selection = await TourPlanning.vgN(MarkEx);
 				await _details.ShowDetails(selection, typeof(RouteRoundtripControl));
 
-				QvxApp.MainWindow.OBq(BelviVo.UI.MainWindowLayoutCenterMapOrDb.Map);
+				QvxApp.MainWindow.ChangeCenterLayout(BelviVo.UI.MainWindowLayoutCenterMapOrDb.Map);
 			}
 			else
 			{
@@ -105,7 +105,7 @@ namespace BelviVo.Planning
 				(MarkEx as LanraVia.Db.RouteEx).TourPlanner = null;
 				MarkEx = null;
 
-				QvxApp.MainWindow.cBO();
+				QvxApp.MainWindow.RestoreCenterLayout();
 			}
 
 			// Refresh Map

@@ -116,7 +116,7 @@ namespace BelviVo.Planning
 			// show it. Mode.Off maps to an empty title.
 			if (!active)
 			{
-				QvxApp.MainWindow.TBo(MainWindowLayoutPosition.Left, title, false);
+				QvxApp.MainWindow.SetContainer(MainWindowLayoutPosition.Left, title, false);
 
 				if (_activePlanner != null)
 				{
@@ -132,21 +132,21 @@ namespace BelviVo.Planning
 			if (_mode != mode)
 			{
 				if (mode != Mode.NewRoute)
-					PlanNewRouteCommand.yB7(false);
+					PlanNewRouteCommand.CheckButton(false);
 				if (mode != Mode.Roundtrip)
-					PlanNewRoundTripCommand.yB7(false);
+					PlanNewRoundTripCommand.CheckButton(false);
 				if (mode != Mode.Download)
-					DownloadToursCommand.yB7(false);
+					DownloadToursCommand.CheckButton(false);
 				if (mode != Mode.NewTrack)
-					PlanNewTrackCommand.yB7(false);
+					PlanNewTrackCommand.CheckButton(false);
 				if (mode != Mode.NewWps)
-					PlanNewWpsCommand.yB7(false);
+					PlanNewWpsCommand.CheckButton(false);
 				if (mode != Mode.NewDrawing)
-					PlanNewDrawingCommand.yB7(false);
+					PlanNewDrawingCommand.CheckButton(false);
 				if (mode != Mode.PrintMap)
-					PrintMapCommand.yB7(false);
+					PrintMapCommand.CheckButton(false);
 				if (mode != Mode.ExportMap)
-					ExportMapCommand.yB7(false);
+					ExportMapCommand.CheckButton(false);
 			}
 
 			if (active)
@@ -192,7 +192,7 @@ namespace BelviVo.Planning
 				// activation is still running already see the new planner.
 				_activePlanner = newPlanner;
 
-				QvxApp.MainWindow.TBo(MainWindowLayoutPosition.Left, title, true);
+				QvxApp.MainWindow.SetContainer(MainWindowLayoutPosition.Left, title, true);
 
 				if (_activePlanner != null)
 				{
@@ -299,7 +299,7 @@ namespace BelviVo.Planning
 
 		internal static Eto.Forms.Control CreateToolbar(object draw)
 		{
-			var burgerbutton = BelviVo.UI.Controls.ToolbarExExtensions.ym7(draw, "", Wj.SJ0.Q903(130692), null);
+			var burgerbutton = BelviVo.UI.Controls.ToolbarExExtensions.CreateButton(draw, "", Wj.SJ0.Q903(130692), null);
 			burgerbutton.Click += (_, __) => { 
 				var menu = new ContextMenuEx();
 				var i1 = new Eto.Forms.ButtonMenuItem { Text = LanraVia.Localization.AppResources.CloseButton };

@@ -76,7 +76,7 @@ namespace BelviVo.Planning
             // Each instance takes a new ID at construction.
             UniqueId = DbExtensions.NewNextID;
 
-            _details = QvxApp.XplorerManager.InfoDialogs.UUn(AppResources.PlanNewTrack);
+            _details = QvxApp.XplorerManager.InfoDialogs.CreateEmptyDetail(AppResources.PlanNewTrack);
 
             Rows.Add(new TableRow(_details) { ScaleHeight = true });
         }

@@ -28,7 +28,7 @@ namespace BelviVo.Planning
         public WpsPlanningControl()
         {
             UniqueId = LanraVia.Db.DbExtensions.NewNextID;
-            _details = QvxApp.XplorerManager.InfoDialogs.Init(LanraVia.Localization.AppResources.RoundtripHint1);
+            _details = QvxApp.XplorerManager.InfoDialogs.CreateEmptyDetail(LanraVia.Localization.AppResources.RoundtripHint1);
             base.Content = _details;
         }
 

@@ -78,7 +78,7 @@ namespace BelviVo.QmvrCompiler
                     Helper.uf8(picker.SelectedItem);
                 })
             {
-                Image = IconFactory.J8p(Wj.SJ0.Q903(136062), 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(136062), 0, 2),
                 ToolbarGroup = "",
                 ToolTip = AppResources.OpenXmlExtern,
                 Allowed = Wj.Qjd.QmvrCompiler,
@@ -155,7 +155,7 @@ namespace BelviVo.QmvrCompiler
 
             List<string> landshapes = null;
             var shps = new LabelCheckbox(Wj.SJ0.Q903(183178) + AppResources.TextArea);
-            shps.Ow0(false);
+            shps.SetValue(false);
             // Checking the box loads the land polygons. If none come back, the box is unchecked
             // again so it matches what will be compiled.
             shps.OnNewValue += async v =>
@@ -164,20 +164,20 @@ namespace BelviVo.QmvrCompiler
                 if (shps.IsChecked)
                 {
                     landshapes = await RenderThemeFactory.nnM(false, start.ReportProgress);
-                    if (landshapes == null) shps.Ow0(false);
+                    if (landshapes == null) shps.SetValue(false);
                 }
             };
             shps.Value = settings.UseLandPolygons;
 
             txtResults.Text = string.Join(Environment.NewLine, files);
 
-            StackLayout layout = StandardLayouts.Y8T(new object[]
+            StackLayout layout = StandardLayouts.VerticalMargin(new object[]
             {
                 new StackLayoutItem(txtName, HorizontalAlignment.Stretch, false),
                 new StackLayoutItem(txtInfo, HorizontalAlignment.Stretch, false),
-                StandardLayouts.c8r(new object[] { tmPicker, tmButton.Button }),
-                StandardLayouts.c8r(new object[] { rtPicker, rtButton.Button }),
-                StandardLayouts.c8r(new object[] { shps, delabels, enlabels, 5 }),
+                StandardLayouts.CenterVertical(new object[] { tmPicker, tmButton.Button }),
+                StandardLayouts.CenterVertical(new object[] { rtPicker, rtButton.Button }),
+                StandardLayouts.CenterVertical(new object[] { shps, delabels, enlabels, 5 }),
                 start,
                 new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true),
             });
@@ -228,7 +228,7 @@ namespace BelviVo.QmvrCompiler
                     // The map item gets the path of the written database before it is shown in the
                     // info dialog.
                     map.Url = Proj.DbFile;
-                    QvxApp.XplorerManager.InfoDialogs.KUf(new LanraVia.Db.MapEx(map, null), null, Wj.SJ0.Q903(192552), null, null, null);
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(new LanraVia.Db.MapEx(map, null), null, Wj.SJ0.Q903(192552), null, null, null);
                 }
                 catch (Exception ex)
                 {

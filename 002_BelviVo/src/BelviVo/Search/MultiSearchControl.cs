@@ -79,8 +79,8 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void PerformClickSearchMenu(bool makeItVisible)
 	{
-		QvxApp.MainWindow.TBo(MainWindowLayoutPosition.Right, typeof(MultiSearchControl).Name, makeItVisible);
-		QvxApp.MainWindow.SearchCheckButton.yB7(makeItVisible);
+		QvxApp.MainWindow.SetContainer(MainWindowLayoutPosition.Right, typeof(MultiSearchControl).Name, makeItVisible);
+		QvxApp.MainWindow.SearchCheckButton.CheckButton(makeItVisible);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

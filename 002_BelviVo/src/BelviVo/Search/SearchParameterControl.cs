@@ -155,7 +155,7 @@ namespace BelviVo.Search
             {
                 Style = Wj.SJ0.Q903(133756),
                 ToolTip = AppResources.TextSearch,
-                Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(134520), 0, 2)
+                Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(134520), 0, 2)
             };
             ((Control)searchButton).Size = EtoHelper.ButtomImageSize;
             _searchButton = searchButton;
@@ -199,7 +199,7 @@ namespace BelviVo.Search
             var expander = new ExpanderEx(Wj.SJ0.Q903(134556), false, true)
             {
                 Header = new Label { Text = AppResources.FindOptions },
-                Content = StandardLayouts.Y8T(new object[]
+                Content = StandardLayouts.VerticalMargin(new object[]
                 {
                     new Padding(0),
                     0,
@@ -213,7 +213,7 @@ namespace BelviVo.Search
             };
 
             layout.Rows.Add(expander);
-            layout.Rows.Add(StandardLayouts.c8r(new Object[] { new Padding(0), StandardLayouts.L8A(_searchterm), _searchButton, _extraButton, Colors.Yellow }));
+            layout.Rows.Add(StandardLayouts.CenterVertical(new Object[] { new Padding(0), StandardLayouts.ToBottomCenter(_searchterm), _searchButton, _extraButton, Colors.Yellow }));
             UiControl = layout;
         }
 

@@ -116,7 +116,7 @@ namespace BelviVo.Settings
             // The picker is given twice the requested height. The supported culture codes, their
             // display names and their flag resources are passed as parallel collections.
             PickerSettingControl<string> cultPick = new PickerSettingControl<string>(AppResources.UILanguage, this, StandardLayouts.t8r(247), LocalizedStrings.AllSupportedCultures, LocalizedStrings.AllSupportedCulturesNames,0, w, h * 2, act,false,LocalizedStrings.AllSupportedCultureFlagResources);
-            return StandardLayouts.PanelWithBackground(cultPick, new Padding(0), Colors.LightYellow);
+            return StandardLayouts.CenterVertical(cultPick, new Padding(0), Colors.LightYellow);
         }
 
         public Control GetCommunicationUserControl()
@@ -132,7 +132,7 @@ namespace BelviVo.Settings
 
             // The toggles are stacked in this order, which differs from the order in which they
             // are created. The group is drawn on a light steel blue background.
-            cont.Content = StandardLayouts.VerticalLayout(ctl2, ctl5, ctl4, ctl3, Colors.LightSteelBlue);
+            cont.Content = StandardLayouts.VerticalMargin(ctl2, ctl5, ctl4, ctl3, Colors.LightSteelBlue);
             return cont;
         }
 

@@ -483,9 +483,9 @@ namespace BelviVo.Settings
 
 		    // The same progress control is placed twice, next to the auto-scan switch and at the
 		    // bottom.
-		    return StandardLayouts.VertBaseline(
+		    return StandardLayouts.VerticalMargin(
 			    new BoolSettingControl(AppResources.SettingsGpsIgnoreSensor, this, "Ignore sensor and wait for GPS on serial port", 0),
-			    StandardLayouts.HorizBaseline(
+			    StandardLayouts.CenterVertical(
 				    boolAutoPortScan,
 				    progress
 				    ),
@@ -537,9 +537,9 @@ namespace BelviVo.Settings
 		    var box = new GroupBox();
 		    box.Text = "Trackloging";
 		    box.Padding = new Padding(6);
-		    box.Content = StandardLayouts.VertBaseline(saveInDb, tracklogshowinmapparameter, tracklogresolution);
+		    box.Content = StandardLayouts.VerticalMargin(saveInDb, tracklogshowinmapparameter, tracklogresolution);
 
-		    return StandardLayouts.VertBaseline(sharemylocation, touchscreenmode, box);
+		    return StandardLayouts.VerticalMargin(sharemylocation, touchscreenmode, box);
 	    }
 
 	    /// <summary>
@@ -551,7 +551,7 @@ namespace BelviVo.Settings
 		    const int labelwidth = 120;
 		    const int textwidth = 150;
 
-		    return StandardLayouts.VertBaseline(
+		    return StandardLayouts.VerticalMargin(
 			    new BoolSettingControl(AppResources.SettingsAutoCenter, this, "Center the map at pos", 0),
 			    new PickerSettingControl<MapOrientation>(AppResources.TextOrientation, this, "Map orientation", ((MapOrientation[])Enum.GetValues(typeof(MapOrientation))).ToList(), null, 0, labelwidth, textwidth),
 			    new PickerSettingControl<MapCenter>(AppResources.TextCenter, this, "Map center", ((MapCenter[])Enum.GetValues(typeof(MapCenter))).ToList(), null, 0, labelwidth, textwidth));
@@ -579,7 +579,7 @@ namespace BelviVo.Settings
 				    nextnr.Enabled = format.Enabled = ((int)v) == 1;
 			    });
 
-		    return StandardLayouts.VertBaseline(mobnameparameter, nextnr, format);
+		    return StandardLayouts.VerticalMargin(mobnameparameter, nextnr, format);
 	    }
     }
 }

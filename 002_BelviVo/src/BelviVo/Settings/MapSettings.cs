@@ -106,7 +106,7 @@ namespace BelviVo.Settings
                 // state does not show or hide it.
                 g.Visible=RedistDependentFunctions.IsOnlineMapActive( QvxApp.AccountManager.CurrentState);
 
-                g.Content = StandardLayouts.StackH( meshSegmentsNumStepper, elevationFactorPercentStepper);
+                g.Content = StandardLayouts.CenterVertical( meshSegmentsNumStepper, elevationFactorPercentStepper);
                 return g;
             }
         }
@@ -398,7 +398,7 @@ namespace BelviVo.Settings
                 control = StyleControl.Create(picker.SelectedValue);
                 panel.Content = control;
             };
-            return StandardLayouts.Lines(new Label(){Text=AppResources.MarksDefaultHint}, picker, new Label(), panel, reset);
+            return StandardLayouts.VerticalMargin(new Label(){Text=AppResources.MarksDefaultHint}, picker, new Label(), panel, reset);
         }
 
         public Control Old_GetMarkStyleHighlightPicker()

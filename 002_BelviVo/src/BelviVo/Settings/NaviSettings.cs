@@ -178,7 +178,7 @@ namespace BelviVo.Settings
 
             // Order here sets the on-screen order: recalculation, speech settings, speech
             // instructions, then the voice picker.
-            return StandardLayouts.VerticalStackLayout(autoRecalcEnabled, argsT, args, voicepicker);
+            return StandardLayouts.VerticalMargin(autoRecalcEnabled, argsT, args, voicepicker);
         }
 
         /// <summary>

@@ -197,7 +197,7 @@ namespace BelviVo.Settings
             // stored value is a float.
             var t4 = new NumericStepperSettingControl("Timezone offset (hours)", this, nameof(DefaultTimeZoneHours),-12,12,1, 1, 0, colWidth);
 
-            return StandardLayouts.VerticalLayout(new Control[]{t1,t3,t4});
+            return StandardLayouts.VerticalMargin(new Control[]{t1,t3,t4});
 
 
 
@@ -220,7 +220,7 @@ namespace BelviVo.Settings
 
             // This panel embeds the whole first panel above the picker, so any control added to
             // GetGui also appears here.
-            return StandardLayouts.VerticalLayout(GetGui(colWidth), t5);
+            return StandardLayouts.VerticalMargin(GetGui(colWidth), t5);
 
         }
 
@@ -242,7 +242,7 @@ namespace BelviVo.Settings
             });
 
 
-            return StandardLayouts.VerticalLayout(t1, t2,t4);
+            return StandardLayouts.VerticalMargin(t1, t2,t4);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace BelviVo.Settings
             BoolSettingControl keepCredentials = new BoolSettingControl((string)AppResources.SettingsCloudKeepCredentials, this, (string)Wj.SJ0.Q903(138172), 0);
             GroupBox groupBox = new GroupBox();
             groupBox.Text = (string)Wj.SJ0.Q903(138216);
-            groupBox.Content = BelviVo.UI.StandardLayouts.Y8T(new object[] { keepCredentials });
+            groupBox.Content = BelviVo.UI.StandardLayouts.VerticalMargin(new object[] { keepCredentials });
             return groupBox;
         }
 

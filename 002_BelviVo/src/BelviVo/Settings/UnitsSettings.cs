@@ -111,7 +111,7 @@ namespace BelviVo.Settings {
           eUnits.Hectare,
           eUnits.SquareMile
         }, width: num1, height: num2, valueChangedAction: action);
-      return StandardLayouts.CreateVLayoutWithPanelSmall(
+      return StandardLayouts.VerticalMargin(
         control3,
         units1,
         control2,
@@ -157,10 +157,10 @@ namespace BelviVo.Settings {
           valueChangedAction: action);
       // This sets the initial enabled state, because the action only runs after a later change.
       settingchanger.factor.Enabled = g.Width == 0;
-      Control control1 = StandardLayouts.CreateHLayoutShortHeader(
+      Control control1 = StandardLayouts.CenterVertical(
         stepperSettingControl,
         settingchanger.factor, Padding.Empty);
-      Control control2 = StandardLayouts.CreateVLayoutWithPanelSmall(control1, colorSettingControl,
+      Control control2 = StandardLayouts.VerticalMargin(control1, colorSettingControl,
         Padding.Empty);
       // The caption names the grid by its unit.
       string str = g.Unit == eGridUnit.Degree ? AppResources.TextDegree : AppResources.TextMeter;

@@ -93,7 +93,7 @@ namespace BelviVo.UI
 				}
 			};
 
-			return StandardLayouts.Vertical("Choose:", chooser, btnTest);
+			return StandardLayouts.GenericForm("Choose:", chooser, btnTest);
 		}
 	}
 }

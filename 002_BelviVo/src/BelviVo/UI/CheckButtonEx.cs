@@ -12,7 +12,7 @@ namespace BelviVo.UI {
 	/// Toggle command shared by a toolbar button and a menu entry; while busy it can be switched
 	/// off, marked and forced unchecked.
 	/// </summary>
-	public class CheckButtonEx : CheckCommand, tjC {
+	public partial class CheckButtonEx : CheckCommand, tjC {
 		public StatusButton Button { get; private set; }
 
 		public CheckButtonEx(Action<bool> checkedaction, string ToolMenuText, Keys shortcut, string image, string button, Qjd allowedWhileBusy = Qjd.None) {
@@ -31,7 +31,7 @@ namespace BelviVo.UI {
 			this.Shortcut = shortcut;
 			MenuText = ToolMenuText;
 			ToolTip = ToolMenuText;
-			Image = IconFactory.GetIconResized(image);
+			Image = IconFactory.GetToolbarDynamicIcon(image);
 			Button = this.GetButton(button);
 			Button.Click += (s, e) => {
 				// Checked flips before Execute, so Execute always sees the new state.

@@ -57,7 +57,7 @@ namespace BelviVo.UI
 
             if (!string.IsNullOrEmpty(text))
             {
-                var textLabel = (Label)StandardLayouts.CreateLabel(text);
+                var textLabel = (Label)StandardLayouts.ADescription(text);
                 Items.Add(textLabel);
                 if (txtWith > 0)
                     textLabel.Width = txtWith;

@@ -45,7 +45,7 @@ namespace BelviVo.UI
                     // internal selection, so listeners of the selection itself get notified after
                     // all views have refreshed.
                     selection.Clear();
-                    SetSelection(selection, null, SelectionCreator.Internal);
+                    UpdateCommands(selection, null, SelectionCreator.Internal);
                 }
             }
             catch (Exception)

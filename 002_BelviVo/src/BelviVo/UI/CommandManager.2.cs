@@ -99,7 +99,7 @@ namespace BelviVo.UI
             {
                 Selection.PrepareInternalLayer();
 
-                InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(Selection, null, null, null, null, null, null);
 
                 return;
             }
@@ -112,12 +112,12 @@ namespace BelviVo.UI
 
                 Selection parent = Selection.GetParentSelection();
 
-                InfoDialogManager.Instance.Show(parent, onparentinfo, null, null, null, null, null);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(parent, onparentinfo, null, null, null, null, null);
 
                 return;
             }
 
-            InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(Selection, null, null, null, null, null, null);
         }
 
         bool FocussedControlIsXplorer
@@ -137,12 +137,12 @@ namespace BelviVo.UI
         {
             // Both flags are set so that the visible tiles are refreshed and also every tile is
             // redrawn. QuickRefreshMap below uses only the quick refresh.
-            MapsManager.Instance.Redraw(eRenderLoopFlags.UpdateVisibleTiles | eRenderLoopFlags.RedrawAllTiles);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.UpdateVisibleTiles | eRenderLoopFlags.RedrawAllTiles);
         }
 
         void QuickRefreshMap(object a, EventArgs b)
         {
-            MapsManager.Instance.Redraw(eRenderLoopFlags.QRefresh);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.QRefresh);
         }
 
         async void ShowLastRouteDirections(object a, EventArgs b)
@@ -305,7 +305,7 @@ namespace BelviVo.UI
 
         public void SaveAndShowMarkEx(IMarkEx markex)
         {
-            InfoDialogManager.Instance.CloseInfoDialogs(markex);
+            QvxApp.XplorerManager.InfoDialogs.ShowDetails(markex);
 
             // The info dialogs for the item are closed before saving, so none keeps showing the
             // pre-save state. The save itself is not awaited, so the file may be added to the map

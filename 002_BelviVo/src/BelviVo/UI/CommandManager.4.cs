@@ -23,7 +23,7 @@ namespace BelviVo.UI
         private void UpdateAfterSelectiontChanged(Selection selection, SelectionCreator focussedcontrol, Eto.Forms.Control activecontrol)
         {
             this._status = selection.ToString() + "" + focussedcontrol.ToString() + "";
-            ((MainWindow)QvxApp.MainWindow).SetStatus(this._status);
+            ((MainWindow)QvxApp.MainWindow).WriteStatusInfo(this._status);
 
             // Creator is set on the stored selection, which is the same object passed in, so the
             // caller's selection is changed too.
@@ -45,7 +45,7 @@ namespace BelviVo.UI
             // Location manager and selection commands are told before the command states below are
             // recomputed.
             QvxApp.MyLocationManager.OnSelectionChanged(selection);
-            this.UpdateSelectionCommands(selection);
+            this.UpdateInfoAndSaveCommands(selection);
 
             // Editing needs a non-empty writable selection of one datatype outside the internal
             // layer and GPS devices.
@@ -72,7 +72,7 @@ namespace BelviVo.UI
             ShowInMapCommand.Enabled = isnotgps && !iscloud && !isconnection && !isfoldersordbs;
             RemoveFromMapCommand.Enabled = !iscloud && !isconnection && !isfoldersordbs && !selection.IsGpsDeviceList;
 
-            ((MainWindow)QvxApp.MainWindow).UpdateToolbar();
+            ((MainWindow)QvxApp.MainWindow).MacSetOutlook();
         }
 
         /// <summary>

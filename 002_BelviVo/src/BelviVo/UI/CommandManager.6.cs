@@ -178,11 +178,11 @@ namespace BelviVo.UI
 					if (location == null)
 					{
 						// A failed search only shows a message, and no selection is added.
-						QvxApp.MainWindow.ShowMessage("No key location found");
+						QvxApp.MainWindow.ReportProgress("No key location found");
 						return;
 					}
 					else
-						QvxApp.MainWindow.ShowMessage(@"Found this location as search result: " + location.Value.Marks[0].X + @" /" + location.Value.Marks[0].Y);
+						QvxApp.MainWindow.ReportProgress(@"Found this location as search result: " + location.Value.Marks[0].X + @" /" + location.Value.Marks[0].Y);
 
 					// Only the first mark of the result is used, converted to the base system
 					// before building the new selection.

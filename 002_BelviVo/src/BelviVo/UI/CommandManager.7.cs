@@ -53,7 +53,7 @@ namespace BelviVo.UI
 				else
 				{
 					await CopyPasteSelections.Paste(sourceselection, destselection, pasteaction, -1, QvxApp.MainWindow.ReportProgress);
-					await QvxApp.CommandManager.AfterPasteAsync(sourceselection, destselection, pasteaction);
+					await QvxApp.CommandManager.ObjectCutPasteClick(destselection, pasteaction, sourceselection);
 				}
 				return true;
 			}

@@ -29,7 +29,7 @@ namespace BelviVo.UI
             routex.NeedRecalc = true;
             // When no progress callback is given, progress goes to the main window.
             ReportProgressDelegate reportProgress = progress ?? new ReportProgressDelegate(QvxApp.MainWindow.ReportProgress);
-            QvxApp.XplorerManager.InfoDialogs.UpdateDialog(markex);
+            QvxApp.XplorerManager.InfoDialogs.UpdateDetailInfo(markex);
             // Without the needed licence features, or with automatic route calculation off, the
             // route is always calculated in full.
             bool fullCalculation = notLicensed || !routex.AutoCalcRoute;
@@ -61,7 +61,7 @@ namespace BelviVo.UI
 
         public async void SaveTrack(IMarkEx markex, bool forcefullsave, bool fullsavenotrequired)
         {
-            QvxApp.XplorerManager.InfoDialogs.UpdateDialog(markex);
+            QvxApp.XplorerManager.InfoDialogs.UpdateDetailInfo(markex);
             bool statisticChanged = StatsManager.UpdateTrackStatistic(markex.Mark, (markex as TrackEx).Track);
             // Does a full save when forced, or when the statistic changed and the caller did not
             // mark a full save as unneeded; otherwise the lighter save is used.

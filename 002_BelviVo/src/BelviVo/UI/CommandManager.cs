@@ -10,6 +10,7 @@ using BelviVo.UI;
 using BelviVo.UI.Xplorer;
 using BelviVo.UI.Icons;
 using LanraVia;
+using AppPermission = Wj.Qjd;
 
 namespace BelviVo.UI
 {
@@ -115,9 +116,7 @@ namespace BelviVo.UI
             Application.Instance.AsyncInvoke(() =>
             {
                 _acticveControl = activecontrol;
-                // The callback passes the Selection property rather than the selection argument,
-                // and the property is not assigned anywhere in this method.
-                _UpdateCommands(Selection);
+                _UpdateCommands(selection);
                 _focussedControl = focussedcontrol;
             });
         }
@@ -182,7 +181,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarCut,
                 Shortcut = ControlKey | Keys.X,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -191,7 +190,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarCopy,
                 Shortcut = ControlKey | Keys.C,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -200,7 +199,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarPaste,
                 Shortcut = ControlKey | Keys.V,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -209,7 +208,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarDeleteButtonText + "",
                 Shortcut = Keys.Delete,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -238,7 +237,7 @@ namespace BelviVo.UI
             TrashbinCommand = new StatusButtonEx(TrashbinCommand_Executed)
             {
                 Text = AppResources.TextTrashbin + "",
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -259,7 +258,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextShowInMap,
                 Shortcut = ControlKey | Keys.M,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -267,7 +266,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextRemoveFromMap,
                 Shortcut = ControlKey | Keys.R,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -280,7 +279,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextShowInDb,
                 Shortcut = ControlKey | Keys.B,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -288,14 +287,14 @@ namespace BelviVo.UI
             {
                 Text = AppResources.Properties,
                 Shortcut = Keys.F2,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
             SaveNewCommand = new StatusButtonEx(SaveNewCommand_Executed)
             {
                 Text = "",
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -322,7 +321,7 @@ namespace BelviVo.UI
             {
                 Text = "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.QvPhoto
             };
@@ -331,7 +330,7 @@ namespace BelviVo.UI
             {
                 Text = "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -339,7 +338,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextPrintLists + "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.Print
             };
@@ -348,7 +347,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextSend + "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.GpsSendReceive
             };

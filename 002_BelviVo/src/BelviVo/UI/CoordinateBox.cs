@@ -34,12 +34,12 @@ namespace BelviVo.UI {
 				
 			_coordinateCheckAction = coordinateCheckAction;
 			
-			lblLabel = StandardLayouts.GetLabel(caption);
+			lblLabel = StandardLayouts.ADescription(caption);
 			if (labelWidth > 0) {
 				lblLabel.Width = labelWidth;
 			}
 
-			lblPreview = StandardLayouts.GetLabel("");
+			lblPreview = StandardLayouts.ADescription("");
 
 			textboxCoo = new TextBox();
 			// The handler is attached before the initial text is assigned, so the constructor

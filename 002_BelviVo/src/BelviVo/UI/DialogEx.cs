@@ -78,7 +78,7 @@ namespace BelviVo.UI
 
             TableLayout table = new TableLayout();
             table.Padding = new Padding(0);
-            table.Rows.Add(new TableRow(new TableCell[] { StandardLayouts.HeaderText(text) }));
+            table.Rows.Add(new TableRow(new TableCell[] { StandardLayouts.AnHeading(text) }));
             // Only the content row scales, so the header and button row keep their height when the
             // dialog is resized.
             table.Rows.Add(new TableRow(new TableCell[] { content }) { ScaleHeight = true });

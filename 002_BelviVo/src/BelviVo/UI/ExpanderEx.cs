@@ -2,7 +2,7 @@ using Eto.Forms;
 
 namespace BelviVo.UI
 {
-    public class ExpanderEx : Expander
+    public partial class ExpanderEx : Expander
     {
         /// <summary>
         /// Hides the base Content so padding is cleared before the control is placed.

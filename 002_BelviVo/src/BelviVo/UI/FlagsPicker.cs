@@ -42,7 +42,7 @@ namespace BelviVo.UI
             VerticalContentAlignment = VerticalAlignment.Top;
 
             _button = new Button();
-            _button.Image = IconFactory.Get("ios-ArrowForwardOutline", 0, 2);
+            _button.Image = IconFactory.GetToolbarDynamicIcon("ios-ArrowForwardOutline", 0, 2);
             _button.Size = EtoHelper.ButtomImageSize;
 
             if (string.IsNullOrEmpty(label))

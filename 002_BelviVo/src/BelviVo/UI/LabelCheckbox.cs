@@ -13,7 +13,7 @@ namespace BelviVo.UI
     /// To check if value was Multi, just use HasValue...
     /// Will be set if user has changed it.
     /// </summary>
-    public class LabelCheckbox : StackLayout
+    public partial class LabelCheckbox : StackLayout
     {
         private CheckBox _check;
 

@@ -16,7 +16,7 @@ namespace BelviVo.UI
     /// Note Max/Min
     ///      Increment/Precision/Formatstring
     /// </summary>
-    public class LabelNumericStepper : StackLayout
+    public partial class LabelNumericStepper : StackLayout
     {
         private Label label;
         private NumericStepper _numeric;

@@ -6,7 +6,7 @@ namespace BelviVo.UI
     /// Slider with a label; can show that several items hold differing values, in which case
     /// HasValue is false.
     /// </summary>
-    public class LabelSlider : StackLayout
+    public partial class LabelSlider : StackLayout
     {
         private Label label;
         private Label valueLabel;

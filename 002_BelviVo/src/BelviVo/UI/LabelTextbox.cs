@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace BelviVo.UI
 {
-    public class LabelTextbox : StackLayout    {
+    public partial class LabelTextbox : StackLayout    {
 
         Label _label;
 

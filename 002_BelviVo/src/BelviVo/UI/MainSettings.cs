@@ -184,7 +184,7 @@ namespace BelviVo.UI
 
 				var appGroup = new GroupBox();
 				appGroup.Text = AppResources.AppUI;
-				appGroup.Content = StandardLayouts.Y8T(new object[]
+				appGroup.Content = StandardLayouts.VerticalMargin(new object[]
 					{
 						settings.MainWindowLayout.O8Q(n1, n2),
 						layoutControl
@@ -194,8 +194,8 @@ namespace BelviVo.UI
 				Control userControl = (Control)QvxApp.SettingsUser.JSJ();
 				Control moreControl = Wj.HjB.D9z();
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.TextGeneral),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.TextGeneral),
 					appGroup,
 					QvxApp.NetDropManager.SettingsControl,
 					generalControl,
@@ -212,8 +212,8 @@ namespace BelviVo.UI
 			{
 				Control panel = ((UnitsSettings)settings.Units).sSt();
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.SettingUnits),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.SettingUnits),
 					panel, null
 					);
 			}, AppResources.SettingUnits, 150);
@@ -225,8 +225,8 @@ namespace BelviVo.UI
 			{
 				Control marksControl = (Control)((MapSettings)settings.Maps).TSU();
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.MarksDefault),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.MarksDefault),
 					marksControl,
 					null
 					);
@@ -247,18 +247,18 @@ namespace BelviVo.UI
 				// view is refreshed.
 				expertMode.Checkbox.CheckedChanged += delegate
 				{
-					QvxApp.MapsManager.vV4(eRenderLoopFlags.RedrawAllTiles);
+					QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.RedrawAllTiles);
 					QvxApp.XplorerManager.Active.DetailsControl.bUw();
 				};
 
 				var qmvRefresh = new BoolSettingControl("Refresh map view", settings.Maps, "QmvRefresh", 0);
 				qmvRefresh.Checkbox.CheckedChanged += delegate
 				{
-					QvxApp.MapsManager.vV4(eRenderLoopFlags.QmvRefresh);
+					QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.QmvRefresh);
 				};
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.TextRendertheme),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.TextRendertheme),
 					expertMode,
 					qmvRefresh,
 					null
@@ -272,8 +272,8 @@ namespace BelviVo.UI
 			{
 				var spanel = ((SearchSettings)settings.Search).qSu();
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.FindOptions),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.FindOptions),
 					spanel
 					);
 			}, AppResources.TextSearch, 400);
@@ -285,8 +285,8 @@ namespace BelviVo.UI
 			{
 				var rcr = new RoutingParameterControl(((BelviVo.Settings.Settings)QvxApp.Settings).Navi, false);
 				rcr.OnParameterChanged += profile => QvxApp.Settings.Navi.SSR(profile);
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.NaviPageTitle),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.NaviPageTitle),
 					rcr.LOw(true),
 					((NaviSettings)settings.Navi).CSm()
 					);
@@ -298,8 +298,8 @@ namespace BelviVo.UI
 			return new SettingsTreeGridItem(() =>
 			{
 				var control = ((PhotoSettings)settings.PhotoSettings).wSG(0);
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.TextDbPhotos),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.TextDbPhotos),
 					control,
 					null
 					);
@@ -316,14 +316,14 @@ namespace BelviVo.UI
 				var newWP = settings.Gps.GS2();
 				var isActive = gpsSettings.fSw();
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.GpsReceiver),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.GpsReceiver),
 					gpsControl,
-					StandardLayouts.q8k(AppResources.MapPageTitle),
+					StandardLayouts.Heading(AppResources.MapPageTitle),
 					isActive,
-					StandardLayouts.q8k(AppResources.GpsReceiver),
+					StandardLayouts.Heading(AppResources.GpsReceiver),
 					isInited,
-					StandardLayouts.q8k(AppResources.TextNewWp),
+					StandardLayouts.Heading(AppResources.TextNewWp),
 					newWP
 					);
 			}, AppResources.GpsReceiver, 600);
@@ -339,11 +339,11 @@ namespace BelviVo.UI
 				{
 					QvxApp.MapsManager.DV2();
 					QvxApp.XplorerManager.yjD();
-					QvxApp.MainWindow.LBj();
+					QvxApp.MainWindow.ApplyToolbarSettings();
 				};
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.TextToolbar, 200),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.TextToolbar, 200),
 					new Label { Text = "Main window" },
 					new BoolSettingControl(AppResources.TextPlanning, settings.Toolbars, "ShowPlanning", 10) { ValueChangedAction = refreshLayout },
 					new BoolSettingControl(AppResources.MenuEdit, settings.Toolbars, "ShowEdit", 10) { ValueChangedAction = refreshLayout },
@@ -378,7 +378,7 @@ namespace BelviVo.UI
 					zoomcontrol.Enabled = !settings.Maps.ShowInMap.AlwaysAskParameter;
 					wincontrol.Enabled = !settings.Maps.ShowInMap.AlwaysAskParameter;
 				};
-				Action<object, object> dashSettingsChanged = (s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.DashSettingsChanged);
+				Action<object, object> dashSettingsChanged = (s, v) => QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.DashSettingsChanged);
 
 				var alwaysAsk = new BoolSettingControl(AppResources.MapSettingAlwaysAskParameter, settings.Maps.ShowInMap, "AlwaysAskParameter", 0) { ValueChangedAction = updateShowInMap };
 				var rememberView = new BoolSettingControl(AppResources.MapSettingRememberActivetMapView, settings.Maps, "RememberActiveMapView", 0);
@@ -392,11 +392,11 @@ namespace BelviVo.UI
 				// AlwaysAskParameter. Before this, the action only ran when the checkbox changed.
 				updateShowInMap(null, null);
 
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.TextShowInMap + ":"),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.TextShowInMap + ":"),
 					alwaysAsk,
-					StandardLayouts.c8r(zoomcontrol, wincontrol, VerticalAlignment.Stretch),
-					StandardLayouts.q8k(AppResources.TextGeneral),
+					StandardLayouts.CenterVertical(zoomcontrol, wincontrol, VerticalAlignment.Stretch),
+					StandardLayouts.Heading(AppResources.TextGeneral),
 					rememberView,
 					zoomCenters,
 					zoomMark,
@@ -443,11 +443,11 @@ namespace BelviVo.UI
 						settings.Maps.NaviDashbord = null;
 					}
 				};
-				return StandardLayouts.E86(
-					StandardLayouts.q8k(AppResources.Dashboard),
+				return StandardLayouts.GenericForm(
+					StandardLayouts.Heading(AppResources.Dashboard),
 					listPanel,
 					mapDashboardControl,
-					StandardLayouts.Y8d(resetButton)
+					StandardLayouts.HorizontalTight(resetButton)
 					);
 
 			}, AppResources.Dashboard, 710);

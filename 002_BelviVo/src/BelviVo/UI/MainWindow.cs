@@ -24,7 +24,7 @@ using LanraVia;
 
 namespace BelviVo.UI
 {
-	public class MainWindow : Form
+	public partial class MainWindow : Form
 	{
 		#region layout
 
@@ -176,25 +176,25 @@ namespace BelviVo.UI
 				var mapTitle = LanraVia.Localization.AppResources.MapPageTitle;
 
 				DownloadPackageCommand = new StatusButtonEx(async (s, e) => await DownloadControl.gfz())
-				{ Text = LanraVia.Localization.AppResources.PackageDownload + "...", Image = IconFactory.J8p("package__arrow.png", 0, 2), ToolbarGroup = "Planning", Allowed = Wj.Qjd.DownloadMaps };
+				{ Text = LanraVia.Localization.AppResources.PackageDownload + "...", Image = IconFactory.GetToolbarDynamicIcon("package__arrow.png", 0, 2), ToolbarGroup = "Planning", Allowed = Wj.Qjd.DownloadMaps };
 
 				SettingsCommand = new StatusButtonEx((s, e) => MainSettings.o45(MainSettings.InitTab.Default))
-				{ Text = LanraVia.Localization.AppResources.MainSettingsPageTitle + "...", Image = IconFactory.J8p("settings.png", 0, 2), ToolbarGroup = "Settings", AllowedInitially = Wj.Qjd.OnlyQvNotEr };
+				{ Text = LanraVia.Localization.AppResources.MainSettingsPageTitle + "...", Image = IconFactory.GetToolbarDynamicIcon("settings.png", 0, 2), ToolbarGroup = "Settings", AllowedInitially = Wj.Qjd.OnlyQvNotEr };
 
 				AccountSettingsCommand = new StatusButtonEx((s, e) => Wj.YFl.p5A())
-				{ Text = LanraVia.Localization.AppResources.TextAccount + "...", Image = IconFactory.J8p("mdis__home.png", 0, 2) };
+				{ Text = LanraVia.Localization.AppResources.TextAccount + "...", Image = IconFactory.GetToolbarDynamicIcon("mdis__home.png", 0, 2) };
 
 				LayoutDbMapCommand = new StatusButtonEx(OnLayoutDbMap)
-				{ Text = string.Format("{0} + {1}", dbTitle, mapTitle), Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.A, Image = IconFactory.J8p("db--map--arrow.png", 0, 2), ToolbarGroup = "Show" };
+				{ Text = string.Format("{0} + {1}", dbTitle, mapTitle), Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.A, Image = IconFactory.GetToolbarDynamicIcon("db--map--arrow.png", 0, 2), ToolbarGroup = "Show" };
 
 				LayoutMapCommand = new StatusButtonEx(OnLayoutMap)
-				{ Text = mapTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.M, Image = IconFactory.J8p("map--arrow.png", 0, 2), ToolbarGroup = "Show" };
+				{ Text = mapTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.M, Image = IconFactory.GetToolbarDynamicIcon("map--arrow.png", 0, 2), ToolbarGroup = "Show" };
 
 				LayoutNextCommand = new StatusButtonEx(OnLayoutNext)
 				{ Text = "Next layout", Shortcut = Keys.F3 };
 
 				LayoutDbCommand = new StatusButtonEx(OnLayoutDb)
-				{ Text = dbTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.X, Image = IconFactory.J8p("db--arrow.png", 0, 2), ToolbarGroup = "Show" };
+				{ Text = dbTitle, Shortcut = CommandManager.ControlKey | Keys.Shift | Keys.X, Image = IconFactory.GetToolbarDynamicIcon("db--arrow.png", 0, 2), ToolbarGroup = "Show" };
 
 				ProjectManagerCheckButton = new CheckButtonEx(b => ProjectManagerControl.A8n(b), "Project manager", CommandManager.ControlKey | Keys.Shift | Keys.P, "Project manager", "SearchPm", Wj.Qjd.PM);
 				SearchCheckButton = new CheckButtonEx(b => MultiSearchControl.CnA(b), LanraVia.Localization.AppResources.TextSearch, CommandManager.ControlKey | Keys.F, "Search", "SearchPm", Wj.Qjd.Search);
@@ -257,17 +257,17 @@ namespace BelviVo.UI
 			var toolbars = QvxApp.Settings.Toolbars;
 			// Each group name must match the ToolbarGroup set on the buttons; several groups share
 			// one setting, for example Print follows MainPlanning.
-			tb1.lRE("Planning", toolbars.MainPlanning);
-			tb1.lRE("Print", toolbars.MainPlanning);
-			tb1.lRE("Edit", toolbars.MainEdit);
-			tb1.lRE("Undo", toolbars.MainEdit);
-			tb1.lRE("Map", toolbars.MainEdit);
-			tb1.lRE("Info", toolbars.MainEdit);
-			tb1.lRE("Export", toolbars.MainEdit);
-			tb1.lRE("Gps", toolbars.MainNavigate);
-			tb1.lRE("Settings", toolbars.MainSettings);
-			tb2.lRE("Show", toolbars.MainWindows);
-			tb2.lRE("SearchPm", toolbars.MainSearchPM);
+			tb1.ShowSectionOnly("Planning", toolbars.MainPlanning);
+			tb1.ShowSectionOnly("Print", toolbars.MainPlanning);
+			tb1.ShowSectionOnly("Edit", toolbars.MainEdit);
+			tb1.ShowSectionOnly("Undo", toolbars.MainEdit);
+			tb1.ShowSectionOnly("Map", toolbars.MainEdit);
+			tb1.ShowSectionOnly("Info", toolbars.MainEdit);
+			tb1.ShowSectionOnly("Export", toolbars.MainEdit);
+			tb1.ShowSectionOnly("Gps", toolbars.MainNavigate);
+			tb1.ShowSectionOnly("Settings", toolbars.MainSettings);
+			tb2.ShowSectionOnly("Show", toolbars.MainWindows);
+			tb2.ShowSectionOnly("SearchPm", toolbars.MainSearchPM);
 		}
 
 		private void CreateStatusbar()
@@ -276,7 +276,7 @@ namespace BelviVo.UI
 			_statusOffline = new Label() { Text = Wj.HjB.Info };
 			_status1 = new ReportProgressControl(false, false, true);
 
-			_mainStatusbar = StandardLayouts.c8r(_statusSelection, _status1, _statusOffline, new Padding(2), 20);
+			_mainStatusbar = StandardLayouts.CenterVertical(_statusSelection, _status1, _statusOffline, new Padding(2), 20);
 		}
 		#endregion
 
@@ -525,7 +525,7 @@ namespace BelviVo.UI
 				if (QvxApp.AccountManager != null)
 				{
 					QvxApp.AccountManager.KKW();
-					await QvxApp.MapsManager.aVV();
+					await QvxApp.MapsManager.InitializeAtStart();
 				}
 
 				// _isReady is set only after the account and map setup have finished; the device
@@ -611,12 +611,12 @@ namespace BelviVo.UI
 						// project manager panels, unlike the other panels, which are shown via
 						// Set.
 						con.FwH(MultiSearchControl.InstanceCreate, int.MaxValue);
-						SearchCheckButton.yB7(true);
+						SearchCheckButton.CheckButton(true);
 					}
 					else if (type == nameof(ProjectManagerControl))
 					{
 						con.FwH(ProjectManagerControl.InstanceCreate, int.MaxValue);
-						ProjectManagerCheckButton.yB7(true);
+						ProjectManagerCheckButton.CheckButton(true);
 					}
 					else if (type == nameof(RoutePlanningControl))
 						con.Set(RoutePlanningControl.Instance);
@@ -661,7 +661,7 @@ namespace BelviVo.UI
 		internal void ShowXplorerIfHidden()
 		{
 			if (!_mainLayout.IsXplorerVisible)
-				QvxApp.CommandManager.U2b(LayoutDbMapCommand);
+				QvxApp.CommandManager.ExecuteCommand(LayoutDbMapCommand);
 		}
 
 		internal void ShowMapIfHidden()
@@ -669,7 +669,7 @@ namespace BelviVo.UI
 			if (_mainLayout.IsMapVisible)
 				return;
 			QvxApp.MapsManager.o4z();
-			QvxApp.CommandManager.U2b(LayoutDbMapCommand);
+			QvxApp.CommandManager.ExecuteCommand(LayoutDbMapCommand);
 		}
 
 		#region toolbar

@@ -90,7 +90,7 @@ namespace BelviVo.UI
 			// Captured by the handler, so the restart notice shows on the first size change only,
 			// for the life of this row.
 			bool restartmessage = false;
-			Eto.Forms.Button previewbutton = new Eto.Forms.Button { Size = EtoHelper.ButtomImageSize, Image = Icons.IconFactory.GetIcon("settings", Icons.IconSize.Normal) };
+			Eto.Forms.Button previewbutton = new Eto.Forms.Button { Size = EtoHelper.ButtomImageSize, Image = Icons.IconFactory.GetToolbarDynamicIcon("settings", (int)Icons.IconSize.Normal) };
 			System.Action<object, object> handler =
 				(s, v) =>
 				{
@@ -108,7 +108,7 @@ namespace BelviVo.UI
 			// must keep the same length and order.
 			var pickerbuttonsize = new BelviVo.Settings.Controls.PickerSettingControl<int>(LanraVia.Localization.AppResources.SizeToolbarButtons, this, "Toolbar-Size", new List<int> { 16, 20, 26, 32 }, new List<string>() { LanraVia.Localization.AppResources.SizeSmall, LanraVia.Localization.AppResources.SizeNormal, LanraVia.Localization.AppResources.SizeLarge, LanraVia.Localization.AppResources.SizeExtraLarge }, 0, size, min, handler, false);
 
-			var result = StandardLayouts.HStack(pickerbuttonsize, previewbutton, new Eto.Drawing.Padding(0), Eto.Drawing.Colors.GreenYellow);
+			var result = StandardLayouts.CenterVertical(pickerbuttonsize, previewbutton, new Eto.Drawing.Padding(0), Eto.Drawing.Colors.GreenYellow);
 			// Fixed height keeps the row the same whatever size the preview button grows to.
 			result.Height = 36;
 			return result;

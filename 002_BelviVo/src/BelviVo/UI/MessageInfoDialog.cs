@@ -10,7 +10,7 @@ namespace BelviVo.UI
             TextArea textarea = new TextArea { ReadOnly = true };
             // The cast requires info to be a string or null; any other type throws.
             textarea.Text = (string)info;
-            var layout = StandardLayouts.Vertical(textarea);
+            var layout = StandardLayouts.VerticalMargin(textarea);
 
             // The window is shown without blocking the caller.
             var f = new Controls.FormEx(Title, layout, true, true);

@@ -41,7 +41,7 @@ namespace BelviVo.UI
                 var cb = _onNewValue;
                 if (cb != null) cb(this);
             };
-            Content = StandardLayouts.c8r(new object[]
+            Content = StandardLayouts.CenterVertical(new object[]
             {
                 new StackLayoutItem(_filename, HorizontalAlignment.Stretch, true),
                 okButton

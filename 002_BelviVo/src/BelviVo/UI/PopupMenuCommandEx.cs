@@ -8,7 +8,7 @@ namespace BelviVo.UI;
 /// Menu command whose enablement is capped by the edition; once locked, callers cannot re-enable
 /// it.
 /// </summary>
-public class PopupMenuCommandEx : Command, Wj.tjC
+public partial class PopupMenuCommandEx : Command, Wj.tjC
 {
     /// <summary>
     /// Starts true so a command with no edition rule can be enabled freely.

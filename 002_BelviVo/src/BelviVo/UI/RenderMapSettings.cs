@@ -43,11 +43,11 @@ namespace BelviVo.UI
             // The scale ranges from 0.1 to 3 in steps of 0.1. One decimal place keeps the float
             // cast in OnScaleFactorChanged exact enough, for example 1.2 is stored as 1.2f.
             numScaleFactor = new NumericStepper() { Increment = .1, MinValue = .1, MaxValue = 3, DecimalPlaces = 1 };
-            var slotScale = StandardLayouts.c8r(new object[] { new Label() { Text = AppResources.MapSettingGlobalScalefactor, Width = w }, numScaleFactor });
+            var slotScale = StandardLayouts.CenterVertical(new object[] { new Label() { Text = AppResources.MapSettingGlobalScalefactor, Width = w }, numScaleFactor });
 
             // A value of 0 samples is allowed.
             numMultipassSamples = new NumericStepper() { Increment = 1, MinValue = 0, MaxValue = 8 };
-            var slotSamples = StandardLayouts.c8r(new object[] { new Label() { Text = AppResources.MapSettingMultiSampling, Width = w }, numMultipassSamples });
+            var slotSamples = StandardLayouts.CenterVertical(new object[] { new Label() { Text = AppResources.MapSettingMultiSampling, Width = w }, numMultipassSamples });
 
             tileresolutionpicker = new OptionPicker<int>(AppResources.TextTileResolutionLevel, w, 0, 0);
             tileresolutionpicker.ValueLabels = new List<string>() { AppResources.TextLow, AppResources.TracklogResolutionMed, AppResources.TextNormal, AppResources.TextHigh + " (!)" };
@@ -57,17 +57,17 @@ namespace BelviVo.UI
             tileresolutionpicker.Values = new List<int>() { -2, -1, 0, 1 };
 
 			var groupMisc = new GroupBox() { Text = AppResources.MapSettingDebugParameters };
-            groupMisc.Content = StandardLayouts.Y8T(tileresolutionpicker, slotScale, slotSamples, 3);
+            groupMisc.Content = StandardLayouts.VerticalMargin(tileresolutionpicker, slotScale, slotSamples, 3);
 
             // The texture size moves in steps of 128, giving 128, 256, and so on up to 1024.
             numTextureSize = new NumericStepper() { Increment = 128, MinValue = 128, MaxValue = 1024 };
-            var slot = StandardLayouts.c8r(new object[] { new Label() { Text = AppResources.MapSettingTextureSize, Width = w }, numTextureSize });
+            var slot = StandardLayouts.CenterVertical(new object[] { new Label() { Text = AppResources.MapSettingTextureSize, Width = w }, numTextureSize });
 
             numTileSegments = new NumericStepper() { Increment = 1, MinValue = 4, MaxValue = 32 };
-            StandardLayouts.c8r(new object[] { new Label() { Text = "Tile Segments", Width = w }, numTileSegments });
+            StandardLayouts.CenterVertical(new object[] { new Label() { Text = "Tile Segments", Width = w }, numTileSegments });
 
 			var groupDebug = new GroupBox() { Text = "Textures" };
-			groupDebug.Content = StandardLayouts.Y8T(chkQuality, slot, 3);
+			groupDebug.Content = StandardLayouts.VerticalMargin(chkQuality, slot, 3);
 
             chkDebugRects = new CheckBox() { Text = AppResources.MapSettingDebugRects };
             chkDebugShader150 = new CheckBox() { Text = AppResources.MapSettingShader150 };
@@ -77,11 +77,11 @@ namespace BelviVo.UI
             chkQuality = new CheckBox() { Text = AppResources.MapSettingTextureQualityLinear };
             chkNoRtreeCheck = new CheckBox() { Text = AppResources.MapSettingNoRtreeCheck };
             numMaxJobs = new NumericStepper() { Increment = 1, MinValue = 1, MaxValue = 16 };
-            var slotJobs = StandardLayouts.c8r(new object[] { new Label() { Text = AppResources.MapSettingMaxJobs, Width = w }, numMaxJobs });
+            var slotJobs = StandardLayouts.CenterVertical(new object[] { new Label() { Text = AppResources.MapSettingMaxJobs, Width = w }, numMaxJobs });
 
 			var groupMaxJobs = new GroupBox() { Text = AppResources.AppSettingsTileSettings };
             
-            groupMaxJobs.Content = StandardLayouts.Y8T(chkDebugNoTileupdate, chkDebugRects, chkDebugNoLevelChange, chkNoRtreeCheck, slotJobs, 3);
+            groupMaxJobs.Content = StandardLayouts.VerticalMargin(chkDebugNoTileupdate, chkDebugRects, chkDebugNoLevelChange, chkNoRtreeCheck, slotJobs, 3);
 
             groupMaxJobs.Visible = true;
 
@@ -95,7 +95,7 @@ namespace BelviVo.UI
 			LoadSettings();
 
      
-            var layout = StandardLayouts.E86(new object[] { StandardLayouts.q8k("Render Settings", 0), groupMisc, groupMaxJobs, groupDem });
+            var layout = StandardLayouts.GenericForm(new object[] { StandardLayouts.Heading("Render Settings", 0), groupMisc, groupMaxJobs, groupDem });
 			return layout;
         }
 
@@ -123,7 +123,7 @@ namespace BelviVo.UI
 			tileresolutionpicker.OnNewValue += v =>
 			{
 				QvxApp.Settings.Maps.LevelOffset = v;
-				QvxApp.MapsManager.vV4(eRenderLoopFlags.UpdateVisibleTiles);
+				QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
 			};
 
 
@@ -131,7 +131,7 @@ namespace BelviVo.UI
 			{
 				// Checked is a nullable bool, and .Value expects the box to hold a definite state.
 				QvxApp.Settings.Maps.TextureLightShader = chkDebugLightshader.Checked.Value;
-				QvxApp.MapsManager.vV4(eRenderLoopFlags.LayerDirty);
+				QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.LayerDirty);
 			};
             chkDebugShader150.CheckedChanged += OnShader150Changed;
 			numTextureSize.ValueChanged += OnTextureSizeChanged;
@@ -142,24 +142,24 @@ namespace BelviVo.UI
                 // it off leaves the current tiles as they are.
                 QvxApp.Settings.Maps.TestDebug.AutoCreateTiles = !chkDebugNoTileupdate.Checked.Value;
                 if (QvxApp.Settings.Maps.TestDebug.AutoCreateTiles)
-                    QvxApp.MapsManager.vV4(eRenderLoopFlags.UpdateVisibleTiles);
+                    QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
             };
             chkDebugNoLevelChange.CheckedChanged += (s, v) =>
             {
                 QvxApp.Settings.Maps.TestDebug.NoLevelChange = chkDebugNoLevelChange.Checked.Value;
                 // Visible tiles are refreshed only when level changes are allowed again.
                 if (!QvxApp.Settings.Maps.TestDebug.NoLevelChange)
-                    QvxApp.MapsManager.vV4(eRenderLoopFlags.UpdateVisibleTiles);
+                    QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
 
             };
             chkNoRtreeCheck.CheckedChanged += (s, v) =>
             {
                 QvxApp.Settings.Maps.TestDebug.NoRtreeChecks = chkNoRtreeCheck.Checked.Value;
-                QvxApp.MapsManager.vV4(eRenderLoopFlags.ScaleFactorChanged);
+                QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.ScaleFactorChanged);
             };
 
             chkQuality.CheckedChanged += (s, v) => { QvxApp.Settings.Maps.TextureQualityLinear = chkQuality.Checked.Value;
-                QvxApp.MapsManager.vV4(eRenderLoopFlags.RedrawAllTiles);
+                QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.RedrawAllTiles);
             };
 
             chkDebugRects.CheckedChanged += (s, v) =>
@@ -193,19 +193,19 @@ namespace BelviVo.UI
 			QvxApp.Settings.Maps.UserScaleFactor = (float)numScaleFactor.Value;
 			// A scale change requests both the scale and the dash update in a single call by
 			// combining the flags.
-			QvxApp.MapsManager.vV4(eRenderLoopFlags.ScaleFactorChanged | eRenderLoopFlags.DashSettingsChanged);
+			QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.ScaleFactorChanged | eRenderLoopFlags.DashSettingsChanged);
         }
 
         private void OnMaxJobsChanged(object sender, EventArgs e)
         {
             QvxApp.Settings.Maps.MaxConcurrentTileJobs = (int)numMaxJobs.Value;
-            QvxApp.MapsManager.vV4(eRenderLoopFlags.RedrawAllTiles);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.RedrawAllTiles);
         }
 
         private void OnTextureSizeChanged(object sender, EventArgs e)
         {
             QvxApp.Settings.Maps.TextureSizeOld = (int) numTextureSize.Value;
-            QvxApp.MapsManager.vV4(eRenderLoopFlags.RedrawAllTiles);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.RedrawAllTiles);
         }
 
         private void OnMultipassSamplesChanged(object sender, EventArgs e)

@@ -64,7 +64,7 @@ namespace BelviVo.UI
             t.ReportProgress(message, eReportStatus.Progress);
 
             Panel p = new Panel();
-            p.Content = StandardLayouts.V(t, null, new Padding(12));
+            p.Content = StandardLayouts.VerticalMargin(t, null, new Padding(12));
             _modalDialog = new DialogEx("", AppResources.TextPleaseWait, p);
             _modalDialog.Dismiss();
             _modalDialog.ShowModalAsync();

@@ -35,7 +35,7 @@ namespace BelviVo.UI
             var button = new Button { Text = "..." };
             button.Width = 30;
             button.Click += Button_Click;
-            Content = StandardLayouts.HorizontalStackLayout(new StackLayoutItem(_filename,true), button);
+            Content = StandardLayouts.CenterVertical(new StackLayoutItem(_filename,true), button);
         }
 
         public bool GetParameter(MarksExportParameter exp)

@@ -7,7 +7,7 @@ namespace BelviVo.UI;
 /// <summary>
 /// Status-bar command tied to a StatusButton; edition rules may lock, hide or reset the button.
 /// </summary>
-public class StatusButtonEx : Command, Wj.tjC
+public partial class StatusButtonEx : Command, Wj.tjC
 {
     private StatusButton _button;
     private StatusButton _statusButton;

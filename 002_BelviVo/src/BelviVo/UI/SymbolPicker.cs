@@ -233,7 +233,7 @@ namespace BelviVo.UI
 
             symbolsetoptions = new IconButton
             {
-                Image = IconFactory.GetIcon("icons/magnifier.svg", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("icons/magnifier.svg", 0, 2),
                 Size = EtoHelper.ButtomImageSize
             };
             symbolsetoptions.Click += (s1, e1) =>
@@ -254,8 +254,8 @@ namespace BelviVo.UI
 
             progress2 = new ReportProgressControl(false, false, false);
 
-            var filterRow = StandardLayouts.HorizontalRow(new object[] { _filter, null, progress2 });
-            var pickerRow = StandardLayouts.HorizontalRow(new object[] { new StackLayoutItem(picker, true), symbolsetoptions });
+            var filterRow = StandardLayouts.CenterVertical(new object[] { _filter, null, progress2 });
+            var pickerRow = StandardLayouts.CenterVertical(new object[] { new StackLayoutItem(picker, true), symbolsetoptions });
 
             var layout = new StackLayout
             {

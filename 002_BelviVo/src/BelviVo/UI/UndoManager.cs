@@ -218,7 +218,7 @@ namespace BelviVo.UI
             {
                 Text = SJ.T["Undo"],
                 Shortcut = CommandManager.ControlKey | Keys.Z,
-                Image = Icons.IconFactory.GetImageRow("Undo.png", 0, 2),
+                Image = Icons.IconFactory.GetToolbarDynamicIcon("Undo.png", 0, 2),
                 ToolbarGroup = "Edits",
                 Enabled = false,
                 Allowed = Wj.Qjd.WriteableDbs

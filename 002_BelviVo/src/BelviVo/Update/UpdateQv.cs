@@ -104,7 +104,7 @@ namespace BelviVo.Update
 
 			t.Rows.Add(new TableRow(_txtReadme) { ScaleHeight = true });
 			t.Rows.Add(
-				StandardLayouts.CreateEnd(_btnDownload, _btnUpdate, null));
+				StandardLayouts.CenterVertical(_btnDownload, _btnUpdate, null));
 			t.Rows.Add(_progress);
 
 			_ui = t;

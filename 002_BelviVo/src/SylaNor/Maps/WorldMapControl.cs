@@ -500,7 +500,7 @@ namespace SylaNor.Maps
          // branch handled it.
          foreach (var item in selection)
          {
-            QvxApp.XplorerManager.InfoDialogs.pUH(item);
+            QvxApp.XplorerManager.InfoDialogs.ShowDetails(item);
          }
       }
 

@@ -290,10 +290,10 @@ namespace ZensaLix.Usb
             // later uploads.
             chkFillupPoints.CheckedChanged += (a, b) => { _fillupRoutepoints = (bool)chkFillupPoints.Checked; QvxApp.Settings.MarksExportParameter.GarminRouteFillUp = _fillupRoutepoints; };
 
-            StackLayout sl = StandardLayouts.VStack(new Label() { Text = "Device Type " + _gdx.mModel }, new Label() { Text = Limits.ToString() }, 0);
+            StackLayout sl = StandardLayouts.VerticalMargin(new Label() { Text = "Device Type " + _gdx.mModel }, new Label() { Text = Limits.ToString() }, 0);
 
             GroupBox gb = new GroupBox() { Text = StandardStrings.Setting };
-            gb.Content = StandardLayouts.VStack(chkFillupPoints, sl, new Size(0, 12));
+            gb.Content = StandardLayouts.VerticalMargin(chkFillupPoints, sl, new Size(0, 12));
             return gb;
         }
 

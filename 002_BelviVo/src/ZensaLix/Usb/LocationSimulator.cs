@@ -280,7 +280,7 @@ namespace ZensaLix.Usb
       _fix = new CheckBox(); _fix.Text = "GPS fix"; _fix.Checked = true;
 
       _form = new FormEx("Location Simulator",
-        StandardLayouts.Vertical(startposbox, newposbox, speedbox, coursebox, btnOne, cont, this._fix));
+        StandardLayouts.VerticalMargin(startposbox, newposbox, speedbox, coursebox, btnOne, cont, this._fix));
       _form.Closing += (s, e) => { };
       _form.Show();
     }

@@ -222,7 +222,7 @@ namespace ZensaLix.Usb
             // The handler is attached before the saved value is restored, so restoring it also
             // writes it back if the picker raises OnNewValue.
             optionPicker.SelectedItem = ((BelviVo.Settings.Settings)BelviVo.QvxApp.Settings).MarksExportParameter.TomTomSendFormat;
-            return BelviVo.UI.StandardLayouts.Y8T(optionPicker);
+            return BelviVo.UI.StandardLayouts.VerticalMargin(optionPicker);
             }
         }
     }

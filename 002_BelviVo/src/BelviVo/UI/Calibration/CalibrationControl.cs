@@ -75,16 +75,16 @@ namespace BelviVo.UI.Calibration
 
 			var toolsexpand = new ExpanderEx(SJ0.Q903(144318), true, true);
 			toolsexpand.Header = AppResources.TextTools;
-			toolsexpand.Content = StandardLayouts.Y8T(_reimportButton, new Eto.Drawing.Padding(0));
+			toolsexpand.Content = StandardLayouts.VerticalMargin(_reimportButton, new Eto.Drawing.Padding(0));
 
 			var modeexpand = new ExpanderEx(SJ0.Q903(144318), true, true);
 			modeexpand.Header = SJ0.Q903(143492);
-			modeexpand.Content = StandardLayouts.Y8T(_calmodePicker,
-				StandardLayouts.c8r(_datumButton, _paramsButton), new Eto.Drawing.Padding(0));
+			modeexpand.Content = StandardLayouts.VerticalMargin(_calmodePicker,
+				StandardLayouts.CenterVertical(_datumButton, _paramsButton), new Eto.Drawing.Padding(0));
 
 			var pointsexpand = CreatePointsControl();
 
-			_stack = StandardLayouts.Y8T(HorizontalAlignment.Stretch, new Eto.Drawing.Padding(0), _statusCali, new WikiHelpButton(SJ0.Q903(144352)),
+			_stack = StandardLayouts.VerticalMargin(HorizontalAlignment.Stretch, new Eto.Drawing.Padding(0), _statusCali, new WikiHelpButton(SJ0.Q903(144352)),
 				modeexpand, pointsexpand, toolsexpand);
 
 			return _stack;
@@ -122,8 +122,8 @@ namespace BelviVo.UI.Calibration
 
 			var showexpand = new ExpanderEx(SJ0.Q903(144628), false, true);
 			showexpand.Header = AppResources.TextPoints;
-			showexpand.Content = StandardLayouts.Y8T(_chkCalpoints,
-				StandardLayouts.c8r(_showButton, _setButton, _addButton, _deleteButton, _readWorldfileButton, _chkPointsAreWgs),
+			showexpand.Content = StandardLayouts.VerticalMargin(_chkCalpoints,
+				StandardLayouts.CenterVertical(_showButton, _setButton, _addButton, _deleteButton, _readWorldfileButton, _chkPointsAreWgs),
 				_grid, _statusPoints, new Eto.Drawing.Padding(0));
 			return showexpand;
 		}
@@ -216,7 +216,7 @@ namespace BelviVo.UI.Calibration
 				_noEvent = true;
 				_cali = value;
 				_calmodePicker.SelectedItem = _cali.CalMode;
-				_chkPointsAreWgs.Ow0(_cali.CalPointsAreLatLon);
+				_chkPointsAreWgs.SetValue(_cali.CalPointsAreLatLon);
 
 				_statusCali.Text = _cali.IsCalibrated ? _cali.ToString() : AppResources.CalIncomplete + SJ0.Q903(1692) + _cali.ReasonIfCaliNotOk;
 				_statusCali.BackgroundColor = _cali.IsCalibrated ? _calmodePicker.BackgroundColor : Eto.Drawing.Colors.Orange;

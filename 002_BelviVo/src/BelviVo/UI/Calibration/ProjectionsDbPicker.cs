@@ -50,7 +50,7 @@ namespace BelviVo.UI.Calibration
 			textfilter.OnNewValue += (TextControl s) =>
 				UpdateList(pickerType.SelectedItem, textfilter.Text);
 
-			_table = StandardLayouts.E86(new object[] { StandardLayouts.c8r(pickerType, textfilter, null, _counts, 6), new TableRow(_list) { ScaleHeight = true }, new Size(6, 6) });
+			_table = StandardLayouts.GenericForm(new object[] { StandardLayouts.CenterVertical(pickerType, textfilter, null, _counts, 6), new TableRow(_list) { ScaleHeight = true }, new Size(6, 6) });
 
 			// Selecting the first category here fills the list once before the user touches any
 			// filter.
@@ -78,7 +78,7 @@ namespace BelviVo.UI.Calibration
 
 		void UpdateList(string sqlFilter, string nameFilter) { 
 			SQLiteConnectionEx d = QvxApp.DatabaseFactory.ProjectionsDb.GetConenction();
-			var findMoli = new QueryCursor(QvxApp.MainWindow.QB4, System.Threading.CancellationToken.None);
+			var findMoli = new QueryCursor(QvxApp.MainWindow.ReportProgress, System.Threading.CancellationToken.None);
             string soutput = sqlFilter;
             if (!string.IsNullOrEmpty(nameFilter))
             {

@@ -117,7 +117,7 @@ namespace BelviVo.UI.Calibration
                     else if (_stringPicker != null)
                         _stringPicker.SelectedItem = value;
                     else if (_boolPicker != null)
-                        _boolPicker.Ow0(true);
+                        _boolPicker.SetValue(true);
                 }
             }
 
@@ -172,11 +172,11 @@ namespace BelviVo.UI.Calibration
             _projPicker.PickerControl.Enabled = _parameterMode == ParameterMode.All;
             _projPicker.OnNewValue += _projPicker_OnNewValue;
 
-            _paramsStack = StandardLayouts.MakeVerticalStack([3, new Padding(0, 0, 0, 0)]);
+            _paramsStack = StandardLayouts.VerticalMargin([3, new Padding(0, 0, 0, 0)]);
 
             _textParams = new ProjectionTextboxPicker();
 
-            var stack = StandardLayouts.MakeVerticalStack([_projPicker.PickerControl, _paramsStack, _textParams.PickerControl]);
+            var stack = StandardLayouts.VerticalMargin([_projPicker.PickerControl, _paramsStack, _textParams.PickerControl]);
 
             _scrollable = new Scrollable() { Content = stack, Border = BorderType.None };
         }

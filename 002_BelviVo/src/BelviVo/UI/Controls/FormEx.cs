@@ -78,7 +78,7 @@ namespace BelviVo.UI.Controls
 
             TableLayout layout = new TableLayout();
             layout.Padding = 0;
-            layout.Rows.Add(new TableRow(new TableCell(StandardLayouts.WrapWithIcon(GreetingMessage))));
+            layout.Rows.Add(new TableRow(new TableCell(StandardLayouts.ADescription(GreetingMessage))));
             // Only the caller's control row scales, so extra height goes to it and not to the
             // greeting or buttons.
             layout.Rows.Add(new TableRow(new TableCell((Control)(control))) { ScaleHeight = true });

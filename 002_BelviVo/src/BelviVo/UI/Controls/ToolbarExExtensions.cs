@@ -50,7 +50,7 @@ namespace BelviVo.UI.Controls
                 {
                     Text = (string)text,
                     ToolTip = (string)toolTip,
-                    Image = (Eto.Drawing.Image)IconFactory.Get(icon, 0, 2),
+                    Image = (Eto.Drawing.Image)IconFactory.GetToolbarDynamicIcon(icon, 0, 2),
                     Style = "UserNotification",
                     Size = EtoHelper.ButtomImageSize,
                     Tag = groupName == null ? (object)string.Empty : (object)("Win32Apis" + groupName)

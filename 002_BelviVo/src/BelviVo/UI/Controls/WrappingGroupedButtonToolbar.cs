@@ -16,7 +16,7 @@ namespace BelviVo.UI.Controls
         int _size;
         public WrappingGroupedButtonToolbar(float fillShadeBrightness, params Control[] controls)
         {
-            _stack = StandardLayouts.VerticalStack(0, padding);
+            _stack = StandardLayouts.VerticalMargin(0, padding);
             _stack.BackgroundColor = fillShadeBrightness > 0f ? Color.FromGrayscale(fillShadeBrightness, 1f) : Colors.Transparent;
 
             Content = _stack;
@@ -151,7 +151,7 @@ namespace BelviVo.UI.Controls
         }
         public static Control ButtonWrapper(string tag = null)
         {
-            var view = new ImageView { BackgroundColor = Colors.Transparent, Image = IconFactory.GetIcon("CircleOutlined", 0, 2), Size = EtoHelper.ButtomImageSize, Tag = tag };
+            var view = new ImageView { BackgroundColor = Colors.Transparent, Image = IconFactory.GetToolbarDynamicIcon("CircleOutlined", 0, 2), Size = EtoHelper.ButtomImageSize, Tag = tag };
             return view;
         }
         protected override void OnLoadComplete(EventArgs e)

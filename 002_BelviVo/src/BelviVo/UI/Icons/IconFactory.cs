@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace BelviVo.UI.Icons
 {
-    public class IconFactory
+    public partial class IconFactory
     {
         static Dictionary<string, Bitmap> _cacheXplorer = new Dictionary<string, Bitmap>();
         static List<string> _resources = null;

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Map
             // The button stays disabled until a non-empty selection arrives through
             // ProcessSelectionChanged.
             this.btnItemclick = new Button();
-            this.btnItemclick.Image = IconFactory.J8p(SJ0.Q903(1242), 0, 2);
+            this.btnItemclick.Image = IconFactory.GetToolbarDynamicIcon(SJ0.Q903(1242), 0, 2);
             this.btnItemclick.Size = EtoHelper.ButtomImageSize;
             this.btnItemclick.Style = SJ0.Q903(133756);
             this.btnItemclick.Enabled = false;

@@ -17,7 +17,7 @@ namespace BelviVo.UI.Map
     /// Google Earth functions
     /// 
     /// </summary>
-    public class GoogleEarth
+    public partial class GoogleEarth
     {
         private IMapControlQvm3 _mapControl;
 

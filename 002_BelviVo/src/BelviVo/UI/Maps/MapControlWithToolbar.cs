@@ -142,13 +142,13 @@ namespace BelviVo.UI.Maps
 		/// </summary>
 		void CreateToolbar()
 		{
-			_mapButton = ToolbarExExtensions.ym7(Wj.SJ0.Q903(142092), Wj.SJ0.Q903(142110), Wj.SJ0.Q903(130692), Wj.SJ0.Q903(142152));
+			_mapButton = ToolbarExExtensions.CreateButton(Wj.SJ0.Q903(142092), Wj.SJ0.Q903(142110), Wj.SJ0.Q903(130692), Wj.SJ0.Q903(142152));
 			_mapButton.Click += OnMapButtonClick;
 
 			SaveCursorCommand = new StatusButtonEx(OnSaveCursorClick)
 			{
 				Text = AppResources.AppBarSaveText + Wj.SJ0.Q903(142166),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142184), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142184), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(20640),
 				AllowedInitially = Wj.Qjd.EditInMap
 			};
@@ -161,56 +161,56 @@ namespace BelviVo.UI.Maps
 			StatusButtonEx zoomWindowSelection = new StatusButtonEx(OnZoomWindowSelectionClick)
 			{
 				ToolTip = Wj.SJ0.Q903(142224) + AppResources.TextWindowSelection,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142238), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142238), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx zoomoriginal = new StatusButtonEx(OnZoomOriginalClick)
 			{
 				ToolTip = AppResources.ZoomOriginal + Wj.SJ0.Q903(1152),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(1166), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(1166), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx zoomout = new StatusButtonEx(OnZoomOutClick)
 			{
 				ToolTip = AppResources.ZoomIn + Wj.SJ0.Q903(142270),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(130716), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(130716), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx zoom = new StatusButtonEx(OnZoomInClick)
 			{
 				ToolTip = AppResources.ZoomIn + Wj.SJ0.Q903(142284),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(130752), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(130752), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx mapzoom = new StatusButtonEx(OnZoomMapClick)
 			{
 				ToolTip = AppResources.ZoomMap + Wj.SJ0.Q903(1198),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(1212), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(1212), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx zoommarked = new StatusButtonEx(OnZoomMarksClick)
 			{
 				ToolTip = AppResources.ZoomMarks + Wj.SJ0.Q903(142298),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142312), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142312), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(1186)
 			};
 			StatusButtonEx layers = new StatusButtonEx(OnLayersClick)
 			{
 				ToolTip = Wj.SJ0.Q903(142336),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142380), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142380), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142414),
 				AllowedInitially = Wj.Qjd.OnlyQvNotEr
 			};
 			StatusButtonEx maptypes = new StatusButtonEx(OnMapTypesClick)
 			{
 				ToolTip = Wj.SJ0.Q903(142426),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142474), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142474), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142414),
 				AllowedInitially = Wj.Qjd.OnlyQvNotEr
 			};
 
 			Globe3DCheckButton = new CheckButtonEx(OnGlobeChanged, AppResources.SettingGlobe, Keys.None, Wj.SJ0.Q903(142502), Wj.SJ0.Q903(142516), Wj.Qjd.None);
-			Globe3DCheckButton.yB7(_mapControlQvm3.Worldmode == Worldmodes.Globe);
+			Globe3DCheckButton.CheckButton(_mapControlQvm3.Worldmode == Worldmodes.Globe);
 
 			DrawManager drawManager = (_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetWorld) as IMapControlQvx1).DrawInMap;
 			drawManager.DvL(this);
@@ -220,7 +220,7 @@ namespace BelviVo.UI.Maps
 			StatusButtonEx recentmaps = new StatusButtonEx(OnRecentMapsClick)
 			{
 				Text = AppResources.RecentItems + Wj.SJ0.Q903(346),
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142528), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142528), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142558),
 				AllowedInitially = Wj.Qjd.OnlyQvNotEr
 			};
@@ -229,20 +229,20 @@ namespace BelviVo.UI.Maps
 				Text = Resources7.r3426 + Wj.SJ0.Q903(346),
 				ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570),
 				Shortcut = Keys.F10,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142584), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142584), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142558)
 			};
 			new StatusButtonEx(OnCursorSetAllMapsClick)
 			{
 				Text = AppResources.CursorSetAllMaps,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142606), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142606), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142644),
 				AllowedInitially = Wj.Qjd.OnlyQvNotEr
 			};
 			new StatusButtonEx(OnShowMarksInAllMapsClick)
 			{
 				Text = Resources7.r0143,
-				Image = IconFactory.J8p(Wj.SJ0.Q903(142652), 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142652), 0, 2),
 				ToolbarGroup = Wj.SJ0.Q903(142644),
 				AllowedInitially = Wj.Qjd.OnlyQvNotEr
 			};
@@ -265,12 +265,12 @@ namespace BelviVo.UI.Maps
 		public void UpdateFromSettings()
 		{
 			ToolbarSettings toolbars = QvxApp.Settings.Toolbars;
-			Toolbar.lRE(Wj.SJ0.Q903(142414), toolbars.MapDefault);
-			Toolbar.lRE(Wj.SJ0.Q903(142558), toolbars.MapDefault);
-			Toolbar.lRE(Wj.SJ0.Q903(1186), toolbars.MapZoom);
-			Toolbar.lRE(Wj.SJ0.Q903(20640), toolbars.MapEdit);
-			Toolbar.lRE(Wj.SJ0.Q903(142684), toolbars.MapGoogleEarthToolbar);
-			Toolbar.lRE(Wj.SJ0.Q903(142644), toolbars.MapMultimapToolbar);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(142414), toolbars.MapDefault);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(142558), toolbars.MapDefault);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(1186), toolbars.MapZoom);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(20640), toolbars.MapEdit);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(142684), toolbars.MapGoogleEarthToolbar);
+			Toolbar.ShowSectionOnly(Wj.SJ0.Q903(142644), toolbars.MapMultimapToolbar);
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace BelviVo.UI.Maps
 				waypoint.Alt = 0d;
 			WaypointEx mark = new WaypointEx(waypoint, (ViewModel)null);
 			DefaultTables.AssignDefaultViewmodelAndCat(mark);
-			QvxApp.XplorerManager.InfoDialogs.KUf(mark, onCreated, AppResources.NewMarkHintCursor, null, null, null);
+			QvxApp.XplorerManager.InfoDialogs.CreateDetail(mark, onCreated, AppResources.NewMarkHintCursor, null, null, null);
 		}
 		#endregion
 
@@ -372,7 +372,7 @@ namespace BelviVo.UI.Maps
 					return;
 				}
 
-				QvxApp.MainWindow.tBE();
+				QvxApp.MainWindow.ShowMapIfHidden();
 				bool hasBaseMap = (bool)_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.HasBaseMap);
 				// Marks on layer 0 move to layer 1 when a base map is loaded or the target is the
 				// active map. That keeps layer 0 for the main map set below.

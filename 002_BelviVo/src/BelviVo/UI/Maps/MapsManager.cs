@@ -51,12 +51,12 @@ namespace BelviVo.UI.Maps
       {
         QvxApp.MapsManager.ShowRecent();
       })
-      { Text = AppResources.RecentItems + Wj.SJ0.Q903(346), Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(142528), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558), AllowedInitially = Wj.Qjd.OnlyQvNotEr };
+      { Text = AppResources.RecentItems + Wj.SJ0.Q903(346), Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142528), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558), AllowedInitially = Wj.Qjd.OnlyQvNotEr };
       OpenOtherMapCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
         await Automap.Emk(Automap.WhatMap.All);
       })
-      { Text = Resources7.r3426 + Wj.SJ0.Q903(346), ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570), Shortcut = Keys.F5, Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(142584), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558) };
+      { Text = Resources7.r3426 + Wj.SJ0.Q903(346), ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570), Shortcut = Keys.F5, Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142584), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558) };
 
       OpenOtherMapLargerScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
@@ -199,7 +199,7 @@ namespace BelviVo.UI.Maps
         // The base map's mark is passed to the command manager, presumably to set up the command
         // targets for the menu built here.
         var basemap = (Wj.FbB)(mapControl._mapControlQvm3.PerformCommand(Commands.GetMapControl) as IMapControlQvx1).Layer.Basemap;
-        QvxApp.CommandManager.M2K(new Selection(basemap.MarkEx), null, SelectionCreator.MapContextMenu);
+        QvxApp.CommandManager.UpdateCommands(new Selection(basemap.MarkEx), null, SelectionCreator.MapContextMenu);
         int count = cm.Items.Count;
         // RemoveAll is inserted before the last existing item, and Info goes at the top. This
         // assumes the menu already has at least one item.
@@ -304,7 +304,7 @@ namespace BelviVo.UI.Maps
           if (mainmap != null)
           {
             mapControl._mapControlQvm3.Worldmode = mainmap.Worldmode;
-            mapControl.Globe3DCheckButton.yB7(mainmap.Worldmode == Worldmodes.Globe);
+            mapControl.Globe3DCheckButton.CheckButton(mainmap.Worldmode == Worldmodes.Globe);
             var m = projectex.GetOriginalItem(mainmap);
             if (m != null)
             {

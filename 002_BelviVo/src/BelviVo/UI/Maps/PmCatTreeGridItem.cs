@@ -43,7 +43,7 @@ namespace BelviVo.UI.Maps
                         // is each time.
                         if (o is byte[])
                         {
-                            img = EtoHelper.loadImageFromData(o as byte[], "", imgsize);
+                            img = EtoHelper.LoadBitmap(o as byte[], "", imgsize);
                             _listIconCache.AddItem(cachekey, img);
                         }
                         else if (o is Bitmap)

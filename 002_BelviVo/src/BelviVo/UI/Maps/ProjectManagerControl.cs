@@ -48,8 +48,8 @@ namespace BelviVo.UI.Maps
 
         public static void A8n(bool show)
         {
-            QvxApp.MainWindow.TBo(MainWindowLayoutPosition.Right, typeof(ProjectManagerControl).Name, show);
-            QvxApp.MainWindow.ProjectManagerCheckButton.yB7(show);
+            QvxApp.MainWindow.SetContainer(MainWindowLayoutPosition.Right, typeof(ProjectManagerControl).Name, show);
+            QvxApp.MainWindow.ProjectManagerCheckButton.CheckButton(show);
         }
 
         public ProjectManagerControl(MapsManager manager)
@@ -66,7 +66,7 @@ namespace BelviVo.UI.Maps
             Rows.Add(new TableRow(CreateToolbar()));
             Rows.Add(new TableRow(_tree) { ScaleHeight = true });
             B84();
-            QvxApp.CommandManager.X2f(this);
+            QvxApp.CommandManager.AddUpdater(this);
         }
 
         void OnCellFormatting(object sender, GridCellFormatEventArgs e)

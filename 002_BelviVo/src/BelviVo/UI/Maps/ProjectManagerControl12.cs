@@ -46,7 +46,7 @@ namespace BelviVo.UI.Maps
 
             // Clears the command selection while the panel has focus, since the old items are
             // being replaced.
-            if (this.HasFocus) QvxApp.CommandManager.M2K(null, this, SelectionCreator.TreeStandardPoints);
+            if (this.HasFocus) QvxApp.CommandManager.UpdateCommands(null, this, SelectionCreator.TreeStandardPoints);
 
             try
             {

@@ -9,7 +9,7 @@ namespace BelviVo.UI.Maps
     {
         Control CreateToolbar()
         {
-            Button pmbutton = ToolbarExExtensions.ym7(Wj.SJ0.Q903(141822), Wj.SJ0.Q903(141830), Wj.SJ0.Q903(130692), Wj.SJ0.Q903(141870));
+            Button pmbutton = ToolbarExExtensions.CreateButton(Wj.SJ0.Q903(141822), Wj.SJ0.Q903(141830), Wj.SJ0.Q903(130692), Wj.SJ0.Q903(141870));
             // The menu is built fresh on every click, so its enabled and checked states follow the
             // current project and settings.
             pmbutton.Click += delegate { ShowProjectMenu(pmbutton); };
@@ -17,7 +17,7 @@ namespace BelviVo.UI.Maps
             _editSelectedInPmOnly = new CheckButtonEx(null, AppResources.PmDrawOnlySelected, Keys.None, Wj.SJ0.Q903(141880), Wj.SJ0.Q903(20640), Wj.Qjd.None);
             var highlight = new CheckButtonEx(OnHighlightChecked, AppResources.PmTextHighlightSelectedInMap, Keys.None, Wj.SJ0.Q903(141926), Wj.SJ0.Q903(20640), Wj.Qjd.None);
             // The button starts in the saved highlight setting.
-            highlight.yB7(QvxApp.Settings.Maps.PMHighlightSelectedInMap);
+            highlight.CheckButton(QvxApp.Settings.Maps.PMHighlightSelectedInMap);
             // Starts empty; UpdateProjectLabel fills in the project name.
             _projectLabel = new Label() { Text = "", VerticalAlignment = VerticalAlignment.Top };
             return new GroupedButtonToolbar(0.85f, pmbutton, highlight.Button, _editSelectedInPmOnly.Button, _projectLabel);

@@ -39,7 +39,7 @@ namespace BelviVo.UI.Routing
             if (!_stations.HasFocus) return false;
 
             var selection = new Selection(_stations.SelectedItems.Select(i => (i as RwpTreeGridItem).MarkEx));
-            QvxApp.CommandManager.M2K(selection, null, SelectionCreator.FromRouteStations);
+            QvxApp.CommandManager.UpdateCommands(selection, null, SelectionCreator.FromRouteStations);
             return true;
         }
 
@@ -71,9 +71,9 @@ namespace BelviVo.UI.Routing
             // The full tool set is available only when the version check passes; otherwise only
             // revert is offered.
             if (QvxApp.ActualVersion.y1hd(Wj.Qjd.PlanningRtsEx))
-                expTools.Content = StandardLayouts.Y8T(StandardLayouts.c8r(renameRoute, renumber), revert, optimize, elevationonlineButton, saveTrack, toolsstatus, new Padding(0));
+                expTools.Content = StandardLayouts.VerticalMargin(StandardLayouts.CenterVertical(renameRoute, renumber), revert, optimize, elevationonlineButton, saveTrack, toolsstatus, new Padding(0));
             else
-                expTools.Content = StandardLayouts.Y8T(revert, toolsstatus, new Padding(0));
+                expTools.Content = StandardLayouts.VerticalMargin(revert, toolsstatus, new Padding(0));
 
             _stations = new ListPresenter(SelectionCreator.FromRouteStations, this, this, true, true, true, null, null)
             {
@@ -83,7 +83,7 @@ namespace BelviVo.UI.Routing
             column.HeaderText = _roundTrip ? AppResources.NaviStartpoint : AppResources.NaviStations;
             _stations.Columns.Add(column);
 
-            Control stationsLayout = StandardLayouts.Y8T(_stations, null, new Padding(0));
+            Control stationsLayout = StandardLayouts.VerticalMargin(_stations, null, new Padding(0));
             Control roundtripLayout = null;
             if (_roundTrip)
             {
@@ -93,7 +93,7 @@ namespace BelviVo.UI.Routing
                 chkDirection.CheckedChanged += (sender, e) => direction.Enabled = chkDirection.Checked.Value;
                 var create = new Wj.IFu { Text = AppResources.TextCreate };
                 create.Click += (sender, e) => CreateRoundtrip(distance, chkDirection, direction);
-                roundtripLayout = StandardLayouts.Y8T(stationsLayout, distance, StandardLayouts.c8r(chkDirection, direction), create, new Padding(0));
+                roundtripLayout = StandardLayouts.VerticalMargin(stationsLayout, distance, StandardLayouts.CenterVertical(chkDirection, direction), create, new Padding(0));
             }
 
             if (tp == null)
@@ -259,18 +259,18 @@ namespace BelviVo.UI.Routing
                 // even if the list selection changes later.
                 var selectedpoints = new Selection(_stations.SelectedItems.Select(i => (i as RwpTreeGridItem).MarkEx));
 
-                var renumber = new ButtonMenuItem { Text = Wj.SJ0.Q903(153146) + selectedpoints.ToString().Ellipse(40, false, true), Image = IconFactory.J8p(Wj.SJ0.Q903(28512), 0, 2) };
+                var renumber = new ButtonMenuItem { Text = Wj.SJ0.Q903(153146) + selectedpoints.ToString().Ellipse(40, false, true), Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(28512), 0, 2) };
                 renumber.Click += (sender, e) =>
-                    QvxApp.XplorerManager.InfoDialogs.dUg(selectedpoints, OnPointsRenumbered, null, null, null, null, _routeControl._details);
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(selectedpoints, OnPointsRenumbered, null, null, null, null, _routeControl._details);
 
-                var delete = new ButtonMenuItem { Text = AppResources.AppBarDeleteButtonText, Image = IconFactory.J8p(Wj.SJ0.Q903(146192), 0, 2) };
+                var delete = new ButtonMenuItem { Text = AppResources.AppBarDeleteButtonText, Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(146192), 0, 2) };
                 delete.Click += (sender, e) => DeletePoints(selectedpoints);
 
-                var zoomIn = new ButtonMenuItem { Text = AppResources.TextZoomInMap, Image = IconFactory.J8p(Wj.SJ0.Q903(1212), 0, 2) };
+                var zoomIn = new ButtonMenuItem { Text = AppResources.TextZoomInMap, Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(1212), 0, 2) };
                 zoomIn.Click += (sender, e) =>
                     QvxApp.MapsManager.Active._mapControlQvm3.CurrentVisibleMapDetail = selectedpoints.BoundingBox;
 
-                var showInMap = new ButtonMenuItem { Text = AppResources.TextShowInMap, Image = IconFactory.J8p(Wj.SJ0.Q903(140844), 0, 2) };
+                var showInMap = new ButtonMenuItem { Text = AppResources.TextShowInMap, Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140844), 0, 2) };
                 showInMap.Click += (sender, e) =>
                     QvxApp.MapsManager.Active._mapControlQvm3.Center = selectedpoints.Startpoint;
 
@@ -289,7 +289,7 @@ namespace BelviVo.UI.Routing
             // Paste is offered only when the clipboard selection could be moved into the current
             // route.
             bool can_paste = ((IDragDrop)this).DropAllowSelection(CopyPasteSelections.SourceSelection, null, DropAction.Move) == DropAction.Move;
-            var paste = new ButtonMenuItem { Text = AppResources.AppBarPaste, Image = IconFactory.J8p(Wj.SJ0.Q903(140754), 0, 2), Enabled = can_paste };
+            var paste = new ButtonMenuItem { Text = AppResources.AppBarPaste, Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140754), 0, 2), Enabled = can_paste };
             paste.Click += Paste_Click;
             menu.Add(paste);
         }
@@ -369,7 +369,7 @@ namespace BelviVo.UI.Routing
             if (track.Count > 0)
             {
                 DefaultTables.AssignDefaultViewmodelAndCat(track);
-                QvxApp.XplorerManager.InfoDialogs.dUg(track, null, null, null, null, null, null);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(track, null, null, null, null, null, null);
             }
         }
 

@@ -104,7 +104,7 @@ namespace BelviVo.UI.Routing
                 p.Items.Add(_pickEngine); // combo for engine selection
                 p.Items.Add(_pickRoutingfile); //info for used routing data
 
-                p.Items.Add(StandardLayouts.c8r(_pickProfile, _help)); //combo and info button
+                p.Items.Add(StandardLayouts.CenterVertical(_pickProfile, _help)); //combo and info button
 
                 p.Items.Add(_truckParamsControl);
 

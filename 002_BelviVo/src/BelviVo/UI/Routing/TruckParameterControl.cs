@@ -36,7 +36,7 @@ namespace BelviVo.UI.Routing
                 LabelTextbox weight = new LabelTextbox (AppResources.Weight,
                     Units.ToStringUnit (_parameter.Weight, Localization.Units.GetUserWeightUnit()), 110, 70, false, true);
 
-                var editLayout = StandardLayouts.Vertical(length, width, height, weight);
+                var editLayout = StandardLayouts.VerticalMargin(length, width, height, weight);
 
                 // Each field is parsed on its own: text that fails to parse leaves that value
                 // unchanged while the others still update, so one bad entry never blocks the rest.

@@ -24,7 +24,7 @@ namespace BelviVo.UI.Xplorer
             _lazyTabControl.SelectPage(typeof(ActiveRouteSetupTab), false);
             _lazyTabControl.SelectPage(typeof(ActiveRouteProgressTab), false);
             _lazyTabControl.SelectPage(typeof(ActiveRouteSummaryTab), false);
-            _saveButton.Button.Image = IconFactory.Get("plus", 0, 2);
+            _saveButton.Button.Image = IconFactory.GetToolbarDynamicIcon("plus", 0, 2);
             // Label is Save, then "...", then the first marked item's name.
             _saveButton.Button.Text = AppResources.Save + "..." + selection.MarkFirstItem.Name;
             _optionsButton.Visible = false;

@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
 			_color2 = new LabelCheckboxColorpicker(AppResources.TextOutline);
 			_color2.OnNewValue += (e) => onnewvalueaction();	
 
-			table.Rows.Add(StandardLayouts.Horizontal(_rbColors1, _color1, _color2));
+			table.Rows.Add(StandardLayouts.CenterVertical(_rbColors1, _color1, _color2));
 
 			if (_hasDataColors)
 			{
@@ -90,7 +90,7 @@ namespace BelviVo.UI.Xplorer
                     onnewvalueaction();
                 };
 
-				table.Rows.Add(StandardLayouts.Horizontal(_rbColors2, _pickerSegmentColors, _segmentColorsLegend));
+				table.Rows.Add(StandardLayouts.CenterVertical(_rbColors2, _pickerSegmentColors, _segmentColorsLegend));
             }
 			else
 			{

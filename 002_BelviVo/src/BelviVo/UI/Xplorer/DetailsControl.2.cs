@@ -180,7 +180,7 @@ namespace BelviVo.UI.Xplorer
             // Distinct names and ratings let the controls tell a single shared value from several
             // differing ones across a multi-selection.
             List<string> names = _selection.Select(m => m.Name).Distinct().ToList();
-            _txtName.E8F(names);
+            _txtName.SetValue(names);
             List<int> ratings = _selection.Select(m => m.Rating).Distinct().ToList();
             _ratingControl.ORo(ratings);
             // Every tab page is given to Jk0m as IDetails; pages that do not implement it are

@@ -34,7 +34,7 @@ namespace BelviVo.UI.Xplorer
 
         private async void ButtonSelect_onClick(object sender, EventArgs e)
         {
-            await SelectTable.rXb(_selection);
+            await SelectTable.Start(_selection);
             // jUV runs after rXb has finished with the selection.
             jUV();
         }

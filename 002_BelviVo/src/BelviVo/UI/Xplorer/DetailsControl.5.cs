@@ -72,7 +72,7 @@ namespace BelviVo.UI.Xplorer
 				else
 				{
 					var isnew = _selection.IsNewMark;
-					((MainWindow)QvxApp.MainWindow).ReportTaskStatus(LanraVia.Localization.AppResources.AppBarSaveText, eReportStatus.Active, 0);
+					((MainWindow)QvxApp.MainWindow).ReportProgress(LanraVia.Localization.AppResources.AppBarSaveText, eReportStatus.Active, 0);
 					// The save runs off the UI thread; the flag is captured first so the same
 					// branch picks the follow-up update afterwards.
 					await Task.Run(async () =>
@@ -100,7 +100,7 @@ namespace BelviVo.UI.Xplorer
 			finally
 			{
 				DetailsAreaChangedEvent(_selection.Dirty, false);
-				((MainWindow)QvxApp.MainWindow).ReportTaskStatus("", eReportStatus.Inactive, 0);
+				((MainWindow)QvxApp.MainWindow).ReportProgress("", eReportStatus.Inactive, 0);
 			}
 		}
 	}

@@ -9,6 +9,7 @@ using BelviVo.UI.Controls;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer;
 using Procedures = LanraVia.Db.Procedures;
+using Permissions = Wj.Qjd;
 using Eto.Forms;
 using Eto.Drawing;
 
@@ -101,7 +102,7 @@ namespace BelviVo.UI.Xplorer
         private void InitUi()
         {
             #region Toolbars
-            _optionsButton = ToolbarExExtensions.CreateToolbarButton("", Wj.SJ0.Q903(147852), Wj.SJ0.Q903(130692), null);
+            _optionsButton = ToolbarExExtensions.CreateButton("", Wj.SJ0.Q903(147852), Wj.SJ0.Q903(130692), null);
 
             _optionsButton.Click += OptionsButton_Click;
 
@@ -110,9 +111,9 @@ namespace BelviVo.UI.Xplorer
 
             _txtName = new LabelTextbox("", "", 0, 0, false, true, "");
             _txtName.Enabled = false;
-            _txtName.ValueChanged += TxtName_ValueChanged;
-            _txtName.EnterPressed += TxtName_EnterPressed;
-            _txtName.EscapePressed += TxtName_EscapePressed;
+            _txtName.OnNewValue += TxtName_ValueChanged;
+            _txtName.OnEnterPressed += TxtName_EnterPressed;
+            _txtName.OnEscPressed += TxtName_EscapePressed;
 
             _nextCommand = new StatusButtonEx(NextCommand_Click)
             {
@@ -134,7 +135,7 @@ namespace BelviVo.UI.Xplorer
             InitCommands();
 
             {
-                StackLayout toolbarRating = StandardLayouts.Horizontal(_optionsButton, _saveButton.ToolStripButton(), new StackLayoutItem(_txtName, true), _ratingControl, StandardLayouts.Horizontal(_previousCommand.ToolStripButton(), _nextCommand.ToolStripButton(), (object)0, (object)new Padding(0)), new Padding(3), 0.85f);
+                StackLayout toolbarRating = StandardLayouts.CenterVertical(_optionsButton, _saveButton.Button, new StackLayoutItem(_txtName, true), _ratingControl, StandardLayouts.CenterVertical(_previousCommand.Button, _nextCommand.Button, (object)0, (object)new Padding(0)), new Padding(3), 0.85f);
                 _table.Add(toolbarRating, x: 0, y: 1, xscale: true, yscale: false);
             }
         }
@@ -145,14 +146,14 @@ namespace BelviVo.UI.Xplorer
             {
                 KeyBindingEx = Shortcuts.SaveKey,
                 Enabled = false,
-                Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(140912), 0, 2),
+                Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140912), 0, 2),
                 Text = "",
-                Permission = Permissions.WriteableDbs
+                Allowed = Permissions.WriteableDbs
             };
 
             #region Commands
-            _showInXplorerCommand = new Command(ShowInXplorerCommand_Executed) { Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(140882), 0, 2) };
-            _changeTableCommand = new Command(ChangeTableCommand_Executed) { MenuText = "", Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(148008), 0, 2) };
+            _showInXplorerCommand = new Command(ShowInXplorerCommand_Executed) { Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140882), 0, 2) };
+            _changeTableCommand = new Command(ChangeTableCommand_Executed) { MenuText = "", Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(148008), 0, 2) };
 
             _closeCommand = new Command(CloseCommand_Executed) { MenuText = Resource.QvMenuText_Close };
             #endregion
@@ -184,8 +185,8 @@ namespace BelviVo.UI.Xplorer
             // Rating and next/previous browsing are hidden for tour planning selections, whichever
             // branch ran above.
             _ratingControl.Visible = !_selection.IsTourPlanning;
-            _nextCommand.ToolStripButton().Visible = !_selection.IsTourPlanning;
-            _previousCommand.ToolStripButton().Visible = !_selection.IsTourPlanning;
+            _nextCommand.Button.Visible = !_selection.IsTourPlanning;
+            _previousCommand.Button.Visible = !_selection.IsTourPlanning;
         }
 
         public virtual async Task<bool> CheckDirtySavedCancel()
@@ -369,7 +370,7 @@ namespace BelviVo.UI.Xplorer
                 else
                 {
                     SaveChanges(out x);
-                    CommandManager.Instance.UpdateAfterChange(_selection, this, x);
+                    QvxApp.CommandManager.UpdateAfterChange(_selection, this, x);
                 }
             }
 

@@ -68,12 +68,12 @@ namespace BelviVo.UI.Xplorer
 
                 _extraBreaks = new ExtraStyleControl(details, onnewvalueaction, MarkStyleEx.WhichExtra.Break, 20);
 
-                ll = StandardLayouts.Stack(_chkTrpDots, _extraDots.Control,
+                ll = StandardLayouts.VerticalMargin(_chkTrpDots, _extraDots.Control,
                                         _chkDirectionArrows,  _extraArrows.Control,
                                         _chkTrpBreaks,        _extraBreaks.Control);
             }
             else
-                ll = StandardLayouts.Stack(_chkDirectionArrows, _extraArrows.Control);
+                ll = StandardLayouts.VerticalMargin(_chkDirectionArrows, _extraArrows.Control);
 
 
             var g = new ExpanderEx(Wj.SJ0.Q903(145348), false, true);
@@ -89,7 +89,7 @@ namespace BelviVo.UI.Xplorer
             // Collects the distinct DirArrows states across the selection, so one entry means all
             // items agree and two mean a mixed state.
             var vals = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.DirArrows)).Distinct().ToList();
-            _chkDirectionArrows.Set(vals);
+            _chkDirectionArrows.SetValue(vals);
             _extraArrows.BetDiv(sel);
             // With no agreed value the extra arrow settings stay off.
             _extraArrows.IsEnabledOrVisible = _chkDirectionArrows.HasValue ? _chkDirectionArrows.Value.Value : false;
@@ -102,14 +102,14 @@ namespace BelviVo.UI.Xplorer
                 return;
 
             var vals2 = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.ShowTPDots)).Distinct().ToList();
-            _chkTrpDots.Set(vals2);
+            _chkTrpDots.SetValue(vals2);
             _extraDots.BetDiv(sel);
             _extraDots.IsEnabledOrVisible = _chkTrpDots.HasValue ? _chkTrpDots.Value.Value : false;
 
 
 
             var vals3 = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.ShowTPBreaks)).Distinct().ToList();
-            _chkTrpBreaks.Set(vals3);
+            _chkTrpBreaks.SetValue(vals3);
             _extraBreaks.BetDiv(sel);
             _extraBreaks.IsEnabledOrVisible = _chkTrpBreaks.HasValue ? _chkTrpBreaks.Value.Value : false;
         }

@@ -115,7 +115,7 @@ namespace BelviVo.UI.Xplorer
 
         var exp = new ExpanderEx("DrawingToolboxNewEntities", true, true);
         exp.Header = AppResources.DrawingToolboxNewEntities;
-        exp.Content = StandardLayouts.LeftAlignedToolbar(_toolBar, _styleControl.Control, new Padding(0));
+        exp.Content = StandardLayouts.CenterVertical(_toolBar, _styleControl.Control, new Padding(0));
 
         return exp;
       }

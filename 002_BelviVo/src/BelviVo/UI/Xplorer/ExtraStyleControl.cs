@@ -41,7 +41,7 @@ namespace BelviVo.UI.Xplorer
             _color2 = new LabelCheckboxColorpicker("");
             _color2.OnNewValue += (e) => { onnewvalueaction(); };
 
-            var hbox2 = StandardLayouts.Hbox(_color1, _color2);
+            var hbox2 = StandardLayouts.CenterVertical(_color1, _color2);
 
             // The duration steppers and unit picker exist only for Trail; elsewhere they stay
             // null, so every use of them must sit behind the same Trail check.
@@ -60,14 +60,14 @@ namespace BelviVo.UI.Xplorer
                 _unitPicker.Values       = new List<int>() { 0, 1, 2 };
                 _unitPicker.OnNewValue  += (i) => { onnewvalueaction(); };
 
-                var hbox3 = StandardLayouts.Hbox(_breakDurationMin, _unitPicker);
+                var hbox3 = StandardLayouts.CenterVertical(_breakDurationMin, _unitPicker);
                 
-                Control = StandardLayouts.Outerstack(hbox3, _breakDurationMax, _size1, hbox2, new Padding(padleftStandard, 0, 0, 0));
+                Control = StandardLayouts.VerticalMargin(hbox3, _breakDurationMax, _size1, hbox2, new Padding(padleftStandard, 0, 0, 0));
                 // Return early so the non-trail layout below does not replace the trail layout.
                 return;
             }
 
-            Control = StandardLayouts.Outerstack(_size1, hbox2, new Padding(padleftStandard, 0, 0, 0));
+            Control = StandardLayouts.VerticalMargin(_size1, hbox2, new Padding(padleftStandard, 0, 0, 0));
         }
 
 
@@ -93,12 +93,12 @@ namespace BelviVo.UI.Xplorer
                 var durationMax = sel.Select(mark => (double)(ExtraStyleOf(mark) as MarkStyleEx.BreaksStyle).DurationMax).Distinct().ToList();
                 var unit        = sel.Select(mark => (ExtraStyleOf(mark) as MarkStyleEx.BreaksStyle).Unit               ).Distinct().ToList();
 
-                _breakDurationMin.SetValueAndDarkenIfHeterogeneous(durationMin);
-                _breakDurationMax.SetValueAndDarkenIfHeterogeneous(durationMax);
+                _breakDurationMin.SetValue(durationMin);
+                _breakDurationMax.SetValue(durationMax);
                 _unitPicker.SetValueAndDarkenIfHeterogeneous(unit);
             }
 
-            _size1.SetValueAndDarkenIfHeterogeneous(sel.Select(mark => (double)((MarkStyle)ExtraStyleOf(mark).MarkStyle).Size1).Distinct().ToList());
+            _size1.SetValue(sel.Select(mark => (double)((MarkStyle)ExtraStyleOf(mark).MarkStyle).Size1).Distinct().ToList());
             _color1.SetValAndDarkenTriState(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(1)).Distinct().ToList());
             _color2.SetValAndDarkenTriState(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(2)).Distinct().ToList());
         }

@@ -34,7 +34,7 @@ namespace BelviVo.UI.Xplorer
             Image medium = GetImageForMark(a);
             // b must name an icon that is a Bitmap. The mark image must also be a Bitmap, or the
             // casts throw.
-            Bitmap small = (Bitmap)IconFactory.GetNamedIcon((string)b);
+            Bitmap small = (Bitmap)IconFactory.GetXplorerBitmap((string)b);
             return QvxApp.StyleFactory.MergeIconOnImage((Bitmap)medium, small);
         }
 
@@ -50,11 +50,11 @@ namespace BelviVo.UI.Xplorer
             // and the icon name "icon_148236gpx". A name with no extension gives an empty string,
             // which falls back to the default icon.
             string extLower = Path.GetExtension(fileProperties.Name).Replace(".", "");
-            Image result = IconFactory.GetNamedIcon("icon_148236" + extLower);
+            Image result = IconFactory.GetXplorerBitmap("icon_148236" + extLower);
             // No icon exists for this extension, so the generic file icon is used instead.
             if (result == null)
             {
-                result = IconFactory.GetNamedIcon("icon_148256");
+                result = IconFactory.GetXplorerBitmap("icon_148256");
             }
 
             return result;
@@ -88,7 +88,7 @@ namespace BelviVo.UI.Xplorer
                 // style branch.
                 if (HelperX.IsFlagSet(((IMark)imark).Flags, 4096))
                 {
-                    return IconFactory.GetNamedIcon("icon_148282");
+                    return IconFactory.GetXplorerBitmap("icon_148282");
                 }
             }
 
@@ -123,7 +123,7 @@ namespace BelviVo.UI.Xplorer
             // items.
             if (imark is IGpsDataProvider)
             {
-                return IconFactory.GetNamedIcon("icon_135244");
+                return IconFactory.GetXplorerBitmap("icon_135244");
             }
 
             return GetMarkTypeImage(DbItemState.Normal, imark);
@@ -142,48 +142,48 @@ namespace BelviVo.UI.Xplorer
             {
                 if ((b as MapItem).IsQmv)
                 {
-                    return IconFactory.GetNamedIcon("icon_148302");
+                    return IconFactory.GetXplorerBitmap("icon_148302");
                 }
 
                 if (DemTools.IsDem((IMark)b))
                 {
-                    return IconFactory.GetNamedIcon("icon_148326");
+                    return IconFactory.GetXplorerBitmap("icon_148326");
                 }
 
                 if (PoiManager.IsPoi((IMark)b))
                 {
-                    return IconFactory.GetNamedIcon("icon_148350");
+                    return IconFactory.GetXplorerBitmap("icon_148350");
                 }
 
-                return IconFactory.GetNamedIcon("icon_148374");
+                return IconFactory.GetXplorerBitmap("icon_148374");
             }
 
             if (b is Waypoint)
             {
-                return IconFactory.GetNamedIcon("icon_148398");
+                return IconFactory.GetXplorerBitmap("icon_148398");
             }
 
             if (b is Route)
             {
-                return IconFactory.GetNamedIcon("icon_148420");
+                return IconFactory.GetXplorerBitmap("icon_148420");
             }
 
             if (b is Track)
             {
-                return IconFactory.GetNamedIcon("icon_148448");
+                return IconFactory.GetXplorerBitmap("icon_148448");
             }
 
             if (b is LanraVia.Db.Drawing)
             {
-                return IconFactory.GetNamedIcon("icon_148476");
+                return IconFactory.GetXplorerBitmap("icon_148476");
             }
 
             if (b is Project)
             {
-                return IconFactory.GetNamedIcon("icon_148508");
+                return IconFactory.GetXplorerBitmap("icon_148508");
             }
 
-            return IconFactory.GetNamedIcon("icon_148540");
+            return IconFactory.GetXplorerBitmap("icon_148540");
         }
 
         /// <summary>
@@ -201,38 +201,38 @@ namespace BelviVo.UI.Xplorer
             {
                 case eDatatypes.Waypoint:
                     {
-                        return IconFactory.GetNamedIcon("icon_148606");
+                        return IconFactory.GetXplorerBitmap("icon_148606");
                     }
                 case eDatatypes.Route:
                     {
-                        return IconFactory.GetNamedIcon("icon_148628");
+                        return IconFactory.GetXplorerBitmap("icon_148628");
                     }
                 case eDatatypes.Track:
                     {
-                        return IconFactory.GetNamedIcon("icon_148656");
+                        return IconFactory.GetXplorerBitmap("icon_148656");
                     }
                 case eDatatypes.WorldMap:
                     {
-                        return IconFactory.GetNamedIcon("icon_148582");
+                        return IconFactory.GetXplorerBitmap("icon_148582");
                     }
                 case eDatatypes.Drawing:
                     {
-                        return IconFactory.GetNamedIcon("icon_148716");
+                        return IconFactory.GetXplorerBitmap("icon_148716");
                     }
                 case eDatatypes.Project:
                     {
-                        return IconFactory.GetNamedIcon("icon_148684");
+                        return IconFactory.GetXplorerBitmap("icon_148684");
                     }
                 case eDatatypes.Poi:
                     {
-                        return IconFactory.GetNamedIcon("icon_148776");
+                        return IconFactory.GetXplorerBitmap("icon_148776");
                     }
                 case eDatatypes.Gallery:
                     {
-                        return IconFactory.GetNamedIcon("icon_148748");
+                        return IconFactory.GetXplorerBitmap("icon_148748");
                     }
             }
-            return IconFactory.GetNamedIcon("icon_148822");
+            return IconFactory.GetXplorerBitmap("icon_148822");
         }
 
         public static Image GetTypeFromDataType(eDatatypes a)
@@ -288,7 +288,7 @@ namespace BelviVo.UI.Xplorer
                         break;
                     }
             }
-            var image = IconFactory.GetNamedIcon(icon);
+            var image = IconFactory.GetXplorerBitmap(icon);
             return (Image)image;
         }
 
@@ -339,12 +339,12 @@ namespace BelviVo.UI.Xplorer
                 return _cache[cacheKey];
             }
             // The named icon must be a Bitmap or this cast throws.
-            Bitmap image = (Bitmap)IconFactory.GetNamedIcon(str3);
+            Bitmap image = (Bitmap)IconFactory.GetXplorerBitmap(str3);
             // Only a non-empty badge name triggers a merge; otherwise the plain icon itself is
             // cached.
             if (!string.IsNullOrEmpty(miniIconName))
             {
-                Bitmap miniIcon = (Bitmap)IconFactory.GetNamedIcon(miniIconName);
+                Bitmap miniIcon = (Bitmap)IconFactory.GetXplorerBitmap(miniIconName);
                 var mergedImage = QvxApp.StyleFactory.MergeIconOnImage(image, miniIcon);
                 _cache.AddItem(cacheKey, mergedImage);
             }
@@ -387,7 +387,7 @@ namespace BelviVo.UI.Xplorer
                 statusIcon = "_Open";
             }
 
-            return IconFactory.GetNamedIcon(imageType + statusIcon);
+            return IconFactory.GetXplorerBitmap(imageType + statusIcon);
         }
 
         public GridImages()

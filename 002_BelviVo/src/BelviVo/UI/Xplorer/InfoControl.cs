@@ -103,7 +103,7 @@ namespace BelviVo.UI.Xplorer
                             : new MoreInfoNone();
             }
 
-            StackLayout layout = StandardLayouts.Y8T(_moreInfo, lblComment, new StackLayoutItem { Control = _info, Expand = true, HorizontalAlignment = HorizontalAlignment.Stretch }, _htmlCommand);
+            StackLayout layout = StandardLayouts.VerticalMargin(_moreInfo, lblComment, new StackLayoutItem { Control = _info, Expand = true, HorizontalAlignment = HorizontalAlignment.Stretch }, _htmlCommand);
 
             Text = AppResources.Info;
 
@@ -140,7 +140,7 @@ namespace BelviVo.UI.Xplorer
             }
 
             _info.Content = _txtInfo;
-            _txtInfo.E8F(selectionInfos);
+            _txtInfo.SetValue(selectionInfos);
         }
 
         WebView _webView;

@@ -68,13 +68,13 @@ namespace BelviVo.UI.Xplorer
         };
         _statFlags.OnNewValue += (e) => onNewValueAction();
 
-        var panel = StandardLayouts.Row(_chkShowStatistics, _statFlags);
+        var panel = StandardLayouts.CenterVertical(_chkShowStatistics, _statFlags);
 
         expander = new ExpanderEx(AppUtil.GetString(145680), false, true);
 
         expander.Header = new Label() { Text = AppResources.TextLabel };
 
-        expander.Content = StandardLayouts.Column(
+        expander.Content = StandardLayouts.VerticalMargin(
             _chkShowName,
             panel,
             _extraFont.Control);
@@ -85,7 +85,7 @@ namespace BelviVo.UI.Xplorer
 
         expander.Header = new Label() { Text = AppResources.Label };
 
-        expander.Content = StandardLayouts.Column(
+        expander.Content = StandardLayouts.VerticalMargin(
             _chkShowName,
             _extraFont.Control);
       }
@@ -105,7 +105,7 @@ namespace BelviVo.UI.Xplorer
       // checkbox can show as mixed.
       hasLabelShowNameValues = selection.Select(s => HelperX.IsFlagNotSet((s.Mark as IMarkStyle).Flagstyle, 2)).Distinct().ToList();
 
-      _chkShowName.Clear(hasLabelShowNameValues);
+      _chkShowName.SetValue(hasLabelShowNameValues);
 
       _extraFont.Clear(selection);
 
@@ -115,7 +115,7 @@ namespace BelviVo.UI.Xplorer
 
       hasLabelShowValues = selection.Select(s => ((MarkStyleEx)(s.Mark as IMarkStyle).MarkStyleEx).LabelStatsShow).Distinct().ToList();
 
-      _chkShowStatistics.Clear(hasLabelShowValues);
+      _chkShowStatistics.SetValue(hasLabelShowValues);
 
       hasStatTextFlagsValues = selection.Select(s => ((MarkStyleEx)(s.Mark as IMarkStyle).MarkStyleEx).LabelStatsFlags).Distinct().ToList();
 

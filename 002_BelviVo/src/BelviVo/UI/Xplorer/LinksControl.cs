@@ -191,7 +191,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         void ShowOnDisc(object s, EventArgs e)
         {
             if (currentlistitem is LinkTreeGridItem l && l.Link != null)
-                QvxApp.CommandManager.P2y(l.Link.Address);
+                QvxApp.CommandManager.ShowInfoBoxView(l.Link.Address);
         }
 
         void Delete(object s, EventArgs e)
@@ -229,14 +229,14 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         {
             MenuText = AppResources.TextDelete,
             Shortcut = Keys.Delete,
-            Image = IconFactory.J8p((146192), 0),
+            Image = IconFactory.GetToolbarDynamicIcon((146192), 0),
             Enabled = currentlistitem != null,
             AllowedInitially = Qjd.WriteableDbs,
         };
         PopupMenuCommandEx deleteAllCommand = new(DeleteAll)
         {
             MenuText = AppResources.TextDeleteAll,
-            Image = IconFactory.J8p(146192, 0),
+            Image = IconFactory.GetToolbarDynamicIcon(146192, 0),
             Enabled = (_list.DataStore as TreeGridItemCollection)?.Count > 0,
             AllowedInitially = Qjd.WriteableDbs,
         };

@@ -42,25 +42,25 @@ namespace BelviVo.UI.Xplorer
             _xplorer.DrawManager?.ContextMenu ( itemsCollection, MapSelection ( ), true, true );
 
             itemsCollection.AddRange ( new List<MenuItem> {
-                ((CommandManager) QvxApp.CommandManager).InfoCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).InfoCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
-                ((CommandManager) QvxApp.CommandManager).ShowInMapCommand.MkWd(),
-                ((CommandManager) QvxApp.CommandManager).RemoveFromMapCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).ShowInMapCommand.CreateMenuItem(),
+                ((CommandManager) QvxApp.CommandManager).RemoveFromMapCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 Singleton.MyLocationManager.GotoSelectionCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 ((CommandManager) QvxApp.CommandManager).CutCommand.CreateMenuItem(),
-                ((CommandManager) QvxApp.CommandManager).CopyCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).CopyCommand.CreateMenuItem(),
 
-                ((CommandManager) QvxApp.CommandManager).PasteCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).PasteCommand.CreateMenuItem(),
                 ((CommandManager) QvxApp.CommandManager).DuplicateCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
-                ((CommandManager) QvxApp.CommandManager).DeleteCommand.MkWd(),
-                QvxApp.CommandManager.RenameCommand.MkWd(),
+                ((CommandManager) QvxApp.CommandManager).DeleteCommand.CreateMenuItem(),
+                QvxApp.CommandManager.RenameCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 AllControls.Active.AddCommand.MkWd(),
@@ -68,9 +68,9 @@ namespace BelviVo.UI.Xplorer
                 AllControls.Active.ImportCommand.MkWd(),
                 new SeparatorMenuItem(),
 
-                ((CommandManager) QvxApp.CommandManager).PrintListCommand.MkWd(),
-                QvxApp.CommandManager.ExportCommand.MkWd(),
-                QvxApp.CommandManager.SendCommand.MkWd()
+                ((CommandManager) QvxApp.CommandManager).PrintListCommand.CreateMenuItem(),
+                QvxApp.CommandManager.ExportCommand.CreateMenuItem(),
+                QvxApp.CommandManager.SendCommand.CreateMenuItem()
             } );
 
             // Show-on-disk, when present, comes with the backup entry; backup alone gets its own
@@ -79,12 +79,12 @@ namespace BelviVo.UI.Xplorer
                 itemsCollection.AddRange ( new List<MenuItem> {
                     new SeparatorMenuItem(),
                     ((CommandManager) QvxApp.CommandManager).ShowOnDiskCommand.CreateMenuItem(),
-                    QvxApp.CommandManager.BackupDbCommand.MkWd()
+                    QvxApp.CommandManager.BackupDbCommand.CreateMenuItem()
                 } );
             }
             else if ( ((CommandManager) QvxApp.CommandManager).BackupDbCommand is {} ) {
                 itemsCollection.Add ( new SeparatorMenuItem ( ) );
-                itemsCollection.Add ( ((CommandManager) QvxApp.CommandManager).BackupDbCommand.MkWd() );
+                itemsCollection.Add ( ((CommandManager) QvxApp.CommandManager).BackupDbCommand.CreateMenuItem() );
             }
         }
 

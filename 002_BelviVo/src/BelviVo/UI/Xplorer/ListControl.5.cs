@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer
                 // Paste runs to completion before the drop is recorded, so the command manager
                 // only sees drops whose paste finished without throwing.
                 await CopyPasteSelections.Paste(sourceselection, _treeSelection, pasteaction, insertindex, QvxApp.MainWindow.ReportProgress);
-                await QvxApp.CommandManager.OnPasted(sourceselection, _treeSelection, pasteaction);
+                await QvxApp.CommandManager.PasteSelectionsAsync(sourceselection, _treeSelection, pasteaction);
             }
             catch (Exception ex)
             {

@@ -104,21 +104,21 @@ namespace BelviVo.UI.Xplorer
 
 				if (item.Mark is IMarkPoint)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}
 
 				if (item.Mark is MapItem)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}
 
 				if (item.Mark is ProjectItem)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}

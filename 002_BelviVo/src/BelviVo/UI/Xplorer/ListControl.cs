@@ -139,7 +139,7 @@ namespace BelviVo.UI.Xplorer
             // selection.
             if (_selection == QvxApp.CommandManager.CurrentTreeSelection || _selection == null)
                 return;
-            QvxApp.CommandManager.M2SelectionChanged(_selection, this, SelectionCreator.Data1);
+            QvxApp.CommandManager.UpdateCommands(_selection, this, SelectionCreator.Data1);
         }
 
         private void _list_CellClick(object sender, Eto.Forms.GridCellMouseEventArgs e)
@@ -173,7 +173,7 @@ namespace BelviVo.UI.Xplorer
             // A null value stays null, and any other value is inverted.
             checkbox.Binding.SetValue(listpresenterTreeItem, t == null ? null : !t);
             selection.Toggled = true;
-            QvxApp.CommandManager.MarkChanged(selection, _list, WhatsChanging.Toggled);
+            QvxApp.CommandManager.UpdateAfterChange(selection, _list, WhatsChanging.Toggled);
         }
 
         private async void CellActivate(object sender, Eto.Forms.GridCellMouseEventArgs e)
@@ -201,12 +201,12 @@ namespace BelviVo.UI.Xplorer
             // The old tree selection is withdrawn before the new node's columns and rows are
             // loaded, so two selections from this list are never reported at once.
             if (_treeSelection != null)
-                QvxApp.CommandManager.M2Unselect(_treeSelection, this, SelectionCreator.Data1);
+                QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1);
 
             ReloadColumns();
             // The list selection and the selection notice wait until the rows have loaded, because
             // the row to select must already exist in the grid.
-            ReloadData(() => { SetListSelection(selectinlist); QvxApp.CommandManager.M2SelectionChanged(_treeSelection, this, SelectionCreator.Data1); });
+            ReloadData(() => { SetListSelection(selectinlist); QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1); });
         }
 
         void Empty()
@@ -265,7 +265,7 @@ namespace BelviVo.UI.Xplorer
             cmenu.Items.TreeColumnContextMenu(_treeItem.Datatype, () => ReloadData(() => EnsureSelection(0)));
             // The popup is shown only when the menu builder added at least one item.
             if (cmenu.Items.Count > 0)
-                cmenu.ShowPopup();
+                cmenu.eBd();
         }
 
         void SearchFilesPleaseCommand(object sender, EventArgs e)

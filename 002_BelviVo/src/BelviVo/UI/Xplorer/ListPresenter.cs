@@ -251,7 +251,7 @@ namespace BelviVo.UI.Xplorer
             if (_extra != null && _extra.ProcessDoubleClick())
                 return;
 
-            QvxApp.CommandManager.U2b(QvxApp.CommandManager.ShowInMapCommand);
+            QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
             if (!SetCursorOnDoubleClick)
                 return;
@@ -286,7 +286,7 @@ namespace BelviVo.UI.Xplorer
                 AddToSelection(SelectedItem as ListPresenterItem, ref selection);
 
             Selection = selection;
-            QvxApp.CommandManager.M2K(Selection, this, _control);
+            QvxApp.CommandManager.UpdateCommands(Selection, this, _control);
             _extra?.ProcessSelectionChanged(Selection);
         }
 
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
             if (Selection == null)
                 return;
 
-            QvxApp.CommandManager.M2K(Selection, this, _control);
+            QvxApp.CommandManager.UpdateCommands(Selection, this, _control);
         }
 
         private void AddToSelection(ListPresenterItem item, ref Selection selection)
@@ -371,7 +371,7 @@ namespace BelviVo.UI.Xplorer
             // collapsing event is raised.
             if (item.Expanded == expanded)
             {
-                EtoHelper.I4g(this, item, expanded);
+                EtoHelper.RefreshItem(this, item, expanded);
                 return;
             }
 
@@ -382,7 +382,7 @@ namespace BelviVo.UI.Xplorer
             else
                 OnCollapsing(new TreeGridViewItemCancelEventArgs(item));
 
-            EtoHelper.I4g(this, item, true);
+            EtoHelper.RefreshItem(this, item, true);
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace BelviVo.UI.Xplorer
                     if (item != null)
                     {
                         item.MarkEx = mark;
-                        EtoHelper.I4g(this, item, false);
+                        EtoHelper.RefreshItem(this, item, false);
                     }
                 }
 
@@ -490,7 +490,7 @@ namespace BelviVo.UI.Xplorer
                     foreach (var item in await FindItems(uid, true, false))
                     {
                         item.MarkEx = mark;
-                        EtoHelper.I4g(this, item, false);
+                        EtoHelper.RefreshItem(this, item, false);
                     }
                 }
 

@@ -101,7 +101,7 @@ namespace BelviVo.UI.Xplorer
 				if (CanHaveTreeChildren && !ContentUnknown)
 				{
 					await AddChildren();
-					EtoHelper.I4g(tree, this, true);
+					EtoHelper.RefreshItem(tree, this, true);
 				}
 			}
 			catch (Exception ex)

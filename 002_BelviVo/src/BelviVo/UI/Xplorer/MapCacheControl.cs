@@ -331,7 +331,7 @@ namespace BelviVo.UI.Xplorer
                 Content = new StackLayout
                 {
                     Orientation = Orientation.Vertical,
-                    Items = { pickRegion, stepperMinLevel, stepperMaxLevel, stepperRadius, StandardLayouts.CreateCommandRow(new[] { _startcachefillButton, null }), _progress },
+                    Items = { pickRegion, stepperMinLevel, stepperMaxLevel, stepperRadius, StandardLayouts.CenterVertical(new[] { _startcachefillButton, null }), _progress },
                     Padding = 6,
                     Spacing = 3
                 }
@@ -355,7 +355,7 @@ namespace BelviVo.UI.Xplorer
             datacacheButton.Click += _datacacheButton_Click;
 
             grpCacheInfo = new GroupBox { Text = "Cache information" };
-            grpCacheInfo.Content = new StackLayout { Orientation = Orientation.Vertical, Items = { pickCache, StandardLayouts.CreateCommandRow(_cacheinfoButton, _deletecacheButton, 6), _cacheinfoLabel }, Padding = 6, Spacing = 3 };
+            grpCacheInfo.Content = new StackLayout { Orientation = Orientation.Vertical, Items = { pickCache, StandardLayouts.CenterVertical(_cacheinfoButton, _deletecacheButton, 6), _cacheinfoLabel }, Padding = 6, Spacing = 3 };
 
             tab.Rows.Add(grpCacheInfo);
             tab.Rows.Add(grpFillCache);

@@ -63,7 +63,7 @@ namespace BelviVo.UI.Xplorer
             _btnShowOnDisc.Text = AppResources.TextShowOnDisc;
             _btnShowOnDisc.Click += OnOpenWebClick2;
 
-            var layoutExtra = StandardLayouts.StackLayoutHor(_btnShowOnDisc, 0, new Padding(control_left + 6, 0, 0, 0));
+            var layoutExtra = StandardLayouts.CenterVertical(_btnShowOnDisc, 0, new Padding(control_left + 6, 0, 0, 0));
 
             TableLayout layout = new TableLayout();
             layout.Padding = 6;
@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
                 Helper.ShowMessage(message, MessageBoxType.Warning);
                 return;
             }
-            QvxApp.CommandManager.OpenInfoDisc(s);
+            QvxApp.CommandManager.ShowInfoBoxView(s);
         }
 
         void _stepper_OnNewValue(Control control)
@@ -147,30 +147,30 @@ namespace BelviVo.UI.Xplorer
                     // Distinct values go to the field, so several differing folders let the field
                     // show they differ instead of one folder.
                     var paths = _details._selection.Select(s => Path.GetDirectoryName((s.Mark as MapItem).Url)).Distinct().ToList();
-                    _txtPath.Set(paths);
+                    _txtPath.SetValue(paths);
 
                     var txts = _details._selection.Select(s => Path.GetFileName((s.Mark as MapItem).Url)).Distinct().ToList();
-                    _txtFile.Set(txts);
+                    _txtFile.SetValue(txts);
                 }
                 else
                 {
                     // server
                     var paths = _details._selection.Select(s => (s.Mark as MapItem).Url).Distinct().ToList();
-                    _txtUrl.Set(paths);
+                    _txtUrl.SetValue(paths);
                 }
 
                 // scale
                 var scales = _details._selection.Select(s => (double)(s.Mark as MapItem).Scale).Distinct().ToList();
-                _stepperScale.Set(scales);
+                _stepperScale.SetValue(scales);
             }
 
             // max zoomlevel
             var levels = _details._selection.Select(s => (double)(s.Mark as MapItem).MaxZoomLevel).Distinct().ToList();
-            _stepperMaxlevel.Set(levels);
+            _stepperMaxlevel.SetValue(levels);
 
             // extents 
             var extents = _details._selection.Select(s => (s.Mark as MapItem).Area(0).ToStringInfo).Distinct().ToList();
-            _txtExtents.Set(extents);
+            _txtExtents.SetValue(extents);
         }
 
         public void SaveChanges(ref WhatsChanging whats)

@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer
             _showOnOpenCommand = new LabelCheckbox(LanraVia.Localization.AppResources.LegendShowOnLoad);
             _showOnOpenCommand.OnNewValue += ShowOnOpenCommand_NewValue;
             _panel = new Panel();
-            return StandardLayouts.Vertical(new object[] { new StackLayoutItem(_panel, HorizontalAlignment.Stretch, true), _showOnOpenCommand });
+            return StandardLayouts.VerticalMargin(new object[] { new StackLayoutItem(_panel, HorizontalAlignment.Stretch, true), _showOnOpenCommand });
         }
 
         void ShowOnOpenCommand_NewValue(Control sender)
@@ -101,7 +101,7 @@ namespace BelviVo.UI.Xplorer
             // visible stays true and the panel stays empty.
             _showOnOpenCommand!.Enabled = visible;
             if (visible)
-                _showOnOpenCommand!.SetIndividualValues(GetIndividualValuesForCheckbox(_details._selection));
+                _showOnOpenCommand!.SetValue(GetIndividualValuesForCheckbox(_details._selection));
             else
                 _showOnOpenCommand!.SetValue(false);
         }

@@ -34,7 +34,7 @@ namespace BelviVo.UI.Xplorer
                 // database selection.
                 var path = ((_details._selection.MarkExFirstItem.Mark as FileItem)).Source;
 
-                QvxApp.CommandManager.P2y(path);
+                QvxApp.CommandManager.ShowInfoBoxView(path);
             };
 
             _error = new Label();
@@ -54,7 +54,7 @@ namespace BelviVo.UI.Xplorer
             // switch can show a mixed state.
             var readonlies = _details._selection.Select(a => QvxApp.FileOperations.IsReadonly((a.Mark as FileItem).Source)).Distinct().ToList();
 
-            _chkReadonly.Bw6(readonlies);
+            _chkReadonly.SetValue(readonlies);
 
             // With no view model there is nothing to report, so any earlier error text is cleared.
             if (_details._selection.DestViewmodel == null)

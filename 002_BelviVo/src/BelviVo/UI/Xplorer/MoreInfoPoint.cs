@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
             {
                 _details.SetModified(true, false);
             };
-            tl.Rows.Add(StandardLayouts.Horizontal(_txtAlt, elevationonlineButton));
+            tl.Rows.Add(StandardLayouts.CenterVertical(_txtAlt, elevationonlineButton));
             
             _syncGeoJpg = new LabelCheckbox(Wj.SJ0.Q903(146432), 80, false);
             // Stays hidden until Refresh finds JPG links in the selection; SaveChanges skips it
@@ -105,19 +105,19 @@ namespace BelviVo.UI.Xplorer
             List<string> asStr = _details._selection.Select(s => Coordinatesystems.ToStringCoo((s.Mark as IMarkPoint).Coordinate)).Distinct().ToList();
             List<string> aAltStr = _details._selection.Select(s => Units.ToStringAlt((s.Mark as IMarkPoint).Alt, false, false)).Distinct().ToList();            
             _txtCoordinate.UpdateUi(asStr);
-            _txtAlt.UpdateUi(aAltStr);
+            _txtAlt.SetValue(aAltStr);
             
             if (_fp != null)
             {
                 // A mark that is not a Trackpoint counts as false here, while SaveChanges casts it
                 // without a check.
                 List<bool> aFp = _details._selection.Select(s => (s.Mark is Trackpoint t && t.Fp)).Distinct().ToList();
-                _fp.UpdateUi(aFp);
+                _fp.SetValue(aFp);
             }
             else if (_garminShp != null)
             {
                 List<bool> aGarmin = _details._selection.Select(s => (s.Mark is RouteWaypoint wp && wp.IsIntermediatePoint)).Distinct().ToList();
-                _garminShp.UpdateUi(aGarmin);
+                _garminShp.SetValue(aGarmin);
             }
 
             if (_details._selection.HasJpgLinks)
@@ -126,7 +126,7 @@ namespace BelviVo.UI.Xplorer
                 // Flag bit 8192 holds each mark's photo-sync state; the same bit is read and
                 // written in SaveChanges.
                 List<bool> aShallBeJpg = _details._selection.Select(s => HelperX.IsFlagSet(s.Mark.Flags, 8192)).Distinct().ToList();
-                _syncGeoJpg.UpdateUi(aShallBeJpg);
+                _syncGeoJpg.SetValue(aShallBeJpg);
             }
             else
             {

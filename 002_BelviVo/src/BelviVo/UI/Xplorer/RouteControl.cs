@@ -55,7 +55,7 @@ namespace BelviVo.UI.Xplorer
                 var Layout = new TableLayout() { Padding = 0, Spacing = new Size(3, 6) };
                 Layout.Rows.Add(new TableRow(_status));
                 Layout.Rows.Add(new TableRow(_alternativeRoutesSelectorPanel));
-                Layout.Rows.Add(new TableRow(StandardLayouts.LeftToRightRow(_recalcButton, _chkAutorecalc)));
+                Layout.Rows.Add(new TableRow(StandardLayouts.CenterVertical(_recalcButton, _chkAutorecalc)));
                 _rwpsControl.AddTo(Layout, _parameter.GetControl(true));
                 Layout.Rows.Add(null);
                 return Layout;
@@ -312,7 +312,7 @@ namespace BelviVo.UI.Xplorer
         private void RecalcButtonState()
         {
             var autocalcs = _details._selection.Select(r => (r as RouteEx).AutoCalcRoute).Distinct().ToList();
-            _chkAutorecalc.SetValues(autocalcs);
+            _chkAutorecalc.SetValue(autocalcs);
             bool offroad = _details._selection.Any(r => (r as RouteEx).Profile.IsOffroad);
             _chkAutorecalc.Enabled = !offroad;
             // The button is enabled only when all selected tours agree on auto recalculation being

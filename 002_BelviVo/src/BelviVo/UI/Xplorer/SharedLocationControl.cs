@@ -81,12 +81,12 @@ namespace BelviVo.UI.Xplorer
             var speed_Enabled = _details._selection.Select(s => HelperX.IsFlagSet(s.Mark.Flags, 524288)).Distinct().ToList();
             var printNames = _details._selection.Select(s => (s.Mark as Waypoint).SharedStatus).Distinct().ToList();
 
-            chkCenter.Bw6(track_Enabled);
-            chkSayName.Bw6(enabled_SayName);
-            chkSavetracklog.Bw6(enabled_Tracklog);
-            chkSpeed.Bw6(speed_Enabled);
+            chkCenter.SetValue(track_Enabled);
+            chkSayName.SetValue(enabled_SayName);
+            chkSavetracklog.SetValue(enabled_Tracklog);
+            chkSpeed.SetValue(speed_Enabled);
 
-            txtInfo.E8F(printNames);
+            txtInfo.SetValue(printNames);
             // The download works on the first selected item only, so it is offered just for a
             // single selection.
             btnDownloadTrack.Enabled = _details._selection.IsSingle;
@@ -134,7 +134,7 @@ namespace BelviVo.UI.Xplorer
             btnDownloadTrack = new Button { Text = AppResources.TrackDownload, Visible = false};
             btnDownloadTrack.Click += BtnDownloadTrack_Click;
 
-            return StandardLayouts.E86(chkSavetracklog, chkCenter, chkSpeed, chkSayName, StandardLayouts.c8r(btnUpdate, btnDownloadTrack, _progress, 6, new Padding(0, 6, 0, 6)), txtInfo);
+            return StandardLayouts.GenericForm(chkSavetracklog, chkCenter, chkSpeed, chkSayName, StandardLayouts.CenterVertical(btnUpdate, btnDownloadTrack, _progress, 6, new Padding(0, 6, 0, 6)), txtInfo);
         }
 
         private async void BtnUpdate_Click(object sender, System.EventArgs e)
@@ -173,7 +173,7 @@ namespace BelviVo.UI.Xplorer
                 await QvxApp.LiveManager.RHE(wpex, newtrackex, fromdate, _progress.ReportProgress);
             });
 
-            QvxApp.XplorerManager.InfoDialogs.KUf(newtrackex, null, null, typeof(SharedTrackControl),null,null );
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(newtrackex, null, null, typeof(SharedTrackControl),null,null );
         }   
     }
 }

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
             // several values rather than one.
             _symbolPicker?.Refresh(s.Select(a => ((IMarkStyle) a.Mark).Symbol).Distinct().ToList());
             var size = s.Select(a => (double)((IMarkStyle)a.Mark).Size1).Distinct().ToList();
-            _size1.Refresh(size);
+            _size1.SetValue(size);
 
             _colorsControl.Refresh(s);
 

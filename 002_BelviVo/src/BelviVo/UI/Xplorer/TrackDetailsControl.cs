@@ -72,7 +72,7 @@ namespace BelviVo.UI.Xplorer
 				Refresh();
 			};
 
-			return StandardLayouts.CreateHorizontalStackLayout(6, button, reducemodePicker, pointsStepper, usermeterStepper, null);
+			return StandardLayouts.CenterVertical(6, button, reducemodePicker, pointsStepper, usermeterStepper, null);
 		}
 
 		Control DistanceStatsPanel()
@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
 			_recalcButton = new Button
 			{
 				ToolTip = AppResources.TextRefresh,
-				Image = IconFactory.FillBitmap(AppResources.Refresh, 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(AppResources.Refresh, 0, 2),
 				Size = EtoHelper.ButtomImageSize,
 				Style = UITools.UIMETROTINY.ViewBtnText
 			};
@@ -146,7 +146,7 @@ namespace BelviVo.UI.Xplorer
 			{
 				_status.ReportProgress(AppResources.TextJoin + "-" + _details._selection.ToString(), eReportStatus.Busy);
 				var joined = await LanraVia.Geo.TrackProzessor.JoinTracksAsync(_details._selection);
-				QvxApp.XplorerManager.InfoDialogs.ShowMarkDetails(joined);
+				QvxApp.XplorerManager.InfoDialogs.CreateDetail(joined);
 				_status.ReportProgress("", eReportStatus.Ready);
 			};
 
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Xplorer
 				var sel = await LanraVia.Geo.TrackProzessor.ToRoute(_details._selection);
 				// The new route gets default view model and category before its details are shown.
 				LanraVia.Db.DefaultTables.AssignDefaultViewmodelAndCat(sel);
-				QvxApp.XplorerManager.InfoDialogs.ShowSelectionDetails(sel);
+				QvxApp.XplorerManager.InfoDialogs.CreateDetail(sel);
 				_status.ReportProgress("", eReportStatus.Ready);
 			};
 
@@ -189,7 +189,7 @@ namespace BelviVo.UI.Xplorer
 
 			var exp = new ExpanderEx(AppResources.TrackDistancesAndTimings, false, true);
 			exp.Header = AppResources.TextTools + AppResources.TextHelper02142;
-			exp.Content = StandardLayouts.CreateTableStackLAyout(ReducePanel(),
+			exp.Content = StandardLayouts.VerticalMargin(ReducePanel(),
 														 elevationonlineButton,
 														 _joinButton,
 														 closeGapsButton,
@@ -199,7 +199,7 @@ namespace BelviVo.UI.Xplorer
 
 			var tableControl = new TableLayout { Padding = 0, Spacing = new Eto.Drawing.Size(3, 6) };
 			tableControl.Rows.Add(new TableRow(new TableCell(_status)));
-			tableControl.Rows.Add(new TableRow(new TableCell(StandardLayouts.CreateHorizontalStackLayout(_recalcButton, null))));
+			tableControl.Rows.Add(new TableRow(new TableCell(StandardLayouts.CenterVertical(_recalcButton, null))));
 			tableControl.Rows.Add(new TableRow(new TableCell(exp)));
 			tableControl.Rows.Add(null);
 			return tableControl;

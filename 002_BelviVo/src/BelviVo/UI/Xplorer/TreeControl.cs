@@ -376,7 +376,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			//Dragdrop destination is always a single folder, including connections
 			var selection=new Selection(destination);
-			await QvxApp.CommandManager.PasteInTreeList(sourceselection,selection,pasteaction);
+			await QvxApp.CommandManager.PasteSelectionsAsync(sourceselection,selection,pasteaction);
 		}
 
 		DropAction IDragDrop.DropAllowFiles(string[] paths,IMarkEx destination)

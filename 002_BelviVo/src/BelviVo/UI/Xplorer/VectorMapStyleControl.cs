@@ -99,7 +99,7 @@ namespace BelviVo.UI.Xplorer
                                     vmp.Dispose();
                             }
                     })
-                    { Image = IconFactory.get(Strings.get(136062), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeExportEditTooltip, Allowed = Qjd.QmvrCompiler };
+                    { Image = IconFactory.GetToolbarDynamicIcon(Strings.get(136062), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeExportEditTooltip, Allowed = Qjd.QmvrCompiler };
                     _renderThemeReload = new StatusButtonEx(delegate (object sender, EventArgs ea)
                     {
                             string mf;
@@ -131,7 +131,7 @@ namespace BelviVo.UI.Xplorer
                                     vmp.Dispose();
                             }
                     })
-                    { Image = IconFactory.get(Strings.get(1296), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeReloadTooltip, Allowed = Qjd.QmvrCompiler };
+                    { Image = IconFactory.GetToolbarDynamicIcon(Strings.get(1296), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeReloadTooltip, Allowed = Qjd.QmvrCompiler };
                 }
 
                 string pm_curly = AppResources.VmsPlusMinusLevelShort;
@@ -151,7 +151,7 @@ namespace BelviVo.UI.Xplorer
 
                 sliderTransparency = new LabelSlider(AppResources.TextGeneral, 0, 0, 255, 16, true, false, w, h * 2, LabelSlider.ValueMode.Percent);
                 transparenceColorPicker = new LabelCheckboxColorpicker(AppResources.ParameterColor, 0, false);
-                grpTransparency = new GroupBox() { Text = AppResources.TextTransparency, Content = StandardLayouts.Vertical(sliderTransparency, transparenceColorPicker) };
+                grpTransparency = new GroupBox() { Text = AppResources.TextTransparency, Content = StandardLayouts.VerticalMargin(sliderTransparency, transparenceColorPicker) };
 
                 _shaderPicker = new OptionPicker<SylaNor.Maps.Dems.ColorShader.ShaderType>(Strings.VmsHillshade, 100, 0, 0);
                 _shaderPicker.Values = SylaNor.Maps.Dems.ColorShader.ShaderList;
@@ -165,7 +165,7 @@ namespace BelviVo.UI.Xplorer
                 grpDem = new GroupBox()
                 {
                     Text = Strings.VmsDemTitle,
-                    Content = StandardLayouts.Vertical(new object[] { StandardLayouts.Horizontal(_shaderPicker, new WikiHelpButton(Strings.WikiVectormapDem)), _demZFactor, _demSunAngle })
+                    Content = StandardLayouts.VerticalMargin(new object[] { StandardLayouts.CenterVertical(_shaderPicker, new WikiHelpButton(Strings.WikiVectormapDem)), _demZFactor, _demSunAngle })
                 };
 
                 chkQmvRenderAreasWhenOverlay = new LabelCheckbox(Strings.MapRenderAreasWhenOverlay, w, false) { Visible = false };
@@ -189,9 +189,9 @@ namespace BelviVo.UI.Xplorer
                 // Checking only the edit button covers both, since the two buttons are always
                 // created together.
                 if (_renderThemeEdit != null)
-                    tableLayout.Rows.Add(StandardLayouts.Horizontal(_renderThemePicker.Layout, _renderThemeEdit.Button, _renderThemeReload.Button));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker.Layout, _renderThemeEdit.Button, _renderThemeReload.Button));
                 else
-                    tableLayout.Rows.Add(StandardLayouts.Horizontal(_renderThemePicker.Layout));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker.Layout));
 
                 tableLayout.Rows.Add(stepperZoomoffset);
                 tableLayout.Rows.Add(stepperZoomoffsetPois);
@@ -393,19 +393,19 @@ namespace BelviVo.UI.Xplorer
                     transparenceColorPicker.Visible = true;
                 }
 
-                stepperZoomoffset.Iwi(settings.ZoomOffset);
-                stepperZoomoffsetPois.Iwi(settings.ZoomOffsetPois);
+                stepperZoomoffset.SetValue(settings.ZoomOffset);
+                stepperZoomoffsetPois.SetValue(settings.ZoomOffsetPois);
                 // Inverse of the save scaling: a stored 0.5 becomes (int)127.5 = 127, so a
                 // load/save round trip can drift by one slider step.
-                sliderTransparency.iB1((int)(settings.AreaTransparency * 255));
+                sliderTransparency.SetValueNoEvent((int)(settings.AreaTransparency * 255));
                 transparenceColorPicker.vBl(new List<Tuple<bool, int>>() { new Tuple<bool, int>(settings.DoReplaceColorTransparent, settings.ReplaceColorTransparent) });
-                stepperLevel.Iwi(_map.Layer);
+                stepperLevel.SetValue(_map.Layer);
                 // Rounded to one decimal to match the stepper's 0.1 increment.
-                stepperLineFactor.Iwi(Math.Round(settings.LineFactor, 1));
-                stepperIconFactor.Iwi(Math.Round(settings.IconFactor, 1));
-                stepperFontFactor.Iwi(Math.Round(settings.FontFactor, 1));
-                chkMapsforgeRenderInternalPois.Ow0(settings.RenderMapsforgeInternalPois);
-                chkQmvRenderAreasWhenOverlay.Ow0(settings.RenderAreasWhenOverlay);
+                stepperLineFactor.SetValue(Math.Round(settings.LineFactor, 1));
+                stepperIconFactor.SetValue(Math.Round(settings.IconFactor, 1));
+                stepperFontFactor.SetValue(Math.Round(settings.FontFactor, 1));
+                chkMapsforgeRenderInternalPois.SetValue(settings.RenderMapsforgeInternalPois);
+                chkQmvRenderAreasWhenOverlay.SetValue(settings.RenderAreasWhenOverlay);
 
                 // Reattached only after every control holds the map's stored values.
                 _renderThemePicker.OnNewValue += _renderThemePicker_OnNewValue;

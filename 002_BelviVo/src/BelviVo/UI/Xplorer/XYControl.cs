@@ -135,7 +135,7 @@ namespace BelviVo.UI.Xplorer
             {
                 Style = Wj.SJ0.Q903(133756),
                 ToolTip = Wj.SJ0.Q903(148038),
-                Image = IconFactory.J8p(Wj.SJ0.Q903(148086), 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(148086), 0, 2),
                 Size = EtoHelper.ButtomImageSize
             };
 
@@ -828,7 +828,7 @@ namespace BelviVo.UI.Xplorer
 
 
             _panelGraph = new Panel { BackgroundColor = Eto.Drawing.Colors.Wheat, Content = _imgGraph };
-            layout.Rows.Add(StandardLayouts.Y8d(CreateOptionsButton()));
+            layout.Rows.Add(StandardLayouts.HorizontalTight(CreateOptionsButton()));
             layout.Rows.Add(new TableRow(new TableCell(_panelGraph, true)));
             layout.SizeChanged += new EventHandler<EventArgs>(OnSizeChanged);
 

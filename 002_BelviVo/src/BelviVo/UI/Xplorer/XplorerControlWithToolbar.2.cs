@@ -196,7 +196,7 @@ namespace BelviVo.UI.Xplorer
 
             // All three layout entries are restricted to the same datatypes and then forced
             // enabled, so each layout choice stays available.
-            var ic = new PopupMenuCommandEx(Normal_Click) { Text = Wj.SJ0.Q903(136820), Image = IconFactory.J8p(Wj.SJ0.Q903(151904), 0, 2) };
+            var ic = new PopupMenuCommandEx(Normal_Click) { Text = Wj.SJ0.Q903(136820), Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(151904), 0, 2) };
             ic.SetAllowedDatatypes(Wj.Qjd.WriteableDbs);
             ic.Enabled = true;
 
@@ -204,14 +204,14 @@ namespace BelviVo.UI.Xplorer
 
             var m2 = new PopupMenuCommandEx(DetailsOnly_Click);
             m2.SetText(Wj.SJ0.Q903(152198));
-            m2.SetImage(IconFactory.J8p(Wj.SJ0.Q903(152236), 0, 2));
+            m2.SetImage(IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(152236), 0, 2));
             m2.SetAllowedDatatypes(Wj.Qjd.WriteableDbs);
             m2.Enabled = true;
             m.Items.Add(m2);
 
             var ic2 = new PopupMenuCommandEx(ListDetails_Click);
             ic2.SetText(Wj.SJ0.Q903(152282));
-            ic2.SetImage(IconFactory.J8p(Wj.SJ0.Q903(152326), 0, 2));
+            ic2.SetImage(IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(152326), 0, 2));
             ic2.SetAllowedDatatypes(Wj.Qjd.WriteableDbs);
             ic2.Enabled=true;
             m.Items.Add(ic2);

@@ -46,7 +46,7 @@ namespace BelviVo.UI.Xplorer
                         var text = string.Format(LanraVia.Localization.AppResources.NewMarkHint,
                               LanraVia.Db.DbHelper.DatatypeToString(mrk.Datatype));
 
-                        ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).MarkInfoDetails(mrk, null, text, null, null, () => { });
+                        ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).CreateDetail(mrk, null, text, null, null, () => { });
                     }
                     else
                     {
@@ -59,7 +59,7 @@ namespace BelviVo.UI.Xplorer
                             var text = string.Format(LanraVia.Localization.AppResources.NewMarkHint,
                                 LanraVia.Db.DbHelper.DatatypeToString(Selection.CategorieDatatype));
 
-                            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).SelectionInfoDetails(selection, null, text, typeof(XplorerControlWithToolbar), null, null, null);
+                            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).CreateDetail(selection, null, text, typeof(XplorerControlWithToolbar), null, null, null);
                         }
                     }
                 }

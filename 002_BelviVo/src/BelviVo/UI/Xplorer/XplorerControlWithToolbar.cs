@@ -228,8 +228,8 @@ namespace BelviVo.UI.Xplorer
             ActiveTableCommand = new StatusButtonEx(ActiveTableCommand_Click)
             {
                Text = AppResources.Table,
-               Image = IconFactory.GetIcon("LanraVia.G2", 0, 2),
-               Group = "Table",
+               Image = IconFactory.GetToolbarDynamicIcon("LanraVia.G2", 0, 2),
+               ToolbarGroup = "Table",
                AllowedInitially = CommandAvailability.WriteableDbs
             };
         }
@@ -281,24 +281,24 @@ namespace BelviVo.UI.Xplorer
         private void CreateCommands()
         {
             _arrangePanels = new StatusButtonEx(ArrangePanels) {
-                Image = IconFactory.GetIcon("LanraVia.Zacka",0,2),
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Zacka", 0, 2),
                 Text = AppResources.ArrangePanels,
-                Group = "View",
+                ToolbarGroup = "View",
                 AllowedInitially = CommandAvailability.OnlyQvNotEr
             };
 
             ShowTablesCommand = new StatusButtonEx(ShowTablesCommand_Click)
             {
-                Image = IconFactory.GetIcon("LanraVia.Tables", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Tables", 0, 2),
                 Text = AppResources.ShowTables,
-                Group = "View"
+                ToolbarGroup = "View"
             };
 
             AddCommand = new StatusButtonEx(AddCommand_Click)
             {
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
-                Image = IconFactory.GetIcon("LanraVia.Add", 0, 2),
-                Group = "Table",
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Add", 0, 2),
+                ToolbarGroup = "Table",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
 
@@ -307,8 +307,8 @@ namespace BelviVo.UI.Xplorer
             {
                 Text = "Import",
                 Enabled = false,
-                Image = IconFactory.GetIcon("LanraVia.Import", 0, 2),
-                Group = "Data",
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Import", 0, 2),
+                ToolbarGroup = "Data",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
 
@@ -320,7 +320,7 @@ namespace BelviVo.UI.Xplorer
             RefreshCommand = new StatusButtonEx(RefreshCommand_Click)
             {
                 Text = AppResources.Refresh,
-                Image = IconFactory.GetIcon("LanraVia.Refresh", 0, 2)
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Refresh", 0, 2)
             };
 
             // The active table command is created last. The constructor needs every command to
@@ -333,9 +333,9 @@ namespace BelviVo.UI.Xplorer
             var settings = (ToolbarSettings)QvxApp.Settings.Toolbar;
             // The "Table" group uses the Xplorer-specific default button, while "View" and "Data"
             // share the general default button setting.
-            _toolbar.SetDefaultButton("Table", settings.XplorerDefault);
-            _toolbar.SetDefaultButton("View", settings.DefaultButton);
-            _toolbar.SetDefaultButton("Data", settings.DefaultButton);
+            _toolbar.ShowSectionOnly("Table", settings.XplorerDefault);
+            _toolbar.ShowSectionOnly("View", settings.DefaultButton);
+            _toolbar.ShowSectionOnly("Data", settings.DefaultButton);
         }
     }
 }

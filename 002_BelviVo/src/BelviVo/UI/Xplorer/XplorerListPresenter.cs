@@ -154,7 +154,7 @@ namespace BelviVo.UI.Xplorer
                 DualBindingMode.TwoWay);
             
             // Spacing of 1 between the three lines and no padding keep the cell compact.
-            return StandardLayouts.Vertical(label1, label2, label3, 1, new Padding(0, 0, 0, 0));
+            return StandardLayouts.VerticalMargin(label1, label2, label3, 1, new Padding(0, 0, 0, 0));
         }
     }
 }

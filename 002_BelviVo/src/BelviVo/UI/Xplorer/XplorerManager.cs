@@ -55,7 +55,7 @@ namespace BelviVo.UI.Xplorer
                 if (IsEmpty)
                     await CreateNew(null);
                 await Active.duI(markex);
-                ((BelviVo.UI.MainWindow)QvxApp.MainWindow).hBC();
+                ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
             });
         }
 
@@ -68,7 +68,7 @@ namespace BelviVo.UI.Xplorer
             else
                 await Active.Iua(markex);
 
-            ((BelviVo.UI.MainWindow)QvxApp.MainWindow).hBC();
+            ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
         }
 
         public void yjD()

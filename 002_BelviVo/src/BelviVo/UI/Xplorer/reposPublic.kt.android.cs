@@ -61,7 +61,7 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 		btnShowOnDisc = new LinkButton { Text = AppResources.TextShowOnDisc };
 		btnShowOnDisc.Click += OnShowOnDiscClick;
 
-		var fileRow = StandardLayouts.c8r(new object[] {
+		var fileRow = StandardLayouts.CenterVertical(new object[] {
 			new StackLayoutItem(txtFile, HorizontalAlignment.Stretch, false),
 			btnShowOnDisc
 		});
@@ -73,7 +73,7 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 
 		lblComment = new Label { Text = "" };
 
-		return StandardLayouts.Y8T(new object[] {
+		return StandardLayouts.VerticalMargin(new object[] {
 			new StackLayoutItem(txtPath,  HorizontalAlignment.Stretch, false),
 			new StackLayoutItem(fileRow,  HorizontalAlignment.Stretch, false),
 			new StackLayoutItem(txtTags,  HorizontalAlignment.Stretch, false),
@@ -87,7 +87,7 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 		// Uses only the first marked item; the cast yields null if it is not a Photo.
 		var ph = _details._selection.MarkFirstItem as Photo;
 		var fn = ph.PathFile;
-		QvxApp.CommandManager.P2y(fn);
+		QvxApp.CommandManager.ShowInfoBoxView(fn);
 	}
 	
 	void OnControlChanged(Control _)
@@ -126,19 +126,19 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 		// Distinct values across the selection; E8F gets one entry when all photos agree and
 		// several when they differ.
 		var dbPath = _details._selection.Select(s=>(s.Mark as Photo).Path)                           .Distinct().ToList();
-		txtPath.E8F(dbPath);
+		txtPath.SetValue(dbPath);
 
 		var paths  = _details._selection.Select(s=>(s.Mark as Photo).Filename)                       .Distinct().ToList();
-		txtFile.E8F(paths);
+		txtFile.SetValue(paths);
 
 		var tags   = _details._selection.Select(((LanraVia.Db.IMarkEx s) => (string) (s.Mark as LanraVia.Db.Photo).Tags)).Distinct().ToList();
-		txtTags.E8F(tags);
+		txtTags.SetValue(tags);
 		
 		// EXIF must be loaded for the whole selection before reading Exif below.
 		_details._selection.MakeSureExif();
 
 		var exifs  = _details._selection.Select(s=>(s.Mark as Photo).Exif)                           .Distinct().ToList();
-		txtExif.E8F(exifs);
+		txtExif.SetValue(exifs);
 	}
 
 	public void SaveChanges (ref WhatsChanging whatsChanging)

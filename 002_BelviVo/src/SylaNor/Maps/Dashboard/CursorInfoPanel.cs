@@ -89,7 +89,7 @@ namespace SylaNor.Maps.Dashboard
 					ttT(text);
 					// Each lookup that succeeds shows its partial text at once and requests a
 					// render rather than waiting for the later lookups.
-					BelviVo.QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
 
@@ -99,7 +99,7 @@ namespace SylaNor.Maps.Dashboard
 					cursor.More.Address = address;
 					LanraVia.HelperX.AddLine(ref text, LanraVia.Extensions.Ellipse(cursor.More.Address.Long, 50, false, true));
 					ttT(text);
-					BelviVo.QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
 
@@ -112,7 +112,7 @@ namespace SylaNor.Maps.Dashboard
 					LanraVia.HelperX.AddToString(ref road, Wj.SJ0.Q903(8200), highway.Info);
 					LanraVia.HelperX.AddLine(ref text, road);
 					ttT(text);
-					BelviVo.QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
 
@@ -138,7 +138,7 @@ namespace SylaNor.Maps.Dashboard
 					// instead of adding a second altitude line.
 					text = text.Replace(placeholder, Wj.SJ0.Q903(902) + LanraVia.Geo.Units.ToStringAlt(cursor.Altitude, false, false));
 					ttT(text);
-					BelviVo.QvxApp.MapsManager.vV4(eRenderLoopFlags.Render);
+					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
 		}

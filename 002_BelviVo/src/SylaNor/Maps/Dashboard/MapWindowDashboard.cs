@@ -37,14 +37,14 @@ namespace SylaNor.Maps.Dashboard
         {
             // Every control change posts DashSettingsChanged to the maps manager so the render
             // loop picks up the new values.
-            Action<object, object> changed = (s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.DashSettingsChanged);
+            Action<object, object> changed = (s, v) => QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.DashSettingsChanged);
             var group = new GroupBox();
             group.Text = AppResources.Dashboard + Wj.SJ0.Q903(902) + AppResources.MapPageTitle;
             // Font size is stepped 1 at a time within 4..44, and text transparency is a 0..255
             // slider.
-            group.Content = (Control)StandardLayouts.Y8T(new object[]
+            group.Content = (Control)StandardLayouts.VerticalMargin(new object[]
             {
-                StandardLayouts.c8r(new object[]
+                StandardLayouts.CenterVertical(new object[]
                 {
                     new BoolSettingControl(AppResources.CursorInfo, dashboard, Wj.SJ0.Q903(130184), 0) { ValueChangedAction = changed },
                     new FlagsSettingControl<DashElementInfos>("", ((MapWindowDashboard)dashboard).CursorInfos, Wj.SJ0.Q903(130208), Wj.SJ0.Q903(130236)) { ValueChangedAction = changed }
@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Dashboard
 
         public static Control CreateNaviSettingsControl(object dashboard)
         {
-            Action<object, object> changed = (s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.DashSettingsChanged);
+            Action<object, object> changed = (s, v) => QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.DashSettingsChanged);
             var gpsInfo = new BoolSettingControl(AppResources.GpsInfo, dashboard, Wj.SJ0.Q903(130396), 0) { ValueChangedAction = changed };
             var gpsInfoFlags = new FlagsSettingControl<DashElementInfos>("", ((MapWindowDashboard)dashboard).NaviCurrentInfos, Wj.SJ0.Q903(130208), Wj.SJ0.Q903(130236)) { ValueChangedAction = changed };
             var naviInstructions = new BoolSettingControl(AppResources.NaviInstructions, dashboard, Wj.SJ0.Q903(130428), 0) { ValueChangedAction = changed };
@@ -71,10 +71,10 @@ namespace SylaNor.Maps.Dashboard
             var tripInfo = new BoolSettingControl(AppResources.TripInfo, dashboard, Wj.SJ0.Q903(130532), 0) { ValueChangedAction = changed };
             var group = new GroupBox();
             group.Text = AppResources.Dashboard + Wj.SJ0.Q903(902) + AppResources.GpsNavi;
-            group.Content = (Control)StandardLayouts.Y8T(new object[]
+            group.Content = (Control)StandardLayouts.VerticalMargin(new object[]
             {
-                StandardLayouts.c8r(new object[] { gpsInfo, gpsInfoFlags }),
-                StandardLayouts.c8r(new object[] { naviInstructions, naviInstructionFlags }),
+                StandardLayouts.CenterVertical(new object[] { gpsInfo, gpsInfoFlags }),
+                StandardLayouts.CenterVertical(new object[] { naviInstructions, naviInstructionFlags }),
                 new NumericStepperSettingControl(AppResources.FontSize, dashboard, Wj.SJ0.Q903(130362), 4, 44, 0, 1, 0, _vp_perc, 0) { ValueChangedAction = changed },
                 compass,
                 new NumericStepperSettingControl(AppResources.ParameterSymbolSize, dashboard, Wj.SJ0.Q903(130568), 20, 400, 0, 5, 0, _vp_perc, 0) { ValueChangedAction = changed },

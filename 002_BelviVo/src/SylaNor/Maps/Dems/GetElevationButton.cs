@@ -30,7 +30,7 @@ namespace SylaNor.Maps.Dems
 
             _options = new Button()
             {
-                Image = IconFactory.GetSmartIcon(MAMap.Res(1242), 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon(MAMap.Res(1242), 0, 2),
                 Size = EtoHelper.ButtomImageSize,
             };
             _options.Click += OnOptionsClick;
@@ -128,7 +128,7 @@ namespace SylaNor.Maps.Dems
 
             var m = new ContextMenuEx();
             m.Items.AddRange(list);
-            m.BuildEx();
+            m.eBd();
         }
 
         /// <summary>

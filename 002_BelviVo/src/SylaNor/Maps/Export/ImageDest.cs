@@ -39,14 +39,14 @@ namespace SylaNor.Maps.Export
 			{
 				_filePicker = new SaveFilePickerControl((FileDialogPurpose)_parameter.Format, 45);
 				btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc, Enabled = false };
-				void ft() => QvxApp.CommandManager.P2y(
+				void ft() => QvxApp.CommandManager.ShowInfoBoxView(
 					_filePicker.Value				
 					);
 
 				btnOpenResult.Click += (s, e) => ft();
 				
 
-				_control = BelviVo.UI.StandardLayouts.E86(
+				_control = BelviVo.UI.StandardLayouts.GenericForm(
 					_filePicker,
 					btnOpenResult,
 					new Padding(0, 6, 0, 0)

@@ -235,14 +235,14 @@ namespace SylaNor.Maps.Export
 
 
                 btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc, Enabled = false, Height = 25 };
-                btnOpenResult.Click += (s, e) => QvxApp.CommandManager.OpenFileInUserApp(_filePicker.Value);
+                btnOpenResult.Click += (s, e) => QvxApp.CommandManager.ShowInfoBoxView(_filePicker.Value);
 
 
 
                 //##########################
                 // Set end result
                 //##########################
-                _control = StandardLayouts.CreateVLayout(
+                _control = StandardLayouts.VerticalMargin(
                     _filePicker,
                     btnOpenResult,
                     exportlevelpicker, kmzkey, formatpicker, chkQmzCopyFromMap,

@@ -36,7 +36,7 @@ namespace SylaNor.Maps.OTK
          
          if (!_textureCache.ContainsKey(key))
          {
-            using (var image = BelviVo.UI.EtoHelper.GetCachedIconImage(((SingleStyle)symbol).Image, ((SingleStyle)symbol).ImageSrc, new_size))
+            using (var image = BelviVo.UI.EtoHelper.LoadBitmap(((SingleStyle)symbol).Image, ((SingleStyle)symbol).ImageSrc, new_size))
             {
                var texture_id = HelperOGL.LoadImage(image);
                _textureCache.AddItem(key, Tuple.Create<int, Eto.Drawing.SizeF>(texture_id, new Eto.Drawing.SizeF(image.Width, image.Height)));

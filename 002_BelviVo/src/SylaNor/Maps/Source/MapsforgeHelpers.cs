@@ -181,7 +181,7 @@ namespace SylaNor.Maps.Source
                 GetStyles(ParseTags(tags), renderTheme, out poiStyle, out _, out _);
                 if (poiStyle != null && poiStyle.Image != null)
                 {
-                    bitmap = EtoHelper.b4U(poiStyle.Image, poiStyle.ImageSrc, size);
+                    bitmap = EtoHelper.LoadBitmap(poiStyle.Image, poiStyle.ImageSrc, size);
                 }
             }
             // Falls back to a generic mark symbol when the tags match no point style or the style

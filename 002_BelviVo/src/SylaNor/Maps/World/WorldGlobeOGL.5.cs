@@ -124,7 +124,7 @@ namespace SylaNor.Maps.World
 			{
 				var resetShowCursorCommand0 = new BelviVo.UI.PopupMenuCommandEx(CopyCursorCoordinates);
 				resetShowCursorCommand0.FromStringResources(QvLoc.Resources.Resources7.r0927);
-				resetShowCursorCommand0.Image = BelviVo.UI.Icons.IconFactory.LoadImageFromStream(Wj.SJ0.Q903(20298));
+				resetShowCursorCommand0.Image = BelviVo.UI.Icons.IconFactory.GetToolbarIcon(Wj.SJ0.Q903(20298));
 				resetShowCursorCommand = resetShowCursorCommand0;
 				menuitems.Add(resetShowCursorCommand);
 			}
@@ -215,7 +215,7 @@ namespace SylaNor.Maps.World
 				}
 			}
 
-			menus.ShowOnControl(QvxApp.MapsManager.Active);
+			menus.oB5(QvxApp.MapsManager.Active);
 			return;
 		}
 

@@ -17,7 +17,7 @@ using BelviVo.UI.Controls;
 
 namespace BelviVo.UI.Maps.Dialogs
 {
-	public class MapExportControl : Scrollable, LwV
+	public partial class MapExportControl : Scrollable, LwV
 	{
 		static FormEx _dialog = null;
 		static bool _dialogLoaded = false;
@@ -43,7 +43,7 @@ namespace BelviVo.UI.Maps.Dialogs
 		public void BVX()
 		{
 			_mapControl.OnContentChanged -= MapControl_OnContentChanged;
-			QvxApp.CommandManager.U2H(this);
+			QvxApp.CommandManager.RemoveUpdater(this);
 
 			FbB preview = (FbB)_mapControl.Layer.yya(_parameter.PreviewDrawing);
 			if (preview != null)
@@ -66,7 +66,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			// Handlers are attached only after the first refresh, so a content change cannot start
 			// a refresh during Start.
 			_mapControl.OnContentChanged += MapControl_OnContentChanged;
-			QvxApp.CommandManager.X2f(this);
+			QvxApp.CommandManager.AddUpdater(this);
 		}
 
 		private void UpdatePrint()
@@ -161,7 +161,7 @@ namespace BelviVo.UI.Maps.Dialogs
 
 		private bool CheckExportProgress()
 		{
-			return _exportProgress.D4F();
+			return _exportProgress.IsRunning;
 		}
 
 		public async Task UpdateAfterDelete(LanraVia.Db.Selection selection)

@@ -75,11 +75,11 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 Orientation = Orientation.Vertical,
                 Items =
                 {
-                    new StackLayoutItem(StandardLayouts.F80(string.Format("{0} {1}",
+                    new StackLayoutItem(StandardLayouts.ADescription(string.Format("{0} {1}",
                         QvLoc.Resources.Resources7.r3203,
                         dbViewmodel.ToString()))),
-                    new StackLayoutItem(StandardLayouts.c8r(new object[] { rbFolder, textboxFolder })),
-                    new StackLayoutItem(StandardLayouts.c8r(new object[] { rbDb, textboxDb }))
+                    new StackLayoutItem(StandardLayouts.CenterVertical(new object[] { rbFolder, textboxFolder })),
+                    new StackLayoutItem(StandardLayouts.CenterVertical(new object[] { rbDb, textboxDb }))
                 }
             };
 
@@ -159,7 +159,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 Orientation = Orientation.Vertical,
                 Items =
                 {
-                    new StackLayoutItem(StandardLayouts.F80(QvLoc.Resources.Resources7.r3212 + Wj.SJ0.Q903(188498) + dbViewmodel.ToString())),
+                    new StackLayoutItem(StandardLayouts.ADescription(QvLoc.Resources.Resources7.r3212 + Wj.SJ0.Q903(188498) + dbViewmodel.ToString())),
                     new StackLayoutItem(layouttables)
                 }
             };

@@ -47,7 +47,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                             new List<NewMapOtion>() { NewMapOtion.ImportSingleMapFromFile, NewMapOtion.WebTileMapLocalFolder, NewMapOtion.WebTileMapOnline },
                             new List<string>() { AppResources.enum_NewMapOtion_ImportSingleMapFromFile, AppResources.enum_NewMapOtion_WebTileMapLocalFolder, AppResources.enum_NewMapOtion_WebTileMapOnline }
                         );
-                var layout=StandardLayouts.StackControlsVertical(  layoutSelect ,chk);
+                var layout=StandardLayouts.VerticalMargin(  layoutSelect ,chk);
 
                 // Runs when the dialog's confirm button is pressed. Any exception is shown to the
                 // user rather than thrown, so the caller still gets whatever was collected.

@@ -22,7 +22,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 Orientation = Orientation.Vertical,
                 Spacing = 6,
                 Padding = 6,
-                Items = {l, (Control)StandardLayouts.c8r(new object[] { new StackLayoutItem(txtName, expand: true) })}
+                Items = {l, (Control)StandardLayouts.CenterVertical(new object[] { new StackLayoutItem(txtName, expand: true) })}
             };
 
             Action action = delegate

@@ -74,7 +74,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 return;
             try
             {
-                ((MainWindow)QvxApp.MainWindow).QB4(AppResources.TextDelete + "..." + deleteSelection.ToString(), eReportStatus.Busy, 0);
+                ((MainWindow)QvxApp.MainWindow).ReportProgress(AppResources.TextDelete + "..." + deleteSelection.ToString(), eReportStatus.Busy, 0);
                 // Runs while the busy status is shown; returning here still resets the status in
                 // the finally block.
                 if (!AskDeleteRelatedFiles(deleteSelection))
@@ -118,7 +118,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 // be reverted.
                 await Task.Run(() =>
                 {
-                    QvxApp.MainWindow.QB4(AppResources.TextDelete + Wj.SJ0.Q903(346), eReportStatus.Busy, 0);
+                    QvxApp.MainWindow.ReportProgress(AppResources.TextDelete + Wj.SJ0.Q903(346), eReportStatus.Busy, 0);
                     ((UndoManager)QvxApp.UndoManager).nwK(deleteSelection, WhatsChanging.Delete, null);
                     deleteSelection.Delete(DeleteMode.DeleteFile, QvxApp.FileOperations);
                 });
@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             finally
             {
                 // Always resets the status bar to ready, including after an error or early return.
-                QvxApp.MainWindow.QB4("", eReportStatus.Ready, 0);
+                QvxApp.MainWindow.ReportProgress("", eReportStatus.Ready, 0);
             }
         }
 

@@ -149,7 +149,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
             var btnSend = new Wj.IFu{Text=AppResources.TextSend};
 
-            var btnRefresh = new Eto.Forms.Button { ToolTip = AppResources.TextRefresh, Image = BelviVo.UI.Icons.IconFactory.J8p(Wj.SJ0.Q903(1296), 0, 2), Size = EtoHelper.ButtomImageSize, Style = Wj.SJ0.Q903(133756), Visible=dest==null };
+            var btnRefresh = new Eto.Forms.Button { ToolTip = AppResources.TextRefresh, Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(1296), 0, 2), Size = EtoHelper.ButtomImageSize, Style = Wj.SJ0.Q903(133756), Visible=dest==null };
 
             ReportProgressControl progress = new ReportProgressControl(false);
 
@@ -221,7 +221,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
             btnRefresh.Click += (s, e) => filldestpicker(true);
 
-            var destrow = StandardLayouts.c8r(new object[]
+            var destrow = StandardLayouts.CenterVertical(new object[]
             {
                 destpicker,
                 btnRefresh
@@ -273,13 +273,13 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     }
                 };
 
-            var sendrow = StandardLayouts.E86(new object[]
+            var sendrow = StandardLayouts.GenericForm(new object[]
             {
-                StandardLayouts.Y8d(btnSend),
+                StandardLayouts.HorizontalTight(btnSend),
                 progress
             });
 
-            var panel = StandardLayouts.E86(new object[]
+            var panel = StandardLayouts.GenericForm(new object[]
             {
                 destrow,
                 destoptionspanel,

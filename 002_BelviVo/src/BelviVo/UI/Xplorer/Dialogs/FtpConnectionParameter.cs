@@ -59,11 +59,11 @@ namespace BelviVo.UI.Xplorer.Dialogs {
                 }
             };
 
-            this.Content = StandardLayouts.VerticalLayout(
+            this.Content = StandardLayouts.VerticalMargin(
                 textboxIp,
                 textboxPort,
                 new Padding(0),
-                StandardLayouts.HorizontalLayout(
+                StandardLayouts.CenterVertical(
                     buttonConnect,
                     report
                 )

@@ -71,9 +71,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 {Text = "Selection: " + selection};
             bool isGeo =
                 qvm.Active._mapControlQvm3.Worldmode == LanraVia.Maps.Worldmodes.GEO;
-            StackLayout oldnew = StandardLayouts.c8r(showInMapSettings.s9Q8(), showInMapSettings.b9Q4(isGeo),
+            StackLayout oldnew = StandardLayouts.CenterVertical(showInMapSettings.s9Q8(), showInMapSettings.b9Q4(isGeo),
                 VerticalAlignment.Stretch);
-            TableLayout ts = StandardLayouts.E86(lblSelection, oldnew);
+            TableLayout ts = StandardLayouts.GenericForm(lblSelection, oldnew);
             // Captured before the dialog opens, so a new window gets the area that was visible
             // when the command started.
             LocationArea currentMapDetail = qvm.Active._mapControlQvm3.CurrentVisibleMapDetail;
@@ -124,7 +124,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 var qvm = QvxApp.MapsManager;
                 _ = QvxApp.MainWindow;
                 string selectionText = selection.ToString();
-                Label lblInfo = StandardLayouts.F80("");
+                Label lblInfo = StandardLayouts.ADescription("");
                 StackLayout layout = new StackLayout
                 {
                     Padding = 6,

@@ -58,7 +58,7 @@ namespace SylaNor.Maps.Source.Covid19
 
             container.Rows.Add(titleLabel);
 
-            container.Rows.Add(StandardLayouts.StandardRow(stateOptionPicker,new WikiHelpButton(Localiztion.Text("Global Cases"))));
+            container.Rows.Add(StandardLayouts.CenterVertical(stateOptionPicker,new WikiHelpButton(Localiztion.Text("Global Cases"))));
 
             Content = container;
            

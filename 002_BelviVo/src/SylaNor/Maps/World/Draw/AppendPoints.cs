@@ -244,7 +244,7 @@ namespace SylaNor.Maps.World.Draw
         // Undo is recorded before each insert so it captures the state before the change.
         QvxApp.UndoManager.KwF(track, WhatsChanging.Points, callback);
         track.InsertPoint(trackpoint, this._insertIdx);
-        QvxApp.CommandManager.A2S(track, false, false);
+        QvxApp.CommandManager.SaveTrack(track, false, false);
       }
       else if (this._parent is DrawingEx)
       {
@@ -253,7 +253,7 @@ namespace SylaNor.Maps.World.Draw
         magnet.svd(point);
         QvxApp.UndoManager.KwF(this._parent, WhatsChanging.Points, callback);
         pointAdded = (this._parent as IMarkWithPointsEx).AddPoint(point, this._insertIdx);
-        QvxApp.CommandManager.c2w(this._parent);
+        QvxApp.CommandManager.SaveMarkEx(this._parent);
         this._col4 = HelperOGL.jMK(((this._parent as DrawingEx).NewEntityStyle as IMarkStyle).Color1);
         entityType = (this._parent as DrawingEx).NewEntityType;
       }
@@ -271,7 +271,7 @@ namespace SylaNor.Maps.World.Draw
         if (isRoundtrip)
           route.ClearPoints();
         route.InsertRouteWp(rtewp, this._insertIdx, false);
-        await QvxApp.CommandManager.l2n(route, this._manager.ReportProgress, true);
+        await QvxApp.CommandManager.CalculateRouteAsync(route, this._manager.ReportProgress, true);
       }
       else if (this._parent is WaypointEx)
       {

@@ -111,15 +111,15 @@ namespace SylaNor.Maps.World.Draw
               // Undo snapshot of the parent is taken before the cut changes it.
               QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
               neu = (IMarkEx)TrackProzessor.Cut(rx, _cutObject.Mark as RouteWaypoint);
-              await QvxApp.CommandManager.l2n(x, _manager.ReportProgress, true);
-              await QvxApp.CommandManager.l2n(neu, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.CalculateRouteAsync(x, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.CalculateRouteAsync(neu, _manager.ReportProgress, true);
               }
             else if (_cutObject is TrackpointEx && x is TrackEx tx)
               {
               CursorName = (string)Wj.SJ0.Q903(19690);
               QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
               neu = TrackProzessor.Cut(tx, _cutObject.Mark as Trackpoint);
-              QvxApp.CommandManager.A2S(x, false, true);
+              QvxApp.CommandManager.SaveTrack(x, false, true);
               }
             else return false;
 

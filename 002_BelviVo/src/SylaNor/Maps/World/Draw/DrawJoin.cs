@@ -189,14 +189,14 @@ namespace SylaNor.Maps.World.Draw
             if (parent is TrackEx t)
             {
                 TrackProzessor.JoinTracks(t, mx1.Mark as Trackpoint, joined as TrackEx, mx2.Mark as Trackpoint);
-                QvxApp.CommandManager.A2S(parent, false, true);
+                QvxApp.CommandManager.SaveTrack(parent, false, true);
             }
             else if (parent is RouteEx route)
             {
                 TrackProzessor.JoinRoutes(route, mx1.Mark as RouteWaypoint, joined as RouteEx, mx2.Mark as RouteWaypoint);
                 // Routes are recalculated after the join and awaited before the merged route is
                 // deleted.
-                await QvxApp.CommandManager.GetCalculationTask(parent, _manager.ReportProgress, true);
+                await QvxApp.CommandManager.CalculateRouteAsync(parent, _manager.ReportProgress, true);
             }
 
             // The second parent is recorded for undo before it is deleted, so undo can bring it

@@ -35,9 +35,9 @@ namespace SylaNor.Maps.World.Draw
 				button1.Enabled = ok;
 			}, _buttonSize, _boxHeight);
 
-			box.Content = StandardLayouts.YStack(coobox, button1);
+			box.Content = StandardLayouts.VerticalMargin(coobox, button1);
 
-			Content = StandardLayouts.YStack(box);
+			Content = StandardLayouts.VerticalMargin(box);
 			this.Padding = 6;
 		}
 	}

@@ -272,7 +272,7 @@ namespace SylaNor.Maps.World.Draw
             // shortcut or click acts on the map that owns the toolbar.
             DrawSelectionCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawSelect, !_drawSelect.IsActive); })
             {
-                Image = IconFactory.Icon("edit.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("edit.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = DrawingPolyline,
                 AllowedInitially = eDrawGroup.EditInMap2,
@@ -285,7 +285,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawAppendCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawAppend, !_drawAppend.IsActive); })
             {
-                Image = IconFactory.Icon("Edit.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("Edit.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = DrawAddPoints,
                 Allowed = eDrawGroup.EditInMap,
@@ -295,7 +295,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawMoveCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawMove, !_drawMove.IsActive); })
             {
-                Image = IconFactory.Icon("edit5.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("edit5.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = DrawMovePoints,
                 AllowedInitially = eDrawGroup.EditInMap,
@@ -306,7 +306,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawInsertCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawInsert, !_drawInsert.IsActive); })
             {
-                Image = IconFactory.Icon("edit4.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("edit4.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = DrawInsert,
                 AllowedInitially = eDrawGroup.EditInMap,
@@ -317,7 +317,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawDeleteCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawDelete, !_drawDelete.IsActive); })
             {
-                Image = IconFactory.Icon("edit3.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("edit3.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = DrawDeletePoints,
                 AllowedInitially = eDrawGroup.EditInMap,
@@ -328,7 +328,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawCutCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawCut, !_drawCut.IsActive); })
             {
-                Image = IconFactory.Icon("Edit3.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("Edit3.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = Resources7.r3960,
                 AllowedInitially = eDrawGroup.EditInMap2,
@@ -339,7 +339,7 @@ namespace SylaNor.Maps.World.Draw
 
             DrawJoinCommand = new StatusButtonEx((s, e) => { MapsManager.Active = mainControl; Activate(_drawJoin, !_drawJoin.IsActive); })
             {
-                Image = IconFactory.Icon("edit4.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("edit4.png", 0, 2),
                 ToolbarGroup = "Edit2",
                 ToolTip = Resources7.r3961,
                 AllowedInitially = eDrawGroup.EditInMap2,
@@ -410,7 +410,7 @@ namespace SylaNor.Maps.World.Draw
                 Activate(_drawSelect, !_drawSelect.IsActive);
             })
             {
-                Image = IconFactory.Icon("Edit2.png", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("Edit2.png", 0, 2),
                 ToolbarGroup = "Edit",
                 Allowed = eDrawGroup.EditInMap2,
                 ToolTip = DrawingPolyline
@@ -440,7 +440,7 @@ namespace SylaNor.Maps.World.Draw
                 })
                 {
                     MenuText = LanraVia.Localization.AppResources.DrawMove,
-                    Image = IconFactory.Icon("edit5.png", 0, 2),
+                    Image = IconFactory.GetToolbarDynamicIcon("edit5.png", 0, 2),
                     AllowedInitially = eDrawGroup.EditInMap
                 };
                 item = mnu.CreateMenuItem();
@@ -457,7 +457,7 @@ namespace SylaNor.Maps.World.Draw
         /// </summary>
         public void AppendPoints(bool v, ITourPlanner tourPlanner)
         {
-            DrawMagnetCommand.SetChecked(v);
+            DrawMagnetCommand.CheckButton(v);
             _magnet.IsActive = v;
             Activate(_drawAppend, v);
             if (v)

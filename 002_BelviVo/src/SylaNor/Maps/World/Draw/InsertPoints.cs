@@ -212,12 +212,12 @@ namespace SylaNor.Maps.World.Draw
                             RouteEx route = _insertableObject as RouteEx;
                             QvxApp.UndoManager.KwF(route, WhatsChanging.WhatsMoving, null);
                             route.InsertNewStation(_movingObject.Mark as RouteWaypoint, _insertIdx, true);
-                            await QvxApp.CommandManager.l2n(route, _manager.ReportProgress, true);
+                            await QvxApp.CommandManager.CalculateRouteAsync(route, _manager.ReportProgress, true);
                         } else if (_insertableObject is TrackEx) {
                             TrackEx track = _insertableObject as TrackEx;
                             QvxApp.UndoManager.KwF(track, WhatsChanging.WhatsMoving, null);
                             track.InsertPoint(_movingObject.Mark as Trackpoint, _insertIdx);
-                            QvxApp.CommandManager.A2S(track, false, false);
+                            QvxApp.CommandManager.SaveTrack(track, false, false);
                         }
 
                         // State is cleared after the commit so the next Move goes back to hover

@@ -136,7 +136,7 @@ namespace SylaNor.Maps.World.Draw
 								Application.Instance.Invoke(() =>
 								{
 									Helper.ShowMessage(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), track.Mark.Name), MessageBoxType.Information);
-									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+									QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
 						}
@@ -162,7 +162,7 @@ namespace SylaNor.Maps.World.Draw
 									Application.Instance.Invoke(() =>
 									{
 										Helper.ShowMessage(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), route.Mark.Name), MessageBoxType.Information);
-										QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+										QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 									});
 								}
 							}
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.World.Draw
 								Application.Instance.Invoke(() =>
 								{
 									Helper.ShowMessage(string.Format(AppResources.SelectedPoints, sel.ToString()), MessageBoxType.Information);
-									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+									QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
 						}

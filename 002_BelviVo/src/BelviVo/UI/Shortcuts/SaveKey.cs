@@ -1,6 +1,0 @@
-namespace BelviVo.UI.Shortcuts
-{
-    public class SaveKey
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace BelviVo.UI.Shortcuts.ShortcutsWasd
-{
-    public static class ShortcutsWasd
-    {
-    }
-}

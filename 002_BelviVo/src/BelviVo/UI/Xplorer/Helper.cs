@@ -1,6 +1,0 @@
-namespace BelviVo.UI.Xplorer
-{
-    public class Helper
-    {
-    }
-}
