@@ -193,7 +193,7 @@ namespace BelviVo
             string title = Wj.SJ0.Q903(131468) + (autoclose ? Wj.SJ0.Q903(131510) : "");
             dialog = new BelviVo.UI.DialogEx(msg, title, me, Wj.SJ0.Q903(131540));
             dialog.AbortButton.Text = AppResources.CloseButton;
-            dialog.O4p();
+            dialog.OnlyCloseButton();
 
             var ok = true;
 

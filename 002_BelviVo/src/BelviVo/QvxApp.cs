@@ -390,7 +390,7 @@ namespace BelviVo
                         return;
 
                     // Makes sure an active map exists before Active is used for the drop.
-                    await MapsManager.EnsureActiveAsync();
+                    await MapsManager.AddNew();
                     await MapsManager.Active.DropFiles(a_files, null);
                 }
             }

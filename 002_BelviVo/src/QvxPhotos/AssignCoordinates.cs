@@ -29,7 +29,7 @@ namespace QvxPhotos
 		public static async Task ShowDialog(Selection selection)
 		{
 			var photowithcoordinate = selection.Find(p => Coordinate.IsCoordinateOk(p.Coordinate()));
-			var alltracks = QvxApp.MapsManager.ActiveInstance?.G8q(EnumsConsts.eDatatypes.Track).Where(t => t.Track.Count > 3).ToList();
+			var alltracks = QvxApp.MapsManager.ActiveInstance?.GetLoadedMarks(EnumsConsts.eDatatypes.Track).Where(t => t.Track.Count > 3).ToList();
 
 			var offsetpicker = new LabelNumericStepper(AppResources.TimeDifference, 0, -10000000, 10000000, 10, 0);
 
@@ -57,7 +57,7 @@ namespace QvxPhotos
 			}
 			if (find_closest)
 			{
-				QvxApp.MapsManager.Active.l8z(selection, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+				QvxApp.MapsManager.Active.AddSelectionNow(selection, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
 
 				IMarkEx phototrack = null;
 				var findlocationaction = new Action(async () =>

@@ -174,7 +174,7 @@ namespace QvxPhotos
                 else if (newdb != null)
                 {
                     await QvxApp.ConnectionManager.Refresh();
-                    await QvxApp.XplorerManager.OpenNewMap(newdb);
+                    await QvxApp.XplorerManager.OjU(newdb);
                 }
                 var duration = Units.ToStringDuration(DateTime.Now - actionStartTime);
                 progress.ReportProgress("", eReportStatus.Waiting);

@@ -36,7 +36,7 @@ namespace BelviVo.Database
 
                 DialogEx d = new DialogEx(global::QvLoc.Resources.Resources7.r0457, global::QvLoc.Resources.Resources7.r0474, content, "__sys_dialogs__duplicate_conflicts", action, true, true, false);
 
-                d.O4p();
+                d.OnlyCloseButton();
 
                 d.ShowModal();
             });

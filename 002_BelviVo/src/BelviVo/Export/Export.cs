@@ -248,7 +248,7 @@ namespace BelviVo.Export
 			string					text = SJ0.Q903(171984) + selection.ToString() + SJ0.Q903(188970) ;
 			DialogEx				dialog = new DialogEx(title, text, layout, SJ0.Q903(189016), null, true, true, true) ;
 			dialog.Size = new Size(550, 450) ;
-			dialog.O4p() ;
+			dialog.OnlyCloseButton() ;
 			await dialog.ShowModalAsync() ;
 		}
 		
@@ -294,7 +294,7 @@ namespace BelviVo.Export
 			string					text = AppResources.TextPrintLists + SJ0.Q903(1692) + selection.ToString() ;
 			DialogEx				dialog = new DialogEx(title, text, layout, SJ0.Q903(189016), null, true, true, true) ;
 			dialog.Size = new Size(550, 450) ;
-			dialog.O4p() ;
+			dialog.OnlyCloseButton() ;
 			await dialog.ShowModalAsync() ;
 		}
 	}

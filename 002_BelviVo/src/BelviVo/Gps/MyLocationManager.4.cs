@@ -79,7 +79,7 @@ namespace BelviVo.Gps
 
             Action<LanraVia.Db.Selection> showInMap = (s) =>
             {
-                QvxApp.MapsManager.Active.ShowInMap(s, Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+                QvxApp.MapsManager.Active.AddSelectionNow(s, Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
                 // In name mode 1 the counter only advances once the waypoint is shown, so a
                 // waypoint that is never shown does not use up a number.
                 if (QvxApp.Settings.Gps.MobNameMode == 1)

@@ -75,7 +75,7 @@ namespace BelviVo.Gps
 
                         if (QvxApp.Settings.Gps.TracklogShowInMap)
                         {
-                            QvxApp.MapsManager.EnsureActiveInstance();
+                            QvxApp.MapsManager.AddNew();
 
                             var addMarkTask = QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.AddMark(TrackLog);
                             if (addMarkTask != null)

@@ -65,11 +65,11 @@ namespace BelviVo.Import
             else
               progress.ReportProgress("", eReportStatus.Closed);
             txtResults.Text = progress.Summary;
-            dialog.m43();
+            dialog.SetCloseButton();
           }
       };
       dialog = new DialogEx(Resources7.r3200, SJ0.Q903(182090), layout, SJ0.Q903(182196));
-      dialog.O4p();
+      dialog.OnlyCloseButton();
       // Opens the file picker right away so the user need not press Select first.
       cmdSelect.PerformClick();
       await dialog.ShowModalAsync();
@@ -86,7 +86,7 @@ namespace BelviVo.Import
           var activedbs = QvxApp.DatabaseFactory.AllDbs.Find(x => x.Active);
           var share = new UID() { Datatype = eDatatypes.Shares, Path = activedbs.Path };
           //navigate to the db, so it's visible to the user
-          await QvxApp.XplorerManager.Active.TreeControl.Pj2(share);
+          await QvxApp.XplorerManager.Active.TreeControl.RefreshTree(share);
         }
       }
       else

@@ -47,7 +47,7 @@ namespace BelviVo.Import
             var layout = StandardLayouts.VerticalMargin(new object[] { progress, labelresult });
             var title = string.Concat("", AppResources.TextFiles);
             var dialog = new DialogEx("Import", title, layout, "");
-            dialog.PrepareDialog();
+            dialog.OnlyCloseButton();
             var newmarks = new Selection();
             Action importaction = async () =>
             {

@@ -277,7 +277,7 @@ namespace BelviVo.Live
 			{
 				wp.Save(true);
 				// Flag 8 passes the waypoint to MapsManager.NV1, and flag 131072 speaks its name.
-				if (HelperX.IsFlagSet(w.Flags, 8)) QvxApp.MapsManager.NV1(wp);
+				if (HelperX.IsFlagSet(w.Flags, 8)) QvxApp.MapsManager.ZoomInMap(wp);
 				if (HelperX.IsFlagSet(w.Flags, 131072)) Speech.WYb(w.Name, true);
 				await Application.Instance.Invoke(() => ((CommandManager)QvxApp.CommandManager).UpdateAfterChange(new Selection(wp), null, WhatsChanging.Attributes));
 				var nl = wp.SharedLocationTrackEx;

@@ -29,8 +29,8 @@ namespace BelviVo.Live
 
             var dialog = new DialogEx(AppResources.TextShared, msg, s, SJ0.Q903(134046));
             dialog.Size = new Eto.Drawing.Size(400, 450);
-            dialog.O4p();
-            dialog.m43();
+            dialog.OnlyCloseButton();
+            dialog.SetCloseButton();
             dialog.ShowModal();
         }
 

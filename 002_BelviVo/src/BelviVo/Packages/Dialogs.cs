@@ -54,7 +54,7 @@ namespace BelviVo.Packages
                     }
                     progress.ReportProgress("", eReportStatus.Finished, 0);
                     txtResults.Text = progress.Summary;
-                    dlg2.m43();
+                    dlg2.SetCloseButton();
                 };
 
                 dlg2.Shown += (a, b) => {
@@ -62,7 +62,7 @@ namespace BelviVo.Packages
                 };
                 dlg2.Size = new Size(600, 450);
                 dlg2.AbortButton.Text = AppResources.CloseButton;
-                dlg2.O4p();
+                dlg2.OnlyCloseButton();
 
                 await dlg2.ShowModalAsync();
             }

@@ -25,7 +25,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         dialog.Size = dialogSize;
 
-        dialog.ConfigureModeless();
+        dialog.OnlyCloseButton();
 
         dialog.AbortButton.Text = AppResources.CloseButton;
 

@@ -52,7 +52,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
         if (_dialog.Visible)
             return;
 
-        await _dialog.ShowAsync();
+        await _dialog.ShowModalAsync();
     }
     string _catAll;
     public DownloadControl()

@@ -80,7 +80,7 @@ namespace BelviVo.Planning
             {
                 // Details are closed before planning ends, while MarkEx still refers to the
                 // current drawing.
-                await _details.uUR();
+                await _details.CloseDetails();
                 await TourPlanning.DS7(MarkEx);
 
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;

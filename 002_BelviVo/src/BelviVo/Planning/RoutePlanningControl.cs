@@ -61,7 +61,7 @@ namespace BelviVo.Planning
 
             // The undo snapshot must be taken before the point is added, so undoing brings back
             // the route without it.
-            QvxApp.UndoManager.DoUndoable(MarkEx, WhatsChanging.Route, postprocessate);
+            QvxApp.UndoManager.Add(MarkEx, WhatsChanging.Route, postprocessate);
             (MarkEx as IMarkWithPointsEx).AddPoint((IMarkPoint)point, Int32.MaxValue);
             // The geometry is recalculated only after the point list has changed.
             await QvxApp.CommandManager.CalculateRouteAsync(MarkEx, progress, false);
@@ -76,7 +76,7 @@ namespace BelviVo.Planning
                 (MarkEx as RouteEx).TourPlanner = this;
                 Selection selection = await TourPlanning.StartPlanning(MarkEx);
                 await _details.ShowDetails(selection, typeof(RouteEx));
-                QvxApp.MainWindow.SetCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
+                QvxApp.MainWindow.ChangeCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
             }
             else
             {

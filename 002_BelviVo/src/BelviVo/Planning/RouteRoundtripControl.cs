@@ -54,7 +54,7 @@ namespace BelviVo.Planning
 		public async System.Threading.Tasks.Task AddPoint(IMarkPoint point, Action<Selection> afterundoaction, LanraVia.ReportProgressDelegate progress)
 		{
 			// Create new as undoable command
-			QvxApp.UndoManager.KwF(MarkEx, WhatsChanging.Mark, (s) =>
+			QvxApp.UndoManager.Add(MarkEx, WhatsChanging.Mark, (s) =>
 			{
 				// Undo restores MarkEx from the first marked item of the restored selection; the
 				// cast leaves it null if that item is not a RouteEx.
@@ -92,7 +92,7 @@ namespace BelviVo.Planning
 			}
 			else
 			{
-				await _details.uUR();
+				await _details.CloseDetails();
 
 				// Set Default Profile
 				var profile = (MarkEx.Mark as LanraVia.Db.Route).Profile;

@@ -54,7 +54,7 @@ namespace BelviVo.Planning
 			var map = QvxApp.MapsManager.ActiveInstance;
 			if (map != null)
 			{
-				map.l8z(selection, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+				map.AddSelectionNow(selection, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
 			}
 
 			return selection;

@@ -62,7 +62,7 @@ namespace BelviVo.Planning
             // The undo entry is registered before the point is added, so undoing restores the
             // route as it was without this point; the callback re-reads MarkEx from the restored
             // selection because undo replaces the route object.
-            QvxApp.UndoManager.DoIt(MarkEx, WhatsChanging.Areas|WhatsChanging.BasicData, s =>
+            QvxApp.UndoManager.Add(MarkEx, WhatsChanging.Areas|WhatsChanging.BasicData, s =>
             {
                 MarkEx = s.MarkExFirstItem as TrackEx;
                 afterundoaction?.Invoke(s);
@@ -96,7 +96,7 @@ namespace BelviVo.Planning
             {
                 // Closing order matters: the details view is cleared and the route finalized
                 // before the planner link and MarkEx are dropped.
-                await _details.uUR();
+                await _details.CloseDetails();
                 await TourPlanning.DS7(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;

@@ -243,19 +243,19 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Info))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("", AppResources.Info, "", TextAlignment.Left, false, 0, true));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("", AppResources.Info, "", TextAlignment.Left, false, 0, true));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Location))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_ort", AppResources.TextLocation, "tm_ort", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_ort", AppResources.TextLocation, "tm_ort", TextAlignment.Left, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.DistanceToMap))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_distance", AppResources.NaviDistance, "", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_distance", AppResources.NaviDistance, "", TextAlignment.Left, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Zoom))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_zoomlevel", AppResources.MapScale1, "tm_zoom", TextAlignment.Right, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_zoomlevel", AppResources.MapScale1, "tm_zoom", TextAlignment.Right, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.DateDeleted))
 		{
@@ -263,7 +263,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Source))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_Herkunft", AppResources.TextSource, "tm_Herkunft", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_Herkunft", AppResources.TextSource, "tm_Herkunft", TextAlignment.Left, false, 0, false));
 		}
 		_resultList.SetCursorOnDoubleClick = true;
 		_resultList.FillColumn = settings.FillColumn;

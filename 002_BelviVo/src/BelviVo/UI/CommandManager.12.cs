@@ -42,7 +42,7 @@ namespace BelviVo.UI
           return;
         }
         // Explorer or info-dialog focus adds the selection to the active map rather than zooming.
-        QvxApp.MapsManager.Active.ShowSelectionInMap(this.Selection, MapSettings.ShowInMapParameters.JustAddToMapExtent);
+        QvxApp.MapsManager.Active.AddSelectionNow(this.Selection, MapSettings.ShowInMapParameters.JustAddToMapExtent);
         return;
       }
       ((IMapControlQvm3)this._map).CurrentVisibleMapDetail = this.Selection.BoundingBox;

@@ -104,10 +104,10 @@ namespace BelviVo.UI
 
             // Only list or explorer focus expands the explorer tree to the new selection; map
             // focus leaves the tree as it is.
-            if (!XplorerControlWithToolbar.All.IsEmpty
+            if (!QvxApp.XplorerManager.IsEmpty
                 && (focussedcontrol == SelectionCreator.SelectionCreator_List || focussedcontrol == SelectionCreator.SelectionCreator_Xplorer))
             {
-                XplorerControlWithToolbar.All.ActiveInstance.ExpandToSelection(selection);
+                QvxApp.XplorerManager.ActiveInstance.ExpandToSelection(selection);
             }
 
             // The update is posted to the UI thread and runs after the current event has finished.

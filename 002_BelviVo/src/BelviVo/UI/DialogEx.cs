@@ -8,7 +8,7 @@ using LanraVia.Localization;
 
 namespace BelviVo.UI
 {
-    public class DialogEx : Dialog
+    public partial class DialogEx : Dialog
     {
         private CheckBox _checkboxKeepopen;
         private bool _restorePosition;

@@ -1,7 +1,11 @@
+using System.Threading.Tasks;
+using LanraVia.Db;
+
 namespace BelviVo.UI
 {
     /// <summary>
-    /// A control shown in a panel of the main window.
+    /// A control shown in a panel of the main window. Controls that show data of their own give
+    /// it as Content and are started with it by Init.
     /// </summary>
     public interface IControl
     {
@@ -10,5 +14,13 @@ namespace BelviVo.UI
         int Order { get; }
 
         void Close();
+
+        UID Content => null;
+
+        void ActiveChanged(bool active)
+        {
+        }
+
+        Task Init(UID content) => Task.CompletedTask;
     }
 }

@@ -76,7 +76,7 @@ namespace BelviVo.UI
 				Width = 160,
 				ShowHeader = true,
 			};
-			tree.Columns.Add(PresenterExtensions.ej9(nameof(SettingsTreeGridItem.Name), nameof(SettingsTreeGridItem.Name), null, TextAlignment.Left, false, 0, false));
+			tree.Columns.Add(PresenterExtensions.MarkStatusColumn(nameof(SettingsTreeGridItem.Name), nameof(SettingsTreeGridItem.Name), null, TextAlignment.Left, false, 0, false));
 
 			var scroll = new Scrollable
 			{
@@ -248,7 +248,7 @@ namespace BelviVo.UI
 				expertMode.Checkbox.CheckedChanged += delegate
 				{
 					QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.RedrawAllTiles);
-					QvxApp.XplorerManager.Active.DetailsControl.bUw();
+					QvxApp.XplorerManager.Active.DetailsControl.RefreshTabPages();
 				};
 
 				var qmvRefresh = new BoolSettingControl("Refresh map view", settings.Maps, "QmvRefresh", 0);
@@ -337,7 +337,7 @@ namespace BelviVo.UI
 				// explorer and main window layouts.
 				Action<object, object> refreshLayout = (s, v) =>
 				{
-					QvxApp.MapsManager.DV2();
+					QvxApp.MapsManager.RefreshMapsIfRequired();
 					QvxApp.XplorerManager.yjD();
 					QvxApp.MainWindow.ApplyToolbarSettings();
 				};
@@ -477,7 +477,7 @@ namespace BelviVo.UI
 			};
 
 			Dialog.Resizable = true;
-			Dialog.O4p();
+			Dialog.OnlyCloseButton();
 			Dialog.AbortButton.Text = AppResources.CloseButton;
 			// Runs whenever the dialog closes, whichever button or window control closed it.
 			Dialog.Closing += MainSettings.OnDialogClosing;

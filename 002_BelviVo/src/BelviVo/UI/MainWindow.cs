@@ -635,9 +635,9 @@ namespace BelviVo.UI
 					else if (type == nameof(DrawingPlanningControl))
 						con.Set(DrawingPlanningControl.Instance);
 					else if (type == nameof(MapControlWithToolbar))
-						QvxApp.MapsManager.o4z();
+						QvxApp.MapsManager.AddNew();
 					else if (type == nameof(XplorerControlWithToolbar))
-						QvxApp.XplorerManager.o4z();
+						QvxApp.XplorerManager.AddNew();
 				}
 				else if (type != nameof(MapControlWithToolbar) && type != nameof(XplorerControlWithToolbar))
 				{
@@ -668,7 +668,7 @@ namespace BelviVo.UI
 		{
 			if (_mainLayout.IsMapVisible)
 				return;
-			QvxApp.MapsManager.o4z();
+			QvxApp.MapsManager.AddNew();
 			QvxApp.CommandManager.ExecuteCommand(LayoutDbMapCommand);
 		}
 

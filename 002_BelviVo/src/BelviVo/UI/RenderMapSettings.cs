@@ -170,7 +170,7 @@ namespace BelviVo.UI
                 // stored setting changes.
                 var mc = QvxApp.MapsManager.Active;
                 if (mc != null)
-                    mc.qV7(chkDebugRects.Checked.Value);
+                    mc.ShowDebugTiles(chkDebugRects.Checked.Value);
             };
 			
 			numMaxJobs.ValueChanged += OnMaxJobsChanged;

@@ -65,8 +65,8 @@ namespace BelviVo.UI
 
             Panel p = new Panel();
             p.Content = StandardLayouts.VerticalMargin(t, null, new Padding(12));
-            _modalDialog = new DialogEx("", AppResources.TextPleaseWait, p);
-            _modalDialog.Dismiss();
+            _modalDialog = new DialogEx("", AppResources.TextPleaseWait, p, "");
+            _modalDialog.OnlyCloseButton();
             _modalDialog.ShowModalAsync();
         }
 

@@ -218,8 +218,8 @@ namespace BelviVo.UI
             // point at the latest ones.
             _list = new ListPresenter(SelectionCreator.None, null, null, false, false, false, column => FillList(column), null);
             _list.Columns.Add(PresenterExtensions.IconColumn);
-            _list.Columns.Add(PresenterExtensions.CreateColumn("Name", "Name", "Name", TextAlignment.Left, false, 0, false));
-            _list.Columns.Add(PresenterExtensions.CreateColumn("0", AppResources.MenuFile, AppResources.Localfile, TextAlignment.Left, false, 0, false));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn("Name", "Name", "Name", TextAlignment.Left, false, 0, false));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn("0", AppResources.MenuFile, AppResources.Localfile, TextAlignment.Left, false, 0, false));
             _list.SelectedItemChanged += (s5, e5) => UpdateButtons();
 
             int labelWidth = 90;
@@ -281,7 +281,7 @@ namespace BelviVo.UI
                 OnNewValue?.Invoke(this);
             }, true, true, false)
             { Size = new Size(300, 500) };
-            dialog.Prepare();
+            dialog.OnlyCloseButton();
 
             // The symbol set is chosen half a second after the dialog starts showing, because
             // ShowModalAsync does not return until the dialog closes. Setting picker.SelectedItem

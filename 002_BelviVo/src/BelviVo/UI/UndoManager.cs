@@ -13,7 +13,7 @@ namespace BelviVo.UI
     /// Keeps a bounded history of earlier item states and offers one Undo command that replays the
     /// most recent entry.
     /// </summary>
-    public class UndoManager
+    public partial class UndoManager
     {
         private enum UndoAction
         {
@@ -197,7 +197,7 @@ namespace BelviVo.UI
                                   if (last.UndoAction == UndoAction.SaveAsNewAndShowInMap)
                                   {
                                       MapControlWithToolbar mwt = QvxApp.MapsManager.Active;
-                                      mwt.Show(sel, BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+                                      mwt.AddSelectionNow(sel, BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
                                   }
                                   break;
                           }

@@ -71,7 +71,7 @@ namespace BelviVo.Update
 				"OK");
 			txtMessageBoxEx.Size = new Eto.Drawing.Size(450, 450);
 			txtMessageBoxEx.Resizable = true;
-			txtMessageBoxEx.CreateButtons();
+			txtMessageBoxEx.OnlyCloseButton();
 			txtMessageBoxEx.AbortButton.Text = LanraVia.Localization.AppResources.CloseButton;
 			txtMessageBoxEx.Closed += (sender, args) =>
 			{

@@ -108,9 +108,9 @@ namespace BelviVo.UI.Calibration
 			_statusPoints = new Eto.Forms.Label();
 			_grid = new GridView();
 			_grid.Size = new Eto.Drawing.Size(400, 200);
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(8338), SJ0.Q903(8338), null, TextAlignment.Left, false, 0, false));
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(144478), SJ0.Q903(144536), null, TextAlignment.Center, false, 110, false));
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(144556), SJ0.Q903(144578), null, TextAlignment.Center, true, 200, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(8338), SJ0.Q903(8338), null, TextAlignment.Left, false, 0, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(144478), SJ0.Q903(144536), null, TextAlignment.Center, false, 110, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(144556), SJ0.Q903(144578), null, TextAlignment.Center, true, 200, false));
 			_grid.CellEdited += new EventHandler<GridViewCellEventArgs>(Grid_CellEdited);
 			_grid.SelectionChanged += new EventHandler<EventArgs>(Grid_SelectionChanged);
 			_grid.CellDoubleClick += new EventHandler<GridCellMouseEventArgs>(Grid_CellDoubleClick);
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Calibration
 				{
 					// Also fills _mapControl, which GetCursorPos and ShowButton_Click depend on;
 					// both stay null while no layer exists for the map.
-					_maplayer = ((MapsManager)QvxApp.MapsManager).aVG(_mapex, out _mapControl);
+					_maplayer = ((MapsManager)QvxApp.MapsManager).CreateOrGetMapWindow(_mapex, out _mapControl);
 					if (_maplayer != null)
 						_maplayer.Disposed += MapLayer_Disposed;
 				}
@@ -442,7 +442,7 @@ namespace BelviVo.UI.Calibration
 			dlgdatum = new DialogEx(SJ0.Q903(185378), AppResources.CaliChooseHint1,
 				paramscontrol.PickerControl, SJ0.Q903(144352), okfunc, true, true, false);
 			dlgdatum.Size = new Eto.Drawing.Size(600, 500);
-			dlgdatum.O4p();
+			dlgdatum.OnlyCloseButton();
 			await dlgdatum.ShowModalAsync();
 		}
 
@@ -457,7 +457,7 @@ namespace BelviVo.UI.Calibration
 			});
 			DialogEx dlgparams = new DialogEx(SJ0.Q903(185394), AppResources.CaliChooseHint1, paramscontrol.PickerControl, SJ0.Q903(144352), okfunc, true, true, false)
 			{ Size = new Eto.Drawing.Size(600, 500) };
-			dlgparams.O4p();
+			dlgparams.OnlyCloseButton();
 			await dlgparams.ShowModalAsync();
 		}
 

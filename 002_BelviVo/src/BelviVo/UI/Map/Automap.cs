@@ -98,7 +98,7 @@ namespace BelviVo.UI.Map
 
             this.dialog = new DialogEx(SJ0.Q903(185558), parameter.Hint, panel, SJ0.Q903(185576), null, true, true, true);
             this.dialog.Size = new Eto.Drawing.Size(500, 550);
-            this.dialog.O4p();
+            this.dialog.OnlyCloseButton();
 
             await this.dialog.ShowModalAsync();
 

@@ -48,7 +48,7 @@ namespace BelviVo.UI.Maps
 			_world.Active = active;
 			_world.v1PJ(eRenderLoopFlags.Render);
 			_mapButton.TextColor = active ? Colors.Black : Colors.Gray;
-			QvxApp.MapsManager.OVx();
+			QvxApp.MapsManager.UpdateProjectManager();
 		}
 
 		/// <summary>
@@ -368,7 +368,7 @@ namespace BelviVo.UI.Maps
 				// None of the layer or zoom steps below apply to it.
 				if (selection.IsSingleProject)
 				{
-					QvxApp.MapsManager.YVf(selection.MarkExFirstItem as ProjectEx);
+					QvxApp.MapsManager.CreateAndSetProject(selection.MarkExFirstItem as ProjectEx);
 					return;
 				}
 
@@ -392,10 +392,10 @@ namespace BelviVo.UI.Maps
 					IMarkEx mainMap = selection.Find(s => s.Mark.GetType() == typeof(LanraVia.Db.Map));
 					if (mainMap != null)
 						mainMap.Mark.Layer = 0;
-					QvxApp.MapsManager.nVB(mainMap);
+					QvxApp.MapsManager.AddToRecent(mainMap);
 				}
 				if (selection.IsSingleTrack || selection.IsSingleRoute || selection.IsSingleWp)
-					QvxApp.MapsManager.nVB(selection.MarkExFirstItem);
+					QvxApp.MapsManager.AddToRecent(selection.MarkExFirstItem);
 
 				// The add runs on a worker task. The zoom steps after it run only once the marks
 				// are loaded, because Extent and Current read the selection's bounding box and
@@ -525,7 +525,7 @@ namespace BelviVo.UI.Maps
 
 		void OnMapButtonClick(object sender, EventArgs e)
 		{
-			QvxApp.MapsManager.qVp(this, _mapButton);
+			QvxApp.MapsManager.ShowContextMenu(this, _mapButton);
 		}
 
 		void OnSaveCursorClick(object sender, EventArgs e)
@@ -595,7 +595,7 @@ namespace BelviVo.UI.Maps
 		void OnRecentMapsClick(object sender, EventArgs e)
 		{
 			QvxApp.MapsManager.Active = this;
-			QvxApp.MapsManager.pVw();
+			QvxApp.MapsManager.ShowRecent();
 		}
 
 		async void OnAutomapClick(object sender, EventArgs e)

@@ -384,7 +384,7 @@ namespace BelviVo.UI.Maps
       {
         ProjectItem projitem;
         int i = 0;
-        foreach (IMarkEx m in mapControl.G8q(dt))
+        foreach (IMarkEx m in mapControl.GetLoadedMarks(dt))
         {
           // Marks with both zero flags and zero id are skipped, and so are marks without a view
           // model or with a temporary one. None of these can be reloaded from a UID.
@@ -476,7 +476,7 @@ namespace BelviVo.UI.Maps
           else if (markex.Datatype == EnumsConsts.eDatatypes.Map)
             await ShowInMap.jOc(new Selection(markex));
           else
-            Active.l8z(new Selection(markex), Active.vVl());
+            Active.AddSelectionNow(new Selection(markex), Active.DropParameters());
         };
         items.Add(item);
       }
@@ -505,7 +505,7 @@ namespace BelviVo.UI.Maps
     public void RefreshMapsIfRequired()
     {
       foreach (var mapControl in this)
-        mapControl.k8J();
+        mapControl.UpdateFromSettings();
     }
 
     /// <summary>

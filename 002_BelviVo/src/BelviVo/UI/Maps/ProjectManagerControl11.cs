@@ -47,7 +47,7 @@ namespace BelviVo.UI.Maps
 
             try
             {
-                var gg = mapcontrol.G8q(datatype);
+                var gg = mapcontrol.GetLoadedMarks(datatype);
                 // Waypoints exclude shared locations and id 0, which the Internals and
                 // SharedLocations calls list instead.
                 if (datatype == EnumsConsts.eDatatypes.Waypoints) gg = gg.Where(s => s.Mark is Waypoint w && !w.IsSharedLocation && w.Id != 0).ToList();

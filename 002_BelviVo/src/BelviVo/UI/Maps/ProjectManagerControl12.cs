@@ -17,7 +17,7 @@ namespace BelviVo.UI.Maps
             _internal = Wj.SJ0.Q903(142072);
             // The item count before the rebuild; a different count afterward marks the project
             // dirty.
-            int counttreeviewitems = PresenterExtensions.Wjd(_tree).Count();
+            int counttreeviewitems = PresenterExtensions.GetAllItems(_tree).Count();
 
             foreach (var mapcontrol in _mapsManager)
             {
@@ -54,7 +54,7 @@ namespace BelviVo.UI.Maps
             }
             catch (Exception) { }
 
-            if (PresenterExtensions.Wjd(_tree).Count() != counttreeviewitems) Dirty = true;
+            if (PresenterExtensions.GetAllItems(_tree).Count() != counttreeviewitems) Dirty = true;
         }
     }
 }

@@ -14,13 +14,13 @@ namespace BelviVo.UI.Maps
             // The prompt gets an extra note when there are unsaved changes; cancelling leaves
             // everything as it was.
             if (!Helper.Ifq(AppResources.AskNewProject + (Dirty ? Wj.SJ0.Q903(141974) : ""), null, MessageBoxDefaultButton.OK)) return;
-            QvxApp.MapsManager.gVt();
+            QvxApp.MapsManager.ResetMaps();
             CurrentProject = null;
         }
 
         async Task SaveProject()
         {
-            var project = (ProjectEx)_mapsManager.xVn();
+            var project = (ProjectEx)_mapsManager.CreateProject();
             // The same project is saved in place and marked clean; otherwise the info dialog saves
             // it as new and becomes the current project.
             if (project.IsSame(CurrentProject))

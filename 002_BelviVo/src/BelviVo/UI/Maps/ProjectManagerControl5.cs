@@ -15,7 +15,7 @@ namespace BelviVo.UI.Maps
             if (selection.HasTracksOrRoutesOrWps)
             {
                 await QvxApp.MapsManager.Active.UpdateAfterChange(selection, null, WhatsChanging.HighlightInMap);
-                var map = QvxApp.MapsManager.kV8();
+                var map = QvxApp.MapsManager.GetActiveMapControl();
                 // The map is redrawn so the new highlight appears without waiting for other
                 // changes.
                 map.Layer.ayv();

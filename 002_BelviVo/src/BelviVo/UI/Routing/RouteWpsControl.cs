@@ -148,10 +148,10 @@ namespace BelviVo.UI.Routing
         {
             // The undo snapshot is taken before elevations are fetched so the change can be
             // reverted.
-            QvxApp.UndoManager.nwK(_routeControl._details._selection, WhatsChanging.Points, null);
+            QvxApp.UndoManager.Add(_routeControl._details._selection, WhatsChanging.Points, null);
             if (await elevationonlineButton.EMC(_routeControl._details._selection))
-                _routeControl._details.iUq(true, true);
-            _routeControl._details.qUC();
+                _routeControl._details.Save(true, true);
+            _routeControl._details.RefreshDetails();
         }
 
         public bool UpdateAfterRetainCheck()
@@ -345,7 +345,7 @@ namespace BelviVo.UI.Routing
         private void RenameRoute_Click(object sender, EventArgs e)
         {
             // The undo snapshot for the name must be taken before any route is renamed.
-            QvxApp.UndoManager.nwK(_selection, WhatsChanging.Name, null);
+            QvxApp.UndoManager.Add(_selection, WhatsChanging.Name, null);
             foreach (RouteEx rte in _selection)
             {
                 string name = rte.RWPs.FirstOrDefault()?.Name;
@@ -358,7 +358,7 @@ namespace BelviVo.UI.Routing
                 rte.Mark.Name = name;
                 rte.Save(false);
             }
-            _routeControl._details.qUC();
+            _routeControl._details.RefreshDetails();
             QvxApp.CommandManager.UpdateAfterChange(_selection, null, WhatsChanging.Name);
         }
 
@@ -376,7 +376,7 @@ namespace BelviVo.UI.Routing
         private void Rename_Click(object sender, EventArgs e)
         {
             // Renumbering changes the points, so the snapshot records points rather than the name.
-            QvxApp.UndoManager.nwK(_selection, WhatsChanging.Points, null);
+            QvxApp.UndoManager.Add(_selection, WhatsChanging.Points, null);
             foreach (var i in _selection)
             {
                 Rename.RenameSelection(((RouteEx)i).RWPs, new Rename());

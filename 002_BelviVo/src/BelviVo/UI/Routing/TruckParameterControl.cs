@@ -60,7 +60,7 @@ namespace BelviVo.UI.Routing
 
                 var dialog = new DialogEx (AppResources.TruckDialog1, string.Empty, editLayout, Localization.Ok, getValue, true, true);
 
-                dialog.InitDimStyle ();
+                dialog.OnlyCloseButton ();
 
                 await dialog.ShowModalAsync ();
             };

@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer
         private void CalibrationControl_CalibrationChanged(CalibrationInfo ci)
         {
             _caliChanged = true;
-            _details.iUq(true, true);
+            _details.Save(true, true);
         }
 
         List<Command> IDetails.ToolbarCommands => new List<Command>();

@@ -152,12 +152,12 @@ namespace BelviVo.UI.Xplorer
 
         private void OnRatingChanged(int value)
         {
-            iUq(true, true);
+            Save(true, true);
         }
 
         private void OnNameChanged(TextControl control)
         {
-            iUq(true, false);
+            Save(true, false);
         }
 
         private void UpdateDetails()
@@ -166,8 +166,8 @@ namespace BelviVo.UI.Xplorer
             // marked item.
             if (_selection.Datatype == EnumsConsts.eDatatypes.Maps)
             {
-                _lazyTabControl.d8L(ik0n(kk0v(33556314)), lk0f(_selection) ? ck0x(_selection.MarkFirstItem as MapItem) : false);
-                _lazyTabControl.d8L(ik0n(kk0v(33556297)), lk0f(_selection) && !Yk03(wk0M(Fk04(_selection) as MapItem)) && !Tk0j(_selection.MarkFirstItem as MapItem));
+                _lazyTabControl.SetTabVisible(ik0n(kk0v(33556314)), lk0f(_selection) ? ck0x(_selection.MarkFirstItem as MapItem) : false);
+                _lazyTabControl.SetTabVisible(ik0n(kk0v(33556297)), lk0f(_selection) && !Yk03(wk0M(Fk04(_selection) as MapItem)) && !Tk0j(_selection.MarkFirstItem as MapItem));
             }
             else if (ak0Y(_selection) == EnumsConsts.eDatatypes.Tracks)
             {

@@ -22,12 +22,12 @@ namespace BelviVo.UI.Xplorer
                 {
                     try
                     {
-                        GetValues(out wc);
+                        SaveChanges(out wc);
 
                         // Records the undo step before saving, and only when the selection has no
                         // undo point yet.
                         if (!_selection.HasUndoPoint)
-                            QvxApp.UndoManager.AddAction(_selection, wc, _actionAfterSave);
+                            QvxApp.UndoManager.Add(_selection, wc, _actionAfterSave);
 
                         _selection.Save(wc == WhatsChanging.eEverything);
 
@@ -44,14 +44,14 @@ namespace BelviVo.UI.Xplorer
                 finally
                 {
                     // Runs on success and on failure, passing the selection's current dirty state.
-                    InvokeAndRefresh(_selection.Dirty);
+                    UpdateDirty(_selection.Dirty);
                 }
             }
         }
 
         private async void StartUpdate()
         {
-            await UpdateAsync();
+            await ReloadUI();
         }
     }
 }

@@ -25,13 +25,13 @@ namespace BelviVo.UI.Xplorer
             // is replaced; reselecting the same item commits nothing.
             if (!DbExtensions.IsSame(selection, _selection))
             {
-                await CommitChangesAsync();
+                await SaveChanges();
 
                 if (selection != null)
                 {
                     // Detached while pages are rebuilt so clearing and adding pages does not
                     // record a tab index; it is attached again at the end.
-                    _lazyTabControl.SelectedIndexChanged -= TabControl_SelectedIndexChanged;
+                    _lazyTabControl.SelectedIndexChanged -= LazyTabControl_SelectedIndexChanged;
 
                     selection = selection.ToOriginalIfProject();
 
@@ -183,15 +183,15 @@ namespace BelviVo.UI.Xplorer
             }
             else
             {
-                SetSaveState(false, true);
+                Save(false, true);
             }
 
             RefreshDetails();
-            UpdateToolbar();
+            UpdateCommands();
 
             if (selectedtab != null)
             {
-                _lazyTabControl.SelectLastPageOfType(selectedtab);
+                _lazyTabControl.SelectTab(selectedtab);
             }
             else if (_lastTabIndex.TryGetValue(_selection.Datatype, out int newTabIndex))
             {
@@ -206,8 +206,8 @@ namespace BelviVo.UI.Xplorer
 
             // Removing first keeps the handler attached once, whether or not it was detached
             // above.
-            _lazyTabControl.SelectedIndexChanged -= TabControl_SelectedIndexChanged;
-            _lazyTabControl.SelectedIndexChanged += TabControl_SelectedIndexChanged;
+            _lazyTabControl.SelectedIndexChanged -= LazyTabControl_SelectedIndexChanged;
+            _lazyTabControl.SelectedIndexChanged += LazyTabControl_SelectedIndexChanged;
         }
     }
 }

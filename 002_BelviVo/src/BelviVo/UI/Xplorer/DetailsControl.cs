@@ -65,7 +65,7 @@ namespace BelviVo.UI.Xplorer
             // Loading the page here makes its content exist before the caller uses the returned
             // control; the index must be in range.
             LazyTabPage lazyTabPage = _lazyTabControl.Pages[index] as LazyTabPage;
-            lazyTabPage.Load();
+            lazyTabPage.LazyLoad();
             return lazyTabPage;
         }
 
@@ -80,7 +80,7 @@ namespace BelviVo.UI.Xplorer
 
         public virtual async Task ShowDetails(Selection selection, Type selectedtab = null)
         {
-            await ShowSelection(selection);
+            await ShowSelectionAsync(selection, selectedtab);
         }
 
         private void LazyTabControl_SelectedIndexChanged(object senderr, EventArgs args)
@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
             if (lazyTabPage == null)
                 return;
 
-            lazyTabPage.Load();
+            lazyTabPage.LazyLoad();
         }
 
         private void InitUi()
@@ -104,14 +104,14 @@ namespace BelviVo.UI.Xplorer
             #region Toolbars
             _optionsButton = ToolbarExExtensions.CreateButton("", Wj.SJ0.Q903(147852), Wj.SJ0.Q903(130692), null);
 
-            _optionsButton.Click += OptionsButton_Click;
+            _optionsButton.Click += OnOptionsButtonClick;
 
             _ratingControl = new RatingControl();
-            _ratingControl.ValueChanged += _ratingControl_ValueChanged;
+            _ratingControl.OnNewValue += OnRatingChanged;
 
             _txtName = new LabelTextbox("", "", 0, 0, false, true, "");
             _txtName.Enabled = false;
-            _txtName.OnNewValue += TxtName_ValueChanged;
+            _txtName.OnNewValue += OnNameChanged;
             _txtName.OnEnterPressed += TxtName_EnterPressed;
             _txtName.OnEscPressed += TxtName_EscapePressed;
 
@@ -243,7 +243,7 @@ namespace BelviVo.UI.Xplorer
             MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
             if (mapControl == null)
                 return;
-            mapControl.ShowInMap(_preview, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+            mapControl.AddSelectionNow(_preview, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
         }
 
         protected void RemovePreviewFromMap()

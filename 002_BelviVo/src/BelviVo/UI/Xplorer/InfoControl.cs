@@ -49,7 +49,7 @@ namespace BelviVo.UI.Xplorer
                     }
                 }
 
-                _details.iUq(true, false);
+                _details.Save(true, false);
             };
 
             lblComment = new Label() { Text = AppResources.Comment };

@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer
     {
       var details = FindDetailInfo(markex);
       if ( details != null )
-        Application.Instance.Invoke(() => { details.ResetAndUpdateMarkProperties(out WhatsChanging whatschanging); });
+        Application.Instance.Invoke(() => { details.RefreshDetails(); });
     }
     public DetailsControl CreateDetail(IMarkEx markex, Action<Selection> callbackOnClose = null, string selectedTab = null, Type tabToShow = null, Action cancelledstilldirtyaction = null, Action formclosedaction = null)
     {
@@ -63,7 +63,7 @@ namespace BelviVo.UI.Xplorer
         if ( selection.IsActiveNavi )
           details = new ActiveRouteDetailsControl(callbackOnClose, selectedTab);
         else
-          details = new DetailsControl(callbackonclose: callbackOnClose, selectedTab: selectedTab);
+          details = new DetailsControl(null, callbackOnClose, null);
         details.ParentDetailsControl = parentdetailscontrol;
 
         details.ShowDetails(selection, tabToShow);
@@ -120,10 +120,10 @@ namespace BelviVo.UI.Xplorer
           // the flag.
           selection.Dirty = details._selection.Dirty;
           details._selection = selection;
-          details.UpdateMarkProperties();
+          details.RefreshDetails();
         }
         else
-          details.OnOtherMarkChanged(selection);
+          details.UpdateSelection(selection);
       }
     }
 
@@ -152,7 +152,7 @@ namespace BelviVo.UI.Xplorer
     public async Task UpdateAfterUnitsChange()
     {
       foreach ( var details in _allDetailInfos )
-        details.UpdateMarkProperties();
+        details.RefreshDetails();
     }
     public InfoDialogManager()
     {

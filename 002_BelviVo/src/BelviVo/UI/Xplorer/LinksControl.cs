@@ -33,8 +33,8 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             _list = new ListPresenter(SelectionCreator.None, this, this, false, false, true, LoadLinks, null);
 
             _list.Columns.Add(PresenterExtensions.ImageColumn);
-            _list.Columns.Add(PresenterExtensions.ej9(("Name"), AppResources.Name, "Name", TextAlignment.Left));
-            _list.Columns.Add(PresenterExtensions.ej9(("Address"), AppResources.Address, "Address", TextAlignment.Left));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn(("Name"), AppResources.Name, "Name", TextAlignment.Left));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn(("Address"), AppResources.Address, "Address", TextAlignment.Left));
 
             _list.KeyDown += ListKeyDown;
 
@@ -65,7 +65,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
 
     private void OnTextChanged(TextControl control)
     {
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
     }
 
     internal override void LazyLoad()
@@ -125,7 +125,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
                 this._details._selection.MarkExFirstItem.Mark.Links))
             return;
         this._details._selection.MarkExFirstItem.Mark.Links = newValue;
-        _details._lazyTabControl.K8Z(typeof(LinksControl));
+        _details._lazyTabControl.RefreshTabPage(typeof(LinksControl));
 
         return;
     }
@@ -154,10 +154,10 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             return;
         // The undo state is recorded before the row is removed, so undoing restores the list as it
         // was before the delete.
-        QvxApp.UndoManager.nwK(_details._selection, WhatsChanging.Links, null);
+        QvxApp.UndoManager.Add(_details._selection, WhatsChanging.Links, null);
         x.Remove(items);
         _list.ReloadData();
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
         return;
     }
 
@@ -175,7 +175,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
                 var link = Link.Create("", clip);
                 (_list.DataStore as TreeGridItemCollection)?.Add(new LinkTreeGridItem(link));
                 _list.ReloadData();
-                _details.NotifySelectionChange(true, true);
+                _details.Save(true, true);
             }
         }
 
@@ -205,7 +205,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             if (_list.DataStore is TreeGridItemCollection ct)
                 ct.Clear();
             _list.ReloadData();
-            _details.NotifySelectionChange(true, true);
+            _details.Save(true, true);
         }
 
         PopupMenuCommandEx addCommand = new(AddLink)
@@ -299,7 +299,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         }
 
         _list.ReloadData();
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
     }
 
 }

@@ -125,7 +125,7 @@ namespace BelviVo.UI.Xplorer
 
 				var uid = UID.Create(DbHelper.NewMarkEx(item.Mark, _treeItem.GetViewModel(), QvxApp.DatabaseFactory, _treeItem.MarkEx));
 
-				var f = await _xplorer.TreeControl.Pj2(uid, null, false);
+				var f = await _xplorer.TreeControl.RefreshTree(uid, null, false);
 			}
 		}
 

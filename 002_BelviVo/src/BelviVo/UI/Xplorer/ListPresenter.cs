@@ -461,7 +461,7 @@ namespace BelviVo.UI.Xplorer
             // The roots are searched in order and the first hit ends the search.
             foreach (var node in nodes)
             {
-                var item = await PresenterExtensions.Ajb(node, uid, only_expanded_nodes, this);
+                var item = await PresenterExtensions.EnsureTreeItemExpanded(node, uid, only_expanded_nodes, this);
                 if (item != null)
                     return item;
             }
@@ -529,7 +529,7 @@ namespace BelviVo.UI.Xplorer
             // per searched node.
             foreach (var node in nodes)
             {
-                var item = await PresenterExtensions.Ajb(node, uid, only_expanded_nodes, this);
+                var item = await PresenterExtensions.EnsureTreeItemExpanded(node, uid, only_expanded_nodes, this);
                 if (item != null)
                     list.Add(item);
             }

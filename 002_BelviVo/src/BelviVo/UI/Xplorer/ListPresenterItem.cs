@@ -14,7 +14,7 @@ using LanraVia.Db;
 
 namespace BelviVo.UI.Xplorer
 {
-	public class ListPresenterItem : TreeGridItem, INotifyPropertyChanged, IGridItemMark
+	public partial class ListPresenterItem : TreeGridItem, INotifyPropertyChanged, IGridItemMark
 	{
 		private bool _busy;
 		public bool Busy

@@ -143,7 +143,7 @@ namespace BelviVo.UI.Xplorer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PickCache_OnNewValue(int item)
         {
-            _details.RefreshControlEx(true, true);
+            _details.Save(true, true);
             RefreshControls();
         }
 

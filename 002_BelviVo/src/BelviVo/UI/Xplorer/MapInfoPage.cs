@@ -102,12 +102,12 @@ namespace BelviVo.UI.Xplorer
         void _stepper_OnNewValue(Control control)
         {
             // Stepper edits pass true as the second flag and text edits pass false.
-            _details.SetModified(true, true);
+            _details.Save(true, true);
         }
 
         void _txt_OnNewValue(TextControl control)
         {
-            _details.SetModified(true, false);
+            _details.Save(true, false);
         }
 
         List<Command> IDetails.ToolbarCommands => new List<Command>();

@@ -52,7 +52,7 @@ namespace BelviVo.UI.Xplorer
             }
             else
             {
-                _details.SetChanged(true, true);
+                _details.Save(true, true);
             }
         }
 

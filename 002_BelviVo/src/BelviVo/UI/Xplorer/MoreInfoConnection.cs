@@ -42,7 +42,7 @@ namespace BelviVo.UI.Xplorer
                 _params.OnNewValue += delegate (FtpConnectionParameter s)
                 {
                     // New value in the TextBox arrived. Force an update username & password.
-                    details.NotifyParametersChanged(true, true);
+                    details.Save(true, true);
                 };
 
                 content.Rows.Add(_params);

@@ -25,7 +25,7 @@ namespace BelviVo.UI.Xplorer
             _chkReadonly = new LabelCheckbox(Resources7.r3012);
             // Editing the switch only marks the change and raises a selection change; the disk is
             // not written until SaveChanges runs.
-            _chkReadonly.OnNewValue += (c) => { _details._selection.ForceWritable = true; _readonlyChanged = true; _details.ThrowSelectionChanged(true, true); };
+            _chkReadonly.OnNewValue += (c) => { _details._selection.ForceWritable = true; _readonlyChanged = true; _details.Save(true, true); };
 
             _btnShowOnDisc = new LinkButton { Text = AppResources.TextShowOnDisc };
             _btnShowOnDisc.Click += (_, __) =>

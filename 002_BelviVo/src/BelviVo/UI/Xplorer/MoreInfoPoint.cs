@@ -39,7 +39,7 @@ namespace BelviVo.UI.Xplorer
             _txtCoordinate = new LabelCoordinatebox(AppResources.TextCoordinate, "", 80, 170, true);
             _txtCoordinate.OnNewValue += (s) =>
             {
-                _details.SetModified(true, false);
+                _details.Save(true, false);
             };
             tl.Rows.Add(_txtCoordinate);
 
@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
                 _fp = new LabelCheckbox(Wj.SJ0.Q903(146376), 80, false);
                 _fp.OnNewValue += (c) =>
                 {
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 };
                 tl.Rows.Add(_fp);
             }
@@ -60,7 +60,7 @@ namespace BelviVo.UI.Xplorer
                 _garminShp = new LabelCheckbox(Wj.SJ0.Q903(146400), 80, false);
                 _garminShp.OnNewValue += (c) =>
                 {
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 };
                 tl.Rows.Add(_garminShp);
             }
@@ -73,14 +73,14 @@ namespace BelviVo.UI.Xplorer
                 if (await elevationonlineButton.DemAsync(_details._selection))
                 {
                     Refresh();
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 }
             };
 
             _txtAlt = new LabelTextbox(AppResources.ParameterAlt, "", 80, 70, false, true, string.Empty);
             _txtAlt.OnNewValue += (s) =>
             {
-                _details.SetModified(true, false);
+                _details.Save(true, false);
             };
             tl.Rows.Add(StandardLayouts.CenterVertical(_txtAlt, elevationonlineButton));
             
@@ -91,7 +91,7 @@ namespace BelviVo.UI.Xplorer
             _syncGeoJpg.ToolTip = "";
             _syncGeoJpg.OnNewValue += (c) =>
             {
-                _details.SetModified(true, true);
+                _details.Save(true, true);
             };
             tl.Rows.Add(_syncGeoJpg);
 

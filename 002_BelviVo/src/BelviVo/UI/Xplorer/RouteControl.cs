@@ -74,7 +74,7 @@ namespace BelviVo.UI.Xplorer
                 if (route.NeedRecalc)
                     await CalcAsync(route);
             }
-            _details.RefreshMediumDetailsAndMap(true, true);
+            _details.Save(true, true);
             // The manual button is only useful while auto recalculation is off.
             _recalcButton.Enabled = !_chkAutorecalc.Value.Value;
         }
@@ -92,7 +92,7 @@ namespace BelviVo.UI.Xplorer
                 route.AutoCalcRoute = _chkAutorecalc.Value.Value;
             }
             if (anyok)
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
         }
 
         async void ProfileChanged(LanraVia.Navi.Profiles.Profile profile)
@@ -198,7 +198,7 @@ namespace BelviVo.UI.Xplorer
             {
                 ((rbs.SelectedValue as ListItem).Tag as RouteEx).SetAlternativeRoute(rbs.SelectedIndex);
                 _geometryChanged = true;
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
             };
             // Setting index 0 raises SelectedIndexChanged, so the first alternative is applied and
             // the map refreshed right away.
@@ -256,7 +256,7 @@ namespace BelviVo.UI.Xplorer
 
             if (anyok)
             {
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
                 // With several routes Refresh rebuilds the joined summary, which the per-route
                 // status updates overwrote.
                 if (_details._selection.Count > 1)
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
                         routex.RWPs = RouteEx.JustStations(routex.Navi.ResultDirectons);
                     }
                 }
-                _details._lazyTabControl.ShowAllTabs(typeof(RouteControl));
+                _details._lazyTabControl.SetTabVisible(typeof(RouteControl), true);
                 CreateAlternativeRoutesSelector(routex);
             }
             return sw.ResultOk;

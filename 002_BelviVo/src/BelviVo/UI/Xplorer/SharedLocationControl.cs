@@ -37,7 +37,7 @@ namespace BelviVo.UI.Xplorer
 
         private void _InfoChanged(Control sender)
         {
-            _details.UpdateOneField(true, true);
+            _details.Save(true, true);
         }
 
         internal override void LazyLoad()
@@ -51,17 +51,17 @@ namespace BelviVo.UI.Xplorer
 
         private void _CheckBoxChanged(Control sender)
         {
-            _details.UpdateOneField(true, true);
+            _details.Save(true, true);
         }
 
         private void _TextChanged(string newText)
         {
-            _details.UpdateOneField(true, true);
+            _details.Save(true, true);
         }
 
         private void _PoiGroupChanged(PoiGroup poiGroup)
         {
-            _details.UpdateOneField(true, true);
+            _details.Save(true, true);
         }
 
         public void Refresh()

@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
                 return;
             }
 
-            _details.Refresh(true, true);
+            _details.Save(true, true);
         }
 
         internal override void LazyLoad()
@@ -170,7 +170,7 @@ namespace BelviVo.UI.Xplorer
             DefaultStyles.ApplyDefaultStyle(mark);
 
             RefreshData(new Selection(DbHelper.NewMarkEx(mark)));
-            _details.Refresh(true, true);
+            _details.Save(true, true);
         }
 
         private Control ContentFunc()

@@ -103,10 +103,10 @@ namespace BelviVo.UI.Xplorer
 				// Marking the change and invalidating the statistics and chart tabs happen after
 				// the background work returns, back on the UI context, so those tabs rebuild from
 				// the updated values.
-				_details.MarkChanged(true, true);
+				_details.Save(true, true);
 				_status.ReportProgress("", eReportStatus.Ready);
-				_details._lazyTabControl.InvalidateTab(typeof(TrackStatisticsControl));
-				_details._lazyTabControl.InvalidateTab(typeof(TrackChartControl));
+				_details._lazyTabControl.RefreshTabPage(typeof(TrackStatisticsControl));
+				_details._lazyTabControl.RefreshTabPage(typeof(TrackChartControl));
 				Refresh();
 			};
 
@@ -130,7 +130,7 @@ namespace BelviVo.UI.Xplorer
 			var elevationonlineButton = new GetElevationButton();
 			elevationonlineButton.OnGetElevationsClicked += async (s, e) =>
 			{
-				QvxApp.UndoManager.Snapshot(_details._selection, WhatsChanging.All);
+				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);
 				// The track is flagged and redrawn only when the elevation fetch reports success.
 				if (await elevationonlineButton.TrkDemAsync(_details._selection))
 				{
@@ -249,10 +249,10 @@ namespace BelviVo.UI.Xplorer
 		/// </summary>
 		void GeometryChanged()
 		{
-			_details._lazyTabControl.InvalidateTab(typeof(TrackStatisticsControl));
-			_details._lazyTabControl.InvalidateTab(typeof(TrackChartControl));
+			_details._lazyTabControl.RefreshTabPage(typeof(TrackStatisticsControl));
+			_details._lazyTabControl.RefreshTabPage(typeof(TrackChartControl));
 			_geometryChanged = true;
-			_details.MarkChanged(true, true);
+			_details.Save(true, true);
 		}
 
 		public TrackDetailsControl()

@@ -45,7 +45,7 @@ namespace BelviVo.UI.Xplorer
 
 			DialogEx dlg = new DialogEx(AppResources.TextTrashbin, parameter.Hint, _search, AppResources.CloseButton);
 			dlg.Size = new Size(500, 400);
-			dlg.O4p();
+			dlg.OnlyCloseButton();
 			dlg.AbortButton.Text = AppResources.CloseButton;
 			dlg.Closing += delegate { };
 			await dlg.ShowModalAsync();

@@ -25,7 +25,7 @@ namespace BelviVo.UI.Xplorer
 	/// 
 	/// Can select or open a table to show in the list.
 	/// </summary>
-	public class TreeControl : Panel,IPresenterExtra,IDragDrop
+	public partial class TreeControl : Panel,IPresenterExtra,IDragDrop
 	{
 
 		 //The  treeview 
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Xplorer
 			// If the node is already selected, setting SelectedItem raises no selection change, so
 			// the list is told directly; this needs a list to exist.
 			if ((object)_tree.SelectedItem==found&&_xplorer.ListControl._list!=null)
-				_xplorer.ListControl.SelectInList(selectinlist); //Already selected, only select in the list
+				_xplorer.ListControl.EuT(selectinlist); //Already selected, only select in the list
 			else
 			{
 				// The list selection is kept until the tree selection change arrives, and
@@ -247,7 +247,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			_selection=_tree.Selection as Selection;
 
-			await _xplorer.ListControl.SelectList(_tree.SelectedItem as ListPresenterTreeItem,_onceoffSelectInList);
+			await _xplorer.ListControl.SetTreeList(_tree.SelectedItem as ListPresenterTreeItem,_onceoffSelectInList);
 			// Cleared after one use, so later tree selections by the user do not reselect an old
 			// list item.
 			_onceoffSelectInList=null;

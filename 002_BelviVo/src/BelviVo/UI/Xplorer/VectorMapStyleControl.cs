@@ -230,20 +230,20 @@ namespace BelviVo.UI.Xplorer
         /// </summary>
         void control_OnNewValue(Control sender)
         {
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
             _geometryChanged = true;
         }
 
         void category_OnNewValue(LanraVia.Portal.Category category)
         {
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
             _geometryChanged = true;
         }
 
         void zindex_OnNewValue(Control sender)
         {
             _draworderChanged = true;
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
         }
 
         internal override void LazyLoad()

@@ -326,7 +326,7 @@ namespace BelviVo.UI.Xplorer
             _cursor.UiX /= _zoom;
 
             if (_linkListPointCursor)
-                _details?.CUJ(_cursor.Pos1);
+                _details?.SelectListItem(_cursor.Pos1);
 
             if (_linkMapCursor)
                 SyncMapCursor(false);
@@ -351,7 +351,7 @@ namespace BelviVo.UI.Xplorer
                 _cursor.UiX /= _zoom;
 
                 if (_details is DetailsControl d)
-                    d.CUJ(_cursor.Pos1);
+                    d.SelectListItem(_cursor.Pos1);
 
                 return; 
             }

@@ -10,18 +10,18 @@ namespace BelviVo.UI.Xplorer
         private async Task SelectionChangedAsync(object control, Selection selection)
         {
             // Tree first, then list, each awaited, so the list never updates before the tree.
-            await TreeControl.SelectAsync(selection);
-            await ListControl.ShowAsync(selection);
+            await TreeControl.ShowInTree(selection);
+            await ListControl.auK(selection);
             // The details view is skipped when it raised the change itself, so it is not refreshed
             // with the selection it just produced.
             if (control != (object)DetailsControl)
-                DetailsControl.Show(selection);
+                DetailsControl.ShowDetails(selection);
         }
 
         private static EventHandler<EventArgs> CreateOpenHandler(Tuple<string, IMarkEx> kv)
         {
             // The handler keeps the whole entry and opens only Item2; Item1 is unused here.
-            return async (s, e1) => await QvxApp.XplorerManager.OpenAsync(kv.Item2);
+            return async (s, e1) => await QvxApp.XplorerManager.OjU(kv.Item2);
         }
 
         private async void SetDefaultTableAsync()
@@ -36,8 +36,8 @@ namespace BelviVo.UI.Xplorer
                 if (!DbExtensions.IsSame(defaultTable, markEx))
                 {
                     var selection = new Selection { markEx, defaultTable };
-                    await TreeControl.SelectAsync(selection);
-                    await ListControl.SelectAsync(selection, null, true);
+                    await TreeControl.ShowInTree(selection);
+                    await ListControl.auK(selection, null);
                 }
             }
             catch (Exception)

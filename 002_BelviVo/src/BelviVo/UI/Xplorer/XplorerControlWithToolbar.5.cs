@@ -98,13 +98,13 @@ namespace BelviVo.UI.Xplorer
 
             if (content != null)
             {
-                await TreeControl.SelectUidAsync(content, null, false);
+                await TreeControl.RefreshTree(content, null, false);
             }
             else
             {
                 // Reached only when neither the caller nor the settings give a UID that Create
                 // accepts; then the root node is selected.
-                await TreeControl.SelectUidAsync(QvxApp.ConnectionManager.RootNodeUid, null, true);
+                await TreeControl.RefreshTree(QvxApp.ConnectionManager.RootNodeUid, null, true);
             }
         }
     }

@@ -32,10 +32,10 @@ namespace BelviVo.UI.Xplorer {
             if (markex.Datatype == EnumsConsts.eDatatypes.eexpression || markex.Datatype == EnumsConsts.eDatatypes.eProperties || markex.Datatype == EnumsConsts.eDatatypes.ePropertyParameter) {
                 UID uid = UID.Create(markex);
                 UID parentuid = (UID) uid.Parent;
-                if (!await TreeControl.SelectUid(parentuid, null)) return;
+                if (!await TreeControl.RefreshTree(parentuid, null)) return;
             } else {
                 UID uid = (UID) markex.Parent;
-                if (!await TreeControl.SelectUid(uid, markex)) return;
+                if (!await TreeControl.RefreshTree(uid, markex)) return;
             }
             // The awaited SelectUid can finish after the control is gone, so disposal is checked
             // again before focusing the tree.
@@ -56,10 +56,10 @@ namespace BelviVo.UI.Xplorer {
                 UID uid = UID.Create(markex);
                 if (markex.Datatype == EnumsConsts.eDatatypes.eexpression || markex.Datatype == EnumsConsts.eDatatypes.eProperties || markex.Datatype == EnumsConsts.eDatatypes.ePropertyParameter) {
                     UID parentuid = (UID) uid.Parent;
-                    if (!await TreeControl.SelectUid(parentuid, markex)) return;
+                    if (!await TreeControl.RefreshTree(parentuid, markex)) return;
                     ((Control) ListControl._list).Focus();
                 } else {
-                    if (!await TreeControl.SelectUid(uid, null)) return;
+                    if (!await TreeControl.RefreshTree(uid, null)) return;
                     ((TreeGridView) TreeControl._tree).Focus();
                 }
             } catch (Exception) {
@@ -91,9 +91,9 @@ namespace BelviVo.UI.Xplorer {
             // selected in the tree, with the new mark passed along; every other case falls through
             // to the list redraw.
             if (selection.IsNewMark && selectparent == true && selection.control is TreeGridView) {
-                await TreeControl.SelectUid((UID) selection.selection.Parent, selection.selection);
+                await TreeControl.RefreshTree((UID) selection.selection.Parent, selection.selection);
             } else {
-                await ListControl.RedrawAfterNew(selection.selection);
+                await ListControl.hu5(selection.selection);
             }
         }
     }

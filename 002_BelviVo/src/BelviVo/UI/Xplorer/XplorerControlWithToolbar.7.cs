@@ -14,30 +14,30 @@ namespace BelviVo.UI.Xplorer {
         /// </summary>
         public async Task SelectParentInTreeAndListAsync(Selection selection) {
             Selection parent = selection.Parent;
-            await TreeControl.SelectAsync(parent, true);
+            await TreeControl.ExpandAndSelect(parent, true);
             // If the list cannot show the selection itself, fall back to the parent, which the
             // tree now also has selected.
-            if(!await ListControl.DoSelectionChangedAsync(selection, null, true)) {
-                await ListControl.DoSelectionChangedAsync(parent, null, true);
+            if(!await ListControl.auK(selection, null)) {
+                await ListControl.auK(parent, null);
             }
         }
 
         public async Task SelectInTreeAndListAsync(bool selectionisparentofnewdata, Selection selection) {
             if(selectionisparentofnewdata) {
-                await TreeControl.SelectAsync(selection, true);
+                await TreeControl.ExpandAndSelect(selection, true);
             } else {
-                await TreeControl.SelectAsync(selection.Parent, true);
+                await TreeControl.ExpandAndSelect(selection.Parent, true);
             }
 
             // The first list attempt passes false and the fallback passes true; the two calls
             // differ in that flag. Both tree paths lead here.
-            if(!await ListControl.DoSelectionChangedAsync(selection, null, false)) {
-                await ListControl.DoSelectionChangedAsync(selection.Parent, null, true);
+            if(!await ListControl.auK(selection, null)) {
+                await ListControl.auK(selection.Parent, null);
             }
         }
 
         public async Task RefreshListAsync() {
-            await ListControl.DoSelectionChangedAsync(Selection, null, true);
+            await ListControl.auK(Selection, null);
         }
 
 

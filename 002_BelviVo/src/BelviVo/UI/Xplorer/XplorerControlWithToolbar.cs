@@ -215,12 +215,12 @@ namespace BelviVo.UI.Xplorer
 
         public async System.Threading.Tasks.Task ShowMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl.TreeView.DataStore).ShowMark(markex);
+            ((MultiQueryDataForm)TreeControl._tree.DataStore).ShowMark(markex);
         }
 
         public async System.Threading.Tasks.Task SelectMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl.TreeView.DataStore).SelectMark(markex);
+            ((MultiQueryDataForm)TreeControl._tree.DataStore).SelectMark(markex);
         }
 
         private void CreateActiveTableCommand()

@@ -54,7 +54,7 @@ namespace BelviVo.UI.Xplorer
                 // Opens a first view when none exists so that Active is not empty.
                 if (IsEmpty)
                     await CreateNew(null);
-                await Active.duI(markex);
+                await Active.SelectMark(markex);
                 ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
             });
         }
@@ -66,15 +66,24 @@ namespace BelviVo.UI.Xplorer
             if (IsEmpty)
                 await CreateNew(UID.Create(markex));
             else
-                await Active.Iua(markex);
+                await Active.ShowMark(markex);
 
             ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
+        }
+
+        /// <summary>
+        /// Tells every explorer of a change made in one of them.
+        /// </summary>
+        public async Task UpdateAllPanelsAfterChange(Selection selection, Control control, WhatsChanging whatschanging)
+        {
+            foreach (var xpc in this)
+                await xpc.UpdateAfterChange(selection, control, whatschanging);
         }
 
         public void yjD()
         {
             foreach (var xpc in this)
-                xpc.wux();
+                xpc.ApplyToolbarDefaults();
         }
 
     }

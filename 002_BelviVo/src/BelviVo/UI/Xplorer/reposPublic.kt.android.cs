@@ -92,19 +92,19 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 	
 	void OnControlChanged(Control _)
 	{
-		_details.iUq(true, true);
+		_details.Save(true, true);
 	}
 
 
 	void OnTextChanged(TextControl _)
 	{
-		_details.iUq(true, true);
+		_details.Save(true, true);
 	}
 	
 	void OnTextValueChanged(TextControl _)
 	{
 		// Value edits pass false as the second flag, unlike plain text or control changes.
-		_details.iUq(true, false);
+		_details.Save(true, false);
 	}
     //-------
 

@@ -26,7 +26,7 @@ namespace SylaNor.Maps.World
 				if (value == null) {
 					if (_myLocationMark != null) {
 						_wpsLayer.MapmarksRenderer.RemoveMarks(_myLocationMark);
-						QvxApp.MapsManager.InvalidateAll();
+						QvxApp.MapsManager.NotifyRenderLoop();
 						dhv?.Invoke();
 						_myLocationMark = null;
 					}

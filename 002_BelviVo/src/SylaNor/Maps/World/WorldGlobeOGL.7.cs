@@ -155,7 +155,7 @@ namespace SylaNor.Maps.World
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.MapWindowCountChanged))
                         {
-                            _mapIndex = QvxApp.MapsManager.GetMapIndex(UniqueId);
+                            _mapIndex = QvxApp.MapsManager.IndexOf(UniqueId);
                             if (QvxApp.MyLocationManager.Dashboard != null)
                             {
                                 // The old GPS dashboard is disposed and removed before its

@@ -36,7 +36,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             };
 
             var d = new DialogEx(r3859, r3829, layout, "", action, true, true, false);
-            d.O4p();
+            d.OnlyCloseButton();
             await d.ShowModalAsync();
 
             // Read only after the modal await completes, so it reflects whatever the action set.

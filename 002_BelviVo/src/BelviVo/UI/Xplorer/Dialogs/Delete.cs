@@ -119,7 +119,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 await Task.Run(() =>
                 {
                     QvxApp.MainWindow.ReportProgress(AppResources.TextDelete + Wj.SJ0.Q903(346), eReportStatus.Busy, 0);
-                    ((UndoManager)QvxApp.UndoManager).nwK(deleteSelection, WhatsChanging.Delete, null);
+                    ((UndoManager)QvxApp.UndoManager).Add(deleteSelection, WhatsChanging.Delete, null);
                     deleteSelection.Delete(DeleteMode.DeleteFile, QvxApp.FileOperations);
                 });
                 // Deleting the track log object while tracking runs needs the location manager

@@ -109,7 +109,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             dialog = new DialogEx(Wj.SJ0.Q903(188318), Wj.SJ0.Q903(188362),
                                     new StackLayout { Padding = 6, Spacing = 12, Orientation = Orientation.Vertical, Items = { info, progress } },
                                     Wj.SJ0.Q903(188114));
-            dialog.O4p();
+            dialog.OnlyCloseButton();
             dialog.AbortButton.Text = AppResources.CloseButton;
 
             //start downloading, progress is displayed in the dialog
@@ -290,7 +290,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             });
 
             var dialog = new DialogEx(Wj.SJ0.Q903(188384) + AppResources.TextSend, string.Format(Wj.SJ0.Q903(188412), selection.ToString()), panel, Wj.SJ0.Q903(188436), null, true, true, true) { Size = new Size(550, 450) };
-            dialog.O4p();
+            dialog.OnlyCloseButton();
 
             await dialog.ShowModalAsync();
         }

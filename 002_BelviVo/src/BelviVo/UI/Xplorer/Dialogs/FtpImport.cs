@@ -124,7 +124,7 @@ public class FtpImport
 
         var dialog = new DialogEx(LanraVia.Localization.AppResources.DataFtpImport,
             LanraVia.Localization.AppResources.DataFtpImportDescription, content, LanraVia.Localization.AppResources.ButtonClose);
-        dialog.O4p();
+        dialog.OnlyCloseButton();
         // Closing the dialog always stops the server, even when the checkbox is still checked.
         dialog.Closing += (s, e) =>
         {

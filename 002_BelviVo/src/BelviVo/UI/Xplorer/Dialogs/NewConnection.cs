@@ -59,7 +59,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             {
                 Size = new Size(350, 300),
             };
-            dt.O4p();
+            dt.OnlyCloseButton();
             await dt.ShowModalAsync();
         }
 
@@ -123,7 +123,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             // OK starts disabled, so a connection can only be confirmed after the test button has
             // connected to the entered address.
             dialog.DefaultButton.Enabled = false;
-            dialog.O4p();
+            dialog.OnlyCloseButton();
             await dialog.ShowModalAsync();
         }
 
@@ -190,7 +190,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             // OK starts disabled until the test button reports a successful connection for the
             // selected provider.
             dialog.DefaultButton.Enabled = false;
-            dialog.O4p();
+            dialog.OnlyCloseButton();
             await dialog.ShowModalAsync();
         }
     }

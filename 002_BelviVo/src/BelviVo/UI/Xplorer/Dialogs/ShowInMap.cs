@@ -89,7 +89,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     qvm.CreateNew(null);
                 }
 
-                qvm.Active.l8z(selection, showInMapSettings);
+                qvm.Active.AddSelectionNow(selection, showInMapSettings);
             }
 
             // If AlwaysAskParameter is set, the user first picks the current or a new window.
@@ -103,8 +103,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     DoSomething,
                     true, true, false);
                 askdialog.Size = new Size(400, 300);
-                askdialog.w4x();
-                askdialog.O4p();
+                askdialog.SetFocus();
+                askdialog.OnlyCloseButton();
                 await askdialog.ShowModalAsync();
             }
             else
@@ -137,7 +137,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
                 void DoShow()
                 {
-                    qvm.Active.l8z(selection, showInMapSettings);
+                    qvm.Active.AddSelectionNow(selection, showInMapSettings);
                 }
 
                 var dialog = new DialogEx(
@@ -146,8 +146,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     layout, "Close",
                     DoShow,
                     true, true, false);
-                dialog.O4p();
-                dialog.w4x();
+                dialog.OnlyCloseButton();
+                dialog.SetFocus();
                 await dialog.ShowModalAsync();
             }
             catch (Exception)

@@ -242,7 +242,7 @@ namespace SylaNor.Maps.World.Draw
         magnet.svd(trackpoint);
         TrackEx track = this._parent as TrackEx;
         // Undo is recorded before each insert so it captures the state before the change.
-        QvxApp.UndoManager.KwF(track, WhatsChanging.Points, callback);
+        QvxApp.UndoManager.Add(track, WhatsChanging.Points, callback);
         track.InsertPoint(trackpoint, this._insertIdx);
         QvxApp.CommandManager.SaveTrack(track, false, false);
       }
@@ -251,7 +251,7 @@ namespace SylaNor.Maps.World.Draw
         Trackpoint point = new Trackpoint();
         point.Coordinate = coo;
         magnet.svd(point);
-        QvxApp.UndoManager.KwF(this._parent, WhatsChanging.Points, callback);
+        QvxApp.UndoManager.Add(this._parent, WhatsChanging.Points, callback);
         pointAdded = (this._parent as IMarkWithPointsEx).AddPoint(point, this._insertIdx);
         QvxApp.CommandManager.SaveMarkEx(this._parent);
         this._col4 = HelperOGL.jMK(((this._parent as DrawingEx).NewEntityStyle as IMarkStyle).Color1);
@@ -265,7 +265,7 @@ namespace SylaNor.Maps.World.Draw
         };
         magnet.svd(rtewp);
         RouteEx route = this._parent as RouteEx;
-        QvxApp.UndoManager.KwF(route, WhatsChanging.Points, callback);
+        QvxApp.UndoManager.Add(route, WhatsChanging.Points, callback);
         // A round trip keeps one start point, so each click replaces the points instead of
         // extending them.
         if (isRoundtrip)
@@ -286,10 +286,10 @@ namespace SylaNor.Maps.World.Draw
         await QvxApp.Settings.Gps.pSg(waypoint);
         WaypointEx waypointEx = new WaypointEx(waypoint, (ViewModel) this._parent.Viewmodel);
         await waypointEx.Save(true);
-        QvxApp.UndoManager.KwF(waypointEx, WhatsChanging.New, null);
+        QvxApp.UndoManager.Add(waypointEx, WhatsChanging.New, null);
         await QvxApp.CommandManager.UpdateAfterNew(new Selection(waypointEx), false);
         MapControlWithToolbar activeMap = QvxApp.MapsManager.ActiveInstance;
-        activeMap?.l8z(new Selection(waypointEx), MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+        activeMap?.AddSelectionNow(new Selection(waypointEx), MapSettings.ShowInMapParameters.JustAddToMapCurrent);
         if (this._tourPlanner != null)
           await this._tourPlanner.AddPoint(waypoint, null, null);
       }

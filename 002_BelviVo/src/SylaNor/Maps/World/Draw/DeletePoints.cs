@@ -139,7 +139,7 @@ namespace SylaNor.Maps.World.Draw
             {
                 var waypoint = _deletableObject;
                 // The undo step is recorded before the waypoint is deleted.
-                QvxApp.UndoManager.AddUndoStep(waypoint, WhatsChanging.Deleted, null);
+                QvxApp.UndoManager.Add(waypoint, WhatsChanging.Deleted, null);
                 await Delete.Run(waypoint, DeleteMode.Normal);
             }
             else if (_deletableObject is CalpointEx cp)

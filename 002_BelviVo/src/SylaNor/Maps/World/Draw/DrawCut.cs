@@ -109,7 +109,7 @@ namespace SylaNor.Maps.World.Draw
               if (rx == null) return false;
               CursorName = (string)Wj.SJ0.Q903(19690);
               // Undo snapshot of the parent is taken before the cut changes it.
-              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = (IMarkEx)TrackProzessor.Cut(rx, _cutObject.Mark as RouteWaypoint);
               await QvxApp.CommandManager.CalculateRouteAsync(x, _manager.ReportProgress, true);
               await QvxApp.CommandManager.CalculateRouteAsync(neu, _manager.ReportProgress, true);
@@ -117,7 +117,7 @@ namespace SylaNor.Maps.World.Draw
             else if (_cutObject is TrackpointEx && x is TrackEx tx)
               {
               CursorName = (string)Wj.SJ0.Q903(19690);
-              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = TrackProzessor.Cut(tx, _cutObject.Mark as Trackpoint);
               QvxApp.CommandManager.SaveTrack(x, false, true);
               }
@@ -126,8 +126,8 @@ namespace SylaNor.Maps.World.Draw
             // The new part is saved before it is shown and given its own undo entry, so undo
             // refers to a stored element.
             neu.Save(true);
-            QvxApp.MapsManager.Active.l8z(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
-            QvxApp.UndoManager.KwF(neu, WhatsChanging.element);
+            QvxApp.MapsManager.Active.AddSelectionNow(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+            QvxApp.UndoManager.Add(neu, WhatsChanging.element);
             await QvxApp.CommandManager.UpdateAfterNew(new Selection(neu), false);
             // Cursor returns to scissors after every completed cut.
             CursorName = _defaultCursor;

@@ -184,7 +184,7 @@ namespace SylaNor.Maps.World.Draw
             var joined = mx2.Parent();
 
             // The first parent's positions are recorded for undo before the join changes them.
-            QvxApp.UndoManager.KwF(parent, WhatsChanging.Position, null);
+            QvxApp.UndoManager.Add(parent, WhatsChanging.Position, null);
 
             if (parent is TrackEx t)
             {
@@ -201,7 +201,7 @@ namespace SylaNor.Maps.World.Draw
 
             // The second parent is recorded for undo before it is deleted, so undo can bring it
             // back.
-            QvxApp.UndoManager.KwF(joined, WhatsChanging.Parent, null);
+            QvxApp.UndoManager.Add(joined, WhatsChanging.Parent, null);
             await BelviVo.UI.Xplorer.Dialogs.Delete.POQ(joined, DeleteMode.Standard);
 
             CursorName = _defaultCursor;

@@ -210,12 +210,12 @@ namespace SylaNor.Maps.World.Draw
                         // route or track without the new point.
                         if (_insertableObject is RouteEx) {
                             RouteEx route = _insertableObject as RouteEx;
-                            QvxApp.UndoManager.KwF(route, WhatsChanging.WhatsMoving, null);
+                            QvxApp.UndoManager.Add(route, WhatsChanging.WhatsMoving, null);
                             route.InsertNewStation(_movingObject.Mark as RouteWaypoint, _insertIdx, true);
                             await QvxApp.CommandManager.CalculateRouteAsync(route, _manager.ReportProgress, true);
                         } else if (_insertableObject is TrackEx) {
                             TrackEx track = _insertableObject as TrackEx;
-                            QvxApp.UndoManager.KwF(track, WhatsChanging.WhatsMoving, null);
+                            QvxApp.UndoManager.Add(track, WhatsChanging.WhatsMoving, null);
                             track.InsertPoint(_movingObject.Mark as Trackpoint, _insertIdx);
                             QvxApp.CommandManager.SaveTrack(track, false, false);
                         }
