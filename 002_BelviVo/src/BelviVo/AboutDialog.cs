@@ -77,7 +77,7 @@ namespace BelviVo
             var pck = new OptionPicker<ViewOption>("");
             // The list order sets the picker order, so License comes before ReleaseNotes
             // regardless of the enum order; About is preselected.
-            pck.Fill(new List<ViewOption>() { ViewOption.About, ViewOption.Diagnose, ViewOption.License, ViewOption.ReleaseNotes }, ViewOption.About);
+            pck.SetValues(new List<ViewOption>() { ViewOption.About, ViewOption.Diagnose, ViewOption.License, ViewOption.ReleaseNotes }, ViewOption.About);
             pck.OnNewValue += (ViewOption v) =>
             {
                 switch (v)

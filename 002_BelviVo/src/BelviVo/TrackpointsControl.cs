@@ -163,7 +163,7 @@ namespace BelviVo
             {
                 _stations = new ListPresenter(SelectionCreator.TrackPoint, this);
 
-                foreach (var col in ListColumns.gmC(EnumsConsts.eDatatypes.Trackpoint))
+                foreach (var col in ListColumns.GetGridcolumns(EnumsConsts.eDatatypes.Trackpoint))
                 {
                     _stations.Columns.Add(col);
                 }               

@@ -211,7 +211,7 @@ namespace QvxPhotos
 
                 btnSelectFolder.Click += async (s1, b1) =>
                 {
-                    var _startfolder = SelectFolderDialogEx.Show(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectFolder, null, dialog);
+                    var _startfolder = SelectFolderDialogEx.SelectFolder(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectFolder, null, dialog);
                     if (_startfolder != null)
                     {
                         // The chosen folder is saved to settings and becomes the search root in
@@ -224,7 +224,7 @@ namespace QvxPhotos
                 btnSelectFiles.Click += async (s1, b1) =>
                 {
                     progress.Summary = "";
-                    _files = OpenFileDialogEx.Open(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectPhotos, startfolder, dialog);
+                    _files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectPhotos, startfolder, dialog);
                     if (_files.Count > 0)
                     {
                         // For single-file picks, the folder of the first file becomes the start

@@ -408,7 +408,7 @@ namespace Wj
 			if (c != null)
 				_currentSortingColumn = c;
 			if (_currentSortingColumn == null)
-				_currentSortingColumn = list.jja(4);
+				_currentSortingColumn = list.GetColumn(4);
 
 			IEnumerable<Uc> mods;
 			if( _currentSortingColumn == null )

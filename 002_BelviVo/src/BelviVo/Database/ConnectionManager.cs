@@ -202,13 +202,13 @@ namespace BelviVo.Database
         // Add new connection: Add to list of connections and the xplorer tree.
         async void AddCloudConnection_Click(object sender, EventArgs e)
 	    {
-	        await NewConnection.AddConnection(ConnectionType.Cloud, connection => SetConnection(connection));
+	        await NewConnection.Show(ConnectionType.Cloud, connection => SetConnection(connection));
 	    }
 
 	    // Add new connection: Add to list of connections and the xplorer tree.
         async void AddFtpConnection_Click(object sender, EventArgs e)
 	    {
-	        await NewConnection.AddConnection(ConnectionType.Ftp, connection => SetConnection(connection));
+	        await NewConnection.Show(ConnectionType.Ftp, connection => SetConnection(connection));
 	    }
 
 	    // import from an ftp server into the root folder
@@ -217,7 +217,7 @@ namespace BelviVo.Database
 	        // FTP imports always land in the database root folder. The tree is refreshed after new
 	        // files arrive and after deletions.
 	        Selection destselection = FolderEx.Create(QvxApp.DbRoot, QvxApp.DatabaseFactory);
-	        await FtpImport.FtpFileBrowser(destselection,
+	        await FtpImport.AllowImports(destselection,
 	            async () => await QvxApp.CommandManager.UpdateAfterNew(destselection, true),
 	            async s => await QvxApp.CommandManager.UpdateAfterDelete(s));
 	    }

@@ -63,7 +63,7 @@ namespace BelviVo.Export
 			IDbExportDestination	dest = null ;
 			MarksExportParameter	parameter = QvxApp.Settings.MarksExportParameter ;
 			SaveFilePickerControl	filePicker = new SaveFilePickerControl(FileDialogPurpose.ExportGpx, labelWidth) ;
-			filePicker.YBS(parameter.File, selection.ToString()) ;
+			filePicker.GetFilename(parameter.File, selection.ToString()) ;
 
 			LinkButton				btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc } ;
 			btnOpenResult.Click += (sender, args) =>

@@ -50,7 +50,7 @@ namespace BelviVo.Import
 		
 		public async void chooseimportfolderRun(object s1,EventArgs b1)
 		{
-			string path = SelectFolderDialogEx.FileDialog(FileDialogPurpose.ImportDbs, "Select source folder", null,
+			string path = SelectFolderDialogEx.SelectFolder(FileDialogPurpose.ImportDbs, "Select source folder", null,
 				dialog);
 			// A cancelled folder dialog gives null, which keeps the previous folder.
 			if (path != null) {

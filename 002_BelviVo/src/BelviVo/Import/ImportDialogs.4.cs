@@ -43,7 +43,7 @@ namespace BelviVo.Import
       {
           // Clears any status left from an earlier import before the next file choice.
           progress.ReportProgress("", eReportStatus.Closed);
-          var files = OpenFileDialogEx.YO0(FileDialogPurpose.ImportDbs, 
+          var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportDbs, 
             AppResources.ImportSelectFile, "", dialog);
           // A null result means no files were chosen, so progress and results stay untouched.
           if (files != null)

@@ -184,7 +184,7 @@ namespace BelviVo.Import
 
         public static async Task SelectAndImportVectorFiles(Selection destination)
         {
-            var files = OpenFileDialogEx.SelectFiles(FileDialogChoices.PurposeFor(destination.CategorieDatatype),
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogChoices.FromEnsDataType(destination.CategorieDatatype),
                 AppResources.ImportSelectFile, "", QvxApp.MainWindow);
             // A null list means the user cancelled the file dialog, and nothing is imported.
             if (files == null)

@@ -14,7 +14,7 @@ namespace BelviVo.Import
     {
         public static async Task Import()
         {
-            List<string> e = OpenFileDialogEx.ShowFolderDialog(FileDialogPurpose.ImportGpsData, AppResources.ImportSelectFile, "", QvxApp.MainWindow);
+            List<string> e = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportGpsData, AppResources.ImportSelectFile, "", QvxApp.MainWindow);
             // A null list means the user cancelled the picker, so nothing is imported and the view
             // is not refreshed.
             if (e != null)

@@ -70,7 +70,7 @@ namespace BelviVo.Live
             opickServer.Values = new List<eLiveLocationServer>() { eLiveLocationServer.instamapper ,eLiveLocationServer.locatr ,eLiveLocationServer.spotwalla , eLiveLocationServer.vinetto};
             // The default service is selected after the change handler is wired, so the first key
             // hint is filled in too.
-            opickServer.Nwu(eLiveLocationServer.instamapper);
+            opickServer.SetValue(eLiveLocationServer.instamapper);
 
             _list = new GridView();
             _list.Columns.Add(PresenterExtensions.ImageTextIconNameStatusColumn);

@@ -28,7 +28,7 @@ namespace BelviVo.Packages
     {
         public async static Task SHh()
         {
-            var files = OpenFileDialogEx.YO0(FileDialogPurpose.InstallPackage, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow);
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.InstallPackage, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow);
 
             if (files != null) {
                 var progress = new ReportProgressControl(false, false, false);

@@ -32,7 +32,7 @@ namespace BelviVo.Packages
             }
             else
             {
-                await ShowInMap.ShowAsync(new Selection(list));
+                await ShowInMap.ShowInMapAsync(new Selection(list));
             }
         }
 

@@ -34,7 +34,7 @@ namespace BelviVo.Packages
 
                 // Files are removed only after the package's installed markers are deleted and
                 // confirmed; cancelling leaves the package untouched.
-                if (await Delete.DeleteAllConfirmed(mkInPackage, DeleteMode.RemoveAskForFiles))
+                if (await Delete.zOl(mkInPackage, DeleteMode.RemoveAskForFiles))
                 {
                     var message = _qmpManager.DeleteFiles(qmpfile.Url);
                     qmpfile.VersionInfo = PackageManager.eNewPackageStatus.Installed;

@@ -280,7 +280,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
     }
     void Clear()
     {
-        _list.Presenter_reset();
+        _list.Clear();
         _lblServerinfo.Text = "";
         _serverUrl.ToolTip = "";
         _serverUrl.Text = "";

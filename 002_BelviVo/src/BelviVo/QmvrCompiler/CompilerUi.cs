@@ -118,7 +118,7 @@ namespace BelviVo.QmvrCompiler
                 return;
             }
             var settings = (CompilerSettings)QvxApp.Settings.CompilerSettings;
-            List<string> files = OpenFileDialogEx.YO0(FileDialogPurpose.ImportPbf, AppResources.QmrSelectPbf, "", QvxApp.MainWindow);
+            List<string> files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportPbf, AppResources.QmrSelectPbf, "", QvxApp.MainWindow);
             // A cancelled file dialog gives null, and the dialog is not opened.
             if (files == null) return;
 
@@ -255,7 +255,7 @@ namespace BelviVo.QmvrCompiler
             CheckBox chkJoin = null;
             ButtonWithProgress qmrStart = null;
             TextBoxReadonly qmrResults = new TextBoxReadonly();
-            List<string> files = OpenFileDialogEx.YO0(FileDialogPurpose.ImportPbf, AppResources.QmrSelectPbf, "", QvxApp.MainWindow);
+            List<string> files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportPbf, AppResources.QmrSelectPbf, "", QvxApp.MainWindow);
             if (files == null) return;
 
             // Total size of all chosen input files in bytes. It is the base for every estimate

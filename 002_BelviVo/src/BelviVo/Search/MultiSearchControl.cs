@@ -292,7 +292,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 			};
 			newSearchOption.Click += delegate
 			{
-				_resultList.Tj0();
+				_resultList.Clear();
 				_options.CollapseExpander();
 				_status.ReportProgress("");
 			};
@@ -324,7 +324,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		// Detached first so a new search never leaves the handler attached twice; it is attached
 		// again only when the results are shown.
 		_options._searchterm.KeyUp -= ResultList_KeyUp;
-		_resultList.Tj0();
+		_resultList.Clear();
 		List<ViewModel> stats = null;
 		// Only local searches need the list of view models to look through; for other sources
 		// stats stays null.
@@ -351,9 +351,9 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		// For portal results the Info column replaces Location and Distance. Otherwise results
 		// sorted by distance show Distance and hide Location, and the opposite when not.
 		bool hideLocation = settings.Where == SearchParameter.eWhere.Portal;
-		_resultList.ejs(AppResources.TextLocation, !_results.OrderByDist);
-		_resultList.ejs(AppResources.NaviDistance, _results.OrderByDist && !hideLocation);
-		_resultList.ejs(AppResources.Info, hideLocation);
+		_resultList.SetColumnVisible(AppResources.TextLocation, !_results.OrderByDist);
+		_resultList.SetColumnVisible(AppResources.NaviDistance, _results.OrderByDist && !hideLocation);
+		_resultList.SetColumnVisible(AppResources.Info, hideLocation);
 		if (_results.HasResult)
 		{
 			FillResultList(null);
@@ -572,7 +572,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public async Task UpdateAfterChange(Selection selection, Control ctrl, WhatsChanging status)
 	{
-		await _resultList.YjP(selection);
+		await _resultList.MarkItems(selection);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -60,11 +60,11 @@ namespace BelviVo.Search
                 {
                     value.What = SearchParameter.eWhat.Places;
                 }
-                _pickWhat.WwU(value.What);
-                _pickWhere.WwU(value.Where);
+                _pickWhat.SetSelectedItem(value.What);
+                _pickWhere.SetSelectedItem(value.Where);
                 _pickFilter.Value = value.Filter;
-                _pickCategorie.WwU(value.Category);
-                _pickCategorie2.WwU(value.Category2);
+                _pickCategorie.SetSelectedItem(value.Category);
+                _pickCategorie2.SetSelectedItem(value.Category2);
 
                 _searchterm.Text = value.TextToSearch;
                 // The stepper shows kilometres. Rounding to 3 decimals keeps whole metres, so 1500
@@ -308,7 +308,7 @@ namespace BelviVo.Search
                 var categs = onlinePortal.Categories2;
                 if (categs != null)
                 {
-                    _pickCategorie2.Awm(onlinePortal.Label2);
+                    _pickCategorie2.SetLabel(onlinePortal.Label2);
                     _pickCategorie2.ValueLabels = categs.Select(c => string.IsNullOrEmpty(c.Label) ? c.Key : c.Label).ToList();
                     _pickCategorie2.Values = categs;
                     _pickCategorie2.SelectedItem = categs.FirstOrDefault();

@@ -18,7 +18,7 @@ namespace BelviVo.Search
 		{
 			get
 			{
-				return GridImages.XDw(MarkEx.Mark);
+				return GridImages.GetImageForMark(MarkEx.Mark);
 			}
 		}
 

@@ -381,7 +381,7 @@ namespace BelviVo.Settings
             picker.SelectedValueChanged += (a, b) =>
             {
                 _choice = picker.SelectedValue;
-                control = StyleControl.Create(picker.SelectedValue);
+                control = StyleControl.CreateEmpyPanel(picker.SelectedValue);
                 panel.Content = control;
             };
             picker.SelectedValue = _choice;
@@ -395,7 +395,7 @@ namespace BelviVo.Settings
                 // This resets the stored user styles for all style types, not only the one
                 // selected in the picker.
                 DefaultStyles.ResetUserStyles();
-                control = StyleControl.Create(picker.SelectedValue);
+                control = StyleControl.CreateEmpyPanel(picker.SelectedValue);
                 panel.Content = control;
             };
             return StandardLayouts.VerticalMargin(new Label(){Text=AppResources.MarksDefaultHint}, picker, new Label(), panel, reset);

@@ -27,7 +27,7 @@ namespace BelviVo.UI
 				_lastChoice = values[0];
 
 			chooser.Values = values;
-			chooser.Choose(_lastChoice);
+			chooser.SetSelectedItem(_lastChoice);
 
 			var btnTest = new Button();
 			btnTest.Text = "Debug";

@@ -38,7 +38,7 @@ namespace BelviVo.UI
         // active map; First() throws on an empty selection.
         if (this.Selection.Datatype == EnumsConsts.eDatatypes.Dem2 && !DemTools.IsDem(this.Selection.First().Mark))
         {
-          await ShowInMap.ShowAsync(this.Selection);
+          await ShowInMap.ShowInMapAsync(this.Selection);
           return;
         }
         // Explorer or info-dialog focus adds the selection to the active map rather than zooming.

@@ -152,14 +152,14 @@ namespace BelviVo.UI
 
         void ZoomToAllLoadedMarks(object a, EventArgs b)
         {
-            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar mapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             // When no map control is active, marks is null and the Selection is built from null.
             List<IMarkEx> marks = mapcontrol?._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.AllMarks);
 
             Selection selection = new Selection(marks);
 
-            MapControlWithToolbar activemapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar activemapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             if (activemapcontrol != null)
             {
@@ -171,7 +171,7 @@ namespace BelviVo.UI
         {
             MarksDisplay.Instance.MakeVisible(Selection);
 
-            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar mapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             if (mapcontrol != null)
             {
@@ -205,19 +205,19 @@ namespace BelviVo.UI
             // awaited, so the returned task completes before the views have updated.
             Application.Instance.AsyncInvoke(delegate
             {
-                AllControls<PropertyGrid>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.InfoDialogs.UpdateAfterDelete(selection);
 
-                AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.ActiveInstance?.UpdateAfterDelete(selection);
 
-                AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.MapsManager.ActiveInstance?.UpdateAfterDelete(selection);
 
-                AllControls<MarkEditControl>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.InfoDialogs.UpdateAfterDelete(selection);
             });
         }
 
         public async Task UpdateAfterUnitsChange()
         {
-            await AllControls<PropertyGrid>.Instances.UpdateAfterUnitsChange();
+            await UpdateAllAfterUnitsChange();
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace BelviVo.UI
         {
             await ElevationEio.GetElevationFillMarkAndThenWriteFile(selection, null);
 
-            AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterChange(selection, null, WhatsChanging.Elevation);
+            QvxApp.XplorerManager.ActiveInstance?.UpdateAfterChange(selection, null, WhatsChanging.Elevation);
         }
 
         void OpenElevationLogViewerClick(object a, EventArgs b)

@@ -20,7 +20,7 @@ namespace BelviVo.UI
 				// the provider invokes the callback.
 				if (destselection.IsCloudOrFtpOrFile)
 				{
-					BelviVo.UI.Xplorer.Dialogs.ExternalData.UploadToProvider(sourceselection, destselection.MarkExFirstItem.ExternalDataProvider() ,new System.Action(delegate
+					BelviVo.UI.Xplorer.Dialogs.ExternalData.SendOutUI(sourceselection, destselection.MarkExFirstItem.ExternalDataProvider() ,new System.Action(delegate
 					{
 						CreateAllMenusAfterChanged(false);
 					}));

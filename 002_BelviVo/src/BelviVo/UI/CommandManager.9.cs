@@ -15,7 +15,7 @@ namespace BelviVo.UI
         {
             // The cast and later member access assume at least one selected mark of type IMarkEx.
             var markEx = (IMarkEx)this.Selection.MarkExFirstItem;
-            var newName = await Ask.InputText(AppResources.RenameText + Strings.Get(902) + DbHelper.DatatypesToString(markEx.Datatype), markEx.Mark.Name);
+            var newName = await Ask.AskForName(AppResources.RenameText + Strings.Get(902) + DbHelper.DatatypesToString(markEx.Datatype), markEx.Mark.Name);
             // A null or empty answer, which covers a cancelled prompt, leaves the mark unchanged
             // and skips the save and the refresh.
             if (string.IsNullOrEmpty(newName)) return;
@@ -27,7 +27,7 @@ namespace BelviVo.UI
 
         internal async void OnExternalData(object sender, EventArgs e)
         {
-            ExternalData.Show(Selection);
+            ExternalData.SendOutUI(Selection);
         }
 
         private async void OnCommandIgnored(object sender, EventArgs e)

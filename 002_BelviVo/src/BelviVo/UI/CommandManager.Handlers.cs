@@ -152,6 +152,56 @@ namespace BelviVo.UI
 
         #endregion
 
+        #region deleting
+
+        /// <summary>
+        /// Routes go with an undo point, so the delete can be taken back.
+        /// </summary>
+        internal async Task D2g(Selection routes)
+        {
+            QvxApp.UndoManager.Add(routes, WhatsChanging.Deleted);
+            if (routes.Delete(DeleteMode.Standard, null))
+                await UpdateAfterDelete(routes);
+        }
+
+        /// <summary>
+        /// Stored FTP passwords are removed for good; there is nothing to restore them from.
+        /// </summary>
+        internal async void l2B(Selection passwords)
+        {
+            if (passwords.Delete(DeleteMode.Permanent, null))
+                await UpdateAfterDelete(passwords);
+        }
+
+        /// <summary>
+        /// Folders are moved to the trash with their files.
+        /// </summary>
+        internal async void W22(Selection folders)
+        {
+            QvxApp.UndoManager.Add(folders, WhatsChanging.Delete);
+            if (folders.Delete(DeleteMode.DeleteFile, QvxApp.FileOperations))
+                await UpdateAfterDelete(folders);
+        }
+
+        public Task DeleteRoutePoints(Selection points) => DeletePoints(points);
+
+        public Task DeleteTrackpoints(Selection points) => DeletePoints(points);
+
+        public Task DeleteDrawingPoints(Selection points) => DeletePoints(points);
+
+        /// <summary>
+        /// Removes points from their mark; the mark is shown again without them.
+        /// </summary>
+        private async Task DeletePoints(Selection points)
+        {
+            var parent = points.GetParentSelection();
+            QvxApp.UndoManager.Add(parent, WhatsChanging.Points);
+            if (points.Delete(DeleteMode.Normal, null))
+                await UpdateAfterChange(parent, null, WhatsChanging.Points);
+        }
+
+        #endregion
+
         #region helpers of the handlers
 
         /// <summary>

@@ -379,7 +379,7 @@ namespace BelviVo.UI
         private void OnTrashBinCommand_Executed(object sender, EventArgs e)
         {
             var qvxDashboard = new BelviVo.UI.Xplorer.Trashbin();
-            qvxDashboard.Show();
+            qvxDashboard.Search();
         }
 
     }

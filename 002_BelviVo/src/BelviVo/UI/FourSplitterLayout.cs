@@ -6,7 +6,7 @@ using BelviVo.UI.Xplorer;
 
 namespace BelviVo.UI
 {
-    public class FourSplitterLayout : Panel
+    public partial class FourSplitterLayout : Panel
     {
         #region Fields
         private MultiControlPanel _left;

@@ -186,7 +186,7 @@ namespace BelviVo.UI
 				appGroup.Text = AppResources.AppUI;
 				appGroup.Content = StandardLayouts.VerticalMargin(new object[]
 					{
-						settings.MainWindowLayout.O8Q(n1, n2),
+						settings.MainWindowLayout.GetToolbarWithControlPanelSizeTestButton(n1, n2),
 						layoutControl
 					});
 

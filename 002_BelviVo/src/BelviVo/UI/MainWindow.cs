@@ -48,7 +48,7 @@ namespace BelviVo.UI
 				Height = this.Height
 			};
 
-			_mainLayout.GB6(ref _layout);
+			_mainLayout.SaveState(ref _layout);
 			// The center mode is kept in a field of its own because the pane visibility alone does
 			// not say which of the three center layouts was chosen.
 			_layout.CenterMapOrDb = _centerMapOrDb;
@@ -559,9 +559,9 @@ namespace BelviVo.UI
 					// The pane visibilities are captured before the map is forced visible and the
 					// other panes hidden, so leaving fullscreen can restore the exact earlier
 					// arrangement; this list stays null whenever fullscreen is off.
-					beforefullscreenvisibles = _mainLayout.HB0();
+					beforefullscreenvisibles = _mainLayout.GetVisibilityStatusses();
 					SetContainer(MainWindowLayoutPosition.CenterRight, nameof(MapControlWithToolbar), true);
-					_mainLayout.tBP(new List<bool> { false, false, false, false, true });
+					_mainLayout.RestoreVisibilityStatusses(new List<bool> { false, false, false, false, true });
 					_mainToolbar.Visible = false;
 					_mainStatusbar.Visible = false;
 					Menu = null;
@@ -578,7 +578,7 @@ namespace BelviVo.UI
 					_mainToolbar.Visible = true;
 					_mainStatusbar.Visible = true;
 					Menu = _mainMenu;
-					_mainLayout.tBP(beforefullscreenvisibles);
+					_mainLayout.RestoreVisibilityStatusses(beforefullscreenvisibles);
 					// Index 5 is the entry appended after the layout's visibility list, so this
 					// relies on that list holding exactly five flags; it holds whether the window
 					// was Normal before fullscreen, so a window that was already maximized stays
@@ -601,7 +601,7 @@ namespace BelviVo.UI
 		{
 			try
 			{
-				var con = _mainLayout.CBk(position);
+				var con = _mainLayout.GetPanel(position);
 				con.Visible = visible;
 				if (visible)
 				{
@@ -610,12 +610,12 @@ namespace BelviVo.UI
 						// int.MaxValue is passed as the second argument for both the search and
 						// project manager panels, unlike the other panels, which are shown via
 						// Set.
-						con.FwH(MultiSearchControl.InstanceCreate, int.MaxValue);
+						con.AddControl(MultiSearchControl.InstanceCreate, int.MaxValue);
 						SearchCheckButton.CheckButton(true);
 					}
 					else if (type == nameof(ProjectManagerControl))
 					{
-						con.FwH(ProjectManagerControl.InstanceCreate, int.MaxValue);
+						con.AddControl(ProjectManagerControl.InstanceCreate, int.MaxValue);
 						ProjectManagerCheckButton.CheckButton(true);
 					}
 					else if (type == nameof(RoutePlanningControl))
@@ -641,11 +641,11 @@ namespace BelviVo.UI
 				}
 				else if (type != nameof(MapControlWithToolbar) && type != nameof(XplorerControlWithToolbar))
 				{
-					con.gwg(type);
+					con.RemoveControl(type);
 				}
 				// The layout is recalculated after every container change, whether shown or
 				// hidden.
-				_mainLayout.ABT();
+				_mainLayout.SetSplitters();
 			}
 			catch (Exception)
 			{

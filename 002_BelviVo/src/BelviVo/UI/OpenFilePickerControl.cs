@@ -31,7 +31,7 @@ namespace BelviVo.UI
             };
             okButton.Click += (sender, e) =>
             {
-                var fn = OpenFileDialogEx.MOP(purpose, Wj.SJ0.Q903(138994) + purpose.ToString(),
+                var fn = OpenFileDialogEx.OpenFileWithMemoryDialog(purpose, Wj.SJ0.Q903(138994) + purpose.ToString(),
                     Value, this);
                 // A cancelled or empty pick leaves the text and listeners untouched.
                 if (string.IsNullOrEmpty(fn)) return;

@@ -105,7 +105,7 @@ namespace BelviVo.UI
 			chkQuality.Checked = QvxApp.Settings.Maps.TextureQualityLinear;
 			numTextureSize.Value = QvxApp.Settings.Maps.TextureSizeOld;
 			numScaleFactor.Value = QvxApp.Settings.Maps.UserScaleFactor;
-			tileresolutionpicker.Nwu(QvxApp.Settings.Maps.LevelOffset);
+			tileresolutionpicker.SetValue(QvxApp.Settings.Maps.LevelOffset);
 			numMaxJobs.Value = (double)QvxApp.Settings.Maps.MaxConcurrentTileJobs;
 			numMultipassSamples.Value = (double)QvxApp.Settings.Maps.MultipassSamples;
             chkDebugLightshader.Checked = QvxApp.Settings.Maps.TextureLightShader;

@@ -23,14 +23,14 @@ namespace BelviVo.UI
         /// Both the getter and setter pass the name through the purpose's options, so Value always
         /// reflects the current purpose.
         /// </summary>
-        public string Value { get => SaveFileDialogEx.GetFileDialogOptions(_filename.Text, _purpose); set => _filename.Text = SaveFileDialogEx.GetFileDialogOptions(value, _purpose); }
+        public string Value { get => SaveFileDialogEx.GetFilenameByFilterAndPathOrDefault(_filename.Text, _purpose); set => _filename.Text = SaveFileDialogEx.GetFilenameByFilterAndPathOrDefault(value, _purpose); }
 
         public SaveFilePickerControl(BelviVo.UI.Xplorer.Dialogs.FileDialogPurpose kind, int width = 0)
         {
             _filename = new LabelTextbox(AppResources.MenuFile, "", width);
             // Purpose must be set before Value, because the setter adjusts names using _purpose.
             Purpose = kind;
-            var choice = BelviVo.UI.Xplorer.Dialogs.FileDialogChoices.GetDefaultChoice(kind, "");
+            var choice = BelviVo.UI.Xplorer.Dialogs.FileDialogChoices.TryLoadFileDialogChoices(kind, "");
             Value = choice.Filename;
             var button = new Button { Text = "..." };
             button.Width = 30;
@@ -63,7 +63,7 @@ namespace BelviVo.UI
             // even when called from elsewhere.
             Application.Instance.Invoke(() =>
             {
-                chosen = SaveFileDialogEx.OpenSaveFileDialog(_purpose, AppResources.MessageFileExists, filename, this);
+                chosen = SaveFileDialogEx.SaveFileExportDialog(_purpose, AppResources.MessageFileExists, filename, this);
                 if (!string.IsNullOrEmpty(chosen))
                 {
                     Value = chosen;
@@ -86,7 +86,7 @@ namespace BelviVo.UI
 
         void Button_Click(object sender, EventArgs e)
         {
-            string s = SaveFileDialogEx.OpenSaveFileDialog(Purpose, "" + Purpose.ToString(), Value, this);
+            string s = SaveFileDialogEx.SaveFileExportDialog(Purpose, "" + Purpose.ToString(), Value, this);
             if (!string.IsNullOrEmpty(s))
             {
                 Value = s;

@@ -128,7 +128,7 @@ namespace BelviVo.UI
             // With no column given, the list's current sort column is used, so filter and reload
             // keep the user's sort order.
             if (column == null)
-                column = _list.GetSortColumn(1);
+                column = _list.GetColumn(1);
 
             // Get symbol list from current symbolset
             var symbols = _symbolGridItems.Select(s => s.Symbol);
@@ -180,7 +180,7 @@ namespace BelviVo.UI
             symbolsetoptions.Enabled = _currentSymbolSet.HasOptions;
 
             (_list.Columns)[2].Visible = _currentSymbolSet is FolderSymbolSet;
-            _list.ClearItems();
+            _list.Clear();
             progress2.ReportProgress("", eReportStatus.Show, 0);
 
             // Grid items are built on a worker thread because each one renders its bitmap;
@@ -196,7 +196,7 @@ namespace BelviVo.UI
         }
         private void ImportSymbols()
         {
-            var files = OpenFileDialogEx.SelectFiles(FileDialogPurpose.ImportIcons, AppResources.SelectFileTitle, null, this);
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportIcons, AppResources.SelectFileTitle, null, this);
             if (files != null)
             {
                 foreach (var source in files)

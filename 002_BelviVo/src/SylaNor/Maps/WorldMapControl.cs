@@ -373,7 +373,7 @@ namespace SylaNor.Maps
                   needsLoad = await AddMap((MapEx)item);
                   // The legend is updated for maps and drawings only. A drawing updates it only
                   // when the factory returned a layer for it.
-                  MapLegend.vmj(item);
+                  MapLegend.GetLegend(item);
                   break;
                case eDatatypes.Drawing:
                   var temp = DrawingLayerFactory.b37(item);
@@ -381,7 +381,7 @@ namespace SylaNor.Maps
                   {
                      temp.Init(item, _mapControlQvx1, ReportProgress);
                      newShapes.Add(temp);
-                     MapLegend.vmj(item);
+                     MapLegend.GetLegend(item);
                   }
                   break;
                case eDatatypes.Picture:

@@ -160,7 +160,7 @@ namespace ZensaLix.Usb
 				// SaveFileDialogEx.OOA may change the suggested temp path, so the export and the
 				// upload use whatever path it returns.
 				exportParameter.File = System.IO.Path.Combine(BelviVo.QvxApp.TempDir, selection.ToString());
-				exportParameter.File = BelviVo.UI.Xplorer.Dialogs.SaveFileDialogEx.OOA(exportParameter.File, optionsprovider.FileDialogPurpose);
+				exportParameter.File = BelviVo.UI.Xplorer.Dialogs.SaveFileDialogEx.GetFilenameByFilterAndPathOrDefault(exportParameter.File, optionsprovider.FileDialogPurpose);
 				await optionsprovider.Export(selection, null);
 				files.Add(exportParameter.File);
 			}

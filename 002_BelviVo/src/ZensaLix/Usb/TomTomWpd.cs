@@ -123,7 +123,7 @@ namespace ZensaLix.Usb
             marksExportParameter.File = System.IO.Path.Combine(QvxApp.TempDir, selection.ToString());
             // The user may change the path here; the name returned is the one exported and
             // uploaded.
-            marksExportParameter.File = SaveFileDialogEx.OOA(marksExportParameter.File, filer.FileDialogPurpose);
+            marksExportParameter.File = SaveFileDialogEx.GetFilenameByFilterAndPathOrDefault(marksExportParameter.File, filer.FileDialogPurpose);
             // Export writes the file named in marksExportParameter.File, so the path must be set
             // before this call.
             await filer.Export(selection);

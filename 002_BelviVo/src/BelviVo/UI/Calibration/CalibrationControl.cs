@@ -504,7 +504,7 @@ namespace BelviVo.UI.Calibration
 		private async void ReadWorldfileButton_Click(object sender, EventArgs e)
 		{
 			var z = _mapex.Mark as MapItem;
-			string file = OpenFileDialogEx.MOP(FileDialogPurpose.Unspecified, SJ0.Q903(185438), System.IO.Path.GetDirectoryName(z.Url), null);
+			string file = OpenFileDialogEx.OpenFileWithMemoryDialog(FileDialogPurpose.Unspecified, SJ0.Q903(185438), System.IO.Path.GetDirectoryName(z.Url), null);
 			if (string.IsNullOrEmpty(file))
 				return;
 			// Writes points into the map item's calibration, which FillGrid then shows through
@@ -524,7 +524,7 @@ namespace BelviVo.UI.Calibration
 			// Pre-fills the prompt with an empty coordinate; a cancelled or unparsable answer adds
 			// nothing.
 			Coordinate val = Coordinate.Empty;
-			var z = await Ask.fOI(string.Format(AppResources.CaliAddpointEnterCoo, px.Item1, px.Item2),
+			var z = await Ask.AskForName(string.Format(AppResources.CaliAddpointEnterCoo, px.Item1, px.Item2),
 				LanraVia.Geo.Units.ToStringCoo(val));
 
 			if (!LanraVia.Geo.Coordinatesystems.TryParse(z, ref val))

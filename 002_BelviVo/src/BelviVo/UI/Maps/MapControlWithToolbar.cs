@@ -601,7 +601,7 @@ namespace BelviVo.UI.Maps
 		async void OnAutomapClick(object sender, EventArgs e)
 		{
 			QvxApp.MapsManager.Active = this;
-			await Automap.Emk(Automap.WhatMap.All);
+			await Automap.ShowInMap(Automap.WhatMap.All);
 		}
 
 		void OnCursorSetAllMapsClick(object sender, EventArgs e)

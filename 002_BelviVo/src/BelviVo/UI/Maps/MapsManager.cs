@@ -54,29 +54,29 @@ namespace BelviVo.UI.Maps
       { Text = AppResources.RecentItems + Wj.SJ0.Q903(346), Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142528), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558), AllowedInitially = Wj.Qjd.OnlyQvNotEr };
       OpenOtherMapCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.All);
+        await Automap.ShowInMap(Automap.WhatMap.All);
       })
       { Text = Resources7.r3426 + Wj.SJ0.Q903(346), ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570), Shortcut = Keys.F5, Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142584), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558) };
 
       OpenOtherMapLargerScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.LargerScale);
+        await Automap.ShowInMap(Automap.WhatMap.LargerScale);
       })
       { Text = Resources7.r0932, Shortcut = Keys.I | CommandManager.ControlKey };
       OpenOtherMapLargestScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.LargestScale);
+        await Automap.ShowInMap(Automap.WhatMap.LargestScale);
       })
       { Text = Resources7.r0973, Shortcut = Keys.I | CommandManager.ControlKey | Keys.Shift };
 
       OpenOtherMapSmallerScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.SmallerScale);
+        await Automap.ShowInMap(Automap.WhatMap.SmallerScale);
       })
       { Text = Resources7.r0931, Shortcut = Keys.O | CommandManager.ControlKey };
       OpenOtherMapSmallestScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.SmallestScale);
+        await Automap.ShowInMap(Automap.WhatMap.SmallestScale);
       })
       { Text = Resources7.r0972, Shortcut = Keys.O | CommandManager.ControlKey | Keys.Shift };
     }
@@ -98,7 +98,7 @@ namespace BelviVo.UI.Maps
         mapControl.Title = AppResources.TextDbMap + Wj.SJ0.Q903(902) + (index + 1).ToString();
         UpdateProjectManager();
         NotifyMapWindowCountChanged();
-        ((MultiControlPanel)ControlContainer).FwH(mapControl, index);
+        ((MultiControlPanel)ControlContainer).AddControl(mapControl, index);
         return mapControl;
       }
       catch (Exception ex)
@@ -195,7 +195,7 @@ namespace BelviVo.UI.Maps
             await CreateNew(null);
         };
         Action closeMap = delegate () { this.Close((IControl)mapControl); };
-        ((MultiControlPanel)ControlContainer).Pw8(cm, openMap, closeMap, mapControl);
+        ((MultiControlPanel)ControlContainer).AddMapWindowControls(cm, openMap, closeMap, mapControl);
         // The base map's mark is passed to the command manager, presumably to set up the command
         // targets for the menu built here.
         var basemap = (Wj.FbB)(mapControl._mapControlQvm3.PerformCommand(Commands.GetMapControl) as IMapControlQvx1).Layer.Basemap;
@@ -463,7 +463,7 @@ namespace BelviVo.UI.Maps
         var item = new ButtonMenuItem();
         item.Text = entry.Item2;
         item.Tag = entry;
-        item.Image = GridImages.hD4((EnumsConsts.eDatatypes)entry.Item3);
+        item.Image = GridImages.GetTypeFromDataType((EnumsConsts.eDatatypes)entry.Item3);
         item.Click += async delegate (object sender, EventArgs e)
         {
           var tuple = item.Tag as Tuple<string, string, int>;
@@ -474,7 +474,7 @@ namespace BelviVo.UI.Maps
           if (markex == null)
             QvxApp.Settings.Maps.RecentShown.Remove(tuple);
           else if (markex.Datatype == EnumsConsts.eDatatypes.Map)
-            await ShowInMap.jOc(new Selection(markex));
+            await ShowInMap.ShowSelectionInMapAsync(new Selection(markex));
           else
             Active.AddSelectionNow(new Selection(markex), Active.DropParameters());
         };

@@ -31,11 +31,11 @@ namespace BelviVo.UI.Maps
             // tree.
             if (selection.IsBasicDatabaseMark || QvxApp.Settings.Maps.PMTreemodeDatatype)
             {
-                await _tree.uji(selection);
+                await _tree.MarkItems(selection);
                 foreach (var markex in selection.Where(s => s.IsPoiSource()))
                 {
                     // Blocks on the lookup result; items not in the tree are skipped.
-                    var listitem = _tree.mjk(markex, false)?.Result;
+                    var listitem = _tree.FindItem(markex, false)?.Result;
                     if (listitem == null) continue;
                     foreach (var child in listitem.Children)
                         ((ListPresenterItem)child).MarkEx = markex;

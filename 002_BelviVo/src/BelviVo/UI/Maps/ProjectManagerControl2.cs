@@ -55,7 +55,7 @@ namespace BelviVo.UI.Maps
                 B84();
             };
             pm.Items.Add(g2);
-            var doit = new ButtonMenuItem() { Text = AppResources.TextCollapseAll }; doit.Click += delegate { _tree.Kj6(); };
+            var doit = new ButtonMenuItem() { Text = AppResources.TextCollapseAll }; doit.Click += delegate { _tree.CollapseTree(); };
             pm.Items.Add(new SeparatorMenuItem());
             pm.Items.Add(doit);
             pm.Items.Add(new SeparatorMenuItem());

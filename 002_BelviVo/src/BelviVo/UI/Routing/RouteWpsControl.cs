@@ -191,7 +191,7 @@ namespace BelviVo.UI.Routing
                 _stations.DataStore = new TreeGridItemCollection(items);
             }
             else
-                _stations.Tj0();
+                _stations.Clear();
 
             ResizeListBox();
         }
@@ -311,7 +311,7 @@ namespace BelviVo.UI.Routing
         void OnPointsChanged(bool retainPosition=false)
         {
             _pointsChanged = true;
-            _routeControl.IU6(retainPosition);
+            _routeControl.RecalcAsync(retainPosition);
         }
 
         private void OnPointsRenumbered(Selection selection)

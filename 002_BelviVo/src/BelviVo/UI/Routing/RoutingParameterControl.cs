@@ -208,7 +208,7 @@ namespace BelviVo.UI.Routing
                         _pickEngine.SelectedItem = null;
 
                     else // select engine
-                        _pickEngine.WwU(_pickEngine.Values.FirstOrDefault((Profile x) => x.Engine == value.Engine));
+                        _pickEngine.SetSelectedItem(_pickEngine.Values.FirstOrDefault((Profile x) => x.Engine == value.Engine));
 
                     UpdateRouterDb();
 
@@ -216,7 +216,7 @@ namespace BelviVo.UI.Routing
 
                     UpdateMoreOptions();
 
-                    _truckParamsControl.pOy(value);
+                    _truckParamsControl.SetProfile(value);
 
                     // When the requested routing file is not among the files offered, the picker
                     // falls back to another file; _p is corrected to that file and listeners are
@@ -271,7 +271,7 @@ namespace BelviVo.UI.Routing
                 else
                     selection = "";
 
-                if (_pickRoutingfile.WwU(selection))
+                if (_pickRoutingfile.SetSelectedItem(selection))
                     return;
 
                 // The stored and remembered names did not match any offered file, so the name is
@@ -279,7 +279,7 @@ namespace BelviVo.UI.Routing
                 // no selection rather than a stale one.
                 _p.RouterDb = LanraVia.Navi.RouterDbFactory.FindFile(_p.RouterDb, OptionFlags.Itinero4, "");
 
-                if (!_pickRoutingfile.WwU(_p.RouterDb))
+                if (!_pickRoutingfile.SetSelectedItem(_p.RouterDb))
                     _pickRoutingfile.SelectedItem = null;
             }
             catch (Exception) { ; }
@@ -385,7 +385,7 @@ namespace BelviVo.UI.Routing
             UnsubscribeEvents();
 
             // check  possibly enabling truck options
-            _truckParamsControl.pOy(newval);
+            _truckParamsControl.SetProfile(newval);
 
             // new options are available:
             UpdateMoreOptions();
@@ -486,7 +486,7 @@ namespace BelviVo.UI.Routing
                 // one with the same flags.
                 var temp_profile = profiles.FirstOrDefault(a => a.Flags == _p.Flags);
 
-                _pickProfile.WwU(temp_profile);
+                _pickProfile.SetSelectedItem(temp_profile);
             }
             catch (Exception ex) { Helper.zfJ(ex, false, null); }
         }

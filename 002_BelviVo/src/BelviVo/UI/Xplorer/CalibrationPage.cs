@@ -28,7 +28,7 @@ namespace BelviVo.UI.Xplorer
 
                 _calibrationControl = new CalibrationControl();
                 _calibrationControl.OnCalibrationChanged += CalibrationControl_CalibrationChanged;
-                return _calibrationControl.NRp(false);
+                return _calibrationControl.Control(false);
             };
             _isScrollable = true;
         }
@@ -56,7 +56,7 @@ namespace BelviVo.UI.Xplorer
             base.LazyUnLoad();
             // Unloading clears the editor's map so it holds no stale selection until the next
             // load.
-            _calibrationControl?.bRG(null);
+            _calibrationControl?.SetMap(null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -66,7 +66,7 @@ namespace BelviVo.UI.Xplorer
                 return;
             // Only a single selection is shown for editing; with no selection or several selected
             // maps the editor is given null.
-            _calibrationControl.bRG(_details._selection.IsSingle ? _details._selection.MarkExFirstItem as MapEx : null );
+            _calibrationControl.SetMap(_details._selection.IsSingle ? _details._selection.MarkExFirstItem as MapEx : null );
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

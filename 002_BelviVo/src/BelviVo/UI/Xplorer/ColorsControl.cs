@@ -123,8 +123,8 @@ namespace BelviVo.UI.Xplorer
             var colorList = m.Select(s => (s.Mark as IMarkStyle)!.GetColorAndUse(1)).Distinct().ToList();
             var colorList2 = m.Select(s => (s.Mark as IMarkStyle)!.GetColorAndUse(2)).Distinct().ToList();
 
-            _color1!.Set(colorList);
-            _color2!.Set(colorList2);
+            _color1!.vBl(colorList);
+            _color2!.vBl(colorList2);
 
             if (!_hasDataColors)
                 return;
@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer
             if (styles.Count == 1 && styles[0] == 0)
                 styles = new List<eFlagsStyle>() { eFlagsStyle.FirstColorFromSegmentAlt };
 
-            _pickerSegmentColors!.Set(styles);
+            _pickerSegmentColors!.SetMultiValue(styles);
             _segmentColorsLegend!.Image = null;
 
             var boolList = m.Select(s => s.Mark.UseSegmentColor()).Distinct().ToList();

@@ -28,7 +28,7 @@ namespace BelviVo.UI.Xplorer
 
         public override string SortKey => "100000";
 
-        protected override Eto.Drawing.Image Icon => GridImages.GetStateImage(Connected ? DbItemState.Connection : DbItemState.NotConnected, Mark);
+        protected override Eto.Drawing.Image Icon => GridImages.GetConnectionStateBitmap(Connected ? DbItemState.Connection : DbItemState.NotConnected, Mark);
 
         protected override async Task AddChildren()
         {
@@ -171,7 +171,7 @@ namespace BelviVo.UI.Xplorer
                 get
                 {
                     // Every item shown here is built from a FileItem, which this cast relies on.
-                    return GridImages.GetStorageImage((Mark as FileItem).Properties);
+                    return GridImages.GetIcon((Mark as FileItem).Properties);
                 }
             }
 

@@ -182,7 +182,7 @@ namespace BelviVo.UI.Xplorer
             List<string> names = _selection.Select(m => m.Name).Distinct().ToList();
             _txtName.SetValue(names);
             List<int> ratings = _selection.Select(m => m.Rating).Distinct().ToList();
-            _ratingControl.ORo(ratings);
+            _ratingControl.SelectFromValues(ratings);
             // Every tab page is given to Jk0m as IDetails; pages that do not implement it are
             // passed as null.
             foreach (TabPage page in _lazyTabControl.Pages)

@@ -240,7 +240,7 @@ namespace BelviVo.UI.Xplorer
             // The preview is remembered even when no map is active, so later saves still take the
             // preview path and refresh the map.
             _preview = _selection;
-            MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
+            MapControlWithToolbar mapControl = QvxApp.MapsManager.ActiveInstance;
             if (mapControl == null)
                 return;
             mapControl.AddSelectionNow(_preview, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
@@ -251,7 +251,7 @@ namespace BelviVo.UI.Xplorer
             if (_preview == null)
                 return;
 
-            MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
+            MapControlWithToolbar mapControl = QvxApp.MapsManager.ActiveInstance;
             if (mapControl != null)
                 mapControl._mapControlQvm3.RemoveFromMap(_preview);
 

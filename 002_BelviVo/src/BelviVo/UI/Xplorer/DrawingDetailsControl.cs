@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer
             // not run, so returning early here avoids a null dereference.
             if (NeedLazyLoad)
                 return;
-            _toolbox.Nm4(_details._selection);
+            _toolbox.Switch(_details._selection);
             
             var selection = _details._selection;
             // Two or more selected items show a joined summary. Otherwise only the first marked
@@ -70,7 +70,7 @@ namespace BelviVo.UI.Xplorer
 
             layout.Rows.Add(new TableRow(_status));
             // The toolbox edits only the first selected drawing.
-            layout.Rows.Add(_toolbox.im2(_details._selection.MarkExFirstItem));
+            layout.Rows.Add(_toolbox.GarminDrawingExpanderNew(_details._selection.MarkExFirstItem));
 
             return layout;
         }

@@ -95,12 +95,12 @@ namespace BelviVo.UI.Xplorer
 
                 _breakDurationMin.SetValue(durationMin);
                 _breakDurationMax.SetValue(durationMax);
-                _unitPicker.SetValueAndDarkenIfHeterogeneous(unit);
+                _unitPicker.SetMultiValue(unit);
             }
 
             _size1.SetValue(sel.Select(mark => (double)((MarkStyle)ExtraStyleOf(mark).MarkStyle).Size1).Distinct().ToList());
-            _color1.SetValAndDarkenTriState(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(1)).Distinct().ToList());
-            _color2.SetValAndDarkenTriState(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(2)).Distinct().ToList());
+            _color1.vBl(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(1)).Distinct().ToList());
+            _color2.vBl(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(2)).Distinct().ToList());
         }
 
 

@@ -41,8 +41,8 @@ get {
                 // With no connection, the lock-aware image is built from the folder item itself,
                 // passing null for the remaining argument.
                 return (_folderItem.Connection != null)
-                    ? GridImages.DbItemStateImage(dbState, _folderItem.Connection)
-                    : GridImages.DbItemStateImageWithLock(dbState, _folderItem, null);
+                    ? GridImages.GetConnectionStateBitmap(dbState, _folderItem.Connection)
+                    : GridImages.GetFileItemImage(dbState, _folderItem, null);
             }
     }
 

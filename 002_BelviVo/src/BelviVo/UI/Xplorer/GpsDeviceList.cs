@@ -49,7 +49,7 @@ namespace BelviVo.UI.Xplorer
             // devices from before the change and AddChildren would rebuild the old list.
             CloseCursor();
             await AddChildren();
-            _ownerTree.Reload(this, true);
+            _ownerTree.ReloadItem(this, true);
             await QvxApp.CommandManager.UpdateAfterChange(new Selection(MarkEx), null, WhatsChanging.Data);
         }
 

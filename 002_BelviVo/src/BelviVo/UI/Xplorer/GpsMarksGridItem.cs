@@ -139,7 +139,7 @@ namespace BelviVo.UI.Xplorer
             // Without a known data type the flat list gets an empty column set.
             if (_dt != EnumsConsts.eDatatypes.NONE)
             {
-                _columns = ListColumns.GetGpsmarkColumns(this._dt);
+                _columns = ListColumns.GetGridcolumns(this._dt);
             }
             return _columns;
         }

@@ -107,7 +107,7 @@ namespace BelviVo.UI.Xplorer
 
       _chkShowName.SetValue(hasLabelShowNameValues);
 
-      _extraFont.Clear(selection);
+      _extraFont.kmG(selection);
 
       // The statistics controls are null when _hasStats is false, so this return must come before
       // they are used.
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Xplorer
         }
       }
 
-     _extraFont.GetValues(ref whats);
+     _extraFont.jmM(ref whats);
 
     }
 

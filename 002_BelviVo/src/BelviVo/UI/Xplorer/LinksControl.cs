@@ -92,7 +92,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
 
         if (_links == null)
         {
-            _list.Tj0();
+            _list.Clear();
             return;
         }
 
@@ -169,7 +169,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         // nothing.
         async void AddLink(object s, EventArgs e)
         {
-            string? clip = await Ask.fOI(AppResources.LinkEnterAsk, "");
+            string? clip = await Ask.AskForName(AppResources.LinkEnterAsk, "");
             if (!string.IsNullOrEmpty(clip))
             {
                 var link = Link.Create("", clip);

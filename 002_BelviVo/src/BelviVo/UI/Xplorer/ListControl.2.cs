@@ -29,8 +29,8 @@ namespace BelviVo.UI.Xplorer
                 _xplorer.AddCommands ( _treeSelection );
 
                 itemsCollection.AddRange ( new List<MenuItem> {
-                  AllControls.Active.AddCommand.MkWd(),
-                  AllControls.Active.ImportCommand.MkWd(),
+                  QvxApp.XplorerManager.Active.AddCommand.MkWd(),
+                  QvxApp.XplorerManager.Active.ImportCommand.MkWd(),
               } );
 
                 // The handler is attached on every empty-space opening and never detached here, so
@@ -63,9 +63,9 @@ namespace BelviVo.UI.Xplorer
                 QvxApp.CommandManager.RenameCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
-                AllControls.Active.AddCommand.MkWd(),
-                AllControls.Active.ActiveTableCommand.MkWd(),
-                AllControls.Active.ImportCommand.MkWd(),
+                QvxApp.XplorerManager.Active.AddCommand.MkWd(),
+                QvxApp.XplorerManager.Active.ActiveTableCommand.MkWd(),
+                QvxApp.XplorerManager.Active.ImportCommand.MkWd(),
                 new SeparatorMenuItem(),
 
                 ((CommandManager) QvxApp.CommandManager).PrintListCommand.CreateMenuItem(),

@@ -123,7 +123,7 @@ namespace BelviVo.UI.Xplorer
 					return;
 				}
 
-				var uid = UID.Create(DbHelper.NewMarkEx(item.Mark, _treeItem.GetViewModel(), QvxApp.DatabaseFactory, _treeItem.MarkEx));
+				var uid = UID.Create(DbHelper.NewMarkEx(item.Mark, _treeItem.Viewmodel, QvxApp.DatabaseFactory, _treeItem.MarkEx));
 
 				var f = await _xplorer.TreeControl.RefreshTree(uid, null, false);
 			}

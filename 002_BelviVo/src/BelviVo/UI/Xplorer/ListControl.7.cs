@@ -58,7 +58,7 @@ namespace BelviVo.UI.Xplorer
                 mul();
                 return;
             }
-            _treeItem.SetSort(e.Column as PresenterExtensions.PresenterGridColumn);
+            _treeItem.SetSortColumn(e.Column as PresenterExtensions.PresenterGridColumn);
             kjz(null);
         }
         private async void OnTextFilterChanged(object sender, EventArgs e)

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class ListPresenter : TreeGridView
+    public partial class ListPresenter : TreeGridView
     {
         public SelectionCreator _control;
         public Selection Selection { private set; get; }

@@ -44,7 +44,7 @@ namespace BelviVo.UI.Xplorer
             _columns = new List<GridColumn>();
             Datatype = eDatatypes.Poi;
 
-            _columns.AddRange(ListColumns.GetGpsItCols(Datatype));
+            _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
 
             return _columns;
         }

@@ -28,7 +28,7 @@ namespace BelviVo.UI.Xplorer
                 // With only_expanded_node set, collapsed nodes are never loaded or opened.
                 if (only_expanded_node) return null;
 
-                await (startitem as ListPresenterTreeItem).LoadChildrenAsync();
+                await (startitem as ListPresenterTreeItem).ExpandAsync();
                 startitem.Expanded = true;
                 expandedHere = true;
                 collapseAfterSearch = true;

@@ -30,7 +30,7 @@ namespace BelviVo.UI.Xplorer
         }
 
 
-        protected override global::Eto.Drawing.Image Icon => GridImages.nD2(DbItemState.Normal, MarkEx.Mark);
+        protected override global::Eto.Drawing.Image Icon => GridImages.GetMarkTypeImage(DbItemState.Normal, MarkEx.Mark);
 
         public override List<GridColumn> GetColumns()
         {
@@ -41,23 +41,23 @@ namespace BelviVo.UI.Xplorer
             if (_parentDatatype == EnumsConsts.eDatatypes.PROJECTLIST)
             {
                 Datatype = EnumsConsts.eDatatypes.PROJECTS;
-                _columns.AddRange(ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
             }
 
             else if(_parentDatatype == EnumsConsts.eDatatypes.ROUTELIST)
             {
                 Datatype = EnumsConsts.eDatatypes.ROUTES;
-                _columns.AddRange(ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
             }
             else if (_parentDatatype == EnumsConsts.eDatatypes.TRACKList)
             {
                 Datatype = EnumsConsts.eDatatypes.TRACKS;
-                _columns.AddRange(ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
             }
             else if (_parentDatatype == EnumsConsts.eDatatypes.DRAWINGLIST)
             {
                 Datatype = EnumsConsts.eDatatypes.DRAWINGS;
-                _columns.AddRange(ListColumns.gmC(Datatype));
+                _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
             }
             else
                 _columns.Add(PresenterExtensions.PDe("Failure"));

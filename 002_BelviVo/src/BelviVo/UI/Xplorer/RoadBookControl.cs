@@ -184,7 +184,7 @@ public class RwpTreeGridItem : ListPresenterItem
     {
         get
         {
-            return (Image)GridImages.XDw(MarkEx.Mark);
+            return (Image)GridImages.GetImageForMark(MarkEx.Mark);
         }
     }
 }

@@ -84,11 +84,11 @@ namespace BelviVo.UI.Xplorer
             var size = s.Select(a => (double)((IMarkStyle)a.Mark).Size1).Distinct().ToList();
             _size1.SetValue(size);
 
-            _colorsControl.Refresh(s);
+            _colorsControl.smv(s);
 
-            _labelStyleControl.Refresh(s);
+            _labelStyleControl.Clear(s);
 
-            _dotsArrowsStyleControl.Refresh(s);
+            _dotsArrowsStyleControl.BetDiv(s);
 
             // Saving as default takes one mark's look, so it is only enabled for a single
             // selection.
@@ -116,9 +116,9 @@ namespace BelviVo.UI.Xplorer
                     d.Size1 = (int)_size1.Value;
             }
 
-            _colorsControl.Apply(ref whatsChanging);
-            _labelStyleControl.Apply(ref whatsChanging);
-            _dotsArrowsStyleControl.Apply(ref whatsChanging);
+            _colorsControl.Am3(ref whatsChanging);
+            _labelStyleControl.GetValues(ref whatsChanging);
+            _dotsArrowsStyleControl.PostDiv(ref whatsChanging);
         }
 
         /// <summary>

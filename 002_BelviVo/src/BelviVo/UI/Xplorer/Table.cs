@@ -39,7 +39,7 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
         }
     }
 
-    protected override Image Icon => GridImages.GetOnOff(DbItemState.Normal, Datatype);
+    protected override Image Icon => GridImages.GetDefinitionIcons(DbItemState.Normal, Datatype);
 
     public override string NameStatus
     {
@@ -203,7 +203,7 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
         {
             case eDatatypes.Map:
                 {
-                    _columns.AddRange(ListColumns.GetColumns(Datatype));
+                    _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
                     CellFormattingHandler += (s, e) =>
                     {
                         if (_backColor == default(Color))
@@ -254,11 +254,11 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, ISlxAllowed
             case eDatatypes.Route:
             case eDatatypes.Tracks:
             case eDatatypes.ProjParams:
-                _columns.AddRange(ListColumns.GetColumns(Datatype));
+                _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
                 break;
             case eDatatypes.Photos:
                 {
-                    _columns.AddRange(ListColumns.GetColumns(Datatype));
+                    _columns.AddRange(ListColumns.GetGridcolumns(Datatype));
                     CellFormattingHandler += (s, e) =>
                         {
                             try

@@ -78,7 +78,7 @@ namespace BelviVo.UI.Xplorer
 		/// </summary>
 		public async Task<bool> RefreshTree(UID uid,IMarkEx selectinlist=null, bool expand=false)
 		{
-			var found=await _tree.AddConnectionToTree(uid,false,false);
+			var found=await _tree.FindItemByUid(uid,false,false);
 
 			if (found==null)
 				return false;
@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
 			}
 
 			if (expand)
-				_tree.DynamicSelectItem(found,expand);
+				_tree.SetExpanded(found,expand);
 
 			return true;
 		}
@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer
 			foreach (var mark in selection)
 			{
 				// Marks missing from the tree are skipped.
-				var item=await _tree.FindTreeItem(mark,true);
+				var item=await _tree.FindItem(mark,true);
 
 				// Expanding runs on the UI thread, because the search for the item may have
 				// finished on another thread.
@@ -162,7 +162,7 @@ namespace BelviVo.UI.Xplorer
 			// Content is loaded only on the first expand; later expands keep the loaded children.
 			if (node.ContentUnknown)
 			{
-				await node.LoadContent();
+				await node.ExpandAsync();
 
 				// Reselects the expanded node after loading, so the list shows its newly loaded
 				// content.
@@ -193,7 +193,7 @@ namespace BelviVo.UI.Xplorer
 			// replaces the children and the old item reference can no longer be found afterwards.
 			int index=_tree.SelectedItem!=null?node.Children.IndexOf(_tree.SelectedItem):-1;
 
-			await node.RefreshTree(_tree);
+			await node.RefreshAsync(_tree);
 
 			if (index>-1)
 			{
@@ -214,7 +214,7 @@ namespace BelviVo.UI.Xplorer
 			if (node.Children.Count==0)
 			{
 				node.Expanded=false;
-				node.ResetContent();
+				node.ResetChildren();
 				EtoHelper.SelectTreeItem(_tree,node,true);
 			}
 		}

@@ -189,9 +189,9 @@ namespace BelviVo.UI.Xplorer
                 // Checking only the edit button covers both, since the two buttons are always
                 // created together.
                 if (_renderThemeEdit != null)
-                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker.Layout, _renderThemeEdit.Button, _renderThemeReload.Button));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker, _renderThemeEdit.Button, _renderThemeReload.Button));
                 else
-                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker.Layout));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker));
 
                 tableLayout.Rows.Add(stepperZoomoffset);
                 tableLayout.Rows.Add(stepperZoomoffsetPois);
@@ -323,7 +323,7 @@ namespace BelviVo.UI.Xplorer
                     else
                         _renderThemePicker.Values = new List<string>();
 
-                    _renderThemePicker.Nwu(settings.RenderTheme);
+                    _renderThemePicker.SetValue(settings.RenderTheme);
 
                     if (_renderThemeEdit != null)
                     {
@@ -349,7 +349,7 @@ namespace BelviVo.UI.Xplorer
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
                     // The stored setting is turned into a display name before it is selected in
                     // the picker.
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.SetValue(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
 
                     grpTransparency.Visible = true;
                     stepperLineFactor.Visible = true;
@@ -365,7 +365,7 @@ namespace BelviVo.UI.Xplorer
 
                     if (string.IsNullOrEmpty(settings.RenderTheme))
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
+                    _renderThemePicker.SetValue(RenderThemeFactory.GetRenderThemeName(settings.RenderTheme));
 
                     stepperZoomoffsetPois.Visible = true;
                     stepperIconFactor.Visible = true;
@@ -381,7 +381,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     grpTransparency.Visible = true;
                     grpDem.Visible = true;
-                    _shaderPicker.Nwu((SylaNor.Maps.Dems.ColorShader.ShaderType)settings.DemShaderType);
+                    _shaderPicker.SetValue((SylaNor.Maps.Dems.ColorShader.ShaderType)settings.DemShaderType);
                     _demSunAngle.Value = (double)settings.HillShadeSunAngle;
                     // Scaled by 10 to match the integer slider range; a stored 1.55 becomes
                     // (int)15.5 = 15.

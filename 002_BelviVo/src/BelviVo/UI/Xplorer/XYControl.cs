@@ -228,7 +228,7 @@ namespace BelviVo.UI.Xplorer
 
         void Export()
         {
-            string fn = SaveFileDialogEx.mOi(FileDialogPurpose.SaveScreenshot, Wj.SJ0.Q903(148108), Wj.SJ0.Q903(148172) + _curves[0].Mark.Name, this);
+            string fn = SaveFileDialogEx.SaveFileExportDialog(FileDialogPurpose.SaveScreenshot, Wj.SJ0.Q903(148108), Wj.SJ0.Q903(148172) + _curves[0].Mark.Name, this);
 
             if (string.IsNullOrEmpty(fn))
                 return;

@@ -280,7 +280,7 @@ namespace BelviVo.UI.Xplorer
         [MethodImpl(MethodImplOptions.NoInlining)]
         void MenuItemCollapse_Click(object sender, EventArgs e)
         {
-            this.TreeControl._tree.CollapseAll();
+            this.TreeControl._tree.CollapseTree();
         }
     }
 }

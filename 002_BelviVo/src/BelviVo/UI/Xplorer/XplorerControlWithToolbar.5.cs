@@ -50,7 +50,7 @@ namespace BelviVo.UI.Xplorer
                     }
                     else
                     {
-                        var selection = await Dialogs.AddMap.SelectMaps(Selection);
+                        var selection = await Dialogs.AddMap.Add(Selection);
 
                         // A null or empty result means the map dialog gave no maps, and no details
                         // dialog is shown.
@@ -67,7 +67,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     // Anything but a single selected categorie goes through the general add
                     // dialog.
-                    await Dialogs.Add.AddMarks(Selection, s => { });
+                    await Dialogs.Add.Item(Selection, s => { });
                 }
             }
             catch (Exception)

@@ -14,7 +14,7 @@ namespace BelviVo.UI.Xplorer
         {
             infoDialogs = new InfoDialogManager();
 
-            ListColumns.GmE(((Settings.XPlorerSettings)QvxApp.Settings.XPlorer).ListDatatypeColumns);
+            ListColumns.Load(((Settings.XPlorerSettings)QvxApp.Settings.XPlorer).ListDatatypeColumns);
         }
 
         async public override Task<XplorerControlWithToolbar> CreateNew(UID content)
@@ -23,7 +23,7 @@ namespace BelviVo.UI.Xplorer
             // Numbering is one-based from the list position, so the first view is titled "Xplorer
             // 1" and the third "Xplorer 3".
             xpc.Title = "Xplorer " + (IndexOf(xpc) + 1);
-            ((MultiControlPanel)ControlContainer).FwH(xpc, int.MaxValue); // ensures the Xplorer window shows up where it should, namely as the last one
+            ((MultiControlPanel)ControlContainer).AddControl(xpc, int.MaxValue); // ensures the Xplorer window shows up where it should, namely as the last one
             return xpc;
         }
 

@@ -25,7 +25,7 @@ namespace BelviVo.UI.Xplorer
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return GridImages.FDV(((MarkEx.Viewmodel != null && MarkEx.Viewmodel.CantUse) ? DbItemState.AccessDenied : (this.Expanded ? DbItemState.Open : DbItemState.Close)),
+                return GridImages.GetFileItemImage(((MarkEx.Viewmodel != null && MarkEx.Viewmodel.CantUse) ? DbItemState.AccessDenied : (this.Expanded ? DbItemState.Open : DbItemState.Close)),
                                               _fileItem,
                                               _fileItem.IsStandardDb ? Wj.SJ0.Q903(149274) : "");
             }

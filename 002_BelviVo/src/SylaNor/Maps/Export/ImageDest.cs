@@ -157,7 +157,7 @@ namespace SylaNor.Maps.Export
 				_parameter.ReportProgress("", LanraVia.eReportStatus.Begin, 0);
 
 				//Save as file
-				if (_filePicker.TBg(filename, out string file))
+				if (_filePicker.GetFilename(filename, out string file))
 					Wj.g1i.jwb(dest.l6a(), file);
 			});
 

@@ -155,7 +155,7 @@ namespace SylaNor.Maps.Export
                 // If the picker rejects the final file name, the export returns before any file is
                 // created. Status is left as it was, so the final report below reflects that
                 // status.
-                if (!_filePicker.TBg(filename, out string path))
+                if (!_filePicker.GetFilename(filename, out string path))
                 {
                     return;
                 }

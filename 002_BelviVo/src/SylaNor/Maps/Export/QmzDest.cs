@@ -97,7 +97,7 @@ namespace SylaNor.Maps.Export
             }
 
             // If no usable file name results, the export stops quietly and nothing is written.
-            if (!_filePicker.TryGetFileName(filename, out string path))
+            if (!_filePicker.GetFilename(filename, out string path))
                 return;
 
             var mapitem = new MapItem

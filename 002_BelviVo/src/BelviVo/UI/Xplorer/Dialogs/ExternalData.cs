@@ -199,9 +199,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
                 // The earlier destination is matched by name, not by reference, because a refresh
                 // builds new provider objects; with no match the picker gets null.
-                destpicker.WwU(destpicker.Values.Find(d => d.Name == _lastChoice));//use last value as option
+                destpicker.SetSelectedItem(destpicker.Values.Find(d => d.Name == _lastChoice));//use last value as option
 
-                destpicker.Awm(DbHelper.CountRecords(EnumsConsts.eDatatypes.Datatype_Devices, values.Count));
+                destpicker.SetLabel(DbHelper.CountRecords(EnumsConsts.eDatatypes.Datatype_Devices, values.Count));
 
                 // Says why the list is empty; the network worker status is added whenever the
                 // worker is not active, even if destinations were found.

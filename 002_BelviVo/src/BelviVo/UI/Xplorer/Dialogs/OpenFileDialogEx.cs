@@ -22,7 +22,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         {
             // The stored choice for this purpose is read first, so the dialog opens in the last
             // folder used and falls back to defaultPath.
-            var fdc = FileDialogChoices.GetChoice(purpose, defaultPath);
+            var fdc = FileDialogChoices.TryLoadFileDialogChoices(purpose, defaultPath);
             // fdc.Filename must be an absolute path here, since new Uri throws on a relative or
             // empty one.
             OpenFileDialog ofd = new OpenFileDialog() { Title = (string)title, Directory = new Uri(fdc.Filename), MultiSelect = true };
@@ -30,7 +30,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             // Filters are added before ApplyChoice so a remembered filter index points at an
             // existing entry.
             AddFilters(ofd.Filters, purpose);
-            FileDialogChoices.ApplyChoice(ofd, fdc);
+            FileDialogChoices.SetDefaultFiltersAndFolders(ofd, fdc);
 
             // The owner argument is not used; the dialog is shown without a parent.
             if (ofd.ShowDialog(null) == DialogResult.Ok)
@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 // Only the folder of the first chosen file is remembered, because all files from
                 // one selection share that folder.
                 var imgpath = System.IO.Path.GetDirectoryName(ofd.Filenames.FirstOrDefault());
-                FileDialogChoices.UpdateChoice(purpose, imgpath, ofd.CurrentFilterIndex);
+                FileDialogChoices.SaveFileDialogChoices(purpose, imgpath, ofd.CurrentFilterIndex);
                 // The list is copied, so callers get their own list apart from the dialog's
                 // Filenames.
                 return ofd.Filenames.ToList();
@@ -54,7 +54,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         {
             // Unlike the multi-select dialog, this one remembers a full file name, so the stored
             // value may be a folder or a file.
-            var fdc = FileDialogChoices.GetChoice(purpose, defaultPath);
+            var fdc = FileDialogChoices.TryLoadFileDialogChoices(purpose, defaultPath);
             OpenFileDialog ofd = new OpenFileDialog() { Title = (string)title };
 
             // A remembered folder becomes the start directory, while a remembered file is
@@ -69,12 +69,12 @@ namespace BelviVo.UI.Xplorer.Dialogs
             }
 
             AddFilters(ofd.Filters, purpose);
-            FileDialogChoices.ApplyChoice(ofd, fdc);
+            FileDialogChoices.SetDefaultFiltersAndFolders(ofd, fdc);
 
             if (ofd.ShowDialog(null) == DialogResult.Ok)
             {
                 // The full file name is stored, so the next open preselects that same file.
-                FileDialogChoices.UpdateChoice(purpose, ofd.FileName, ofd.CurrentFilterIndex);
+                FileDialogChoices.SaveFileDialogChoices(purpose, ofd.FileName, ofd.CurrentFilterIndex);
                 return ofd.FileName;
             }
             // Callers test for an empty string, not null, to detect a cancel.

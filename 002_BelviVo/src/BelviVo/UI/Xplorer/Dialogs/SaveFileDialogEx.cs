@@ -19,7 +19,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         {
             // The remembered value is a full file name, which is split into folder and file name
             // for the dialog.
-            var fdc = FileDialogChoices.GetChoice(purpose, defaultPath);
+            var fdc = FileDialogChoices.TryLoadFileDialogChoices(purpose, defaultPath);
             var sfd = new SaveFileDialog()
             {
                 Title = (string)title,
@@ -28,14 +28,14 @@ namespace BelviVo.UI.Xplorer.Dialogs
             };
 
             AddFilters(sfd.Filters, purpose);
-            FileDialogChoices.ApplyChoice(sfd, fdc);
+            FileDialogChoices.SetDefaultFiltersAndFolders(sfd, fdc);
 
             // Unlike the open dialogs, this one is shown over the given owner, which must be an
             // Eto Control or null.
             if (sfd.ShowDialog((Control)owner) == DialogResult.Ok)
             {
                 // The full path is stored, so the next export suggests the same name and folder.
-                FileDialogChoices.UpdateChoice(purpose, sfd.FileName, sfd.CurrentFilterIndex);
+                FileDialogChoices.SaveFileDialogChoices(purpose, sfd.FileName, sfd.CurrentFilterIndex);
                 return sfd.FileName;
             }
             return string.Empty;

@@ -16,7 +16,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         /// </summary>
         public static string SelectFolder(FileDialogPurpose purpose, object title, object extraFilter, object hold)
         { 
-            var choices = FileDialogChoices.GetOpenDialogChoice(purpose, extraFilter);
+            var choices = FileDialogChoices.TryLoadStoredFileDialogChoices(purpose, extraFilter);
             {
                 // Every path returns on the first pass, so the loop never repeats.
                 while (true)
@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     if (saveFile.ShowDialog(null) != DialogResult.Ok)
                         return null;
 
-                    FileDialogChoices.AddOpenDialogChoice(purpose, saveFile.Directory);
+                    FileDialogChoices.SaveFileDialogChoices(purpose, saveFile.Directory, 0);
 
                     return saveFile.Directory;
                 }

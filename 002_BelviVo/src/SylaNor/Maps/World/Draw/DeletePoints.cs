@@ -66,7 +66,7 @@ namespace SylaNor.Maps.World.Draw
             // its parent is passed along for that check.
             _deletableObject = objects.Find(o =>
             { if (o.IsEditable() && o.Mark is IMarkPoint)
-                    return ProjectManagerControl.IsDeletable(o, (IMarkEx)o.Parent());
+                    return ProjectManagerControl.v8R(o, (IMarkEx)o.Parent());
                 return false; });
             return _deletableObject is not null;
         }
@@ -140,7 +140,7 @@ namespace SylaNor.Maps.World.Draw
                 var waypoint = _deletableObject;
                 // The undo step is recorded before the waypoint is deleted.
                 QvxApp.UndoManager.Add(waypoint, WhatsChanging.Deleted, null);
-                await Delete.Run(waypoint, DeleteMode.Normal);
+                await Delete.POQ(waypoint, DeleteMode.Normal);
             }
             else if (_deletableObject is CalpointEx cp)
             {
