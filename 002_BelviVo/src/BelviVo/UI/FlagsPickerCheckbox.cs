@@ -40,7 +40,7 @@ namespace BelviVo.UI
             {
                 // Replaces all check boxes; the current bits are kept, so reassign Value
                 // afterwards to sync the boxes.
-                _layout.Clear();
+                _layout.hBb();
                 _values = value;
                 foreach (var v in _values)
                 {
@@ -54,7 +54,7 @@ namespace BelviVo.UI
                         // clicks.
                         OnNewValue?.Invoke(Value);
                     };
-                    _layout.Add(chk);
+                    _layout.DBK(chk);
                 }
             }
         }

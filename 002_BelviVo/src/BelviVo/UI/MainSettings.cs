@@ -287,7 +287,7 @@ namespace BelviVo.UI
 				rcr.OnParameterChanged += profile => QvxApp.Settings.Navi.SSR(profile);
 				return StandardLayouts.GenericForm(
 					StandardLayouts.Heading(AppResources.NaviPageTitle),
-					rcr.LOw(true),
+					rcr.CreateControl(true),
 					((NaviSettings)settings.Navi).CSm()
 					);
 			}, AppResources.NaviPageTitle, 500);

@@ -10,7 +10,7 @@ namespace BelviVo.UI
     /// Shows the current print settings in a label and lets the user replace them through a print
     /// dialog.
     /// </summary>
-    public class PrinterSettingsControl : Panel
+    public partial class PrinterSettingsControl : Panel
     {
         Button _printerButton;
         public delegate void ValueChangedDelegate(PrintSettings settings);

@@ -12,7 +12,7 @@ namespace BelviVo.UI
         /// background on errors; in percent mode reports carry a percentage, and startActivity
         /// keeps the indicator running in that mode.
         /// </summary>
-        public ReportProgressControl(bool highlightOnError, bool percentmode = false, bool startActivity = false)
+        public ReportProgressControl(bool highlightOnError = false, bool percentmode = false, bool startActivity = false)
         {
             _highlightOnError = highlightOnError;
             _percentmode = percentmode;

@@ -9,7 +9,7 @@ namespace BelviVo.UI.Controls
     /// Show a small window at the top left of the screen with a message.
     /// The closing happens externally only.
     /// </summary>
-    public class SplashWindow : Form
+    public partial class SplashWindow : Form
     {
         public SplashWindow()
         {

@@ -36,7 +36,7 @@ namespace BelviVo.UI.Xplorer
         _styleControl = new DrawingStyle();
         _styleControl.OnNewValue += (s) =>
         {
-          _drex.NewEntityStyle = _styleControl.GetSelectedStyle();
+          _drex.NewEntityStyle = _styleControl.GetStyle();
           DefaultStyles.SetDefaultStyle(_drex.NewEntityType, _drex.NewEntityStyle);
         };
 

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class GpsDbsGridItem : ListPresenterTreeItem
+    public partial class GpsDbsGridItem : ListPresenterTreeItem
     {
         private GpsDevice _device;
 

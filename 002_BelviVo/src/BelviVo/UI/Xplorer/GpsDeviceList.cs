@@ -17,7 +17,7 @@ namespace BelviVo.UI.Xplorer
     /// <summary>
     /// PROVIDES a list of GPS Devices
     /// </summary>
-    public class GpsDeviceList : ListPresenterTreeItem
+    public partial class GpsDeviceList : ListPresenterTreeItem
     {
         public override string SortKey => "B002";
 

@@ -18,7 +18,7 @@ namespace BelviVo.UI.Xplorer
     /// Lists the saved waypoints of a GPS device, either as category nodes backed by a temporary
     /// database (tree mode) or as a flat list of marks.
     /// </summary>
-    public class GpsMarksGridItem : ListPresenterTreeItem
+    public partial class GpsMarksGridItem : ListPresenterTreeItem
     {
         GpsDevice _device;
         List<Categorie> _cats;

@@ -12,7 +12,7 @@ namespace BelviVo.UI.Xplorer
     /// Tab page that follows one GPS provider's events and rebuilds a single text field from its
     /// name, info, status, last location and last raw data.
     /// </summary>
-    public class GpsOnlineControl : LazyTabPage, IDetails
+    public partial class GpsOnlineControl : LazyTabPage, IDetails
     {
 
         LabelTextbox _txtInfo;

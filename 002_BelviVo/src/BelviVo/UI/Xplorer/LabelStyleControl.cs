@@ -119,7 +119,7 @@ namespace BelviVo.UI.Xplorer
 
       hasStatTextFlagsValues = selection.Select(s => ((MarkStyleEx)(s.Mark as IMarkStyle).MarkStyleEx).LabelStatsFlags).Distinct().ToList();
 
-      _statFlags.Clear(hasStatTextFlagsValues);
+      _statFlags.Set(hasStatTextFlagsValues);
     }
 
     public void GetValues(ref WhatsChanging whats)

@@ -29,8 +29,8 @@ namespace BelviVo.UI.Xplorer
                 _xplorer.AddCommands ( _treeSelection );
 
                 itemsCollection.AddRange ( new List<MenuItem> {
-                  QvxApp.XplorerManager.Active.AddCommand.MkWd(),
-                  QvxApp.XplorerManager.Active.ImportCommand.MkWd(),
+                  QvxApp.XplorerManager.Active.AddCommand.CreateMenuItem(),
+                  QvxApp.XplorerManager.Active.ImportCommand.CreateMenuItem(),
               } );
 
                 // The handler is attached on every empty-space opening and never detached here, so
@@ -63,9 +63,9 @@ namespace BelviVo.UI.Xplorer
                 QvxApp.CommandManager.RenameCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
-                QvxApp.XplorerManager.Active.AddCommand.MkWd(),
-                QvxApp.XplorerManager.Active.ActiveTableCommand.MkWd(),
-                QvxApp.XplorerManager.Active.ImportCommand.MkWd(),
+                QvxApp.XplorerManager.Active.AddCommand.CreateMenuItem(),
+                QvxApp.XplorerManager.Active.ActiveTableCommand.CreateMenuItem(),
+                QvxApp.XplorerManager.Active.ImportCommand.CreateMenuItem(),
                 new SeparatorMenuItem(),
 
                 ((CommandManager) QvxApp.CommandManager).PrintListCommand.CreateMenuItem(),

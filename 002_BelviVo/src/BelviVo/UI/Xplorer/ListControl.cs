@@ -166,7 +166,7 @@ namespace BelviVo.UI.Xplorer
         {
             if (listpresenterTreeItem == null || checkbox == null)
                 return;
-            var selection = new Selection(_treeItem.GetSelectedAsMarkex(listpresenterTreeItem.Row));
+            var selection = new Selection(_treeItem.GetSelectedAsMarkex(listpresenterTreeItem.Mark));
             if (!_selection.Any())
                 return;
             var t = checkbox.Binding.GetValue(listpresenterTreeItem);

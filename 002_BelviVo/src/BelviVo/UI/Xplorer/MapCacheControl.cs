@@ -15,7 +15,7 @@ using static LanraVia.HelperX;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class MapCacheControl : LazyTabPage, IDetails
+    public partial class MapCacheControl : LazyTabPage, IDetails
     {
         DetailsControl _details;
         LanraVia.Db.MapItem _map;

@@ -104,7 +104,7 @@ namespace BelviVo.UI.Xplorer
             // they differ, which UpdateUi uses to tell a shared value from a mixed one.
             List<string> asStr = _details._selection.Select(s => Coordinatesystems.ToStringCoo((s.Mark as IMarkPoint).Coordinate)).Distinct().ToList();
             List<string> aAltStr = _details._selection.Select(s => Units.ToStringAlt((s.Mark as IMarkPoint).Alt, false, false)).Distinct().ToList();            
-            _txtCoordinate.UpdateUi(asStr);
+            _txtCoordinate.SetValue(asStr);
             _txtAlt.SetValue(aAltStr);
             
             if (_fp != null)

@@ -122,7 +122,7 @@ namespace BelviVo.UI.Xplorer
       foreach (var i in directions)
         HelperX.AddLine(ref mes, FormatWaypoint(i, route.Profile.IsOffroad));
 
-      MessageInfoDialog.nBG(mes, "Roadbook from" + route.Mark.Name);
+      MessageInfoDialog.Show(mes, "Roadbook from" + route.Mark.Name);
       }
 
 

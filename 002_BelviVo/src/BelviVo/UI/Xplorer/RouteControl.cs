@@ -56,7 +56,7 @@ namespace BelviVo.UI.Xplorer
                 Layout.Rows.Add(new TableRow(_status));
                 Layout.Rows.Add(new TableRow(_alternativeRoutesSelectorPanel));
                 Layout.Rows.Add(new TableRow(StandardLayouts.CenterVertical(_recalcButton, _chkAutorecalc)));
-                _rwpsControl.AddTo(Layout, _parameter.GetControl(true));
+                _rwpsControl.Create(Layout, _parameter.CreateControl(true));
                 Layout.Rows.Add(null);
                 return Layout;
             };
@@ -144,7 +144,7 @@ namespace BelviVo.UI.Xplorer
                 _recalcButton.PerformClick();
             RecalcButtonState();
 
-            _rwpsControl.FillFrom(_details._selection);
+            _rwpsControl.SelectionChanged(_details._selection);
 
             // Profiles are compared by their string form; mixed profiles show NoProfile, a single
             // one shows the first route's profile.
@@ -226,7 +226,7 @@ namespace BelviVo.UI.Xplorer
                 QvxApp.Settings.Navi.SetLastProfile(_routex.Profile);
 
             // RouteEditor
-            if (_rwpsControl.ApplyChanges())
+            if (_rwpsControl.UpdateAfterRetainCheck())
                 _geometryChanged = true;
 
             // bits is only ever set here, never cleared, so a change reported by another tab is

@@ -80,7 +80,7 @@ namespace BelviVo.UI.Xplorer
 
             // Each control gets the distinct values over the selection, so a mixed selection shows
             // several values rather than one.
-            _symbolPicker?.Refresh(s.Select(a => ((IMarkStyle) a.Mark).Symbol).Distinct().ToList());
+            _symbolPicker?.SetMultiValue(s.Select(a => ((IMarkStyle) a.Mark).Symbol).Distinct().ToList());
             var size = s.Select(a => (double)((IMarkStyle)a.Mark).Size1).Distinct().ToList();
             _size1.SetValue(size);
 

@@ -13,7 +13,7 @@ using BelviVo.UI.Icons;
 
 namespace BelviVo.UI.Xplorer
 {
-	public class TrackDetailsControl : LazyTabPage, IDetails
+	public partial class TrackDetailsControl : LazyTabPage, IDetails
 	{
 		ReportProgressControl _status;
 		ReportProgressControl elevationonlineStatus;
