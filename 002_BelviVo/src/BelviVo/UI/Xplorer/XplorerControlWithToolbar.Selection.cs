@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using LanraVia.Db;
 
@@ -20,6 +21,31 @@ namespace BelviVo.UI.Xplorer
         public Task ExpandToSelection(Selection selection)
         {
             return SelectInTreeAndListAsync(false, selection);
+        }
+
+        /// <summary>
+        /// Lets the user choose the table for the selection, then updates the explorers.
+        /// </summary>
+        private async void ActiveTableCommand_Click(object sender, EventArgs e)
+        {
+            await SelectTable.Start(Selection);
+            OnActiveTableChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Brings back the tree with the tables next to the list.
+        /// </summary>
+        private void ShowTablesCommand_Click(object sender, EventArgs e)
+        {
+            ToPanelsMode(XplorerPanelsMode.Normal);
+        }
+
+        /// <summary>
+        /// Reads the tree and the list of the selection again.
+        /// </summary>
+        private async void RefreshCommand_Click(object sender, EventArgs e)
+        {
+            await SelectInTreeAndListAsync(false, Selection);
         }
 
         /// <summary>

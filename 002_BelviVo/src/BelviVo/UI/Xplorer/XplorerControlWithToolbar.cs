@@ -294,7 +294,7 @@ namespace BelviVo.UI.Xplorer
                 ToolbarGroup = "View"
             };
 
-            AddCommand = new StatusButtonEx(AddCommand_Click)
+            AddCommand = new StatusButtonEx(AddCommand_Clicked)
             {
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Add", 0, 2),
@@ -303,7 +303,7 @@ namespace BelviVo.UI.Xplorer
             };
 
             // Import starts disabled regardless of its database availability rule.
-            ImportCommand = new StatusButtonEx(ImportCommand_Click)
+            ImportCommand = new StatusButtonEx(ImportCommand_Clicked)
             {
                 Text = "Import",
                 Enabled = false,
