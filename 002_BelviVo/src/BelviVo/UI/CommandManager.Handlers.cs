@@ -234,6 +234,15 @@ namespace BelviVo.UI
                 await after();
         }
 
+        /// <summary>
+        /// After data went to another place the main menu is built again, as its entries depend
+        /// on what is where.
+        /// </summary>
+        private void CreateAllMenusAfterChanged(bool all)
+        {
+            Application.Instance.AsyncInvoke(() => QvxApp.MainWindow?.CreateMenu());
+        }
+
         private Selection getSelectionDlg()
         {
             return CurrentTreeSelection;

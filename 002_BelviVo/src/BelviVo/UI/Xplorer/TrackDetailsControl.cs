@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using BelviVo.Xplorer;
 using Eto.Forms;
 using LanraVia.Geo;
+using LanraVia;
 using SylaNor.Maps.Dems;
 using BelviVo.UI.Icons;
 

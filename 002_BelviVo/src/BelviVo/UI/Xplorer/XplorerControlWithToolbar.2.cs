@@ -228,19 +228,19 @@ namespace BelviVo.UI.Xplorer
         void Normal_Click(object sender, EventArgs e)
         {
             
-            fuh(XplorerPanelsMode.Normal);
+            ToPanelsMode(XplorerPanelsMode.Normal);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void DetailsOnly_Click(object sender, EventArgs e)
         {
-            fuh(XplorerPanelsMode.DetailsOnly);
+            ToPanelsMode(XplorerPanelsMode.DetailsOnly);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ListDetails_Click(object sender, EventArgs e)
         {
-            fuh(XplorerPanelsMode.ListDetailsSideBySide);
+            ToPanelsMode(XplorerPanelsMode.ListDetailsSideBySide);
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
             CreateCommands();
 
             _xplorerButton = ToolbarExExtensions.CreateButton("Xplorer", AppResources.Xplorer, "LanraVia.Xplorer", "Xplorer");
-            _xplorerButton.Click += Xplorer_button;
+            _xplorerButton.Click += ShowAddMenu;
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
             // combined by the toolbar, and ApplyToolbarDefaults picks a default button per group.
@@ -204,7 +204,7 @@ namespace BelviVo.UI.Xplorer
                 // The setter raises OnSelectionChanged on every assignment, even when the value is
                 // the same.
                 _selection = value;
-                OnSelectionChanged();
+                UpdateToolbar();
             }
         }
 
@@ -280,7 +280,7 @@ namespace BelviVo.UI.Xplorer
 
         private void CreateCommands()
         {
-            _arrangePanels = new StatusButtonEx(ArrangePanels) {
+            _arrangePanels = new StatusButtonEx(MenuButtonPanelMode_Click) {
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Zacka", 0, 2),
                 Text = AppResources.ArrangePanels,
                 ToolbarGroup = "View",
