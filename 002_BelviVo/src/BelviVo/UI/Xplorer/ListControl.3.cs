@@ -28,7 +28,7 @@ namespace BelviVo.UI.Xplorer
         }
         async void FilterCalculate()
         {
-            RefreshList();
+            ReloadData();
         }
     }
 }

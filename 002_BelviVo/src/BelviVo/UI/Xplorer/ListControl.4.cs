@@ -113,7 +113,7 @@ namespace BelviVo.UI.Xplorer
                 // With no row selected, the row matching the details panel's selection is used.
                 if (i == -1 && _xplorer.DetailsControl._selection != null)
                 {
-                    i = FindRowIndex(_xplorer.DetailsControl._selection.MarkFirstItem);
+                    i = Pub(_xplorer.DetailsControl._selection.MarkFirstItem);
                 }
 
                 _treeItem.CloseCursor();

@@ -62,7 +62,7 @@ namespace BelviVo.UI.Xplorer
                 // list is reloaded and ends the loop.
                 if (_treeItem.MarkEx.Viewmodel.Equals(item.Viewmodel))
                 {
-                    var index = IndexOfMark(item.Mark);
+                    var index = Pub(item.Mark);
                     if (index > -1)
                     {
                         // Events are suppressed during the reload so it does not start a new

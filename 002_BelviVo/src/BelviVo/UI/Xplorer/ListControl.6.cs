@@ -61,7 +61,7 @@ namespace BelviVo.UI.Xplorer
 
 		private async Task<bool> fill(Control control,bool keepselecteditems)
 		{
-			uje();
+			Empty();
 
 			return await dus(_selection, null, true);
 		}

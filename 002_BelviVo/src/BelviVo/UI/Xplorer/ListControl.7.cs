@@ -55,11 +55,11 @@ namespace BelviVo.UI.Xplorer
             // The menu column header opens the column menu instead of sorting.
             if (e.Column.HeaderText == menucolumnheader)
             {
-                mul();
+                ShowColumnMenu();
                 return;
             }
             _treeItem.SetSortColumn(e.Column as PresenterExtensions.PresenterGridColumn);
-            kjz(null);
+            ReloadData(null);
         }
         private async void OnTextFilterChanged(object sender, EventArgs e)
         {
@@ -68,23 +68,23 @@ namespace BelviVo.UI.Xplorer
             if (_textFilter.Items[0].Text == _textFilter.Text)
             {
                 _treeItem.QueryFilter = "";
-                kjz(null);
+                ReloadData(null);
                 return;
             }
             if (Ratings.IsRatingFilter(_textFilter.Text, out var op, out var sRating))
             {
                 _treeItem.QueryFilter = _textFilter.Text;
-                kjz(null);
+                ReloadData(null);
                 return;
             }
             if (string.IsNullOrEmpty(_textFilter.Text))
             {
                 _treeItem.QueryFilter = _textFilter.Text;
-                kjz(null);
+                ReloadData(null);
                 return;
             }
             _treeItem.QueryFilter = _textFilter.Text;
-            kjz(null);
+            ReloadData(null);
         }
     }
 }

@@ -61,7 +61,7 @@ namespace BelviVo.UI.Xplorer
                 MapPlatformCommand("Cut", QvxApp.CommandManager.CutCommand);
                 MapPlatformCommand("Copy", QvxApp.CommandManager.CopyCommand);
                 MapPlatformCommand("Paste", QvxApp.CommandManager.PasteCommand);
-                MapPlatformCommand("MouseDoubleClick", new Eto.Forms.Command(ActivateCommand));
+                MapPlatformCommand("MouseDoubleClick", new Eto.Forms.Command(ActivateEvent));
             }
             Content = _listControl;
         }
@@ -75,12 +75,12 @@ namespace BelviVo.UI.Xplorer
             _list.MouseDown += _list_MouseDown;
             _list.CellClick += _list_CellClick;
             _list.CellDoubleClick += CellActivate;
-            _list.SelectionChanged += _list_SelectionChanged;
+            _list.SelectionChanged += OnGridSelectedItemsChanged;
             _list.CellEdited += _list_CellEdited;
             _list.ContextMenu = new ContextMenuEx();
             _list.ContextMenu.Items.Add(new Eto.Forms.ButtonMenuItem { Text = "Column" });
             _list.ColumnHeaderClick += _list_ColumnHeaderClick;
-            _list.ContextMenu.Opening += ContextMenu_Opening;
+            _list.ContextMenu.Opening += CuF;
 
             // The new grid is put in place before the old one is disposed, so the panel never
             // holds a disposed control.
@@ -206,7 +206,7 @@ namespace BelviVo.UI.Xplorer
             ReloadColumns();
             // The list selection and the selection notice wait until the rows have loaded, because
             // the row to select must already exist in the grid.
-            ReloadData(() => { SetListSelection(selectinlist); QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1); });
+            ReloadData(() => { EuT(selectinlist); QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1); });
         }
 
         void Empty()
