@@ -308,7 +308,7 @@ namespace Wj
             }
             object droppedFiles = e.Data.GetData(DataFormats.FileDrop, true);
             int dropIndex;
-            dropAction = DragDropManager.tR9(this.dropTarget, droppedFiles as string[], requestedAction, null, out dropIndex);
+            dropAction = DragDropManager.GetDropAction(this.dropTarget, droppedFiles as string[], requestedAction, null, out dropIndex);
             // The Ask and Unknown actions have no Windows Forms effect of their own, so they map
             // to Copy and Link respectively.
             switch (dropAction)
@@ -341,7 +341,7 @@ namespace Wj
         {
             // Uses the action computed by the last DragOver, so DragOver must have run before a
             // drop.
-            DragDropManager.RRl(this.dropTarget, dropAction, -1);
+            DragDropManager.Paste(this.dropTarget, dropAction, -1);
         }
     }
 }

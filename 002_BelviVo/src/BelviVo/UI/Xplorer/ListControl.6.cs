@@ -77,7 +77,7 @@ namespace BelviVo.UI.Xplorer
 					var l = ((Grid)_list).SelectedRows.ToList();
 					// Reloads only the rows this selection touches and leaves the others as they
 					// are.
-					var rows = q.kDX(selection);
+					var rows = q.Recache(selection);
 					_list.ReloadData(rows);
 					((Grid)_list).SelectedRows = l;
 

@@ -68,7 +68,7 @@ namespace BelviVo.UI.Xplorer
 
             // Drag and drop is only set up when at least one of the two is allowed.
             if (_allow_drop || _allow_drag)
-                DragDropManager.SR7(drag_drop, this, values, _allow_drop, _allow_drag);
+                DragDropManager.Setup(drag_drop, this, values, _allow_drop, _allow_drag);
 
             AllowMultipleSelection = allow_multiple_selection;
 

@@ -15,7 +15,7 @@ namespace BelviVo.UI.Xplorer
   /// <summary>
   /// case sensitive, so isXY is bad, isxy is good (wpf needs strict naming with IsXY)
   /// </summary>
-  public class QueryCursor : IList, ICollection, IEnumerable, IEnumerable<object>, INotifyCollectionChanged, INotifyPropertyChanged
+  public partial class QueryCursor : IList, ICollection, IEnumerable, IEnumerable<object>, INotifyCollectionChanged, INotifyPropertyChanged
     {
     static int _cursorId=0;
     int _pageSize = 100;

@@ -136,7 +136,7 @@ namespace BelviVo.UI.Xplorer
         public override void CloseCursor()
         {
             if (_cursor is QueryCursor qc)
-                qc.XDm();
+                qc.CancelLoading();
 
             base.CloseCursor();
         }
