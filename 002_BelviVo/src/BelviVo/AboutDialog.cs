@@ -65,7 +65,7 @@ namespace BelviVo
 
             // Size 0 is passed through to IconFactory as given; the icon follows the running
             // version's icon name.
-            var browser = new ImageView { Image = IconFactory.IconOfSize(QvxApp.ActualVersion.GetIconName(), 0) };
+            var browser = new ImageView { Image = IconFactory.GetToolbarIcon(QvxApp.ActualVersion.GetIconName(), 0) };
             tl.Rows.Add(browser);
 
             var txt = new TextBoxReadonly();
@@ -77,7 +77,7 @@ namespace BelviVo
             var pck = new OptionPicker<ViewOption>("");
             // The list order sets the picker order, so License comes before ReleaseNotes
             // regardless of the enum order; About is preselected.
-            pck.Fill(new List<ViewOption>() { ViewOption.About, ViewOption.Diagnose, ViewOption.License, ViewOption.ReleaseNotes }, ViewOption.About);
+            pck.SetValues(new List<ViewOption>() { ViewOption.About, ViewOption.Diagnose, ViewOption.License, ViewOption.ReleaseNotes }, ViewOption.About);
             pck.OnNewValue += (ViewOption v) =>
             {
                 switch (v)
@@ -94,7 +94,7 @@ namespace BelviVo
             };
 
             // The null entry sits between picker and button, spacing them to opposite ends.
-            tl.Rows.Add(StandardLayouts.Horizontal(new object[] { pck, null, DefaultButton }));
+            tl.Rows.Add(StandardLayouts.CenterVertical(new object[] { pck, null, DefaultButton }));
 
             return tl;
             ////end

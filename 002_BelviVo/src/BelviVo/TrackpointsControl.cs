@@ -39,7 +39,7 @@ namespace BelviVo
                     {
                         if (selection.Count >= 0)
                         {
-                            QvxApp.CommandManager.M2K(selection, null);
+                            QvxApp.CommandManager.UpdateCommands(selection, null, SelectionCreator.TrackPoint);
                         }
 
                         return true;
@@ -163,7 +163,7 @@ namespace BelviVo
             {
                 _stations = new ListPresenter(SelectionCreator.TrackPoint, this);
 
-                foreach (var col in ListColumns.gmC(EnumsConsts.eDatatypes.Trackpoint))
+                foreach (var col in ListColumns.GetGridcolumns(EnumsConsts.eDatatypes.Trackpoint))
                 {
                     _stations.Columns.Add(col);
                 }               

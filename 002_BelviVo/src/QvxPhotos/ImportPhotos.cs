@@ -174,7 +174,7 @@ namespace QvxPhotos
                 else if (newdb != null)
                 {
                     await QvxApp.ConnectionManager.InitConnections();
-                    await QvxApp.XplorerManager.OpenNewMap(newdb);
+                    await QvxApp.XplorerManager.OjU(newdb);
                 }
                 var duration = Units.ToStringDuration(DateTime.Now - actionStartTime);
                 progress.ReportProgress("", eReportStatus.Waiting);
@@ -192,9 +192,9 @@ namespace QvxPhotos
 
                 btnSelectFiles.Text = AppResources.ImportSelectFile + ("[CTRL+I]");
 
-                var commands = StandardLayouts.Commands(btnSelectFolder, btnSelectFiles, null);
+                var commands = StandardLayouts.CenterVertical(btnSelectFolder, btnSelectFiles, null);
                 var source = new Label { Text = AppResources.PhotoImport1 };
-                var sourcelayout = StandardLayouts.Subject(source, commands);
+                var sourcelayout = StandardLayouts.VerticalMargin(source, commands);
 
                 btnImport.Text = AppResources.StartImport;
                 btnImport.Enabled = false;
@@ -206,12 +206,12 @@ namespace QvxPhotos
                 if (QvxApp.ActualVersion.y1hd(Wj.Qjd.ImportOther))
                 {
                     var groupfileOptions = new StackLayoutItem(dbnamecontrol, true);
-                    layout = StandardLayouts.Subject(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).GetGui(width), StandardLayouts.Commands(groupfileOptions), StandardLayouts.CommandRight(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
+                    layout = StandardLayouts.VerticalMargin(sourcelayout, ((PhotoSettings)QvxApp.Settings.PhotoSettings).GetGui(width), StandardLayouts.CenterVertical(groupfileOptions), StandardLayouts.CenterVertical(btnImport), progresspanel, new StackLayoutItem(txtResults, HorizontalAlignment.Stretch, true), HorizontalAlignment.Stretch);
                 }
 
                 btnSelectFolder.Click += async (s1, b1) =>
                 {
-                    var _startfolder = SelectFolderDialogEx.Show(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectFolder, null, dialog);
+                    var _startfolder = SelectFolderDialogEx.SelectFolder(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectFolder, null, dialog);
                     if (_startfolder != null)
                     {
                         // The chosen folder is saved to settings and becomes the search root in
@@ -224,7 +224,7 @@ namespace QvxPhotos
                 btnSelectFiles.Click += async (s1, b1) =>
                 {
                     progress.Summary = "";
-                    _files = OpenFileDialogEx.Open(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectPhotos, startfolder, dialog);
+                    _files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportPhotos, AppResources.PhotoImportSelectPhotos, startfolder, dialog);
                     if (_files.Count > 0)
                     {
                         // For single-file picks, the folder of the first file becomes the start

@@ -3,23 +3,15 @@ using System.Threading.Tasks;
 namespace LanraVia.Db
 {
     /// <summary>
-    /// Something that keeps views up to date with the records: it is told of new records, of
-    /// changes and of a new selection. The defaults do nothing.
+    /// Something that keeps its views up to date after data was added or changed, or the
+    /// selection was changed elsewhere.
     /// </summary>
-    public class CommandBase
+    public interface CommandBase
     {
-        public virtual Task UpdateAfterNew(Selection a_selection, bool a_selectionIsParentOfNewData)
-        {
-            return Task.CompletedTask;
-        }
+        Task UpdateAfterNew(Selection selection, bool selectionisparentofnewdata);
 
-        public virtual Task UpdateAfterChange(Selection a_selection, Eto.Forms.Control a_control, WhatsChanging a_whatsChanging)
-        {
-            return Task.CompletedTask;
-        }
+        Task UpdateAfterChange(Selection selection, Eto.Forms.Control control, WhatsChanging whatschanging);
 
-        public virtual void UpdateSelection(Selection a_selection)
-        {
-        }
+        void UpdateSelection(Selection selection);
     }
 }

@@ -202,13 +202,13 @@ namespace BelviVo.Database
         // Add new connection: Add to list of connections and the xplorer tree.
         async void AddCloudConnection_Click(object sender, EventArgs e)
 	    {
-	        await NewConnection.AddConnection(ConnectionType.Cloud, connection => SetConnection(connection));
+	        await NewConnection.Show(ConnectionType.Cloud, connection => SetConnection(connection));
 	    }
 
 	    // Add new connection: Add to list of connections and the xplorer tree.
         async void AddFtpConnection_Click(object sender, EventArgs e)
 	    {
-	        await NewConnection.AddConnection(ConnectionType.Ftp, connection => SetConnection(connection));
+	        await NewConnection.Show(ConnectionType.Ftp, connection => SetConnection(connection));
 	    }
 
 	    // import from an ftp server into the root folder
@@ -217,7 +217,7 @@ namespace BelviVo.Database
 	        // FTP imports always land in the database root folder. The tree is refreshed after new
 	        // files arrive and after deletions.
 	        Selection destselection = FolderEx.Create(QvxApp.DbRoot, QvxApp.DatabaseFactory);
-	        await FtpImport.FtpFileBrowser(destselection,
+	        await FtpImport.AllowImports(destselection,
 	            async () => await QvxApp.CommandManager.UpdateAfterNew(destselection, true),
 	            async s => await QvxApp.CommandManager.UpdateAfterDelete(s));
 	    }
@@ -256,7 +256,7 @@ namespace BelviVo.Database
 	        AddFolderConnectionCommand = new StatusButtonEx(WoAddFolderConnection_Click)
 	        {
 	            Text = AppResources.ConnNewFolder + "...",
-	            Image = IconFactory.GetFromImageResource("ConnectionFolder32.png"),
+	            Image = IconFactory.GetXplorerBitmap("ConnectionFolder32.png"),
 	            Allowed = Qjd.Connections
 	        };
 
@@ -264,7 +264,7 @@ namespace BelviVo.Database
 	        AddCloudConnectionCommand = new StatusButtonEx(AddCloudConnection_Click)
 	        {
 	            Text = AppResources.ConnNewCloud + "...",
-	            Image = IconFactory.GetFromImageResource("cloud-add32.png"),
+	            Image = IconFactory.GetXplorerBitmap("cloud-add32.png"),
 	            Allowed = Qjd.Connections
 	        };
 
@@ -272,7 +272,7 @@ namespace BelviVo.Database
 	        AddFtpConnectionCommand = new StatusButtonEx(AddFtpConnection_Click)
             {
                 Text = AppResources.ConnNewQvmFtp + "...",
-                Image = IconFactory.GetFromImageResource("cloud-add32.png"),
+                Image = IconFactory.GetXplorerBitmap("cloud-add32.png"),
                 Allowed = Qjd.Connections
             };
 
@@ -287,7 +287,7 @@ namespace BelviVo.Database
 	        FtpServerCommand = new StatusButtonEx(AddFtpServer_Click)
 	        {
 	            Text = AppResources.ConnNewQvmFtp,
-	            Image = IconFactory.GetFromImageResource("qv32.png"),
+	            Image = IconFactory.GetXplorerBitmap("qv32.png"),
 	            Allowed = Qjd.Connections
 	        };
         }

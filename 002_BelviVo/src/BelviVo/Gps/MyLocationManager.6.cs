@@ -75,7 +75,7 @@ namespace BelviVo.Gps
 
                         if (QvxApp.Settings.Gps.TracklogShowInMap)
                         {
-                            QvxApp.MapsManager.EnsureActiveInstance();
+                            QvxApp.MapsManager.AddNew();
 
                             var addMarkTask = QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.AddMark(TrackLog);
                             if (addMarkTask != null)
@@ -136,7 +136,7 @@ namespace BelviVo.Gps
                 // listeners get the position only while one exists.
                 if (!_hasLocation.Value)
                 {
-                    QvxApp.MapsManager.Refresh(World.eRenderLoopFlags.Render);
+                    QvxApp.MapsManager.NotifyRenderLoop(World.eRenderLoopFlags.Render);
                 }
                 else
                 {

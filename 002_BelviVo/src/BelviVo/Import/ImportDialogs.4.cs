@@ -43,7 +43,7 @@ namespace BelviVo.Import
       {
           // Clears any status left from an earlier import before the next file choice.
           progress.ReportProgress("", eReportStatus.Closed);
-          var files = OpenFileDialogEx.YO0(FileDialogPurpose.ImportDbs, 
+          var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportDbs, 
             AppResources.ImportSelectFile, "", dialog);
           // A null result means no files were chosen, so progress and results stay untouched.
           if (files != null)
@@ -65,11 +65,11 @@ namespace BelviVo.Import
             else
               progress.ReportProgress("", eReportStatus.Closed);
             txtResults.Text = progress.Summary;
-            dialog.m43();
+            dialog.SetCloseButton();
           }
       };
       dialog = new DialogEx(Resources7.r3200, SJ0.Q903(182090), layout, SJ0.Q903(182196));
-      dialog.O4p();
+      dialog.OnlyCloseButton();
       // Opens the file picker right away so the user need not press Select first.
       cmdSelect.PerformClick();
       await dialog.ShowModalAsync();
@@ -79,14 +79,14 @@ namespace BelviVo.Import
     {
       if (device.CanDownload && device.MarkExFirstItem.Viewmodel != null)
       {
-        if (await QvxApp.CommandManager.z2A(device, DefaultDest, DragDrop.DropAction.Copy))
+        if (await QvxApp.CommandManager.PasteSelectionsAsync(device, DefaultDest, DragDrop.DropAction.Copy))
         {
           // Takes the first active database, which the copy is expected to have made active; null
           // here fails on the next line.
           var activedbs = QvxApp.DatabaseFactory.AllDbs.Find(x => x.Active);
           var share = new UID() { Datatype = eDatatypes.Shares, Path = activedbs.Path };
           //navigate to the db, so it's visible to the user
-          await QvxApp.XplorerManager.Active.TreeControl.Pj2(share);
+          await QvxApp.XplorerManager.Active.TreeControl.RefreshTree(share);
         }
       }
       else

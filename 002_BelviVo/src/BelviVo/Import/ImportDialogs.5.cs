@@ -29,7 +29,7 @@ namespace BelviVo.Import
                 if (newmarks.Count > 0)
                 {
                     DefaultTables.AssignViewmodelAndCat(newmarks, destination);
-                    QvxApp.XplorerManager.InfoDialogs.ShowInfo(newmarks,
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(newmarks,
                         selection => { },
                         string.Format(AppResources.ImportSaveHint, newmarks, destination), null, null, null, null);
                 }
@@ -44,10 +44,10 @@ namespace BelviVo.Import
         {
             var progress = new ReportProgressControl(false, true, false);
             var labelresult = new TextBoxReadonly();
-            var layout = StandardLayouts.CreateVerticalLayout(new object[] { progress, labelresult });
+            var layout = StandardLayouts.VerticalMargin(new object[] { progress, labelresult });
             var title = string.Concat("", AppResources.TextFiles);
             var dialog = new DialogEx("Import", title, layout, "");
-            dialog.PrepareDialog();
+            dialog.OnlyCloseButton();
             var newmarks = new Selection();
             Action importaction = async () =>
             {
@@ -184,7 +184,7 @@ namespace BelviVo.Import
 
         public static async Task SelectAndImportVectorFiles(Selection destination)
         {
-            var files = OpenFileDialogEx.SelectFiles(FileDialogChoices.PurposeFor(destination.CategorieDatatype),
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogChoices.FromEnsDataType(destination.CategorieDatatype),
                 AppResources.ImportSelectFile, "", QvxApp.MainWindow);
             // A null list means the user cancelled the file dialog, and nothing is imported.
             if (files == null)

@@ -70,7 +70,7 @@ namespace BelviVo.Import
                 ret = string.Format(AppResources.ImportSuccessful + Wj.SJ0.Q903(181236), sel.ToString(), dbname);
 
                 await QvxApp.CommandManager.UpdateAfterNew(sel, false);
-                await QvxApp.XplorerManager.FillWithNextLevel(sel.MarkExFirstItem);
+                await QvxApp.XplorerManager.ijX(sel.MarkExFirstItem);
             }
             else
             {
@@ -142,7 +142,7 @@ namespace BelviVo.Import
 
             string title = Wj.SJ0.Q903(135910);
 
-            var gb = new GroupBox { Text = LanraVia.Extensions.TogglePrefix(title, Wj.SJ0.Q903(6594), !this._ok), Content = StandardLayouts.StackVertical(new object[] { switcher, lblStatus }) };
+            var gb = new GroupBox { Text = LanraVia.Extensions.TogglePrefix(title, Wj.SJ0.Q903(6594), !this._ok), Content = StandardLayouts.VerticalMargin(new object[] { switcher, lblStatus }) };
 
             return gb;
         }

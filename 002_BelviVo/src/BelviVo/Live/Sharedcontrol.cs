@@ -29,8 +29,8 @@ namespace BelviVo.Live
 
             var dialog = new DialogEx(AppResources.TextShared, msg, s, SJ0.Q903(134046));
             dialog.Size = new Eto.Drawing.Size(400, 450);
-            dialog.O4p();
-            dialog.m43();
+            dialog.OnlyCloseButton();
+            dialog.SetCloseButton();
             dialog.ShowModal();
         }
 
@@ -46,7 +46,7 @@ namespace BelviVo.Live
                 {
                     var res = LanraVia.Live.LiveLocation.GetTestId(opickServer.SelectedItem, ((string)txtId.Text).Substring(1));
                     if (!string.IsNullOrEmpty(res))
-                        txtId.V8K(res);
+                        txtId.SetValue(res);
                 }
                 // Fetching stays disabled until the key is longer than three characters.
                 btnQuery.Enabled = txtId.Text.Length > 3;
@@ -70,7 +70,7 @@ namespace BelviVo.Live
             opickServer.Values = new List<eLiveLocationServer>() { eLiveLocationServer.instamapper ,eLiveLocationServer.locatr ,eLiveLocationServer.spotwalla , eLiveLocationServer.vinetto};
             // The default service is selected after the change handler is wired, so the first key
             // hint is filled in too.
-            opickServer.Nwu(eLiveLocationServer.instamapper);
+            opickServer.SetValue(eLiveLocationServer.instamapper);
 
             _list = new GridView();
             _list.Columns.Add(PresenterExtensions.ImageTextIconNameStatusColumn);
@@ -84,7 +84,7 @@ namespace BelviVo.Live
                 {
                     // ReloadList is handed over so the grid refreshes after the details are
                     // edited.
-                    QvxApp.XplorerManager.InfoDialogs.KUf(wp, ReloadList, null, null, null, null);
+                    QvxApp.XplorerManager.InfoDialogs.CreateDetail(wp, ReloadList, null, null, null, null);
                 }
             };
             Padding = 6;
@@ -93,7 +93,7 @@ namespace BelviVo.Live
 
             Rows.Add(opickServer);
             Rows.Add(txtId);
-            Rows.Add(StandardLayouts.c8r(btnQuery, 0));
+            Rows.Add(StandardLayouts.CenterVertical(btnQuery, 0));
             Rows.Add(progress);
             Rows.Add(_list);
         }

@@ -28,7 +28,7 @@ namespace BelviVo.Packages
     {
         public async static Task SHh()
         {
-            var files = OpenFileDialogEx.YO0(FileDialogPurpose.InstallPackage, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow);
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.InstallPackage, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow);
 
             if (files != null) {
                 var progress = new ReportProgressControl(false, false, false);
@@ -54,7 +54,7 @@ namespace BelviVo.Packages
                     }
                     progress.ReportProgress("", eReportStatus.Finished, 0);
                     txtResults.Text = progress.Summary;
-                    dlg2.m43();
+                    dlg2.SetCloseButton();
                 };
 
                 dlg2.Shown += (a, b) => {
@@ -62,7 +62,7 @@ namespace BelviVo.Packages
                 };
                 dlg2.Size = new Size(600, 450);
                 dlg2.AbortButton.Text = AppResources.CloseButton;
-                dlg2.O4p();
+                dlg2.OnlyCloseButton();
 
                 await dlg2.ShowModalAsync();
             }

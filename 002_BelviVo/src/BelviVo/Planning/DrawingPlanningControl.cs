@@ -40,7 +40,7 @@ namespace BelviVo.Planning
         {
             this.UniqueId = DbExtensions.NewNextID;
 
-            Rows.Add(new TableRow(_details = (QvxApp.XplorerManager.InfoDialogs as InfoDialogManager).UUn(AppResources.PlanNewDrawing) ) { ScaleHeight = true });
+            Rows.Add(new TableRow(_details = (QvxApp.XplorerManager.InfoDialogs as InfoDialogManager).CreateEmptyDetail(AppResources.PlanNewDrawing) ) { ScaleHeight = true });
         }
 
 
@@ -80,7 +80,7 @@ namespace BelviVo.Planning
             {
                 // Details are closed before planning ends, while MarkEx still refers to the
                 // current drawing.
-                await _details.uUR();
+                await _details.CloseDetails();
                 await TourPlanning.DeleteIfEmpty(MarkEx);
 
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;

@@ -61,10 +61,10 @@ namespace BelviVo.Planning
 
             // The undo snapshot must be taken before the point is added, so undoing brings back
             // the route without it.
-            QvxApp.UndoManager.DoUndoable(MarkEx, WhatsChanging.Route, postprocessate);
+            QvxApp.UndoManager.Add(MarkEx, WhatsChanging.Route, postprocessate);
             (MarkEx as IMarkWithPointsEx).AddPoint((IMarkPoint)point, Int32.MaxValue);
             // The geometry is recalculated only after the point list has changed.
-            await QvxApp.CommandManager.SetRouteGeometry(MarkEx, progress, false);
+            await QvxApp.CommandManager.CalculateRouteAsync(MarkEx, progress, false);
         }
 
         public async Task SetActive(bool active)
@@ -76,7 +76,7 @@ namespace BelviVo.Planning
                 (MarkEx as RouteEx).TourPlanner = this;
                 Selection selection = await TourPlanning.CreateTour(MarkEx);
                 await _details.ShowDetails(selection, typeof(RouteEx));
-                QvxApp.MainWindow.SetCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
+                QvxApp.MainWindow.ChangeCenterLayout(MainWindowLayoutCenterMapOrDb.Map);
             }
             else
             {
@@ -88,7 +88,7 @@ namespace BelviVo.Planning
                 await TourPlanning.DeleteIfEmpty(MarkEx);
                 (MarkEx as IMarkWithPointsEx).TourPlanner = null;
                 MarkEx = null;
-                QvxApp.MainWindow.RestoreLayout();
+                QvxApp.MainWindow.RestoreCenterLayout();
             }
 
             // When no map is active, or it has no drawing manager, the null checks skip the map
@@ -142,7 +142,7 @@ namespace BelviVo.Planning
         public RoutePlanningControl()
         {
             _uniqueId = DbExtensions.NewNextID;
-            _details = ((XplorerManager)QvxApp.XplorerManager).InfoDialogs.CreateDetailsControl(AppResources.PlanNewRoute);
+            _details = ((XplorerManager)QvxApp.XplorerManager).InfoDialogs.CreateEmptyDetail(AppResources.PlanNewRoute);
             // ScaleHeight lets the details control take all of the panel's height.
             Rows.Add(new TableRow((TableCell)_details) { ScaleHeight = true });
         }

@@ -79,8 +79,8 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void PerformClickSearchMenu(bool makeItVisible)
 	{
-		QvxApp.MainWindow.TBo(MainWindowLayoutPosition.Right, typeof(MultiSearchControl).Name, makeItVisible);
-		QvxApp.MainWindow.SearchCheckButton.yB7(makeItVisible);
+		QvxApp.MainWindow.SetContainer(MainWindowLayoutPosition.Right, typeof(MultiSearchControl).Name, makeItVisible);
+		QvxApp.MainWindow.SearchCheckButton.CheckButton(makeItVisible);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -243,19 +243,19 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Info))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("", AppResources.Info, "", TextAlignment.Left, false, 0, true));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("", AppResources.Info, "", TextAlignment.Left, false, 0, true));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Location))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_ort", AppResources.TextLocation, "tm_ort", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_ort", AppResources.TextLocation, "tm_ort", TextAlignment.Left, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.DistanceToMap))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_distance", AppResources.NaviDistance, "", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_distance", AppResources.NaviDistance, "", TextAlignment.Left, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Zoom))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_zoomlevel", AppResources.MapScale1, "tm_zoom", TextAlignment.Right, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_zoomlevel", AppResources.MapScale1, "tm_zoom", TextAlignment.Right, false, 0, false));
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.DateDeleted))
 		{
@@ -263,7 +263,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		}
 		if (settings.ResultColumns.Contains(SearchParameter.eResultColumns.Source))
 		{
-			_resultList.Columns.Add(PresenterExtensions.InitColumn("tm_Herkunft", AppResources.TextSource, "tm_Herkunft", TextAlignment.Left, false, 0, false));
+			_resultList.Columns.Add(PresenterExtensions.MarkStatusColumn("tm_Herkunft", AppResources.TextSource, "tm_Herkunft", TextAlignment.Left, false, 0, false));
 		}
 		_resultList.SetCursorOnDoubleClick = true;
 		_resultList.FillColumn = settings.FillColumn;
@@ -292,7 +292,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 			};
 			newSearchOption.Click += delegate
 			{
-				_resultList.Tj0();
+				_resultList.Clear();
 				_options.CollapseExpander();
 				_status.ReportProgress("");
 			};
@@ -324,7 +324,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		// Detached first so a new search never leaves the handler attached twice; it is attached
 		// again only when the results are shown.
 		_options._searchterm.KeyUp -= ResultList_KeyUp;
-		_resultList.Tj0();
+		_resultList.Clear();
 		List<ViewModel> stats = null;
 		// Only local searches need the list of view models to look through; for other sources
 		// stats stays null.
@@ -351,9 +351,9 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 		// For portal results the Info column replaces Location and Distance. Otherwise results
 		// sorted by distance show Distance and hide Location, and the opposite when not.
 		bool hideLocation = settings.Where == SearchParameter.eWhere.Portal;
-		_resultList.ejs(AppResources.TextLocation, !_results.OrderByDist);
-		_resultList.ejs(AppResources.NaviDistance, _results.OrderByDist && !hideLocation);
-		_resultList.ejs(AppResources.Info, hideLocation);
+		_resultList.SetColumnVisible(AppResources.TextLocation, !_results.OrderByDist);
+		_resultList.SetColumnVisible(AppResources.NaviDistance, _results.OrderByDist && !hideLocation);
+		_resultList.SetColumnVisible(AppResources.Info, hideLocation);
 		if (_results.HasResult)
 		{
 			FillResultList(null);
@@ -572,7 +572,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public async Task UpdateAfterChange(Selection selection, Control ctrl, WhatsChanging status)
 	{
-		await _resultList.YjP(selection);
+		await _resultList.MarkItems(selection);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

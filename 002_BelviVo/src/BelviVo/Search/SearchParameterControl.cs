@@ -60,11 +60,11 @@ namespace BelviVo.Search
                 {
                     value.What = SearchParameter.eWhat.Places;
                 }
-                _pickWhat.WwU(value.What);
-                _pickWhere.WwU(value.Where);
+                _pickWhat.SetSelectedItem(value.What);
+                _pickWhere.SetSelectedItem(value.Where);
                 _pickFilter.Value = value.Filter;
-                _pickCategorie.WwU(value.Category);
-                _pickCategorie2.WwU(value.Category2);
+                _pickCategorie.SetSelectedItem(value.Category);
+                _pickCategorie2.SetSelectedItem(value.Category2);
 
                 _searchterm.Text = value.TextToSearch;
                 // The stepper shows kilometres. Rounding to 3 decimals keeps whole metres, so 1500
@@ -155,7 +155,7 @@ namespace BelviVo.Search
             {
                 Style = Wj.SJ0.Q903(133756),
                 ToolTip = AppResources.TextSearch,
-                Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(134520), 0, 2)
+                Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(134520), 0, 2)
             };
             ((Control)searchButton).Size = EtoHelper.ButtomImageSize;
             _searchButton = searchButton;
@@ -199,7 +199,7 @@ namespace BelviVo.Search
             var expander = new ExpanderEx(Wj.SJ0.Q903(134556), false, true)
             {
                 Header = new Label { Text = AppResources.FindOptions },
-                Content = StandardLayouts.Y8T(new object[]
+                Content = StandardLayouts.VerticalMargin(new object[]
                 {
                     new Padding(0),
                     0,
@@ -213,7 +213,7 @@ namespace BelviVo.Search
             };
 
             layout.Rows.Add(expander);
-            layout.Rows.Add(StandardLayouts.c8r(new Object[] { new Padding(0), StandardLayouts.L8A(_searchterm), _searchButton, _extraButton, Colors.Yellow }));
+            layout.Rows.Add(StandardLayouts.CenterVertical(new Object[] { new Padding(0), StandardLayouts.ToBottomCenter(_searchterm), _searchButton, _extraButton, Colors.Yellow }));
             UiControl = layout;
         }
 
@@ -308,7 +308,7 @@ namespace BelviVo.Search
                 var categs = onlinePortal.Categories2;
                 if (categs != null)
                 {
-                    _pickCategorie2.Awm(onlinePortal.Label2);
+                    _pickCategorie2.SetLabel(onlinePortal.Label2);
                     _pickCategorie2.ValueLabels = categs.Select(c => string.IsNullOrEmpty(c.Label) ? c.Key : c.Label).ToList();
                     _pickCategorie2.Values = categs;
                     _pickCategorie2.SelectedItem = categs.FirstOrDefault();

@@ -99,7 +99,7 @@ namespace BelviVo.UI
             {
                 Selection.PrepareInternalLayer();
 
-                InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(Selection, null, null, null, null, null, null);
 
                 return;
             }
@@ -112,12 +112,12 @@ namespace BelviVo.UI
 
                 Selection parent = Selection.GetParentSelection();
 
-                InfoDialogManager.Instance.Show(parent, onparentinfo, null, null, null, null, null);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(parent, onparentinfo, null, null, null, null, null);
 
                 return;
             }
 
-            InfoDialogManager.Instance.Show(Selection, null, null, null, null, null, null);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(Selection, null, null, null, null, null, null);
         }
 
         bool FocussedControlIsXplorer
@@ -137,12 +137,12 @@ namespace BelviVo.UI
         {
             // Both flags are set so that the visible tiles are refreshed and also every tile is
             // redrawn. QuickRefreshMap below uses only the quick refresh.
-            MapsManager.Instance.Redraw(eRenderLoopFlags.UpdateVisibleTiles | eRenderLoopFlags.RedrawAllTiles);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.UpdateVisibleTiles | eRenderLoopFlags.RedrawAllTiles);
         }
 
         void QuickRefreshMap(object a, EventArgs b)
         {
-            MapsManager.Instance.Redraw(eRenderLoopFlags.QRefresh);
+            QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.QRefresh);
         }
 
         async void ShowLastRouteDirections(object a, EventArgs b)
@@ -152,14 +152,14 @@ namespace BelviVo.UI
 
         void ZoomToAllLoadedMarks(object a, EventArgs b)
         {
-            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar mapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             // When no map control is active, marks is null and the Selection is built from null.
             List<IMarkEx> marks = mapcontrol?._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.AllMarks);
 
             Selection selection = new Selection(marks);
 
-            MapControlWithToolbar activemapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar activemapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             if (activemapcontrol != null)
             {
@@ -171,7 +171,7 @@ namespace BelviVo.UI
         {
             MarksDisplay.Instance.MakeVisible(Selection);
 
-            MapControlWithToolbar mapcontrol = AllControls<MapControlWithToolbar>.Instances.ActiveInstance;
+            MapControlWithToolbar mapcontrol = QvxApp.MapsManager.ActiveInstance;
 
             if (mapcontrol != null)
             {
@@ -205,19 +205,19 @@ namespace BelviVo.UI
             // awaited, so the returned task completes before the views have updated.
             Application.Instance.AsyncInvoke(delegate
             {
-                AllControls<PropertyGrid>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.InfoDialogs.UpdateAfterDelete(selection);
 
-                AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.ActiveInstance?.UpdateAfterDelete(selection);
 
-                AllControls<MapControlWithToolbar>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.MapsManager.ActiveInstance?.UpdateAfterDelete(selection);
 
-                AllControls<MarkEditControl>.ActiveInstance?.UpdateAfterDelete(selection);
+                QvxApp.XplorerManager.InfoDialogs.UpdateAfterDelete(selection);
             });
         }
 
         public async Task UpdateAfterUnitsChange()
         {
-            await AllControls<PropertyGrid>.Instances.UpdateAfterUnitsChange();
+            await UpdateAllAfterUnitsChange();
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace BelviVo.UI
 
         public void SaveAndShowMarkEx(IMarkEx markex)
         {
-            InfoDialogManager.Instance.CloseInfoDialogs(markex);
+            QvxApp.XplorerManager.InfoDialogs.ShowDetails(markex);
 
             // The info dialogs for the item are closed before saving, so none keeps showing the
             // pre-save state. The save itself is not awaited, so the file may be added to the map
@@ -322,7 +322,7 @@ namespace BelviVo.UI
         {
             await ElevationEio.GetElevationFillMarkAndThenWriteFile(selection, null);
 
-            AllControls<XplorWithTreeFolder>.ActiveInstance?.UpdateAfterChange(selection, null, WhatsChanging.Elevation);
+            QvxApp.XplorerManager.ActiveInstance?.UpdateAfterChange(selection, null, WhatsChanging.Elevation);
         }
 
         void OpenElevationLogViewerClick(object a, EventArgs b)

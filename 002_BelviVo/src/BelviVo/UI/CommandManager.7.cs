@@ -20,7 +20,7 @@ namespace BelviVo.UI
 				// the provider invokes the callback.
 				if (destselection.IsCloudOrFtpOrFile)
 				{
-					BelviVo.UI.Xplorer.Dialogs.ExternalData.UploadToProvider(sourceselection, destselection.MarkExFirstItem.ExternalDataProvider() ,new System.Action(delegate
+					BelviVo.UI.Xplorer.Dialogs.ExternalData.SendOutUI(sourceselection, destselection.MarkExFirstItem.ExternalDataProvider() ,new System.Action(delegate
 					{
 						CreateAllMenusAfterChanged(false);
 					}));
@@ -53,7 +53,7 @@ namespace BelviVo.UI
 				else
 				{
 					await CopyPasteSelections.Paste(sourceselection, destselection, pasteaction, -1, QvxApp.MainWindow.ReportProgress);
-					await QvxApp.CommandManager.AfterPasteAsync(sourceselection, destselection, pasteaction);
+					await QvxApp.CommandManager.ObjectCutPasteClick(destselection, pasteaction, sourceselection);
 				}
 				return true;
 			}

@@ -104,10 +104,10 @@ namespace BelviVo.UI
 
             // Only list or explorer focus expands the explorer tree to the new selection; map
             // focus leaves the tree as it is.
-            if (!XplorerControlWithToolbar.All.IsEmpty
+            if (!QvxApp.XplorerManager.IsEmpty
                 && (focussedcontrol == SelectionCreator.SelectionCreator_List || focussedcontrol == SelectionCreator.SelectionCreator_Xplorer))
             {
-                XplorerControlWithToolbar.All.ActiveInstance.ExpandToSelection(selection);
+                QvxApp.XplorerManager.ActiveInstance.ExpandToSelection(selection);
             }
 
             // The update is posted to the UI thread and runs after the current event has finished.
@@ -116,9 +116,7 @@ namespace BelviVo.UI
             Application.Instance.AsyncInvoke(() =>
             {
                 _acticveControl = activecontrol;
-                // The callback passes the Selection property rather than the selection argument,
-                // and the property is not assigned anywhere in this method.
-                _UpdateCommands(Selection);
+                _UpdateCommands(selection);
                 _focussedControl = focussedcontrol;
             });
         }
@@ -183,7 +181,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarCut,
                 Shortcut = ControlKey | Keys.X,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -192,7 +190,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarCopy,
                 Shortcut = ControlKey | Keys.C,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -201,7 +199,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarPaste,
                 Shortcut = ControlKey | Keys.V,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -210,7 +208,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.AppBarDeleteButtonText + "",
                 Shortcut = Keys.Delete,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -239,7 +237,7 @@ namespace BelviVo.UI
             TrashbinCommand = new StatusButtonEx(TrashbinCommand_Executed)
             {
                 Text = AppResources.TextTrashbin + "",
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.WriteableDbs
             };
@@ -260,7 +258,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextShowInMap,
                 Shortcut = ControlKey | Keys.M,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -268,7 +266,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextRemoveFromMap,
                 Shortcut = ControlKey | Keys.R,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -281,7 +279,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextShowInDb,
                 Shortcut = ControlKey | Keys.B,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -289,14 +287,14 @@ namespace BelviVo.UI
             {
                 Text = AppResources.Properties,
                 Shortcut = Keys.F2,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
             SaveNewCommand = new StatusButtonEx(SaveNewCommand_Executed)
             {
                 Text = "",
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -323,7 +321,7 @@ namespace BelviVo.UI
             {
                 Text = "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.QvPhoto
             };
@@ -332,7 +330,7 @@ namespace BelviVo.UI
             {
                 Text = "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = ""
             };
 
@@ -340,7 +338,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextPrintLists + "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.Print
             };
@@ -349,7 +347,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextSend + "",
                 Enabled = false,
-                Image = IconFactory.GetImage("", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("", 0, 2),
                 ToolbarGroup = "",
                 Allowed = AppPermission.GpsSendReceive
             };
@@ -381,7 +379,7 @@ namespace BelviVo.UI
         private void OnTrashBinCommand_Executed(object sender, EventArgs e)
         {
             var qvxDashboard = new BelviVo.UI.Xplorer.Trashbin();
-            qvxDashboard.Show();
+            qvxDashboard.Search();
         }
 
     }

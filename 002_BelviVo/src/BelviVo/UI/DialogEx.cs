@@ -8,7 +8,7 @@ using LanraVia.Localization;
 
 namespace BelviVo.UI
 {
-    public class DialogEx : Dialog
+    public partial class DialogEx : Dialog
     {
         private CheckBox _checkboxKeepopen;
         private bool _restorePosition;
@@ -78,7 +78,7 @@ namespace BelviVo.UI
 
             TableLayout table = new TableLayout();
             table.Padding = new Padding(0);
-            table.Rows.Add(new TableRow(new TableCell[] { StandardLayouts.HeaderText(text) }));
+            table.Rows.Add(new TableRow(new TableCell[] { StandardLayouts.AnHeading(text) }));
             // Only the content row scales, so the header and button row keep their height when the
             // dialog is resized.
             table.Rows.Add(new TableRow(new TableCell[] { content }) { ScaleHeight = true });

@@ -128,7 +128,7 @@ namespace BelviVo.UI
             // With no column given, the list's current sort column is used, so filter and reload
             // keep the user's sort order.
             if (column == null)
-                column = _list.GetSortColumn(1);
+                column = _list.GetColumn(1);
 
             // Get symbol list from current symbolset
             var symbols = _symbolGridItems.Select(s => s.Symbol);
@@ -180,7 +180,7 @@ namespace BelviVo.UI
             symbolsetoptions.Enabled = _currentSymbolSet.HasOptions;
 
             (_list.Columns)[2].Visible = _currentSymbolSet is FolderSymbolSet;
-            _list.ClearItems();
+            _list.Clear();
             progress2.ReportProgress("", eReportStatus.Show, 0);
 
             // Grid items are built on a worker thread because each one renders its bitmap;
@@ -196,7 +196,7 @@ namespace BelviVo.UI
         }
         private void ImportSymbols()
         {
-            var files = OpenFileDialogEx.SelectFiles(FileDialogPurpose.ImportIcons, AppResources.SelectFileTitle, null, this);
+            var files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportIcons, AppResources.SelectFileTitle, null, this);
             if (files != null)
             {
                 foreach (var source in files)
@@ -218,8 +218,8 @@ namespace BelviVo.UI
             // point at the latest ones.
             _list = new ListPresenter(SelectionCreator.None, null, null, false, false, false, column => FillList(column), null);
             _list.Columns.Add(PresenterExtensions.IconColumn);
-            _list.Columns.Add(PresenterExtensions.CreateColumn("Name", "Name", "Name", TextAlignment.Left, false, 0, false));
-            _list.Columns.Add(PresenterExtensions.CreateColumn("0", AppResources.MenuFile, AppResources.Localfile, TextAlignment.Left, false, 0, false));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn("Name", "Name", "Name", TextAlignment.Left, false, 0, false));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn("0", AppResources.MenuFile, AppResources.Localfile, TextAlignment.Left, false, 0, false));
             _list.SelectedItemChanged += (s5, e5) => UpdateButtons();
 
             int labelWidth = 90;
@@ -233,7 +233,7 @@ namespace BelviVo.UI
 
             symbolsetoptions = new IconButton
             {
-                Image = IconFactory.GetIcon("icons/magnifier.svg", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("icons/magnifier.svg", 0, 2),
                 Size = EtoHelper.ButtomImageSize
             };
             symbolsetoptions.Click += (s1, e1) =>
@@ -254,8 +254,8 @@ namespace BelviVo.UI
 
             progress2 = new ReportProgressControl(false, false, false);
 
-            var filterRow = StandardLayouts.HorizontalRow(new object[] { _filter, null, progress2 });
-            var pickerRow = StandardLayouts.HorizontalRow(new object[] { new StackLayoutItem(picker, true), symbolsetoptions });
+            var filterRow = StandardLayouts.CenterVertical(new object[] { _filter, null, progress2 });
+            var pickerRow = StandardLayouts.CenterVertical(new object[] { new StackLayoutItem(picker, true), symbolsetoptions });
 
             var layout = new StackLayout
             {
@@ -281,7 +281,7 @@ namespace BelviVo.UI
                 OnNewValue?.Invoke(this);
             }, true, true, false)
             { Size = new Size(300, 500) };
-            dialog.Prepare();
+            dialog.OnlyCloseButton();
 
             // The symbol set is chosen half a second after the dialog starts showing, because
             // ShowModalAsync does not return until the dialog closes. Setting picker.SelectedItem

@@ -70,7 +70,7 @@ namespace BelviVo.Update
 				"OK");
 			txtMessageBoxEx.Size = new Eto.Drawing.Size(450, 450);
 			txtMessageBoxEx.Resizable = true;
-			txtMessageBoxEx.CreateButtons();
+			txtMessageBoxEx.OnlyCloseButton();
 			txtMessageBoxEx.AbortButton.Text = LanraVia.Localization.AppResources.CloseButton;
 			txtMessageBoxEx.Closed += (sender, args) =>
 			{
@@ -103,7 +103,7 @@ namespace BelviVo.Update
 
 			t.Rows.Add(new TableRow(_txtReadme) { ScaleHeight = true });
 			t.Rows.Add(
-				StandardLayouts.CreateEnd(_btnDownload, _btnUpdate, null));
+				StandardLayouts.CenterVertical(_btnDownload, _btnUpdate, null));
 			t.Rows.Add(_progress);
 
 			_ui = t;

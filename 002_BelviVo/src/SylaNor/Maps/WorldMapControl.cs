@@ -375,7 +375,7 @@ namespace SylaNor.Maps
                   needsLoad = await AddMap((MapEx)item);
                   // The legend is updated for maps and drawings only. A drawing updates it only
                   // when the factory returned a layer for it.
-                  MapLegend.vmj(item);
+                  MapLegend.GetLegend(item);
                   break;
                case eDatatypes.Drawing:
                   var temp = DrawingLayerFactory.GetDrawingLayer(item);
@@ -383,7 +383,7 @@ namespace SylaNor.Maps
                   {
                      temp.Init(item, _mapControlQvx1, ReportProgress);
                      newShapes.Add(temp);
-                     MapLegend.vmj(item);
+                     MapLegend.GetLegend(item);
                   }
                   break;
                case eDatatypes.Picture:
@@ -502,7 +502,7 @@ namespace SylaNor.Maps
          // branch handled it.
          foreach (var item in selection)
          {
-            QvxApp.XplorerManager.InfoDialogs.pUH(item);
+            QvxApp.XplorerManager.InfoDialogs.ShowDetails(item);
          }
       }
 

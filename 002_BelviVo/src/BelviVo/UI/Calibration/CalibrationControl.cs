@@ -75,16 +75,16 @@ namespace BelviVo.UI.Calibration
 
 			var toolsexpand = new ExpanderEx(SJ0.Q903(144318), true, true);
 			toolsexpand.Header = AppResources.TextTools;
-			toolsexpand.Content = StandardLayouts.Y8T(_reimportButton, new Eto.Drawing.Padding(0));
+			toolsexpand.Content = StandardLayouts.VerticalMargin(_reimportButton, new Eto.Drawing.Padding(0));
 
 			var modeexpand = new ExpanderEx(SJ0.Q903(144318), true, true);
 			modeexpand.Header = SJ0.Q903(143492);
-			modeexpand.Content = StandardLayouts.Y8T(_calmodePicker,
-				StandardLayouts.c8r(_datumButton, _paramsButton), new Eto.Drawing.Padding(0));
+			modeexpand.Content = StandardLayouts.VerticalMargin(_calmodePicker,
+				StandardLayouts.CenterVertical(_datumButton, _paramsButton), new Eto.Drawing.Padding(0));
 
 			var pointsexpand = CreatePointsControl();
 
-			_stack = StandardLayouts.Y8T(HorizontalAlignment.Stretch, new Eto.Drawing.Padding(0), _statusCali, new WikiHelpButton(SJ0.Q903(144352)),
+			_stack = StandardLayouts.VerticalMargin(HorizontalAlignment.Stretch, new Eto.Drawing.Padding(0), _statusCali, new WikiHelpButton(SJ0.Q903(144352)),
 				modeexpand, pointsexpand, toolsexpand);
 
 			return _stack;
@@ -108,9 +108,9 @@ namespace BelviVo.UI.Calibration
 			_statusPoints = new Eto.Forms.Label();
 			_grid = new GridView();
 			_grid.Size = new Eto.Drawing.Size(400, 200);
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(8338), SJ0.Q903(8338), null, TextAlignment.Left, false, 0, false));
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(144478), SJ0.Q903(144536), null, TextAlignment.Center, false, 110, false));
-			_grid.Columns.Add(PresenterExtensions.ej9(SJ0.Q903(144556), SJ0.Q903(144578), null, TextAlignment.Center, true, 200, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(8338), SJ0.Q903(8338), null, TextAlignment.Left, false, 0, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(144478), SJ0.Q903(144536), null, TextAlignment.Center, false, 110, false));
+			_grid.Columns.Add(PresenterExtensions.MarkStatusColumn(SJ0.Q903(144556), SJ0.Q903(144578), null, TextAlignment.Center, true, 200, false));
 			_grid.CellEdited += new EventHandler<GridViewCellEventArgs>(Grid_CellEdited);
 			_grid.SelectionChanged += new EventHandler<EventArgs>(Grid_SelectionChanged);
 			_grid.CellDoubleClick += new EventHandler<GridCellMouseEventArgs>(Grid_CellDoubleClick);
@@ -122,8 +122,8 @@ namespace BelviVo.UI.Calibration
 
 			var showexpand = new ExpanderEx(SJ0.Q903(144628), false, true);
 			showexpand.Header = AppResources.TextPoints;
-			showexpand.Content = StandardLayouts.Y8T(_chkCalpoints,
-				StandardLayouts.c8r(_showButton, _setButton, _addButton, _deleteButton, _readWorldfileButton, _chkPointsAreWgs),
+			showexpand.Content = StandardLayouts.VerticalMargin(_chkCalpoints,
+				StandardLayouts.CenterVertical(_showButton, _setButton, _addButton, _deleteButton, _readWorldfileButton, _chkPointsAreWgs),
 				_grid, _statusPoints, new Eto.Drawing.Padding(0));
 			return showexpand;
 		}
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Calibration
 				{
 					// Also fills _mapControl, which GetCursorPos and ShowButton_Click depend on;
 					// both stay null while no layer exists for the map.
-					_maplayer = ((MapsManager)QvxApp.MapsManager).aVG(_mapex, out _mapControl);
+					_maplayer = ((MapsManager)QvxApp.MapsManager).CreateOrGetMapWindow(_mapex, out _mapControl);
 					if (_maplayer != null)
 						_maplayer.Disposed += MapLayer_Disposed;
 				}
@@ -216,7 +216,7 @@ namespace BelviVo.UI.Calibration
 				_noEvent = true;
 				_cali = value;
 				_calmodePicker.SelectedItem = _cali.CalMode;
-				_chkPointsAreWgs.Ow0(_cali.CalPointsAreLatLon);
+				_chkPointsAreWgs.SetValue(_cali.CalPointsAreLatLon);
 
 				_statusCali.Text = _cali.IsCalibrated ? _cali.ToString() : AppResources.CalIncomplete + SJ0.Q903(1692) + _cali.ReasonIfCaliNotOk;
 				_statusCali.BackgroundColor = _cali.IsCalibrated ? _calmodePicker.BackgroundColor : Eto.Drawing.Colors.Orange;
@@ -442,7 +442,7 @@ namespace BelviVo.UI.Calibration
 			dlgdatum = new DialogEx(SJ0.Q903(185378), AppResources.CaliChooseHint1,
 				paramscontrol.PickerControl, SJ0.Q903(144352), okfunc, true, true, false);
 			dlgdatum.Size = new Eto.Drawing.Size(600, 500);
-			dlgdatum.O4p();
+			dlgdatum.OnlyCloseButton();
 			await dlgdatum.ShowModalAsync();
 		}
 
@@ -457,7 +457,7 @@ namespace BelviVo.UI.Calibration
 			});
 			DialogEx dlgparams = new DialogEx(SJ0.Q903(185394), AppResources.CaliChooseHint1, paramscontrol.PickerControl, SJ0.Q903(144352), okfunc, true, true, false)
 			{ Size = new Eto.Drawing.Size(600, 500) };
-			dlgparams.O4p();
+			dlgparams.OnlyCloseButton();
 			await dlgparams.ShowModalAsync();
 		}
 
@@ -504,7 +504,7 @@ namespace BelviVo.UI.Calibration
 		private async void ReadWorldfileButton_Click(object sender, EventArgs e)
 		{
 			var z = _mapex.Mark as MapItem;
-			string file = OpenFileDialogEx.MOP(FileDialogPurpose.Unspecified, SJ0.Q903(185438), System.IO.Path.GetDirectoryName(z.Url), null);
+			string file = OpenFileDialogEx.OpenFileWithMemoryDialog(FileDialogPurpose.Unspecified, SJ0.Q903(185438), System.IO.Path.GetDirectoryName(z.Url), null);
 			if (string.IsNullOrEmpty(file))
 				return;
 			// Writes points into the map item's calibration, which FillGrid then shows through
@@ -524,7 +524,7 @@ namespace BelviVo.UI.Calibration
 			// Pre-fills the prompt with an empty coordinate; a cancelled or unparsable answer adds
 			// nothing.
 			Coordinate val = Coordinate.Empty;
-			var z = await Ask.fOI(string.Format(AppResources.CaliAddpointEnterCoo, px.Item1, px.Item2),
+			var z = await Ask.AskForName(string.Format(AppResources.CaliAddpointEnterCoo, px.Item1, px.Item2),
 				LanraVia.Geo.Units.ToStringCoo(val));
 
 			if (!LanraVia.Geo.Coordinatesystems.TryParse(z, ref val))

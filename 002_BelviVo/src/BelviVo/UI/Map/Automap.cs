@@ -82,7 +82,7 @@ namespace BelviVo.UI.Map
             // The button stays disabled until a non-empty selection arrives through
             // ProcessSelectionChanged.
             this.btnItemclick = new Button();
-            this.btnItemclick.Image = IconFactory.J8p(SJ0.Q903(1242), 0, 2);
+            this.btnItemclick.Image = IconFactory.GetToolbarDynamicIcon(SJ0.Q903(1242), 0, 2);
             this.btnItemclick.Size = EtoHelper.ButtomImageSize;
             this.btnItemclick.Style = SJ0.Q903(133756);
             this.btnItemclick.Enabled = false;
@@ -98,7 +98,7 @@ namespace BelviVo.UI.Map
 
             this.dialog = new DialogEx(SJ0.Q903(185558), parameter.Hint, panel, SJ0.Q903(185576), null, true, true, true);
             this.dialog.Size = new Eto.Drawing.Size(500, 550);
-            this.dialog.O4p();
+            this.dialog.OnlyCloseButton();
 
             await this.dialog.ShowModalAsync();
 

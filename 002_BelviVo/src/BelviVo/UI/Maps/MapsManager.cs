@@ -51,32 +51,32 @@ namespace BelviVo.UI.Maps
       {
         QvxApp.MapsManager.ShowRecent();
       })
-      { Text = AppResources.RecentItems + Wj.SJ0.Q903(346), Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(142528), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558), AllowedInitially = Wj.Qjd.OnlyQvNotEr };
+      { Text = AppResources.RecentItems + Wj.SJ0.Q903(346), Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142528), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558), AllowedInitially = Wj.Qjd.OnlyQvNotEr };
       OpenOtherMapCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.All);
+        await Automap.ShowInMap(Automap.WhatMap.All);
       })
-      { Text = Resources7.r3426 + Wj.SJ0.Q903(346), ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570), Shortcut = Keys.F5, Image = (Image)IconFactory.J8p(Wj.SJ0.Q903(142584), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558) };
+      { Text = Resources7.r3426 + Wj.SJ0.Q903(346), ToolTip = Resources7.r3426 + Wj.SJ0.Q903(142570), Shortcut = Keys.F5, Image = (Image)IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(142584), 0, 2), ToolbarGroup = Wj.SJ0.Q903(142558) };
 
       OpenOtherMapLargerScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.LargerScale);
+        await Automap.ShowInMap(Automap.WhatMap.LargerScale);
       })
       { Text = Resources7.r0932, Shortcut = Keys.I | CommandManager.ControlKey };
       OpenOtherMapLargestScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.LargestScale);
+        await Automap.ShowInMap(Automap.WhatMap.LargestScale);
       })
       { Text = Resources7.r0973, Shortcut = Keys.I | CommandManager.ControlKey | Keys.Shift };
 
       OpenOtherMapSmallerScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.SmallerScale);
+        await Automap.ShowInMap(Automap.WhatMap.SmallerScale);
       })
       { Text = Resources7.r0931, Shortcut = Keys.O | CommandManager.ControlKey };
       OpenOtherMapSmallestScaleCommand = new StatusButtonEx(async delegate (object s, EventArgs e)
       {
-        await Automap.Emk(Automap.WhatMap.SmallestScale);
+        await Automap.ShowInMap(Automap.WhatMap.SmallestScale);
       })
       { Text = Resources7.r0972, Shortcut = Keys.O | CommandManager.ControlKey | Keys.Shift };
     }
@@ -98,7 +98,7 @@ namespace BelviVo.UI.Maps
         mapControl.Title = AppResources.TextDbMap + Wj.SJ0.Q903(902) + (index + 1).ToString();
         UpdateProjectManager();
         NotifyMapWindowCountChanged();
-        ((MultiControlPanel)ControlContainer).FwH(mapControl, index);
+        ((MultiControlPanel)ControlContainer).AddControl(mapControl, index);
         return mapControl;
       }
       catch (Exception ex)
@@ -195,11 +195,11 @@ namespace BelviVo.UI.Maps
             await CreateNew(null);
         };
         Action closeMap = delegate () { this.Close((IControl)mapControl); };
-        ((MultiControlPanel)ControlContainer).Pw8(cm, openMap, closeMap, mapControl);
+        ((MultiControlPanel)ControlContainer).AddMapWindowControls(cm, openMap, closeMap, mapControl);
         // The base map's mark is passed to the command manager, presumably to set up the command
         // targets for the menu built here.
         var basemap = (Wj.FbB)(mapControl._mapControlQvm3.PerformCommand(Commands.GetMapForm) as IMapControlQvx1).Layer.Basemap;
-        QvxApp.CommandManager.M2K(new Selection(basemap.MarkEx), null, SelectionCreator.MapContextMenu);
+        QvxApp.CommandManager.UpdateCommands(new Selection(basemap.MarkEx), null, SelectionCreator.MapContextMenu);
         int count = cm.Items.Count;
         // RemoveAll is inserted before the last existing item, and Info goes at the top. This
         // assumes the menu already has at least one item.
@@ -304,7 +304,7 @@ namespace BelviVo.UI.Maps
           if (mainmap != null)
           {
             mapControl._mapControlQvm3.Worldmode = mainmap.Worldmode;
-            mapControl.Globe3DCheckButton.yB7(mainmap.Worldmode == Worldmodes.Globe);
+            mapControl.Globe3DCheckButton.CheckButton(mainmap.Worldmode == Worldmodes.Globe);
             var m = projectex.GetOriginalItem(mainmap);
             if (m != null)
             {
@@ -384,7 +384,7 @@ namespace BelviVo.UI.Maps
       {
         ProjectItem projitem;
         int i = 0;
-        foreach (IMarkEx m in mapControl.G8q(dt))
+        foreach (IMarkEx m in mapControl.GetLoadedMarks(dt))
         {
           // Marks with both zero flags and zero id are skipped, and so are marks without a view
           // model or with a temporary one. None of these can be reloaded from a UID.
@@ -463,7 +463,7 @@ namespace BelviVo.UI.Maps
         var item = new ButtonMenuItem();
         item.Text = entry.Item2;
         item.Tag = entry;
-        item.Image = GridImages.hD4((EnumsConsts.eDatatypes)entry.Item3);
+        item.Image = GridImages.GetTypeFromDataType((EnumsConsts.eDatatypes)entry.Item3);
         item.Click += async delegate (object sender, EventArgs e)
         {
           var tuple = item.Tag as Tuple<string, string, int>;
@@ -474,9 +474,9 @@ namespace BelviVo.UI.Maps
           if (markex == null)
             QvxApp.Settings.Maps.RecentShown.Remove(tuple);
           else if (markex.Datatype == EnumsConsts.eDatatypes.Map)
-            await ShowInMap.jOc(new Selection(markex));
+            await ShowInMap.ShowSelectionInMapAsync(new Selection(markex));
           else
-            Active.l8z(new Selection(markex), Active.vVl());
+            Active.AddSelectionNow(new Selection(markex), Active.DropParameters());
         };
         items.Add(item);
       }
@@ -505,7 +505,7 @@ namespace BelviVo.UI.Maps
     public void RefreshMapsIfRequired()
     {
       foreach (var mapControl in this)
-        mapControl.k8J();
+        mapControl.UpdateFromSettings();
     }
 
     /// <summary>

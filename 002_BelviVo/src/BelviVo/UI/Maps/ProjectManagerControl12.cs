@@ -17,7 +17,7 @@ namespace BelviVo.UI.Maps
             _internal = Wj.SJ0.Q903(142072);
             // The item count before the rebuild; a different count afterward marks the project
             // dirty.
-            int counttreeviewitems = PresenterExtensions.Wjd(_tree).Count();
+            int counttreeviewitems = PresenterExtensions.GetAllItems(_tree).Count();
 
             foreach (var mapcontrol in _mapsManager)
             {
@@ -46,7 +46,7 @@ namespace BelviVo.UI.Maps
 
             // Clears the command selection while the panel has focus, since the old items are
             // being replaced.
-            if (this.HasFocus) QvxApp.CommandManager.M2K(null, this, SelectionCreator.TreeStandardPoints);
+            if (this.HasFocus) QvxApp.CommandManager.UpdateCommands(null, this, SelectionCreator.TreeStandardPoints);
 
             try
             {
@@ -54,7 +54,7 @@ namespace BelviVo.UI.Maps
             }
             catch (Exception) { }
 
-            if (PresenterExtensions.Wjd(_tree).Count() != counttreeviewitems) Dirty = true;
+            if (PresenterExtensions.GetAllItems(_tree).Count() != counttreeviewitems) Dirty = true;
         }
     }
 }

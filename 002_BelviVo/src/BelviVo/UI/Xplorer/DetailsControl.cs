@@ -9,6 +9,7 @@ using BelviVo.UI.Controls;
 using BelviVo.UI.Maps;
 using BelviVo.UI.Xplorer;
 using Procedures = LanraVia.Db.Procedures;
+using Permissions = Wj.Qjd;
 using Eto.Forms;
 using Eto.Drawing;
 
@@ -64,7 +65,7 @@ namespace BelviVo.UI.Xplorer
             // Loading the page here makes its content exist before the caller uses the returned
             // control; the index must be in range.
             LazyTabPage lazyTabPage = _lazyTabControl.Pages[index] as LazyTabPage;
-            lazyTabPage.Load();
+            lazyTabPage.LazyLoad();
             return lazyTabPage;
         }
 
@@ -79,7 +80,7 @@ namespace BelviVo.UI.Xplorer
 
         public virtual async Task ShowDetails(Selection selection, Type selectedtab = null)
         {
-            await ShowSelection(selection);
+            await ShowSelectionAsync(selection, selectedtab);
         }
 
         private void LazyTabControl_SelectedIndexChanged(object senderr, EventArgs args)
@@ -95,24 +96,24 @@ namespace BelviVo.UI.Xplorer
             if (lazyTabPage == null)
                 return;
 
-            lazyTabPage.Load();
+            lazyTabPage.LazyLoad();
         }
 
         private void InitUi()
         {
             #region Toolbars
-            _optionsButton = ToolbarExExtensions.CreateToolbarButton("", Wj.SJ0.Q903(147852), Wj.SJ0.Q903(130692), null);
+            _optionsButton = ToolbarExExtensions.CreateButton("", Wj.SJ0.Q903(147852), Wj.SJ0.Q903(130692), null);
 
-            _optionsButton.Click += OptionsButton_Click;
+            _optionsButton.Click += OnOptionsButtonClick;
 
             _ratingControl = new RatingControl();
-            _ratingControl.ValueChanged += _ratingControl_ValueChanged;
+            _ratingControl.OnNewValue += OnRatingChanged;
 
             _txtName = new LabelTextbox("", "", 0, 0, false, true, "");
             _txtName.Enabled = false;
-            _txtName.ValueChanged += TxtName_ValueChanged;
-            _txtName.EnterPressed += TxtName_EnterPressed;
-            _txtName.EscapePressed += TxtName_EscapePressed;
+            _txtName.OnNewValue += OnNameChanged;
+            _txtName.OnEnterPressed += TxtName_EnterPressed;
+            _txtName.OnEscPressed += TxtName_EscapePressed;
 
             _nextCommand = new StatusButtonEx(NextCommand_Click)
             {
@@ -134,7 +135,7 @@ namespace BelviVo.UI.Xplorer
             InitCommands();
 
             {
-                StackLayout toolbarRating = StandardLayouts.Horizontal(_optionsButton, _saveButton.ToolStripButton(), new StackLayoutItem(_txtName, true), _ratingControl, StandardLayouts.Horizontal(_previousCommand.ToolStripButton(), _nextCommand.ToolStripButton(), (object)0, (object)new Padding(0)), new Padding(3), 0.85f);
+                StackLayout toolbarRating = StandardLayouts.CenterVertical(_optionsButton, _saveButton.Button, new StackLayoutItem(_txtName, true), _ratingControl, StandardLayouts.CenterVertical(_previousCommand.Button, _nextCommand.Button, (object)0, (object)new Padding(0)), new Padding(3), 0.85f);
                 _table.Add(toolbarRating, x: 0, y: 1, xscale: true, yscale: false);
             }
         }
@@ -145,14 +146,14 @@ namespace BelviVo.UI.Xplorer
             {
                 KeyBindingEx = Shortcuts.SaveKey,
                 Enabled = false,
-                Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(140912), 0, 2),
+                Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140912), 0, 2),
                 Text = "",
-                Permission = Permissions.WriteableDbs
+                Allowed = Permissions.WriteableDbs
             };
 
             #region Commands
-            _showInXplorerCommand = new Command(ShowInXplorerCommand_Executed) { Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(140882), 0, 2) };
-            _changeTableCommand = new Command(ChangeTableCommand_Executed) { MenuText = "", Image = BelviVo.UI.Icons.IconFactory.GetIcon(Wj.SJ0.Q903(148008), 0, 2) };
+            _showInXplorerCommand = new Command(ShowInXplorerCommand_Executed) { Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(140882), 0, 2) };
+            _changeTableCommand = new Command(ChangeTableCommand_Executed) { MenuText = "", Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(148008), 0, 2) };
 
             _closeCommand = new Command(CloseCommand_Executed) { MenuText = Resource.QvMenuText_Close };
             #endregion
@@ -184,8 +185,8 @@ namespace BelviVo.UI.Xplorer
             // Rating and next/previous browsing are hidden for tour planning selections, whichever
             // branch ran above.
             _ratingControl.Visible = !_selection.IsTourPlanning;
-            _nextCommand.ToolStripButton().Visible = !_selection.IsTourPlanning;
-            _previousCommand.ToolStripButton().Visible = !_selection.IsTourPlanning;
+            _nextCommand.Button.Visible = !_selection.IsTourPlanning;
+            _previousCommand.Button.Visible = !_selection.IsTourPlanning;
         }
 
         public virtual async Task<bool> CheckDirtySavedCancel()
@@ -239,10 +240,10 @@ namespace BelviVo.UI.Xplorer
             // The preview is remembered even when no map is active, so later saves still take the
             // preview path and refresh the map.
             _preview = _selection;
-            MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
+            MapControlWithToolbar mapControl = QvxApp.MapsManager.ActiveInstance;
             if (mapControl == null)
                 return;
-            mapControl.ShowInMap(_preview, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+            mapControl.AddSelectionNow(_preview, MapSettings.ShowInMapParameters.JustAddToMapCurrent);
         }
 
         protected void RemovePreviewFromMap()
@@ -250,7 +251,7 @@ namespace BelviVo.UI.Xplorer
             if (_preview == null)
                 return;
 
-            MapControlWithToolbar mapControl = AllControls<MapControlWithToolbar>.Instance.ActiveInstance;
+            MapControlWithToolbar mapControl = QvxApp.MapsManager.ActiveInstance;
             if (mapControl != null)
                 mapControl._mapControlQvm3.RemoveMark(_preview);
 
@@ -369,7 +370,7 @@ namespace BelviVo.UI.Xplorer
                 else
                 {
                     SaveChanges(out x);
-                    CommandManager.Instance.UpdateAfterChange(_selection, this, x);
+                    QvxApp.CommandManager.UpdateAfterChange(_selection, this, x);
                 }
             }
 

@@ -18,7 +18,7 @@ namespace BelviVo.UI.Xplorer
     /// Lists the saved waypoints of a GPS device, either as category nodes backed by a temporary
     /// database (tree mode) or as a flat list of marks.
     /// </summary>
-    public class GpsMarksGridItem : ListPresenterTreeItem
+    public partial class GpsMarksGridItem : ListPresenterTreeItem
     {
         GpsDevice _device;
         List<Categorie> _cats;
@@ -139,7 +139,7 @@ namespace BelviVo.UI.Xplorer
             // Without a known data type the flat list gets an empty column set.
             if (_dt != EnumsConsts.eDatatypes.NONE)
             {
-                _columns = ListColumns.GetGpsmarkColumns(this._dt);
+                _columns = ListColumns.GetGridcolumns(this._dt);
             }
             return _columns;
         }

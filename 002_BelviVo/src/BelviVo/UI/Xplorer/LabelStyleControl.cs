@@ -68,13 +68,13 @@ namespace BelviVo.UI.Xplorer
         };
         _statFlags.OnNewValue += (e) => onNewValueAction();
 
-        var panel = StandardLayouts.Row(_chkShowStatistics, _statFlags);
+        var panel = StandardLayouts.CenterVertical(_chkShowStatistics, _statFlags);
 
         expander = new ExpanderEx(AppUtil.GetString(145680), false, true);
 
         expander.Header = new Label() { Text = AppResources.TextLabel };
 
-        expander.Content = StandardLayouts.Column(
+        expander.Content = StandardLayouts.VerticalMargin(
             _chkShowName,
             panel,
             _extraFont.Control);
@@ -85,7 +85,7 @@ namespace BelviVo.UI.Xplorer
 
         expander.Header = new Label() { Text = AppResources.Label };
 
-        expander.Content = StandardLayouts.Column(
+        expander.Content = StandardLayouts.VerticalMargin(
             _chkShowName,
             _extraFont.Control);
       }
@@ -105,9 +105,9 @@ namespace BelviVo.UI.Xplorer
       // checkbox can show as mixed.
       hasLabelShowNameValues = selection.Select(s => HelperX.IsFlagNotSet((s.Mark as IMarkStyle).Flagstyle, 2)).Distinct().ToList();
 
-      _chkShowName.Clear(hasLabelShowNameValues);
+      _chkShowName.SetValue(hasLabelShowNameValues);
 
-      _extraFont.Clear(selection);
+      _extraFont.kmG(selection);
 
       // The statistics controls are null when _hasStats is false, so this return must come before
       // they are used.
@@ -115,11 +115,11 @@ namespace BelviVo.UI.Xplorer
 
       hasLabelShowValues = selection.Select(s => ((MarkStyleEx)(s.Mark as IMarkStyle).MarkStyleEx).LabelStatsShow).Distinct().ToList();
 
-      _chkShowStatistics.Clear(hasLabelShowValues);
+      _chkShowStatistics.SetValue(hasLabelShowValues);
 
       hasStatTextFlagsValues = selection.Select(s => ((MarkStyleEx)(s.Mark as IMarkStyle).MarkStyleEx).LabelStatsFlags).Distinct().ToList();
 
-      _statFlags.Clear(hasStatTextFlagsValues);
+      _statFlags.Set(hasStatTextFlagsValues);
     }
 
     public void GetValues(ref WhatsChanging whats)
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Xplorer
         }
       }
 
-     _extraFont.GetValues(ref whats);
+     _extraFont.jmM(ref whats);
 
     }
 

@@ -33,8 +33,8 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             _list = new ListPresenter(SelectionCreator.None, this, this, false, false, true, LoadLinks, null);
 
             _list.Columns.Add(PresenterExtensions.ImageColumn);
-            _list.Columns.Add(PresenterExtensions.ej9(("Name"), AppResources.Name, "Name", TextAlignment.Left));
-            _list.Columns.Add(PresenterExtensions.ej9(("Address"), AppResources.Address, "Address", TextAlignment.Left));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn(("Name"), AppResources.Name, "Name", TextAlignment.Left));
+            _list.Columns.Add(PresenterExtensions.MarkStatusColumn(("Address"), AppResources.Address, "Address", TextAlignment.Left));
 
             _list.KeyDown += ListKeyDown;
 
@@ -65,7 +65,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
 
     private void OnTextChanged(TextControl control)
     {
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
     }
 
     internal override void LazyLoad()
@@ -92,7 +92,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
 
         if (_links == null)
         {
-            _list.Tj0();
+            _list.Clear();
             return;
         }
 
@@ -125,7 +125,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
                 this._details._selection.MarkExFirstItem.Mark.Links))
             return;
         this._details._selection.MarkExFirstItem.Mark.Links = newValue;
-        _details._lazyTabControl.K8Z(typeof(LinksControl));
+        _details._lazyTabControl.RefreshTabPage(typeof(LinksControl));
 
         return;
     }
@@ -154,10 +154,10 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             return;
         // The undo state is recorded before the row is removed, so undoing restores the list as it
         // was before the delete.
-        QvxApp.UndoManager.nwK(_details._selection, WhatsChanging.Links, null);
+        QvxApp.UndoManager.Add(_details._selection, WhatsChanging.Links, null);
         x.Remove(items);
         _list.ReloadData();
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
         return;
     }
 
@@ -169,13 +169,13 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         // nothing.
         async void AddLink(object s, EventArgs e)
         {
-            string? clip = await Ask.fOI(AppResources.LinkEnterAsk, "");
+            string? clip = await Ask.AskForName(AppResources.LinkEnterAsk, "");
             if (!string.IsNullOrEmpty(clip))
             {
                 var link = Link.Create("", clip);
                 (_list.DataStore as TreeGridItemCollection)?.Add(new LinkTreeGridItem(link));
                 _list.ReloadData();
-                _details.NotifySelectionChange(true, true);
+                _details.Save(true, true);
             }
         }
 
@@ -191,7 +191,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         void ShowOnDisc(object s, EventArgs e)
         {
             if (currentlistitem is LinkTreeGridItem l && l.Link != null)
-                QvxApp.CommandManager.P2y(l.Link.Address);
+                QvxApp.CommandManager.ShowInfoBoxView(l.Link.Address);
         }
 
         void Delete(object s, EventArgs e)
@@ -205,7 +205,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             if (_list.DataStore is TreeGridItemCollection ct)
                 ct.Clear();
             _list.ReloadData();
-            _details.NotifySelectionChange(true, true);
+            _details.Save(true, true);
         }
 
         PopupMenuCommandEx addCommand = new(AddLink)
@@ -229,14 +229,14 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         {
             MenuText = AppResources.TextDelete,
             Shortcut = Keys.Delete,
-            Image = IconFactory.J8p((146192), 0),
+            Image = IconFactory.GetToolbarDynamicIcon((146192), 0),
             Enabled = currentlistitem != null,
             AllowedInitially = Qjd.WriteableDbs,
         };
         PopupMenuCommandEx deleteAllCommand = new(DeleteAll)
         {
             MenuText = AppResources.TextDeleteAll,
-            Image = IconFactory.J8p(146192, 0),
+            Image = IconFactory.GetToolbarDynamicIcon(146192, 0),
             Enabled = (_list.DataStore as TreeGridItemCollection)?.Count > 0,
             AllowedInitially = Qjd.WriteableDbs,
         };
@@ -299,7 +299,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         }
 
         _list.ReloadData();
-        _details.NotifySelectionChange(true, true);
+        _details.Save(true, true);
     }
 
 }

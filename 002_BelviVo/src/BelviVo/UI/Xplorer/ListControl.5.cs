@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer
                 // Paste runs to completion before the drop is recorded, so the command manager
                 // only sees drops whose paste finished without throwing.
                 await CopyPasteSelections.Paste(sourceselection, _treeSelection, pasteaction, insertindex, QvxApp.MainWindow.ReportProgress);
-                await QvxApp.CommandManager.OnPasted(sourceselection, _treeSelection, pasteaction);
+                await QvxApp.CommandManager.PasteSelectionsAsync(sourceselection, _treeSelection, pasteaction);
             }
             catch (Exception ex)
             {
@@ -62,7 +62,7 @@ namespace BelviVo.UI.Xplorer
                 // list is reloaded and ends the loop.
                 if (_treeItem.MarkEx.Viewmodel.Equals(item.Viewmodel))
                 {
-                    var index = IndexOfMark(item.Mark);
+                    var index = Pub(item.Mark);
                     if (index > -1)
                     {
                         // Events are suppressed during the reload so it does not start a new

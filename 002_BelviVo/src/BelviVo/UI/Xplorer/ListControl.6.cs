@@ -61,7 +61,7 @@ namespace BelviVo.UI.Xplorer
 
 		private async Task<bool> fill(Control control,bool keepselecteditems)
 		{
-			uje();
+			Empty();
 
 			return await dus(_selection, null, true);
 		}
@@ -77,7 +77,7 @@ namespace BelviVo.UI.Xplorer
 					var l = ((Grid)_list).SelectedRows.ToList();
 					// Reloads only the rows this selection touches and leaves the others as they
 					// are.
-					var rows = q.kDX(selection);
+					var rows = q.Recache(selection);
 					_list.ReloadData(rows);
 					((Grid)_list).SelectedRows = l;
 
@@ -104,28 +104,28 @@ namespace BelviVo.UI.Xplorer
 
 				if (item.Mark is IMarkPoint)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}
 
 				if (item.Mark is MapItem)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}
 
 				if (item.Mark is ProjectItem)
 				{
-					QvxApp.CommandManager.Run(QvxApp.CommandManager.ShowInMapCommand);
+					QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
 					return;
 				}
 
-				var uid = UID.Create(DbHelper.NewMarkEx(item.Mark, _treeItem.GetViewModel(), QvxApp.DatabaseFactory, _treeItem.MarkEx));
+				var uid = UID.Create(DbHelper.NewMarkEx(item.Mark, _treeItem.Viewmodel, QvxApp.DatabaseFactory, _treeItem.MarkEx));
 
-				var f = await _xplorer.TreeControl.Pj2(uid, null, false);
+				var f = await _xplorer.TreeControl.RefreshTree(uid, null, false);
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace BelviVo.UI.Xplorer
                 MapPlatformCommand("Cut", QvxApp.CommandManager.CutCommand);
                 MapPlatformCommand("Copy", QvxApp.CommandManager.CopyCommand);
                 MapPlatformCommand("Paste", QvxApp.CommandManager.PasteCommand);
-                MapPlatformCommand("MouseDoubleClick", new Eto.Forms.Command(ActivateCommand));
+                MapPlatformCommand("MouseDoubleClick", new Eto.Forms.Command(ActivateEvent));
             }
             Content = _listControl;
         }
@@ -75,12 +75,12 @@ namespace BelviVo.UI.Xplorer
             _list.MouseDown += _list_MouseDown;
             _list.CellClick += _list_CellClick;
             _list.CellDoubleClick += CellActivate;
-            _list.SelectionChanged += _list_SelectionChanged;
+            _list.SelectionChanged += OnGridSelectedItemsChanged;
             _list.CellEdited += _list_CellEdited;
             _list.ContextMenu = new ContextMenuEx();
             _list.ContextMenu.Items.Add(new Eto.Forms.ButtonMenuItem { Text = "Column" });
             _list.ColumnHeaderClick += _list_ColumnHeaderClick;
-            _list.ContextMenu.Opening += ContextMenu_Opening;
+            _list.ContextMenu.Opening += CuF;
 
             // The new grid is put in place before the old one is disposed, so the panel never
             // holds a disposed control.
@@ -139,7 +139,7 @@ namespace BelviVo.UI.Xplorer
             // selection.
             if (_selection == QvxApp.CommandManager.CurrentTreeSelection || _selection == null)
                 return;
-            QvxApp.CommandManager.M2SelectionChanged(_selection, this, SelectionCreator.Data1);
+            QvxApp.CommandManager.UpdateCommands(_selection, this, SelectionCreator.Data1);
         }
 
         private void _list_CellClick(object sender, Eto.Forms.GridCellMouseEventArgs e)
@@ -166,14 +166,14 @@ namespace BelviVo.UI.Xplorer
         {
             if (listpresenterTreeItem == null || checkbox == null)
                 return;
-            var selection = new Selection(_treeItem.GetMark(listpresenterTreeItem.Row));
+            var selection = new Selection(_treeItem.GetSelectedAsMarkex(listpresenterTreeItem.Mark));
             if (!_selection.Any())
                 return;
             var t = checkbox.Binding.GetValue(listpresenterTreeItem);
             // A null value stays null, and any other value is inverted.
             checkbox.Binding.SetValue(listpresenterTreeItem, t == null ? null : !t);
             selection.Toggled = true;
-            QvxApp.CommandManager.MarkChanged(selection, _list, WhatsChanging.Toggled);
+            QvxApp.CommandManager.UpdateAfterChange(selection, _list, WhatsChanging.Toggled);
         }
 
         private async void CellActivate(object sender, Eto.Forms.GridCellMouseEventArgs e)
@@ -201,12 +201,12 @@ namespace BelviVo.UI.Xplorer
             // The old tree selection is withdrawn before the new node's columns and rows are
             // loaded, so two selections from this list are never reported at once.
             if (_treeSelection != null)
-                QvxApp.CommandManager.M2Unselect(_treeSelection, this, SelectionCreator.Data1);
+                QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1);
 
             ReloadColumns();
             // The list selection and the selection notice wait until the rows have loaded, because
             // the row to select must already exist in the grid.
-            ReloadData(() => { SetListSelection(selectinlist); QvxApp.CommandManager.M2SelectionChanged(_treeSelection, this, SelectionCreator.Data1); });
+            ReloadData(() => { EuT(selectinlist); QvxApp.CommandManager.UpdateCommands(_treeSelection, this, SelectionCreator.Data1); });
         }
 
         void Empty()
@@ -265,7 +265,7 @@ namespace BelviVo.UI.Xplorer
             cmenu.Items.TreeColumnContextMenu(_treeItem.Datatype, () => ReloadData(() => EnsureSelection(0)));
             // The popup is shown only when the menu builder added at least one item.
             if (cmenu.Items.Count > 0)
-                cmenu.ShowPopup();
+                cmenu.eBd();
         }
 
         void SearchFilesPleaseCommand(object sender, EventArgs e)

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class ListPresenter : TreeGridView
+    public partial class ListPresenter : TreeGridView
     {
         public SelectionCreator _control;
         public Selection Selection { private set; get; }
@@ -68,7 +68,7 @@ namespace BelviVo.UI.Xplorer
 
             // Drag and drop is only set up when at least one of the two is allowed.
             if (_allow_drop || _allow_drag)
-                DragDropManager.SR7(drag_drop, this, values, _allow_drop, _allow_drag);
+                DragDropManager.Setup(drag_drop, this, values, _allow_drop, _allow_drag);
 
             AllowMultipleSelection = allow_multiple_selection;
 
@@ -251,7 +251,7 @@ namespace BelviVo.UI.Xplorer
             if (_extra != null && _extra.ProcessDoubleClick())
                 return;
 
-            QvxApp.CommandManager.U2b(QvxApp.CommandManager.ShowInMapCommand);
+            QvxApp.CommandManager.ExecuteCommand(QvxApp.CommandManager.ShowInMapCommand);
 
             if (!SetCursorOnDoubleClick)
                 return;
@@ -286,7 +286,7 @@ namespace BelviVo.UI.Xplorer
                 AddToSelection(SelectedItem as ListPresenterItem, ref selection);
 
             Selection = selection;
-            QvxApp.CommandManager.M2K(Selection, this, _control);
+            QvxApp.CommandManager.UpdateCommands(Selection, this, _control);
             _extra?.ProcessSelectionChanged(Selection);
         }
 
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
             if (Selection == null)
                 return;
 
-            QvxApp.CommandManager.M2K(Selection, this, _control);
+            QvxApp.CommandManager.UpdateCommands(Selection, this, _control);
         }
 
         private void AddToSelection(ListPresenterItem item, ref Selection selection)
@@ -371,7 +371,7 @@ namespace BelviVo.UI.Xplorer
             // collapsing event is raised.
             if (item.Expanded == expanded)
             {
-                EtoHelper.I4g(this, item, expanded);
+                EtoHelper.RefreshItem(this, item, expanded);
                 return;
             }
 
@@ -382,7 +382,7 @@ namespace BelviVo.UI.Xplorer
             else
                 OnCollapsing(new TreeGridViewItemCancelEventArgs(item));
 
-            EtoHelper.I4g(this, item, true);
+            EtoHelper.RefreshItem(this, item, true);
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace BelviVo.UI.Xplorer
                     if (item != null)
                     {
                         item.MarkEx = mark;
-                        EtoHelper.I4g(this, item, false);
+                        EtoHelper.RefreshItem(this, item, false);
                     }
                 }
 
@@ -461,7 +461,7 @@ namespace BelviVo.UI.Xplorer
             // The roots are searched in order and the first hit ends the search.
             foreach (var node in nodes)
             {
-                var item = await PresenterExtensions.Ajb(node, uid, only_expanded_nodes, this);
+                var item = await PresenterExtensions.EnsureTreeItemExpanded(node, uid, only_expanded_nodes, this);
                 if (item != null)
                     return item;
             }
@@ -490,7 +490,7 @@ namespace BelviVo.UI.Xplorer
                     foreach (var item in await FindItems(uid, true, false))
                     {
                         item.MarkEx = mark;
-                        EtoHelper.I4g(this, item, false);
+                        EtoHelper.RefreshItem(this, item, false);
                     }
                 }
 
@@ -529,7 +529,7 @@ namespace BelviVo.UI.Xplorer
             // per searched node.
             foreach (var node in nodes)
             {
-                var item = await PresenterExtensions.Ajb(node, uid, only_expanded_nodes, this);
+                var item = await PresenterExtensions.EnsureTreeItemExpanded(node, uid, only_expanded_nodes, this);
                 if (item != null)
                     list.Add(item);
             }

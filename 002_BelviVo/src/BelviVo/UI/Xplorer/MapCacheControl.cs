@@ -15,7 +15,7 @@ using static LanraVia.HelperX;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class MapCacheControl : LazyTabPage, IDetails
+    public partial class MapCacheControl : LazyTabPage, IDetails
     {
         DetailsControl _details;
         LanraVia.Db.MapItem _map;
@@ -143,7 +143,7 @@ namespace BelviVo.UI.Xplorer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PickCache_OnNewValue(int item)
         {
-            _details.RefreshControlEx(true, true);
+            _details.Save(true, true);
             RefreshControls();
         }
 
@@ -331,7 +331,7 @@ namespace BelviVo.UI.Xplorer
                 Content = new StackLayout
                 {
                     Orientation = Orientation.Vertical,
-                    Items = { pickRegion, stepperMinLevel, stepperMaxLevel, stepperRadius, StandardLayouts.CreateCommandRow(new[] { _startcachefillButton, null }), _progress },
+                    Items = { pickRegion, stepperMinLevel, stepperMaxLevel, stepperRadius, StandardLayouts.CenterVertical(new[] { _startcachefillButton, null }), _progress },
                     Padding = 6,
                     Spacing = 3
                 }
@@ -355,7 +355,7 @@ namespace BelviVo.UI.Xplorer
             datacacheButton.Click += _datacacheButton_Click;
 
             grpCacheInfo = new GroupBox { Text = "Cache information" };
-            grpCacheInfo.Content = new StackLayout { Orientation = Orientation.Vertical, Items = { pickCache, StandardLayouts.CreateCommandRow(_cacheinfoButton, _deletecacheButton, 6), _cacheinfoLabel }, Padding = 6, Spacing = 3 };
+            grpCacheInfo.Content = new StackLayout { Orientation = Orientation.Vertical, Items = { pickCache, StandardLayouts.CenterVertical(_cacheinfoButton, _deletecacheButton, 6), _cacheinfoLabel }, Padding = 6, Spacing = 3 };
 
             tab.Rows.Add(grpCacheInfo);
             tab.Rows.Add(grpFillCache);

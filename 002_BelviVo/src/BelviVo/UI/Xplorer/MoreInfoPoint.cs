@@ -39,7 +39,7 @@ namespace BelviVo.UI.Xplorer
             _txtCoordinate = new LabelCoordinatebox(AppResources.TextCoordinate, "", 80, 170, true);
             _txtCoordinate.OnNewValue += (s) =>
             {
-                _details.SetModified(true, false);
+                _details.Save(true, false);
             };
             tl.Rows.Add(_txtCoordinate);
 
@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
                 _fp = new LabelCheckbox(Wj.SJ0.Q903(146376), 80, false);
                 _fp.OnNewValue += (c) =>
                 {
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 };
                 tl.Rows.Add(_fp);
             }
@@ -60,7 +60,7 @@ namespace BelviVo.UI.Xplorer
                 _garminShp = new LabelCheckbox(Wj.SJ0.Q903(146400), 80, false);
                 _garminShp.OnNewValue += (c) =>
                 {
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 };
                 tl.Rows.Add(_garminShp);
             }
@@ -73,16 +73,16 @@ namespace BelviVo.UI.Xplorer
                 if (await elevationonlineButton.DemAsync(_details._selection))
                 {
                     Refresh();
-                    _details.SetModified(true, true);
+                    _details.Save(true, true);
                 }
             };
 
             _txtAlt = new LabelTextbox(AppResources.ParameterAlt, "", 80, 70, false, true, string.Empty);
             _txtAlt.OnNewValue += (s) =>
             {
-                _details.SetModified(true, false);
+                _details.Save(true, false);
             };
-            tl.Rows.Add(StandardLayouts.Horizontal(_txtAlt, elevationonlineButton));
+            tl.Rows.Add(StandardLayouts.CenterVertical(_txtAlt, elevationonlineButton));
             
             _syncGeoJpg = new LabelCheckbox(Wj.SJ0.Q903(146432), 80, false);
             // Stays hidden until Refresh finds JPG links in the selection; SaveChanges skips it
@@ -91,7 +91,7 @@ namespace BelviVo.UI.Xplorer
             _syncGeoJpg.ToolTip = "";
             _syncGeoJpg.OnNewValue += (c) =>
             {
-                _details.SetModified(true, true);
+                _details.Save(true, true);
             };
             tl.Rows.Add(_syncGeoJpg);
 
@@ -104,20 +104,20 @@ namespace BelviVo.UI.Xplorer
             // they differ, which UpdateUi uses to tell a shared value from a mixed one.
             List<string> asStr = _details._selection.Select(s => Coordinatesystems.ToStringCoo((s.Mark as IMarkPoint).Coordinate)).Distinct().ToList();
             List<string> aAltStr = _details._selection.Select(s => Units.ToStringAlt((s.Mark as IMarkPoint).Alt, false, false)).Distinct().ToList();            
-            _txtCoordinate.UpdateUi(asStr);
-            _txtAlt.UpdateUi(aAltStr);
+            _txtCoordinate.SetValue(asStr);
+            _txtAlt.SetValue(aAltStr);
             
             if (_fp != null)
             {
                 // A mark that is not a Trackpoint counts as false here, while SaveChanges casts it
                 // without a check.
                 List<bool> aFp = _details._selection.Select(s => (s.Mark is Trackpoint t && t.Fp)).Distinct().ToList();
-                _fp.UpdateUi(aFp);
+                _fp.SetValue(aFp);
             }
             else if (_garminShp != null)
             {
                 List<bool> aGarmin = _details._selection.Select(s => (s.Mark is RouteWaypoint wp && wp.IsIntermediatePoint)).Distinct().ToList();
-                _garminShp.UpdateUi(aGarmin);
+                _garminShp.SetValue(aGarmin);
             }
 
             if (_details._selection.HasJpgLinks)
@@ -126,7 +126,7 @@ namespace BelviVo.UI.Xplorer
                 // Flag bit 8192 holds each mark's photo-sync state; the same bit is read and
                 // written in SaveChanges.
                 List<bool> aShallBeJpg = _details._selection.Select(s => HelperX.IsFlagSet(s.Mark.Flags, 8192)).Distinct().ToList();
-                _syncGeoJpg.UpdateUi(aShallBeJpg);
+                _syncGeoJpg.SetValue(aShallBeJpg);
             }
             else
             {

@@ -55,8 +55,8 @@ namespace BelviVo.UI.Xplorer
                 var Layout = new TableLayout() { Padding = 0, Spacing = new Size(3, 6) };
                 Layout.Rows.Add(new TableRow(_status));
                 Layout.Rows.Add(new TableRow(_alternativeRoutesSelectorPanel));
-                Layout.Rows.Add(new TableRow(StandardLayouts.LeftToRightRow(_recalcButton, _chkAutorecalc)));
-                _rwpsControl.AddTo(Layout, _parameter.GetControl(true));
+                Layout.Rows.Add(new TableRow(StandardLayouts.CenterVertical(_recalcButton, _chkAutorecalc)));
+                _rwpsControl.Create(Layout, _parameter.CreateControl(true));
                 Layout.Rows.Add(null);
                 return Layout;
             };
@@ -74,7 +74,7 @@ namespace BelviVo.UI.Xplorer
                 if (route.NeedRecalc)
                     await CalcAsync(route);
             }
-            _details.RefreshMediumDetailsAndMap(true, true);
+            _details.Save(true, true);
             // The manual button is only useful while auto recalculation is off.
             _recalcButton.Enabled = !_chkAutorecalc.Value.Value;
         }
@@ -92,7 +92,7 @@ namespace BelviVo.UI.Xplorer
                 route.AutoCalcRoute = _chkAutorecalc.Value.Value;
             }
             if (anyok)
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
         }
 
         async void ProfileChanged(LanraVia.Navi.Profiles.Profile profile)
@@ -144,7 +144,7 @@ namespace BelviVo.UI.Xplorer
                 _recalcButton.PerformClick();
             RecalcButtonState();
 
-            _rwpsControl.FillFrom(_details._selection);
+            _rwpsControl.SelectionChanged(_details._selection);
 
             // Profiles are compared by their string form; mixed profiles show NoProfile, a single
             // one shows the first route's profile.
@@ -198,7 +198,7 @@ namespace BelviVo.UI.Xplorer
             {
                 ((rbs.SelectedValue as ListItem).Tag as RouteEx).SetAlternativeRoute(rbs.SelectedIndex);
                 _geometryChanged = true;
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
             };
             // Setting index 0 raises SelectedIndexChanged, so the first alternative is applied and
             // the map refreshed right away.
@@ -226,7 +226,7 @@ namespace BelviVo.UI.Xplorer
                 QvxApp.Settings.Navi.SetDataFromProfile(_routex.Profile);
 
             // RouteEditor
-            if (_rwpsControl.ApplyChanges())
+            if (_rwpsControl.UpdateAfterRetainCheck())
                 _geometryChanged = true;
 
             // bits is only ever set here, never cleared, so a change reported by another tab is
@@ -256,7 +256,7 @@ namespace BelviVo.UI.Xplorer
 
             if (anyok)
             {
-                _details.RefreshMediumDetailsAndMap(true, true);
+                _details.Save(true, true);
                 // With several routes Refresh rebuilds the joined summary, which the per-route
                 // status updates overwrote.
                 if (_details._selection.Count > 1)
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
                         routex.RWPs = RouteEx.JustStations(routex.Navi.ResultDirectons);
                     }
                 }
-                _details._lazyTabControl.ShowAllTabs(typeof(RouteControl));
+                _details._lazyTabControl.SetTabVisible(typeof(RouteControl), true);
                 CreateAlternativeRoutesSelector(routex);
             }
             return sw.ResultOk;
@@ -312,7 +312,7 @@ namespace BelviVo.UI.Xplorer
         private void RecalcButtonState()
         {
             var autocalcs = _details._selection.Select(r => (r as RouteEx).AutoCalcRoute).Distinct().ToList();
-            _chkAutorecalc.SetValues(autocalcs);
+            _chkAutorecalc.SetValue(autocalcs);
             bool offroad = _details._selection.Any(r => (r as RouteEx).Profile.IsOffroad);
             _chkAutorecalc.Enabled = !offroad;
             // The button is enabled only when all selected tours agree on auto recalculation being

@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
                 return;
             }
 
-            _details.Refresh(true, true);
+            _details.Save(true, true);
         }
 
         internal override void LazyLoad()
@@ -80,15 +80,15 @@ namespace BelviVo.UI.Xplorer
 
             // Each control gets the distinct values over the selection, so a mixed selection shows
             // several values rather than one.
-            _symbolPicker?.Refresh(s.Select(a => ((IMarkStyle) a.Mark).Symbol).Distinct().ToList());
+            _symbolPicker?.SetMultiValue(s.Select(a => ((IMarkStyle) a.Mark).Symbol).Distinct().ToList());
             var size = s.Select(a => (double)((IMarkStyle)a.Mark).Size1).Distinct().ToList();
-            _size1.Refresh(size);
+            _size1.SetValue(size);
 
-            _colorsControl.Refresh(s);
+            _colorsControl.smv(s);
 
-            _labelStyleControl.Refresh(s);
+            _labelStyleControl.Clear(s);
 
-            _dotsArrowsStyleControl.Refresh(s);
+            _dotsArrowsStyleControl.BetDiv(s);
 
             // Saving as default takes one mark's look, so it is only enabled for a single
             // selection.
@@ -116,9 +116,9 @@ namespace BelviVo.UI.Xplorer
                     d.Size1 = (int)_size1.Value;
             }
 
-            _colorsControl.Apply(ref whatsChanging);
-            _labelStyleControl.Apply(ref whatsChanging);
-            _dotsArrowsStyleControl.Apply(ref whatsChanging);
+            _colorsControl.Am3(ref whatsChanging);
+            _labelStyleControl.GetValues(ref whatsChanging);
+            _dotsArrowsStyleControl.PostDiv(ref whatsChanging);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace BelviVo.UI.Xplorer
             DefaultStyles.ApplyDefaultStyle(mark);
 
             RefreshData(new Selection(DbHelper.NewMarkEx(mark)));
-            _details.Refresh(true, true);
+            _details.Save(true, true);
         }
 
         private Control ContentFunc()

@@ -8,12 +8,13 @@ using System.Threading.Tasks;
 using BelviVo.Xplorer;
 using Eto.Forms;
 using LanraVia.Geo;
+using LanraVia;
 using SylaNor.Maps.Dems;
 using BelviVo.UI.Icons;
 
 namespace BelviVo.UI.Xplorer
 {
-	public class TrackDetailsControl : LazyTabPage, IDetails
+	public partial class TrackDetailsControl : LazyTabPage, IDetails
 	{
 		ReportProgressControl _status;
 		ReportProgressControl elevationonlineStatus;
@@ -72,7 +73,7 @@ namespace BelviVo.UI.Xplorer
 				Refresh();
 			};
 
-			return StandardLayouts.CreateHorizontalStackLayout(6, button, reducemodePicker, pointsStepper, usermeterStepper, null);
+			return StandardLayouts.CenterVertical(6, button, reducemodePicker, pointsStepper, usermeterStepper, null);
 		}
 
 		Control DistanceStatsPanel()
@@ -82,7 +83,7 @@ namespace BelviVo.UI.Xplorer
 			_recalcButton = new Button
 			{
 				ToolTip = AppResources.TextRefresh,
-				Image = IconFactory.FillBitmap(AppResources.Refresh, 0, 2),
+				Image = IconFactory.GetToolbarDynamicIcon(AppResources.Refresh, 0, 2),
 				Size = EtoHelper.ButtomImageSize,
 				Style = UITools.UIMETROTINY.ViewBtnText
 			};
@@ -103,10 +104,10 @@ namespace BelviVo.UI.Xplorer
 				// Marking the change and invalidating the statistics and chart tabs happen after
 				// the background work returns, back on the UI context, so those tabs rebuild from
 				// the updated values.
-				_details.MarkChanged(true, true);
+				_details.Save(true, true);
 				_status.ReportProgress("", eReportStatus.Ready);
-				_details._lazyTabControl.InvalidateTab(typeof(TrackStatisticsControl));
-				_details._lazyTabControl.InvalidateTab(typeof(TrackChartControl));
+				_details._lazyTabControl.RefreshTabPage(typeof(TrackStatisticsControl));
+				_details._lazyTabControl.RefreshTabPage(typeof(TrackChartControl));
 				Refresh();
 			};
 
@@ -130,7 +131,7 @@ namespace BelviVo.UI.Xplorer
 			var elevationonlineButton = new GetElevationButton();
 			elevationonlineButton.OnGetElevationsClicked += async (s, e) =>
 			{
-				QvxApp.UndoManager.Snapshot(_details._selection, WhatsChanging.All);
+				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);
 				// The track is flagged and redrawn only when the elevation fetch reports success.
 				if (await elevationonlineButton.TrkDemAsync(_details._selection))
 				{
@@ -146,7 +147,7 @@ namespace BelviVo.UI.Xplorer
 			{
 				_status.ReportProgress(AppResources.TextJoin + "-" + _details._selection.ToString(), eReportStatus.Busy);
 				var joined = await LanraVia.Geo.TrackProzessor.JoinTracksAsync(_details._selection);
-				QvxApp.XplorerManager.InfoDialogs.ShowMarkDetails(joined);
+				QvxApp.XplorerManager.InfoDialogs.CreateDetail(joined);
 				_status.ReportProgress("", eReportStatus.Ready);
 			};
 
@@ -157,7 +158,7 @@ namespace BelviVo.UI.Xplorer
 				var sel = await LanraVia.Geo.TrackProzessor.ToRoute(_details._selection);
 				// The new route gets default view model and category before its details are shown.
 				LanraVia.Db.DefaultTables.AssignDefaultViewmodelAndCat(sel);
-				QvxApp.XplorerManager.InfoDialogs.ShowSelectionDetails(sel);
+				QvxApp.XplorerManager.InfoDialogs.CreateDetail(sel);
 				_status.ReportProgress("", eReportStatus.Ready);
 			};
 
@@ -189,7 +190,7 @@ namespace BelviVo.UI.Xplorer
 
 			var exp = new ExpanderEx(AppResources.TrackDistancesAndTimings, false, true);
 			exp.Header = AppResources.TextTools + AppResources.TextHelper02142;
-			exp.Content = StandardLayouts.CreateTableStackLAyout(ReducePanel(),
+			exp.Content = StandardLayouts.VerticalMargin(ReducePanel(),
 														 elevationonlineButton,
 														 _joinButton,
 														 closeGapsButton,
@@ -199,7 +200,7 @@ namespace BelviVo.UI.Xplorer
 
 			var tableControl = new TableLayout { Padding = 0, Spacing = new Eto.Drawing.Size(3, 6) };
 			tableControl.Rows.Add(new TableRow(new TableCell(_status)));
-			tableControl.Rows.Add(new TableRow(new TableCell(StandardLayouts.CreateHorizontalStackLayout(_recalcButton, null))));
+			tableControl.Rows.Add(new TableRow(new TableCell(StandardLayouts.CenterVertical(_recalcButton, null))));
 			tableControl.Rows.Add(new TableRow(new TableCell(exp)));
 			tableControl.Rows.Add(null);
 			return tableControl;
@@ -249,10 +250,10 @@ namespace BelviVo.UI.Xplorer
 		/// </summary>
 		void GeometryChanged()
 		{
-			_details._lazyTabControl.InvalidateTab(typeof(TrackStatisticsControl));
-			_details._lazyTabControl.InvalidateTab(typeof(TrackChartControl));
+			_details._lazyTabControl.RefreshTabPage(typeof(TrackStatisticsControl));
+			_details._lazyTabControl.RefreshTabPage(typeof(TrackChartControl));
 			_geometryChanged = true;
-			_details.MarkChanged(true, true);
+			_details.Save(true, true);
 		}
 
 		public TrackDetailsControl()

@@ -25,7 +25,7 @@ namespace BelviVo.UI.Xplorer
 	/// 
 	/// Can select or open a table to show in the list.
 	/// </summary>
-	public class TreeControl : Panel,IPresenterExtra,IDragDrop
+	public partial class TreeControl : Panel,IPresenterExtra,IDragDrop
 	{
 
 		 //The  treeview 
@@ -78,7 +78,7 @@ namespace BelviVo.UI.Xplorer
 		/// </summary>
 		public async Task<bool> RefreshTree(UID uid,IMarkEx selectinlist=null, bool expand=false)
 		{
-			var found=await _tree.AddConnectionToTree(uid,false,false);
+			var found=await _tree.FindItemByUid(uid,false,false);
 
 			if (found==null)
 				return false;
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Xplorer
 			// If the node is already selected, setting SelectedItem raises no selection change, so
 			// the list is told directly; this needs a list to exist.
 			if ((object)_tree.SelectedItem==found&&_xplorer.ListControl._list!=null)
-				_xplorer.ListControl.SelectInList(selectinlist); //Already selected, only select in the list
+				_xplorer.ListControl.EuT(selectinlist); //Already selected, only select in the list
 			else
 			{
 				// The list selection is kept until the tree selection change arrives, and
@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
 			}
 
 			if (expand)
-				_tree.DynamicSelectItem(found,expand);
+				_tree.SetExpanded(found,expand);
 
 			return true;
 		}
@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer
 			foreach (var mark in selection)
 			{
 				// Marks missing from the tree are skipped.
-				var item=await _tree.FindTreeItem(mark,true);
+				var item=await _tree.FindItem(mark,true);
 
 				// Expanding runs on the UI thread, because the search for the item may have
 				// finished on another thread.
@@ -162,7 +162,7 @@ namespace BelviVo.UI.Xplorer
 			// Content is loaded only on the first expand; later expands keep the loaded children.
 			if (node.ContentUnknown)
 			{
-				await node.LoadContent();
+				await node.ExpandAsync();
 
 				// Reselects the expanded node after loading, so the list shows its newly loaded
 				// content.
@@ -193,7 +193,7 @@ namespace BelviVo.UI.Xplorer
 			// replaces the children and the old item reference can no longer be found afterwards.
 			int index=_tree.SelectedItem!=null?node.Children.IndexOf(_tree.SelectedItem):-1;
 
-			await node.RefreshTree(_tree);
+			await node.RefreshAsync(_tree);
 
 			if (index>-1)
 			{
@@ -214,7 +214,7 @@ namespace BelviVo.UI.Xplorer
 			if (node.Children.Count==0)
 			{
 				node.Expanded=false;
-				node.ResetContent();
+				node.ResetChildren();
 				EtoHelper.SelectTreeItem(_tree,node,true);
 			}
 		}
@@ -247,7 +247,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			_selection=_tree.Selection as Selection;
 
-			await _xplorer.ListControl.SelectList(_tree.SelectedItem as ListPresenterTreeItem,_onceoffSelectInList);
+			await _xplorer.ListControl.SetTreeList(_tree.SelectedItem as ListPresenterTreeItem,_onceoffSelectInList);
 			// Cleared after one use, so later tree selections by the user do not reselect an old
 			// list item.
 			_onceoffSelectInList=null;
@@ -376,7 +376,7 @@ namespace BelviVo.UI.Xplorer
 		{
 			//Dragdrop destination is always a single folder, including connections
 			var selection=new Selection(destination);
-			await QvxApp.CommandManager.PasteInTreeList(sourceselection,selection,pasteaction);
+			await QvxApp.CommandManager.PasteSelectionsAsync(sourceselection,selection,pasteaction);
 		}
 
 		DropAction IDragDrop.DropAllowFiles(string[] paths,IMarkEx destination)

@@ -99,7 +99,7 @@ namespace BelviVo.UI.Xplorer
                                     vmp.Dispose();
                             }
                     })
-                    { Image = IconFactory.get(Strings.get(136062), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeExportEditTooltip, Allowed = Qjd.QmvrCompiler };
+                    { Image = IconFactory.GetToolbarDynamicIcon(Strings.get(136062), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeExportEditTooltip, Allowed = Qjd.QmvrCompiler };
                     _renderThemeReload = new StatusButtonEx(delegate (object sender, EventArgs ea)
                     {
                             string mf;
@@ -131,7 +131,7 @@ namespace BelviVo.UI.Xplorer
                                     vmp.Dispose();
                             }
                     })
-                    { Image = IconFactory.get(Strings.get(1296), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeReloadTooltip, Allowed = Qjd.QmvrCompiler };
+                    { Image = IconFactory.GetToolbarDynamicIcon(Strings.get(1296), 0, 2), ToolbarGroup = "", ToolTip = AppResources.RenderthemeReloadTooltip, Allowed = Qjd.QmvrCompiler };
                 }
 
                 string pm_curly = AppResources.VmsPlusMinusLevelShort;
@@ -151,7 +151,7 @@ namespace BelviVo.UI.Xplorer
 
                 sliderTransparency = new LabelSlider(AppResources.TextGeneral, 0, 0, 255, 16, true, false, w, h * 2, LabelSlider.ValueMode.Percent);
                 transparenceColorPicker = new LabelCheckboxColorpicker(AppResources.ParameterColor, 0, false);
-                grpTransparency = new GroupBox() { Text = AppResources.TextTransparency, Content = StandardLayouts.Vertical(sliderTransparency, transparenceColorPicker) };
+                grpTransparency = new GroupBox() { Text = AppResources.TextTransparency, Content = StandardLayouts.VerticalMargin(sliderTransparency, transparenceColorPicker) };
 
                 _shaderPicker = new OptionPicker<SylaNor.Maps.Dems.ColorShader.ShaderType>(Strings.VmsHillshade, 100, 0, 0);
                 _shaderPicker.Values = SylaNor.Maps.Dems.ColorShader.ShaderList;
@@ -165,7 +165,7 @@ namespace BelviVo.UI.Xplorer
                 grpDem = new GroupBox()
                 {
                     Text = Strings.VmsDemTitle,
-                    Content = StandardLayouts.Vertical(new object[] { StandardLayouts.Horizontal(_shaderPicker, new WikiHelpButton(Strings.WikiVectormapDem)), _demZFactor, _demSunAngle })
+                    Content = StandardLayouts.VerticalMargin(new object[] { StandardLayouts.CenterVertical(_shaderPicker, new WikiHelpButton(Strings.WikiVectormapDem)), _demZFactor, _demSunAngle })
                 };
 
                 chkQmvRenderAreasWhenOverlay = new LabelCheckbox(Strings.MapRenderAreasWhenOverlay, w, false) { Visible = false };
@@ -189,9 +189,9 @@ namespace BelviVo.UI.Xplorer
                 // Checking only the edit button covers both, since the two buttons are always
                 // created together.
                 if (_renderThemeEdit != null)
-                    tableLayout.Rows.Add(StandardLayouts.Horizontal(_renderThemePicker.Layout, _renderThemeEdit.Button, _renderThemeReload.Button));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker, _renderThemeEdit.Button, _renderThemeReload.Button));
                 else
-                    tableLayout.Rows.Add(StandardLayouts.Horizontal(_renderThemePicker.Layout));
+                    tableLayout.Rows.Add(StandardLayouts.CenterVertical(_renderThemePicker));
 
                 tableLayout.Rows.Add(stepperZoomoffset);
                 tableLayout.Rows.Add(stepperZoomoffsetPois);
@@ -230,20 +230,20 @@ namespace BelviVo.UI.Xplorer
         /// </summary>
         void control_OnNewValue(Control sender)
         {
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
             _geometryChanged = true;
         }
 
         void category_OnNewValue(LanraVia.Portal.Category category)
         {
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
             _geometryChanged = true;
         }
 
         void zindex_OnNewValue(Control sender)
         {
             _draworderChanged = true;
-            _details.SetSaveButtonState(true, true);
+            _details.Save(true, true);
         }
 
         internal override void LazyLoad()
@@ -323,7 +323,7 @@ namespace BelviVo.UI.Xplorer
                     else
                         _renderThemePicker.Values = new List<string>();
 
-                    _renderThemePicker.Nwu(settings.RenderTheme);
+                    _renderThemePicker.SetValue(settings.RenderTheme);
 
                     if (_renderThemeEdit != null)
                     {
@@ -349,7 +349,7 @@ namespace BelviVo.UI.Xplorer
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
                     // The stored setting is turned into a display name before it is selected in
                     // the picker.
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
+                    _renderThemePicker.SetValue(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     grpTransparency.Visible = true;
                     stepperLineFactor.Visible = true;
@@ -365,7 +365,7 @@ namespace BelviVo.UI.Xplorer
 
                     if (string.IsNullOrEmpty(settings.RenderTheme))
                         settings.RenderTheme = RenderThemeFactory.DefaultRenderThemeName;
-                    _renderThemePicker.Nwu(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
+                    _renderThemePicker.SetValue(RenderThemeFactory.GetRenderThemeFile(settings.RenderTheme));
 
                     stepperZoomoffsetPois.Visible = true;
                     stepperIconFactor.Visible = true;
@@ -381,7 +381,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     grpTransparency.Visible = true;
                     grpDem.Visible = true;
-                    _shaderPicker.Nwu((SylaNor.Maps.Dems.ColorShader.ShaderType)settings.DemShaderType);
+                    _shaderPicker.SetValue((SylaNor.Maps.Dems.ColorShader.ShaderType)settings.DemShaderType);
                     _demSunAngle.Value = (double)settings.HillShadeSunAngle;
                     // Scaled by 10 to match the integer slider range; a stored 1.55 becomes
                     // (int)15.5 = 15.
@@ -393,19 +393,19 @@ namespace BelviVo.UI.Xplorer
                     transparenceColorPicker.Visible = true;
                 }
 
-                stepperZoomoffset.Iwi(settings.ZoomOffset);
-                stepperZoomoffsetPois.Iwi(settings.ZoomOffsetPois);
+                stepperZoomoffset.SetValue(settings.ZoomOffset);
+                stepperZoomoffsetPois.SetValue(settings.ZoomOffsetPois);
                 // Inverse of the save scaling: a stored 0.5 becomes (int)127.5 = 127, so a
                 // load/save round trip can drift by one slider step.
-                sliderTransparency.iB1((int)(settings.AreaTransparency * 255));
+                sliderTransparency.SetValueNoEvent((int)(settings.AreaTransparency * 255));
                 transparenceColorPicker.vBl(new List<Tuple<bool, int>>() { new Tuple<bool, int>(settings.DoReplaceColorTransparent, settings.ReplaceColorTransparent) });
-                stepperLevel.Iwi(_map.Layer);
+                stepperLevel.SetValue(_map.Layer);
                 // Rounded to one decimal to match the stepper's 0.1 increment.
-                stepperLineFactor.Iwi(Math.Round(settings.LineFactor, 1));
-                stepperIconFactor.Iwi(Math.Round(settings.IconFactor, 1));
-                stepperFontFactor.Iwi(Math.Round(settings.FontFactor, 1));
-                chkMapsforgeRenderInternalPois.Ow0(settings.RenderMapsforgeInternalPois);
-                chkQmvRenderAreasWhenOverlay.Ow0(settings.RenderAreasWhenOverlay);
+                stepperLineFactor.SetValue(Math.Round(settings.LineFactor, 1));
+                stepperIconFactor.SetValue(Math.Round(settings.IconFactor, 1));
+                stepperFontFactor.SetValue(Math.Round(settings.FontFactor, 1));
+                chkMapsforgeRenderInternalPois.SetValue(settings.RenderMapsforgeInternalPois);
+                chkQmvRenderAreasWhenOverlay.SetValue(settings.RenderAreasWhenOverlay);
 
                 // Reattached only after every control holds the map's stored values.
                 _renderThemePicker.OnNewValue += _renderThemePicker_OnNewValue;

@@ -135,7 +135,7 @@ namespace BelviVo.UI.Xplorer
             {
                 Style = Wj.SJ0.Q903(133756),
                 ToolTip = Wj.SJ0.Q903(148038),
-                Image = IconFactory.J8p(Wj.SJ0.Q903(148086), 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(148086), 0, 2),
                 Size = EtoHelper.ButtomImageSize
             };
 
@@ -228,7 +228,7 @@ namespace BelviVo.UI.Xplorer
 
         void Export()
         {
-            string fn = SaveFileDialogEx.mOi(FileDialogPurpose.SaveScreenshot, Wj.SJ0.Q903(148108), Wj.SJ0.Q903(148172) + _curves[0].Mark.Name, this);
+            string fn = SaveFileDialogEx.SaveFileExportDialog(FileDialogPurpose.SaveScreenshot, Wj.SJ0.Q903(148108), Wj.SJ0.Q903(148172) + _curves[0].Mark.Name, this);
 
             if (string.IsNullOrEmpty(fn))
                 return;
@@ -326,7 +326,7 @@ namespace BelviVo.UI.Xplorer
             _cursor.UiX /= _zoom;
 
             if (_linkListPointCursor)
-                _details?.CUJ(_cursor.Pos1);
+                _details?.SelectListItem(_cursor.Pos1);
 
             if (_linkMapCursor)
                 SyncMapCursor(false);
@@ -351,7 +351,7 @@ namespace BelviVo.UI.Xplorer
                 _cursor.UiX /= _zoom;
 
                 if (_details is DetailsControl d)
-                    d.CUJ(_cursor.Pos1);
+                    d.SelectListItem(_cursor.Pos1);
 
                 return; 
             }
@@ -828,7 +828,7 @@ namespace BelviVo.UI.Xplorer
 
 
             _panelGraph = new Panel { BackgroundColor = Eto.Drawing.Colors.Wheat, Content = _imgGraph };
-            layout.Rows.Add(StandardLayouts.Y8d(CreateOptionsButton()));
+            layout.Rows.Add(StandardLayouts.HorizontalTight(CreateOptionsButton()));
             layout.Rows.Add(new TableRow(new TableCell(_panelGraph, true)));
             layout.SizeChanged += new EventHandler<EventArgs>(OnSizeChanged);
 

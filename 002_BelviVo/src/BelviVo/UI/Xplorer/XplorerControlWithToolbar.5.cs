@@ -46,11 +46,11 @@ namespace BelviVo.UI.Xplorer
                         var text = string.Format(LanraVia.Localization.AppResources.NewMarkHint,
                               LanraVia.Db.DbHelper.DatatypeToString(mrk.Datatype));
 
-                        ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).MarkInfoDetails(mrk, null, text, null, null, () => { });
+                        ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).CreateDetail(mrk, null, text, null, null, () => { });
                     }
                     else
                     {
-                        var selection = await Dialogs.AddMap.SelectMaps(Selection);
+                        var selection = await Dialogs.AddMap.Add(Selection);
 
                         // A null or empty result means the map dialog gave no maps, and no details
                         // dialog is shown.
@@ -59,7 +59,7 @@ namespace BelviVo.UI.Xplorer
                             var text = string.Format(LanraVia.Localization.AppResources.NewMarkHint,
                                 LanraVia.Db.DbHelper.DatatypeToString(Selection.CategorieDatatype));
 
-                            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).SelectionInfoDetails(selection, null, text, typeof(XplorerControlWithToolbar), null, null, null);
+                            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).CreateDetail(selection, null, text, typeof(XplorerControlWithToolbar), null, null, null);
                         }
                     }
                 }
@@ -67,7 +67,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     // Anything but a single selected categorie goes through the general add
                     // dialog.
-                    await Dialogs.Add.AddMarks(Selection, s => { });
+                    await Dialogs.Add.Item(Selection, s => { });
                 }
             }
             catch (Exception)
@@ -98,13 +98,13 @@ namespace BelviVo.UI.Xplorer
 
             if (content != null)
             {
-                await TreeControl.SelectUidAsync(content, null, false);
+                await TreeControl.RefreshTree(content, null, false);
             }
             else
             {
                 // Reached only when neither the caller nor the settings give a UID that Create
                 // accepts; then the root node is selected.
-                await TreeControl.SelectUidAsync(QvxApp.ConnectionManager.RootNodeUid, null, true);
+                await TreeControl.RefreshTree(QvxApp.ConnectionManager.RootNodeUid, null, true);
             }
         }
     }

@@ -82,7 +82,7 @@ namespace BelviVo.UI.Xplorer
             CreateCommands();
 
             _xplorerButton = ToolbarExExtensions.CreateButton("Xplorer", AppResources.Xplorer, "LanraVia.Xplorer", "Xplorer");
-            _xplorerButton.Click += Xplorer_button;
+            _xplorerButton.Click += ShowAddMenu;
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
             // combined by the toolbar, and ApplyToolbarDefaults picks a default button per group.
@@ -204,7 +204,7 @@ namespace BelviVo.UI.Xplorer
                 // The setter raises OnSelectionChanged on every assignment, even when the value is
                 // the same.
                 _selection = value;
-                OnSelectionChanged();
+                UpdateToolbar();
             }
         }
 
@@ -215,12 +215,12 @@ namespace BelviVo.UI.Xplorer
 
         public async System.Threading.Tasks.Task ShowMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl.TreeView.DataStore).ShowMark(markex);
+            ((MultiQueryDataForm)TreeControl._tree.DataStore).ShowMark(markex);
         }
 
         public async System.Threading.Tasks.Task SelectMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl.TreeView.DataStore).SelectMark(markex);
+            ((MultiQueryDataForm)TreeControl._tree.DataStore).SelectMark(markex);
         }
 
         private void CreateActiveTableCommand()
@@ -228,8 +228,8 @@ namespace BelviVo.UI.Xplorer
             ActiveTableCommand = new StatusButtonEx(ActiveTableCommand_Click)
             {
                Text = AppResources.Table,
-               Image = IconFactory.GetIcon("LanraVia.G2", 0, 2),
-               Group = "Table",
+               Image = IconFactory.GetToolbarDynamicIcon("LanraVia.G2", 0, 2),
+               ToolbarGroup = "Table",
                AllowedInitially = CommandAvailability.WriteableDbs
             };
         }
@@ -280,35 +280,35 @@ namespace BelviVo.UI.Xplorer
 
         private void CreateCommands()
         {
-            _arrangePanels = new StatusButtonEx(ArrangePanels) {
-                Image = IconFactory.GetIcon("LanraVia.Zacka",0,2),
+            _arrangePanels = new StatusButtonEx(MenuButtonPanelMode_Click) {
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Zacka", 0, 2),
                 Text = AppResources.ArrangePanels,
-                Group = "View",
+                ToolbarGroup = "View",
                 AllowedInitially = CommandAvailability.OnlyQvNotEr
             };
 
             ShowTablesCommand = new StatusButtonEx(ShowTablesCommand_Click)
             {
-                Image = IconFactory.GetIcon("LanraVia.Tables", 0, 2),
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Tables", 0, 2),
                 Text = AppResources.ShowTables,
-                Group = "View"
+                ToolbarGroup = "View"
             };
 
-            AddCommand = new StatusButtonEx(AddCommand_Click)
+            AddCommand = new StatusButtonEx(AddCommand_Clicked)
             {
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
-                Image = IconFactory.GetIcon("LanraVia.Add", 0, 2),
-                Group = "Table",
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Add", 0, 2),
+                ToolbarGroup = "Table",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
 
             // Import starts disabled regardless of its database availability rule.
-            ImportCommand = new StatusButtonEx(ImportCommand_Click)
+            ImportCommand = new StatusButtonEx(ImportCommand_Clicked)
             {
                 Text = "Import",
                 Enabled = false,
-                Image = IconFactory.GetIcon("LanraVia.Import", 0, 2),
-                Group = "Data",
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Import", 0, 2),
+                ToolbarGroup = "Data",
                 AllowedInitially = CommandAvailability.WriteableDbs
             };
 
@@ -320,7 +320,7 @@ namespace BelviVo.UI.Xplorer
             RefreshCommand = new StatusButtonEx(RefreshCommand_Click)
             {
                 Text = AppResources.Refresh,
-                Image = IconFactory.GetIcon("LanraVia.Refresh", 0, 2)
+                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Refresh", 0, 2)
             };
 
             // The active table command is created last. The constructor needs every command to
@@ -333,9 +333,9 @@ namespace BelviVo.UI.Xplorer
             var settings = (ToolbarSettings)QvxApp.Settings.Toolbars;
             // The "Table" group uses the Xplorer-specific default button, while "View" and "Data"
             // share the general default button setting.
-            _toolbar.SetDefaultButton("Table", settings.XplorerDefault);
-            _toolbar.SetDefaultButton("View", settings.DefaultButton);
-            _toolbar.SetDefaultButton("Data", settings.DefaultButton);
+            _toolbar.ShowSectionOnly("Table", settings.XplorerDefault);
+            _toolbar.ShowSectionOnly("View", settings.DefaultButton);
+            _toolbar.ShowSectionOnly("Data", settings.DefaultButton);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace BelviVo.UI.Xplorer
         {
             infoDialogs = new InfoDialogManager();
 
-            ListColumns.GmE(((Settings.XPlorerSettings)QvxApp.Settings.XPlorer).ListDatatypeColumns);
+            ListColumns.Load(((Settings.XPlorerSettings)QvxApp.Settings.XPlorer).ListDatatypeColumns);
         }
 
         async public override Task<XplorerControlWithToolbar> CreateNew(UID content)
@@ -23,7 +23,7 @@ namespace BelviVo.UI.Xplorer
             // Numbering is one-based from the list position, so the first view is titled "Xplorer
             // 1" and the third "Xplorer 3".
             xpc.Title = "Xplorer " + (IndexOf(xpc) + 1);
-            ((MultiControlPanel)ControlContainer).FwH(xpc, int.MaxValue); // ensures the Xplorer window shows up where it should, namely as the last one
+            ((MultiControlPanel)ControlContainer).AddControl(xpc, int.MaxValue); // ensures the Xplorer window shows up where it should, namely as the last one
             return xpc;
         }
 
@@ -54,8 +54,8 @@ namespace BelviVo.UI.Xplorer
                 // Opens a first view when none exists so that Active is not empty.
                 if (IsEmpty)
                     await CreateNew(null);
-                await Active.duI(markex);
-                ((BelviVo.UI.MainWindow)QvxApp.MainWindow).hBC();
+                await Active.SelectMark(markex);
+                ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
             });
         }
 
@@ -66,15 +66,24 @@ namespace BelviVo.UI.Xplorer
             if (IsEmpty)
                 await CreateNew(UID.Create(markex));
             else
-                await Active.Iua(markex);
+                await Active.ShowMark(markex);
 
-            ((BelviVo.UI.MainWindow)QvxApp.MainWindow).hBC();
+            ((BelviVo.UI.MainWindow)QvxApp.MainWindow).ShowXplorerIfHidden();
+        }
+
+        /// <summary>
+        /// Tells every explorer of a change made in one of them.
+        /// </summary>
+        public async Task UpdateAllPanelsAfterChange(Selection selection, Control control, WhatsChanging whatschanging)
+        {
+            foreach (var xpc in this)
+                await xpc.UpdateAfterChange(selection, control, whatschanging);
         }
 
         public void yjD()
         {
             foreach (var xpc in this)
-                xpc.wux();
+                xpc.ApplyToolbarDefaults();
         }
 
     }

@@ -97,7 +97,7 @@ namespace SylaNor.Maps.Export
             }
 
             // If no usable file name results, the export stops quietly and nothing is written.
-            if (!_filePicker.TryGetFileName(filename, out string path))
+            if (!_filePicker.GetFilename(filename, out string path))
                 return;
 
             var mapitem = new MapItem
@@ -235,14 +235,14 @@ namespace SylaNor.Maps.Export
 
 
                 btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc, Enabled = false, Height = 25 };
-                btnOpenResult.Click += (s, e) => QvxApp.CommandManager.OpenFileInUserApp(_filePicker.Value);
+                btnOpenResult.Click += (s, e) => QvxApp.CommandManager.ShowInfoBoxView(_filePicker.Value);
 
 
 
                 //##########################
                 // Set end result
                 //##########################
-                _control = StandardLayouts.CreateVLayout(
+                _control = StandardLayouts.VerticalMargin(
                     _filePicker,
                     btnOpenResult,
                     exportlevelpicker, kmzkey, formatpicker, chkQmzCopyFromMap,

@@ -22,7 +22,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 Orientation = Orientation.Vertical,
                 Spacing = 6,
                 Padding = 6,
-                Items = {l, (Control)StandardLayouts.c8r(new object[] { new StackLayoutItem(txtName, expand: true) })}
+                Items = {l, (Control)StandardLayouts.CenterVertical(new object[] { new StackLayoutItem(txtName, expand: true) })}
             };
 
             Action action = delegate
@@ -36,7 +36,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             };
 
             var d = new DialogEx(r3859, r3829, layout, "", action, true, true, false);
-            d.O4p();
+            d.OnlyCloseButton();
             await d.ShowModalAsync();
 
             // Read only after the modal await completes, so it reflects whatever the action set.

@@ -109,7 +109,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             dialog = new DialogEx(Wj.SJ0.Q903(188318), Wj.SJ0.Q903(188362),
                                     new StackLayout { Padding = 6, Spacing = 12, Orientation = Orientation.Vertical, Items = { info, progress } },
                                     Wj.SJ0.Q903(188114));
-            dialog.O4p();
+            dialog.OnlyCloseButton();
             dialog.AbortButton.Text = AppResources.CloseButton;
 
             //start downloading, progress is displayed in the dialog
@@ -149,7 +149,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
             var btnSend = new Wj.IFu{Text=AppResources.TextSend};
 
-            var btnRefresh = new Eto.Forms.Button { ToolTip = AppResources.TextRefresh, Image = BelviVo.UI.Icons.IconFactory.J8p(Wj.SJ0.Q903(1296), 0, 2), Size = EtoHelper.ButtomImageSize, Style = Wj.SJ0.Q903(133756), Visible=dest==null };
+            var btnRefresh = new Eto.Forms.Button { ToolTip = AppResources.TextRefresh, Image = BelviVo.UI.Icons.IconFactory.GetToolbarDynamicIcon(Wj.SJ0.Q903(1296), 0, 2), Size = EtoHelper.ButtomImageSize, Style = Wj.SJ0.Q903(133756), Visible=dest==null };
 
             ReportProgressControl progress = new ReportProgressControl(false);
 
@@ -199,9 +199,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
                 // The earlier destination is matched by name, not by reference, because a refresh
                 // builds new provider objects; with no match the picker gets null.
-                destpicker.WwU(destpicker.Values.Find(d => d.Name == _lastChoice));//use last value as option
+                destpicker.SetSelectedItem(destpicker.Values.Find(d => d.Name == _lastChoice));//use last value as option
 
-                destpicker.Awm(DbHelper.CountRecords(EnumsConsts.eDatatypes.Datatype_Devices, values.Count));
+                destpicker.SetLabel(DbHelper.CountRecords(EnumsConsts.eDatatypes.Datatype_Devices, values.Count));
 
                 // Says why the list is empty; the network worker status is added whenever the
                 // worker is not active, even if destinations were found.
@@ -221,7 +221,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
             btnRefresh.Click += (s, e) => filldestpicker(true);
 
-            var destrow = StandardLayouts.c8r(new object[]
+            var destrow = StandardLayouts.CenterVertical(new object[]
             {
                 destpicker,
                 btnRefresh
@@ -273,13 +273,13 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     }
                 };
 
-            var sendrow = StandardLayouts.E86(new object[]
+            var sendrow = StandardLayouts.GenericForm(new object[]
             {
-                StandardLayouts.Y8d(btnSend),
+                StandardLayouts.HorizontalTight(btnSend),
                 progress
             });
 
-            var panel = StandardLayouts.E86(new object[]
+            var panel = StandardLayouts.GenericForm(new object[]
             {
                 destrow,
                 destoptionspanel,
@@ -290,7 +290,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             });
 
             var dialog = new DialogEx(Wj.SJ0.Q903(188384) + AppResources.TextSend, string.Format(Wj.SJ0.Q903(188412), selection.ToString()), panel, Wj.SJ0.Q903(188436), null, true, true, true) { Size = new Size(550, 450) };
-            dialog.O4p();
+            dialog.OnlyCloseButton();
 
             await dialog.ShowModalAsync();
         }

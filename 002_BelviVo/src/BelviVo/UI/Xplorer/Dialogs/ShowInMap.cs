@@ -71,9 +71,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 {Text = "Selection: " + selection};
             bool isGeo =
                 qvm.Active._mapControlQvm3.Worldmode == LanraVia.Maps.Worldmodes.GEO;
-            StackLayout oldnew = StandardLayouts.c8r(showInMapSettings.GetInitialZoomWithFirstpoint(), showInMapSettings.GetReplaceMainmapGroupbox(isGeo),
+            StackLayout oldnew = StandardLayouts.CenterVertical(showInMapSettings.GetInitialZoomWithFirstpoint(), showInMapSettings.GetReplaceMainmapGroupbox(isGeo),
                 VerticalAlignment.Stretch);
-            TableLayout ts = StandardLayouts.E86(lblSelection, oldnew);
+            TableLayout ts = StandardLayouts.GenericForm(lblSelection, oldnew);
             // Captured before the dialog opens, so a new window gets the area that was visible
             // when the command started.
             LocationArea currentMapDetail = qvm.Active._mapControlQvm3.CurrentVisibleMapDetail;
@@ -89,7 +89,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     qvm.CreateNew(null);
                 }
 
-                qvm.Active.l8z(selection, showInMapSettings);
+                qvm.Active.AddSelectionNow(selection, showInMapSettings);
             }
 
             // If AlwaysAskParameter is set, the user first picks the current or a new window.
@@ -103,8 +103,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     DoSomething,
                     true, true, false);
                 askdialog.Size = new Size(400, 300);
-                askdialog.w4x();
-                askdialog.O4p();
+                askdialog.SetFocus();
+                askdialog.OnlyCloseButton();
                 await askdialog.ShowModalAsync();
             }
             else
@@ -124,7 +124,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 var qvm = QvxApp.MapsManager;
                 _ = QvxApp.MainWindow;
                 string selectionText = selection.ToString();
-                Label lblInfo = StandardLayouts.F80("");
+                Label lblInfo = StandardLayouts.ADescription("");
                 StackLayout layout = new StackLayout
                 {
                     Padding = 6,
@@ -137,7 +137,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
                 void DoShow()
                 {
-                    qvm.Active.l8z(selection, showInMapSettings);
+                    qvm.Active.AddSelectionNow(selection, showInMapSettings);
                 }
 
                 var dialog = new DialogEx(
@@ -146,8 +146,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     layout, "Close",
                     DoShow,
                     true, true, false);
-                dialog.O4p();
-                dialog.w4x();
+                dialog.OnlyCloseButton();
+                dialog.SetFocus();
                 await dialog.ShowModalAsync();
             }
             catch (Exception)

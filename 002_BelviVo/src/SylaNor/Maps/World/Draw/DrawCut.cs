@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World.Draw
       if (l == null) return false;
       // Picks the first editable route waypoint or trackpoint whose parent can be folded; null or
       // no match leaves no cut target.
-      _cutObject = l.Find(o => DbExtensions.IsEditable(o) && (o is TrackpointEx || o is RouteWaypointEx) && BelviVo.UI.Maps.ProjectManagerControl.Foldable(o, o.Parent()));
+      _cutObject = l.Find(o => DbExtensions.IsEditable(o) && (o is TrackpointEx || o is RouteWaypointEx) && BelviVo.UI.Maps.ProjectManagerControl.v8R(o, o.Parent()));
       return _cutObject != null;
       }
 
@@ -109,25 +109,25 @@ namespace SylaNor.Maps.World.Draw
               if (rx == null) return false;
               CursorName = (string)Wj.SJ0.Q903(19690);
               // Undo snapshot of the parent is taken before the cut changes it.
-              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = (IMarkEx)TrackProzessor.Cut(rx, _cutObject.Mark as RouteWaypoint);
-              await QvxApp.CommandManager.l2n(x, _manager.ReportProgress, true);
-              await QvxApp.CommandManager.l2n(neu, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.CalculateRouteAsync(x, _manager.ReportProgress, true);
+              await QvxApp.CommandManager.CalculateRouteAsync(neu, _manager.ReportProgress, true);
               }
             else if (_cutObject is TrackpointEx && x is TrackEx tx)
               {
               CursorName = (string)Wj.SJ0.Q903(19690);
-              QvxApp.UndoManager.KwF(x, WhatsChanging.addedOrDeleted);
+              QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = TrackProzessor.Cut(tx, _cutObject.Mark as Trackpoint);
-              QvxApp.CommandManager.A2S(x, false, true);
+              QvxApp.CommandManager.SaveTrack(x, false, true);
               }
             else return false;
 
             // The new part is saved before it is shown and given its own undo entry, so undo
             // refers to a stored element.
             neu.Save(true);
-            QvxApp.MapsManager.Active.l8z(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
-            QvxApp.UndoManager.KwF(neu, WhatsChanging.element);
+            QvxApp.MapsManager.Active.AddSelectionNow(new Selection(neu), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent);
+            QvxApp.UndoManager.Add(neu, WhatsChanging.element);
             await QvxApp.CommandManager.UpdateAfterNew(new Selection(neu), false);
             // Cursor returns to scissors after every completed cut.
             CursorName = _defaultCursor;

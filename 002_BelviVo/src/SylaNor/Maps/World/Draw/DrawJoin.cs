@@ -100,7 +100,7 @@ namespace SylaNor.Maps.World.Draw
             // Only the first editable route or track that passes MixSave is used, so with several
             // eligible marks under the cursor the list order decides which one snaps.
             _parent = marks.Find(o => o.IsEditable() && (o is RouteEx || o is TrackEx) && 
-                BelviVo.UI.Maps.ProjectManagerControl.MixSave(o, o.Parent()));
+                BelviVo.UI.Maps.ProjectManagerControl.v8R(o, o.Parent()));
 
             return _parent != null;
         }
@@ -184,24 +184,24 @@ namespace SylaNor.Maps.World.Draw
             var joined = mx2.Parent();
 
             // The first parent's positions are recorded for undo before the join changes them.
-            QvxApp.UndoManager.KwF(parent, WhatsChanging.Position, null);
+            QvxApp.UndoManager.Add(parent, WhatsChanging.Position, null);
 
             if (parent is TrackEx t)
             {
                 TrackProzessor.JoinTracks(t, mx1.Mark as Trackpoint, joined as TrackEx, mx2.Mark as Trackpoint);
-                QvxApp.CommandManager.A2S(parent, false, true);
+                QvxApp.CommandManager.SaveTrack(parent, false, true);
             }
             else if (parent is RouteEx route)
             {
                 TrackProzessor.JoinRoutes(route, mx1.Mark as RouteWaypoint, joined as RouteEx, mx2.Mark as RouteWaypoint);
                 // Routes are recalculated after the join and awaited before the merged route is
                 // deleted.
-                await QvxApp.CommandManager.GetCalculationTask(parent, _manager.ReportProgress, true);
+                await QvxApp.CommandManager.CalculateRouteAsync(parent, _manager.ReportProgress, true);
             }
 
             // The second parent is recorded for undo before it is deleted, so undo can bring it
             // back.
-            QvxApp.UndoManager.KwF(joined, WhatsChanging.Parent, null);
+            QvxApp.UndoManager.Add(joined, WhatsChanging.Parent, null);
             await BelviVo.UI.Xplorer.Dialogs.Delete.POQ(joined, DeleteMode.Standard);
 
             CursorName = _defaultCursor;

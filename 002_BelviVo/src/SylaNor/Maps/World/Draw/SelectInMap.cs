@@ -116,7 +116,7 @@ namespace SylaNor.Maps.World.Draw
 
 						// tracks
 						var track = QvxApp.MapsManager.Active._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.gpxtracks)
-							.Where(t => ProjectManagerControl.IsVisible(t, null))
+							.Where(t => ProjectManagerControl.v8R(t, null))
 							.Where(t => t.BoundingBox.IsIntersecting(area))
 							.Where(t => !t.Hidden)
 							.FirstOrDefault();
@@ -136,7 +136,7 @@ namespace SylaNor.Maps.World.Draw
 								Application.Instance.Invoke(() =>
 								{
 									Helper.Message(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), track.Mark.Name), MessageBoxType.Information);
-									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+									QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
 						}
@@ -145,7 +145,7 @@ namespace SylaNor.Maps.World.Draw
 						if (!found)
 						{
 							var route = QvxApp.MapsManager.Active._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.routewaypoints)
-								.Where(r => ProjectManagerControl.IsVisible(r, null))
+								.Where(r => ProjectManagerControl.v8R(r, null))
 								.Where(r => r.BoundingBox.IsIntersecting(area))
 								.Where(r => !r.Hidden)
 								.FirstOrDefault();
@@ -162,7 +162,7 @@ namespace SylaNor.Maps.World.Draw
 									Application.Instance.Invoke(() =>
 									{
 										Helper.Message(string.Format(AppResources.SelectedPointsFrom, sel.ToString(), route.Mark.Name), MessageBoxType.Information);
-										QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+										QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 									});
 								}
 							}
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.World.Draw
 								Application.Instance.Invoke(() =>
 								{
 									Helper.Message(string.Format(AppResources.SelectedPoints, sel.ToString()), MessageBoxType.Information);
-									QvxApp.CommandManager.EditSelectedMarks(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
+									QvxApp.CommandManager.UpdateCommands(sel, null, LanraVia.Db.SelectionCreator.WayPointmanager);
 								});
 							}
 						}
