@@ -71,26 +71,6 @@ namespace BelviVo.Gps
         public StatusButtonEx GotoSelectionCommand { get; private set; }
         public StatusButtonEx ToggleAutocenterCommand { get; private set; }
 
-        private void MOBCommand_Execute(object sender, EventArgs e)
-        {
-            CreateWaypointAtMyLocationAsync();
-        }
-
-        private void GotoCursorCommand_Execute(object sender, EventArgs e)
-        {
-            CalculateAndShowRoute();
-        }
-
-        private void GotoSelectionCommand_Execute(object sender, EventArgs e)
-        {
-            NavigateToSelection();
-        }
-
-        private void ToggleAutocenterCommand_Execute(object sender, EventArgs e)
-        {
-            ToggleAutocenter();
-        }
-
         private static bool CanGoto(Selection selection)
         {
             return selection != null && selection.CanNavigate;
