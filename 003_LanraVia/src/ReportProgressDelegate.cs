@@ -1,4 +1,7 @@
 namespace LanraVia
 {
-    public delegate void ReportProgressDelegate(string a_0, object a_1, int a_2);
+    /// <summary>
+    /// Reports a message with its status and a percentage; false asks the caller to stop.
+    /// </summary>
+    public delegate bool ReportProgressDelegate(string message, eReportStatus status = eReportStatus.Info, int percent = 0);
 }

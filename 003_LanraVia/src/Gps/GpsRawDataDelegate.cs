@@ -1,4 +1,4 @@
 namespace LanraVia.Gps
 {
-    public delegate void GpsRawDataDelegate();
+    public delegate void GpsRawDataDelegate(string data);
 }

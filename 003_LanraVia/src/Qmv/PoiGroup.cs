@@ -1,6 +1,11 @@
 namespace LanraVia.Qmv
 {
-    public class PoiGroup
+    /// <summary>
+    /// Groups of points a vector map can show besides its categories.
+    /// </summary>
+    public enum PoiGroup
     {
+        visible,
+        Surface
     }
 }

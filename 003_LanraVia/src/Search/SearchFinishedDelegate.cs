@@ -1,4 +1,6 @@
+using LanraVia.Portal;
+
 namespace LanraVia.Search
 {
-    public delegate void SearchFinishedDelegate();
+    public delegate void SearchFinishedDelegate(object sender, SearchResults results);
 }

@@ -1,4 +1,4 @@
 namespace LanraVia.Live.Ftp
 {
-    public delegate void FileAddedDelegate();
+    public delegate void FileAddedDelegate(string path);
 }

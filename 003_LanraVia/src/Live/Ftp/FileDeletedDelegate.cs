@@ -1,4 +1,4 @@
 namespace LanraVia.Live.Ftp
 {
-    public delegate void FileDeletedDelegate();
+    public delegate void FileDeletedDelegate(string path);
 }

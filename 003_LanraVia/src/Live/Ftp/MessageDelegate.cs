@@ -1,4 +1,4 @@
 namespace LanraVia.Live.Ftp
 {
-    public delegate void MessageDelegate();
+    public delegate void MessageDelegate(string message);
 }

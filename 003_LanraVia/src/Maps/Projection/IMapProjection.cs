@@ -11,5 +11,13 @@ namespace LanraVia.Maps.Projection
         void LatLon2XY(double latitude, double longitude, out double x, out double y);
 
         Coordinate XY2LatLon(double x, double y);
+
+        /// <summary>
+        /// True when both project alike; by default only the same projection object is.
+        /// </summary>
+        bool IsSame(IMapProjection other)
+        {
+            return ReferenceEquals(this, other);
+        }
     }
 }

@@ -1,6 +1,0 @@
-namespace LanraVia.Gps.Fix
-{
-    public enum GpsOkFix
-    {
-    }
-}
