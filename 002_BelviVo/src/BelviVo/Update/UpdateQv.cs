@@ -211,12 +211,12 @@ namespace BelviVo.Update
 				if ((QvxApp.Settings as BelviVo.Settings.Settings).General.UpdateCheckDevs)
 				{
 					_update = q.Apps.FirstOrDefault(a =>
-						a.Name.Contains("Dev") && a.Platform == OS.OS_Platform.ToString());
+						a.Name.Contains("Dev") && a.Platform == OS_Platform.ToString());
 				}
 				else
 				{
 					_update = q.Apps.FirstOrDefault(a =>
-						a.Name.Contains("Release") && a.Platform == OS.OS_Platform.ToString());
+						a.Name.Contains("Release") && a.Platform == OS_Platform.ToString());
 				}
 
 				if (_update == null)
