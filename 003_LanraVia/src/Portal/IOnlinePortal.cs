@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace LanraVia.Portal
@@ -5,5 +6,15 @@ namespace LanraVia.Portal
     public interface IOnlinePortal
     {
         Task<SearchResults> Search(SearchJob thissearch);
+
+        /// <summary>
+        /// The categories one can search in; none by default.
+        /// </summary>
+        List<Category> Categories => new List<Category>();
+
+        /// <summary>
+        /// Second level categories; null when the portal has none.
+        /// </summary>
+        List<Category> Categories2 => null;
     }
 }
