@@ -2,5 +2,8 @@ namespace LanraVia.User
 {
     public class UserSessionResponse
     {
+        public string SessionToken { get; set; }
+
+        public string SessionRefreshToken { get; set; }
     }
 }
