@@ -2,9 +2,14 @@ namespace LanraVia.Diagnose
 {
     public interface IDiagnose
     {
-        void AddEvent(string source, EventType eventType, string message, bool showMessageBox);
+        /// <summary>
+        /// The file the events are written to.
+        /// </summary>
+        string LogFile { get; }
 
-        string GetAllMessages(EventType whichtype, string source);
+        void AddEvent(string source, EventType eventType, string message, bool showMessageBox = false);
+
+        string GetAllMessages(EventType whichtype, string source = null);
 
         bool HasEvents(EventType whichtype, string source);
     }
