@@ -1,6 +1,17 @@
 namespace LanraVia.Maps
 {
-    public class Worldmodes
+    /// <summary>
+    /// How a map control shows the world.
+    /// </summary>
+    public enum Worldmodes
     {
+        Off,
+        World,
+        Globe,
+        In3D,
+        FlatXYPlane,
+        GEO,
+        LatLon,
+        SkyBox
     }
 }

@@ -1,6 +1,0 @@
-namespace LanraVia.Maps
-{
-    public static class Context
-    {
-    }
-}
