@@ -12,7 +12,7 @@ namespace LanraVia.Geo
     /// longitude) or in the unit given by Unit; map tiles carry their zoom level. A new area
     /// without bounds is not defined (IsDef) until it is joined with another.
     /// </summary>
-    public class LocationArea
+    public partial class LocationArea
     {
         public LocationArea()
         {

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanraVia.Db;
+
+namespace LanraVia.Geo
+{
+    public partial class Segment
+    {
+        /// <summary>
+        /// Route waypoint index of each track point (the last station at or before it).
+        /// </summary>
+        int[] _rwpIdx;
+
+        static double Dist2(IMarkPoint p, Coordinate c)
+        {
+            double dlat = p.Lat - c.Latitude;
+            double dlon = p.Lon - c.Longitude;
+            return dlat * dlat + dlon * dlon;
+        }
+
+        /// <summary>
+        /// Index of the first point within the radius (degrees) of the position; -1 when none.
+        /// </summary>
+        public int HitPoint(Coordinate c, double radius)
+        {
+            for (int i = 0; i < Count; i++)
+                if (Dist2(this[i], c) <= radius * radius)
+                    return i;
+            return -1;
+        }
+
+        /// <summary>
+        /// Index of the line piece (from that point to the next) passing within the radius
+        /// (degrees) of the position: the nearest one with nearest, else the first; -1 when none.
+        /// </summary>
+        public int HitLine(Coordinate c, double radius, bool nearest)
+        {
+            int best = -1;
+            double bestDist = double.MaxValue;
+            for (int i = 0; i + 1 < Count; i++)
+            {
+                var a = this[i].Coordinate;
+                var b = this[i + 1].Coordinate;
+                var onLine = Calculations.FindClosestPoint(c, out _, a, b);
+                double d = Math.Sqrt(Math.Pow(onLine.Latitude - c.Latitude, 2) + Math.Pow(onLine.Longitude - c.Longitude, 2));
+                if (d > radius)
+                    continue;
+                if (!nearest)
+                    return i;
+                if (d < bestDist)
+                {
+                    bestDist = d;
+                    best = i;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>
+        /// Index of the point nearest to the position and its distance in metres; -1 when empty.
+        /// </summary>
+        public int ClosestPoint(Coordinate c, out double distanceMeter)
+        {
+            int best = -1;
+            distanceMeter = double.MaxValue;
+            for (int i = 0; i < Count; i++)
+            {
+                double d = Calculations.CalcDistanceMeter(this[i].Coordinate, c);
+                if (d < distanceMeter)
+                {
+                    distanceMeter = d;
+                    best = i;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>
+        /// The points from start to end (both included).
+        /// </summary>
+        public Segment ExtractBreaks(int start, int end)
+        {
+            start = Math.Max(0, start);
+            end = Math.Min(Count - 1, end);
+            return end < start ? new Segment() : new Segment(GetRange(start, end - start + 1));
+        }
+
+        /// <summary>
+        /// Notes for each point which of the stations (the route's waypoints) it follows.
+        /// </summary>
+        public void RecalcTrpIdx2RwpIdx(IList<IMarkPoint> stations)
+        {
+            _rwpIdx = new int[Count];
+            var stationIdx = stations.Select(s => ClosestPoint(s.Coordinate, out _)).ToList();
+            int current = 0;
+            for (int i = 0; i < Count; i++)
+            {
+                while (current + 1 < stationIdx.Count && stationIdx[current + 1] <= i)
+                    current++;
+                _rwpIdx[i] = current;
+            }
+        }
+
+        /// <summary>
+        /// The index of the station the point leads to (after RecalcTrpIdx2RwpIdx).
+        /// </summary>
+        public int GetNextRwpIdx(int pointIdx)
+        {
+            if (_rwpIdx == null || pointIdx < 0 || pointIdx >= _rwpIdx.Length)
+                return -1;
+            return _rwpIdx[pointIdx] + 1;
+        }
+    }
+}
