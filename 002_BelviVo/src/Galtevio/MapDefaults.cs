@@ -9,7 +9,6 @@ using LanraVia.Portal;
 using BItem = LanraVia.Db.BItem;
 using LanraVia.Qmv;
 using LanraVia.Files;
-using Path = LanraVia.Files.Path;
 using System.IO;
 using System.IO.Compression;
 

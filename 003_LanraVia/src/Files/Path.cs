@@ -1,6 +1,0 @@
-namespace LanraVia.Files
-{
-    public class Path
-    {
-    }
-}

@@ -1,0 +1,159 @@
+using System.Globalization;
+using LanraVia.Geo;
+using Xunit;
+
+namespace BelviVo.Tests
+{
+    public class GeoTests
+    {
+        [Fact]
+        public void DistanceAndCourseFollowTheGreatCircle()
+        {
+            var origin = new Coordinate(0, 0);
+
+            Assert.Equal(111194.9, Calculations.CalcDistanceMeter(origin, new Coordinate(0, 1)), 1);
+            Assert.Equal(90, Calculations.CalcCourse(origin, new Coordinate(0, 1)), 6);
+            Assert.Equal(0, Calculations.CalcCourse(origin, new Coordinate(1, 0)), 6);
+            Assert.Equal(270, Calculations.CalcCourse(origin, new Coordinate(0, -1)), 6);
+
+            var vienna = new Coordinate(48.2082, 16.3738);
+            var munich = new Coordinate(48.1351, 11.5820);
+            double d = Calculations.CalcDistanceMeter(vienna, munich);
+            double course = Calculations.CalcCourse(vienna, munich);
+            Assert.InRange(d, 355000, 357000);
+
+            // Going the distance on the course from Vienna ends in Munich.
+            var reached = Calculations.CalcPointDistCourse(vienna, d, course);
+            Assert.True(Calculations.CalcDistanceMeter(reached, munich) < 1);
+        }
+
+        [Fact]
+        public void AreasContainJoinAndSplit()
+        {
+            var area = new LocationArea(48, 11, 47, 13);
+
+            Assert.Equal(2, area.Width);
+            Assert.Equal(1, area.Height);
+            Assert.True(area.IsPointIn(new Coordinate(47.5, 12), 0));
+            Assert.False(area.IsPointIn(new Coordinate(48.05, 12), 0));
+            Assert.True(area.IsPointIn(new Coordinate(48.05, 12), 0.1));
+
+            var east = new LocationArea(47.8, 12.5, 46, 14);
+            Assert.True(area.IsIntersecting(east));
+            Assert.False(area.IsIntersecting(new LocationArea(46, 11, 45, 13)));
+            Assert.False(east.IsFullyIn(area));
+            Assert.True(new LocationArea(47.6, 11.5, 47.2, 12).IsFullyIn(area));
+
+            var union = area.Union(east);
+            Assert.Equal((48d, 11d, 46d, 14d), (union.North, union.West, union.South, union.East));
+            Assert.Equal(48, area.North);
+
+            var empty = new LocationArea();
+            Assert.False(empty.IsDef);
+            empty.Join(area);
+            Assert.True(empty.IsDef && empty.IsFullyIn(area) && area.IsFullyIn(empty));
+
+            var bigger = area.Scale(2, false);
+            Assert.Equal((48.5d, 10d, 46.5d, 14d), (bigger.North, bigger.West, bigger.South, bigger.East));
+
+            var quads = area.Quads;
+            Assert.Equal(4, quads.Length);
+            Assert.Equal((48d, 11d, 47.5d, 12d), (quads[0].North, quads[0].West, quads[0].South, quads[0].East));
+            Assert.All(quads, q => Assert.Equal(area.Level + 1, q.Level));
+
+            // A square of 1 km around a point is 1 km high.
+            var square = new LocationArea(new Coordinate(48, 11), 500);
+            Assert.Equal(1000, square.HeightInMeter, 3);
+            Assert.Equal(1000, square.WidthInMeter, 0);
+        }
+
+        [Fact]
+        public void UnitsFormatInTheChosenSystem()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                Units.Init(Units.eUnits.Metric);
+                Assert.Equal("850 m", Units.ToStringDist(850));
+                Assert.Equal("12.3 km", Units.ToStringDist(12345));
+                Assert.Equal("1,234 m", Units.ToStringAlt(1234));
+                Assert.Equal("50 km/h", Units.ToStringSpeed(50));
+
+                Units.Init(Units.eUnits.Imperial);
+                Assert.Equal("328 ft", Units.ToStringDist(100));
+                Assert.Equal("1.00 mi", Units.ToStringDist(Units.MeterPerMile));
+                Assert.True(Units.ParseAlt("1000 ft", out double alt));
+                Assert.Equal(304.8, alt, 6);
+
+                Units.Init(Units.eUnits.Nautical);
+                Assert.Equal("10 kn", Units.ToStringSpeed(18.52));
+                Assert.Equal("5.4 kn", Units.ToStringSpeed(10));
+
+                Units.Init(Units.eUnits.SquareKm);
+                Assert.Equal("2.500 km²", Units.ToStringArea(2500000));
+
+                Assert.Equal("01:01:05", Units.ToStringDuration(3665));
+                Assert.Equal("1:01 h", Units.ToStringDuration(3665, true));
+                Assert.Equal("2d 03:00:00", Units.ToStringDuration(2 * 86400 + 3 * 3600));
+                Assert.Equal("1.5 MB", Units.FormatSizeMem(1.5 * 1024 * 1024));
+                Assert.Equal("1:25,000", Units.ToStringMapscale(25000));
+                Assert.Equal("SW", Units.ToStringCourseWindrose(226));
+                Assert.Equal("359°", Units.ToStringCourse(-1));
+                Assert.Equal(12.5, Units.StringToDouble("12,5"));
+                Assert.Equal(12.5, Units.StringToDouble(" 12.5 "));
+                Assert.True(double.IsNaN(Units.StringToDouble("x")));
+                Assert.Equal("16.37380", Units.FormatDouble5US(16.3738));
+            }
+            finally
+            {
+                Units.Init(Units.eUnits.Metric);
+                Units.Init(Units.eUnits.Hectare);
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void CoordinatesAreWrittenAndReadInTheCurrentSystem()
+        {
+            try
+            {
+                Coordinatesystems.Init(eCoordinatesystem.WGS84);
+                var c = new Coordinate(48.2, 16.37);
+                Assert.Equal("N48° 12.000' E016° 22.200'", Coordinatesystems.ToStringCoo(c));
+                Assert.Equal("S33° 51.000' W070° 40.200'", Coordinatesystems.ToStringCoo(new Coordinate(-33.85, -70.67)));
+
+                Coordinate read = null;
+                Assert.True(Coordinatesystems.TryParse("N48° 12.000' E016° 22.200'", ref read));
+                Assert.True(Coordinate.IsCoordinatesClose(c, read, 1e-9, 0));
+                Assert.True(Coordinatesystems.TryParse("48.2, 16.37", ref read));
+                Assert.True(Coordinate.IsCoordinatesClose(c, read, 1e-9, 0));
+                Assert.True(Coordinatesystems.TryParse("48°12'00\"N 16°22'12\"E", ref read));
+                Assert.True(Coordinate.IsCoordinatesClose(c, read, 1e-9, 0));
+                Assert.True(Coordinatesystems.TryParse("16 22.2 O 48 12 N", ref read));
+                Assert.True(Coordinate.IsCoordinatesClose(c, read, 1e-9, 0));
+
+                // A failed parse leaves the coordinate as it was.
+                var kept = read;
+                Assert.False(Coordinatesystems.TryParse("somewhere", ref read));
+                Assert.False(Coordinatesystems.TryParse("95 10", ref read));
+                Assert.Same(kept, read);
+
+                // Gauss-Krüger (Potsdam datum): Munich lies in zone 4, and the metres read back
+                // to the same place.
+                Coordinatesystems.Init(eCoordinatesystem.GK_Potsdam);
+                var munich = new Coordinate(48.1372, 11.5756);
+                string gk = Coordinatesystems.ToStringCoo(munich);
+                var parts = gk.Split(' ');
+                Assert.InRange(double.Parse(parts[0], CultureInfo.InvariantCulture), 4400000, 4500000);
+                Assert.InRange(double.Parse(parts[1], CultureInfo.InvariantCulture), 5300000, 5360000);
+                Assert.True(Coordinatesystems.TryParse(gk, ref read));
+                Assert.True(Calculations.CalcDistanceMeter(munich, read) < 2);
+            }
+            finally
+            {
+                Coordinatesystems.Init(eCoordinatesystem.WGS84);
+            }
+        }
+    }
+}
