@@ -301,6 +301,18 @@ namespace LanraVia
             return bytes;
         }
 
+        /// <summary>
+        /// Bytes (machine order) as the floats they hold.
+        /// </summary>
+        public static float[] ToFloatArray(this byte[] bytes)
+        {
+            if (bytes == null)
+                return null;
+            var values = new float[bytes.Length / sizeof(float)];
+            Buffer.BlockCopy(bytes, 0, values, 0, values.Length * sizeof(float));
+            return values;
+        }
+
         #endregion
     }
 }
