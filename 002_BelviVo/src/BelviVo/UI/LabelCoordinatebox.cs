@@ -16,7 +16,7 @@ namespace BelviVo.UI
         {
             get
             {
-                if (Coordinatesystems.TryParse(Text, out Coordinate res))
+                Coordinate res = null; if (Coordinatesystems.TryParse(Text, ref res))
                 {
                     return res;
                 }

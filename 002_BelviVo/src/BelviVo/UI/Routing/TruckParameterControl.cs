@@ -25,16 +25,16 @@ namespace BelviVo.UI.Routing
             _btnEdit.Click += async (a,b) =>
             {
                 LabelTextbox length = new LabelTextbox (AppResources.Length,
-                    Units.ToStringUnit (_parameter.Length, Localization.Units.GetUserLengthUnit()), 110, 70, false, true);
+                    Units.ToStringUnit (_parameter.Length, Units.GetUserLengthUnit()), 110, 70, false, true);
 
                 LabelTextbox width = new LabelTextbox (AppResources.Width,
-                    Units.ToStringUnit (_parameter.Width, Localization.Units.GetUserLengthUnit()), 110, 70, false, true);
+                    Units.ToStringUnit (_parameter.Width, Units.GetUserLengthUnit()), 110, 70, false, true);
 
                 LabelTextbox height = new LabelTextbox (AppResources.Height,
-                    Units.ToStringUnit (_parameter.Height, Localization.Units.GetUserLengthUnit()), 110, 70, false, true);
+                    Units.ToStringUnit (_parameter.Height, Units.GetUserLengthUnit()), 110, 70, false, true);
 
                 LabelTextbox weight = new LabelTextbox (AppResources.Weight,
-                    Units.ToStringUnit (_parameter.Weight, Localization.Units.GetUserWeightUnit()), 110, 70, false, true);
+                    Units.ToStringUnit (_parameter.Weight, Units.GetUserWeightUnit()), 110, 70, false, true);
 
                 var editLayout = StandardLayouts.Vertical(length, width, height, weight);
 
@@ -43,10 +43,10 @@ namespace BelviVo.UI.Routing
                 Action getValue = () =>
                 {
                     double d = 0;
-                    if (Units.ParseUnit (length.Text, Localization.Units.GetUserLengthUnit(), out d)) _parameter.Length = d;
-                    if (Units.ParseUnit (width.Text, Localization.Units.GetUserLengthUnit(), out d)) _parameter.Width = d;
-                    if (Units.ParseUnit (height.Text, Localization.Units.GetUserLengthUnit(), out d)) _parameter.Height = d;
-                    if (Units.ParseUnit (weight.Text, Localization.Units.GetUserWeightUnit(), out d)) _parameter.Weight = d;
+                    if (Units.ParseUnit (length.Text, Units.GetUserLengthUnit(), out d)) _parameter.Length = d;
+                    if (Units.ParseUnit (width.Text, Units.GetUserLengthUnit(), out d)) _parameter.Width = d;
+                    if (Units.ParseUnit (height.Text, Units.GetUserLengthUnit(), out d)) _parameter.Height = d;
+                    if (Units.ParseUnit (weight.Text, Units.GetUserWeightUnit(), out d)) _parameter.Weight = d;
 
                     // The label is refreshed before listeners run, so they see the panel already
                     // showing the new values.
