@@ -1,7 +1,15 @@
 namespace LanraVia.Packages
 {
-    public enum PackageServers
+    public static class PackageServers
     {
-        LocalServer
+        /// <summary>
+        /// The packages already in the program's data folder.
+        /// </summary>
+        public static QvFiles.Server LocalServer => new QvFiles.Server
+        {
+            Name = "Local",
+            Type = QvFiles.Server.Types.Directory,
+            Url = PlatformDependant.AppDataRootFolder
+        };
     }
 }

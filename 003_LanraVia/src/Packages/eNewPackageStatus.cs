@@ -1,8 +1,0 @@
-namespace LanraVia.Packages
-{
-    public enum eNewPackageStatus
-    {
-        Downloaded,
-        Unknown
-    }
-}
