@@ -24,6 +24,11 @@ namespace LanraVia.Geo
 
             public int Satellites { get; set; }
 
+            /// <summary>
+            /// Dilution of precision.
+            /// </summary>
+            public double Dop { get; set; }
+
             public string GpsName { get; set; }
 
             /// <summary>
@@ -62,6 +67,15 @@ namespace LanraVia.Geo
             More.HorizontalAccuracy = horizontalAccuracy;
             More.VerticalAccuracy = verticalAccuracy;
             More.Satellites = satellites;
+        }
+
+        public Coordinate(double dLat, double dLon, double dAlt, double dDop, double dSpeed, DateTime tDate)
+            : this(dLat, dLon)
+        {
+            Altitude = dAlt;
+            Speed = dSpeed;
+            Datetime = tDate;
+            More.Dop = dDop;
         }
 
         public Coordinate(LatLon latlon)

@@ -58,6 +58,16 @@ namespace LanraVia.Geo
                 Join(c);
         }
 
+        /// <summary>
+        /// The area taking in all the areas; not defined when there are none.
+        /// </summary>
+        public LocationArea(IEnumerable<LocationArea> areas)
+            : this()
+        {
+            foreach (var a in areas)
+                Join(a);
+        }
+
         public LocationArea(LocationArea other)
         {
             North = other.North;

@@ -111,5 +111,43 @@ namespace LanraVia.Geo
                 return -1;
             return _rwpIdx[pointIdx] + 1;
         }
+
+        /// <summary>
+        /// The line cut into pieces of about the length (degrees); neighbouring pieces share
+        /// the point at the cut.
+        /// </summary>
+        public List<Segment> SubDivideDegree(double length)
+        {
+            var pieces = new List<Segment>();
+            if (Count < 2 || length <= 0)
+            {
+                pieces.Add(this);
+                return pieces;
+            }
+            var current = new Segment { this[0] };
+            double done = 0;
+            for (int i = 1; i < Count; i++)
+            {
+                IMarkPoint a = current[current.Count - 1];
+                IMarkPoint b = this[i];
+                double d = Math.Sqrt(Math.Pow(b.Lat - a.Lat, 2) + Math.Pow(b.Lon - a.Lon, 2));
+                while (done + d >= length && d > 0)
+                {
+                    double f = (length - done) / d;
+                    var cut = new Trackpoint { Lat = a.Lat + (b.Lat - a.Lat) * f, Lon = a.Lon + (b.Lon - a.Lon) * f, Alt = a.Alt + (b.Alt - a.Alt) * f };
+                    current.Add(cut);
+                    pieces.Add(current);
+                    current = new Segment { cut };
+                    a = cut;
+                    d -= length - done;
+                    done = 0;
+                }
+                done += d;
+                current.Add(b);
+            }
+            if (current.Count > 1)
+                pieces.Add(current);
+            return pieces;
+        }
     }
 }

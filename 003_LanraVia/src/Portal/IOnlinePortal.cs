@@ -16,5 +16,10 @@ namespace LanraVia.Portal
         /// Second level categories; null when the portal has none.
         /// </summary>
         List<Category> Categories2 => null;
+
+        /// <summary>
+        /// Caption of the second level categories.
+        /// </summary>
+        string Label2 => null;
     }
 }

@@ -2,7 +2,10 @@ namespace LanraVia.Portal
 {
     public class QvContext
     {
-        public class IFu
+        /// <summary>
+        /// A button of the search controls.
+        /// </summary>
+        public class IFu : Eto.Forms.Button
         {
         }
     }

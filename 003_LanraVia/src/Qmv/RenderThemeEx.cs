@@ -21,6 +21,7 @@ namespace LanraVia.Qmv
             public string[] Values = { "*" };
             public float ZoomMin;
             public float ZoomMax = 32;
+            public string Category;
             public readonly List<SingleStyle> Instructions = new List<SingleStyle>();
             public readonly List<Rule> Children = new List<Rule>();
 
@@ -148,6 +149,7 @@ namespace LanraVia.Qmv
                 Values = (Attr(e, "v") ?? "*").Split('|'),
                 ZoomMin = Number(e, "zoom-min", 0),
                 ZoomMax = Number(e, "zoom-max", 32),
+                Category = Attr(e, "cat"),
             };
             foreach (var k in rule.Keys.Where(k => k != "*"))
                 MapsforgeAllKeys.Add(k);
@@ -164,6 +166,7 @@ namespace LanraVia.Qmv
                     continue;
                 style.MinZoom = rule.ZoomMin;
                 style.MaxZoom = rule.ZoomMax;
+                style.Category = rule.Category;
                 style.Draworder = _draworder++;
                 rule.Instructions.Add(style);
                 if (style.IsArea && Attr(child, "stroke") != null)
@@ -302,6 +305,11 @@ namespace LanraVia.Qmv
         public Style GetStyleRender(Line line)
         {
             return StyleOf(line.StyleId, true);
+        }
+
+        public Style GetStyleRender(Tile tile)
+        {
+            return StyleOf(tile.StyleId, true);
         }
     }
 }

@@ -17,6 +17,7 @@ namespace LanraVia.Qmv
         public const int FlagPolylineText = 4;
         public const int FlagText = 5;
         public const int FlagOutlinedArea = 6;
+        public const int FlagTile = 7;
 
         public int Flagstyle { get; set; }
 
@@ -94,6 +95,21 @@ namespace LanraVia.Qmv
         public bool IsPoi => Flagstyle == FlagPoi;
 
         public bool IsPolylineText => Flagstyle == FlagPolylineText;
+
+        /// <summary>
+        /// Draws the map's raster tiles.
+        /// </summary>
+        public bool IsTile => Flagstyle == FlagTile;
+
+        /// <summary>
+        /// The category of the theme rule the style comes from.
+        /// </summary>
+        public string Category { get; set; }
+
+        /// <summary>
+        /// True for styles of the surface category, drawn only while surfaces are shown.
+        /// </summary>
+        public bool IsSurface => string.Equals(Category, PoiGroup.Surface.ToString(), System.StringComparison.OrdinalIgnoreCase);
 
         /// <summary>
         /// A point symbol that has an image.

@@ -20,6 +20,14 @@ namespace LanraVia.Qmv
             {
                 return key != null && TryGetValue(key, out string value) ? value : null;
             }
+
+            /// <summary>
+            /// True when one of the keys is there.
+            /// </summary>
+            public bool Contains(IEnumerable<string> keys)
+            {
+                return keys.Any(ContainsKey);
+            }
         }
 
         public List<SingleStyle> Styles { get; set; } = new List<SingleStyle>();

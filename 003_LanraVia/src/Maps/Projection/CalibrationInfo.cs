@@ -9,7 +9,7 @@ namespace LanraVia.Maps.Projection
     /// on the earth (latitude/longitude, or x/y of the projection when CalPointsAreLatLon is
     /// off), the mode and the projection parameters.
     /// </summary>
-    public class CalibrationInfo
+    public partial class CalibrationInfo
     {
         /// <summary>
         /// A pair of numbers that may be unset.
@@ -23,7 +23,7 @@ namespace LanraVia.Maps.Projection
             public bool IsOk => X.HasValue && Y.HasValue && !double.IsNaN(X.Value) && !double.IsNaN(Y.Value);
         }
 
-        public class CalibrationPoint
+        public partial class CalibrationPoint
         {
             /// <summary>
             /// X longitude (or easting), Y latitude (or northing).
@@ -86,6 +86,30 @@ namespace LanraVia.Maps.Projection
         public static CalibrationInfo CreateDontNeedThis()
         {
             return new CalibrationInfo { DontNeedThis = true };
+        }
+
+        /// <summary>
+        /// The calibration of an image of the whole web mercator world of the size.
+        /// </summary>
+        public static CalibrationInfo CreateMercator(int width, int height)
+        {
+            double max = 20037508.342789244;
+            Point P(double x, double y) => new Point { X = x, Y = y };
+            return new CalibrationInfo
+            {
+                CalMode = CalMode.Proj,
+                ProjParams = SegmentExtensions.PROJ_WEBMERCATOR,
+                CalPointsAreLatLon = false,
+                PixelWidth = width,
+                PixelHeight = height,
+                CalibrationPoints = new List<CalibrationPoint>
+                {
+                    new CalibrationPoint { GeoPoint = P(-max, max), MapPoint = P(0, 0) },
+                    new CalibrationPoint { GeoPoint = P(max, max), MapPoint = P(width, 0) },
+                    new CalibrationPoint { GeoPoint = P(-max, -max), MapPoint = P(0, height) },
+                    new CalibrationPoint { GeoPoint = P(max, -max), MapPoint = P(width, height) },
+                }
+            };
         }
 
         /// <summary>
