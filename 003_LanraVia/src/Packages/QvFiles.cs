@@ -198,6 +198,29 @@ namespace LanraVia.Packages
             }
         }
 
+        /// <summary>
+        /// The map server of OpenAndroMaps, as the program sets it up.
+        /// </summary>
+        public static class MapsForge
+        {
+            public static Server OpenAndroMapsServer { get; set; }
+        }
+
+        /// <summary>
+        /// The server of the maps bought in the shop, as the program sets it up.
+        /// </summary>
+        public static class QvShopCommercialMaps
+        {
+            public static Server MyQvShopMapsServer { get; set; }
+        }
+
+        /// <summary>
+        /// Installing downloaded files.
+        /// </summary>
+        public static class QvFilesManager
+        {
+        }
+
         public List<Server> Servers { get; private set; } = new List<Server>();
 
         /// <summary>
