@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using LanraVia.Packages;
+using Xunit;
+
+namespace BelviVo.Tests
+{
+    public class PackagesTests
+    {
+        [Fact]
+        public async Task PackagesUnpackIntoTheirFolders()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "core-pkg-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string zip = Path.Combine(dir, "p.zip");
+                using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+                {
+                    using (var w = new StreamWriter(archive.CreateEntry("theme/a.xml").Open()))
+                        w.Write("<rendertheme/>");
+                    using (var w = new StreamWriter(archive.CreateEntry("../evil.txt").Open()))
+                        w.Write("x");
+                }
+                string target = Path.Combine(dir, "out");
+                int reports = 0;
+                Assert.True(await PackageManager.UnpackAll(zip, target, (m, s, p) => { reports++; return true; }));
+                Assert.Equal("<rendertheme/>", File.ReadAllText(Path.Combine(target, "theme", "a.xml")));
+                Assert.False(File.Exists(Path.Combine(dir, "evil.txt")));
+                Assert.Equal(1, reports);
+
+                Assert.False(await PackageManager.UnpackAll(Path.Combine(dir, "missing.zip"), target, null));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public async Task FileListsAreReadFromTheServer()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)l.LocalEndpoint).Port}/";
+            l.Stop();
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            const string list = "<?xml version=\"1.0\"?><FileList><Name>Maps</Name><Files>"
+                + "<File><Name>Alps</Name><Url>http://x/alps.qmv</Url><FileSize>2048</FileSize><Categories><string>Europe</string></Categories></File>"
+                + "<File><Name>Andes</Name><Url>http://x/andes.qmv</Url><Categories><string>America</string></Categories></File>"
+                + "</Files></FileList>";
+            var server = Task.Run(async () =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    var ctx = await listener.GetContextAsync();
+                    string body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                    byte[] answer = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod == "POST" && body == "user=u" ? list : "");
+                    await ctx.Response.OutputStream.WriteAsync(answer, 0, answer.Length);
+                    ctx.Response.Close();
+                }
+            });
+
+            var files = new QvFiles();
+            var fileList = await files.GetFiles(new QvFiles.Server { Name = "test", Url = url, Type = QvFiles.Server.Types.HttpPost, PostContent = "user=u" }, null);
+            Assert.Equal("Maps", fileList.Name);
+            Assert.Equal(new[] { "Alps", "Andes" }, fileList.Files.Select(f => f.Name));
+            Assert.Equal(new[] { "", "America", "Europe" }, fileList.GetCategories());
+            Assert.Equal(2048, fileList.Files[0].FileSize);
+            Assert.Equal(url, fileList.OriginalUrl);
+
+            // An empty answer gives no list, and RawData keeps it.
+            Assert.Null(await files.GetFiles(new QvFiles.Server { Url = url, Type = QvFiles.Server.Types.Http }, null));
+            Assert.True(files.RawData.IsOk);
+            await server;
+        }
+    }
+}
