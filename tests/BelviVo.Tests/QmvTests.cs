@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using LanraVia.Db;
+using SQLite;
 using LanraVia.Files;
 using LanraVia.Qmv;
 using Xunit;
@@ -67,6 +71,54 @@ namespace BelviVo.Tests
             points.Reduce(0.0035, 0.0035, out int removed);
             Assert.Equal(new[] { 11f, 11.004f, 11.008f, 11.01f }, points.Select(p => (float)System.Math.Round(p.Lon, 3)));
             Assert.Equal(7, removed);
+        }
+
+        [Fact]
+        public void VectorMapsStoreAndFindTheirObjects()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N") + ".qmv");
+            try
+            {
+                using (var map = new VectorMap(new SQLiteConnectionEx(file, false, true)))
+                {
+                    map.CreateNew(new MapItem());
+                    var road = new Line { Id = 1, StyleId = 1, Label = "Main road", Info = "highway=primary" };
+                    road.LatLons.AddRange(new[] { new LatLon { Lat = 48.0f, Lon = 11.0f }, new LatLon { Lat = 48.1f, Lon = 11.2f } });
+                    map.AddLine(road, 10, 18);
+                    map.AddPoi(new Poi { Id = 2, StyleId = 2, Lat = 48.05, Lon = 11.1, Z = 14, Label = "Cafe", Info = "amenity=cafe,website=http://cafe.example" });
+                    map.AddTile(new Tile { Id = 3, StyleId = 3, Left = 11, Right = 12, Top = 49, Bottom = 48, Bitmap = new byte[] { 9 }, Boundingbox = new BoundingBox { Z0 = 8, Z1 = 12 } });
+                    map.FinalizeNewMap(new List<StyleTags> { new StyleTags { Id = 1, Tags = "highway=primary" }, new StyleTags { Id = 2, Tags = "amenity=cafe" } }, null, false);
+                }
+
+                using (var map = new VectorMap(new SQLiteConnectionEx(file, true)))
+                {
+                    map.OpenForRead(null, null);
+                    Assert.NotNull(map.Map);
+                    Assert.True(map.HasTiles);
+                    Assert.Equal("amenity=cafe", map.GetStyle(2).Tags);
+
+                    var lines = map.GetLinesInArea(48.2, 48.09, 11.3, 11.15, 12, false, null, true).ToList();
+                    Assert.Equal("Main road", lines.Single().Label);
+                    Assert.Equal(2, lines[0].LatLons.Count);
+                    Assert.Empty(map.GetLinesInArea(48.2, 48.09, 11.3, 11.15, 8, false, null, true));
+                    Assert.Empty(map.GetLinesInArea(47.9, 47.8, 11.3, 11.15, 12, false, null, true));
+
+                    var cafes = map.GetStylePoiFilter(new LanraVia.Portal.Category { Key = "amenity" }, null);
+                    Assert.Equal(new[] { 2 }, cafes);
+                    Assert.Single(map.GetPoisInArea(48.1, 48.0, 11.2, 11.0, 15, cafes));
+                    Assert.Empty(map.GetPoisInArea(48.1, 48.0, 11.2, 11.0, 13, cafes));
+                    Assert.Equal(14, map.GetPoisMinLayer(cafes));
+                    Assert.Equal("http://cafe.example", map.GetUrlItem(map.GetPoisInArea(48.1, 48.0, 11.2, 11.0, 15, null)[0]));
+
+                    Assert.Single(map.GetTilesIntersectingArea(48.5, 48.4, 11.6, 11.5, 10, true));
+                    Assert.Empty(map.GetTilesIntersectingArea(48.5, 48.4, 11.6, 11.5, 14, true));
+                    Assert.Single(map.GetCloseLinesAsync(48.05, 11.1, 12, 0.01, null).Result);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
