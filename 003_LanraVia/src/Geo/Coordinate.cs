@@ -9,7 +9,7 @@ namespace LanraVia.Geo
     /// A position: latitude and longitude in degrees (or x/y in the unit given by Unit), with
     /// altitude in metres and, for GPS positions, speed in km/h, course in degrees and time.
     /// </summary>
-    public class Coordinate
+    public partial class Coordinate
     {
         /// <summary>
         /// What a GPS position carries beyond the point itself.
