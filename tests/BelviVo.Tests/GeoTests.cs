@@ -1,5 +1,8 @@
+using System;
 using System.Globalization;
 using LanraVia.Geo;
+using LanraVia.Geo.Astro;
+using LanraVia.Geo.RTree;
 using Xunit;
 
 namespace BelviVo.Tests
@@ -154,6 +157,36 @@ namespace BelviVo.Tests
             {
                 Coordinatesystems.Init(eCoordinatesystem.WGS84);
             }
+        }
+
+        [Fact]
+        public void TheSunAndMoonStandWhereTheAlmanacSays()
+        {
+            var solstice = new DateTime(2024, 6, 20, 12, 0, 0, DateTimeKind.Utc);
+            var terminator = DayNightTerminator.CalcTerminator(solstice, out Coordinate sun, out Coordinate moon);
+            Assert.InRange(sun.Latitude, 23.3, 23.5);
+            Assert.InRange(sun.Longitude, -2, 2);
+            // Below the sun at noon the night begins at the southern polar circle.
+            Assert.InRange(terminator.Find(p => p.X == 0).Y, -66.8, -66.3);
+
+            DayNightTerminator.CalcTerminator(new DateTime(2024, 6, 6, 13, 0, 0, DateTimeKind.Utc), out _, out Coordinate newMoon);
+            DayNightTerminator.CalcTerminator(new DateTime(2024, 6, 22, 1, 0, 0, DateTimeKind.Utc), out _, out Coordinate fullMoon);
+            Assert.Equal(0, newMoon.Altitude);
+            Assert.Equal(4, fullMoon.Altitude);
+        }
+
+        [Fact]
+        public void PlacedBoxesKeepOthersOut()
+        {
+            var boxes = new RTreeOverlap();
+            Assert.False(boxes.IsOverlapping(0, 0, 100, 20));
+            Assert.True(boxes.IsOverlapping(90, 10, 50, 20));
+            Assert.False(boxes.IsOverlapping(100, 0, 50, 20));
+            // A centred box is placed around its point; checking alone places nothing.
+            Assert.True(boxes.IsOverlapping(160, 10, 40, 10, "", RTreeOverlap.eCheckMode.CheckOnly, true, true));
+            Assert.False(boxes.IsOverlapping(300, 300, 10, 10, "", RTreeOverlap.eCheckMode.CheckOnly));
+            Assert.False(boxes.IsOverlapping(300, 300, 10, 10));
+            Assert.Equal(3, boxes.Count);
         }
     }
 }

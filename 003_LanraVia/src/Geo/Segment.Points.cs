@@ -113,40 +113,34 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
-        /// The line cut into pieces of about the length (degrees); neighbouring pieces share
-        /// the point at the cut.
+        /// The line cut into pieces of about the length (degrees), each as its start and end.
         /// </summary>
-        public List<Segment> SubDivideDegree(double length)
+        public List<Tuple<Coordinate, Coordinate>> SubDivideDegree(double length)
         {
-            var pieces = new List<Segment>();
+            var pieces = new List<Tuple<Coordinate, Coordinate>>();
             if (Count < 2 || length <= 0)
-            {
-                pieces.Add(this);
                 return pieces;
-            }
-            var current = new Segment { this[0] };
+            var start = this[0].Coordinate;
             double done = 0;
             for (int i = 1; i < Count; i++)
             {
-                IMarkPoint a = current[current.Count - 1];
-                IMarkPoint b = this[i];
-                double d = Math.Sqrt(Math.Pow(b.Lat - a.Lat, 2) + Math.Pow(b.Lon - a.Lon, 2));
-                while (done + d >= length && d > 0)
+                var a = this[i - 1].Coordinate;
+                var b = this[i].Coordinate;
+                double d = Math.Sqrt(Math.Pow(b.Latitude - a.Latitude, 2) + Math.Pow(b.Longitude - a.Longitude, 2));
+                double pos = 0;
+                while (d > 0 && done + (d - pos) >= length)
                 {
-                    double f = (length - done) / d;
-                    var cut = new Trackpoint { Lat = a.Lat + (b.Lat - a.Lat) * f, Lon = a.Lon + (b.Lon - a.Lon) * f, Alt = a.Alt + (b.Alt - a.Alt) * f };
-                    current.Add(cut);
-                    pieces.Add(current);
-                    current = new Segment { cut };
-                    a = cut;
-                    d -= length - done;
+                    pos += length - done;
+                    double f = pos / d;
+                    var cut = new Coordinate(a.Latitude + (b.Latitude - a.Latitude) * f, a.Longitude + (b.Longitude - a.Longitude) * f);
+                    pieces.Add(Tuple.Create(start, cut));
+                    start = cut;
                     done = 0;
                 }
-                done += d;
-                current.Add(b);
+                done += d - pos;
             }
-            if (current.Count > 1)
-                pieces.Add(current);
+            if (done > 0)
+                pieces.Add(Tuple.Create(start, this[Count - 1].Coordinate));
             return pieces;
         }
     }

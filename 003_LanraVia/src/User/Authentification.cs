@@ -60,6 +60,14 @@ namespace LanraVia.User
 
         public static string MachineName => Environment.MachineName;
 
+        /// <summary>
+        /// The sign-in as "user:password" in base64.
+        /// </summary>
+        public static explicit operator string(Authentification a)
+        {
+            return a?.UserPassword64;
+        }
+
         public override string ToString()
         {
             return Username;

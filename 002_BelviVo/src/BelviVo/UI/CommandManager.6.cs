@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using LanraVia.Db;
 using LanraVia.DragDrop;
+using LanraVia.Geo;
 using Eto.Forms;
 
 namespace BelviVo.UI

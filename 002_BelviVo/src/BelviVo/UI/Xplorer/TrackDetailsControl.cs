@@ -1,4 +1,5 @@
 using System;
+using LanraVia;
 using LanraVia.Db;
 using System.Collections.Generic;
 using BelviVo.Xplorer.Track;
