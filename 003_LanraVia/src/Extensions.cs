@@ -290,6 +290,14 @@ namespace LanraVia
         }
 
         /// <summary>
+        /// The text as UTF-8 bytes.
+        /// </summary>
+        public static byte[] ToByteArray(this string s)
+        {
+            return s == null ? null : Encoding.UTF8.GetBytes(s);
+        }
+
+        /// <summary>
         /// The floats as their bytes (machine order).
         /// </summary>
         public static byte[] ToByteArray(this float[] values)
