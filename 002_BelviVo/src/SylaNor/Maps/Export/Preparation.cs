@@ -18,7 +18,7 @@ namespace SylaNor.Maps.Export
             }
         }
 
-        public Action<WB, int, int, int, LanraVia.Tiles.WebTile> ProcessTileAction
+        public Action<ABj, int, int, int, LanraVia.Tiles.WebTile> ProcessTileAction
         {
             get => _action;
             set
@@ -27,7 +27,7 @@ namespace SylaNor.Maps.Export
             }
         }
         private Limits _Limits;
-        private Action<WB, int, int, int, LanraVia.Tiles.WebTile> _action;
+        private Action<ABj, int, int, int, LanraVia.Tiles.WebTile> _action;
 
         public int TileWidth
         {
@@ -68,7 +68,7 @@ namespace SylaNor.Maps.Export
 
         public int level { get; set; } = 0;
 
-        public WB TestImage
+        public ABj TestImage
         {
             get => _TestImage;
             set
@@ -76,7 +76,7 @@ namespace SylaNor.Maps.Export
                 _TestImage = value;
             }
         }
-        private WB _TestImage = null;
+        private ABj _TestImage = null;
 
         public LocationArea MaxAreaPixelPage { get; set; }
         public LocationArea SizeOnePageMM { get; set; }

@@ -1,6 +1,0 @@
-namespace LanraVia.Geo
-{
-    public class WB
-    {
-    }
-}
