@@ -1,6 +1,6 @@
 namespace LanraVia.Geo
 {
-    public static class TrackProzessor
+    public static partial class TrackProzessor
     {
         public enum ReduceMode
         {
