@@ -47,6 +47,16 @@ namespace LanraVia.Packages
 
             public long FileSize { get; set; }
 
+            /// <summary>
+            /// Size in MB as a list of modules gives it.
+            /// </summary>
+            public int SizeMB { get; set; }
+
+            /// <summary>
+            /// The article number of the module the file belongs to.
+            /// </summary>
+            public string ModuleID { get; set; }
+
             public long CompressedFileSize { get; set; }
 
             public string Dependency { get; set; }
