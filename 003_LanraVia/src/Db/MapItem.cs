@@ -54,21 +54,21 @@ namespace LanraVia.Db
         public string CalibrationData { get; set; }
         public string VecmapsettingsData { get; set; }
 
-        [Ignore]
+        [Ignore, JsonIgnore]
         public Links Links
         {
             get => Links.Parse(LinksData);
             set => LinksData = value?.ToString();
         }
 
-        [Ignore]
+        [Ignore, JsonIgnore]
         public CalibrationInfo Calibration
         {
             get => string.IsNullOrEmpty(CalibrationData) ? null : JsonConvert.DeserializeObject<CalibrationInfo>(CalibrationData);
             set => CalibrationData = value == null ? null : JsonConvert.SerializeObject(value);
         }
 
-        [Ignore]
+        [Ignore, JsonIgnore]
         public VecmapSettings Vecmapsettings
         {
             get => string.IsNullOrEmpty(VecmapsettingsData) ? null : JsonConvert.DeserializeObject<VecmapSettings>(VecmapsettingsData);
@@ -204,7 +204,7 @@ namespace LanraVia.Db
             };
         }
 
-        [Ignore]
+        [Ignore, JsonIgnore]
         public MapItem Clone => (MapItem)MemberwiseClone();
 
         IMark IMark.Clone => Clone;
