@@ -64,7 +64,7 @@ namespace BelviVo.Export
         }
 
 
-        public Control Garmin()
+        public Control W15s()
         {
             _chkFillupPoints = new CheckBox();
             _chkFillupPoints.Text = AppResources.ExportFillupRoutepoints;

@@ -49,7 +49,7 @@ namespace BelviVo.Export
             return;
         }
 
-        public Control CreateOptionsControl()
+        public Control W15s()
         {
             return new Label();
         }

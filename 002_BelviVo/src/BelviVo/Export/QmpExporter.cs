@@ -40,7 +40,7 @@ namespace BelviVo.Export
             return;
         }
 
-        public Control CreateOptionsControl()
+        public Control W15s()
         {
             return new Label();
         }

@@ -51,7 +51,7 @@ namespace BelviVo.Export
             return;
         }
 
-        public Control CreateOptionsControl()
+        public Control W15s()
         {
             Label newLabel = new Label();
             return newLabel;
