@@ -2,6 +2,7 @@
 // served package reads that format, so opening a map file reports it as not supported.
 using System;
 using System.IO;
+using MapsforgeSharp.Core.Datastore;
 using MapsforgeSharp.Core.Model;
 
 namespace MapsforgeSharp.Reader
@@ -16,6 +17,11 @@ namespace MapsforgeSharp.Reader
         public BoundingBox BoundingBox { get; }
 
         public MapFileInfo MapFileInfo { get; }
+
+        public MapReadResult ReadMapData(Tile tile)
+        {
+            throw new NotSupportedException("Mapsforge .map files are not supported: no map file reader is available.");
+        }
 
         public void Close()
         {

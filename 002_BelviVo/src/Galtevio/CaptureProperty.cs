@@ -1,9 +1,12 @@
 namespace Galtevio
 {
+    /// <summary>
+    /// The property ids of OpenCV's capture interface.
+    /// </summary>
     public enum CaptureProperty
     {
-        ConvertRgb,
-        Fps,
-        FrameCount
+        ConvertRgb = 16,
+        Fps = 5,
+        FrameCount = 7
     }
 }
