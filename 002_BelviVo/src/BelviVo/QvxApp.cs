@@ -549,7 +549,7 @@ namespace BelviVo
 
             // SymbolsDir and RenderthemeRoot must be set before the style factory and the render
             // themes are set up.
-            StyleFactory = new MarkStyleFactory<Bitmap>(EtoHelper.LoadBitmap, EtoHelper.ScaleBitmap, EtoHelper.CombineBitmaps, EtoHelper.RenderStyle, RenderThemeFactory.GetCustomRenderTheme, FileOperations, SymbolsDir);
+            StyleFactory = new MarkStyleFactory<Bitmap>(EtoHelper.LoadBitmap, EtoHelper.ScaleBitmap, EtoHelper.CombineBitmaps, EtoHelper.RenderStyle, o => RenderThemeFactory.GetCustomRenderTheme((string)o), FileOperations, SymbolsDir);
             RenderThemeFactory.set_values(Settings.Maps.DefaultRenderThemeName, RenderthemeRoot);
             DefaultStyles.InitDefaultStyles(Settings.Maps.UserStyles);
 

@@ -138,7 +138,7 @@ namespace Wj
 
         private void ActivateClick(object sender, EventArgs e) => NewAction().ExecuteQuietly();
 
-        private static void LinkClick(object sender, EventArgs e) => Helper.uf8(((LinkButton)sender).Text);
+        private static void LinkClick(object sender, EventArgs e) => Helper.OpenUrl(((LinkButton)sender).Text);
         #endregion
 
         #region Licence from disk
@@ -162,7 +162,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
                 _buttonLicenseFromDisk.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
             }
         }
@@ -176,7 +176,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
             }
         }
         #endregion
@@ -223,7 +223,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
                 _buttonImport.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
             }
         }
@@ -259,7 +259,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
                 _buttonOta.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
             }
         }
@@ -276,7 +276,7 @@ namespace Wj
             }
             catch (Exception ex)
             {
-                Helper.zfJ(ex, false, null);
+                Helper.ShowErrorMessage(ex, false, null);
                 _buttonOtaImport.ReportProgress(SJ0.Q903(145106), eReportStatus.Error, 0);
             }
         }

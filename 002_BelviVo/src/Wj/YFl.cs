@@ -131,7 +131,7 @@ namespace Wj
             var text = string.Format(string.Concat((string)Ahc(), (string)chM(6586), (string)Xh3()), kind, name, detail);
             if (Helper.MessageBoxShowYesNo(text, null, MessageBoxDefaultButton.OK))
             {
-                Helper.uf8(string.Concat(chM(9080), name));
+                Helper.OpenUrl(string.Concat(chM(9080), name));
             }
         }
 
@@ -195,7 +195,7 @@ namespace Wj
                 string target = (string)chM(9168);
                 if (Helper.MessageBoxShowYesNo(string.Format((string)euQ(), ((g77)lub()).AppName, ((g77)lub()).ShopName), null, MessageBoxDefaultButton.OK))
                 {
-                    Helper.uf8(quI(lub(), target));
+                    Helper.OpenUrl(quI(lub(), target));
                 }
             }
 

@@ -48,8 +48,11 @@ namespace BelviVo.Native
         public static string GetDownloadFolder()
         {
             string downloadFolder;
+            // A folder id that is no GUID gives no folder, as a failing shell call does.
+            if (!Guid.TryParse(Encoding.prop10, out Guid folderId))
+                return null;
             // The HRESULT is not checked, so on failure the returned path may be null.
-            int hr = SHGetKnownFolderPath(new Guid(Encoding.prop10), 0, IntPtr.Zero, out downloadFolder);
+            int hr = SHGetKnownFolderPath(folderId, 0, IntPtr.Zero, out downloadFolder);
 
             return downloadFolder;
         }

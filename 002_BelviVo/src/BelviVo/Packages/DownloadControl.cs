@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
+using LanraVia;
 using LanraVia.Db;
 using LanraVia.Packages;
 using BelviVo.UI;

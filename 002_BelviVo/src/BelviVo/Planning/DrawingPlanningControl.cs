@@ -65,7 +65,7 @@ namespace BelviVo.Planning
                 {
                     TourPlanner = this,
                     NewEntityType = QvxApp.Settings.Maps.NewDrawingType,
-                    NewEntityStyle = Style.DefaultStyles.GetDefaultStyle(QvxApp.Settings.Maps.NewDrawingType),
+                    NewEntityStyle = LanraVia.Db.Style.DefaultStyles.GetDefaultStyle(QvxApp.Settings.Maps.NewDrawingType),
                 };
 
                 // MarkEx must be set before the drawing is handed to route planning, which

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
+using LanraVia;
 using LanraVia.Localization;
 using LanraVia.Portal;
 using LanraVia.Search;

@@ -99,7 +99,7 @@ namespace BelviVo.UI
                     if (destselection.IsSingleFolder)
                         await QvxApp.CommandManager.UpdateAfterNew(destselection, true);
                     else if (destselection.IsCategories)
-                        await ImportDialogs.SSI(downloadedfiles.ToArray(), destselection);
+                        await ImportDialogs.ImportVectorFiles(downloadedfiles.ToArray(), destselection);
                 });
             }
             else

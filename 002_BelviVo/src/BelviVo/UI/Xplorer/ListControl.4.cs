@@ -95,7 +95,7 @@ namespace BelviVo.UI.Xplorer
                 // This runs after both a successful bind and a failed load.
                 postloadaction?.Invoke();
 
-                MultiSearchControl.SelectionLoaded(_treeSelection);
+                MultiSearchControl.SetCurrentSelection(_treeSelection);
             });
         }
 
