@@ -62,7 +62,7 @@ namespace BelviVo.Import
                 // Only the file picker passes true here; the folder picker uses the method's
                 // default.
                 await AddExternalMedia(files, destination, true);
-                await QvxApp.CommandManager.UpdateAfterNew(destination);
+                await QvxApp.CommandManager.UpdateAfterNew(destination, true);
             } catch (Exception e) {
                 Exceptions.LogException(e);
             }
@@ -75,7 +75,7 @@ namespace BelviVo.Import
                 if (files == null || files.Length == 0)
                     return;
                 await AddExternalMedia(files, destination);
-                await QvxApp.CommandManager.UpdateAfterNew(destination);
+                await QvxApp.CommandManager.UpdateAfterNew(destination, true);
             } catch (Exception e) {
                 Exceptions.LogException(e);
             }

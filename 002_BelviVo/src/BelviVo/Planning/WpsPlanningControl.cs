@@ -60,7 +60,7 @@ namespace BelviVo.Planning
 
             // Each step is null-conditional, so with no active map, another control type or
             // another draw manager, only the side panel changes and map drawing is left as it was.
-            var map = f?._mapControlQvm3.PerformCommand(Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1;
+            var map = f?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1;
             (map?.DrawInMap as DrawManager)?.AppendPoints(active, this);
         }
 
