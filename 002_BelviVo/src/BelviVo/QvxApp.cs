@@ -281,7 +281,7 @@ namespace BelviVo
                 MyLocationManager.Stop();
 
                 Vmi.CloseAll();
-                EcwMapReader.Release();
+                EcwMapReader.ShutdownEcw();
 
                 #region Speichern der Settings & Ini
 

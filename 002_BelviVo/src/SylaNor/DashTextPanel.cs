@@ -8,6 +8,7 @@ using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using SkiaSharp;
 using SylaNor.Maps.Dashboard;
+using SylaNor.Maps;
 using SylaNor.Maps.OTK;
 using Wj;
 

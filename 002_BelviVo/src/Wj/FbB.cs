@@ -34,7 +34,22 @@ namespace Wj
 
         int MaxLevel => 0;
 
-        bool Visible => true;
+        bool Visible
+        {
+            get => true;
+            set { }
+        }
+
+        /// <summary>
+        /// How the layer builds its globe mesh; null for a layer without a mesh of its own.
+        /// </summary>
+        Meshmodes? Meshmode => null;
+
+        /// <summary>
+        /// The world mode the layer was added for: Globe for the empty world laid under the globe,
+        /// Off for the others.
+        /// </summary>
+        LanraVia.Maps.Worldmodes MapType => MarkEx != null && StandardMaps.IsEmptyWorld(MarkEx.Mark) ? LanraVia.Maps.Worldmodes.Globe : LanraVia.Maps.Worldmodes.Off;
 
         /// <summary>
         /// The extent of the layer in its own units.
@@ -110,6 +125,13 @@ namespace Wj
         void z19I(out bool busy);
 
         void y1ia()
+        {
+        }
+
+        /// <summary>
+        /// Builds the layer's globe mesh again, as after a change of projection.
+        /// </summary>
+        void CreateMesh()
         {
         }
 

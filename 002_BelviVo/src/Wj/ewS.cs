@@ -129,7 +129,7 @@ namespace Wj {
             string name;
             // When no style matches, singleStyle stays null and the mark keeps its symbol, gaining
             // only the resolved name.
-            MapsforgeHelpers.t3O(MapsforgeHelpers.V3q(info.Info), RenderthemeAsEx, out singleStyle, out secondStyle, out name, 0f);
+            MapsforgeHelpers.GetStyles(MapsforgeHelpers.ParseTags(info.Info), RenderthemeAsEx, out singleStyle, out secondStyle, out name, 0f);
             gs4WP.Name = name;
             if (singleStyle != null) {
                 (gs4WP as IMarkStyle).Symbol = singleStyle.Image.ArrayToBase64String();
@@ -184,7 +184,7 @@ namespace Wj {
         }
 
         public object GetListIcon(string Info) {
-            return MapsforgeHelpers.l3J(Info, RenderthemeEx, 16);
+            return MapsforgeHelpers.GetIcon(Info, RenderthemeEx, 16);
         }
 
         public class MetadataRow {

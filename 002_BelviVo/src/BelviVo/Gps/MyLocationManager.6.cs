@@ -108,12 +108,12 @@ namespace BelviVo.Gps
                     _nextIsFP = true;
                 }
 
-                Dashboard.ShowData(
+                Dashboard.EtG(
                     DashElement.NaviCurrent, 
                     Location
                 );
 
-                Dashboard.ShowData(
+                Dashboard.EtG(
                     DashElement.GpsTrip, 
                     TrackLog
                 );
@@ -124,7 +124,7 @@ namespace BelviVo.Gps
                 }
                 else
                 {
-                    Dashboard.ShowData(
+                    Dashboard.EtG(
                         DashElement.Compass, 
                         Location, 
                         null, 

@@ -282,7 +282,7 @@ namespace SylaNor.Maps
       private Wj.FbB FindShape(IMarkEx mark)
       {
          var layers = (Layers)_mapControlQvx1.Layer;
-         return layers.yya(mark);
+         return layers.GetContainingMapLayer(mark);
       }
 
       /// <summary>

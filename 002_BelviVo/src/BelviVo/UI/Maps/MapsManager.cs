@@ -41,7 +41,7 @@ namespace BelviVo.UI.Maps
     /// </summary>
     public MapsManager()
     {
-      GLDiagnose.sGT(QvxApp.Diagnose);
+      GLDiagnose.AddReport(QvxApp.Diagnose);
       CreateCommands();
     }
 
@@ -86,7 +86,7 @@ namespace BelviVo.UI.Maps
     /// </summary>
     public override async Task<MapControlWithToolbar> CreateNew(UID content = null)
     {
-      if (!GLDiagnose.sGk())
+      if (!GLDiagnose.ShowMessage())
         return null;
       try
       {

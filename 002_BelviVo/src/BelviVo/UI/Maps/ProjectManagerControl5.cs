@@ -18,7 +18,7 @@ namespace BelviVo.UI.Maps
                 var map = QvxApp.MapsManager.GetActiveMapControl();
                 // The map is redrawn so the new highlight appears without waiting for other
                 // changes.
-                map.Layer.ayv();
+                map.Layer.SortByDrawOrder();
                 map.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
             }
             // A clone is kept so later changes to the tree selection do not change what gets

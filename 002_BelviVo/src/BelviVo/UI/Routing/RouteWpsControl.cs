@@ -149,7 +149,7 @@ namespace BelviVo.UI.Routing
             // The undo snapshot is taken before elevations are fetched so the change can be
             // reverted.
             QvxApp.UndoManager.Add(_routeControl._details._selection, WhatsChanging.Points, null);
-            if (await elevationonlineButton.EMC(_routeControl._details._selection))
+            if (await elevationonlineButton.GetElevations(_routeControl._details._selection))
                 _routeControl._details.Save(true, true);
             _routeControl._details.RefreshDetails();
         }

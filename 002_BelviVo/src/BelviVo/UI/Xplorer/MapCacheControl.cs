@@ -125,7 +125,7 @@ namespace BelviVo.UI.Xplorer
             try
             {
                 var tilecache = QvxApp.DatabaseFactory.GetTileCache(_map);
-                _cacheinfoLabel.Text = SylaNor.Maps.Source.QvmdbCacheTileReader.GetCacheInfoText(tilecache, _map.IsOnlinePoiLayer);
+                _cacheinfoLabel.Text = SylaNor.Maps.Source.QvmdbCacheTileReader.GetFileInfo(tilecache, _map.IsOnlinePoiLayer);
             }
             catch (Exception ex)
             {

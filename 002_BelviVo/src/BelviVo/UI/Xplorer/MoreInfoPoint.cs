@@ -70,7 +70,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // Refresh runs only when DemAsync reports success, so the altitude box shows the
                 // fetched values before the panel is marked modified.
-                if (await elevationonlineButton.DemAsync(_details._selection))
+                if (await elevationonlineButton.GetElevations(_details._selection))
                 {
                     Refresh();
                     _details.Save(true, true);

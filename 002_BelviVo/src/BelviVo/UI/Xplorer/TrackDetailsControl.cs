@@ -134,7 +134,7 @@ namespace BelviVo.UI.Xplorer
 			{
 				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);
 				// The track is flagged and redrawn only when the elevation fetch reports success.
-				if (await elevationonlineButton.TrkDemAsync(_details._selection))
+				if (await elevationonlineButton.GetElevations(_details._selection))
 				{
 					GeometryChanged();
 					Refresh();

@@ -11,6 +11,7 @@ namespace SylaNor.Maps.Dashboard
         GpsTrip,
         Mouse,
         NaviCurrent,
-        Toolbar
+        Toolbar,
+        Scale
     }
 }

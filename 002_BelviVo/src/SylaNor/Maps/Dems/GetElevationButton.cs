@@ -136,7 +136,7 @@ namespace SylaNor.Maps.Dems
         /// </summary>
         async void ScanDemsAsync(object sender, EventArgs e)
         {
-            await DemManager.GetRelief(_progress.ReportProgress);
+            await DemManager.SyncPortalDemsAsync(_progress.ReportProgress);
         }
     }
 }

@@ -1,8 +1,11 @@
 namespace SylaNor.Maps.Export
 {
+    /// <summary>
+    /// What part of the map is exported; 0 is none chosen yet.
+    /// </summary>
     public enum ExportWhat
     {
-        CurrentMapDetail,
+        CurrentMapDetail = 1,
         SelectWithRectangle,
         CurrentSelection,
         MainmapExtents,

@@ -44,7 +44,7 @@ namespace SylaNor.Maps.Export
             if (baselayer == null)
                 return;
 
-            parameter.xMm(baselayer);
+            parameter.CreatePages(baselayer);
             Preparation preparation = parameter.Prepare;
             if (preparation.Pages.Count == 0)
                 return;
@@ -170,7 +170,7 @@ namespace SylaNor.Maps.Export
             LocationArea previewTile = cursorTile ?? centerPage.Tiles[centerPage.Rows * centerPage.Columns / 2 - centerPage.Columns / 2];
             IGraphicsRendererImg32 renderer = await new GlobeTile(previewTile, QvxApp.Settings.Maps.TileSegmentCount, _mapControl).GetGraphicsAsync(parameter, false);
             parameter.Prepare.TestImage = renderer.Image.J6F(preparation.out_exportscale, true);
-            parameter.EMR();
+            parameter.EstimateResolutionFactorForMaxAreapixel();
 
             parameter.PreviewDrawing.ClearPoints();
             for (int pageIndex = 0; pageIndex < preparation.Pages.Count; pageIndex++)

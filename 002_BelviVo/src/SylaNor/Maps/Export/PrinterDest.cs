@@ -260,7 +260,7 @@ namespace SylaNor.Maps.Export
 
                 var frame = new Font(FontFamilies.Sans, (int)(9 * printscale), FontStyle.None, FontDecoration.None);
 
-                var s = pp.TileSource.StaticMapCredits;
+                var s = pp.iMq();
 
                 var ssize = Size.Round(e.Graphics.MeasureString(frame, s));
 

@@ -54,11 +54,11 @@ namespace SylaNor.Maps.OTK
             };
         }
 
-        public RenderBitmap render()
+        public Wj.ABj render()
         {
-            var bitmap = new RenderBitmap(_bmpWidth, _bmpHeight);
+            var bitmap = new Wj.ABj(_bmpWidth, _bmpHeight);
 
-            using (var image = PixelAccess.Lock<Bgra<byte>>(bitmap.GetPixelSource()))
+            using (var image = Wj.Y6L.mTd<Wj.H3X<byte>>(bitmap.l6a()))
             {
                 // GL.ReadPixels fills rows from the bottom upward, so row 0 of the bitmap is the
                 // bottom of the drawn image.

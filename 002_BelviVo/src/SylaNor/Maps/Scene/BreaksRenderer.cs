@@ -108,7 +108,7 @@ namespace SylaNor.Maps.Scene
                 }
             }
 
-            _newVA = OTK.VboGeometries.Polylines.Build(allLocations.AsSegments(), _mapControl.WorldShape);
+            _newVA = OTK.VboGeometries.Polylines.CreatePoints(allLocations.AsSegments(), _mapControl.WorldShape);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -150,7 +150,7 @@ namespace SylaNor.Maps.Scene
 
             var origin = new Tuple<string, object>("uOrigin", _mapControl.WorldShape.Offset);
             _shader.cGw(shader_params, origin);
-            OTK.VboGeometries.Polylines.Draw(_shader, _vertexArray, _style, 1f, 3f);
+            OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

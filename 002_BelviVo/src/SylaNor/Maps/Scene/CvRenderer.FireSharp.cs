@@ -424,7 +424,7 @@ namespace SylaNor.Maps.Scene
             // Icons without ready image data come from the cache scaled by the icon factor divided
             // by the tile scale.
             if (style.ImageData == null)
-                icon = CvCache.P1z(style, _iconSizeFactor / _tileScaleFactor);
+                icon = CvCache.getImage(style, _iconSizeFactor / _tileScaleFactor);
             else
                 icon = style.ImageData as Wj.ABj;
 

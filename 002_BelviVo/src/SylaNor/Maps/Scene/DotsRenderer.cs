@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Scene
 			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * LanraviaApp.Settings.Maps.RenderScaleFactor * 5;
 			var minresolution = _resolutionDP * size;
 			var r = _segments.ReducedSimple(minresolution, out int outpoints);
-			_newVA = OTK.VboGeometries.Polylines.Creator(r, _mapControl.WorldShape);
+			_newVA = OTK.VboGeometries.Polylines.CreatePoints(r, _mapControl.WorldShape);
 			}
 
 
@@ -95,7 +95,7 @@ namespace SylaNor.Maps.Scene
 			// relative to it.
 			var offsetparam = new Tuple<string, object>("u_worldOffset", _mapControl.WorldShape.Offset); //wegen reduced only at render nach dem relativieren!!!
 			_shader.cGw(shader_params, offsetparam);
-			OTK.VboGeometries.Polylines.Render(_shader, _vertexArray, _style, 1f, 3f);
+			OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
 
 
 

@@ -122,26 +122,26 @@ namespace SylaNor.Maps.Scene
             // set.
             if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Track))
             {
-                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, false);
+                _newVA = OTK.VboGeometries.Polylines.CreateLineStrip(segments, _mapControl.WorldShape, false);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.YellowJam))
             {
-                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, true);
+                _newVA = OTK.VboGeometries.Polylines.CreateLineStrip(segments, _mapControl.WorldShape, true);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Dashed))
             {
                 _isDashed = true;
-                _newVA = OTK.VboGeometries.Polylines.DMp(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.CreateLines(segments, _mapControl.WorldShape);
             }
             else if ((_segmentedColors =  SegmentColors.Create(mark, segments, 
                 true, out segmentColors)))
             {
-                _newVA = OTK.VboGeometries.Polylines.lMt(segments, _mapControl.WorldShape,
+                _newVA = OTK.VboGeometries.Polylines.CreateColouredAdjacencyLines(segments, _mapControl.WorldShape,
                     segmentColors);
             }
             else
             {
-                _newVA = OTK.VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.CreateAdjacencyLines(segments, _mapControl.WorldShape);
             }
 
             // New geometry is assumed visible until the next bounding box pass decides otherwise.
@@ -239,12 +239,12 @@ namespace SylaNor.Maps.Scene
             {
                 if (_isDashed)
                 {
-                    OTK.VboGeometries.Polylines.lMg(_shader, _vertexArray, _style, thickness,
+                    OTK.VboGeometries.Polylines.RenderLine(_shader, _vertexArray, _style, thickness,
                         _mapControl.ViewportSize);
                 }
                 else
                 {
-                    OTK.VboGeometries.Polylines.kMn(_shader, _vertexArray, _style, thickness, 4f);
+                    OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, thickness, 4f);
                 }
             }
 

@@ -12,10 +12,10 @@ namespace SylaNor.Maps.Source
     {
         interface IBitmapPageCacheX
         {
-            RasterImage GetRect(RectangleF v1, bool makegrids, out double scaling);
+            Wj.ABj GetRect(RectangleF v1, bool makegrids, out double scaling);
         }
         IBitmapPageCacheX _cache = null;
-        class BitmapPageCacheX<T> : IBitmapPageCacheX where T:struct, IPixel
+        class BitmapPageCacheX<T> : IBitmapPageCacheX where T:struct
         {
             public BitmapPageCacheX(T[,] bitmap, int bpp, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress, Wj.FbB mapsource, int MaxPageWidth)
             {
@@ -30,10 +30,10 @@ namespace SylaNor.Maps.Source
                 // Page i holds the image at 1/2^i scale, and halving stops once the width is at
                 // most _maxWidthPage. For example, 5000 wide with a maximum of 1024 gives pages of
                 // 5000, 2500, 1250 and 625. Odd sizes lose one pixel per halving.
-                while (v1.Width() > _maxWidthPage)
+                while (Wj.Y6L.Width<T>(v1) > _maxWidthPage)
                 {
-                    int half_width = v1.Width()/ 2;
-                    int half_height = v1.Height() / 2;
+                    int half_width = Wj.Y6L.Width<T>(v1)/ 2;
+                    int half_height = Wj.Y6L.KTb<T>(v1) / 2;
 
 
                     var vn = downsample(v1, half_width, half_height);
@@ -46,10 +46,10 @@ namespace SylaNor.Maps.Source
             {
                 // Arrays are indexed [height, width].
                 T[,] dst = new T[h, w];
-                using (var src = v0.LockPixels())
+                using (var src = Wj.Y6L.mTd<T>(v0))
                 {
                     var img1 = BMapSharpFactory.drawingBitmapFromByte(src);
-                    using (var dstPixels = dst.LockPixels())
+                    using (var dstPixels = Wj.Y6L.mTd<T>(dst))
                     {
                         var img2 = BMapSharpFactory.drawingBitmapFromByte(dstPixels);
                         BMapSharpDraw.DrawBitmap(img1, img2, DrawQuality.Best);
@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source
             int _maxWidthPage;
             int _bbp;
 
-            public RasterImage GetRect(RectangleF v1, bool makegrids, out double scaling)
+            public Wj.ABj GetRect(RectangleF v1, bool makegrids, out double scaling)
             {
 
                 scaling = 0;
@@ -100,23 +100,34 @@ namespace SylaNor.Maps.Source
 
                 BitmapOps.copyRect(_pages[pageshift],dest,new PixelPoint(x0,y0));
 
-                var result = dest.CastItemExplicit<byte>();
+                var result = (Wj.H3X<byte>[,])(object)dest;
                 // This is the page's scale relative to the original, for example 1/4 for shift 2.
                 scaling = 1.0 / (1 << pageshift);
 
-                return new RasterImage(result);
+                return new Wj.ABj(result);
             }
 
            
         }
         public  Size BitmapSize { get; private set; }
 
+        /// <summary>
+        /// Reads the picture file into pages of falling resolution, none wider than maxPageWidth
+        /// except the smallest.
+        /// </summary>
+        public BitmapPageCache(string path, IMapControlQvx1 mapcontrol, ReportProgressDelegate progress, Wj.FbB mapsource, int bpp, int maxPageWidth)
+        {
+            var pixels = new Wj.ABj(System.IO.File.ReadAllBytes(path)).l6a();
+            BitmapSize = new Size(pixels.GetLength(1), pixels.GetLength(0));
+            _cache = new BitmapPageCacheX<Wj.H3X<byte>>(pixels, bpp, mapcontrol, progress, mapsource, maxPageWidth);
+        }
+
         public void Dispose()
         {
             _cache = null;
         }
 
-          public RasterImage GetRect(RectangleF v1, bool makegrids, out double scaling)
+          public Wj.ABj GetRect(RectangleF v1, bool makegrids, out double scaling)
         {
             return  _cache.GetRect(v1,makegrids,out scaling);
         }
@@ -143,7 +154,7 @@ namespace SylaNor.Maps.Source
 
         public static void RenderEqualizer(int width, object text, object graphics)
         {
-            RasterImage dst = null;
+            Wj.ABj dst = null;
 
             // Text is drawn only when the debug-rects setting is on and the text is non-empty.
             if (QvxApp.Settings.Maps.TestDebug.DebugRects && !string.IsNullOrEmpty((string)text))
@@ -151,9 +162,9 @@ namespace SylaNor.Maps.Source
                 // Each character is one fifteenth of the width. The text is drawn at the
                 // horizontal centre, one character height down.
                 float charWdt = width / 15f;
-                dst = SylaNor.Maps.Scene.SkiaRenderer.CreateTextImage(text, charWdt, null);
+                dst = SylaNor.Maps.Scene.SkiaRenderer.CreateTextImage((string)text, charWdt, null);
 
-                ((RasterImage)graphics).rasterizeObject(dst, width / 2, (int)charWdt, true);
+                ((Wj.ABj)graphics).FsC(dst, width / 2, (int)charWdt, true);
             }
         }
 
@@ -181,7 +192,7 @@ namespace SylaNor.Maps.Source
 
             int charSz = (int)(cap.Height/25f);
 
-            Qmv.SingleStyle shadow = new Qmv.SingleStyle();
+            LanraVia.Qmv.SingleStyle shadow = new LanraVia.Qmv.SingleStyle();
             shadow.Color = HelperX.Rgb2Color(0,0,0);
             shadow.Color2 = HelperX.Rgb2Color(255, 255, 255);
             shadow.Size = charSz;

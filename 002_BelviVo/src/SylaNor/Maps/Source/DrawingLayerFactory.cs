@@ -50,7 +50,7 @@ namespace SylaNor.Maps.Source
 			}
 			// The case-statistics check comes before the web-address test, so matching content
 			// gets its overlay even when its source is a web address.
-			if (GlobalCasesLayer.CheckContent(drawingEx.Mark))
+			if (GlobalCasesLayer.zpe(drawingEx.Mark))
 			{
 				return new GlobalCasesLayer();
 			}

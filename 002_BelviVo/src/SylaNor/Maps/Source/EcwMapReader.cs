@@ -275,7 +275,7 @@ namespace SylaNor.Maps.Source
                     : 0;
 
                 var targetRect = new Rectangle(0, 0, graphics.Width, graphics.Height);
-                var image = new Img32(targetRect.Width, targetRect.Height);
+                var image = new Wj.ABj(targetRect.Width, targetRect.Height);
 
                 // The read area is the source rectangle clipped to the bitmap. For example, a
                 // source of -10..110 on a 100-pixel-wide image reads 0..100.
@@ -300,15 +300,15 @@ namespace SylaNor.Maps.Source
                     "ECW error reading image");
 
                 // Decoded lines are written straight into the locked buffer of the target image.
-                using (var pixels = PixelAccess.Lock<Bgra<byte>>(image.GetPixels()))
+                using (var pixels = Wj.Y6L.mTd<Wj.H3X<byte>>(image.l6a()))
                 {
-                    var stride = pixels.Width * image.BytesPerPixel();
+                    var stride = pixels.Width * image.k63();
                     var scaleX = (float)targetRect.Width / _sourceRect.Width;
                     var scaleY = (float)targetRect.Height / _sourceRect.Height;
                     // The clipped left and top parts are skipped in the target, so the image stays
                     // aligned with the tile. For example, leftOutside -10 at scaleX 2 gives 20
                     // pixels, which is 80 bytes at 4 bytes per pixel.
-                    var xOffset = (int)(-leftOutside * scaleX) * image.BytesPerPixel();
+                    var xOffset = (int)(-leftOutside * scaleX) * image.k63();
                     var yOffset = (int)(-topOutside * scaleY) * stride;
 
                     var line = pixels.ImageData + yOffset + xOffset;
@@ -327,7 +327,7 @@ namespace SylaNor.Maps.Source
                 if (_needReproject)
                     DrawImage(tile, graphics, _sourceRect, image);
                 else
-                    graphics.Image.DrawImage(image);
+                    graphics.Image.gso(image);
 
                 return true;
             }

@@ -22,7 +22,7 @@ namespace SylaNor.Maps.Source
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Bitmap Upd(int x, int y, int z)
         {
-            // Tile edge length in pixels. It also sets the label's descender bias, num / 10 = 12.
+            // Tile edge length in pixels. It also sets the label's font size, num / 10 = 12.
             int num = 128;
 
             // erst ne leere
@@ -38,10 +38,10 @@ namespace SylaNor.Maps.Source
             // A new renderer is created for every tile, so no renderer state is carried over
             // between calls.
             SharpfontLabelRenderer bp = new SharpfontLabelRenderer();
-            // The label renderer is configured before Render, because the bias only affects text
-            // rendered after it is set.
-            bp.SetDescenderBias(num / 10, 1, 0f);
-            bb = bp.Render(j, Color32.Black);
+            // The label renderer is configured before DrawString, because the properties only affect
+            // text rendered after they are set.
+            bp.SetRendererProperties(num / 10, 1, 0f);
+            bb = bp.DrawString(j, Color32.Black);
 
             // now blit
             oa.Blit(bb, 4, 4, false);

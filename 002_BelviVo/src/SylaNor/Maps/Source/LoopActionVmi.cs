@@ -12,11 +12,11 @@ using System.Runtime.ExceptionServices;
 
 namespace SylaNor.Maps.Source
 {
-    public class LoopActionVmi : SameThreadLoopJobs<TileImage>, IMapProjection
+    public class LoopActionVmi : SameThreadLoopJobs<Wj.ABj>, IMapProjection
     {
         private class Job
         {
-            public TileImage img32;
+            public Wj.ABj img32;
             public int w;
             public int h;
             public Rectangle tile;
@@ -53,7 +53,7 @@ namespace SylaNor.Maps.Source
         /// Stores the request for the loop thread and returns the image that RenderJob filled in;
         /// parameters are the tile rectangle, width and height, in that order.
         /// </summary>
-        public override TileImage DoJob(params object[] parameter)
+        public override Wj.ABj DoJob(params object[] parameter)
         {
             _job = new Job
             {
@@ -196,9 +196,9 @@ namespace SylaNor.Maps.Source
         /// rendering, so a failed tile yields null instead of ending the process.
         /// </summary>
         [SecurityCritical, HandleProcessCorruptedStateExceptions]
-        private TileImage Render(Rectangle tile, int w, int h)
+        private Wj.ABj Render(Rectangle tile, int w, int h)
         {
-            TileImage img32 = null;
+            Wj.ABj img32 = null;
 
             try
             {
@@ -247,7 +247,7 @@ namespace SylaNor.Maps.Source
 
                 // The native output is 24-bit BGR; it is converted to opaque 32-bit BGRA for the
                 // tile image.
-                img32 = new TileImage(PixelConverter.Convert<Bgra<byte>>(ImageWrapper.Wrap(pdata), AlphaMode.Opaque));
+                img32 = new Wj.ABj(PixelConverter.Convert<Wj.H3X<byte>>(ImageWrapper.Wrap(pdata), AlphaMode.Opaque));
             }
             catch (Exception)
             {

@@ -100,7 +100,7 @@ namespace SylaNor.Maps.Source
                     var rd = new TiffMapReader(mapfile);
                     try
                     {
-                        rd.ReadHeader(newmap);
+                        rd.Create(newmap);
                     }
                     finally
                     {
@@ -117,13 +117,13 @@ namespace SylaNor.Maps.Source
                 case ".jpg":
                 case ".bmp":
                     newmap = CalConverter.Convert(mapfile);
-                    new StandardRasterMapReader(mapfile, 0).FillTileInfo(newmap);
+                    new StandardRasterMapReader(mapfile, 0).ReadMapInfoFile(newmap);
                     newmap.Layer = 10;
                     break;
 
                 case ".ecw":
                     newmap = CalConverter.Convert(mapfile);
-                    new EcwMapReader(mapfile).DecodeECWHeader(newmap);
+                    new EcwMapReader(mapfile).LoadEcwMapItem(newmap);
                     newmap.Layer = 10;
                     break;
 
@@ -147,7 +147,7 @@ namespace SylaNor.Maps.Source
 
                 case ".qbr":
                     newmap = CalConverter.Convert(mapfile);
-                    new QbrMapReader().ReadHeader(mapfile, newmap);
+                    new QbrMapReader().FileGetInfo(mapfile, newmap);
                     newmap.Layer = 10;
                     break;
 
@@ -157,7 +157,7 @@ namespace SylaNor.Maps.Source
                     if (SqliteMapManager.IsSqliteDb(mapfile))
                         newmap = SqliteMapManager.GetMapInfo(mapfile, reportprogress);
                     else if (DemTools.IsDem(mapfile))
-                        newmap = DemManager.DemMap(mapfile, reportprogress);
+                        newmap = DemManager.GetDemMapInfo(mapfile, reportprogress);
 
                     if (newmap == null)
                         throw new Exception("Unknown map type '" + name + "'");
@@ -345,7 +345,7 @@ namespace SylaNor.Maps.Source
                         break;
                     case ".tif":
                     case ".tiff":
-                        newmapsource = TiffMapReader.FromFile(url);
+                        newmapsource = TiffMapReader.Create(url);
                         break;
                     case ".bmp":
                     case ".png":

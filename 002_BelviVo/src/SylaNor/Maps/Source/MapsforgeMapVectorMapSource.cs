@@ -192,7 +192,7 @@ namespace SylaNor.Maps.Source
                     {
                         // _poiCache is passed in, so a POI shared by neighbouring tiles is added
                         // only once.
-                        MapsforgeHelpers.AddPoi(poi, _tile.Level, 1, 1, _poiCache, _renderThemeEx, _mapControl, _poisRenderer, "");
+                        MapsforgeHelpers.RenderPoi(poi, _tile.Level, 1, 1, _poiCache, _renderThemeEx, _mapControl, _poisRenderer, "");
                     }
                 }
             }

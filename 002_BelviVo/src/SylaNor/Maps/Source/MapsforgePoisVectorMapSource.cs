@@ -80,7 +80,7 @@ namespace SylaNor.Maps.Source
 
 		private PointOfInterest CreatePoi(poi_data_ll poidatall)
 		{
-			IList<Tag> taglist = MapsforgeHelpers.UnpackPoi(poidatall.data);
+			IList<Tag> taglist = MapsforgeHelpers.ParseTags(poidatall.data);
 
 			// The poi is placed at maxLat/maxLon from the query row.
 			PointOfInterest poi = new PointOfInterest((sbyte) 0, taglist,
@@ -225,7 +225,7 @@ namespace SylaNor.Maps.Source
 					{
 						// A point is cached only when rendering succeeds, so a point that failed
 						// to render is tried again on the next pass.
-						if (MapsforgeHelpers.TryRenderPoiSmall(CreatePoi(poidatall), zoom,
+						if (MapsforgeHelpers.RenderPoi(CreatePoi(poidatall), zoom,
 							    _vmapSettings.IconFactor, _vmapSettings.FontFactor, null, _renderThemeEx,
 							    _mapControl, _poisRenderer, poidatall.data))
 						{

@@ -111,7 +111,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         {
             foreach (var qmv in _allQmv)
             {
-                await qmv.HitTest(parameter, hits);
+                await qmv.d1PG(parameter, hits);
             }
         }
         catch (Exception)
@@ -137,7 +137,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         }
         foreach (var child in _allQmv)
         {
-            if (child.MarkEx.IsSame(map)) child.Change(map, how);
+            if (child.MarkEx.IsSame(map)) child.y1PB(map, how);
         }
         // Content and visibility changes clear both the way and tile caches. RedrawToggle clears
         // only the tile cache.
@@ -236,7 +236,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         foreach (var qmv in _allQmv)
         {
             if (qmv.MarkEx.Hidden) continue;
-            await qmv.PoisLayer.GetLayerThreadSafe(_tile, cancellationtoken, graphics, _scene);
+            await qmv.PoisLayer.AvewithListtiles(_tile, cancellationtoken, graphics, _scene);
         }
     }
 
@@ -308,7 +308,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // Rendering runs with CancellationToken.None. Once geometry collection has finished
         // without cancellation, the image is always completed and can be cached.
         var graphics = new GraphicsRendererImg32OpenCv(width, height, 8, true);
-        graphics.NeedBackground = this.IsBaseLayer();
+        graphics.NeedBackground = this.IsBasemap();
         await renderer.RenderAsync(graphics, CancellationToken.None);
         var result = new QmvImageTile { Left = upperx, Top = uppery, Right = lowerx, Bottom = lowery, Image = graphics.Image };
         return result;
@@ -328,7 +328,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             // source.
             _mainLayer.u19Y(new Coordinate(tile.Top, tile.Left), out var left, out var top);
             _mainLayer.u19Y(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
-            var image = new Img32((byte[])tile.Bitmap, tile.OverzoomRect);
+            var image = new Wj.ABj((byte[])tile.Bitmap, tile.OverzoomRect);
             scene.AddImage(single.Draworder, left, top, bottom, right, image, false);
         }
     }
@@ -406,7 +406,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             }
             else if (single.IsPoi)
             {
-                qmv.IsPoiStyleVisible(line.StyleId);
+                qmv.KpQ(line.StyleId);
             }
             else if (single.IsLabel || single.IsPolylineText)
             {

@@ -346,14 +346,14 @@ namespace SylaNor.Maps.Source
 		/// <param name="renderer">Use this to draw on the graphic</param>
 		/// <param name="sourceRect">In the complete map, the part which should be drawn.</param>
 		/// <param name="image">The source image.</param>
-		protected virtual void DrawImage(LocationArea area, IGraphicsRendererImg32 renderer, RectangleF sourceRect, Image32 image)
+		protected virtual void DrawImage(LocationArea area, IGraphicsRendererImg32 renderer, RectangleF sourceRect, ABj image)
 		{
 			float[,] tileMeshPositions =
 GetTileMeshPositions(area, sourceRect, renderer );
 
 			// The reprojector is shared by all tiles of this map and set up again for each
 			// renderer size, so DrawImage calls must not overlap.
-			Image32 reprojected = GetReprojector(renderer.Width, renderer.Height, renderer.Segments).DoJob(new object[] { tileMeshPositions, image });
+			ABj reprojected = GetReprojector(renderer.Width, renderer.Height, renderer.Segments).DoJob(new object[] { tileMeshPositions, image });
 			if (reprojected == null)
 				return;
 

@@ -8,6 +8,7 @@ using LanraVia;
 using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Maps.Projection;
+using GR = System.Drawing;
 using SylaNor.Maps.Scene;
 
 namespace SylaNor.Maps.Source {
@@ -16,6 +17,14 @@ namespace SylaNor.Maps.Source {
         private BitmapPageCache _cache;
         private string _sourceBitmapPath;
         private int _bpp;
+
+        /// <summary>
+        /// A reader of the picture file; bpp is its bits per sample, 0 when not known.
+        /// </summary>
+        public StandardRasterMapReader(string path, int bpp) {
+            _sourceBitmapPath = path;
+            _bpp = bpp;
+            }
 
         public void ReadMapInfoFile(MapItem mapfile) {
             // A calibrated map keeps its stored pixel size. Only an uncalibrated one loads the
@@ -63,7 +72,7 @@ namespace SylaNor.Maps.Source {
                 return false;
 
             double factor;
-            ImageAbgr32 page = _cache.GetPage((RectangleF)_sourceRect, _isOverlay, out factor);
+            ABj page = _cache.GetRect((RectangleF)_sourceRect, _isOverlay, out factor);
 
             // Without a page the tile is reported as not drawn, and its Factor is left unchanged.
             if(page == null)
@@ -73,7 +82,7 @@ namespace SylaNor.Maps.Source {
                 DrawImage(tile, graphics, (RectangleF)_sourceRect, page);
             else {
                 // When the map does not need any displacenent, it can be drawned on the first raster layer directly...
-                ((ImageAbgr32)graphics.Image).DrawDibits(page);
+                ((ABj)graphics.Image).gso(page);
                 }
 
             // Logging

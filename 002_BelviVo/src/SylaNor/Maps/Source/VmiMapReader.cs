@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source
             if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
-            Img32 image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);
+            Wj.ABj image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);
 
             // A null image from the reader counts as a failed tile.
             if (image == null)
@@ -72,7 +72,7 @@ namespace SylaNor.Maps.Source
             if (_needReproject)
                 DrawImage(tile, graphics, _sourceRect, image);
             else
-                graphics.Image.Draw(image);
+                graphics.Image.gso(image);
 
             return true;
         }

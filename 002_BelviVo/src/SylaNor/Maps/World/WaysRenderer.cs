@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World
         }
         public void iy6(DrawingEntity i, float factor = 1, int draworder = 0)
         {
-            var va = OTK.VboGeometries.Polylines.BMG(i.SegmentFullGeometrie().AsSegments(), _mapControl.WorldShape);
+            var va = OTK.VboGeometries.Polylines.CreateAdjacencyLines(i.SegmentFullGeometrie().AsSegments(), _mapControl.WorldShape);
 
             var l = (IMarkStyle)i;
             var w = new Way
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.World
             // with the same object get the same id.
             if (id == 0)
                 id = segments.GetHashCode();
-            var va = OTK.VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
+            var va = OTK.VboGeometries.Polylines.CreateAdjacencyLines(segments, _mapControl.WorldShape);
 
             var w = new Way
             {
@@ -156,13 +156,13 @@ namespace SylaNor.Maps.World
                 if (styleandidx.Dashes != null)
                 {
                     if (vad == null)
-                        vad = OTK.VboGeometries.Polylines.gMx(li, _mapControl.WorldShape);
+                        vad = OTK.VboGeometries.Polylines.CreateLinesFromLine(li, _mapControl.WorldShape);
                     w.va = vad;
                     w.dashes = styleandidx.Dashes;
                 } else
                 {
                     if (vaf == null)
-                        vaf = OTK.VboGeometries.Polylines.EM1(li, _mapControl.WorldShape);
+                        vaf = OTK.VboGeometries.Polylines.CreateAdjacencyLinesFromLine(li, _mapControl.WorldShape);
                     w.va = vaf;
                 }
                 w.outsideview = w.va.BoundingBox.IsBoundingBoxOutsideViewPort(_mapControl, _viewportRect);

@@ -94,7 +94,7 @@ namespace BelviVo.UI.Maps.Dialogs
 
 			try
 			{
-				await _worker.BMJ(_dest);
+				await _worker.ExportAsync(_dest);
 			}
 			catch (Exception ex)
 			{
@@ -132,7 +132,7 @@ namespace BelviVo.UI.Maps.Dialogs
 				if (!_dest.c1dn(_mapControl, out error))
 					throw new Exception(error);
 
-				await _worker.aMY(_dest, _parameter);
+				await _worker.PrepareAsync(_dest, _parameter);
 				_image.Image = null;
 
 				if (_parameter.Prepare.TestImage != null)

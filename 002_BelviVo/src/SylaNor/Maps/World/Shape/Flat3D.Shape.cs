@@ -20,6 +20,10 @@ namespace SylaNor.Maps.World.Shape
 
         Tuple<double, double> IWorldShape.ToPixel(Vector3 world) => WorldToUtm(world);
 
+        Vector3 IWorldShape.n1iv(Vector3 world) => GetLookUp(world);
+
+        Vector3 IWorldShape.a1iI(Vector3 world) => GetLookAt(world);
+
         /// <summary>
         /// The map lies in the plane z = 0.
         /// </summary>

@@ -19,6 +19,10 @@ namespace SylaNor.Maps.World.Shape
 
         Tuple<double, double> IWorldShape.ToPixel(Vector3 world) => MaxMinAltitudes(world);
 
+        Vector3 IWorldShape.n1iv(Vector3 world) => AddHill(world);
+
+        Vector3 IWorldShape.a1iI(Vector3 world) => Terrain(world);
+
         /// <summary>
         /// The nearer point where the ray meets the sphere; a ray that misses it gives the point
         /// of the sphere nearest to the ray.

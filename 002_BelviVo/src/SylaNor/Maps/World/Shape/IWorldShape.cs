@@ -58,6 +58,16 @@ namespace SylaNor.Maps.World.Shape
         Tuple<double, double> ToPixel(Vector3 world);
 
         /// <summary>
+        /// A point above the surface at a world position: where a hit-test ray starts.
+        /// </summary>
+        Vector3 n1iv(Vector3 world);
+
+        /// <summary>
+        /// A point on or below the surface at a world position: where a hit-test ray points to.
+        /// </summary>
+        Vector3 a1iI(Vector3 world);
+
+        /// <summary>
         /// Direction from one coordinate to another in degrees, 0 is north.
         /// </summary>
         float AzimuthLamp(Coordinate from, Coordinate to)

@@ -1,6 +1,0 @@
-namespace BelviVo.UI.Maps
-{
-    public class MapScalePanel
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace SylaNor.Maps
-{
-    public class Bgra<T>
-    {
-    }
-}

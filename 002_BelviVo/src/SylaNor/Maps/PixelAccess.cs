@@ -1,6 +1,0 @@
-namespace SylaNor.Maps
-{
-    public static class PixelAccess
-    {
-    }
-}

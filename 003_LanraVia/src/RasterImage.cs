@@ -1,6 +1,0 @@
-namespace LanraVia
-{
-    public class RasterImage
-    {
-    }
-}
