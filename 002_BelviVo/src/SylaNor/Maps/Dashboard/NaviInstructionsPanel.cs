@@ -52,7 +52,7 @@ namespace SylaNor.Maps.Dashboard
                 // SayitNow is cleared even when speech is off in settings, so an instruction held
                 // back is not spoken later.
                 if (QvxApp.Settings.Navi.SpeechInstructions)
-                    Native.Speech.Tx(status.Blabla, status.SayitNow);
+                    BelviVo.Native.Speech.WithText(status.Blabla, status.SayitNow);
                 status.SayitNow = false;
             }
             else

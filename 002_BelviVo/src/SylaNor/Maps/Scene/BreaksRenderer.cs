@@ -77,7 +77,7 @@ namespace SylaNor.Maps.Scene
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void UpdateNow(IRenderObject sender, UpdateReason reason, bool force)
+        public void UpdateNow(IRenderObject sender, Wj.qwJ reason, bool force)
         {
             // _resolutionDP is never assigned in the shown code, so this comparison only skips the
             // rebuild while the control's resolution equals the field's value; otherwise every

@@ -37,7 +37,7 @@ namespace SylaNor.Maps.Scene
 
 
 
-		public void OnRender(IRenderObject onlythis, IWorldShape viewshape, bool fullscreen)
+		public void OnRender(IRenderObject onlythis, Wj.qwJ viewshape, bool fullscreen)
 			{
 			// Geometry is rebuilt only when the zoom resolution has changed since the last build.
 			if(_resolutionDP == _mapControl.ResolutionDegreePerPixel)
@@ -51,7 +51,7 @@ namespace SylaNor.Maps.Scene
 			_resolutionDP = _mapControl.ResolutionDegreePerPixel;
 			// The thinning tolerance grows with the dot size, so dots are spaced about five line
 			// widths apart at the current zoom.
-			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * LanraviaApp.Settings.Maps.RenderScaleFactor * 5;
+			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * QvxApp.Settings.Maps.RenderScaleFactor * 5;
 			var minresolution = _resolutionDP * size;
 			var r = _segments.ReducedSimple(minresolution, out int outpoints);
 			_newVA = OTK.VboGeometries.Polylines.CreatePoints(r, _mapControl.WorldShape);

@@ -28,7 +28,7 @@ namespace SylaNor.Maps.Scene
 
         private bool _segmentedColors;
         private bool _isDashed;
-        private QvxRectF _viewportRect;
+        private Wj.qwJ _viewportRect;
 
         private ArrowsRenderer _arrowsRenderer;
         private DotsRenderer _dotsRenderer;
@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Scene
             _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
-        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, QvxRectF rect, bool mouseOver)
+        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, Wj.qwJ rect, bool mouseOver)
         {
             _viewportRect = rect;
 
@@ -171,6 +171,8 @@ namespace SylaNor.Maps.Scene
             _dotsRenderer?.OnRender(visibleObject, rect, mouseOver);
             _breaksRenderer?.UpdateNow(visibleObject, rect, mouseOver);
         }
+
+        void IRenderObject.G1P7(IRenderObject parent, Wj.qwJ viewport, bool data) => CalculateVisibleBoundingBox(parent, viewport, data);
 
         private bool PrepareRender()
         {

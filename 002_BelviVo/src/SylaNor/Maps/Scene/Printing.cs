@@ -10,13 +10,13 @@ namespace SylaNor.Maps.Scene {
 public class Printing {
 	/// <summary>
 	/// Draws one line mark. The untyped arguments are cast to List&lt;Segment&gt;, IRenderScene,
-	/// Projection, IMark, ISegmentColors and MapExportParameter, so any other type throws
+	/// FbB, IMark, ISegmentColors and MapExportParameter, so any other type throws
 	/// InvalidCastException.
 	/// </summary>
 	internal static void print_render_element(object mark, object segments, object segmentColors, object rscene, object proj, int bklevel, object marksection, object exportParameter) {
 		List<Segment> segmentList = (List<Segment>)segments;
 		IRenderScene scene = (IRenderScene)rscene;
-		Projection projection = (Projection)proj;
+		Wj.FbB projection = (Wj.FbB)proj;
 		IMark markItem = (IMark)mark;
 		// Holds a start and end point index per segment; two segments of 3 and 2 points give {0,
 		// 2, 3, 4}.
@@ -33,7 +33,7 @@ public class Printing {
 			float item6;
 			foreach (IMarkPoint current in points)
 			{
-				projection.WorldToMap(current.Coordinate, out xres, out item6);
+				projection.u19Y(current.Coordinate, out xres, out item6);
 				xs.Add(xres);
 				ys.Add(item6);
 			}
@@ -89,7 +89,7 @@ public class Printing {
 			float[] segmentYs = new float[segmentPoints.Count];
 			for (int k = 0; k < segmentPoints.Count; k++)
 			{
-				projection.WorldToMap(segmentPoints[k].Coordinate, out segmentXs[k], out segmentYs[k]);
+				projection.u19Y(segmentPoints[k].Coordinate, out segmentXs[k], out segmentYs[k]);
 			}
 			SingleStyle segmentStyle = colors.Styles[x];
 			// A segment with a null style is skipped.

@@ -37,8 +37,8 @@ namespace SylaNor.Maps.Scene
         /// <summary>
         /// Image to draw
         /// </summary>
-        SceneImage image;
-        public SceneImage Image
+        Wj.ABj image;
+        public Wj.ABj Image
         {
             get => image;
             set => image = value;

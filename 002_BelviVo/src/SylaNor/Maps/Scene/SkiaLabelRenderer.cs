@@ -53,7 +53,7 @@ namespace SylaNor.Maps.Scene
 
 		float LabelFontSize(SingleStyle style, float fontfactor)
 			{
-			return style.Size * fontfactor * LanraviaApp.Settings.Maps.RenderScaleFactor;
+			return style.Size * fontfactor * QvxApp.Settings.Maps.RenderScaleFactor;
 			}
 
 

@@ -33,7 +33,7 @@ namespace SylaNor.Maps.Source
 
         public static RenderThemeEx CreateRenderTheme(object themeFile)
         {
-            return RenderThemeFactory.GetCustomRenderTheme(themeFile);
+            return RenderThemeFactory.GetCustomRenderTheme((string)themeFile);
         }
 
         /// <summary>

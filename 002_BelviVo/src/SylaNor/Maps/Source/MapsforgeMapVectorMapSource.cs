@@ -200,7 +200,7 @@ namespace SylaNor.Maps.Source
             // POIs are only rendered directly into the output when printing.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.Render(_scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
             }
         }
 

@@ -137,7 +137,7 @@ namespace SylaNor.Maps.Source
 			// The cache holds up to 10000 entries under the map's name.
 			_cache = new ObjectCache<int, bool>(10000, _mapItem.Name);
 
-			_poiSource = PoiManager.Create(_mapItem, _renderThemeEx);
+			_poiSource = PoiManager.Create(_mapItem, _renderThemeEx, null);
 			_mapex.PoiSource = _poiSource;
 
 			// The renderer, theme, cache and poi source are set up before the base Init runs.

@@ -9,11 +9,11 @@ namespace SylaNor.Maps.Source
     /// </summary>
     internal class MfImageTile : LanraVia.Qmv.Tile
     {
-        private Eto.Drawing.Image _image;
+        private Wj.ABj _image;
 
         private IList<PointOfInterest> _pois;
 
-        public Eto.Drawing.Image Image
+        public Wj.ABj Image
         {
             get
             {

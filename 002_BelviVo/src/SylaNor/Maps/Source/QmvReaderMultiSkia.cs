@@ -74,6 +74,11 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             return list;
         }
     }
+    /// <summary>
+    /// The files of the vector maps it holds, separated by semicolons.
+    /// </summary>
+    public string Path => string.Join(";", _allQmv.Select(q => (q.MarkEx.Mark as MapItem)?.Url));
+
     public override IMarkEx MarkEx => new MapEx(new MapItem { Name = Path, Calibration = new CalibrationInfo { DontNeedThis = true } }, (ViewModel)null);
 
     public int Count => _allQmv.Count;
@@ -82,7 +87,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     {
             
         // A child is initialized before it becomes visible to rendering and hit tests.
-        child.Init();
+        child.Bp9();
         _allQmv.Add(child);
         OnMultiVecmapChanged();
     }
@@ -265,11 +270,11 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
                 var backgr = qmv.RenderThemeEx.BackColor;
                 if (backgr.HasValue && !_isOverlay)
                 {
-                    renderer.Clear(backgr.Value);
+                    renderer.SetBackColor(backgr.Value);
                 }
                 else
                 {
-                    renderer.Clear(0);
+                    renderer.SetBackColor(0);
                 }
             }
 

@@ -335,7 +335,7 @@ namespace SylaNor.Maps.Source
 			style.Size = 2;
 			style.Flagstyle = 0;	//No arrow
 
-			wr.Way(way, style, 1f);
+			wr.Vyk(way, style, 1f);
 		}
 
 		#region Tile Drawing

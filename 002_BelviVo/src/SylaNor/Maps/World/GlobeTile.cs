@@ -257,7 +257,7 @@ namespace SylaNor.Maps.World
                     if (alpha == 255)
                         continue;
 
-                    graphicrender.Image.S6P(alpha);
+                    graphicrender.Image.S6P((byte)alpha);
                 }
             }
             catch (Exception)

@@ -176,7 +176,7 @@ namespace SylaNor.Maps.World {
         private ShaderProgram _shader;
         protected IMapControlQvx1 _mapControl;
         private Dictionary<long, bool> _poiIndex = new Dictionary<long, bool>();
-        private RectangleI _vpRect;
+        private Wj.qwJ _vpRect;
         private CancellationTokenSource _updateCancelTokenSource;
         private Vector3 _location;
         private Vector4 _rotation;
@@ -466,7 +466,7 @@ namespace SylaNor.Maps.World {
 
             mm.ScreenPixel = screenpos;
 
-            return _vpRect.Yax((int)mm.ScreenPixel.X, (int)mm.ScreenPixel.Y);
+            return _vpRect.Contains((int)mm.ScreenPixel.X, (int)mm.ScreenPixel.Y);
         }
 
         private void updateLocationWorld(Mapmark mm) {
@@ -480,7 +480,7 @@ namespace SylaNor.Maps.World {
             _mapControl = mapcontrol;
             Name = name;
             var x = _mapControl.ViewportSize;
-            _vpRect = new RectangleI(0, 0, (int)x.X, (int)x.Y);
+            _vpRect = new Wj.qwJ(0, 0, (int)x.X, (int)x.Y);
         }
 
         /// <summary>
@@ -739,7 +739,7 @@ namespace SylaNor.Maps.World {
 
         public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
             target.SetExportFactors(pars);
-            IBasemap m_basemap = _mapControl.Layer.Basemap;
+            Wj.FbB m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
             var y = new float[1];
             float scale = (float)pars.PoiFactor / 100f;
@@ -802,7 +802,7 @@ namespace SylaNor.Maps.World {
             _needVisibleCheck = true;
         }
 
-        public void G1P7(IRenderObject o, RectangleI view, bool suppressrender) {
+        public void G1P7(IRenderObject o, Wj.qwJ view, bool suppressrender) {
             _vpRect = view;
             _needVisibleCheck = true;
         }
@@ -897,13 +897,13 @@ namespace SylaNor.Maps.World {
                 // texture's.
                 if (!size.Equals(item.SizePixel)) {
                     _shader.RG2(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
-                                                                          item.SizePixel.Height / _vpRect.Height * HighDpiSupport));
+                                                                          item.SizePixel.Height / _vpRect.La8() * HighDpiSupport));
                     size = item.SizePixel;
                 }
 
                 if (!offset.Equals(item.OffsetPixel)) {
                     _shader.RG2(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
-                                                                          item.OffsetPixel.Height / _vpRect.Height * HighDpiSupport));
+                                                                          item.OffsetPixel.Height / _vpRect.La8() * HighDpiSupport));
                     offset = item.OffsetPixel;
                 }
                 _vertexBuffer.Render();

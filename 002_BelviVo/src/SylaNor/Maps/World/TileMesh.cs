@@ -141,7 +141,7 @@ namespace SylaNor.Maps.World
 					float alt = 0;
 					// For web-unit areas, the lat/lon passed to GetAlt first goes through t19o.
 					// The mesh position still uses the unconverted lat/lon.
-					if (((LanraVia.Geo.LocationArea)area).Unit == LanraVia.Geo.MapUnit.web)
+					if (((LanraVia.Geo.LocationArea)area).Unit == LanraVia.Geo.Units.eUnits.WebTile)
 					{
 						var p = ((Wj.FbB)subdiv).t19o(new LanraVia.Geo.Coordinate(lat, lon));
 						// ElevationFactorPercent scales the height. For example, 100 keeps the

@@ -101,7 +101,7 @@ namespace SylaNor.Maps.World
             else
                 parameter.AreaWgs = (LocationArea) _mainLayer.Boundingbox;
 
-            await new ExportWorld(this).Export(parameter, prepare);
+            await new ExportWorld(this).Run(parameter, prepare);
         }
     }
 }

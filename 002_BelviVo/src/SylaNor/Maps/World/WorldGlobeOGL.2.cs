@@ -150,7 +150,7 @@ namespace SylaNor.Maps.World
         {
             get
             {
-                return new CameraPosition() { Position = CamPosition, Lookat = CamLookat, Up = CamUp, GeoPosition = _camGeo, AltWorld = _altWorld, ViewportSize = _vpRect, Worldmode = Worldmode, Level = Level, ResolutionMeterPerPixel = _resolutionMeterPerPixel };
+                return new CameraPosition() { Position = CamPosition, Lookat = CamLookat, Up = CamUp, GeoPosition = _camGeo, AltWorld = _altWorld, ViewportSize = new Size<int>(_vpRect.Width, _vpRect.GetHeight()), Worldmode = Worldmode, Level = Level, ResolutionMeterPerPixel = _resolutionMeterPerPixel };
             }
         }
 

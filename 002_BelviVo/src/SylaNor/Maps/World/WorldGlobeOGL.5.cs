@@ -157,12 +157,12 @@ namespace SylaNor.Maps.World
 				// their stored waypoint.
 				if (mark is LanraVia.Db.WaypointEx wpx) {
 					if (wpx.Mark.Flags.HasFlag(DbWaypoint.WaypointFlag.Temp)) {
-						QvXLib.MapMarkEditForm.EditMark(QvxApp.MainForm, wpx, false, false);
+						QvXLib.MapMarkEditForm.EditMark(Application.Instance.MainForm, wpx, false, false);
 
 					}
 					else {
 						var pm = ((DbWaypointMark)wpx.Mark).WptBase;
-						QvXLib.MapMarkEditForm.EditSelectMark(QvxApp.MainForm, pm, null);
+						QvXLib.MapMarkEditForm.EditSelectMark(Application.Instance.MainForm, pm, null);
 					}
 
 					return;

@@ -17,7 +17,7 @@ namespace SylaNor.Maps.World
 
         public int Level => _level;
 
-        public Vector2 ViewportSize => new Vector2(_vpRect.Width, _vpRect.Height);
+        public Vector2 ViewportSize => new Vector2(_vpRect.Width, _vpRect.GetHeight());
 
         public void v1PJ(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null)
         {

@@ -49,10 +49,10 @@ namespace SylaNor.Maps.World.Draw
         {
         if (o is RouteEx r)
           {
-          LanraVia.Geo.TrackProzessor.ShortenRouteOnMap(r, DbExtensions.Coordinate(mouse.overRef));
+          LanraVia.Geo.TrackProzessor.ShortenRouteOnMap(r, DbExtensions.Coordinate((IMarkEx)mouse.overRef));
           r.l8z();
-          LanraviaApp.CommandManager.A2S(r);
-          await LanraviaApp.CommandManager.l2n(r, _dm.ReportProgress);
+          QvxApp.CommandManager.A2S(r);
+          await QvxApp.CommandManager.l2n(r, _dm.ReportProgress);
           }
         return true;
         }

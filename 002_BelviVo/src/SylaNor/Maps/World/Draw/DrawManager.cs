@@ -16,7 +16,7 @@ using BelviVo.UI;
 using static BelviVo.QvxApp;
 using BelviVo.UI.Icons;
 using static BelviVo.Helper;
-using BelviVo.UI.Maps;
+using MapControlWithToolbar = BelviVo.UI.Maps.MapControlWithToolbar;
 using eDrawGroup = Wj.Qjd;
 
 namespace SylaNor.Maps.World.Draw

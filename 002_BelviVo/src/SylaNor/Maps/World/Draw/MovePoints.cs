@@ -133,7 +133,7 @@ namespace SylaNor.Maps.World.Draw
                     // reset.
                     await _movingObject.Save(false);
                     _movingObject = null;
-                    await _manager.ReportProgress;
+                    _manager.ReportProgress("", LanraVia.eReportStatus.Clear, 0);
                     await BelviVo.QvxApp.CommandManager.UpdateAfterChange(new LanraVia.Db.Selection());
                 }
                 return true;

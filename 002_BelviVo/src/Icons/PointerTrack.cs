@@ -1,6 +1,0 @@
-namespace Icons
-{
-    public class PointerTrack
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace SylaNor.Maps.Scene
-{
-    public class SceneImage
-    {
-    }
-}

@@ -1,7 +1,0 @@
-namespace LanraVia.Geo
-{
-    public enum MapUnit
-    {
-        web
-    }
-}
