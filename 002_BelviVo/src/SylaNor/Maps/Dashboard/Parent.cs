@@ -1,6 +1,0 @@
-namespace SylaNor.Maps.Dashboard
-{
-    public class Parent
-    {
-    }
-}
