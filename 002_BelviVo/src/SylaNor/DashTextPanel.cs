@@ -220,9 +220,9 @@ namespace SylaNor
         public override bool d1PG(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
         {
             Init(false);
-            if (Hidden || _dontRender || ViewportSize == null)
+            if (Hidden || _dontRender || ViewportSize.Width == 0)
                 return false;
-            if (!ScreenRect(ViewportSize.Width, ViewportSize.Height).Contains(mouse_screen_x, mouse_screen_y))
+            if (!ScreenRect(ViewportSize.Width, ViewportSize.GetHeight()).Contains(mouse_screen_x, mouse_screen_y))
                 return false;
             if (parameter == null)
                 parameter = new List<object>();
@@ -233,7 +233,7 @@ namespace SylaNor
         public override void Render(List<Tuple<string, object>> shader_params)
         {
             Init(false);
-            if (Hidden || _dontRender || ViewportSize == null)
+            if (Hidden || _dontRender || ViewportSize.Width == 0)
                 return;
             if (_needTextureUpdate)
                 UpdateTexture();
@@ -255,8 +255,8 @@ namespace SylaNor
                 _vertexArray.y1PB(_shader);
             }
 
-            var r = ScreenRect(ViewportSize.Width, ViewportSize.Height);
-            var projection = Matrix4.CreateOrthographicOffCenter(0, ViewportSize.Width, ViewportSize.Height, 0, -1, 1);
+            var r = ScreenRect(ViewportSize.Width, ViewportSize.GetHeight());
+            var projection = Matrix4.CreateOrthographicOffCenter(0, ViewportSize.Width, ViewportSize.GetHeight(), 0, -1, 1);
             var modelview = Matrix4.CreateScale(r.Width, r.Height, 1) * Matrix4.CreateTranslation(r.X, r.Y, 0);
             _shader.cGw(new List<Tuple<string, object>>
             {

@@ -31,7 +31,7 @@ namespace SylaNor.Maps.Dashboard
         public virtual int IconSize { get; set; }
 
         [JsonIgnore]
-        public virtual Viewport ViewportSize { get; set; }
+        public virtual Wj.qwJ ViewportSize { get; set; }
 
         /// <summary>
         /// Called when the panel is clicked.

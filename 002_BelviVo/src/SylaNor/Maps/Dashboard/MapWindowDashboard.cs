@@ -363,7 +363,7 @@ namespace SylaNor.Maps.Dashboard
         [JsonIgnore]
         public IMapControlQvx1 Parent { get; set; }
 
-        Viewport _vp;
+        Wj.qwJ _vp;
 
         [JsonIgnore]
         public Vector3 Size
@@ -371,7 +371,7 @@ namespace SylaNor.Maps.Dashboard
             get { throw new NotImplementedException(); }
             // Only X and Y are used, truncated to int. Z is ignored, and reading Size always
             // throws.
-            set { _vp = new Viewport(0, 0, (int)value.X, (int)value.Y);
+            set { _vp = new Wj.qwJ(0, 0, (int)value.X, (int)value.Y);
                 Panels.ForEach(p => p.ViewportSize = _vp); }
         }
 
@@ -480,7 +480,7 @@ namespace SylaNor.Maps.Dashboard
 			}
         }
 
-        public void ChildInvalidateVisual(IRenderObject c, Viewport viewport, bool includeChilds)
+        public void ChildInvalidateVisual(IRenderObject c, Wj.qwJ viewport, bool includeChilds)
         {
         }
 
