@@ -77,7 +77,7 @@ namespace SylaNor.Maps.Scene
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void UpdateNow(IRenderObject sender, UpdateReason reason, bool force)
+        public void UpdateNow(IRenderObject sender, Wj.qwJ reason, bool force)
         {
             // _resolutionDP is never assigned in the shown code, so this comparison only skips the
             // rebuild while the control's resolution equals the field's value; otherwise every
@@ -108,7 +108,7 @@ namespace SylaNor.Maps.Scene
                 }
             }
 
-            _newVA = OTK.VboGeometries.Polylines.Build(allLocations.AsSegments(), _mapControl.WorldShape);
+            _newVA = OTK.VboGeometries.Polylines.CreatePoints(allLocations.AsSegments(), _mapControl.WorldShape);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -150,7 +150,7 @@ namespace SylaNor.Maps.Scene
 
             var origin = new Tuple<string, object>("uOrigin", _mapControl.WorldShape.Offset);
             _shader.cGw(shader_params, origin);
-            OTK.VboGeometries.Polylines.Draw(_shader, _vertexArray, _style, 1f, 3f);
+            OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -37,7 +37,7 @@ namespace SylaNor.Maps.Scene
 
 
 
-		public void OnRender(IRenderObject onlythis, IWorldShape viewshape, bool fullscreen)
+		public void OnRender(IRenderObject onlythis, Wj.qwJ viewshape, bool fullscreen)
 			{
 			// Geometry is rebuilt only when the zoom resolution has changed since the last build.
 			if(_resolutionDP == _mapControl.ResolutionDegreePerPixel)
@@ -51,10 +51,10 @@ namespace SylaNor.Maps.Scene
 			_resolutionDP = _mapControl.ResolutionDegreePerPixel;
 			// The thinning tolerance grows with the dot size, so dots are spaced about five line
 			// widths apart at the current zoom.
-			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * LanraviaApp.Settings.Maps.RenderScaleFactor * 5;
+			var size = StyleExtensions.StyleSizeToLinePixel(_style.Size1) * QvxApp.Settings.Maps.RenderScaleFactor * 5;
 			var minresolution = _resolutionDP * size;
 			var r = _segments.ReducedSimple(minresolution, out int outpoints);
-			_newVA = OTK.VboGeometries.Polylines.Creator(r, _mapControl.WorldShape);
+			_newVA = OTK.VboGeometries.Polylines.CreatePoints(r, _mapControl.WorldShape);
 			}
 
 
@@ -95,7 +95,7 @@ namespace SylaNor.Maps.Scene
 			// relative to it.
 			var offsetparam = new Tuple<string, object>("u_worldOffset", _mapControl.WorldShape.Offset); //wegen reduced only at render nach dem relativieren!!!
 			_shader.cGw(shader_params, offsetparam);
-			OTK.VboGeometries.Polylines.Render(_shader, _vertexArray, _style, 1f, 3f);
+			OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
 
 
 

@@ -28,7 +28,7 @@ namespace SylaNor.Maps.Scene
 
         private bool _segmentedColors;
         private bool _isDashed;
-        private QvxRectF _viewportRect;
+        private Wj.qwJ _viewportRect;
 
         private ArrowsRenderer _arrowsRenderer;
         private DotsRenderer _dotsRenderer;
@@ -122,26 +122,26 @@ namespace SylaNor.Maps.Scene
             // set.
             if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Track))
             {
-                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, false);
+                _newVA = OTK.VboGeometries.Polylines.CreateLineStrip(segments, _mapControl.WorldShape, false);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.YellowJam))
             {
-                _newVA = OTK.VboGeometries.Polylines.iMM(segments, _mapControl.WorldShape, true);
+                _newVA = OTK.VboGeometries.Polylines.CreateLineStrip(segments, _mapControl.WorldShape, true);
             }
             else if (flagStyle.HasFlag(EnumsConsts.eFlagsStyle.Dashed))
             {
                 _isDashed = true;
-                _newVA = OTK.VboGeometries.Polylines.DMp(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.CreateLines(segments, _mapControl.WorldShape);
             }
             else if ((_segmentedColors =  SegmentColors.Create(mark, segments, 
                 true, out segmentColors)))
             {
-                _newVA = OTK.VboGeometries.Polylines.lMt(segments, _mapControl.WorldShape,
+                _newVA = OTK.VboGeometries.Polylines.CreateColouredAdjacencyLines(segments, _mapControl.WorldShape,
                     segmentColors);
             }
             else
             {
-                _newVA = OTK.VboGeometries.Polylines.BMG(segments, _mapControl.WorldShape);
+                _newVA = OTK.VboGeometries.Polylines.CreateAdjacencyLines(segments, _mapControl.WorldShape);
             }
 
             // New geometry is assumed visible until the next bounding box pass decides otherwise.
@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Scene
             _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
-        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, QvxRectF rect, bool mouseOver)
+        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, Wj.qwJ rect, bool mouseOver)
         {
             _viewportRect = rect;
 
@@ -171,6 +171,8 @@ namespace SylaNor.Maps.Scene
             _dotsRenderer?.OnRender(visibleObject, rect, mouseOver);
             _breaksRenderer?.UpdateNow(visibleObject, rect, mouseOver);
         }
+
+        void IRenderObject.G1P7(IRenderObject parent, Wj.qwJ viewport, bool data) => CalculateVisibleBoundingBox(parent, viewport, data);
 
         private bool PrepareRender()
         {
@@ -239,12 +241,12 @@ namespace SylaNor.Maps.Scene
             {
                 if (_isDashed)
                 {
-                    OTK.VboGeometries.Polylines.lMg(_shader, _vertexArray, _style, thickness,
+                    OTK.VboGeometries.Polylines.RenderLine(_shader, _vertexArray, _style, thickness,
                         _mapControl.ViewportSize);
                 }
                 else
                 {
-                    OTK.VboGeometries.Polylines.kMn(_shader, _vertexArray, _style, thickness, 4f);
+                    OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, thickness, 4f);
                 }
             }
 

@@ -192,7 +192,7 @@ namespace SylaNor.Maps.Source
                     {
                         // _poiCache is passed in, so a POI shared by neighbouring tiles is added
                         // only once.
-                        MapsforgeHelpers.AddPoi(poi, _tile.Level, 1, 1, _poiCache, _renderThemeEx, _mapControl, _poisRenderer, "");
+                        MapsforgeHelpers.RenderPoi(poi, _tile.Level, 1, 1, _poiCache, _renderThemeEx, _mapControl, _poisRenderer, "");
                     }
                 }
             }
@@ -200,7 +200,7 @@ namespace SylaNor.Maps.Source
             // POIs are only rendered directly into the output when printing.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.Render(_scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
             }
         }
 
