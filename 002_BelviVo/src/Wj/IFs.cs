@@ -414,7 +414,7 @@ namespace Wj
 			if( _currentSortingColumn == null )
 				mods = modules;
 			else
-				mods = ( _currentSortingColumn as PresenterGridColumn ).Q95a<Uc>( modules );
+				mods = ( _currentSortingColumn as PresenterGridColumn ).OrderBySource<Uc>( modules );
 
 			// Rows are created lazily, but the collection constructor enumerates them once, so
 			// each refresh builds a fresh set of items.

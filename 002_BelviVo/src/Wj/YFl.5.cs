@@ -52,10 +52,10 @@ namespace Wj
                         // The dialog is stored in M5w before it is shown, so a second call made
                         // while it is open takes the focus branch above.
                         YFl.M5w = new BelviVo.UI.DialogEx(arg, body, form, SJ0.Q903(174322));
-                        YFl.M5w.l4L(string.Format(LanraVia.Localization.AppResources.TextVisitQvShop, ((g77)(object)BelviVo.QvxApp.OemConfig).ShopName), ((g77)(object)BelviVo.QvxApp.OemConfig).q1hR(null));
+                        YFl.M5w.SetExtraLink(string.Format(LanraVia.Localization.AppResources.TextVisitQvShop, ((g77)(object)BelviVo.QvxApp.OemConfig).ShopName), ((g77)(object)BelviVo.QvxApp.OemConfig).q1hR(null));
                         YFl.M5w.Size = new Eto.Drawing.Size(YFl.C54, 600);
                         YFl.M5w.Resizable = true;
-                        YFl.M5w.O4p();
+                        YFl.M5w.OnlyCloseButton();
                         YFl.M5w.AbortButton.Text = LanraVia.Localization.AppResources.CloseButton;
                         YFl.M5w.Closed += new EventHandler<EventArgs>(YFl.T5y);
                         YFl.M5w.Closing += new EventHandler<CancelEventArgs>(YFl.ConfirmDataLoss);

@@ -195,9 +195,9 @@ namespace BelviVo.Export
 							{
 								Selection		single = new Selection(mark) ;
 								parameter.File = System.IO.Path.Combine(directory, HelperX.ProperFilename(single.ToString()) + extension) ;
-								// If TBn returns false, the remaining items are skipped and the
+								// If GetParameter returns false, the remaining items are skipped and the
 								// run counts as cancelled. Files already written stay on disk.
-								if (!filePicker.TBn(parameter))
+								if (!filePicker.GetParameter(parameter))
 								{
 									cancelled = true ;
 									break ;
@@ -205,7 +205,7 @@ namespace BelviVo.Export
 								await dest.Export(single, null) ;
 							}
 						}
-						else if (filePicker.TBn(parameter))
+						else if (filePicker.GetParameter(parameter))
 						{
 							await dest.Export(selection, null) ;
 						}

@@ -92,7 +92,7 @@ public partial class MyLocationManager
         // button for toggle GPS online
         if (_isRunning)
             SetButtonStatus(GetStatusButton(GpsOnlineCommand),
-                HasLocation ? StatusButton.eStatus.Active : StatusButton.eStatus.Warning);
+                HasLocation ? StatusButton.eStatus.Active : StatusButton.eStatus.Preparing);
         else
             SetButtonStatus(GetStatusButton(GpsOnlineCommand), StatusButton.eStatus.Normal);
     }

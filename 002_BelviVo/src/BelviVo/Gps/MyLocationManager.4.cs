@@ -96,7 +96,7 @@ namespace BelviVo.Gps
             DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.Waypoint, wayPoint);
             var markEx = new WaypointEx(wayPoint, null);
             await QvxApp.DatabaseFactory.CreateAndInsert(markEx, DefaultDbs.DbType.UserInputs, DefaultDbs.GetTableName(DefaultDbs.TableType.Overlay));
-            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogManager).ShowCreateDialog(markEx, showInMap, string.Empty, null, null, null);
+            ((InfoDialogManager)QvxApp.XplorerManager.InfoDialogs).CreateDetail(markEx, showInMap, string.Empty, null, null, null);
         }
     }
 }

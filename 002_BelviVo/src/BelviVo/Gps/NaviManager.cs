@@ -572,7 +572,7 @@ namespace BelviVo.Gps
                     QvxApp.XplorerManager.InfoDialogs.ShowDetails(s.MarkExFirstItem);
                 }
             };
-            QvxApp.XplorerManager.InfoDialogs.CreateDetail(routeex, onready, infomessage, selectedtab, null, null).gUm();
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(routeex, onready, infomessage, selectedtab, null, null).ShowPreviewInMap();
         }
 
 

@@ -97,7 +97,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 
 		if( currentlistitem == null )	return;
 
-		var ittg = currentlistitem.tagItem;
+		var ittg = ((UI.Xplorer.PackagefilesTreeGridItem)currentlistitem).File;
 		if( ittg.VersionInfo == eNewPackageStatus.Unknown )		//Doesn't exist
 		{
 			var menuDownload = new Eto.Forms.ButtonMenuItem { Text = N[180205] };

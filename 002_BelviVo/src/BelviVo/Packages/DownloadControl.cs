@@ -88,7 +88,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         _list = new ListPresenter(default(LanraVia.Db.SelectionCreator), this, null, false, false, false, null, null) { ShowHeader = false, GridLines = GridLines.None, AllowMultipleSelection = false };
 
-        _list.Columns.Add(new PresenterExtensions.PresenterGridColumn("", "Name", "Version", "Creator"));
+        _list.Columns.Add(PresenterExtensions.MultiTextColumn("", "Name", "Version", "Creator"));
         _list.Columns.Add(PresenterExtensions.Description(AllMyData.M.Cell.DescriptionItemCat, 150));
 
         Padding = gap; Spacing = new Size(gap,gap);

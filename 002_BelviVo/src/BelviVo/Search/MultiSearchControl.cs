@@ -402,7 +402,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 			{
 				// A column is passed when the user sorts or filters through the list header; the
 				// list is then ordered by that column.
-				list = column.Q95a(list);
+				list = column.OrderBySource(list);
 			}
 			TreeGridItemCollection val = new TreeGridItemCollection();
 			val.AddRange(list);

@@ -25,11 +25,11 @@ namespace BelviVo.UI
                     await xplorer.UpdateAfterNew(selection);
                 }
 
-                await QvxApp.XplorerManager.InfoDialogs.UpdateAfterNew(selection);
+                await QvxApp.XplorerManager.InfoDialogs.UpdateAfterNew(selection, false);
 
                 foreach (MapControlWithToolbar cwt in QvxApp.MapsManager)
                 {
-                    await cwt.UpdateAfterNew(selection);
+                    await cwt.UpdateAfterNew(selection, false);
                 }
 
                 // These listeners are called synchronously and any Task they return is not

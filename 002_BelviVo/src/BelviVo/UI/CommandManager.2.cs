@@ -227,7 +227,7 @@ namespace BelviVo.UI
         /// </summary>
         public async Task RaiseEventAndSave(IMarkEx markex, ReportProgressDelegate progress, bool save = true)
         {
-            await (markex as ActionMarkEx)?.RaiseEvent(EventType.BeforeSave, progress);
+            await (markex as ActionMarkEx)?.RaiseEvent(LanraVia.Diagnose.EventType.BeforeSave, progress);
 
             if (save)
             {

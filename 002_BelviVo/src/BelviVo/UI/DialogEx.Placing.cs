@@ -16,6 +16,33 @@ namespace BelviVo.UI
         }
 
         /// <summary>
+        /// How the dialog was closed; CancelByOutside until the caller learns otherwise.
+        /// </summary>
+        public enum DialogState
+        {
+            CancelByOutside
+        }
+
+        public DialogState HasClosed { get; set; }
+
+        /// <summary>
+        /// An empty dialog with a cancel button only; its title and content are set later.
+        /// </summary>
+        public DialogEx()
+            : this("", "", null, "")
+        {
+        }
+
+        /// <summary>
+        /// Whether the dialog opens where it was closed last time.
+        /// </summary>
+        public bool SaveLocation
+        {
+            get => _restorePosition;
+            set => _restorePosition = value;
+        }
+
+        /// <summary>
         /// Puts the dialog in the middle of its owner.
         /// </summary>
         public void CenterParent()

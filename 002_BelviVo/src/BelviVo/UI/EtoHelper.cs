@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
+using LanraVia.Db;
 using BelviVo.UI.Controls;
 
 namespace BelviVo.UI
@@ -66,7 +67,7 @@ namespace BelviVo.UI
         /// Decodes an encoded image; with size above zero the longer side is scaled to size. Null
         /// when there are no data or they cannot be read.
         /// </summary>
-        public static Bitmap LoadBitmap(byte[] data, string source, int size)
+        public static Bitmap LoadBitmap(byte[] data, string source, float size)
         {
             if (data == null || data.Length == 0)
                 return null;
@@ -135,6 +136,33 @@ namespace BelviVo.UI
             return result;
         }
 
+        /// <summary>
+        /// The image of a style that has no symbol image: a disc of the first colour, edged with
+        /// the second when one is set.
+        /// </summary>
+        public static Bitmap RenderStyle(IMarkStyle style, float size)
+        {
+            int pixels = Math.Max(1, (int)Math.Ceiling(size));
+            var result = new Bitmap(pixels, pixels, PixelFormat.Format32bppRgba);
+            using (var g = new Graphics(result))
+            {
+                g.AntiAlias = true;
+                var rect = new RectangleF(0.5f, 0.5f, pixels - 1, pixels - 1);
+                g.FillEllipse(Color.FromArgb(style.Color1), rect);
+                if (style.Color2 != 0)
+                    g.DrawEllipse(new Pen(Color.FromArgb(style.Color2), Math.Max(1f, pixels / 8f)), rect);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The style image of the mark, at the standard list size; null for a mark without style.
+        /// </summary>
+        public static Image GetImage(IMarkEx markex)
+        {
+            return QvxApp.StyleFactory.GetBitmap(markex?.Mark as IMarkStyle, 16f, "");
+        }
+
         public static byte[] j44(Bitmap bitmap, ImageFormat format)
         {
             return bitmap?.ToByteArray(format);
@@ -161,6 +189,20 @@ namespace BelviVo.UI
             {
                 return null;
             }
+        }
+
+        #endregion
+
+        #region controls
+
+        /// <summary>
+        /// Runs the action on the control and hands the control on, so settings chain after an
+        /// initializer.
+        /// </summary>
+        public static T Apply<T>(this T control, Action<T> action) where T : Control
+        {
+            action(control);
+            return control;
         }
 
         #endregion

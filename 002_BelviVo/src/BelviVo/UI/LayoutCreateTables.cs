@@ -22,6 +22,24 @@ namespace BelviVo.UI
 	/// </summary>
 	public class LayoutCreateTables : StackLayout {
 		private List<CheckboxTextbox<eDatatypes>> chkTables;
+
+		/// <summary>
+		/// One row for each kind of record table; the tables given are checked, and
+		/// DT_PREDEFINED (nothing chosen yet) checks them all.
+		/// </summary>
+		public LayoutCreateTables(eDatatypes tables) {
+			Spacing = 3;
+			chkTables = new List<CheckboxTextbox<eDatatypes>>();
+			eDatatypes all = 0;
+			foreach (var etyp in new[] { eDatatypes.Waypoint, eDatatypes.Route, eDatatypes.Track, eDatatypes.Map, eDatatypes.Photo, eDatatypes.Drawing, eDatatypes.Project }) {
+				var line = newLine(etyp);
+				chkTables.Add(line);
+				Items.Add(line);
+				if (line.Enabled)
+					all |= etyp;
+			}
+			Selected = tables == eDatatypes.DT_PREDEFINED ? all : tables;
+		}
 		
 		private CheckboxTextbox<eDatatypes> newLine(eDatatypes etyp) {
 			int textW = 100;

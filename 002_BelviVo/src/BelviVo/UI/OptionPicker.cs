@@ -99,8 +99,8 @@ namespace BelviVo.UI
                     }
                 else if (_values != null)
                     {
-                    foreach (T value in _values)
-                        _picker.Items.Add(value.ToString());
+                    foreach (T item in _values)
+                        _picker.Items.Add(item.ToString());
                     }
                 }
 

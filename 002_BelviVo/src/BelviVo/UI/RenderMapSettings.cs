@@ -87,7 +87,7 @@ namespace BelviVo.UI
 
             // Any change in the elevation settings group marks the mesh dirty so the terrain is
             // rebuilt.
-            var groupDem = QvxApp.Settings.Maps.Dem.GetGroupBox((s, v) => QvxApp.MapsManager.vV4(eRenderLoopFlags.MeshDirty));
+            var groupDem = QvxApp.Settings.Maps.Dem.GetGroupBox((s, v) => QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.MeshDirty));
 
 			// LoadSettings fills the controls before any change handler is attached, so the
 			// initial values are neither written back to the settings nor trigger a redraw. Keep

@@ -137,7 +137,7 @@ namespace BelviVo.UI
                                                         s.Name.ContainsCaseInvariant(_filter.Text.Trim()) );
 
             if (column != null)
-                symbols = (column as PresenterExtensions.PresenterGridColumn).Sort<Symbol>(symbols);
+                symbols = (column as PresenterExtensions.PresenterGridColumn).OrderBySource<Symbol>(symbols);
 
             if (symbols != null)
                 _list.DataStore = new TreeGridItemCollection(symbols.Select(ToGridItem));

@@ -6,6 +6,12 @@ namespace BelviVo.UI
 {
 	public class TextBoxReadonly : TextArea
 	{
+		public int MinHeight
+		{
+			get => Height;
+			set => Height = value;
+		}
+
 		public TableRow DwO()
 		{
 			// Implicit TableCell conversion wraps this control; ScaleHeight lets the row absorb

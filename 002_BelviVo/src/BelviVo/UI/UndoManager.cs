@@ -216,7 +216,7 @@ namespace BelviVo.UI
                   }
               )
             {
-                Text = SJ.T["Undo"],
+                Text = Strings.UNDO,
                 Shortcut = CommandManager.ControlKey | Keys.Z,
                 Image = Icons.IconFactory.GetToolbarDynamicIcon("Undo.png", 0, 2),
                 ToolbarGroup = "Edits",

@@ -433,10 +433,10 @@ namespace BelviVo.UI.Calibration
 		{
 			DialogEx dlgdatum;
 			var paramscontrol = new ParamsControl(ParameterMode.Datums);
-			paramscontrol.Value = _cali.ToProjParams();
+			paramscontrol.Value = new ProjParams { Source = _cali.ToProjParams() };
 			var okfunc = new Action(() =>
 			{
-				_cali.SetProjParams(paramscontrol.Value);
+				_cali.SetProjParams(paramscontrol.Value.Source);
 				NotifyChanged();
 			});
 			dlgdatum = new DialogEx(SJ0.Q903(185378), AppResources.CaliChooseHint1,
@@ -449,10 +449,10 @@ namespace BelviVo.UI.Calibration
 		private async void ParamsButton_Click(object sender, EventArgs e)
 		{
 			var paramscontrol = new ParamsControl(ParameterMode.All);
-			paramscontrol.Value = _cali.ToProjParams();
+			paramscontrol.Value = new ProjParams { Source = _cali.ToProjParams() };
 			var okfunc = new Action(() =>
 			{
-				_cali.SetProjParams(paramscontrol.Value);
+				_cali.SetProjParams(paramscontrol.Value.Source);
 				NotifyChanged();
 			});
 			DialogEx dlgparams = new DialogEx(SJ0.Q903(185394), AppResources.CaliChooseHint1, paramscontrol.PickerControl, SJ0.Q903(144352), okfunc, true, true, false)

@@ -16,7 +16,7 @@ namespace BelviVo.UI.Calibration
         event ProjParamsChangedDelegate<ProjParamsType> OnNewValue;
     }
 
-    public class ProjectionComboPicker : IProjParamsPicker<Projdef>
+    public partial class ProjectionComboPicker : IProjParamsPicker<Projdef>
     {
         ComboBox _combo;
         StackLayout _stack;

@@ -197,8 +197,8 @@ namespace BelviVo.UI.Calibration
             {
                 string sources = "";
 
-                foreach (var field in allfields)
-                    HelperX.AddToString(ref sources, Wj.SJ0.Q903(144068/* +*/), field.Value.Value);
+                foreach (var @field in allfields)
+                    HelperX.AddToString(ref sources, Wj.SJ0.Q903(144068/* +*/), @field.Value.Value);
 
                 string projsource = "";
 

@@ -198,7 +198,7 @@ namespace BelviVo.UI.Maps
         ((MultiControlPanel)ControlContainer).AddMapWindowControls(cm, openMap, closeMap, mapControl);
         // The base map's mark is passed to the command manager, presumably to set up the command
         // targets for the menu built here.
-        var basemap = (Wj.FbB)(mapControl._mapControlQvm3.PerformCommand(Commands.GetMapForm) as IMapControlQvx1).Layer.Basemap;
+        var basemap = (Wj.FbB)(mapControl._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).Layer.Basemap;
         QvxApp.CommandManager.UpdateCommands(new Selection(basemap.MarkEx), null, SelectionCreator.MapContextMenu);
         int count = cm.Items.Count;
         // RemoveAll is inserted before the last existing item, and Info goes at the top. This
@@ -240,7 +240,7 @@ namespace BelviVo.UI.Maps
       }
       foreach (var mapControl in this)
       {
-        var mark = mapControl._mapControlQvm3.PerformCommand(Commands.ScrollCursorIntoView, markex) as Wj.FbB;
+        var mark = mapControl._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.ScrollCursorIntoView, markex) as Wj.FbB;
         if (mark != null)
         {
           mapControlQvm3 = mapControl._mapControlQvm3;
@@ -514,13 +514,13 @@ namespace BelviVo.UI.Maps
     public void NotifyRenderLoop(eRenderLoopFlags flags = eRenderLoopFlags.LayerDirty)
     {
       foreach (var mapControl in this)
-        (mapControl._mapControlQvm3.PerformCommand(Commands.GetMapForm) as IMapControlQvx1).v1PJ(flags);
+        (mapControl._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).v1PJ(flags);
     }
 
     public IMapControlQvx1 GetActiveMapControl()
     {
       var active = ActiveInstance;
-      return active?._mapControlQvm3.PerformCommand(Commands.GetMapForm) as IMapControlQvx1;
+      return active?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1;
     }
 
     /// <summary>

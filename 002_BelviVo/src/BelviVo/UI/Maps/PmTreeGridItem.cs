@@ -15,7 +15,7 @@ namespace BelviVo.UI.Maps
 
         public PmTreeGridItem(IMarkEx markEx) : base (markEx) { }
 
-        protected override Image Icon => GridImages.GetMarkImage(MarkEx.Mark);
+        protected override Image Icon => GridImages.GetImageForMark(MarkEx.Mark);
 
         /// <summary>
         /// The setter is empty because whether an entry can expand follows only from its current
@@ -57,7 +57,7 @@ namespace BelviVo.UI.Maps
                     }
                     // The selection actions are refreshed after the children's hidden flags
                     // change.
-                    ProjectManagerControl.Instance.UpdateSelectionActions();
+                    ProjectManagerControl.Instance.p82();
                 }
                 else
                     selection = new Selection(MarkEx);

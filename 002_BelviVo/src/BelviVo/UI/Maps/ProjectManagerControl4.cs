@@ -33,7 +33,7 @@ namespace BelviVo.UI.Maps
             {
                 // A new project gets default view model and category before the dialog shows it.
                 DefaultTables.AssignDefaultViewmodelAndCat(project);
-                QvxApp.XplorerManager.InfoDialogs.CreateDetail(project, s => CurrentProject = s.MarkExFirstItem as ProjectEx, null, null, null, null).iUq(true, false);
+                QvxApp.XplorerManager.InfoDialogs.CreateDetail(project, s => CurrentProject = s.MarkExFirstItem as ProjectEx, null, null, null, null).Save(true, false);
             }
         }
 

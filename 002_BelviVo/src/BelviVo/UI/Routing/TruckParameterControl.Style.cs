@@ -1,11 +1,20 @@
 using Eto.Drawing;
 using Eto.Forms;
 using BelviVo.UI.Icons;
+using LanraVia.Navi.Profiles;
 
 namespace BelviVo.UI.Routing
 {
     public partial class TruckParameterControl
     {
+        /// <summary>
+        /// A panel with an empty truck until SetProfile gives it the truck of a profile.
+        /// </summary>
+        public TruckParameterControl()
+            : this(new Truck(), null)
+        {
+        }
+
         /// <summary>
         /// Gives the control the style of the given name, so the platform can draw it as such.
         /// </summary>

@@ -58,7 +58,7 @@ namespace BelviVo.UI.Routing
                     if (a2 != null) a2 (_parameter);
                 };
 
-                var dialog = new DialogEx (AppResources.TruckDialog1, string.Empty, editLayout, Localization.Ok, getValue, true, true);
+                var dialog = new DialogEx (AppResources.TruckDialog1, string.Empty, editLayout, string.Empty, getValue, true, true);
 
                 dialog.OnlyCloseButton ();
 

@@ -21,9 +21,9 @@ namespace BelviVo.UI.Xplorer
             // The base task is returned only after the tabs and buttons below are adjusted, so
             // callers awaiting it see the customized layout.
             var ret = base.ShowDetails(selection, tab);
-            _lazyTabControl.SelectPage(typeof(ActiveRouteSetupTab), false);
-            _lazyTabControl.SelectPage(typeof(ActiveRouteProgressTab), false);
-            _lazyTabControl.SelectPage(typeof(ActiveRouteSummaryTab), false);
+            _lazyTabControl.SetTabVisible(typeof(ActiveRouteSetupTab), false);
+            _lazyTabControl.SetTabVisible(typeof(ActiveRouteProgressTab), false);
+            _lazyTabControl.SetTabVisible(typeof(ActiveRouteSummaryTab), false);
             _saveButton.Button.Image = IconFactory.GetToolbarDynamicIcon("plus", 0, 2);
             // Label is Save, then "...", then the first marked item's name.
             _saveButton.Button.Text = AppResources.Save + "..." + selection.MarkFirstItem.Name;

@@ -23,7 +23,7 @@ namespace BelviVo.UI.Xplorer
             _cloudService = (LanraVia.Live.Cloud.ICloudServices)item.ExternalDataProvider;
             _conn = item.Mark as LanraVia.Db.Connection;
             CanHaveTreeChildren = false;
-            yDE();
+            ResetChildren();
         }
 
         public override string SortKey => "100000";
@@ -87,7 +87,7 @@ namespace BelviVo.UI.Xplorer
 
                 if (null != _sortColumn)
                 {
-                    marks = _sortColumn.SortAndFilter(marks).ToList();
+                    marks = _sortColumn.OrderBySource(marks).ToList();
                 }
                 // The name filter runs after sorting and ignores case; an empty filter keeps every
                 // item.

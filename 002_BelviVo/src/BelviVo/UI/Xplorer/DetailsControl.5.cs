@@ -61,7 +61,7 @@ namespace BelviVo.UI.Xplorer
 			try
 			{
 				var whatschanging = WhatsChanging.NoChanges;
-				GetWhatIsChanging(out whatschanging);
+				SaveChanges(out whatschanging);
 
 				// A nested details control only signals the change; the top-level one performs the
 				// save.

@@ -253,7 +253,7 @@ namespace BelviVo.UI.Xplorer
 
             MapControlWithToolbar mapControl = QvxApp.MapsManager.ActiveInstance;
             if (mapControl != null)
-                mapControl._mapControlQvm3.RemoveMark(_preview);
+                mapControl._mapControlQvm3.RemoveSelection(_preview);
 
             // The preview is cleared even when no map is active; otherwise Save would keep taking
             // the preview path.

@@ -53,7 +53,7 @@ namespace BelviVo.UI.Xplorer
                 _breakDurationMax = new LabelNumericStepper(AppResources.MaxDuration, 10, 0, 1000, 1, sm, 0);
                 _breakDurationMax.OnNewValue += (e) => { onnewvalueaction(); };
 
-                _unitPicker = new OptionPicker<int>();
+                _unitPicker = new OptionPicker<int>(null);
                 _unitPicker.ValueLabels  = new List<string>() { AppResources.UnitsMinutes, AppResources.UnitsHours, AppResources.UnitsDays };
                 // Unit values 0, 1 and 2 match the minutes, hours and days labels by position, so
                 // the two lists must keep the same order.

@@ -164,7 +164,7 @@ public override List<GridColumn> GetColumns()
             // Sorting runs before filtering, so the filter keeps the sorted order.
             if (_sortColumn != null)
             {
-                items = _sortColumn.Sort(items).ToList();
+                items = _sortColumn.OrderBySource(items).ToList();
             }
 
             // An empty or null filter keeps every item.

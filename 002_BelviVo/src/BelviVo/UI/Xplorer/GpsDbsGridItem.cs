@@ -63,7 +63,7 @@ namespace BelviVo.UI.Xplorer
                 // Sorting runs before filtering and both lists are materialised, so the order is
                 // fixed once.
                 if (_sortColumn != null)
-                    marks = _sortColumn.Sort(marks).ToList();
+                    marks = _sortColumn.OrderBySource(marks).ToList();
 
                 // Apply the quickfilter
                 if (!string.IsNullOrEmpty(QueryFilter))

@@ -143,5 +143,13 @@ namespace BelviVo.UI.Xplorer
             }
             return _columns;
         }
+
+        /// <summary>
+        /// The tags of a category, a list of them comma separated.
+        /// </summary>
+        static string Format_tags(object tags)
+        {
+            return tags is IEnumerable<string> list ? string.Join(", ", list) : tags?.ToString();
+        }
     }
 }

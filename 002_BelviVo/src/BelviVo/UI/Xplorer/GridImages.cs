@@ -14,7 +14,7 @@ using System.IO;
 
 namespace BelviVo.UI.Xplorer
 {
-    public class GridImages
+    public partial class GridImages
     {
         /// <summary>
         /// Caches are static and shared by every caller for the life of the process.

@@ -38,7 +38,7 @@ namespace BelviVo.UI.Xplorer
             _txtInfo.OnNewValue += value =>
             {
                 string info = _txtInfo.SelectedText;
-                if (IsWebUrl(info))
+                if (info.IsWebUrl())
                 {
                     _txtInfo.SelectedText = HtmlLink(info, null, false);
 

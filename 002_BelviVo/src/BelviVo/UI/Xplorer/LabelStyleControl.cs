@@ -46,7 +46,7 @@ namespace BelviVo.UI.Xplorer
     {
       _details = details;
 
-      _extraFont = new ExtraStyleControl(details, onNewValueAction, MarkStyleEx.WhichExtra.LabelLines);
+      _extraFont = new ExtraStyleControl(details, onNewValueAction, MarkStyleEx.WhichExtra.LabelLines, 0);
 
       _chkShowName = new LabelCheckbox(AppResources.TextName);
       _chkShowName.OnNewValue += (e) => onNewValueAction();
@@ -70,7 +70,7 @@ namespace BelviVo.UI.Xplorer
 
         var panel = StandardLayouts.CenterVertical(_chkShowStatistics, _statFlags);
 
-        expander = new ExpanderEx(AppUtil.GetString(145680), false, true);
+        expander = new ExpanderEx(Strings.Get(145680), false, true);
 
         expander.Header = new Label() { Text = AppResources.TextLabel };
 
@@ -81,7 +81,7 @@ namespace BelviVo.UI.Xplorer
       }
       else
       {
-        expander = new ExpanderEx(AppUtil.GetString(145680), false, true);
+        expander = new ExpanderEx(Strings.Get(145680), false, true);
 
         expander.Header = new Label() { Text = AppResources.Label };
 

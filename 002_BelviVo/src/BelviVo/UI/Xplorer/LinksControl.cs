@@ -40,7 +40,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
 
             var layout = new TableLayout();
             layout.Padding = 6;
-            layout.Spacing = new Size(3, 3);
+            layout.Spacing = new Eto.Drawing.Size(3, 3);
             layout.Rows.Add(_list);
             return layout;
         };
@@ -97,7 +97,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         }
 
         // When a column is given, the links pass through it first; Refresh passes the Name column.
-        IEnumerable<Link> lstLinks = column != null ? column.Q95a<Link>(_links) : _links;
+        IEnumerable<Link> lstLinks = column != null ? column.OrderBySource<Link>(_links) : _links;
         _list.DataStore = new TreeGridItemCollection(lstLinks.Select(m => new LinkTreeGridItem(m)));
         return;
     }

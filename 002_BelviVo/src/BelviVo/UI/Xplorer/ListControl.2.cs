@@ -154,8 +154,8 @@ namespace BelviVo.UI.Xplorer
                 if ( _list.DataStore is null ) {
                 }
                 else if ( _list.DataStore as QueryCursor is object ) {
-                    // A QueryCursor is searched by Uid, not by reference as in the scan below.
-                    b = ( _list.DataStore as QueryCursor ).FirstIndexOf ( a.Uid );
+                    // A QueryCursor is searched by record id, not by reference as in the scan below.
+                    b = ( _list.DataStore as QueryCursor ).GetIndexOf ( a.Id );
                 }
                 else {
                     bool found = false;

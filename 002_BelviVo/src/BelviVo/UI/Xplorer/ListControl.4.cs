@@ -138,7 +138,7 @@ namespace BelviVo.UI.Xplorer
                         else
                         {
                             // An empty list shows the tree item itself in the details panel.
-                            await _xplorer.DetailsControl.ShowDetails(_treeItem as Selection);
+                            await _xplorer.DetailsControl.ShowDetails(new Selection(_treeItem.MarkEx));
                         }
                     }
                 });

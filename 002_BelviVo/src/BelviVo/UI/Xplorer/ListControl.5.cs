@@ -16,7 +16,7 @@ namespace BelviVo.UI.Xplorer
 
         private async Task DropFiles(string[] files)
         {
-            await ImportDialogs.ImportFiles(files, _treeSelection);
+            await ImportDialogs.ImportFiles(files, [_treeSelection.CategorieDatatype], _treeSelection);
         }
 
         private async Task OnDrop(Selection sourceselection, DropAction pasteaction, int insertindex)

@@ -42,7 +42,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     // The selection is shown in the details pane first and only reported to the
                     // application when _reportSelectionChange is set.
-                    CommandManager.Select(_selection, _list, SelectionCreator.Select);
+                    QvxApp.CommandManager.UpdateCommands(_selection, _list, SelectionCreator.Select);
                 }
             }
             catch (Exception)

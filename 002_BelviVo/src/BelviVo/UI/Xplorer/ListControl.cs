@@ -70,7 +70,7 @@ namespace BelviVo.UI.Xplorer
         {
             _list = new Eto.Forms.GridView();
             _list.ShowCellBorders = true;
-            this.EnableDragDrop(_list, SelectionCreator.Data1, true, true);
+            UI.DragDrop.DragDropManager.Setup(this, _list, SelectionCreator.Data1, true, true);
 
             _list.MouseDown += _list_MouseDown;
             _list.CellClick += _list_CellClick;
@@ -225,7 +225,7 @@ namespace BelviVo.UI.Xplorer
             var canceltoken = (_loaddataCancelTokenSource.Token);
             Task.Run(async () =>
             {
-                await Task.Delay(35).A();
+                await Task.Delay(35);
                 return _treeItem.Rows();
             },  canceltoken)
             .ContinueWith(task =>
@@ -252,7 +252,7 @@ namespace BelviVo.UI.Xplorer
         
         private async void _list_ColumnHeaderClick(object sender, Eto.Forms.GridColumnEventArgs e)
         {
-            (int x, int y) = await MousePosition().A();
+            (int x, int y) = await MousePosition();
             // The mouse position is read before the header check, so the menu opens where the
             // click happened.
             if (e.Column.HeaderText != menucolumnheader) return;
@@ -262,7 +262,7 @@ namespace BelviVo.UI.Xplorer
         void ShowColumnMenu()
         {
             var cmenu = new ContextMenuEx();
-            cmenu.Items.TreeColumnContextMenu(_treeItem.Datatype, () => ReloadData(() => EnsureSelection(0)));
+            ListColumns.ColumnsContextMenu(cmenu.Items, _treeItem.Datatype, (Action)(() => ReloadData(() => EnsureSelection(0))));
             // The popup is shown only when the menu builder added at least one item.
             if (cmenu.Items.Count > 0)
                 cmenu.eBd();

@@ -160,7 +160,7 @@ namespace BelviVo.UI.Xplorer
 
         private void ListPresenter_ColumnHeaderClick(object sender, GridColumnEventArgs e)
         {
-            // The clicked column runs Y95A and triggers the refill; every other column runs W95r.
+            // The clicked column runs SortIndicatorToggle and triggers the refill; every other column runs SortIndicatorClear.
             foreach (var item in Columns)
             {
                 // The cast assumes that every column added to this view is a PresenterGridColumn.
@@ -168,11 +168,11 @@ namespace BelviVo.UI.Xplorer
 
                 if (col_temp.Equals(e.Column))
                 {
-                    col_temp.Y95A();
+                    col_temp.SortIndicatorToggle();
                     _refillGridAction(col_temp);
                 }
                 else
-                    col_temp.W95r();
+                    col_temp.SortIndicatorClear();
             }
         }
 
@@ -188,9 +188,9 @@ namespace BelviVo.UI.Xplorer
                 {
                     var col_temp = Columns[i] as PresenterExtensions.PresenterGridColumn;
                     if (i != index)
-                        col_temp.W95r();
+                        col_temp.SortIndicatorClear();
                     else
-                        col_temp.S95c();
+                        col_temp.SortIndicatorAscending();
                 }
                 res = Columns[index];
             }

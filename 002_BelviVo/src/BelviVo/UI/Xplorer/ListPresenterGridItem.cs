@@ -39,6 +39,18 @@ namespace BelviVo.UI.Xplorer
 
         public string NameTest => Mark.Name;
 
+        /// <summary>
+        /// True when the row shows the record of the mark (the same object, or the same id in a
+        /// record of the same kind).
+        /// </summary>
+        public bool Represents(IMarkEx markex)
+        {
+            var mark = markex?.Mark;
+            if (mark == null || Mark == null)
+                return false;
+            return ReferenceEquals(mark, Mark) || (mark.Id != 0 && mark.Id == Mark.Id && mark.GetType() == Mark.GetType());
+        }
+
         int index;
         internal int IndexOf
         {

@@ -13,7 +13,7 @@ namespace BelviVo.UI.Xplorer
 	/// Tree node whose children load lazily: until expanded it holds a single placeholder child so
 	/// the tree still shows an expander.
 	/// </summary>
-	public class ListPresenterTreeItem : ListPresenterItem
+	public partial class ListPresenterTreeItem : ListPresenterItem
 	{
 		private bool _contentUnknown;
 
@@ -164,15 +164,15 @@ namespace BelviVo.UI.Xplorer
 
 		public void SetSortColumn(PresenterExtensions.PresenterGridColumn c)
 		{
-			// Exactly one column, the one equal to c, gets Y95A; all others get W95r.
+			// Exactly one column, the one equal to c, gets SortIndicatorToggle; all others get SortIndicatorClear.
 			foreach (PresenterExtensions.PresenterGridColumn item in _columns)
 			{
 				if (item.Equals(c))
 				{
-					item.Y95A();
+					item.SortIndicatorToggle();
 					continue;
 				}
-				item.W95r();
+				item.SortIndicatorClear();
 			}
 			_sortColumn = c;
 			RequestSortingFiltering();

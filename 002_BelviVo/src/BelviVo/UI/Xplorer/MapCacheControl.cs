@@ -164,7 +164,7 @@ namespace BelviVo.UI.Xplorer
             async Task BusyAsync()
             {
                 var mapsource = _mapLayer as SylaNor.Maps.Source.MercatorTileMapSource;
-                await mapsource.Fill(_tiles, _progress);
+                await mapsource.Fill(_tiles, _progress.ReportProgress);
             }
             // The fill runs on a worker thread so the UI stays responsive; progress goes through
             // _progress.
@@ -241,7 +241,7 @@ namespace BelviVo.UI.Xplorer
                     SylaNor.Maps.Source.MercatorTileMapSource mapsource = _mapLayer as SylaNor.Maps.Source.MercatorTileMapSource;
                     // If the layer is not a MercatorTileMapSource, _tiles becomes null; the
                     // finally block and the fill handler treat that case through _tiles?.Count.
-                    _tiles = mapsource?.GetTiles(minz, maxz, radius, r, _progress, out limitreached, maxtilestoload);
+                    _tiles = mapsource?.GetTiles(minz, maxz, radius, r, _progress.ReportProgress, out limitreached, maxtilestoload);
                 }
             }
             catch (Exception)

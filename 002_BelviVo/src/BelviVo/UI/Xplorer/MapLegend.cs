@@ -154,7 +154,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     var selection = new Selection(mark);
                     if(System.Linq.Enumerable.First<bool>(MapLegend.GetIndividualValuesForCheckbox(selection)))
-                        Eto.Forms.Application.Instance.Invoke(() => QvxApp.XplorerManager.InfoDialogs.ShowDetails(new Selection(mark), null, null, typeof(MapLegend), null, null, null));
+                        Eto.Forms.Application.Instance.Invoke(() => QvxApp.XplorerManager.InfoDialogs.CreateDetail(new Selection(mark), null, null, typeof(MapLegend), null, null, null));
 
                 }
 

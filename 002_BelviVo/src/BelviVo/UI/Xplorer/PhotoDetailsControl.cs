@@ -85,7 +85,7 @@ namespace BelviVo.UI.Xplorer
         {
             // _status is created but never added to the layout below; only _photos is placed in
             // the table.
-            _status = new ReportProgressControl(analog: false) { Width = 350 };
+            _status = new ReportProgressControl(false) { Width = 350 };
             _photos = new QvxPhotos.PhotoViewerControl();
 
             TableLayout tab = new TableLayout() { Padding = 0, Spacing = new Size(3, 6) };

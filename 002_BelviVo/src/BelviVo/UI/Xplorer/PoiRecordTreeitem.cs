@@ -37,7 +37,7 @@ namespace BelviVo.UI.Xplorer
             return base.GetSelectedAsMarkex(m);
         }
 
-        protected override Image Icon => GridImages.Get(DbItemState.Normal, MarkEx.Mark);
+        protected override Image Icon => GridImages.GetMarkTypeImage(DbItemState.Normal, MarkEx.Mark);
 
         public override List<GridColumn> GetColumns()
         {
@@ -57,7 +57,7 @@ namespace BelviVo.UI.Xplorer
             // Each call first cancels every cursor still in the job list, so only the newest query
             // can become the result.
             while (_jobs.TryTake(out var job))
-                job.Cancel();
+                job.CancelLoading();
 
             // Exceptions from the query are swallowed here, so a failed load returns the previous
             // _cursor, or null if none finished yet.
@@ -69,7 +69,7 @@ namespace BelviVo.UI.Xplorer
                     _jobs.Add(c);
 
                     _poiSource.GetQueryParams(QueryFilter, out var sql, out var orderby, out var filter);
-                    c.SetQuery<PoiMark>((SQLiteConnectionEx)_poiSource.Viewmodel.GetConenction(), sql, 0, filter, orderby, _sortColumn?.MapPropertyName);
+                    c.SetQuery<PoiMark>((SQLiteConnectionEx)_poiSource.Viewmodel.GetConenction(), sql, 0, filter, orderby, _sortColumn);
 
                     // A cursor cancelled by a later call is not published, so _cursor keeps the
                     // last completed result.

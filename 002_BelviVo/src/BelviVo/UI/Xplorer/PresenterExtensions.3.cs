@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer
                 {
                     Binding =
                         Binding.Property<IGridItemMark, double>(x => (x.Mark as IStatistic).Statistics.AltMax)
-                            .Convert(x => ((int)(x.Round(0))).ToString()),
+                            .Convert(x => ((int)Math.Round(x)).ToString()),
                     TextAlignment = TextAlignment.Right,
                     VerticalAlignment = VerticalAlignment.Stretch
                 };

@@ -222,9 +222,9 @@ namespace BelviVo.UI.Xplorer
                 PresenterGridColumn col = new PresenterGridColumn();
                 col.HeaderText = AppResources.TextSize;
 
-                // Requires Mark to implement IMarkFileProperties with non-null Properties. The
+                // Requires Mark to be a FileItem with non-null Properties. The
                 // sort path follows the same two steps.
-                Expression<Func<IGridItemMark, long>> getter = (IGridItemMark itm) => (itm.Mark as IMarkFileProperties).Properties.SizeBytes;
+                Expression<Func<IGridItemMark, long>> getter = (IGridItemMark itm) => (itm.Mark as FileItem).Properties.SizeBytes;
                 TextBoxCell cell = new TextBoxCell()
                 {
                     Binding = Binding.Property(getter).Convert(val => FmtBytes(val)),

@@ -94,6 +94,14 @@ namespace BelviVo.UI.Xplorer
 
             public bool SqlCollateNocase { get; set; }
 
+            /// <summary>
+            /// A column without a sql column name has nothing to order by.
+            /// </summary>
+            public static bool IsNonSortableColumn(string sqlcolumnname)
+            {
+                return string.IsNullOrEmpty(sqlcolumnname);
+            }
+
             public string OrderByClause()
             {
                 if (string.IsNullOrEmpty(SortColumn))

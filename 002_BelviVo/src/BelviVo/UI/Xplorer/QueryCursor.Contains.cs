@@ -12,5 +12,14 @@ namespace BelviVo.UI.Xplorer
     {
       return selection != null && selection.Any(m => m?.Mark != null && GetIndexOf(m.Mark.Id) >= 0);
     }
+
+    /// <summary>
+    /// The cached row that shows the mark; null when no loaded row shows it.
+    /// </summary>
+    public ListPresenterGridItem GetItem(IMarkEx markex)
+    {
+      int index = markex?.Mark == null ? -1 : GetIndexOf(markex.Mark.Id);
+      return index < 0 ? null : this[index] as ListPresenterGridItem;
+    }
   }
 }

@@ -190,7 +190,7 @@ namespace BelviVo.UI.Xplorer
           _pageSize = Count;
           IEnumerable<T> items = conn.Query<T>(tmpsql, false);
           if (sortcolumn != null)
-            items = sortcolumn.SortRows<T>(items);
+            items = sortcolumn.OrderBySource<T>(items);
           int index = 0;
           foreach (T item in items)
             {

@@ -83,7 +83,7 @@ namespace BelviVo.UI.Xplorer
 
                 // Falls back to item type, then order number, when no sort column is chosen or it
                 // yields an empty clause.
-                order = _sortColumn?.d95h();
+                order = _sortColumn?.OrderByClause();
                 if (string.IsNullOrEmpty(order))
                     order = "ORDER BY Itemtype|OrderNr";
 

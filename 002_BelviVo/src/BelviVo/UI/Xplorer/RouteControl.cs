@@ -124,7 +124,7 @@ namespace BelviVo.UI.Xplorer
 
         internal override bool CheckSelectionAfterMouseDown()
         {
-            return _rwpsControl != null && _rwpsControl.ShowEditWaypoint();
+            return _rwpsControl != null && _rwpsControl.UpdateButtons();
         }
 
         /// <summary>

@@ -71,7 +71,7 @@ namespace BelviVo.UI.Xplorer
             if (NeedLazyLoad)
                 return;
 
-            _progress.ReportProgress();
+            _progress.ReportProgress("");
 
             // Distinct reduces each flag to the set of values found in the selection: one entry
             // means every point agrees, two means a mixed selection.

@@ -35,7 +35,7 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, Wj.tjC
         if (!_allowed)
         {
             CanHaveTreeChildren = false;
-            UpdateCursor();
+            CloseCursor();
         }
     }
 
@@ -118,7 +118,7 @@ public partial class Table : ListPresenterTreeItem, ITreeItemsSort, Wj.tjC
                 }
                 else
                 {
-                    order_by = _sortColumn.GetOrderBy();
+                    order_by = _sortColumn.OrderByClause();
                 }
             }
 

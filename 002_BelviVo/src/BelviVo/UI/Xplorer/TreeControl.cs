@@ -46,7 +46,7 @@ namespace BelviVo.UI.Xplorer
 		/// </summary>
 		void CreateTree()
 		{
-			_tree=new ListPresenter(SelectionCreator.RightTreeList,this,this,false);
+			_tree=new ListPresenter(SelectionCreator.RightTreeList,this,this,false,true,true);
 
 
 			_tree.ShowHeader=false;
@@ -393,7 +393,7 @@ namespace BelviVo.UI.Xplorer
 		async Task IDragDrop.DropFiles(string[] files,IMarkEx destination)
 		{
 			var s=new Selection(destination);
-			await ImportDialogs.Import(files,s);
+			await ImportDialogs.ImportFiles(files,[s.CategorieDatatype],s);
 		}
 
 		#endregion IDragDrop

@@ -149,7 +149,7 @@ namespace BelviVo.UI.Xplorer
               
             }
              
-            ListControl.SubForm.ShowForward(-1);
+            ListControl.ShowForward(-1);
             
         }
 
@@ -185,14 +185,14 @@ namespace BelviVo.UI.Xplorer
 
         public async System.Threading.Tasks.Task UpdateAfterDelete(Selection selection)
         {
-            ListControl.SubForm.UpdateAfterDelete(selection);
+            ListControl.UpdateAfterDelete(selection);
         }
 
 
 
         public async System.Threading.Tasks.Task UpdateAfterChange(Selection selection, Control control, WhatsChanging whatschanges)
         {
-            ListControl.SubForm.UpdateAfterChange(selection, control, whatschanges);
+            ListControl.UpdateAfterChange(selection, control, whatschanges);
             DetailsControl.UpdateAfterChange(selection, control, whatschanges);
         }
 
@@ -264,7 +264,7 @@ namespace BelviVo.UI.Xplorer
                 // A table being present is not enough to enable the command. It must also be a
                 // basic database mark category. Virtual tables get a highlighted button.
                 ActiveTableCommand.Enabled = Selection.IsBasicDatabaseMarkCategories;
-                ((StatusButton)ActiveTableCommand.Button).Status = Selection.Table.IsVirtual ? StatusButton.eStatus.Highlighted : StatusButton.eStatus.Normal;
+                ((StatusButton)ActiveTableCommand.Button).Status = Selection.Table.IsVirtual ? StatusButton.eStatus.Checked : StatusButton.eStatus.Normal;
                 ActiveTableCommand.Button.ToolTip = string.Format(AppResources.ActiveTableTooltip, Selection.Table.DisplayName);
             }
             else

@@ -17,7 +17,7 @@ namespace BelviVo.UI.Xplorer
 
             var imageView = new ImageView();
             imageView.AllowDrop = true;
-            imageView.BindDataContext(c => c.Image, nameof(IMarkEx.Image));
+            imageView.BindDataContext(c => c.Image, Binding.Property<Image>(nameof(IMarkEx.Image)));
             stack.Items.Add(new StackLayoutItem(imageView, VerticalAlignment.Top, false));
 
             // Null when the row is not a ListPresenterItem or has no MarkEx; then neither branch
@@ -37,7 +37,7 @@ namespace BelviVo.UI.Xplorer
                     checkbox.Enabled = false;
                 }
 
-                checkbox.BindDataContext(c => c.Checked, nameof(IMarkEx.IsActivated));
+                checkbox.BindDataContext(c => c.Checked, Binding.Property<bool?>(nameof(IMarkEx.IsActivated)));
                 stack.Items.Add(new StackLayoutItem(checkbox, VerticalAlignment.Top, false));
 
                 // Starts hidden and disabled so no spinner shows before the data context binds
@@ -50,8 +50,8 @@ namespace BelviVo.UI.Xplorer
                 };
                 activity.Height = 20;
                 activity.BindDataContext(c => c.Visible,
-                    nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible));
-                activity.BindDataContext(c => c.Enabled, nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible));
+                    Binding.Property<bool>(nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible)));
+                activity.BindDataContext(c => c.Enabled, Binding.Property<bool>(nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible)));
                 stack.Items.Add(new StackLayoutItem(activity, VerticalAlignment.Top, false));
             }
             else if (dbIEx is GpsDeviceListEx)
@@ -61,8 +61,8 @@ namespace BelviVo.UI.Xplorer
                 activity.Visible = false;
                 activity.Height = 20;
                 activity.BindDataContext(c => c.Visible,
-                    nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible));
-                activity.BindDataContext(c => c.Enabled, nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible));
+                    Binding.Property<bool>(nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible)));
+                activity.BindDataContext(c => c.Enabled, Binding.Property<bool>(nameof(IGpsDeviceListEx<IDeviceListEx, DataAdapterGpsCompact>.ActivityVisible)));
                 stack.Items.Add(new StackLayoutItem(activity, VerticalAlignment.Top, false));
             }
 
@@ -71,7 +71,7 @@ namespace BelviVo.UI.Xplorer
                 Wrap = WrapMode.Word, 
                 AllowDrop = true
             };
-            multi.BindDataContext(c => c.Text, nameof(IMarkEx.Title));
+            multi.BindDataContext(c => c.Text, Binding.Property<string>(nameof(IMarkEx.Title)));
 
             // The title label sits inside a panel that also accepts drops, so the whole text area
             // stays a drop target along with the stack and image.
@@ -110,18 +110,18 @@ namespace BelviVo.UI.Xplorer
             stack.Spacing = 3;
 
             var imageView = new ImageView();
-            imageView.BindDataContext(c => c.Image, nameof(IMarkEx.Image));
+            imageView.BindDataContext(c => c.Image, Binding.Property<Image>(nameof(IMarkEx.Image)));
             stack.Items.Add(new StackLayoutItem(imageView, VerticalAlignment.Top, false));
 
             var checkbox = new CheckBox();
-            checkbox.BindDataContext(c => c.Checked, nameof(IMarkEx.IsActivated));
+            checkbox.BindDataContext(c => c.Checked, Binding.Property<bool?>(nameof(IMarkEx.IsActivated)));
             // The checkbox is hidden for items whose HasActivity is false rather than removed, so
             // every row keeps the same layout.
-            checkbox.BindDataContext(c => c.Visible, nameof(IMarkEx.HasActivity));
+            checkbox.BindDataContext(c => c.Visible, Binding.Property<bool>(nameof(IMarkEx.HasActivity)));
             stack.Items.Add(new StackLayoutItem(checkbox, VerticalAlignment.Top, false));
 
             var multi = new Label() {Wrap = WrapMode.Word};
-            multi.BindDataContext(c => c.Text, nameof(IMarkEx.Title));
+            multi.BindDataContext(c => c.Text, Binding.Property<string>(nameof(IMarkEx.Title)));
             stack.Items.Add(new StackLayoutItem(multi, VerticalAlignment.Top, true));
 
             return stack;

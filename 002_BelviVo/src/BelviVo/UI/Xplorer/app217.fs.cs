@@ -120,7 +120,7 @@ namespace BelviVo.UI.Xplorer
                 }
 
                 if ((_sortColumn != null))
-                    cats = _sortColumn.SortIt(cats);
+                    cats = _sortColumn.OrderBySource(cats);
 
                 // On editions without extended datatypes only DbFile, Excel and Pdf categories are
                 // listed.

@@ -305,7 +305,7 @@ namespace SylaNor.Maps.World
 				}
 			}
 			Layer.SortByDrawOrder();
-			((BelviVo.UI.Maps.MapsManager)Yvm()).bV3();
+			((BelviVo.UI.Maps.MapsManager)Yvm()).UpdateProjectManager();
 
 			var c = dhv;
 			if (c != null)
@@ -322,7 +322,7 @@ namespace SylaNor.Maps.World
 			}
 			// The whole layer collection is disposed after the individual layers are removed.
 			Layer.Dispose();
-			((BelviVo.UI.Maps.MapsManager)Yvm()).bV3();
+			((BelviVo.UI.Maps.MapsManager)Yvm()).UpdateProjectManager();
 
 			var c = dhv;
 			if (c != null)

@@ -117,7 +117,7 @@ namespace SylaNor.Maps.World
 			BelviVo.UI.PopupMenuCommandEx resetShowCursorCommand = null;
 
 			menuitems.Add(QvxApp.MapsManager.Active.ShowCursorCommand.CreateMenuItem());
-			menuitems.Add(QvxApp.MapsManager.Active.CreateCursorMenuItem());
+			menuitems.Add(QvxApp.MapsManager.Active.NewToolMenu());
 			menuitems.Add(QvxApp.MapsManager.Active.SaveCursorCommand.CreateMenuItem());
 			menuitems.Add(QvxApp.MyLocationManager.GotoCursorCommand.CreateMenuItem());
 

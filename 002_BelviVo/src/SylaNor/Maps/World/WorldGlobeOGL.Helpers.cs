@@ -45,7 +45,7 @@ namespace SylaNor.Maps.World
 
         static object Yvm() => QvxApp.MapsManager;
 
-        static void Lva(object mapsManager) => ((MapsManager)mapsManager).InvalidateAll();
+        static void Lva(object mapsManager) => ((MapsManager)mapsManager).NotifyRenderLoop();
 
         #endregion
 

@@ -155,7 +155,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
             Panel destoptionspanel = new Panel(); 
 
-            var destpicker = new OptionPicker<IExternalDataProvider>(AppResources.TextDevice, horizontalalign:0, minwidth:250);
+            var destpicker = new OptionPicker<IExternalDataProvider>(AppResources.TextDevice, 0, 250);
 
             destpicker.OnNewValue += (IExternalDataProvider v) =>
             {

@@ -28,7 +28,7 @@ public class FtpImport
             {
                 // The database is opened before add_action runs, so the caller's refresh can
                 // already see it.
-                QvxApp.DatabaseFactory.OpenDatabase(file);
+                QvxApp.DatabaseFactory.OpenDatabase(file, false, LanraVia.Db.EnumsConsts.eDatatypes.None, true);
                 add_action();
                 report.ReportProgress(
                     LanraVia.Localization.AppResources.LiveDataImportSchemaExtrapolation + LanraVia.Localization.AppResources.File +

@@ -53,7 +53,7 @@ namespace SylaNor.Maps.World.Draw
                 _deletableObject = null;
                 _drawOnce = false;
                 _isActive = value;
-                Application.Instance.Invoke(() => _button.Status = _isActive ? StatusButton.eStatus.Enabled : StatusButton.eStatus.Disabled);
+                Application.Instance.Invoke(() => _button.Status = _isActive ? StatusButton.eStatus.Active : StatusButton.eStatus.Normal);
             }
         }
 

@@ -51,7 +51,7 @@ namespace SylaNor.Maps.World.Draw
         // flag changes.
         if (Application.Instance != null) Application.Instance.Invoke(() =>
         {
-        _button.Status = _isActive ? StatusButton.eStatus.Checked : StatusButton.eStatus.Default;
+        _button.Status = _isActive ? StatusButton.eStatus.Checked : StatusButton.eStatus.Normal;
         });
         }
       }

@@ -46,7 +46,7 @@ namespace SylaNor.Maps.World.Draw
 
                 // The button status is set through Application.Instance.Invoke so the UI change
                 // runs on the UI thread even when IsActive is set from elsewhere.
-                Application.Instance.Invoke(() => _button.Status = (_isActive == true ? StatusButton.eStatus.Active : StatusButton.eStatus.Inactive));
+                Application.Instance.Invoke(() => _button.Status = (_isActive == true ? StatusButton.eStatus.Active : StatusButton.eStatus.Normal));
             }
         }
 

@@ -72,7 +72,7 @@ namespace SylaNor.Maps.World.Draw
         {
             StatusButton.eStatus aret;
                 
-            _button.Status = aret = _isActive ? StatusButton.eStatus.On : StatusButton.eStatus.Off;
+            _button.Status = aret = _isActive ? StatusButton.eStatus.Active : StatusButton.eStatus.Normal;
             
             return aret;
         }

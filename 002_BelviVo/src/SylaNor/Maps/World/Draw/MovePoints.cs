@@ -58,7 +58,7 @@ namespace SylaNor.Maps.World.Draw
                 // elsewhere.
                 Eto.Forms.Application.Instance.Invoke(() =>
                 {
-                    _button.Status = _isActive ? BelviVo.UI.StatusButton.eStatus.on : BelviVo.UI.StatusButton.eStatus.off;
+                    _button.Status = _isActive ? BelviVo.UI.StatusButton.eStatus.Active : BelviVo.UI.StatusButton.eStatus.Normal;
                 });
             }
         }
@@ -168,7 +168,7 @@ namespace SylaNor.Maps.World.Draw
 
                 if (mouse.state == LanraVia.Maps.eMouseStatus.MoveUp)
                 {
-                    if (_button.Status == BelviVo.UI.StatusButton.eStatus.on)
+                    if (_button.Status == BelviVo.UI.StatusButton.eStatus.Active)
                     {
                         CursorName = LanraVia.Localization.AppResources.DrawAdvSelect;
                         // Without a candidate, the magnet falls back to the pointer position.

@@ -50,7 +50,7 @@ namespace SylaNor.Maps.World.Draw
 				_c1 = null;
 
 				if (_button != null)
-					_button.Status = _isActive ? StatusButton.eStatus.clicked : StatusButton.eStatus.off;
+					_button.Status = _isActive ? StatusButton.eStatus.Active : StatusButton.eStatus.Normal;
 			}
 		}
 
