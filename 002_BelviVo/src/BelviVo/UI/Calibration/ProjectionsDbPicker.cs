@@ -26,9 +26,9 @@ namespace BelviVo.UI.Calibration
 		
 			var textfilter = new LabelTextbox(Resources.r1751, "", 0, 0, false, true, "");
 			_list = new GridView();
-			_list.Columns.Add(Resources.RefellipsoidHelpText.ej9(Resources.RefellipsoidHelpText, null, TextAlignment.Right, false, 0, false));
+			_list.Columns.Add(PresenterExtensions.MarkStatusColumn(Resources.RefellipsoidHelpText, Resources.RefellipsoidHelpText, null, TextAlignment.Right, false, 0, false));
 			_list.Columns.Add(PresenterExtensions.CommentColumn);
-			_list.Columns.Add(Resources.RefEllipsoidName.ej9(Resources.RefEllipsoidName, null, TextAlignment.Left, false, 0, false));
+			_list.Columns.Add(PresenterExtensions.MarkStatusColumn(Resources.RefEllipsoidName, Resources.RefEllipsoidName, null, TextAlignment.Left, false, 0, false));
 		
 			if (mode == ParameterMode.Projections)
 			{

@@ -85,7 +85,7 @@ protected override async Task AddChildren()
                     // Items whose source ends in the database file suffix become Database nodes;
                     // everything else is cast to FolderItem, so any other file kind here would
                     // fail the cast.
-                    if (cursorItem.Mark.Source.EndsWith(330.Q301V()))
+                    if (cursorItem.Mark.Source.EndsWith(Wj.SJ0.Q903(330)))
                         Children.Add(new Database((LanraVia.Db.FileItem)cursorItem.Mark));
                     else
                         Children.Add(new Folder((LanraVia.Db.FolderItem)cursorItem.Mark));
@@ -132,7 +132,7 @@ public override List<GridColumn> GetColumns()
             _folderFound = System.IO.Directory.Exists(((LanraVia.Db.FileItem)_folderItem).Source);
             if (_folderFound) //Add directories
             {
-                var dirs = System.IO.Directory.GetDirectories(((LanraVia.Db.FileItem)_folderItem).Source, 1619.Q301V(),
+                var dirs = System.IO.Directory.GetDirectories(((LanraVia.Db.FileItem)_folderItem).Source, Wj.SJ0.Q903(1619),
                     SearchOption.TopDirectoryOnly);
                 foreach (string d in dirs)
                 {
@@ -149,7 +149,7 @@ public override List<GridColumn> GetColumns()
 
             // File listing runs even when the folder was not found, so the file operations must
             // cope with a missing path.
-            foreach (var fileinfo in (QvxApp.FileOperations).GetFiles(((LanraVia.Db.FileItem)_folderItem).Source, 2864.Q301V(), true, false))
+            foreach (var fileinfo in (QvxApp.FileOperations).GetFiles(((LanraVia.Db.FileItem)_folderItem).Source, Wj.SJ0.Q903(2864), true, false))
             {
                 FileItem dbItem = new FileItem();
                 dbItem.Source = fileinfo.LocalPathFile;

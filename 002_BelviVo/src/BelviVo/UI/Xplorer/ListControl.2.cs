@@ -271,11 +271,11 @@ namespace BelviVo.UI.Xplorer
 
         #region UI
         async void Bur ( object a, EventArgs b ) {
-            await _xplorer.executeCommands.OnTableTabClick();
+            await _xplorer.RefreshListAsync();
         }
 
         async void xuc ( ) {
-            await _xplorer.executeCommands.GoOneLevelUp();
+            await _xplorer.SelectParentInTreeAndListAsync(_xplorer.Selection);
         }
         #endregion
     }

@@ -45,7 +45,7 @@ namespace BelviVo.UI.Xplorer
                 _textFilter.Items.Add(filtername);
             _textFilter.Items.Add("");
 
-            var clearbutton = "".ToolbarEx(Images.Eraser, "Clear List Contents and Reload", null);
+            var clearbutton = ToolbarExExtensions.CreateButton("", "Clear List Contents and Reload", Images.Eraser, null);
             clearbutton.Click += Clear;
             var toolbar = new Controls.GroupedButtonToolbar(0,
                 new Eto.Forms.Label { Text = "Filter list: ", VerticalAlignment = Eto.Forms.VerticalAlignment.Top }, 

@@ -41,14 +41,14 @@ namespace BelviVo.UI.Xplorer
             get
             {
                 // The header speaks of pace in min/km, but the binding shows the moving time value
-                // run through FormatTime2.
+                // shown as a short duration.
                 var gc = new PresenterGridColumn() { HeaderText = AppResources.TextPaceMoving + " [min/km]", Width = 150 };
-                // The true argument is passed through to FormatTime2 unchanged.
+                // The moving time is in seconds.
                 gc.DataCell = new TextBoxCell()
                 {
                     Binding =
                         Binding.Property<IGridItemMark, double>(x => (x.Mark as IStatistic).Statistics.TimeMoving)
-                            .Convert(x => x.ToTime().FormatTime2(true)),
+                            .Convert(x => LanraVia.Geo.Units.ToStringDuration(x, true)),
                     TextAlignment = TextAlignment.Right,
                     VerticalAlignment = VerticalAlignment.Stretch
                 };
@@ -63,12 +63,12 @@ namespace BelviVo.UI.Xplorer
             get
             {
                 // The header reads duration in h:mm, but the bound value is TimePaused, formatted
-                // by FormatTime rather than FormatTime2 as in the moving time column.
+                // as a full duration rather than the short one of the moving time column.
                 var gc = new PresenterGridColumn() { HeaderText = AppResources.TextDuration2 + " [h:mm]", Width = 150 };
                 gc.DataCell = new TextBoxCell()
                 {
                     Binding =
-                        Binding.Property<IGridItemMark, double>(x => (x.Mark as IStatistic).Statistics.TimePaused).Convert(x => x.ToTime().FormatTime()),
+                        Binding.Property<IGridItemMark, double>(x => (x.Mark as IStatistic).Statistics.TimePaused).Convert(x => FmtDuration(x)),
                     TextAlignment = TextAlignment.Right,
                     VerticalAlignment = VerticalAlignment.Stretch
                 };

@@ -43,7 +43,7 @@ public class SelectTable
             var categories = viewModel.GetCategories(selection.Datatype); // For StartSelection: Whole DB
             // Viewmodels without a category of the requested datatype are left out entirely, so an
             // empty tree is possible when none match.
-            if(categories.Count <= 0)
+            if(System.Linq.Enumerable.Count(categories) <= 0)
                 continue;
             //
             // Create FileItem
