@@ -131,7 +131,7 @@ namespace BelviVo
                     String text;
                     if (Settings.General.SendBugReports)
                     {
-                        BugReport.Send(message, ex.GetType().ToString(), true);
+                        BugReport.SendBugReport(message, ex.GetType().ToString(), true);
                         String extraMessage = AppResources.SendBugReportHint1;
                         text = String.Format(AppResources.TextAppMustQuit, message.Ellipse(400, false, false) + SJ0.Q903(6586) + extraMessage);
                     }

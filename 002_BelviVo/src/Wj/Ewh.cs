@@ -32,9 +32,8 @@ namespace Wj
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void MoveToRecycleBin(object path)
         {
-            // The parameter is typed object, so no string conversion or check happens before this
-            // call.
-            BelviVo.Native.Recycle.DeleteToRecycleBin(path);
+            // The parameter is typed object; it is cast to the path text without a check.
+            BelviVo.Native.Recycle.DeleteToRecycleBin((string)path);
         }
     }
 }

@@ -30,13 +30,13 @@ namespace Wj
 
                 // Aus Common-Files werden alle Modul-Dateien geholt
                 QvFiles.Server server = new QvFiles.Server(FilesServerSettings, Ybv());
-                await EnsureConnectedAsync();
+                await RefreshSessionAsync();
 
                 QvFiles           files = new QvFiles();
-                QvFiles.FileList  li    = await files.GetFiles(server, Cbb);
+                QvFiles.FileList  li    = await files.GetFiles(server, CheckReport);
                 List<Uc>          fileModules = null;
 
-                QvxApp.Diagnose.Write("", EventType.Info, files.RawData.ResultAsString, false);
+                QvxApp.Diagnose.AddEvent("", EventType.Info, files.RawData.ResultAsString, false);
 
                 // A null list with an empty result means no files, which clears JtlKunde; a null
                 // list with a failed result throws.

@@ -23,5 +23,10 @@ namespace Wj
         void O1pH(bool value);
 
         Task DoJob(tbj job);
+
+        /// <summary>
+        /// The rendered image of a tile by its key; null when there is none.
+        /// </summary>
+        ABj U1qU(string key);
     }
 }

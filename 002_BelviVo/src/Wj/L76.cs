@@ -6,7 +6,7 @@ namespace Wj {
 	/// <summary>
 	/// Device registration record exchanged as JSON.
 	/// </summary>
-	public class L76 
+	public partial class L76 
 	{
 		int id;
 		[JsonProperty ("Id")]

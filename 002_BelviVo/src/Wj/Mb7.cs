@@ -16,6 +16,15 @@ namespace Wj
         private CancellationTokenSource _cancellation;
         private IMapControlQvx1 _mapControl;
 
+        /// <summary>
+        /// The job loop of the map control's layers; it starts at once and waits to be woken.
+        /// </summary>
+        public Mb7(IMapControlQvx1 mapControl)
+            {
+            _mapControl = mapControl;
+            StartTileLoop();
+            }
+
         public void zCi()
             {
             // Cancel before Set, so the woken loop sees the request and exits.

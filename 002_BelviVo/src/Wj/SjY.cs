@@ -44,5 +44,32 @@ namespace Wj
         /// The subscription type the edition is sold as: its article number.
         /// </summary>
         string qyf => QvArticleNo;
+
+        /// <summary>
+        /// The licence module of the edition; null without one.
+        /// </summary>
+        Uc GetLicense() => a1hc();
+
+        /// <summary>
+        /// The edition's icon is named after it.
+        /// </summary>
+        string GetIconName() => Name;
+
+        /// <summary>
+        /// The icon of the splash screen: the edition's icon.
+        /// </summary>
+        string fix_qv() => GetIconName();
+
+        /// <summary>
+        /// True when the feature is not (yet) in this edition.
+        /// </summary>
+        bool NotYet(Qjd feature) => !y1hd(feature);
+
+        bool HasFlag(Qjd feature) => y1hd(feature);
+
+        /// <summary>
+        /// Whether the edition lists all data types, not only database files, Excel and PDF.
+        /// </summary>
+        bool DatatypesEx() => y1hd(Qjd.DatatypesEx);
     }
 }

@@ -177,7 +177,7 @@ namespace Wj
             Uri href;
             if (iskmz)
             {
-                byte[] image = EtoHelper.j44(StyleFactory.GetBitmap(markstyle, 0f, ""), ImageFormat.Png);
+                byte[] image = EtoHelper.j44(BelviVo.QvxApp.StyleFactory.GetBitmap(markstyle, 0f, ""), ImageFormat.Png);
                 string name = LanraVia.Db.Style.StyleExtensions.GetStyleToString(markstyle).Substring(0, 30) + SJ0.Q903(752);
                 files[name] = image;
                 href = new Uri(name, UriKind.Relative);
@@ -308,7 +308,7 @@ namespace Wj
                     };
 
                     await SetIconStyle(wayTarget, globalstyle, feature.Styles);
-                    marks.Add(new WaypointEx(wayTarget));
+                    marks.Add(new WaypointEx(wayTarget, null));
                 }
                 else if (geom is SharpKml.Dom.MultipleGeometry)
                 {
@@ -327,7 +327,7 @@ namespace Wj
                         segs.Add(ReadSegment(line.Coordinates));
                     }
 
-                    var trackEx = new TrackEx(waas);
+                    var trackEx = new TrackEx(waas, null);
                     trackEx.Track = segs;
                     marks.Add(trackEx);
                 }
@@ -358,7 +358,7 @@ namespace Wj
                         });
                     }
 
-                    var trackEx = new TrackEx(track);
+                    var trackEx = new TrackEx(track, null);
                     trackEx.Track = segs;
                     marks.Add(trackEx);
                 }

@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public interface U3z<T>
+    public interface U3z<T> : G3P
     {
     }
 }

@@ -61,6 +61,20 @@ namespace Wj
         public List<a7O> Clients { get; set; } = new List<a7O>();
 
         /// <summary>
+        /// The query that loads or saves the module on the licence server.
+        /// </summary>
+        [JsonIgnore]
+        public LanraVia.User.Modulequery Modulequery { get; set; } = new LanraVia.User.Modulequery();
+
+        /// <summary>
+        /// True for a licence that needs no purchase: no article or a free one.
+        /// </summary>
+        public bool IsFreeVersion()
+        {
+            return this.HWf();
+        }
+
+        /// <summary>
         /// A bought module that may be switched on here: ordered, unlocked, not expired, not
         /// activated yet.
         /// </summary>

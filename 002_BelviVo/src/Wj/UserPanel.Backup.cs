@@ -80,7 +80,7 @@ namespace Wj
                     // error is reported either way.
                     if (BelviVo.QvxApp.Settings.General.SendBugReports)
                     {
-                        RFK.e5m(LanraVia.HelperX.CreateExeptionMessage(ex, true, null), SJ0.Q903(191332), true);
+                        BugReport.SendBugReport(LanraVia.HelperX.CreateExeptionMessage(ex, true, null), SJ0.Q903(191332), true);
                     }
 
                     BelviVo.Helper.ShowErrorMessage(ex, false, null);

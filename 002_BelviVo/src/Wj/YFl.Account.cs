@@ -213,7 +213,7 @@ namespace Wj
             try
             {
                 _buttonImport.ReportProgress("", eReportStatus.Begin, 0);
-                string result = await ((HFA)QvxApp.AccountManager).aKz(new List<Tuple<string, string>>
+                string result = await ((HFA)QvxApp.AccountManager).SubmitSerialsAsync(new List<Tuple<string, string>>
                 {
                     new Tuple<string, string>(_editLicSerial.Text, _editArticleNo.Text)
                 });

@@ -54,7 +54,7 @@ namespace Wj {
             get {
                 // The render theme is built once on first use and then reused.
                 if (renderthemeEx == null)
-                    renderthemeEx = RenderThemeFactory.GetCustomRenderTheme(themeid);
+                    renderthemeEx = RenderThemeFactory.GetCustomRenderTheme(((LanraVia.Db.MapItem)themeid).Name);
                 return (RenderThemeEx)renderthemeEx;
             }
         }

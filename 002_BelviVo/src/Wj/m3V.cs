@@ -1,6 +1,6 @@
 namespace Wj
 {
-    public interface m3V<T>
+    public interface m3V<T> : G3P
     {
     }
 }

@@ -54,6 +54,12 @@ namespace Wj
             set { _width = value; }
         }
 
+        public int Height
+        {
+            get { return _height; }
+            set { _height = value; }
+        }
+
         public int La8()
         {
             return _height;

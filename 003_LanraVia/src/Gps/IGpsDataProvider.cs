@@ -1,19 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using LanraVia.Db;
-using LanraVia.Files;
 
 namespace LanraVia.Gps
 {
     /// <summary>
-    /// A GPS device or other source of positions and marks: live positions by events, marks to
-    /// receive, send and remove, files to download.
+    /// A GPS device or other source of positions and marks: live positions by events; as an
+    /// external data provider, marks to receive, send and remove, files to download.
     /// </summary>
-    public interface IGpsDataProvider : IDisposable
+    public interface IGpsDataProvider : IExternalDataProvider, IDisposable
     {
-        string Name { get; }
-
         /// <summary>
         /// The port or device path the provider was found at.
         /// </summary>
@@ -23,12 +19,20 @@ namespace LanraVia.Gps
 
         string StatusText { get; }
 
-        Capabilities Capabilities { get; }
-
         /// <summary>
         /// The received marks, kept in a temporary database.
         /// </summary>
         ViewModel DataAsTempViewmodel { get; set; }
+
+        /// <summary>
+        /// True while the provider delivers live positions; setting it starts or stops them.
+        /// </summary>
+        bool GpsOnlineActive { get; set; }
+
+        /// <summary>
+        /// True when the provider already delivers live positions.
+        /// </summary>
+        bool IsConnected => GpsOnlineActive;
 
         event GpsLocationChangedDelegate OnGpsLocationChanged;
 
@@ -41,17 +45,12 @@ namespace LanraVia.Gps
         /// </summary>
         Task<Capabilities> CheckCapabilities();
 
-        Task<List<IMarkEx>> Receive();
-
-        Task Send(List<IMarkEx> marks);
-
-        Task Remove(IMarkEx markex);
-
-        Task<bool> Download(FileProperties file, string localpath);
-
         /// <summary>
-        /// The control with the options of sending the selection; null when there are none.
+        /// Starts the live positions. The port settings are those of a manually set receiver; a
+        /// provider found by the device manager reads from its own source.
         /// </summary>
-        object SendParameterControl(Selection selection, ReportProgressDelegate progress);
+        void Start(string port, int baud, int timeout) => GpsOnlineActive = true;
+
+        void Stop() => GpsOnlineActive = false;
     }
 }

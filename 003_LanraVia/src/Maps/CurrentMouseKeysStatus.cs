@@ -28,7 +28,7 @@ namespace LanraVia.Maps
 
         public bool[] keys { get; private set; } = new bool[256];
 
-        public int wheelclicks { get; set; }
+        public float wheelclicks { get; set; }
 
         /// <summary>
         /// The object under the mouse where the action started.

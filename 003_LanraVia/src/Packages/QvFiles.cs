@@ -125,7 +125,7 @@ namespace LanraVia.Packages
 
             public string Info { get; set; }
 
-            public string ClientId { get; set; }
+            public int ClientId { get; set; }
 
             /// <summary>
             /// The address the list was read from.
@@ -173,6 +173,24 @@ namespace LanraVia.Packages
                 /// Files of a local folder.
                 /// </summary>
                 Directory
+            }
+
+            public Server()
+            {
+            }
+
+            /// <summary>
+            /// The server of one user, as the settings build it for the sign-in.
+            /// </summary>
+            public Server(Func<object, Server> settings, object auth)
+            {
+                Server s = settings(auth);
+                Name = s.Name;
+                Url = s.Url;
+                Type = s.Type;
+                PostContent = s.PostContent;
+                DeserialiseFunc = s.DeserialiseFunc;
+                GetFilesLocal = s.GetFilesLocal;
             }
 
             public string Name { get; set; }

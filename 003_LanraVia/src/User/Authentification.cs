@@ -58,7 +58,20 @@ namespace LanraVia.User
 
         public List<ModuleInfo> LicensedArticles { get; set; } = new List<ModuleInfo>();
 
-        public static string MachineName => Environment.MachineName;
+        /// <summary>
+        /// The computer the sign-in is used on; this one unless set.
+        /// </summary>
+        public string MachineName { get; set; } = Environment.MachineName;
+
+        /// <summary>
+        /// The account is its e-mail address.
+        /// </summary>
+        public string Email => Username;
+
+        /// <summary>
+        /// The account an offline activation code must be issued for.
+        /// </summary>
+        public string Code => Username;
 
         /// <summary>
         /// The sign-in as "user:password" in base64.

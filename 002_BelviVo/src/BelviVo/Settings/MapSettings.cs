@@ -149,7 +149,7 @@ namespace BelviVo.Settings
                 // A null list is passed while multiple map windows are not yet available in the
                 // running version. Otherwise there is one flag per option, in the order New,
                 // CurrentOverlay.
-                List<bool> worldModesButtons = QvxApp.ActualVersion.NotYet(Version.MultiMapwindows) ? null : new List<bool>() {false, true };
+                List<bool> worldModesButtons = QvxApp.ActualVersion.NotYet(Wj.Qjd.MultiMapwindows) ? null : new List<bool>() {false, true };
 
                 GroupBox whichwindowbox = new EnumSettingGroupboxControl<WhichWinEnum>(QvLoc.Resources.Resources7.r3403, this, ("WhichWin"),
                              new List<WhichWinEnum>() { WhichWinEnum.New, WhichWinEnum.CurrentOverlay }, new List<string>() { QvLoc.Resources.Resources7.r3405, AppResources.SettingCurrentMapwindow }, worldModesButtons, Orientation.Vertical, action);

@@ -291,7 +291,7 @@ namespace BelviVo.UI
             })
             {
                 Text = AppResources.TextNewMapWindow,
-                AllowedInitially = AppSwitches.Recs.MultiMapwindows
+                AllowedInitially = Wj.Qjd.MultiMapwindows
             };
             // Every item is inserted at position 0, so the items appear above the existing menu in
             // reverse order of creation. Close ends up first.
@@ -304,7 +304,7 @@ namespace BelviVo.UI
             {
                 Text = AppResources.TextNewMapWindow + " ...",
                 Enabled = false,
-                AllowedInitially = AppSwitches.Recs.MultiMapwindows
+                AllowedInitially = Wj.Qjd.MultiMapwindows
             };
             menu.Items.Add(menuNew2, 0);
             menu.Items.Add(new SeparatorMenuItem());
@@ -316,7 +316,7 @@ namespace BelviVo.UI
             {
                 Text = string.Format(AppResources.ArrangeIn, AppResources.ArrangeTabs),
                 Checked = (Mode == MultiControlPanelMode.Tabbed),
-                AllowedInitially = AppSwitches.Recs.MultiMapwindows
+                AllowedInitially = Wj.Qjd.MultiMapwindows
             };
             menu.Items.Add(menuTabs, 0);
 
@@ -327,7 +327,7 @@ namespace BelviVo.UI
             {
                 Text = string.Format(AppResources.ArrangeIn, AppResources.ArrangeHorizonzal),
                 Checked = (Mode == MultiControlPanelMode.TableHorizontal),
-                AllowedInitially = AppSwitches.Recs.MultiMapwindows
+                AllowedInitially = Wj.Qjd.MultiMapwindows
             };
             menu.Items.Add(menuH, 0);
 
@@ -338,7 +338,7 @@ namespace BelviVo.UI
             {
                 Text = string.Format(AppResources.ArrangeIn, AppResources.ArrangeVertical),
                 Checked = (Mode == MultiControlPanelMode.TableVertical),
-                AllowedInitially = AppSwitches.Recs.MultiMapwindows
+                AllowedInitially = Wj.Qjd.MultiMapwindows
             };
             menu.Items.Add(menuV, 0);
 

@@ -1,16 +1,16 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using LanraVia.Db;
 using LanraVia.Files;
 
 namespace LanraVia.Live.Cloud
 {
     /// <summary>
-    /// A cloud store (Dropbox, OneDrive, FTP) the program lists and downloads files from.
+    /// A cloud store (Dropbox, OneDrive, FTP) the program lists and downloads files from: an
+    /// external data provider of files.
     /// </summary>
-    public interface ICloudServices
+    public interface ICloudServices : IExternalDataProvider
     {
-        string Name { get; }
-
         ConnectionStatus Status { get; }
 
         string StatusText { get; }

@@ -21,11 +21,16 @@ namespace LanraVia.Navi.Profiles
             Flags = flags;
         }
 
-        public Profile(int flags, string routerDb, Truck truck)
-            : this((OptionFlags)flags)
+        public Profile(OptionFlags flags, string routerDb, Truck truck)
+            : this(flags)
         {
             RouterDb = routerDb;
             Truck = truck;
+        }
+
+        public Profile(int flags, string routerDb, Truck truck)
+            : this((OptionFlags)flags, routerDb, truck)
+        {
         }
 
         /// <summary>

@@ -140,7 +140,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 case FileDialogPurpose.ImportDbs:
                     // Only the QV-only edition lists SQLite databases; other builds accept ZIP
                     // databases alone.
-                    if (QvxApp.ActualVersion.HasFlag(QvVersionType.OnlyQvNotEr))
+                    if (QvxApp.ActualVersion.HasFlag(Wj.Qjd.OnlyQvNotEr))
                     {
                         filters.Add(new FileFilter($"SQLite {AppResources.DatabasesText}", Filetypes.DialogExtensions(Subtype.Subtype_OSMDROID_Database_Sqlite)));
                         filters.Add(new FileFilter($"ZIP {AppResources.DatabasesText}", Filetypes.DialogExtensions(Subtype.Subtype_OSMDROID_Database_Zip)));

@@ -1,7 +1,0 @@
-namespace LanraVia.Files
-{
-    public enum QvVersionType
-    {
-        OnlyQvNotEr
-    }
-}

@@ -1,6 +1,0 @@
-namespace LanraVia.Localization
-{
-    public class AppSwitches
-    {
-    }
-}

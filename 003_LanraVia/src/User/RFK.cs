@@ -1,6 +1,0 @@
-namespace LanraVia.User
-{
-    public static class RFK
-    {
-    }
-}
