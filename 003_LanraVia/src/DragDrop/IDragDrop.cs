@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using LanraVia.Db;
 
@@ -14,5 +15,12 @@ namespace LanraVia.DragDrop
         DropAction DropAllowFiles(string[] filelist, IMarkEx current);
 
         Task DropFiles(string[] filelist, IMarkEx current);
+
+        /// <summary>
+        /// Takes the database objects of a selection (those of this program's databases and
+        /// those of external sources); true when they were moved or copied. A target that holds
+        /// no database objects takes none.
+        /// </summary>
+        Task<bool> DropDbObjectList(IEnumerable<IMarkEx> internalObjects, IEnumerable<IMarkEx> externalObjects, DropAction action) => Task.FromResult(false);
     }
 }

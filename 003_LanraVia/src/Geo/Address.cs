@@ -30,6 +30,8 @@ namespace LanraVia.Geo
 
         public string CountryCode { get; set; }
 
+        public string Continent { get; set; }
+
         static string Join(string separator, params string[] parts)
         {
             return string.Join(separator, parts.Where(p => !string.IsNullOrWhiteSpace(p)).Select(p => p.Trim()));

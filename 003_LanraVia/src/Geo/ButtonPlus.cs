@@ -1,6 +1,16 @@
+using Eto.Drawing;
+using Eto.Forms;
+
 namespace LanraVia.Geo
 {
-    public class ButtonPlus
+    /// <summary>
+    /// A button that shows an image.
+    /// </summary>
+    public class ButtonPlus : Button
     {
+        public ButtonPlus(Image image)
+        {
+            Image = image;
+        }
     }
 }

@@ -189,6 +189,19 @@ namespace LanraVia.Geo
             return Calculations.CalcDistanceMeter(this, other);
         }
 
+        /// <summary>
+        /// The distance to the other position in metres.
+        /// </summary>
+        public double DistanceTo(Coordinate other)
+        {
+            return CalcDistanceMeter(other);
+        }
+
+        public Coordinate Clone()
+        {
+            return new Coordinate(this);
+        }
+
         public string ToStringCoo()
         {
             return Coordinatesystems.ToStringCoo(this);

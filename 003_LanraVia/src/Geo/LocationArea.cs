@@ -111,6 +111,11 @@ namespace LanraVia.Geo
         public WebTile WebTile { get; set; }
 
         /// <summary>
+        /// The projection of a map area's units; null for plain degrees.
+        /// </summary>
+        public LanraVia.Maps.Projection.IMapProjection Projection { get; set; }
+
+        /// <summary>
         /// Set when the content of the area covers all of it.
         /// </summary>
         public bool FullyCovering { get; set; }
@@ -190,6 +195,11 @@ namespace LanraVia.Geo
         }
 
         public double HeightInMeter => Unit == eUnits.DEGREE ? Height * Calculations.MeterPerDegree : Height;
+
+        /// <summary>
+        /// The distance from the north-west to the south-east corner in metres.
+        /// </summary>
+        public double DiagonalInMeter => Unit == eUnits.DEGREE ? Calculations.CalcDistanceMeter(Northwest, Southeast) : Math.Sqrt(Width * Width + Height * Height);
 
         public double GetWidth()
         {

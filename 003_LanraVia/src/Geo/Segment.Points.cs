@@ -103,6 +103,21 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
+        /// For each point the number (from 1) of the last station reached at it: 1 on the way
+        /// from the first station to the second, 2 from the second on, and so on.
+        /// </summary>
+        public int[] GetTrpIdx2RwpIdx(IEnumerable<IMarkPoint> stations)
+        {
+            RecalcTrpIdx2RwpIdx(stations.ToList());
+            return Enumerable.Range(0, Count).Select(GetNextRwpIdx).ToArray();
+        }
+
+        /// <summary>
+        /// The area the points lie in.
+        /// </summary>
+        public LocationArea BoundingBox => new LocationArea(this);
+
+        /// <summary>
         /// The index of the station the point leads to (after RecalcTrpIdx2RwpIdx).
         /// </summary>
         public int GetNextRwpIdx(int pointIdx)

@@ -133,7 +133,8 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
-        /// Appends the track b (from its point pb on) to track a (up to its point pa) in joined.
+        /// Joins the track joined (from its point pb on) to track a (up to its point pa): a holds
+        /// the result, joined stays as it was (the caller deletes it).
         /// </summary>
         public static void JoinTracks(TrackEx a, Trackpoint pa, TrackEx joined, Trackpoint pb)
         {
@@ -143,8 +144,48 @@ namespace LanraVia.Geo
             int ib = second.IndexOf(pb);
             var result = new Segment(first.Take(ia < 0 ? first.Count : ia + 1));
             result.AddRange(second.Skip(Math.Max(0, ib)));
-            joined.Track.Clear();
-            joined.Track.Add(result);
+            a.Track.Clear();
+            a.Track.Add(result);
+        }
+
+        /// <summary>
+        /// Joins the route joined (from its waypoint pb on) to route a (up to its waypoint pa): a
+        /// holds the result and needs a new calculation.
+        /// </summary>
+        public static void JoinRoutes(RouteEx a, RouteWaypoint pa, RouteEx joined, RouteWaypoint pb)
+        {
+            int ia = a.RWPs.IndexOf(pa);
+            int ib = joined.RWPs.IndexOf(pb);
+            var result = a.RWPs.Take(ia < 0 ? a.RWPs.Count : ia + 1).ToList();
+            result.AddRange(joined.RWPs.Skip(Math.Max(0, ib)));
+            a.RWPs = result;
+            a.NeedRecalc = true;
+        }
+
+        /// <summary>
+        /// Shortens the route at the waypoint nearest to the position: the waypoints after it are
+        /// dropped and it becomes the destination.
+        /// </summary>
+        public static void ShortenRouteOnMap(RouteEx route, Coordinate position)
+        {
+            if (route.RWPs.Count < 2 || position == null)
+                return;
+            int nearest = 0;
+            double best = double.MaxValue;
+            for (int i = 0; i < route.RWPs.Count; i++)
+            {
+                double d = Calculations.CalcDistanceMeter(route.RWPs[i].Coordinate, position);
+                if (d < best)
+                {
+                    best = d;
+                    nearest = i;
+                }
+            }
+            if (nearest == 0)
+                return;
+            route.RWPs = route.RWPs.Take(nearest + 1).ToList();
+            route.RWPs.Last().MakeStation();
+            route.NeedRecalc = true;
         }
 
         /// <summary>

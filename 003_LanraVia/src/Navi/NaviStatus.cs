@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace LanraVia.Navi
 {
@@ -13,6 +14,12 @@ namespace LanraVia.Navi
         public bool ResultOk { get; set; }
 
         public string ResultSummary { get; set; }
+
+        /// <summary>
+        /// One summary for each route the engine found (the first is the route itself, the
+        /// others its alternatives); null when the engine offers no alternatives.
+        /// </summary>
+        public List<string> ResultSummaries { get; set; }
 
         public Exception Error { get; set; }
 
@@ -31,6 +38,11 @@ namespace LanraVia.Navi
         public string NextInfo3 { get; set; }
 
         public int NextBearingDegree { get; set; }
+
+        /// <summary>
+        /// The index of the track point the guidance heads for next.
+        /// </summary>
+        public int NextTrpIndex { get; set; }
 
         public double NextDistMeter { get; set; }
 

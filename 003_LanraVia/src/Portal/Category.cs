@@ -18,6 +18,12 @@ namespace LanraVia.Portal
         /// </summary>
         public bool IsSurface { get; set; }
 
+        /// <summary>
+        /// True for the category of the program's own waypoints, which the source adds to its
+        /// own categories.
+        /// </summary>
+        public bool IsQVWP { get; set; }
+
         public override string ToString()
         {
             return string.IsNullOrEmpty(Label) ? Key : Label;

@@ -164,7 +164,7 @@ namespace SylaNor.Maps.Source
             if (((MapEx)this.MarkEx).PoiSource == null)
             {
                 ((MapEx)this.MarkEx).PoiSource =
-                    LanraVia.Pois.PoiManager.Create(this._map, this.RenderThemeEx, null);
+                    LanraVia.Db.PoiManager.Create(this._map, this.RenderThemeEx, null);
             }
 
             List<LanraVia.Portal.Category> categories = ((MapEx)this.MarkEx).VisiblePoiCategories;
