@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using System.Linq;
+using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Geo.Astro;
 using LanraVia.Geo.RTree;
@@ -187,6 +189,39 @@ namespace BelviVo.Tests
             Assert.False(boxes.IsOverlapping(300, 300, 10, 10, "", RTreeOverlap.eCheckMode.CheckOnly));
             Assert.False(boxes.IsOverlapping(300, 300, 10, 10));
             Assert.Equal(3, boxes.Count);
+        }
+
+        [Fact]
+        public void JoinedAndShortenedMarksKeepTheResultInTheFirst()
+        {
+            TrackEx Line(double lat)
+            {
+                var t = new TrackEx(new Track(), null);
+                t.Track.Add(new Segment(Enumerable.Range(0, 3).Select(i => (IMarkPoint)new Trackpoint { Lat = lat, Lon = i })));
+                return t;
+            }
+            var a = Line(0);
+            var b = Line(1);
+            TrackProzessor.JoinTracks(a, (Trackpoint)a.Track[0][1], b, (Trackpoint)b.Track[0][1]);
+            Assert.Equal(new[] { "0/0", "0/1", "1/1", "1/2" }, a.Track.AllJoined().Select(p => p.Lat + "/" + p.Lon));
+            Assert.Equal(3, b.Track.AllJoined().Count);
+
+            RouteEx Route(double lat) => new RouteEx(new Route(), null) { RWPs = Enumerable.Range(0, 4).Select(i => new RouteWaypoint { Lat = lat, Lon = i }).ToList() };
+            var r = Route(0);
+            var s = Route(1);
+            TrackProzessor.JoinRoutes(r, r.RWPs[2], s, s.RWPs[3]);
+            Assert.Equal(new[] { "0/0", "0/1", "0/2", "1/3" }, r.RWPs.Select(p => p.Lat + "/" + p.Lon));
+            Assert.True(r.NeedRecalc);
+
+            var cut = Route(0);
+            cut.RWPs[1].Flags = (int)EnumsConsts.RouteFlags.Shape;
+            TrackProzessor.ShortenRouteOnMap(cut, new Coordinate(0.001, 1.1));
+            Assert.Equal(2, cut.RWPs.Count);
+            Assert.True(cut.RWPs[1].IsRelevant);
+
+            var track = new Segment(Enumerable.Range(0, 5).Select(i => (IMarkPoint)new Trackpoint { Lat = 0, Lon = i }));
+            Assert.Equal(new[] { 1, 1, 2, 2, 3 }, track.GetTrpIdx2RwpIdx(new[] { r.RWPs[0], r.RWPs[2], new RouteWaypoint { Lat = 0, Lon = 4 } }));
+            Assert.Equal(4, track.BoundingBox.East);
         }
     }
 }

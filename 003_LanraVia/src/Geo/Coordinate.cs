@@ -37,6 +37,11 @@ namespace LanraVia.Geo
             public Tuple<double, double> Pixel { get; set; }
 
             public Address Address { get; set; }
+
+            /// <summary>
+            /// The offset of the local time zone from UTC, once it was looked up.
+            /// </summary>
+            public TimeSpan? TimeOffset { get; set; }
         }
 
         MoreData _more;

@@ -376,14 +376,20 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
-        /// The mean solar time offset at the coordinate's longitude in whole hours, e.g. "UTC+1".
+        /// The offset of the time zone looked up for the coordinate, e.g. "UTC+1" or "UTC+5:30";
+        /// without one the mean solar time offset at its longitude in whole hours.
         /// </summary>
         public static string ToStringTimeOffset(Coordinate coordinate)
         {
             if (!Coordinate.IsCoordinateOk(coordinate))
                 return "";
-            int hours = (int)Math.Round(coordinate.Longitude / 15);
-            return hours == 0 ? "UTC" : "UTC" + (hours > 0 ? "+" : "") + hours.ToString(CultureInfo.InvariantCulture);
+            TimeSpan offset = coordinate.More.TimeOffset ?? TimeSpan.FromHours(Math.Round(coordinate.Longitude / 15));
+            if (offset == TimeSpan.Zero)
+                return "UTC";
+            string text = (offset < TimeSpan.Zero ? "-" : "+") + Math.Abs(offset.Hours).ToString(CultureInfo.InvariantCulture);
+            if (offset.Minutes != 0)
+                text += ":" + Math.Abs(offset.Minutes).ToString("00", CultureInfo.InvariantCulture);
+            return "UTC" + text;
         }
 
         #endregion
