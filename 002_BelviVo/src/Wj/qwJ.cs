@@ -23,6 +23,14 @@ namespace Wj
             _height = height;
         }
 
+        /// <summary>
+        /// The size of the rectangle.
+        /// </summary>
+        public static implicit operator LanraVia.Maps.Size<int>(qwJ rectangle)
+        {
+            return new LanraVia.Maps.Size<int>(rectangle.Width, rectangle.Height);
+        }
+
         public qwJ(IntPoint location, FwN size)
             : this(location.X, location.Y, size.Width, size.UZP())
         {

@@ -262,6 +262,15 @@ namespace LanraVia.Packages
         public static string DefaultServerListQvx2022 { get; set; }
 
         /// <summary>
+        /// Writes the servers (as JSON, the form GetServers reads) into the file; returns the file.
+        /// </summary>
+        public string ToFile(string file)
+        {
+            System.IO.File.WriteAllText(file, JsonConvert.SerializeObject(Servers, Formatting.Indented));
+            return file;
+        }
+
+        /// <summary>
         /// The servers listed (as JSON) at the address; an empty list without an address or on
         /// failure.
         /// </summary>
