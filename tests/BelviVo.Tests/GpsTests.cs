@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using LanraVia.Gps;
 using Xunit;
@@ -45,6 +46,11 @@ namespace BelviVo.Tests
             Assert.Equal(545.4, positions[0].Altitude, 9);
             Assert.Equal(0, positions[1].Altitude);
             Assert.Equal(TimeSpan.FromSeconds(1), positions[1].Datetime - positions[0].Datetime);
+
+            var track = NMEA.Import(new MemoryStream(Encoding.ASCII.GetBytes(log)), "log");
+            Assert.Equal("log", track.Mark.Name);
+            Assert.Equal(new[] { 545.4, 0 }, track.Track.AllJoined().Select(p => p.Alt));
+            Assert.Null(NMEA.Import(new MemoryStream(Encoding.ASCII.GetBytes("$GPTXT,01,01,02,x*00\r\n")), "empty"));
         }
     }
 }
