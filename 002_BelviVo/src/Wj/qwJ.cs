@@ -23,6 +23,14 @@ namespace Wj
             _height = height;
         }
 
+        /// <summary>
+        /// The size of the rectangle.
+        /// </summary>
+        public static implicit operator LanraVia.Maps.Size<int>(qwJ rectangle)
+        {
+            return new LanraVia.Maps.Size<int>(rectangle.Width, rectangle.Height);
+        }
+
         public qwJ(IntPoint location, FwN size)
             : this(location.X, location.Y, size.Width, size.UZP())
         {
@@ -52,6 +60,12 @@ namespace Wj
         {
             get { return _width; }
             set { _width = value; }
+        }
+
+        public int Height
+        {
+            get { return _height; }
+            set { _height = value; }
         }
 
         public int La8()

@@ -37,6 +37,11 @@ namespace LanraVia.Geo
             public Tuple<double, double> Pixel { get; set; }
 
             public Address Address { get; set; }
+
+            /// <summary>
+            /// The offset of the local time zone from UTC, once it was looked up.
+            /// </summary>
+            public TimeSpan? TimeOffset { get; set; }
         }
 
         MoreData _more;
@@ -187,6 +192,19 @@ namespace LanraVia.Geo
         public double CalcDistanceMeter(Coordinate other)
         {
             return Calculations.CalcDistanceMeter(this, other);
+        }
+
+        /// <summary>
+        /// The distance to the other position in metres.
+        /// </summary>
+        public double DistanceTo(Coordinate other)
+        {
+            return CalcDistanceMeter(other);
+        }
+
+        public Coordinate Clone()
+        {
+            return new Coordinate(this);
         }
 
         public string ToStringCoo()

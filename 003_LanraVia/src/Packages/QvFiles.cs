@@ -125,7 +125,7 @@ namespace LanraVia.Packages
 
             public string Info { get; set; }
 
-            public string ClientId { get; set; }
+            public int ClientId { get; set; }
 
             /// <summary>
             /// The address the list was read from.
@@ -173,6 +173,24 @@ namespace LanraVia.Packages
                 /// Files of a local folder.
                 /// </summary>
                 Directory
+            }
+
+            public Server()
+            {
+            }
+
+            /// <summary>
+            /// The server of one user, as the settings build it for the sign-in.
+            /// </summary>
+            public Server(Func<object, Server> settings, object auth)
+            {
+                Server s = settings(auth);
+                Name = s.Name;
+                Url = s.Url;
+                Type = s.Type;
+                PostContent = s.PostContent;
+                DeserialiseFunc = s.DeserialiseFunc;
+                GetFilesLocal = s.GetFilesLocal;
             }
 
             public string Name { get; set; }
@@ -242,6 +260,15 @@ namespace LanraVia.Packages
         /// The address of the list of servers; none by default.
         /// </summary>
         public static string DefaultServerListQvx2022 { get; set; }
+
+        /// <summary>
+        /// Writes the servers (as JSON, the form GetServers reads) into the file; returns the file.
+        /// </summary>
+        public string ToFile(string file)
+        {
+            System.IO.File.WriteAllText(file, JsonConvert.SerializeObject(Servers, Formatting.Indented));
+            return file;
+        }
 
         /// <summary>
         /// The servers listed (as JSON) at the address; an empty list without an address or on
