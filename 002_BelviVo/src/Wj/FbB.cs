@@ -124,18 +124,6 @@ namespace Wj
         /// </summary>
         void z19I(out bool busy);
 
-        /// <summary>
-        /// How the layer's globe mesh is built.
-        /// </summary>
-        Meshmodes Meshmode => Meshmodes.GpuIncrementalTriangulationMesh;
-
-        /// <summary>
-        /// Builds the layer's globe mesh anew (after the projection has changed).
-        /// </summary>
-        void CreateMesh()
-        {
-        }
-
         void y1ia()
         {
         }
