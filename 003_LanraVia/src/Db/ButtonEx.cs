@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public class ButtonEx
+    /// <summary>
+    /// A push button of the detail pages and dialogs.
+    /// </summary>
+    public class ButtonEx : Eto.Forms.Button
     {
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using SQLite;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
@@ -9,6 +11,8 @@ namespace LanraVia.Db
     /// </summary>
     public class Categorie : IMark
     {
+        private readonly List<IMark> _newMarks = new List<IMark>();
+
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [Indexed]
@@ -37,5 +41,42 @@ namespace LanraVia.Db
         public Categorie Clone => (Categorie)MemberwiseClone();
 
         IMark IMark.Clone => Clone;
+
+        /// <summary>
+        /// Adds a new record to the table; SaveChanges writes it.
+        /// </summary>
+        public void AddNewMark(IMark a_mark)
+        {
+            a_mark.IdCat = Id;
+            _newMarks.Add(a_mark);
+        }
+
+        /// <summary>
+        /// Writes the records added since the last save into the standard database that holds
+        /// the table (made with the table when missing).
+        /// </summary>
+        public void SaveChanges()
+        {
+            var db = DefaultDbs.StandardDbOf(this);
+            if (db == null || _newMarks.Count == 0)
+                return;
+            Id = db.GetOrCreateCategorieId(Name, Datatype);
+            foreach (var mark in _newMarks)
+            {
+                mark.IdCat = Id;
+                db.SaveMark(mark);
+            }
+            _newMarks.Clear();
+        }
+
+        /// <summary>
+        /// The records of the table in the standard database that holds it.
+        /// </summary>
+        public List<IMark> GetMarks()
+        {
+            var db = DefaultDbs.StandardDbOf(this);
+            var cat = db?.GetCategories(Datatype).FirstOrDefault(c => c.Datatype == Datatype && c.Name == Name);
+            return cat == null ? new List<IMark>() : db.GetMarks(cat);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
 namespace LanraVia.Db
@@ -108,5 +110,22 @@ namespace LanraVia.Db
             }
             return a_dbType.ToString();
         }
-    }
+    
+        /// <summary>
+        /// The standard database whose standard tables include the table; null when it is none
+        /// of them or no databases are open.
+        /// </summary>
+        public static ViewModel StandardDbOf(Categorie a_table)
+        {
+            if (DefaultTables.DbOperations == null)
+                return null;
+            foreach (DbType dbType in Enum.GetValues(typeof(DbType)))
+            {
+                GetDbNameAndProperties(dbType, out _, out List<Categorie> cats, out _);
+                if (cats.Any(c => c.Name == a_table.Name && c.Datatype == a_table.Datatype))
+                    return DefaultTables.DbOperations.StandardDb(dbType);
+            }
+            return null;
+        }
+}
 }

@@ -34,5 +34,10 @@ namespace LanraVia.Db
         /// The stars the user gave the record (0 to 5).
         /// </summary>
         int Rating { get => 0; set { } }
+
+        /// <summary>
+        /// The comment of a route; other records have none.
+        /// </summary>
+        string Comment { get => null; set { } }
     }
 }

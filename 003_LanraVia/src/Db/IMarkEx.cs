@@ -58,6 +58,10 @@ namespace LanraVia.Db
         bool HasActivity => false;
         object Image => null;
         /// <summary>
+        /// The id of the point of interest the record shows, 0 if none.
+        /// </summary>
+        long ID => 0;
+        /// <summary>
         /// Identifies the record in its table: the database, the datatype and the id.
         /// </summary>
         string RecordPositionInTable => (Viewmodel?.Path ?? "") + "|" + Datatype + "|" + (Mark?.Id ?? 0);

@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public class IconButton
+    /// <summary>
+    /// A button that shows an image (a symbol, a toolbar icon).
+    /// </summary>
+    public class IconButton : Eto.Forms.Button
     {
     }
 }

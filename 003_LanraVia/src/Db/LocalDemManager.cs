@@ -1,6 +1,13 @@
+using System.Collections.Generic;
+using LanraVia.Dems;
+
 namespace LanraVia.Db
 {
-    public class LocalDemManager
+    public static class LocalDemManager
     {
+        /// <summary>
+        /// The elevation models on this computer.
+        /// </summary>
+        public static List<LocalDem> Dems => DemTools.LocalDems ??= new List<LocalDem>();
     }
 }

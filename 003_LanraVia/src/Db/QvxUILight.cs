@@ -4,7 +4,10 @@ namespace LanraVia.Db
     {
         public class Calc
         {
-            public class Button
+            /// <summary>
+            /// A button of the light calculation panels.
+            /// </summary>
+            public class Button : Eto.Forms.Button
             {
             }
         }

@@ -5,6 +5,6 @@ namespace LanraVia.Db
         /// <summary>
         /// Progress that nobody is shown.
         /// </summary>
-        public static readonly ReportProgressDelegate DummyReportProgress = delegate { };
+        public static readonly ReportProgressDelegate DummyReportProgress = delegate { return true; };
     }
 }

@@ -10,13 +10,13 @@ namespace LanraVia.Db
         public MapTile GetMapTile(LocationArea a_tile)
         {
             var tile = a_tile.WebTile;
-            return GetMapTile(tile.Level, tile.X, tile.Y);
+            return GetMapTile(tile.Z, tile.X, tile.Y);
         }
 
         public void SaveMapTile(LocationArea a_tile, byte[] a_data)
         {
             var tile = a_tile.WebTile;
-            SaveMapTile(tile.Level, tile.X, tile.Y, a_data);
+            SaveMapTile(tile.Z, tile.X, tile.Y, a_data);
         }
     }
 }

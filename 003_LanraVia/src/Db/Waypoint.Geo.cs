@@ -27,5 +27,19 @@ namespace LanraVia.Db
                 Alt = value.Altitude;
             }
         }
+
+        [Ignore]
+        public Coordinate Location
+        {
+            get => Coordinate;
+            set => Coordinate = value;
+        }
+
+        /// <summary>
+        /// The marker of the GPS position: a location named after the table of locations, made
+        /// without a source.
+        /// </summary>
+        [Ignore]
+        public bool IsGps => Source == null && Name == DefaultDbs.GetTableName(DefaultDbs.TableType.MyLocations);
     }
 }

@@ -30,11 +30,11 @@ namespace BelviVo.Gps
             // Runs before any change to the marker so the standard personal locations database and
             // table exist; it reads the table's first category, so the table must have at least
             // one.
-            await QvxApp.DatabaseFactory.CheckStandardDbAndTable((MarkMap)QvxApp.MarkSet,DefaultDbs.DbType.MyLocations, table.Categories.First());
+            await QvxApp.DatabaseFactory.CheckStandardDbAndTable((MarkMap)QvxApp.MarkSet,DefaultDbs.DbType.MyLocations, table);
 
             if (waypoint == null && table != null)
             {
-                waypoint = new Waypoint(null, table.Name, AppResources.NewMarkHintLocation, newlocation, table.Lid,true);
+                waypoint = new Waypoint(null, table.Name, AppResources.NewMarkHintLocation, newlocation, table.Id,true);
                 table.AddNewMark(waypoint);
             }
             else waypoint.Location = newlocation;

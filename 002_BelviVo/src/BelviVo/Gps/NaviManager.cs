@@ -372,7 +372,7 @@ namespace BelviVo.Gps
 
                     // An existing route is cloned so the user's route is not altered; any other
                     // mark becomes a new route with the current profile settings.
-                    active = dest is RouteEx ? (RouteEx)dest.Clone : new RouteEx(dest.Mark, dest.Viewmodel, QvxApp.Settings.Navi.ProfileFlags,
+                    active = dest is RouteEx ? ((RouteEx)dest).Clone : new RouteEx(dest.Mark, dest.Viewmodel, QvxApp.Settings.Navi.ProfileFlags,
                            (int)QvxApp.Settings.Navi.ProfileMoreOptions, QvxApp.Settings.Navi.RouterDb,
                            QvxApp.Settings.Navi.Truck);
                 }

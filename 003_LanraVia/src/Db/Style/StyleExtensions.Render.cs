@@ -28,7 +28,7 @@ namespace LanraVia.Db.Style
         public static SingleStyle ToLineLabelStyle(this IMark a_mark, float a_factor)
         {
             var s = (IMarkStyle)a_mark;
-            return new SingleStyle { Color = s.Color1, Size = StyleSizeToSymbolPixel(s.Size2 == 0 ? 100 : s.Size2) / 2 * a_factor, IsPolylineText = true };
+            return new SingleStyle { Color = s.Color1, Size = StyleSizeToSymbolPixel(s.Size2 == 0 ? 100 : s.Size2) / 2 * a_factor, Flagstyle = SingleStyle.FlagPolylineText };
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace LanraVia.Db.Style
         public static SingleStyle ToLabelStyle(this IMark a_mark, int a_draworder, float a_factor)
         {
             var s = (IMarkStyle)a_mark;
-            return new SingleStyle { Color = s.Color1, Size = StyleSizeToSymbolPixel(s.Size2 == 0 ? 100 : s.Size2) / 2 * a_factor, Draworder = a_draworder, IsLabel = true };
+            return new SingleStyle { Color = s.Color1, Size = StyleSizeToSymbolPixel(s.Size2 == 0 ? 100 : s.Size2) / 2 * a_factor, Draworder = a_draworder, Flagstyle = SingleStyle.FlagLabel };
         }
 
         /// <summary>
@@ -47,16 +47,16 @@ namespace LanraVia.Db.Style
         {
             var s = (IMarkStyle)a_mark;
             var extra = s.MarkStyleEx?.GetExtraStyle(s, MarkStyleEx.WhichExtra.LabelLines) ?? s;
-            return new SingleStyle { Color = extra.Color1, Color2 = extra.Color2, Size = StyleSizeToSymbolPixel(extra.Size2 == 0 ? 100 : extra.Size2) / 2 * a_factor, Draworder = a_draworder, IsLabel = true };
+            return new SingleStyle { Color = extra.Color1, Color2 = extra.Color2, Size = StyleSizeToSymbolPixel(extra.Size2 == 0 ? 100 : extra.Size2) / 2 * a_factor, Draworder = a_draworder, Flagstyle = SingleStyle.FlagLabel };
         }
 
         /// <summary>
         /// The symbol of a point mark as an image.
         /// </summary>
-        public static SingleStyle ToIconStyle(this IMark a_mark, int a_draworder, ABitmap a_bitmap, float a_factor)
+        public static SingleStyle ToIconStyle(this IMark a_mark, int a_draworder, Wj.ABj a_bitmap, float a_factor)
         {
             var s = (IMarkStyle)a_mark;
-            return new SingleStyle { Image = a_bitmap, Size = StyleSizeToSymbolPixel(s.Size1) * a_factor, Draworder = a_draworder };
+            return new SingleStyle { ImageData = a_bitmap, Size = StyleSizeToSymbolPixel(s.Size1) * a_factor, Draworder = a_draworder };
         }
     }
 }

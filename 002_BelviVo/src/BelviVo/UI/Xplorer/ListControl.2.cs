@@ -155,7 +155,7 @@ namespace BelviVo.UI.Xplorer
                 }
                 else if ( _list.DataStore as QueryCursor is object ) {
                     // A QueryCursor is searched by Uid, not by reference as in the scan below.
-                    b = ( _list.DataStore as QueryCursor ).FirstIndexOf ( a.Uid );
+                    b = ( _list.DataStore as QueryCursor ).FirstIndexOf ( a.Id );
                 }
                 else {
                     bool found = false;

@@ -26,7 +26,7 @@ namespace BelviVo.UI.Xplorer
 					DataCell = new TextBoxCell
 					{
 						Binding = Binding.Property(
-							(IGridItemMark gim) => gim.Mark.Speed
+							(IGridItemMark gim) => ((IMarkPoint)gim.Mark).Speed
 						).Convert(
 							s => s.ToString("F1"),
 							s => double.Parse(s)
@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
 					DataCell = new TextBoxCell
 					{
 						Binding = Binding.Property(
-							(IGridItemMark gim) => gim.Mark.Speed
+							(IGridItemMark gim) => ((IMarkPoint)gim.Mark).Speed
 						).Convert(
 							s => s.ToString("F1")
 						),

@@ -37,7 +37,7 @@ namespace BelviVo.UI.Xplorer
 				{
 					HeaderText = i18n("Local"),
 					SortColumn = "LocalDate",
-					DataCell = new TextBoxCell { Binding = Binding.Property((ListPresenterGridItem m) => m.Mark).Convert((v) => ((ListPresenterTreeItem)v.Parent)?.IsClusterNode==true ? ((ListPresenterTreeItem)v.Parent).DynamicDate : ((ListPresenterTreeItem)v).DynamicDate, null), VerticalAlignment = VerticalAlignment.Stretch },
+					DataCell = new TextBoxCell { Binding = Binding.Property((ListPresenterItem m) => m).Convert((v) => ((ListPresenterTreeItem)v.Parent)?.IsClusterNode==true ? ((ListPresenterTreeItem)v.Parent).DynamicDate : ((ListPresenterTreeItem)v).DynamicDate, null), VerticalAlignment = VerticalAlignment.Stretch },
 				};
 			}
 		}
@@ -45,7 +45,7 @@ namespace BelviVo.UI.Xplorer
 		/// <summary>
 		/// Same parent-cluster rule as the short date column, applied to TimeOfDay.
 		/// </summary>
-		public static GridColumn TimeofdayColumn { get { return new PresenterGridColumn { HeaderText = i18n("Local"), SortColumn = "LocalDate", DataCell = new TextBoxCell { Binding = Binding.Property((ListPresenterGridItem m) => m.Mark).Convert((v) => ((ListPresenterTreeItem)v.Parent)?.IsClusterNode == true ? ((ListPresenterTreeItem)v.Parent).TimeOfDay : ((ListPresenterTreeItem)v).TimeOfDay, null), VerticalAlignment = VerticalAlignment.Stretch } }; } }
+		public static GridColumn TimeofdayColumn { get { return new PresenterGridColumn { HeaderText = i18n("Local"), SortColumn = "LocalDate", DataCell = new TextBoxCell { Binding = Binding.Property((ListPresenterItem m) => m).Convert((v) => ((ListPresenterTreeItem)v.Parent)?.IsClusterNode == true ? ((ListPresenterTreeItem)v.Parent).TimeOfDay : ((ListPresenterTreeItem)v).TimeOfDay, null), VerticalAlignment = VerticalAlignment.Stretch } }; } }
 
 		public static GridColumn DateDeletedColumn { get { return new PresenterGridColumn { DataCell = new TextBoxCell("DateDeleted") { TextAlignment = TextAlignment.Right, VerticalAlignment = VerticalAlignment.Stretch }, HeaderText = i18n("Deleted"), SortColumn = "DateDeleted" }; } }
 

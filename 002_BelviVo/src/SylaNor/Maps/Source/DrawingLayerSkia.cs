@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Source
 			DrawOrder = 12000;
 			// Hidden drawings start with the layer not visible.
 			Visible = MarkEx.Hidden == false;
-			TilePreparer = new TilePreparerForVector();
+			TilePreparer = new TilePreparer();
 			base.Init(markEx, mapControl, reportProgress);
 		}
 		public override void y1PB(IMarkEx markEx, WhatsChanging whats)

@@ -32,7 +32,7 @@ namespace SylaNor.Maps.Source {
             _reportProgress = reportProgress;
 
             MarkEx = mark;
-            TilePreparer = new RouteTilePreparer();
+            TilePreparer = new TilePreparer();
 
             (MarkEx.Mark as IMarkStyle).SetDefaultStyle(false);
 

@@ -36,7 +36,7 @@ namespace SylaNor.Maps.World {
             internal Mapmark mm;
             internal string DebugLabel;
             internal int LabelId;
-            private ABitmap _labelBitmap;
+            private Wj.ABj _labelBitmap;
             internal SizeF SizePixel {
                 get {
                     return sizepixel;
@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World {
             /// The label bitmap is made once and kept; creating it also replaces the estimated size
             /// and offset with the bitmap's real ones.
             /// </summary>
-            internal ABitmap GetLabelBitmap() {
+            internal Wj.ABj GetLabelBitmap() {
                 if (_labelBitmap != null)
                     return _labelBitmap;
 
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World {
 
             private void createLabelBitmap(SingleStyle style, string label) {
                 float fontsize = style.Size * mm.VmsFontfactor * QvxApp.Settings.Maps.RenderScaleFactor;
-                _labelBitmap = (ABitmap)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
+                _labelBitmap = (Wj.ABj)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
                 int width = _labelBitmap.Width;
                 int height = _labelBitmap.Height;
                 float offsety = 0f;
@@ -176,7 +176,7 @@ namespace SylaNor.Maps.World {
         private ShaderProgram _shader;
         protected IMapControlQvx1 _mapControl;
         private Dictionary<long, bool> _poiIndex = new Dictionary<long, bool>();
-        private RectangleI _vpRect;
+        private Wj.qwJ _vpRect;
         private CancellationTokenSource _updateCancelTokenSource;
         private Vector3 _location;
         private Vector4 _rotation;
@@ -466,7 +466,7 @@ namespace SylaNor.Maps.World {
 
             mm.ScreenPixel = screenpos;
 
-            return _vpRect.Yax((int)mm.ScreenPixel.X, (int)mm.ScreenPixel.Y);
+            return _vpRect.Contains((int)mm.ScreenPixel.X, (int)mm.ScreenPixel.Y);
         }
 
         private void updateLocationWorld(Mapmark mm) {
@@ -480,7 +480,7 @@ namespace SylaNor.Maps.World {
             _mapControl = mapcontrol;
             Name = name;
             var x = _mapControl.ViewportSize;
-            _vpRect = new RectangleI(0, 0, (int)x.X, (int)x.Y);
+            _vpRect = new Wj.qwJ(0, 0, (int)x.X, (int)x.Y);
         }
 
         /// <summary>
@@ -755,7 +755,7 @@ namespace SylaNor.Maps.World {
                 m_basemap.u19Y((mark as IMarkPoint).Coordinate, out x[0], out y[0]);
                 foreach (Texture texture in item.Textures) {
                     if (texture.Flag == TextureType.IconMarkStyle) {
-                        ABitmap bitmap = new ABitmap(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);
+                        Wj.ABj bitmap = new Wj.ABj(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);
                         SingleStyle iconstyle = mark.ToIconStyle(11998, bitmap, 1f);
                         target.E19l(iconstyle.Draworder, x, y, iconstyle, (string)null, (int[])null, false);
                         continue;
@@ -802,7 +802,7 @@ namespace SylaNor.Maps.World {
             _needVisibleCheck = true;
         }
 
-        public void G1P7(IRenderObject o, RectangleI view, bool suppressrender) {
+        public void G1P7(IRenderObject o, Wj.qwJ view, bool suppressrender) {
             _vpRect = view;
             _needVisibleCheck = true;
         }
@@ -897,13 +897,13 @@ namespace SylaNor.Maps.World {
                 // texture's.
                 if (!size.Equals(item.SizePixel)) {
                     _shader.RG2(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
-                                                                          item.SizePixel.Height / _vpRect.Height * HighDpiSupport));
+                                                                          item.SizePixel.Height / _vpRect.GetHeight() * HighDpiSupport));
                     size = item.SizePixel;
                 }
 
                 if (!offset.Equals(item.OffsetPixel)) {
                     _shader.RG2(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
-                                                                          item.OffsetPixel.Height / _vpRect.Height * HighDpiSupport));
+                                                                          item.OffsetPixel.Height / _vpRect.GetHeight() * HighDpiSupport));
                     offset = item.OffsetPixel;
                 }
                 _vertexBuffer.Render();

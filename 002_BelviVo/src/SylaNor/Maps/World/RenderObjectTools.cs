@@ -75,7 +75,7 @@ namespace SylaNor.Maps.World
 				renderer.IsMouseOver = state;
 		}
 
-		public static void Initialize(List<IRenderObject> list, object sender, ICoordinateTransformer iCoordinateTransformer, bool shiftTransform = true)
+		public static void Initialize(List<IRenderObject> list, object sender, Wj.qwJ iCoordinateTransformer, bool shiftTransform = true)
 		{
 			if (list == null || list.Count == 0)
 				return;

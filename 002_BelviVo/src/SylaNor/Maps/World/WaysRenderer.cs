@@ -20,7 +20,7 @@ namespace SylaNor.Maps.World
         ShaderProgram _shader;
         ShaderProgram _shaderDashed;
         IMapControlQvx1 _mapControl;
-        QvxRectangle _viewportRect;
+        Wj.qwJ _viewportRect;
         ConcurrentDictionary<long, byte> _index;
         ConcurrentBag<Way> _ways = new ConcurrentBag<Way>(); List<Way> _sortedWays;
         bool _needsort;
@@ -203,7 +203,7 @@ namespace SylaNor.Maps.World
                 }
             }
         }
-        public void G1P7(IRenderObject render, QvxRectangle viewportRect, bool outside)
+        public void G1P7(IRenderObject render, Wj.qwJ viewportRect, bool outside)
         {
             using (var wenum = _ways.GetEnumerator())
             {
