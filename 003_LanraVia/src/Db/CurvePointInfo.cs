@@ -13,5 +13,11 @@ namespace LanraVia.Db
         public double UiY { get; set; }
         public int Pos1 { get; set; }
         public Coordinate Coordinate { get; set; }
+        /// <summary>
+        /// The values of the point on both axes.
+        /// </summary>
+        public string Text { get; set; }
+
+        public override string ToString() => Text ?? "";
     }
 }

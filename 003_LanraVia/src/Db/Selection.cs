@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
 namespace LanraVia.Db
@@ -545,6 +546,37 @@ namespace LanraVia.Db
                 result.Add(markex);
             }
             return result;
+        }
+
+        /// <summary>
+        /// The records as FromJson reads them (only their table columns).
+        /// </summary>
+        public string ToJson()
+        {
+            var serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new ColumnsOnly() });
+            var result = new JArray();
+            foreach (var m in this.Where(m => ViewModel.TableTypeOf(m.Datatype) != null))
+            {
+                var item = new JObject { ["Datatype"] = (long)m.Datatype, ["Mark"] = JObject.FromObject(m.Mark, serializer) };
+                object points = (m as TrackEx)?.Points ?? (object)(m as RouteEx)?.RWPs ?? (m as DrawingEx)?.DREs;
+                if (points != null)
+                    item["Points"] = JArray.FromObject(points, serializer);
+                result.Add(item);
+            }
+            return result.ToString(Formatting.None);
+        }
+
+        /// <summary>
+        /// Writes the properties that are columns of a table: no [Ignore], no read-only ones.
+        /// </summary>
+        private class ColumnsOnly : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(System.Reflection.MemberInfo a_member, MemberSerialization a_serialization)
+            {
+                var property = base.CreateProperty(a_member, a_serialization);
+                property.ShouldSerialize = _ => property.Writable && !a_member.IsDefined(typeof(SQLite.IgnoreAttribute), true);
+                return property;
+            }
         }
 
         #endregion

@@ -105,7 +105,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         // The package manager reports through the progress control, so its downloads and edits
         // show in the same progress row.
-        _qmpManager = new PackageManager(new AllMyData(new QvXTestData.SqliteContext.MyDatatabases.DbOperations(), new DynamicFileOperations(), AllMyData.App_Settings_QvDysonDir), _progress.ReportProgress);
+        _qmpManager = new PackageManager(new AllMyData(QvxApp.DatabaseFactory, QvxApp.FileOperations, QvxApp.HomeDir), _progress.ReportProgress);
 
         TryLoadXml();
     }

@@ -1,4 +1,0 @@
-namespace LanraVia.Db
-{
-    public delegate void StatusChangedDelegate();
-}

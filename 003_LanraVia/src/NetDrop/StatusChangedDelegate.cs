@@ -1,0 +1,4 @@
+namespace LanraVia.NetDrop
+{
+    public delegate void StatusChangedDelegate(string a_status);
+}
