@@ -1,6 +1,12 @@
 namespace LanraVia.Db
 {
-    public class Bgr<T>
+    /// <summary>
+    /// A pixel of three channels in the order blue, green, red.
+    /// </summary>
+    public struct Bgr<T> where T : struct
     {
+        public T B;
+        public T G;
+        public T R;
     }
 }

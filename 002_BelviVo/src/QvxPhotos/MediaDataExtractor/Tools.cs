@@ -155,7 +155,7 @@ namespace QvxPhotos.MediaDataExtractor
 
 					// An unreadable or out-of-range thumbnail leaves all thumbnails and the icon
 					// unset.
-					var bi = thump != null ? new JpgFile(thump) : null;
+					var bi = thump != null ? new PhotoImage(thump) : null;
 
 					if (bi != null && bi.GetPixels() != null)
 					{

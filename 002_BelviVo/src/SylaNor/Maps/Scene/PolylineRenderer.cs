@@ -28,7 +28,7 @@ namespace SylaNor.Maps.Scene
 
         private bool _segmentedColors;
         private bool _isDashed;
-        private Wj.qwJ _viewportRect;
+        private qwJ _viewportRect;
 
         private ArrowsRenderer _arrowsRenderer;
         private DotsRenderer _dotsRenderer;
@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Scene
             _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
-        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, Wj.qwJ rect, bool mouseOver)
+        public void CalculateVisibleBoundingBox(IRenderObject visibleObject, qwJ rect, bool mouseOver)
         {
             _viewportRect = rect;
 

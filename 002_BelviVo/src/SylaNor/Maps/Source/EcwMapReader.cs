@@ -275,7 +275,7 @@ namespace SylaNor.Maps.Source
                     : 0;
 
                 var targetRect = new Rectangle(0, 0, graphics.Width, graphics.Height);
-                var image = new Img32(targetRect.Width, targetRect.Height);
+                var image = new TileImage(targetRect.Width, targetRect.Height);
 
                 // The read area is the source rectangle clipped to the bitmap. For example, a
                 // source of -10..110 on a 100-pixel-wide image reads 0..100.

@@ -162,7 +162,7 @@ namespace SylaNor.Maps.Source
                 if (bitmapPixel.X > 0 && bitmapPixel.Y > 0)
                 {
                     var bitmapRect = new Rectangle(0, 0, bitmapPixel.X, bitmapPixel.Y);
-                    DrawableBitmap bitmap = new DrawableBitmap(bitmapPixel.X, bitmapPixel.Y);
+                    Wj.ABj bitmap = new Wj.ABj(bitmapPixel.X, bitmapPixel.Y);
 
                     // For every tilebox
                     foreach (WebTile tilebox in tileblocks)
@@ -184,13 +184,13 @@ namespace SylaNor.Maps.Source
                         var data = await _tileLoader.GetTile(tilebox.X, tilebox.Y, tile.Level, cancellationtoken,
                             false);
 
-                        DrawableBitmap boxBitmap;
+                        Wj.ABj boxBitmap;
                         if (data != null)
-                            boxBitmap = new DrawableBitmap(data);
+                            boxBitmap = new Wj.ABj(data);
                         else
                             boxBitmap = EmptyBitmap.Upd(tileblocks[0].X, tileblocks[0].Y, tile.Level);
 
-                        bitmap.Draw(boxBitmap, (RectangleF) destRect);
+                        bitmap.MsN(boxBitmap, (RectangleF) destRect);
                     }
 
                     DrawImage(tile, graphics, rect, bitmap);

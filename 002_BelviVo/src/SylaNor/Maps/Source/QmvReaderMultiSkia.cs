@@ -328,7 +328,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             // source.
             _mainLayer.u19Y(new Coordinate(tile.Top, tile.Left), out var left, out var top);
             _mainLayer.u19Y(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
-            var image = new Img32((byte[])tile.Bitmap, tile.OverzoomRect);
+            var image = new TileImage((byte[])tile.Bitmap, tile.OverzoomRect);
             scene.AddImage(single.Draworder, left, top, bottom, right, image, false);
         }
     }

@@ -66,7 +66,7 @@ namespace SylaNor.Maps.Source
 		/// <summary>
 		/// A list of colors which should be made transparent.
 		/// </summary>
-		protected List<Rgba<byte>> _transparentColors = null;
+		protected List<H3X<byte>> _transparentColors = null;
 
 		private MapmarksRendererWorld _calpointsRenderer;
 
@@ -346,14 +346,14 @@ namespace SylaNor.Maps.Source
 		/// <param name="renderer">Use this to draw on the graphic</param>
 		/// <param name="sourceRect">In the complete map, the part which should be drawn.</param>
 		/// <param name="image">The source image.</param>
-		protected virtual void DrawImage(LocationArea area, IGraphicsRendererImg32 renderer, RectangleF sourceRect, Image32 image)
+		protected virtual void DrawImage(LocationArea area, IGraphicsRendererImg32 renderer, RectangleF sourceRect, ABj image)
 		{
 			float[,] tileMeshPositions =
 GetTileMeshPositions(area, sourceRect, renderer );
 
 			// The reprojector is shared by all tiles of this map and set up again for each
 			// renderer size, so DrawImage calls must not overlap.
-			Image32 reprojected = GetReprojector(renderer.Width, renderer.Height, renderer.Segments).DoJob(new object[] { tileMeshPositions, image });
+			ABj reprojected = GetReprojector(renderer.Width, renderer.Height, renderer.Segments).DoJob(new object[] { tileMeshPositions, image });
 			if (reprojected == null)
 				return;
 
@@ -362,15 +362,15 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				// Opaque black is always made transparent. The list is built lazily on the first
 				// tile and is reset whenever properties change, so new settings take effect on the
 				// next draw.
-				_transparentColors = new List<Rgba<byte>>() { new Rgba<byte>(0, 0, 0, 255) };
+				_transparentColors = new List<H3X<byte>>() { new H3X<byte>(0, 0, 0, 255) };
 
 				var settings = (VecmapSettings)(MarkEx.Mark as MapItem).Vecmapsettings;
 				// A configured colour of 0 is skipped, so it never adds a second entry.
 				if (settings.DoReplaceColorTransparent && settings.ReplaceColorTransparent != 0)
-					_transparentColors.Add(Rgba<byte>.FromInt(settings.ReplaceColorTransparent));
+					_transparentColors.Add(H3X<byte>.FPF(settings.ReplaceColorTransparent));
 			}
 
-			reprojected.MakeTransparent(_transparentColors);
+			reprojected.I6k(_transparentColors);
 			renderer.Image.CopyFrom(reprojected);
 		}
 

@@ -23,7 +23,7 @@ namespace SylaNor.Maps.Source {
             if(mapfile.Calibration.IsCalibrated)
                 return;
 
-            var bmp = GR.Image.FromFile(_sourceBitmapPath);
+            var bmp = System.Drawing.Image.FromFile(_sourceBitmapPath);
 
             mapfile.Calibration.PixelWidth = bmp.Width;
             mapfile.Calibration.PixelHeight= bmp.Height;
@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source {
                 return false;
 
             double factor;
-            ImageAbgr32 page = _cache.GetPage((RectangleF)_sourceRect, _isOverlay, out factor);
+            ABj page = _cache.GetPage((RectangleF)_sourceRect, _isOverlay, out factor);
 
             // Without a page the tile is reported as not drawn, and its Factor is left unchanged.
             if(page == null)
@@ -73,7 +73,7 @@ namespace SylaNor.Maps.Source {
                 DrawImage(tile, graphics, (RectangleF)_sourceRect, page);
             else {
                 // When the map does not need any displacenent, it can be drawned on the first raster layer directly...
-                ((ImageAbgr32)graphics.Image).DrawDibits(page);
+                ((ABj)graphics.Image).gso(page);
                 }
 
             // Logging

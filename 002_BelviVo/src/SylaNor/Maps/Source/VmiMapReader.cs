@@ -63,7 +63,7 @@ namespace SylaNor.Maps.Source
             if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
-            Img32 image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);
+            TileImage image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);
 
             // A null image from the reader counts as a failed tile.
             if (image == null)

@@ -152,7 +152,7 @@ namespace SylaNor.Maps.Source.Sqlite
 
 				// When reprojection is needed, tiles are drawn into a scratch bitmap of the output
 				// size and warped afterwards; otherwise they go straight into the target image.
-				var image = _needReproject ? new ArrayBitmap(graphics.Width, graphics.Height) : (ArrayBitmap) graphics.Image;
+				var image = _needReproject ? new ABj(graphics.Width, graphics.Height) : (ABj) graphics.Image;
 
 				for (var x = range.Left; x <= range.Right; x++)
 				{
@@ -181,7 +181,7 @@ namespace SylaNor.Maps.Source.Sqlite
 						float y2 = (bottom - _sourceRect.Top) / _sourceRect.Height * graphics.Height;
 
 						var data = new RectangleF(new PointF(x1, y1), new PointF(x2, y2));
-						image.DrawImage(bitmap, data);
+						image.MsN(bitmap, data);
 					}
 				}
 
@@ -217,12 +217,12 @@ namespace SylaNor.Maps.Source.Sqlite
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private ArrayBitmap QrasterBitmap(int x, int y, int z)
+		private ABj QrasterBitmap(int x, int y, int z)
 		{
 			string sql = "SELECT * FROM tiles WHERE x = ? AND y = ? AND z = ?";
 			var res = Connection.QueryVec<OruxmapsTile>(sql, x, y, z).FirstOrDefault();
 			// Missing tiles fall back to an empty tile so the loop keeps drawing the rest.
-			return res != null ? new ArrayBitmap((byte[]) res.image) : EmptyBitmap.Upd(x, y, z);
+			return res != null ? new ABj((byte[]) res.image) : EmptyBitmap.Upd(x, y, z);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

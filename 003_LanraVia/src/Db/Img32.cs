@@ -1,9 +1,0 @@
-namespace LanraVia.Db
-{
-    public class Img32
-    {
-        public class Image
-        {
-        }
-    }
-}
