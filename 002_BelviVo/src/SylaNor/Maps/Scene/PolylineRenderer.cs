@@ -134,7 +134,7 @@ namespace SylaNor.Maps.Scene
                 _newVA = OTK.VboGeometries.Polylines.DMp(segments, _mapControl.WorldShape);
             }
             else if ((_segmentedColors =  SegmentColors.Create(mark, segments, 
-                true, out segmentColors)))
+                true, ref segmentColors)))
             {
                 _newVA = OTK.VboGeometries.Polylines.lMt(segments, _mapControl.WorldShape,
                     segmentColors);
