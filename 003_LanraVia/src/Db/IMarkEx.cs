@@ -62,6 +62,11 @@ namespace LanraVia.Db
         /// </summary>
         long ID => 0;
         /// <summary>
+        /// The distance and direction to the record from the centre of a search; null when none
+        /// was measured.
+        /// </summary>
+        MarkVector Vector { get => MarkVector.Of(this); set => MarkVector.Set(this, value); }
+        /// <summary>
         /// Identifies the record in its table: the database, the datatype and the id.
         /// </summary>
         string RecordPositionInTable => (Viewmodel?.Path ?? "") + "|" + Datatype + "|" + (Mark?.Id ?? 0);

@@ -18,5 +18,19 @@ namespace LanraVia.Db
                 Lon = value.Longitude;
             }
         }
+
+        /// <summary>
+        /// The place of the cursor (the item of a window that keeps it); null when it has none.
+        /// </summary>
+        [Ignore]
+        public Coordinate Cursor
+        {
+            get => Lat == 0 && Lon == 0 ? null : Coordinate;
+            set
+            {
+                if (value != null)
+                    Coordinate = value;
+            }
+        }
     }
 }

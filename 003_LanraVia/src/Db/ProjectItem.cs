@@ -35,7 +35,7 @@ namespace LanraVia.Db
         public double Lat { get; set; }
         public double Lon { get; set; }
         public double Alt { get; set; }
-        public bool Worldmode { get; set; }
+        public LanraVia.Maps.Worldmodes Worldmode { get; set; }
 
         /// <summary>
         /// The place in the map window's list, counted from 1.

@@ -365,7 +365,7 @@ namespace BelviVo.UI.Maps
         return new ProjectEx(new Project() { Name = DbHelper.NewRecord(EnumsConsts.eDatatypes.Project) }, (ViewModel)null, PI_MainMap, QvxApp.DatabaseFactory);
       else
       {
-        ((ProjectEx)ProjectManagerControl.CurrentProject).ProjectItems = PI_MainMap;
+        ((ProjectEx)ProjectManagerControl.CurrentProject).Items = PI_MainMap;
         return (ProjectEx)ProjectManagerControl.CurrentProject;
       }
     }
@@ -538,7 +538,7 @@ namespace BelviVo.UI.Maps
       var pe = CreateProject();
       if (string.IsNullOrEmpty(pe.Mark.Name))
         pe.Mark.Name = Wj.SJ0.Q903(142710);
-      QvxApp.Settings.Maps.LastSession = new BelviVo.Settings.MapSettings.Session() { Uid = UID.Create(pe).ToStringRelativePath(QvxApp.DatabaseFactory), Project = (Project)pe.Mark, ProjectItems = pe.ProjectItems };
+      QvxApp.Settings.Maps.LastSession = new BelviVo.Settings.MapSettings.Session() { Uid = UID.Create(pe).ToStringRelativePath(QvxApp.DatabaseFactory), Project = (Project)pe.Mark, ProjectItems = pe.Items };
     }
 
     /// <summary>

@@ -230,7 +230,7 @@ namespace BelviVo.UI.Xplorer
                Text = AppResources.Table,
                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.G2", 0, 2),
                ToolbarGroup = "Table",
-               AllowedInitially = CommandAvailability.WriteableDbs
+               AllowedInitially = Wj.Qjd.WriteableDbs
             };
         }
 
@@ -284,7 +284,7 @@ namespace BelviVo.UI.Xplorer
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Zacka", 0, 2),
                 Text = AppResources.ArrangePanels,
                 ToolbarGroup = "View",
-                AllowedInitially = CommandAvailability.OnlyQvNotEr
+                AllowedInitially = Wj.Qjd.OnlyQvNotEr
             };
 
             ShowTablesCommand = new StatusButtonEx(ShowTablesCommand_Click)
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Add", 0, 2),
                 ToolbarGroup = "Table",
-                AllowedInitially = CommandAvailability.WriteableDbs
+                AllowedInitially = Wj.Qjd.WriteableDbs
             };
 
             // Import starts disabled regardless of its database availability rule.
@@ -309,7 +309,7 @@ namespace BelviVo.UI.Xplorer
                 Enabled = false,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Import", 0, 2),
                 ToolbarGroup = "Data",
-                AllowedInitially = CommandAvailability.WriteableDbs
+                AllowedInitially = Wj.Qjd.WriteableDbs
             };
 
             ConnectedCheckCommand = new CheckCommand(ConnectedCheckCommand_Click)
