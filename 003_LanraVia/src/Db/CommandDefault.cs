@@ -1,6 +1,17 @@
 namespace LanraVia.Db
 {
-    public static class CommandDefault
+    public class CommandDefault
     {
+        private static readonly CommandDefault _instance = new CommandDefault();
+
+        public static CommandDefault Instance()
+        {
+            return _instance;
+        }
+
+        /// <summary>
+        /// Saving is turned off for all records.
+        /// </summary>
+        public bool DisableAllSaveFunctions { get; set; }
     }
 }

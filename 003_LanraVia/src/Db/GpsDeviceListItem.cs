@@ -1,6 +1,9 @@
 namespace LanraVia.Db
 {
-    public class GpsDeviceListItem
+    /// <summary>
+    /// The node of the explorer's tree that lists the GPS devices.
+    /// </summary>
+    public class GpsDeviceListItem : FolderItem
     {
     }
 }

@@ -2,6 +2,7 @@ namespace LanraVia.Db
 {
     public enum LogLevel
     {
-        Info
+        Info,
+        Error
     }
 }

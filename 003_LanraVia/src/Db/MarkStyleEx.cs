@@ -43,7 +43,18 @@ namespace LanraVia.Db
         {
             public int Duration { get; set; }
             public int DurationMax { get; set; }
-            public string Unit { get; set; }
+            /// <summary>
+            /// The unit of the durations: 0 minutes, 1 hours, 2 days.
+            /// </summary>
+            public int Unit { get; set; }
+
+            private int Minutes(int a_duration) => a_duration * (Unit == 2 ? 1440 : Unit == 1 ? 60 : 1);
+
+            [JsonIgnore]
+            public int DurationMinutesMin => Minutes(Duration);
+
+            [JsonIgnore]
+            public int DurationMinutesMax => Minutes(DurationMax);
         }
 
         public enum WhichExtra

@@ -3,6 +3,7 @@ namespace LanraVia.Db
     public enum QuestionResult
     {
         Cancel,
-        Yes
+        Yes,
+        No
     }
 }

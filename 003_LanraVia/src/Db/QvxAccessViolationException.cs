@@ -1,6 +1,15 @@
+using System;
+
 namespace LanraVia.Db
 {
-    public class QvxAccessViolationException
+    /// <summary>
+    /// A file that may not or cannot be read.
+    /// </summary>
+    public class QvxAccessViolationException : Exception
     {
+        public QvxAccessViolationException(string a_message, Exception a_inner)
+            : base(a_message, a_inner)
+        {
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace LanraVia.Db
 {
     public class WaypointEx : IMarkEx
     {
-        public WaypointEx(Waypoint a_mark, ViewModel a_viewmodel)
+        public WaypointEx(Waypoint a_mark, ViewModel a_viewmodel = null)
         {
             Mark = a_mark;
             Viewmodel = a_viewmodel;

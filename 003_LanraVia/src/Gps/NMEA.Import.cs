@@ -1,5 +1,6 @@
 using System.IO;
 using LanraVia.Db;
+using LanraVia.Db.Style;
 
 namespace LanraVia.Gps
 {

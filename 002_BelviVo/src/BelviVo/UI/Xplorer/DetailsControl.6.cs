@@ -160,9 +160,9 @@ namespace BelviVo.UI.Xplorer
                 foreach (var p in _lazyTabControl.Pages)
                 {
                     if (p is CalibrationPage)
-                        (p as IDetailsPage).AllowedInitially = DetailsAccess.CalibrateMaps;
+                        (p as LazyTabPage).AllowedInitially = Wj.Qjd.CalibrateMaps;
                     else
-                        (p as IDetailsPage).AllowedInitially = DetailsAccess.WriteableDbs;
+                        (p as LazyTabPage).AllowedInitially = Wj.Qjd.WriteableDbs;
                 }
             }
 

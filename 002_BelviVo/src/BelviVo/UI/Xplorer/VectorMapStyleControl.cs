@@ -72,7 +72,7 @@ namespace BelviVo.UI.Xplorer
                     _renderThemeEdit = new StatusButtonEx(delegate (object sender, EventArgs ea)
                     {
                             string mf;
-                            var dbFn = _map.wpc(out mf);
+                            var dbFn = _map.DataFile(out mf);
                             // A map without a database file has no themes to export, so the click
                             // does nothing.
                             if (string.IsNullOrEmpty(dbFn))
@@ -103,7 +103,7 @@ namespace BelviVo.UI.Xplorer
                     _renderThemeReload = new StatusButtonEx(delegate (object sender, EventArgs ea)
                     {
                             string mf;
-                            var dbFn = _map.wpc(out mf);
+                            var dbFn = _map.DataFile(out mf);
                             // A map without a database file has no themes to import, so the click
                             // does nothing.
                             if (string.IsNullOrEmpty(dbFn))
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
                 PoiManager.Create(_map, null, null);
 
                 LanraVia.Qmv.VecmapSettings settings = _map.Vecmapsettings;
-                string dbFn = _map.wpc(out string mapfileName);
+                string dbFn = _map.DataFile(out string mapfileName);
                 // Detach the theme handler while the picker is refilled and reselected, so loading
                 // a map does not mark the page dirty or enable Save. It is attached again at the
                 // end of the try block.

@@ -9,7 +9,7 @@ namespace SylaNor.Maps.Source
 {
   internal class DrawingLayerFactory
   {
-		public static DrawingLayerBase GetDrawingLayer(object mark)
+		public static VectorMapSource GetDrawingLayer(object mark)
 		{
 			// Every caller must pass an IMarkEx, since the cast throws otherwise; the
 			// internal-layer checks run first and work on any such item, while only a DrawingEx

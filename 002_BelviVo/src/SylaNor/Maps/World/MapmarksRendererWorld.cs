@@ -739,7 +739,7 @@ namespace SylaNor.Maps.World {
 
         public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
             target.SetExportFactors(pars);
-            IBasemap m_basemap = _mapControl.Layer.Basemap;
+            Wj.FbB m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
             var y = new float[1];
             float scale = (float)pars.PoiFactor / 100f;

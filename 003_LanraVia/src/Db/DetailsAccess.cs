@@ -1,8 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum DetailsAccess
-    {
-        CalibrateMaps,
-        WriteableDbs
-    }
-}
