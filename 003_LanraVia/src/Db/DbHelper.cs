@@ -37,6 +37,14 @@ namespace LanraVia.Db
         }
 
         /// <summary>
+        /// The datatype of the record.
+        /// </summary>
+        public static eDatatypes Datatype(IMark a_mark)
+        {
+            return NewMarkEx(a_mark)?.Datatype ?? eDatatypes.None;
+        }
+
+        /// <summary>
         /// What the record belongs to (the route or track of a point...).
         /// </summary>
         public static IMarkEx GetParent(IMarkEx a_markex)

@@ -21,6 +21,19 @@ namespace LanraVia.Db
             _bitmap = a_bitmap;
         }
 
+        public static PhotoImage FromBitmap(Eto.Drawing.Bitmap a_bitmap)
+        {
+            return a_bitmap.ToPhotoImage();
+        }
+
+        /// <summary>
+        /// The picture as a JPEG.
+        /// </summary>
+        public byte[] Encode(int a_quality = 95)
+        {
+            return _bitmap.Encode(a_quality);
+        }
+
         /// <summary>
         /// The pixels; null when the bytes were no picture.
         /// </summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Threading.Tasks;
+using LanraVia.Geo;
 using LanraVia.Maps;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
@@ -23,6 +25,30 @@ namespace LanraVia.Db
         public bool Hidden { get; set; }
         public MouseHit MouseHit { get; set; }
         public string Name2 { get; set; }
+
+        /// <summary>
+        /// The way from the other mark to this point: along the track (distance and time) when it
+        /// is a point of the same track, else straight (distance and course). Empty without one.
+        /// </summary>
+        public string PointDistInfo(IMarkEx a_other)
+        {
+            if (a_other is TrackpointEx other && other.Parent == Parent && Parent != null)
+            {
+                var points = Parent.Points;
+                int from = points.IndexOf(other.Mark), to = points.IndexOf(Mark);
+                if (from >= 0 && to >= 0)
+                {
+                    double meters = 0;
+                    for (int i = Math.Min(from, to) + 1; i <= Math.Max(from, to); i++)
+                        meters += Calculations.CalcDistanceMeter(points[i - 1].Coordinate, points[i].Coordinate);
+                    return Units.ToStringDist(meters) + " " + Units.ToStringDuration((Mark.Datetime - other.Mark.Datetime).Duration());
+                }
+            }
+            var coordinate = a_other?.Coordinate();
+            if (!Coordinate.IsCoordinateOk(coordinate))
+                return "";
+            return Units.ToStringDistCourse(Calculations.CalcDistanceMeter(coordinate, Mark.Coordinate), Calculations.CalcCourse(coordinate, Mark.Coordinate), true);
+        }
 
         public Task Save(bool a_full)
         {

@@ -77,7 +77,7 @@ namespace BelviVo.Oem
 
         public void EditDefaultProfiles(ViewModel vm, bool isRouting, out string what)
         {
-            AppRoot.EditDefaultProfiles(vm, isRouting, out what);
+            Galtevio.MapDefaults.Setup(vm, isRouting, out what);
         }
 
         public Server GetDefaultVectorTileServer(Authentification auth)

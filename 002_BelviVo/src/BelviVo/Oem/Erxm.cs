@@ -82,7 +82,7 @@ namespace BelviVo.Oem
         public int MaxCountDbs => maxCountDbs;
         public void v1hO(ViewModel viewModel, bool flag, out string message)
         {
-            swg.lEq(viewModel, flag, out message);
+            Galtevio.MapDefaults.Setup(viewModel, flag, out message);
         }
 
         /// <summary>

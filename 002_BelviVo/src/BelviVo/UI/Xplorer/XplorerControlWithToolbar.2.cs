@@ -57,7 +57,7 @@ namespace BelviVo.UI.Xplorer
                     {
                         // Wraps the chosen table in a new Selection as the import target, while
                         // the panel's current Selection goes in as the second argument.
-                        QvxApp.ImportManager.ImportExisting(new Selection(kv.Item2), wqq.AnqJc(Selection), Wj.SJ0.Q903(154266));
+                        QvxApp.ImportManager.ImportExisting(new Selection(kv.Item2), Selection, Wj.SJ0.Q903(154266));
                     }) };
 
                     cm.Items.Add(menuItem);

@@ -50,7 +50,7 @@ namespace SylaNor.Maps.World.Draw
         if (o is RouteEx r)
           {
           LanraVia.Geo.TrackProzessor.ShortenRouteOnMap(r, DbExtensions.Coordinate(mouse.overRef));
-          r.l8z();
+          r.SetStartInstruction();
           LanraviaApp.CommandManager.A2S(r);
           await LanraviaApp.CommandManager.l2n(r, _dm.ReportProgress);
           }
