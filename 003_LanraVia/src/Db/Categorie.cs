@@ -43,6 +43,18 @@ namespace LanraVia.Db
         IMark IMark.Clone => Clone;
 
         /// <summary>
+        /// The table is not stored (yet).
+        /// </summary>
+        [Ignore]
+        public bool IsVirtual => Id == 0;
+
+        /// <summary>
+        /// The name, or the name of the datatype for a table without one.
+        /// </summary>
+        [Ignore]
+        public string DisplayName => string.IsNullOrEmpty(Name) ? EnumsConsts.DatatypeToString(Datatype, true) : Name;
+
+        /// <summary>
         /// Adds a new record to the table; SaveChanges writes it.
         /// </summary>
         public void AddNewMark(IMark a_mark)

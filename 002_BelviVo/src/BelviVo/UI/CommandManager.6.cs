@@ -20,7 +20,7 @@ namespace BelviVo.UI
             try
             {
                 
-                await selection.UpdateAfterChange(selection, null, WhatsChanging.Selection);
+                await UpdateAfterChange(selection, null, WhatsChanging.Selection);
             }
             catch(Exception ex)
             {

@@ -197,7 +197,7 @@ namespace BelviVo.UI.Xplorer
         DropAction IDragDrop.DropAllowFiles ( string[] a, IMarkEx b ) {
             // Files are accepted as a copy only when their content matches the row data type of
             // the current tree selection.
-            if ( Filetypes.MatchContent ( a, new List<LanraVia.Db.EnumsConsts.eDatatypes> { _treeSelection.RowDataTypes } ) ) {
+            if ( Filetypes.MatchContent ( a, new List<LanraVia.Db.EnumsConsts.eDatatypes> { _treeSelection.CategorieDatatype } ) ) {
                 return DropAction.Copy;
             }
 

@@ -71,7 +71,7 @@ namespace BelviVo.UI.Xplorer {
             // Only when the mode change did not come from the tree itself is the local edit update
             // run, through the application's Invoke.
             if (!((TreeGridView) TreeControl._tree).Equals(control)) {
-                await Application.Instance.Invoke(() => UpdateAfterLocalEdit(selection.selection));
+                await Application.Instance.Invoke(() => UpdateAfterLocalEdit(selection.MarkExFirstItem));
             }
         }
 
@@ -84,16 +84,16 @@ namespace BelviVo.UI.Xplorer {
             // select the created/modified in Tree and List AKA TreeGrid
             if (selection.IsNewMark && selectparent == false) {
                 // we can't really change selection in tree, but we can reveal correct list by clicking on markex first
-                await UpdateAfterSelChange(selection.selection);
+                await UpdateAfterSelChange(selection.MarkExFirstItem);
             }
 
             // Only for a new mark raised from the tree grid with selectparent is the parent
             // selected in the tree, with the new mark passed along; every other case falls through
             // to the list redraw.
-            if (selection.IsNewMark && selectparent == true && selection.control is TreeGridView) {
-                await TreeControl.RefreshTree((UID) selection.selection.Parent, selection.selection);
+            if (selection.IsNewMark && selectparent == true && selection.Creator == SelectionCreator.RightTreeList) {
+                await TreeControl.RefreshTree((UID) selection.Parent.Uid, selection.MarkExFirstItem);
             } else {
-                await ListControl.hu5(selection.selection);
+                await ListControl.hu5(selection);
             }
         }
     }

@@ -264,8 +264,8 @@ namespace BelviVo.UI.Xplorer
                 // A table being present is not enough to enable the command. It must also be a
                 // basic database mark category. Virtual tables get a highlighted button.
                 ActiveTableCommand.Enabled = Selection.IsBasicDatabaseMarkCategories;
-                ((StatusButton)ActiveTableCommand.Button).Status = Selection.Table.IsVirtual ? StatusButton.eStatus.Highlighted : StatusButton.eStatus.Normal;
-                ActiveTableCommand.Button.ToolTip = string.Format(AppResources.ActiveTableTooltip, Selection.Table.DisplayName);
+                ((StatusButton)ActiveTableCommand.Button).Status = Selection.DestCategorie.IsVirtual ? StatusButton.eStatus.Highlighted : StatusButton.eStatus.Normal;
+                ActiveTableCommand.Button.ToolTip = string.Format(AppResources.ActiveTableTooltip, Selection.DestCategorie.DisplayName);
             }
             else
             {
