@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
@@ -71,5 +72,22 @@ namespace LanraVia.Db
         /// Closes the database files of the selection and sends it to the destination.
         /// </summary>
         Task Send(Selection selection, IExternalDataProvider dest);
+
+        /// <summary>
+        /// The waypoints of the standard tables (addresses) within the radius of the centre,
+        /// nearest first, at most MaxResults of them (all with 0).
+        /// </summary>
+        Task<AddressSearchResult> SearchAddressAsync(BelviVo.Search.SearchOptions options, List<DefaultDbs.TableType> tables)
+        {
+            return Task.Run(() =>
+            {
+                var result = new AddressSearchResult();
+                var found = tables.SelectMany(t => DefaultDbs.GetTable(t).GetMarks().OfType<Waypoint>())
+                    .Select(w => (Waypoint: w, Meters: Geo.Calculations.CalcDistanceMeter(options.Center, w.Coordinate)))
+                    .Where(x => x.Meters <= options.RadiusMeter).OrderBy(x => x.Meters).Select(x => x.Waypoint);
+                result.Foundtems.AddRange(options.MaxResults > 0 ? found.Take(options.MaxResults) : found);
+                return result;
+            });
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace BelviVo.UI.Xplorer {
                 UID parentuid = (UID) uid.Parent;
                 if (!await TreeControl.RefreshTree(parentuid, null)) return;
             } else {
-                UID uid = (UID) markex.Parent;
+                UID uid = UID.Create(markex).Parent;
                 if (!await TreeControl.RefreshTree(uid, markex)) return;
             }
             // The awaited SelectUid can finish after the control is gone, so disposal is checked
