@@ -2,8 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using LanraVia.Db;
+using LanraVia.Geo;
+using LanraVia.Maps;
+using LanraVia.Navi;
+using SQLite;
 using Xunit;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
@@ -187,5 +194,165 @@ namespace BelviVo.Tests
             var single = new[] { WhatsChanging.Info, WhatsChanging.Deleted, WhatsChanging.SaveAsNew, WhatsChanging.SaveAsNewAndShowInMap, WhatsChanging.UnmarkDelete, WhatsChanging.Geometry };
             Assert.Equal(single.Length, single.Distinct().Count());
         }
-    }
+    
+        [Fact]
+        public void GpsMarkerGoesIntoTheTableOfLocations()
+        {
+            DefaultTables.Init(null, NewOps(), null);
+            try
+            {
+                var table = DefaultDbs.GetTable(DefaultDbs.TableType.MyLocations);
+                var marker = new Waypoint(null, table.Name, "here", new Coordinate(47.26, 11.39), table.Id, true);
+                table.AddNewMark(marker);
+                table.SaveChanges();
+
+                Assert.NotEqual(0, marker.Id);
+                var location = Assert.Single(Map.Current.Locations);
+                Assert.True(location.IsGps);
+                Assert.Equal(47.26, location.Location.Latitude, 6);
+                Assert.False(new Waypoint { Name = table.Name, Source = "file.gpx" }.IsGps);
+            }
+            finally
+            {
+                DefaultTables.Init(null, null, null);
+            }
+        }
+
+        [Fact]
+        public async Task ProjectWindowsGiveBackViewCursorAndMarks()
+        {
+            var ops = NewOps();
+            var vm = ops.OpenDatabase(DbFile, false, eDatatypes.None, true);
+            var map = new MapEx(new MapItem { Name = "Topo", Url = "https://tiles.example.org/{z}/{x}/{y}.png", IdCat = vm.GetOrCreateCategorieId(null, eDatatypes.Map) }, vm);
+            var hut = new WaypointEx(new Waypoint { Name = "Hut", IdCat = vm.GetOrCreateCategorieId(null, eDatatypes.Waypoint) }, vm);
+            await map.Save(false);
+            await hut.Save(false);
+            string Rel(IMarkEx m) => UID.Create(m).ToStringRelativePath(ops);
+            var items = new List<ProjectItem>
+            {
+                new ProjectItem { MapwindowIndex = 1, RelativeUid = Rel(hut), Visible = false, Pos = 1 },
+                new ProjectItem { MapwindowIndex = 1, RelativeUid = Rel(map), Visible = true, Coordinate = new Coordinate(47, 11), Worldmode = Worldmodes.Globe },
+                new ProjectItem { MapwindowIndex = 1, Cursor = new Coordinate(47.5, 11.5) },
+                new ProjectItem { MapwindowIndex = 0, RelativeUid = Rel(hut), Visible = true },
+                new ProjectItem { MapwindowIndex = 0, RelativeUid = UID.Create(hut).ToString().Replace("|" + hut.Mark.Id + "|", "|999|"), Name = "lost", Visible = true },
+            };
+            var project = new ProjectEx(new Project { Name = "Trip" }, null, items, ops);
+
+            Assert.Equal(new[] { 0, 1 }, project.GetMapwindows());
+            var main = project.GetMainMap(1);
+            Assert.Equal(Worldmodes.Globe, main.Worldmode);
+            Assert.Equal("Topo", project.GetOriginalItem(main).Mark.Name);
+            Assert.Equal(47.5, project.GetCursor(1).Cursor.Latitude);
+            Assert.Null(project.GetCursor(0));
+
+            var marks = project.GetMarks(1);
+            Assert.True(Assert.Single(marks).Hidden);
+            Assert.Null(project.LoadError);
+            Assert.Single(project.GetMarks(0));
+            Assert.NotNull(project.LoadError);
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private class MbTile
+        {
+            public int zoom_level { get; set; }
+            public int tile_column { get; set; }
+            public int tile_row { get; set; }
+            public byte[] tile_data { get; set; }
+        }
+
+        [Fact]
+        public async Task TileManagersFindTilesInCacheServerFolderAndMbtiles()
+        {
+            string url = $"http://127.0.0.1:{FreePort()}/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var server = Task.Run(async () =>
+            {
+                var ctx = await listener.GetContextAsync();
+                byte[] answer = System.Text.Encoding.ASCII.GetBytes(ctx.Request.Url.AbsolutePath);
+                await ctx.Response.OutputStream.WriteAsync(answer, 0, answer.Length);
+                ctx.Response.Close();
+            });
+            var online = new MapItem { Name = "Web", Url = url + "{z}/{x}/{y}.png" };
+            var cache = NewOps().GetTileCache(online);
+            var web = new WebTileManager(online, cache, null, false);
+            Assert.Equal("/3/4/5.png", System.Text.Encoding.ASCII.GetString(await web.GetTile(4, 5, 3, CancellationToken.None)));
+            await server;
+            listener.Close();
+            Assert.Equal("/3/4/5.png", System.Text.Encoding.ASCII.GetString(await web.GetTile(4, 5, 3, CancellationToken.None)));
+            Assert.Null(await web.GetTile(4, 6, 3, CancellationToken.None));
+
+            string folder = Path.Combine(_home, "Tiles");
+            Directory.CreateDirectory(Path.Combine(folder, "2", "1"));
+            Directory.CreateDirectory(Path.Combine(folder, "4"));
+            File.WriteAllBytes(Path.Combine(folder, "2", "1", "0.png"), new byte[] { 7 });
+            var local = new LocalWebTileManager(null).Import(folder, true);
+            Assert.Equal((2, 4, "Tiles"), (local.MinZoomLevel, local.MaxZoomLevel, local.Name));
+            Assert.Equal(new byte[] { 7 }, await new LocalWebTileManager(local).GetTile(1, 3, 2, CancellationToken.None));
+            Assert.Null(await new LocalWebTileManager(local).GetTile(1, 0, 2, CancellationToken.None));
+
+            string mbtiles = Path.Combine(_home, "map.mbtiles");
+            using (var conn = new SQLiteConnectionEx(mbtiles, false, true))
+            {
+                conn.Execute("CREATE TABLE tiles (zoom_level INTEGER, tile_column INTEGER, tile_row INTEGER, tile_data BLOB)");
+                conn.Execute("INSERT INTO tiles VALUES (?, ?, ?, ?)", 2, 1, 0, new byte[] { 9 });
+                Assert.Equal(new byte[] { 9 }, await new MapBoxTileManager(conn, null).GetTile(1, 3, 2, CancellationToken.None));
+                Assert.Null(await new MapBoxTileManager(conn, null).GetTile(1, 0, 2, CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public void WorldFileAndPrjFilePlaceAMap()
+        {
+            Directory.CreateDirectory(_home);
+            string image = Path.Combine(_home, "sheet.png");
+            Assert.Equal(Path.Combine(_home, "sheet.pgw"), Worldfile.ComputeFilename(image));
+            File.WriteAllText(Worldfile.ComputeFilename(image), new Worldfile(500000.5, 5200000.5) { A = 2, E = -2 }.GetContentToWrite());
+            File.WriteAllText(Path.ChangeExtension(image, ".prj"), "PROJCS[\"UTM 32N\",GEOGCS[\"WGS 84\",AUTHORITY[\"EPSG\",\"4326\"]],UNIT[\"metre\",1],AUTHORITY[\"EPSG\",\"32632\"]]");
+            var map = new MapItem { Url = image, Calibration = new LanraVia.Maps.Projection.CalibrationInfo { PixelWidth = 100, PixelHeight = 50 } };
+
+            PrjReader.ApplyProjFromPrjFile(map);
+            Worldfile.ApplyCalPointsFromWorldfile(map);
+
+            var cal = map.Calibration;
+            Assert.Equal("EPSG:32632", cal.ProjParams);
+            Assert.False(cal.CalPointsAreLatLon);
+            var corner = cal.CalibrationPoints.Single(p => p.MapPoint.X == 100 && p.MapPoint.Y == 50);
+            Assert.Equal(500000.5 + 2 * 99.5, corner.GeoPoint.X.Value, 6);
+            Assert.Equal(5200000.5 - 2 * 49.5, corner.GeoPoint.Y.Value, 6);
+        }
+
+        [Fact]
+        public void GuidanceTellsTheNextTurnAndALostRoute()
+        {
+            var way = new Segment();
+            for (int i = 0; i <= 10; i++)
+                way.Add(new Trackpoint { Lat = 47 + i * 0.001, Lon = 11 });
+            var turn = new RouteWaypoint { Lat = 47.006, Lon = 11, Name = "left", ManeuverType = eManeuver.DirTurn1L };
+            var status = new NaviStatus();
+            var guide = new DirectionsOnroad(way, new List<RouteWaypoint> { turn }, status);
+
+            guide.NewLocation(new Coordinate(47.002, 11.00001));
+            Assert.False(status.LostRoute);
+            Assert.Equal(eManeuver.DirTurn1L, status.Symbol);
+            Assert.Equal("left", status.NextDirectionText);
+            Assert.InRange(status.NextDistMeter, 430, 460);
+
+            guide.NewLocation(new Coordinate(47.008, 11));
+            Assert.Equal(eManeuver.ArriveNoOptions, status.Symbol);
+            guide.NewLocation(new Coordinate(47.005, 11.01));
+            Assert.True(status.LostRoute);
+            Assert.InRange(status.LostBackCourse, 269, 270);
+        }
+}
 }
