@@ -1,4 +1,7 @@
 namespace LanraVia.Db
 {
-    public delegate void DashPopupDelegate();
+    /// <summary>
+    /// Opens the popup of a dashboard panel; the sender is what was clicked, null for the panel.
+    /// </summary>
+    public delegate void DashPopupDelegate(object a_sender);
 }
