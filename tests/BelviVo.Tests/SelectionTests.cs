@@ -141,5 +141,21 @@ namespace BelviVo.Tests
             Assert.Equal(2, _vm.GetChildren<Trackpoint>(wayup.Id).Count);
             Assert.False(new Selection(sel.MarkExFirstItem).IsNewMark);
         }
-    }
+    
+        [Fact]
+        public async Task CombiningJoinsTracksInTheirTimeOrder()
+        {
+            var late = await SavedTrack("Afternoon", 2);
+            var early = await SavedTrack("Morning", 3);
+            early.Points.ForEach(p => p.Datetime = new DateTime(2023, 6, 1, 8, 0, 0));
+            late.Points.ForEach(p => p.Datetime = new DateTime(2023, 6, 1, 14, 0, 0));
+            await new Selection(late) { early }.CombineDataItem(XDisplay.AllObjectsSortedByAscenConst);
+
+            var joined = _vm.GetChildren<Trackpoint>(early.Mark.Id);
+            Assert.Equal(5, joined.Count);
+            Assert.Equal(new[] { false, false, false, true, false }, joined.Select(p => p.Fp));
+            Assert.Equal(2, early.Track.Count);
+            Assert.Equal(2, new CatEx(_vm.GetCategorie(early.Mark.IdCat), _vm).GetAllItems().Count);
+        }
+}
 }

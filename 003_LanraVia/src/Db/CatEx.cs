@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using LanraVia.Maps;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
@@ -25,6 +26,16 @@ namespace LanraVia.Db
         public bool Hidden { get; set; }
         public MouseHit MouseHit { get; set; }
         public string Name2 { get; set; }
+
+        /// <summary>
+        /// The records of the table.
+        /// </summary>
+        public Selection GetAllItems()
+        {
+            if (Viewmodel == null)
+                return new Selection();
+            return new Selection(Viewmodel.GetMarks(Mark).Select(m => DbHelper.NewMarkEx(m, Viewmodel)));
+        }
 
         public Task Save(bool a_full)
         {

@@ -43,7 +43,7 @@ namespace BelviVo.Gps
             // Saves on both paths, the new marker and the moved one, and before the details view
             // opens.
             table.SaveChanges();
-            QvxApp.XplorerManager.InfoDialogs.CreateDetail(waypoint);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(new WaypointEx(waypoint));
         }
 
 
