@@ -30,11 +30,11 @@ namespace BelviVo.Gps
             // Runs before any change to the marker so the standard personal locations database and
             // table exist; it reads the table's first category, so the table must have at least
             // one.
-            await QvxApp.DatabaseFactory.CheckStandardDbAndTable((MarkMap)QvxApp.MarkSet,DefaultDbs.DbType.MyLocations, table.Categories.First());
+            await QvxApp.DatabaseFactory.CheckStandardDbAndTable((MarkMap)QvxApp.MarkSet,DefaultDbs.DbType.MyLocations, table);
 
             if (waypoint == null && table != null)
             {
-                waypoint = new Waypoint(null, table.Name, AppResources.NewMarkHintLocation, newlocation, table.Lid,true);
+                waypoint = new Waypoint(null, table.Name, AppResources.NewMarkHintLocation, newlocation, table.Id,true);
                 table.AddNewMark(waypoint);
             }
             else waypoint.Location = newlocation;
@@ -43,7 +43,7 @@ namespace BelviVo.Gps
             // Saves on both paths, the new marker and the moved one, and before the details view
             // opens.
             table.SaveChanges();
-            QvxApp.XplorerManager.InfoDialogs.CreateDetail(waypoint);
+            QvxApp.XplorerManager.InfoDialogs.CreateDetail(new WaypointEx(waypoint));
         }
 
 

@@ -230,7 +230,7 @@ namespace BelviVo.UI.Xplorer
                Text = AppResources.Table,
                Image = IconFactory.GetToolbarDynamicIcon("LanraVia.G2", 0, 2),
                ToolbarGroup = "Table",
-               AllowedInitially = CommandAvailability.WriteableDbs
+               AllowedInitially = Wj.Qjd.WriteableDbs
             };
         }
 
@@ -264,8 +264,8 @@ namespace BelviVo.UI.Xplorer
                 // A table being present is not enough to enable the command. It must also be a
                 // basic database mark category. Virtual tables get a highlighted button.
                 ActiveTableCommand.Enabled = Selection.IsBasicDatabaseMarkCategories;
-                ((StatusButton)ActiveTableCommand.Button).Status = Selection.Table.IsVirtual ? StatusButton.eStatus.Checked : StatusButton.eStatus.Normal;
-                ActiveTableCommand.Button.ToolTip = string.Format(AppResources.ActiveTableTooltip, Selection.Table.DisplayName);
+                ((StatusButton)ActiveTableCommand.Button).Status = Selection.DestCategorie.IsVirtual ? StatusButton.eStatus.Checked : StatusButton.eStatus.Normal;
+                ActiveTableCommand.Button.ToolTip = string.Format(AppResources.ActiveTableTooltip, Selection.DestCategorie.DisplayName);
             }
             else
             {
@@ -284,7 +284,7 @@ namespace BelviVo.UI.Xplorer
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Zacka", 0, 2),
                 Text = AppResources.ArrangePanels,
                 ToolbarGroup = "View",
-                AllowedInitially = CommandAvailability.OnlyQvNotEr
+                AllowedInitially = Wj.Qjd.OnlyQvNotEr
             };
 
             ShowTablesCommand = new StatusButtonEx(ShowTablesCommand_Click)
@@ -299,7 +299,7 @@ namespace BelviVo.UI.Xplorer
                 Shortcut = Application.Instance.CommonModifier | Keys.N,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Add", 0, 2),
                 ToolbarGroup = "Table",
-                AllowedInitially = CommandAvailability.WriteableDbs
+                AllowedInitially = Wj.Qjd.WriteableDbs
             };
 
             // Import starts disabled regardless of its database availability rule.
@@ -309,7 +309,7 @@ namespace BelviVo.UI.Xplorer
                 Enabled = false,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Import", 0, 2),
                 ToolbarGroup = "Data",
-                AllowedInitially = CommandAvailability.WriteableDbs
+                AllowedInitially = Wj.Qjd.WriteableDbs
             };
 
             ConnectedCheckCommand = new CheckCommand(ConnectedCheckCommand_Click)

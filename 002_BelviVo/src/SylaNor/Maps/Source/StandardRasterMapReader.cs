@@ -32,7 +32,7 @@ namespace SylaNor.Maps.Source {
             if(mapfile.Calibration.IsCalibrated)
                 return;
 
-            var bmp = GR.Image.FromFile(_sourceBitmapPath);
+            var bmp = System.Drawing.Image.FromFile(_sourceBitmapPath);
 
             mapfile.Calibration.PixelWidth = bmp.Width;
             mapfile.Calibration.PixelHeight= bmp.Height;

@@ -36,7 +36,7 @@ namespace SylaNor.Maps.World {
             internal Mapmark mm;
             internal string DebugLabel;
             internal int LabelId;
-            private ABitmap _labelBitmap;
+            private Wj.ABj _labelBitmap;
             internal SizeF SizePixel {
                 get {
                     return sizepixel;
@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World {
             /// The label bitmap is made once and kept; creating it also replaces the estimated size
             /// and offset with the bitmap's real ones.
             /// </summary>
-            internal ABitmap GetLabelBitmap() {
+            internal Wj.ABj GetLabelBitmap() {
                 if (_labelBitmap != null)
                     return _labelBitmap;
 
@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World {
 
             private void createLabelBitmap(SingleStyle style, string label) {
                 float fontsize = style.Size * mm.VmsFontfactor * QvxApp.Settings.Maps.RenderScaleFactor;
-                _labelBitmap = (ABitmap)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
+                _labelBitmap = (Wj.ABj)SkiaRenderer.CreateTextLineImage(label, fontsize, style);
                 int width = _labelBitmap.Width;
                 int height = _labelBitmap.Height;
                 float offsety = 0f;
@@ -755,7 +755,7 @@ namespace SylaNor.Maps.World {
                 m_basemap.u19Y((mark as IMarkPoint).Coordinate, out x[0], out y[0]);
                 foreach (Texture texture in item.Textures) {
                     if (texture.Flag == TextureType.IconMarkStyle) {
-                        ABitmap bitmap = new ABitmap(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);
+                        Wj.ABj bitmap = new Wj.ABj(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);
                         SingleStyle iconstyle = mark.ToIconStyle(11998, bitmap, 1f);
                         target.E19l(iconstyle.Draworder, x, y, iconstyle, (string)null, (int[])null, false);
                         continue;
