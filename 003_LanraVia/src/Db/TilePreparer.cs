@@ -34,6 +34,11 @@ namespace LanraVia.Db
             return Task.CompletedTask;
         }
 
+        public ABj U1qU(string key)
+        {
+            return null;
+        }
+
         public void Refresh()
         {
         }
