@@ -102,6 +102,15 @@ namespace LanraVia
         }
 
         /// <summary>
+        /// True for a file name or path of a JPEG file.
+        /// </summary>
+        public static bool IsJpgFile(this string s)
+        {
+            string ext = s == null ? "" : Path.GetExtension(s.Trim());
+            return ext.Equals(".jpg", StringComparison.OrdinalIgnoreCase) || ext.Equals(".jpeg", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// True when the text holds HTML tags.
         /// </summary>
         public static bool IsHtml(this string s)

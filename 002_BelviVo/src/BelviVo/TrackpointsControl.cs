@@ -161,7 +161,7 @@ namespace BelviVo
 
             Control WUG()
             {
-                _stations = new ListPresenter(SelectionCreator.TrackPoint, this);
+                _stations = new ListPresenter(SelectionCreator.TrackPoint, this, null, false, false, false);
 
                 foreach (var col in ListColumns.GetGridcolumns(EnumsConsts.eDatatypes.Trackpoint))
                 {

@@ -108,7 +108,7 @@ namespace QvxPhotos
 
               // A resized photo is always saved as JPEG, so its extension is replaced to match.
               filename = Path.ChangeExtension(filename, Wj.SJ0.Q903(728));
-              ImageFiles.Save(resized.Encode(), filename);
+              File.WriteAllBytes(filename, resized.Encode());
             }
           }
 

@@ -1,3 +1,4 @@
+using LanraVia.Db;
 using Wj;
 
 namespace QvxPhotos
@@ -20,6 +21,14 @@ namespace QvxPhotos
         public byte[] GetPixelData()
         {
             return _pixelData;
+        }
+
+        /// <summary>
+        /// The picture as a photo image (taken over as PNG).
+        /// </summary>
+        public static explicit operator PhotoImage(ImageBitmap a_image)
+        {
+            return new PhotoImage(a_image.A69());
         }
 
         /// <summary>

@@ -24,6 +24,11 @@ namespace LanraVia.Db
         public string HomeDir { get; }
 
         /// <summary>
+        /// The folder the packages are downloaded to and installed in (a folder for each).
+        /// </summary>
+        public string PackageRoot => Path.Combine(HomeDir ?? "", "Packages");
+
+        /// <summary>
         /// The style sheet of the package dialog among the core's resources.
         /// </summary>
         public const string DownloadControlCSS = "DownloadControl.css";

@@ -1,4 +1,7 @@
 namespace LanraVia.Db
 {
-    public delegate void DeviceListChangingDelegate();
+    /// <summary>
+    /// The device list is being rebuilt (busy) or done; name is the device being looked at.
+    /// </summary>
+    public delegate void DeviceListChangingDelegate(bool busy, string name);
 }

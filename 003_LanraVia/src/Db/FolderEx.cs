@@ -1,3 +1,4 @@
+using System.IO;
 using System.Threading.Tasks;
 using LanraVia.Maps;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
@@ -13,6 +14,15 @@ namespace LanraVia.Db
         {
             Mark = a_mark;
             DbOperations = a_dbOperations;
+        }
+
+        /// <summary>
+        /// A selection of the folder.
+        /// </summary>
+        public static Selection Create(string a_folder, IDbOperations a_dbOperations)
+        {
+            var item = new FolderItem { Source = a_folder, Name = Path.GetFileName(a_folder) };
+            return new Selection(new FolderEx(item, a_dbOperations));
         }
 
         public FolderItem Mark { get; set; }

@@ -11,7 +11,7 @@ namespace LanraVia.Db
         /// </summary>
         public static H3X<byte>[,] Convert<T>(Bgr<byte>[,] a_pixels, AlphaMode a_alpha)
         {
-            if (typeof(T) != typeof(SylaNor.Maps.Bgra<byte>))
+            if (typeof(T) != typeof(H3X<byte>))
                 throw new NotSupportedException(typeof(T).Name);
             int height = a_pixels.GetLength(0), width = a_pixels.GetLength(1);
             var result = new H3X<byte>[height, width];

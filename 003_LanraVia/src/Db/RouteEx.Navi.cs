@@ -14,10 +14,10 @@ namespace LanraVia.Db
         /// A route to a mark with the profile: to a waypoint, along the points of a track or
         /// through the points of a route.
         /// </summary>
-        public RouteEx(IMark a_destination, ViewModel a_viewmodel, LanraVia.Navi.Profiles.OptionFlags a_profileFlags, int a_moreOptions, string a_routerDb, LanraVia.Navi.Profiles.Truck a_truck)
+        public RouteEx(IMark a_destination, ViewModel a_viewmodel, int a_profileFlags, int a_moreOptions, string a_routerDb, LanraVia.Navi.Profiles.Truck a_truck)
             : this(new Route { Name = a_destination?.Name, IdCat = a_destination?.IdCat ?? 0 }, a_viewmodel)
         {
-            Mark.Profile = new LanraVia.Navi.Profiles.Profile((int)a_profileFlags, a_routerDb, a_truck);
+            Mark.Profile = new LanraVia.Navi.Profiles.Profile(a_profileFlags, a_routerDb, a_truck);
             Mark.Id = 0;
             switch (a_destination)
             {

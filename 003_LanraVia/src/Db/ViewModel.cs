@@ -32,6 +32,7 @@ namespace LanraVia.Db
         };
 
         private SQLiteConnectionEx _conn;
+        private static ViewModel _lastWritten;
 
         /// <summary>
         /// The datatype has a table of its own.
@@ -94,6 +95,10 @@ namespace LanraVia.Db
         /// </summary>
         public bool IsTemp { get; set; }
         public bool IsDisposed => _conn == null;
+        /// <summary>
+        /// The open database written last (as the one a paste went into).
+        /// </summary>
+        public bool Active => ReferenceEquals(_lastWritten, this) && !IsDisposed;
         public bool IsReadOnly { get; private set; }
 
         /// <summary>
@@ -297,6 +302,7 @@ namespace LanraVia.Db
         public void SaveMark(IMark a_mark)
         {
             CreateTable(a_mark.GetType());
+            _lastWritten = this;
             if (a_mark.Id == 0)
                 _conn.Insert(a_mark);
             else if (_conn.Update(a_mark) == 0)

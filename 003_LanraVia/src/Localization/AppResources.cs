@@ -475,6 +475,11 @@ namespace LanraVia.Localization
         public static string ShareConnecting => ResourceManager.GetString("ShareConnecting", resourceCulture);
         public static string SharedHint2 => ResourceManager.GetString("SharedHint2", resourceCulture);
         public static string SharedNewLocationSayName => ResourceManager.GetString("SharedNewLocationSayName", resourceCulture);
+        public static string SharedKeys => ResourceManager.GetString("SharedKeys", resourceCulture);
+        public static string ShareIntervall => ResourceManager.GetString("ShareIntervall", resourceCulture);
+        public static string ShareMessage => ResourceManager.GetString("ShareMessage", resourceCulture);
+        public static string ShareMyID => ResourceManager.GetString("ShareMyID", resourceCulture);
+        public static string ShareMyLocation => ResourceManager.GetString("ShareMyLocation", resourceCulture);
         public static string ShowTables => ResourceManager.GetString("ShowTables", resourceCulture);
         public static string Sign => ResourceManager.GetString("Sign", resourceCulture);
         public static string SizeExtraLarge => ResourceManager.GetString("SizeExtraLarge", resourceCulture);

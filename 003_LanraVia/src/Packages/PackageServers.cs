@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace LanraVia.Packages
 {
     public static class PackageServers
@@ -11,5 +13,13 @@ namespace LanraVia.Packages
             Type = QvFiles.Server.Types.Directory,
             Url = PlatformDependant.AppDataRootFolder
         };
+
+        /// <summary>
+        /// The list of files at the address.
+        /// </summary>
+        public static Task<QvFiles.FileList> DownloadQvFiles(this string a_url)
+        {
+            return new QvFiles().GetFiles(new QvFiles.Server { Url = a_url }, null);
+        }
     }
 }

@@ -271,6 +271,14 @@ namespace LanraVia.Packages
         }
 
         /// <summary>
+        /// The servers kept in the file by ToFile.
+        /// </summary>
+        public static QvFiles FromFile(string file)
+        {
+            return new QvFiles { Servers = JsonConvert.DeserializeObject<List<Server>>(System.IO.File.ReadAllText(file)) ?? new List<Server>() };
+        }
+
+        /// <summary>
         /// The servers listed (as JSON) at the address; an empty list without an address or on
         /// failure.
         /// </summary>

@@ -427,7 +427,7 @@ namespace BelviVo.Database
 	            var newselections = QvxApp.FileOperations.GetFiles(source, Consts.QvdExension);
 	            foreach (FileProperties fp in newselections)
 	            {
-	                var vm = QvxApp.DatabaseFactory.OpenDatabase(fp.LocalPathFile);
+	                var vm = QvxApp.DatabaseFactory.OpenDatabase(fp.LocalPathFile, false, EnumsConsts.eDatatypes.None, true);
 	                alldbs.Add(vm);
 	            }
 	        }

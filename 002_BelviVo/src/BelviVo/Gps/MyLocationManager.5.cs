@@ -30,7 +30,7 @@ namespace BelviVo.Gps
             // Runs before any change to the marker so the standard personal locations database and
             // table exist; it reads the table's first category, so the table must have at least
             // one.
-            await QvxApp.DatabaseFactory.CheckStandardDbAndTable((MarkMap)QvxApp.MarkSet,DefaultDbs.DbType.MyLocations, table);
+            await QvxApp.DatabaseFactory.CheckStandardDbAndTable(new WaypointEx(new Waypoint()),DefaultDbs.DbType.MyLocations, table);
 
             if (waypoint == null && table != null)
             {
@@ -82,7 +82,7 @@ namespace BelviVo.Gps
             }
             else
             {
-                ShowError(Localization.ErrorMessages.NoGpsDataProvider);
+                ShowError(ErrorMessages.NoGpsDataProvider);
 
                 // With no source found, the device list is rescanned so a later call can find one;
                 // the refresh is awaited only if it has not already finished.

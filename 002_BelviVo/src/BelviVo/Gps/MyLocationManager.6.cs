@@ -136,7 +136,7 @@ namespace BelviVo.Gps
                 // listeners get the position only while one exists.
                 if (!_hasLocation.Value)
                 {
-                    QvxApp.MapsManager.NotifyRenderLoop(World.eRenderLoopFlags.Render);
+                    QvxApp.MapsManager.NotifyRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
                 }
                 else
                 {

@@ -178,7 +178,7 @@ namespace BelviVo.Gps
             // The route built for guidance is deleted, but a pending destination is the user's own
             // mark and is left alone.
             if (!DbExtensions.IsSame(dest, _pendingDest))
-                _ = BelviVo.UI.Xplorer.Dialogs.Delete.POQ(dest);
+                _ = BelviVo.UI.Xplorer.Dialogs.Delete.POQ(dest, DeleteMode.Normal);
 
             ShowNaviInstructions(false);
 
@@ -305,7 +305,7 @@ namespace BelviVo.Gps
         {
             // Only a different previous route is deleted; re-activating the same route keeps it.
             if (_active != null && !DbExtensions.IsSame(_active, active))
-                await BelviVo.UI.Xplorer.Dialogs.Delete.POQ(_active);
+                await BelviVo.UI.Xplorer.Dialogs.Delete.POQ(_active, DeleteMode.Normal);
 
             if (_originalDest != null)
             {

@@ -79,7 +79,7 @@ namespace BelviVo.Import
     {
       if (device.CanDownload && device.MarkExFirstItem.Viewmodel != null)
       {
-        if (await QvxApp.CommandManager.PasteSelectionsAsync(device, DefaultDest, DragDrop.DropAction.Copy))
+        if (await QvxApp.CommandManager.PasteSelectionsAsync(device, DefaultDest, LanraVia.DragDrop.DropAction.Copy))
         {
           // Takes the first active database, which the copy is expected to have made active; null
           // here fails on the next line.

@@ -87,7 +87,7 @@ namespace BelviVo.Import
                                 break;
 
                             if (!progress.WasCancelled)
-                                progress.ReportProgress(null, eReportStatus.report, i++ / files.Length * 85);
+                                progress.ReportProgress(null, eReportStatus.report, (int)(i++ / files.Length * 85));
 
                             factory.CreateDatabase(it, createdbindestfolder);
                         }

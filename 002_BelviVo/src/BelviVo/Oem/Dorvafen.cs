@@ -149,12 +149,12 @@ namespace BelviVo.Oem
                         null,
                         new DrawingEx(new Drawing { Name="highway7", Info="Maleko3 Löcher / highway6 wie 7 aber weniger",
                                     Source="file2:/storage/emulated/0/maps/WpdMap/share1/CCLF/cc0/highway6.dbmap",Layer=10001,
-                                    Flags=OptionFlags.AnzeigeFahren
+                                    Flags=(int)(OptionFlags.AnzeigeFahren
                                     | OptionFlags.ExpressMap
-                                    | OptionFlags.Innenstadt
+                                    | OptionFlags.Innenstadt)
                                     , TransparentPercent=0 }),
                         null,
-                        new DrawingEx(new Drawing { Name=AppResources.TextWeather,                          Flags=OptionFlags.Wetter| OptionFlags.ExpressMap, Layer=10001 })
+                        new DrawingEx(new Drawing { Name=AppResources.TextWeather,                          Flags=(int)(OptionFlags.Wetter| OptionFlags.ExpressMap), Layer=10001 })
 
                     });
                 return maps;

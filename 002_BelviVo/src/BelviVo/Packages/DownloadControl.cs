@@ -41,9 +41,9 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
         _dialog = new DialogEx(870, 668);
 
-        // Setting Parent attaches the control to the shared static dialog. Only one control
+        // Setting the content attaches the control to the shared static dialog. Only one control
         // instance backs every ShowDialog call.
-        var ctrl = new DownloadControl { Parent = _dialog };
+        var ctrl = _dialog.Content = new DownloadControl();
     }
     public static async Task ShowDialog()
     {
@@ -235,14 +235,14 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
             var s1 = _qvFiles.Servers.FirstOrDefault(s => s.QvUrl == server.QvUrl);
             if (s1 != null)
             {
-                _pickServer.Initialize(_qvFiles.Servers);
+                _pickServer.Values = _qvFiles.Servers;
                 _pickServer.SelectedItem = s1;
             }
             else
             {
                 // With no match the picker falls back to the first server. First() throws when the
                 // server list is empty.
-                _pickServer.Initialize(_qvFiles.Servers, () => _qvFiles.Servers.First());
+                _pickServer.SetValues(_qvFiles.Servers, _qvFiles.Servers.First());
             }
         }
         catch
@@ -259,7 +259,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
             // category picker and filter always work on the list of the selected server.
             _filelist = await value.QvUrl!.DownloadQvFiles();
 
-            _pickCat.Initialize(_filelist.Categories);
+            _pickCat.Values = _filelist.Categories;
             OnPickCatOnNewValue();
         }
         catch
@@ -272,7 +272,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
         try
         {
             _qvFiles = await _qmpManager.GetDefaultQvFiles();
-            _pickServer.Initialize(_qvFiles.Servers);
+            _pickServer.Values = _qvFiles.Servers;
         }
         catch
         {

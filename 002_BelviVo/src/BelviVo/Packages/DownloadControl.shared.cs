@@ -28,7 +28,7 @@ namespace BelviVo.Packages
 
                 // A non-null item that is not a PackagefilesTreeGridItem gives null here, and
                 // reading File then throws.
-                var qmpfile = (currentlistitem as PackagefilesTreeGridItem).File;
+                var qmpfile = (currentlistitem as UI.Xplorer.PackagefilesTreeGridItem).File;
                 // The status is refreshed before the switch so the enabled items match the
                 // package's current state, not a cached one.
                 await _qmpManager.CheckPackageStatus(qmpfile);

@@ -152,7 +152,7 @@ namespace BelviVo.Packages
             {
                 // Errors are reported through the callback instead of thrown, and the method then
                 // returns false.
-                string msg = ex.CreateExeptionMessage(true);
+                string msg = HelperX.CreateExeptionMessage(ex, true);
                 if (reportprogress != null) reportprogress(msg, eReportStatus.Error, 0);
                 ok = false;
             }

@@ -282,7 +282,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private Control InitOptionsPanel()
 	{
-		Button button = AppResources.TextSearch.ym7("MultiSearchControl_Options", "Auto", "MultiSearchControl_InitOptionsPanel_ToolbarExEvent_Click");
+		Button button = ToolbarExExtensions.CreateButton(AppResources.TextSearch, "MultiSearchControl_Options", "Auto", "MultiSearchControl_InitOptionsPanel_ToolbarExEvent_Click");
 		button.Click += delegate
 		{
 			ContextMenuEx menu = new ContextMenuEx();

@@ -571,8 +571,8 @@ namespace BelviVo.Settings
 		    var format = new NumericSettingControl<string>("Format", this, "Format", 0, labelwidth, textwidth, false);
 
 		    var mobnameparameter = new PickerSettingControl<int>(AppResources.ParameterDate, this, "Automatic naming", new List<int>() { 0, 1, 2 },
-			    new List<string>() { AppResources.ParameterDate, AppResources.ParamNumber, AppResources.Address }, indent: 0, labelwidth: labelwidth, textwidth: pickerwidth,
-			    ValueChangedAction: (s, v) =>
+			    new List<string>() { AppResources.ParameterDate, AppResources.ParamNumber, AppResources.Address }, 0, labelwidth, pickerwidth,
+			    (s, v) =>
 			    {
 				    // The next number and the format only apply to numbered naming (mode 1). They
 				    // are disabled for date and address.

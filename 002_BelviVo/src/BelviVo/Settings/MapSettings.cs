@@ -135,15 +135,15 @@ namespace BelviVo.Settings
             /// </summary>
             public GroupBox GetReplaceMainmapGroupbox(bool isglobe = false)
             {
-                Panel replaceMainmapControl = new Panel().Set(padding: new Eto.Drawing.Padding(16, 0,0,0)).Set(content: new BoolSettingControl(AppResources.SettingReplaceMainmap, this, ("ReplaceMainmap"), false));
-                Panel worldmodeControl = new Panel().Set(padding: new Eto.Drawing.Padding(16, 0,0,0)).Set(content: new BoolSettingControl(AppResources.SettingGlobe, this, ("OpenNewMapWorldmode"), false));
+                Panel replaceMainmapControl = new Panel().Apply(p => p.Padding = new Eto.Drawing.Padding(16, 0,0,0)).Apply(p => p.Content = new BoolSettingControl(AppResources.SettingReplaceMainmap, this, ("ReplaceMainmap"), 0));
+                Panel worldmodeControl = new Panel().Apply(p => p.Padding = new Eto.Drawing.Padding(16, 0,0,0)).Apply(p => p.Content = new BoolSettingControl(AppResources.SettingGlobe, this, ("OpenNewMapWorldmode"), 0));
 
                 // This runs when the WhichWin choice changes. The world mode option is enabled
                 // only for a new window, and replace-main-map only for the current overlay.
                 var action = new Action<object, object>((s, v) =>
                 {
-                    worldmodeControl.Set(enabled: (WhichWinEnum)v == WhichWinEnum.New);
-                    replaceMainmapControl.Set(enabled: !isglobe && (WhichWinEnum)v == WhichWinEnum.CurrentOverlay);
+                    worldmodeControl.Enabled = (WhichWinEnum)v == WhichWinEnum.New;
+                    replaceMainmapControl.Enabled = !isglobe && (WhichWinEnum)v == WhichWinEnum.CurrentOverlay;
                 });
 
                 // A null list is passed while multiple map windows are not yet available in the
@@ -385,12 +385,12 @@ namespace BelviVo.Settings
                 panel.Content = control;
             };
             picker.SelectedValue = _choice;
-            var reset = new LinkButton() { Text = AppResources.MarksResetColorsPopup.Value() };
+            var reset = new LinkButton() { Text = AppResources.MarksResetColorsPopup };
             // Reset runs only after the user confirms. The shown control is then recreated so it
             // displays the reset values instead of the old ones.
             reset.Click += (s, e) =>
             {
-                if (!Helper.MessageBoxShowYesNo(AppResources.MarksResetColorsPopup.Value(), null, MessageBoxDefaultButton.OK))
+                if (!Helper.MessageBoxShowYesNo(AppResources.MarksResetColorsPopup, null, MessageBoxDefaultButton.OK))
                     return;
                 // This resets the stored user styles for all style types, not only the one
                 // selected in the picker.

@@ -97,20 +97,20 @@ namespace BelviVo.Settings {
             eCoordinatesystem.GK_M34,
             eCoordinatesystem.GK_M28,
             eCoordinatesystem.GK_M37
-          }, width: num1, height: num2, valueChangedAction: action);
+          }, null, 0, num1, num2, action);
       var units1 = new PickerSettingControl<eUnits>(AppResources.SettingUnits, this, "GeneralUnits",
         new List<eUnits> {
           (eUnits) 272418,
           (eUnits) 272656,
           (eUnits) 272520
-        }, width: num1, height: num2, valueChangedAction: action);
+        }, null, 0, num1, num2, action);
       var control2 = new PickerSettingControl<eUnits>(AppResources.TextArea, this, "AreaUnits",
         new List<eUnits> {
           eUnits.SquareMeter,
           eUnits.SquareKm,
           eUnits.Hectare,
           eUnits.SquareMile
-        }, width: num1, height: num2, valueChangedAction: action);
+        }, null, 0, num1, num2, action);
       return StandardLayouts.VerticalMargin(
         control3,
         units1,

@@ -113,7 +113,7 @@ namespace ZensaLix.Usb
                 TomTomReducePoints = true
             };
 
-            IDbExportDestination filer = DbExportWorker.From(marksExportParameter);
+            IDbExportDestination filer = DbExportWorker.From(marksExportParameter, null);
             List<string> textlist = new List<string>();
             foreach (IMarkEx markEx in marks)
             {
