@@ -29,10 +29,10 @@ namespace BelviVo.Import
 			{
 				// Each file is tried once for every selected data type, so one file can add marks
 				// several times.
-				if (await factory.AsyncImport(file, datatype, null, null, false))
+				if (await factory.Import(file, datatype, null, null, false))
 				{
 					// With no destination folder, marks are gathered in memory. Otherwise
-					// ImportToDb returns at most one mark, and a null result is skipped.
+					// CreateDatabase returns at most one mark, and a null result is skipped.
 					if (createdbindestfolder == null)
 					{
 						var marks = factory.ImportedMarks;
@@ -40,7 +40,7 @@ namespace BelviVo.Import
 					}
 					else
 					{
-						IMarkEx m = factory.ImportToDb(file, createdbindestfolder, null);
+						IMarkEx m = factory.CreateDatabase(file, createdbindestfolder, null);
 						if (m != null) newmarks.Add(m);
 					}
 				}
@@ -69,13 +69,13 @@ namespace BelviVo.Import
 				toolbar.Enabled = false;
 				await ImportasyncImpl();
 				HideDialog();
-				var files = factory.files;
+				var files = this.files;
 				var result = "Import completed\n";
-				var errors = files.Count();
+				var errors = files.Count() - newmarks.Count;
 
-				factory.createdbindestfolder = null;
+				createdbindestfolder = null;
 
-				List<string> _files = factory.createdfiles;
+				List<string> _files = newmarks.Select(m => m.Mark.Source).ToList();
 
 				if (_files.Count() > 0)
 				{
@@ -89,25 +89,8 @@ namespace BelviVo.Import
 						string s1 = f.Substring(i + 1, f.Length - i - 1); 
 
 
-						// The first matching list wins. Names found in no list are left out of the
-						// summary.
-						if (factory.shapefiles.Contains(s1)) 
-						{
-							result += "Shape " + s1 + "\n";
-							continue;
-						}
-
-						if (factory.mapfiles.Contains(s1)) 
-						{
-							result += "Map " + s1 +"\n";
-							continue;
-						}
-
-						if (factory.extfiles.Contains(s1)) 
-						{
-							result += "Asp " + s1 +"\n";
-							continue;
-						}
+						// Each database made is listed by its name.
+						result += s1 + "\n";
 					}
 				}				
 				result += $@"Files {files.Count()-errors}";

@@ -54,35 +54,12 @@ namespace BelviVo.Import
                 try
                 {
                     #region  import
-                    // With no files given, the import goes through the wizard on the dialog's
-                    // second tab instead of the file loop.
                     if (files == null || files.Length == 0)
                         try
                         {
-                            var titleform = ((BelviVo.UI.Xplorer.Import.ImportWizard)dialog.TabPages[1]);
-                            (Control[] controls, Control importbuttons, Control[] actionbuttons) wizardControls = ((DialogEx)QvxApp.XplorerManager.MainPanel.MainContent).CurrentWizard.CreateWizardView((string[]) titleform.TextboxGetFileTitle[0].Tag, (Action) (() => titleform.RefreshView()), new Action(() =>
-                            {
-                                // Cancelling closes the dialog, clears its result and resets the
-                                // main content.
-                                dialog.Close();
-                                dialog.Result = null;
-                                QvxApp.XplorerManager.MainPanel.PushMainContent(null);
-                            }), new Action(() =>
-                            {
-                                dialog.OnUiThread(new Action(() =>
-                                {
-                                    // The wizard's marks are put ahead of those already in the
-                                    // result; if both are empty, the wizard's own result is used.
-                                    dialog.Result = titleform.Result.newmarks.Concat(dialog.Result.newmarks);
-                                    if (dialog.Result.newmarks.Count == 0)
-                                        dialog.Result = titleform.Result;
-
-                                    dialog.Close();
-                                }));
-                            }));
-                            titleform.Content = wizardControls.controls;
-                            titleform.Actions = wizardControls.actionbuttons;
-                            titleform.rows.Add(wizardControls.importbuttons, new TableCell());
+                            // No wizard is part of the dialog: with no files nothing is
+                            // imported and the dialog closes.
+                            dialog.OnUiThread(new Action(() => dialog.Close()));
                         }
                         catch (Exception e)
                         {
@@ -116,11 +93,11 @@ namespace BelviVo.Import
 
                                     default:
                                         dialog.OnUiThread(new Action(() => 
-                                            dialog.Result = newmarks.Concat(dialog.Result.newmarks)));
+                                            dialog.Close()));
                                         // An unlisted file type leaves the whole import action,
                                         // not just this file, so later files in the list are not
-                                        // processed; the marks collected so far are still merged
-                                        // into the dialog result.
+                                        // processed; the dialog closes with the marks collected so
+                                        // far.
                                         return;
                                 }
 
@@ -130,7 +107,7 @@ namespace BelviVo.Import
                                 // The marks are imported into the current folder before the
                                 // destination is rescanned, so the rescan sees them.
                                 await FilesManager.Instance.ImportVMarksFromQlxInCurrentDirectory(Vars.CurrentFolderPath);
-                                await Helper.FileSystemScanner.RescanFilesFromFile(info.DestinationFile);
+                                await QvxApp.CommandManager.UpdateAfterNew(FolderEx.Create(info.DestinationFile, QvxApp.DatabaseFactory), true);
 
                                 // The scan puts vector files under Data\__Imported\Vektoren; they
                                 // are moved up into Data by copying with overwrite and then
@@ -147,24 +124,22 @@ namespace BelviVo.Import
                                 // The mark file follows the type: Points open markers.geojson,
                                 // Polygons open regions.geojson, and Line or Null open
                                 // network.geojson.
-                                newmarks.Add(QvxApp.TryGetMark(info.DestinationFile + (info.FileType == EnumsConsts.eDatatypes.Points ? "//markers.geojson" :
-                                    info.FileType == EnumsConsts.eDatatypes.Polygons ? "//regions.geojson" : "//network.geojson")));
+                                newmarks.AddRange(FileEx.Create(info.DestinationFile + (info.FileType == EnumsConsts.eDatatypes.Points ? "//markers.geojson" :
+                                    info.FileType == EnumsConsts.eDatatypes.Polygons ? "//regions.geojson" : "//network.geojson"), QvxApp.DatabaseFactory));
                             }
                             catch (QvxAccessViolationException e)
                             {
                                 Helper.ShowErrorMessage(new QvxAccessViolationException(AppResources.InvalidFileOrNothingSelected, e),
-                                    (args, a) =>
-                                    {
-                                    });
+                                    false);
                             }
                             catch (Exception e)
                             {
                                 Qlikscripte.HandleError(e);
                             }
                         }
-                        // The collected marks are merged into the dialog result on the UI thread,
-                        // because the action resumes after awaits.
-                        dialog.OnUiThread(new Action(() => dialog.Result = newmarks.Concat(dialog.Result.newmarks)));
+                        // The dialog is closed on the UI thread, because the action resumes after
+                        // awaits; the collected marks are handed back.
+                        dialog.OnUiThread(new Action(() => dialog.Close()));
                     }
                     #endregion
 
@@ -197,16 +172,7 @@ namespace BelviVo.Import
             // Without a destination there is nothing to refresh.
             if (destination == null)
                 return;
-            // A destination that needs a rescan is rescanned rather than refreshed; if it is
-            // neither kind, nothing happens.
-            if (IsRescanDestination(destination))
-            {
-                await RescanImportDestination(destination, RefreshAction);
-            }
-            else if (IsRefreshDestination(destination))
-            {
-                await RefreshImportDestination(destination, RefreshAction);
-            }
+            await InvokeRefreshAsync(destination, RefreshAction);
         }
 
         public static async Task<FileNamePathMarkInfo> CheckNextFile(string f)

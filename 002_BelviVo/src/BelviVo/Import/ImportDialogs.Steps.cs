@@ -31,6 +31,19 @@ namespace BelviVo.Import
             await Application.Instance.InvokeAsync(() => refresh(destination));
         }
 
+        ImportManager _factory;
+
+        // The migration's import: the found files, each taken whole (every datatype) into a new
+        // database in the default destination; its buttons are locked while it runs.
+        ImportManager factory => _factory ??= new ImportManager(progress.ReportProgress);
+        List<string> files => _files;
+        int i;
+        List<eDatatypes> datatypes = new List<eDatatypes> { eDatatypes.All };
+        Selection createdbindestfolder = DefaultDest;
+        Selection newmarks = new Selection();
+        Control btnImport => dialog.DefaultButton;
+        Control toolbar => lblFolder.Parent;
+
         void HideDialog()
         {
             dialog?.Close();

@@ -9,6 +9,7 @@ using LanraVia.Db;
 using LanraVia.Files;
 using BelviVo.Database;
 using BelviVo.UI;
+using BelviVo.UI.Xplorer.Dialogs;
 using System.Xml.Linq;
 
 namespace BelviVo.Import
@@ -43,7 +44,7 @@ namespace BelviVo.Import
         public static async Task gpx(object Param) {
             try {
                 Selection destination = (Selection)Param;
-                string[] files = await BelviVo.Dialogs.SelectFilesImport();
+                string[] files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportGpsData, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow)?.ToArray();
                 // A cancelled or empty selection ends the command quietly.
                 if (files == null || files.Length == 0)
                     return;
@@ -56,7 +57,7 @@ namespace BelviVo.Import
         public static async Task imgfile() {
             try {
                 Selection destination = DefaultDest;
-                string[] files = await BelviVo.Dialogs.SelectPictureSaveFiles();
+                string[] files = OpenFileDialogEx.OpenMultipleFilesDialog(FileDialogPurpose.ImportPhotos, LanraVia.Localization.AppResources.ImportSelectFile, "", QvxApp.MainWindow)?.ToArray();
                 if (files == null || files.Length == 0)
                     return;
                 // Only the file picker passes true here; the folder picker uses the method's
@@ -71,7 +72,7 @@ namespace BelviVo.Import
         public static async Task imgfolder() {
             try {
                 Selection destination = DefaultDest;
-                string[] files = await BelviVo.Dialogs.SelectPictureSaveFolder();
+                string[] files = SelectFolderDialogEx.SelectFolder(FileDialogPurpose.ImportPhotos, LanraVia.Localization.AppResources.PhotoImportSelectFolder, null, QvxApp.MainWindow) is string folder ? Directory.GetFiles(folder) : null;
                 if (files == null || files.Length == 0)
                     return;
                 await AddExternalMedia(files, destination);
@@ -94,68 +95,55 @@ namespace BelviVo.Import
         }
 
         public static async Task<Selection> ImportFiles(string[] files, List<LanraVia.Db.EnumsConsts.eDatatypes> datatypes, Selection createdbindestfolder = null) {
-            // Asks the user for destination folders before any work starts, offering the folder
-            // from PublishFolder(createdbindestfolder)[0] and listing each source file by name.
-            var destination = await GetDestinationFolders(PublishFolder(createdbindestfolder)[0], files.Select(f => new XElement("src", new XAttribute("name", f.XmlFromFullName()))), datatypes);
+            // The files go into the given destination, or into the default one; no dialog asks
+            // for another.
+            var destination = createdbindestfolder ?? DefaultDest;
 
             await Task.Run(async () => {
-                // Busy is paired with NotBusy in the finally block, so the busy state is cleared
-                // even when a copy or retrieve throws.
-                QvxApp.BusyManager.Busy();
+                // The busy report is paired with the closing one in the finally block, so the
+                // busy state is cleared even when an import throws.
+                QvxApp.MainWindow.ReportProgress(LanraVia.Localization.AppResources.MessageImport, eReportStatus.Busy);
                 try {
                     var appRoot = ConnectionManager.RootConnection.Source;
+                    var destfolder = destination.IsSingleFolder ? destination.MarkFirstItem.Source : null;
                     // Special case: a single region file that already lives under the application
-                    // root. Files sitting in the publish folder itself are filtered out so a
-                    // region is not imported onto itself.
+                    // root. Files sitting in the destination folder itself are filtered out so a
+                    // region is not imported onto itself; if every file was filtered out, nothing
+                    // is imported but the refresh still runs.
                     if (files.Length == 1 && datatypes.Count == 1 && datatypes[0] == EnumsConsts.eDatatypes.Region && files[0].StartsWithCaseInvariant(appRoot)) {
-                        var source = PublishFolder(createdbindestfolder).Source;
-                        if (source.StartsWithCaseInvariant(appRoot)) {
-                            var dfsource = PublishFolder(createdbindestfolder).Source;
-                            var appdir = source.MakeAsDir().FromLastChar();
-                            if (dfsource.StartsWithCaseInvariant(appdir))
-                            {
-                                var filteredfiles = new List<string>();
-                                var d = PublishFolder(createdbindestfolder).DirectoryName();
-                                foreach (var file in files) {
-                                    var sourcef = new FileInfo(file);
-                                    if (!(sourcef.FileName().StartsWithCaseInvariant(dfsource) && sourcef.DirectoryName.EqualsCaseInvariant(d))) {
-                                        filteredfiles.Add(file);
-                                    }
-                                }
-                                // Replaces the caller's list for the loop below; if every file was
-                                // filtered out, nothing is imported but the refresh still runs.
-                                files = filteredfiles.ToArray();
-                            }
-                        }
+                        files = files.Where(f => !f.FileDir().EqualsCaseInvariant(destfolder)).ToArray();
                     }
 
+                    var importer = new ImportManager(QvxApp.MainWindow.ReportProgress);
                     foreach (var file in files) {
                         var props = new FileProperties(file);
-                        // Files that come from a directory are copied as they are. Other files are
-                        // opened read-only as a database, and their content is imported.
+                        // A file is imported once for each datatype: into a new database in a
+                        // destination folder, otherwise into the destination's database and table.
+                        // A folder's files are copied as they are into a folder of its name there.
                         if (!props.IsFromDir) {
-                            var db = QvxApp.DatabaseFactory.Retrieve(file.FileDir(), props, BelviVo.Database.DatabaseFactory.Mode.ReadOnly);
-                            try {
-                                var fsi = db.GetGroupFolder<FSIso>(file);
-                                fsi.Import(PublishFolder(destination).Source);
-                                var dbconnectors = db.Folders<DbConnector>(false);
-                                foreach(var dbc in dbconnectors) {
-                                    ConnectionManager.RootConnection.Database<DbConnectionSqlite>().ImportData(dbc);
+                            foreach (var datatype in datatypes) {
+                                try {
+                                    if (!await importer.Import(file, datatype))
+                                        continue;
+                                    if (destfolder != null) {
+                                        importer.CreateDatabase(file, destination);
+                                    } else {
+                                        var marks = new Selection(importer.ImportedMarks);
+                                        DefaultTables.AssignViewmodelAndCat(marks, destination);
+                                        await marks.Save(true);
+                                    }
+                                } catch (Exception e) {
+                                    Exceptions.LogException(e);
                                 }
-                            } catch (Exception e) {
-                                Exceptions.LogException(e);
-                            } finally {
-                                // Runs whether or not the import succeeds, so no database stays
-                                // open.
-                                db.Close();
                             }
                         }
-                        else
-                            FileAssist.Copy(file, PublishFolder(destination).Source);
+                        else if (destfolder != null)
+                            foreach (var f in Directory.GetFiles(file))
+                                FileAssist.Copy(f, Path.Combine(destfolder, props.Name));
                     }
 
                 } finally {
-                    QvxApp.BusyManager.NotBusy();
+                    QvxApp.MainWindow.ReportProgress("", eReportStatus.Closed);
                 }
             });
             // The refresh is not awaited, so this method returns before the view has finished

@@ -24,6 +24,11 @@ namespace BelviVo.UI
 		public IMapControlQvm3 Map => QvxApp.MapsManager.Active?._mapControlQvm3;
 
 		/// <summary>
+		/// The status bar at the foot of the window.
+		/// </summary>
+		public Control StatusBar => _mainStatusbar;
+
+		/// <summary>
 		/// Shows the edition and version after a change of licence in the status bar and the
 		/// title.
 		/// </summary>

@@ -1,6 +1,0 @@
-namespace BelviVo.UI.Xplorer.Import
-{
-    public class ImportWizard
-    {
-    }
-}
