@@ -48,6 +48,10 @@ namespace LanraVia.Packages
 
         private string InstallPath(string a_url) => Path.Combine(_data.PackageRoot, Path.GetFileNameWithoutExtension(FileName(a_url)));
 
+        /// <summary>
+        /// Opens the package (a zip file); its description holds its name and file only, as no
+        /// entry of a package is known to carry more.
+        /// </summary>
         public Task OpenPackage(string a_file)
         {
             Dispose();
@@ -63,7 +67,7 @@ namespace LanraVia.Packages
         /// </summary>
         public async Task<Tuple<int, string>> UnpackFiles(Func<string, string, Task<bool>> a_importer, QvFiles.File a_qvfile)
         {
-            string folder = InstallPath(a_qvfile?.Url ?? _packageFile);
+            string folder = InstallPath(string.IsNullOrEmpty(FileName(a_qvfile?.Url)) ? _packageFile : a_qvfile.Url);
             Directory.CreateDirectory(folder);
             if (!await UnpackAll(_packageFile, folder, _progress))
                 return Tuple.Create(0, DbHelper.CountRecords(eDatatypes.Files, 0));
@@ -88,6 +92,9 @@ namespace LanraVia.Packages
         /// </summary>
         public Task CheckPackageStatus(QvFiles.File a_file)
         {
+            a_file.VersionInfo = eNewPackageStatus.NotPresent;
+            if (string.IsNullOrEmpty(FileName(a_file.Url)))
+                return Task.CompletedTask;
             string json = InstallPath(a_file.Url) + ".json";
             if (Directory.Exists(InstallPath(a_file.Url)))
             {
@@ -97,10 +104,8 @@ namespace LanraVia.Packages
             }
             else if (File.Exists(DownloadPath(a_file.Url)))
                 a_file.VersionInfo = eNewPackageStatus.InstallationAvailable;
-            else if (AllFiles.Any(f => f != a_file && f.Name == a_file.Name && Directory.Exists(InstallPath(f.Url))))
+            else if (AllFiles.Any(f => f != a_file && f.Name == a_file.Name && !string.IsNullOrEmpty(FileName(f.Url)) && Directory.Exists(InstallPath(f.Url))))
                 a_file.VersionInfo = eNewPackageStatus.OpenVariantExists;
-            else
-                a_file.VersionInfo = eNewPackageStatus.NotPresent;
             return Task.CompletedTask;
         }
 
@@ -170,6 +175,8 @@ namespace LanraVia.Packages
         /// </summary>
         public string DeleteFiles(string a_url)
         {
+            if (string.IsNullOrEmpty(FileName(a_url)))
+                return string.Empty;
             try
             {
                 if (Directory.Exists(InstallPath(a_url)))
