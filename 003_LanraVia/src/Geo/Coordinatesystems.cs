@@ -32,7 +32,7 @@ namespace LanraVia.Geo
             {
                 System = system;
                 Unit = unit;
-                GridSíze = gridSizes;
+                GridSíze = new List<double>(gridSizes);
                 _proj4 = proj4;
             }
 
@@ -43,7 +43,7 @@ namespace LanraVia.Geo
             /// <summary>
             /// Spacings of grid lines, in the unit.
             /// </summary>
-            public double[] GridSíze { get; }
+            public List<double> GridSíze { get; }
 
             /// <summary>
             /// The projection at the longitude (zone systems choose their zone by it); null for

@@ -206,6 +206,24 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
+        /// Cuts the route at the waypoint, which becomes a station: the route keeps its points up
+        /// to it; a new route of the same database starts at it. Both need a new calculation.
+        /// </summary>
+        public static RouteEx Cut(RouteEx route, RouteWaypoint point)
+        {
+            int i = route.RWPs.IndexOf(point);
+            if (i <= 0 || i >= route.RWPs.Count - 1)
+                return null;
+            point.MakeStation();
+            var rest = new RouteEx(new Route { Name = route.Mark.Name, IdCat = route.Mark.IdCat }, route.Viewmodel);
+            rest.RWPs = new[] { point.Clone }.Concat(route.RWPs.Skip(i + 1)).ToList();
+            route.RWPs = route.RWPs.Take(i + 1).ToList();
+            route.NeedRecalc = true;
+            rest.NeedRecalc = true;
+            return rest;
+        }
+
+        /// <summary>
         /// Tracks of the routes (their calculated lines, or their points) and of the tracks,
         /// with at most maxPoints points each.
         /// </summary>

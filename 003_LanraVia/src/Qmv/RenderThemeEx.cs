@@ -69,7 +69,7 @@ namespace LanraVia.Qmv
         /// <summary>
         /// The map background (ARGB).
         /// </summary>
-        public int BackColor { get; private set; } = unchecked((int)0xFFF8F8F8);
+        public int? BackColor { get; private set; } = unchecked((int)0xFFF8F8F8);
 
         /// <summary>
         /// True when areas are drawn even under overlays.

@@ -102,7 +102,7 @@ namespace BelviVo.Planning
                 MarkEx = null;
             }
 
-            (QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1)?.DrawInMap?.mvI(active, this);
+            (QvxApp.MapsManager.ActiveInstance?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as SylaNor.Maps.IMapControlQvx1)?.DrawInMap?.AppendPoints(active, this);
         }
 
         public void Close()

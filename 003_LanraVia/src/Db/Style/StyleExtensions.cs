@@ -14,7 +14,7 @@ namespace LanraVia.Db.Style
         /// </summary>
         public const float SYMBOL100 = 32f;
 
-        public static float StyleSizeToLinePixel(int a_size)
+        public static float StyleSizeToLinePixel(this int a_size)
         {
             return a_size / 10f;
         }
@@ -24,7 +24,7 @@ namespace LanraVia.Db.Style
             return (int)Math.Round(a_pixel * 10);
         }
 
-        public static float StyleSizeToSymbolPixel(int a_size)
+        public static float StyleSizeToSymbolPixel(this int a_size)
         {
             return SYMBOL100 * a_size / 100f;
         }

@@ -41,7 +41,7 @@ namespace BelviVo.UI.Maps
             // Without an active map window or a draw manager, the drawing items are skipped and
             // only the shared list is added.
             var drawmanager = (mapcontrol?._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1)?.DrawInMap;
-            drawmanager?.yva(contextmenu, commands.Selection.MarkFirstItem, true, true);
+            drawmanager?.ProcessPopup(contextmenu, commands.Selection.MarkFirstItem, true, true);
 
             // Separators group the commands by kind: map actions, navigation, clipboard, editing,
             // and output.

@@ -37,7 +37,7 @@ namespace BelviVo.UI.Xplorer
                 return;
             }
 
-            _xplorer.DrawManager?.ContextMenu ( itemsCollection, MapSelection ( ), true, true );
+            _xplorer.DrawManager?.ProcessPopup ( itemsCollection, MapSelection ( )?.MarkFirstItem, true, true );
 
             itemsCollection.AddRange ( new List<MenuItem> {
                 ((CommandManager) QvxApp.CommandManager).InfoCommand.CreateMenuItem(),
@@ -99,7 +99,7 @@ namespace BelviVo.UI.Xplorer
             bool d = await dus ( a );
             ChooseXplorerControl.controlChangedType = ChangeTable.Selection;
 
-            _xplorer.DrawManager?.ContextMenu ( c, MapSelection ( ), false, true );
+            _xplorer.DrawManager?.ProcessPopup ( c?.Items, MapSelection ( )?.MarkFirstItem, false, true );
             _list.ContextMenu = c;
             return d;
         }
@@ -124,7 +124,7 @@ namespace BelviVo.UI.Xplorer
             guP ( );
         }
         async void Quk ( object a, EventArgs b ) {
-            _xplorer.UpdateCurrentMytracks ( QvxApp.MyLocationManager.SelectedMytracks.ForceFirst() );
+            _xplorer.UpdateCurrentMytracks ( QvxApp.MyLocationManager.TrackLog );
         }
         // returns false if no mark was found in the datastore
         public bool EuT ( IMarkEx a ) {
@@ -204,52 +204,19 @@ namespace BelviVo.UI.Xplorer
             return DropAction.None;
         }
         async Task IDragDrop.DropSelection ( LanraVia.Db.Selection a, IMarkEx b, DropAction c, int d ) {
-            bool e;
-            IDragDrop f;
-
             // The drop target is the container behind the last node of the tree selection, not the
             // row under the cursor; b and d are not used.
-            MarkTreeNode g = _treeSelection.NodeEnd().Upvalue;
-            DataContainer h = g.Ref.Dc;
-
             switch ( c ) {
                 case DropAction.Move:
                 case DropAction.Copy:
-                    f = h as IDragDrop;
                     // Only move and copy are handled; any other action does nothing.
-                    e = await f.DropDbObjectList ( a.IntecondDbo, a.ExtecondDbo, c );
-
-                    if ( e ) {
-                        // When the dropped objects include the show-in-map list, that list is
-                        // reloaded and its tree node refreshed; the second argument is true when
-                        // the drop target is a different table.
-                        if ( a is object && a.ExtecondDbo.Count > 0 && a.ExtecondDbo[0] == SettingsXml.Instance().ShowInMap ) {
-                            XplorerListNode i = _xplorer.tree.Nodes.GetNodeOf ( XplorerTreeEnum.ShowInMapList );
-                            XplorerList j = i.Upvalue as XplorerList;
-
-                            j.LoadObjects ( );
-                            await _xplorer.tree.RefreshNode ( i, g.Table != j.TableDefs.Uid );
-                        }
-
-                        await ExecuteCommands.AfterImportEvent ( this, new EventArgsT<eListImportType> ( eListImportType.Paste ) );
-
-                        // These three refreshes are started but not awaited, so the drop finishes
-                        // before they do.
-                        Task<bool> k = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_ref );
-                        Task<bool> l = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_pictures );
-                        Task<bool> m = _xplorer.tree.TreeNodes.kMi ( true, enum_tn.tn_neo_media );
-                    }
+                    await OnDrop ( a, c, -1 );
                     break;
             }
         }
         async Task IDragDrop.DropFiles ( string[] a, IMarkEx b ) {
-            // -1 is passed as the import position.
-            int c = -1;
-
-            // The tree nodes are refreshed before the import, and the map is redrawn once it has
-            // finished.
-            await _xplorer.tree.TreeNodes.kMi ( true );
-            await ImportFile.ofFiles ( a, c, _xplorer );
+            // The map is redrawn once the import has finished.
+            await DropFiles ( a );
 
             await _xplorer.RefreshCurrentMap ( );
         }

@@ -41,7 +41,7 @@ namespace SylaNor.Maps.Source
             // The label renderer is configured before DrawString, because the properties only affect
             // text rendered after they are set.
             bp.SetRendererProperties(num / 10, 1, 0f);
-            bb = bp.DrawString(j, Color32.Black);
+            bb = bp.DrawString(j, Color<byte>.Black());
 
             // now blit
             oa.Blit(bb, 4, 4, false);

@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Source
         {
             var s = _vecMap.GetStylePoiFilter(cat, (_mapex.PoiSource as IPoiSource));
             var query = _vecMap.GetPoisInArea(tile1.North, tile1.South, tile1.East, tile1.West, scenelevel, s);
-            SearchResults sr = new SearchResults() { Marks = query.Select(p => (IMarkEx)new PoiMarkEx(p)).ToList() };
+            SearchResults sr = new SearchResults() { Marks = query.Select(p => (IMarkEx)new PoiMarkEx(new PoiMark { Name = p.Label, Info = p.Info, Lat = p.Lat, Lon = p.Lon, OriginalId = p.Id, Tag = p })).ToList() };
             return sr;
         }
 
@@ -130,7 +130,7 @@ namespace SylaNor.Maps.Source
                 if (styleKeySelected != null || styleLabels.Count > 0)
                 {
                     var idmap = _vecMap.GetUrlItem(poi);
-                    var html = _vecMap.IsT4A() ? _vecMap.MakeInfoT4A(poi.Info, idmap) :
+                    var html =
                         new TagsList(poi.Info).ToInfo(idmap);
 
                     _poisRenderer.FZe(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,

@@ -311,7 +311,7 @@ namespace SylaNor.Maps.Source
 
 			WaysRenderer wr = new WaysRenderer(_mapControl);
 
-			RenderObjectsWorld.AddRenderObjects(wr);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, wr);
 
 			//Dark green rectangle for map outline
 			var info = new LocationArea(loc);
@@ -534,13 +534,13 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		{
 			// All world render objects are removed, including the map outline, and not just the
 			// calibration points.
-			RenderObjectsWorld.RemoveRenderObjects();
+			RenderObjectTools.DisposeList(RenderObjectsWorld);
 
 			if (!(MarkEx as MapEx).ShowCalpoints)
 				return;
 
 			_calpointsRenderer = new MapmarksRendererWorld(_mapControl, null);
-			RenderObjectsWorld.AddRenderObjects(_calpointsRenderer);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _calpointsRenderer);
 
 			int number = 0;
 			foreach (var calPoint in ((CalibrationInfo)(MarkEx.Mark as MapItem).Calibration).CalibrationPoints)
@@ -611,7 +611,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 
 			RenderObjectScreen?.Dispose();
 
-			RenderObjectsWorld.RemoveRenderObjects();
+			RenderObjectTools.DisposeList(RenderObjectsWorld);
 
 			Disposed?.Invoke(this, null);
 		}

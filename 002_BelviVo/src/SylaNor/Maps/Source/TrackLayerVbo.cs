@@ -31,10 +31,10 @@ namespace SylaNor.Maps.Source
 			(MarkEx.Mark as IMarkStyle).SetDefaultStyle(false);
 
 			_lineRenderer = new PolylineRenderer(_mapControl);
-			RenderObjectsWorld.zyC(_lineRenderer);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _lineRenderer);
 
 			_labelRenderer = new MapmarksRendererWorld(_mapControl, (markEx.Mark as IMark).Name);
-			RenderObjectsWorld.zyC(_labelRenderer);
+			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _labelRenderer);
 
 			_lineRenderer.y1PB(MarkEx, WhatsChanging.Everything);
 

@@ -111,7 +111,7 @@ namespace SylaNor.Maps.World
                     return false;
 
             // The ray direction is normalized from the two points, with v1 as origin.
-            var dir = (v2 - v1).GetNormalized();
+            var dir = (v2 - v1).Normalized();
 
             if (_vertexBuffer.IsIntersected(v1, dir, out var above))
             {

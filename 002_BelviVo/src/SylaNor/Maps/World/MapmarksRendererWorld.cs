@@ -498,7 +498,7 @@ namespace SylaNor.Maps.World {
                     var mmmark = oobject.mm;
                     if (mmmark.Markex.Hidden || StandardMaps.IsInternal(mmmark.Markex.Mark))
                         continue;
-                    if (oobject.ScreenRect.DIM(area.Mx, area.My) && !pois.Contains(mmmark.Markex)) {
+                    if (oobject.ScreenRect.Contains(area.Mx, area.My) && !pois.Contains(mmmark.Markex)) {
                         pois.Add(mmmark.Markex);
                         count++;
                         if (count > 5)

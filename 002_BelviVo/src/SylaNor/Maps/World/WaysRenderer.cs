@@ -111,7 +111,7 @@ namespace SylaNor.Maps.World
 
             var w = new Way
             {
-                col = (style.Color).jMK().lMb(),
+                col = HelperOGL.ToColor4(style.Color).ToVector4(),
                 width = (style.Size) * factor,
                 va = va,
                 draworder = style.Draworder,
@@ -325,7 +325,7 @@ namespace SylaNor.Maps.World
             {
                 // Selection notices for items whose Selected flag is not set are ignored, leaving
                 // the current highlight in place.
-                if ((item as IMark).Flags.IsFlagNotSet(Flags.Selected))
+                if (HelperX.IsFlagNotSet((item as IMark).Flags, (int)Flags.Selected))
                     return;
                 // The id highlighted is the entity's WaysId, which has to match the id its ways
                 // were stored under.

@@ -51,8 +51,8 @@ namespace SylaNor.Maps.World.Draw
           {
           LanraVia.Geo.TrackProzessor.ShortenRouteOnMap(r, DbExtensions.Coordinate((IMarkEx)mouse.overRef));
           r.SetStartInstruction();
-          QvxApp.CommandManager.A2S(r);
-          await QvxApp.CommandManager.l2n(r, _dm.ReportProgress);
+          QvxApp.CommandManager.SaveMarkEx(r);
+          await QvxApp.CommandManager.CalculateRouteAsync(r, _dm.ReportProgress, true);
           }
         return true;
         }

@@ -97,7 +97,7 @@ namespace SylaNor.Maps.World.Draw
             }
             catch (Exception ex)
             {
-                ex.Show3();
+                ShowErrorMessage(ex);
                 return true;
             }
         }

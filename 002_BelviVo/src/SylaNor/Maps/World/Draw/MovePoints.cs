@@ -134,7 +134,7 @@ namespace SylaNor.Maps.World.Draw
                     await _movingObject.Save(false);
                     _movingObject = null;
                     _manager.ReportProgress("", LanraVia.eReportStatus.Clear, 0);
-                    await BelviVo.QvxApp.CommandManager.UpdateAfterChange(new LanraVia.Db.Selection());
+                    await BelviVo.QvxApp.CommandManager.UpdateAfterChange(new LanraVia.Db.Selection(), null, LanraVia.Db.WhatsChanging.Selection);
                 }
                 return true;
             }

@@ -37,9 +37,9 @@ namespace SylaNor.Maps.World.Shape
 	    {
 	        int hash = 0;
 
-	        hash = this.Position.GetHashCodeNE() ^
-	               this.Up.GetHashCodeNE() ^
-	               this.Lookat.GetHashCodeNE() ^
+	        hash = this.Position.GetHashCode() ^
+	               this.Up.GetHashCode() ^
+	               this.Lookat.GetHashCode() ^
 	               this.AltWorld.GetHashCode() ^
 	               this.ViewportSize.GetHashCode() ^
 	               this.Worldmode.GetHashCode() ^
