@@ -20,7 +20,7 @@ namespace Wj
 	/// the caller-supplied progress button. It rebuilds its rows whenever the account manager
 	/// reports a changed module list.
 	/// </summary>
-	public class IFs: TableLayout, IPresenterExtra
+	public partial class IFs: TableLayout, IPresenterExtra
 	{
 		public IFs( ButtonWithProgress bt, Action<Uc, bool> toggle)
 		{

@@ -89,7 +89,7 @@ namespace LanraVia.Geo
         /// <summary>
         /// Notes for each point which of the stations (the route's waypoints) it follows.
         /// </summary>
-        public void RecalcTrpIdx2RwpIdx(IList<IMarkPoint> stations)
+        public void RecalcTrpIdx2RwpIdx(IEnumerable<IMarkPoint> stations)
         {
             _rwpIdx = new int[Count];
             var stationIdx = stations.Select(s => ClosestPoint(s.Coordinate, out _)).ToList();
@@ -108,7 +108,7 @@ namespace LanraVia.Geo
         /// </summary>
         public int[] GetTrpIdx2RwpIdx(IEnumerable<IMarkPoint> stations)
         {
-            RecalcTrpIdx2RwpIdx(stations.ToList());
+            RecalcTrpIdx2RwpIdx(stations);
             return Enumerable.Range(0, Count).Select(GetNextRwpIdx).ToArray();
         }
 

@@ -1,31 +1,22 @@
-using Eto.Drawing;
+using Wj;
 
 namespace BelviVo.UI
 {
     /// <summary>
-    /// A transparent bitmap onto which other images are drawn at pixel positions.
+    /// A BGRA picture (ABj) that icons are blitted into (FsC) and that is shown as a panel icon.
     /// </summary>
-    public class BitmapX : Bitmap
+    public class BitmapX : ABj
     {
         public BitmapX(int width, int height)
-            : base(width, height, PixelFormat.Format32bppRgba)
+            : base(width, height)
         {
         }
 
-        /// <summary>
-        /// Draws image with its top left corner at x, y; a null image draws nothing. With
-        /// disposeImage the image is disposed once drawn.
-        /// </summary>
-        public void FsC(Image image, int x, int y, bool disposeImage)
+        public BitmapX(H3X<byte>[,] pixels)
+            : base(pixels)
         {
-            if (image == null)
-                return;
-            using (var g = new Graphics(this))
-            {
-                g.DrawImage(image, x, y);
-            }
-            if (disposeImage)
-                image.Dispose();
         }
+
+        public int Height => q6L();
     }
 }

@@ -18,6 +18,7 @@ namespace SylaNor.Maps
         const string EmptyWorldSource = InternalSource + "EmptyWorld";
         const string CursorSource = InternalSource + "Cursor";
         const string DebugInfoSource = InternalSource + "DebugTileInfo";
+        const string MyLocationSource = InternalSource + "MyLocation";
 
         static IMarkEx _emptyWorld;
         static IMarkEx _debugTileInfo;
@@ -60,6 +61,14 @@ namespace SylaNor.Maps
                     _cursorMarkInMap = new WaypointEx(new Waypoint { Name = "Cursor", Source = CursorSource }, null);
                 return _cursorMarkInMap;
             }
+        }
+
+        /// <summary>
+        /// A new mark that shows the user's position in a map.
+        /// </summary>
+        public static WaypointEx CreateMyLocationMark()
+        {
+            return new WaypointEx(new Waypoint { Name = "My location", Source = MyLocationSource }, null);
         }
 
         static string SourceOf(object mark)

@@ -1,4 +1,5 @@
 using Eto.Drawing;
+using Wj;
 
 namespace BelviVo.UI.Icons
 {
@@ -39,17 +40,13 @@ namespace BelviVo.UI.Icons
         }
 
         /// <summary>
-        /// The toolbar icon of the given name drawn into a BitmapX of its own, so it can be
-        /// combined with others; null when there is no such icon.
+        /// The toolbar icon of the given name as a BitmapX of its own, so it can be combined
+        /// with others; null when there is no such icon.
         /// </summary>
         public static BitmapX LoadFromImageRes(object name, int resize = 0, int scale = 2)
         {
-            var bitmap = GetToolbarDynamicIcon(name, resize, scale);
-            if (bitmap == null)
-                return null;
-            var result = new BitmapX(bitmap.Width, bitmap.Height);
-            result.FsC(bitmap, 0, 0, true);
-            return result;
+            using (var bitmap = GetToolbarDynamicIcon(name, resize, scale))
+                return bitmap == null ? null : new BitmapX(bitmap.ToBgraPixels());
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using LanraVia.Db;
 using LanraVia.Geo;
 using LanraVia.Search;
+using BelviVo.Search;
 using BelviVo.Settings;
 
 namespace BelviVo.UI.Map

@@ -194,14 +194,14 @@ namespace BelviVo.UI.Xplorer
             if (_selection == null)
                 return false;
 
-            // When saving is turned off or the account may not edit, false is returned before any
+            // When saving is turned off or the selection may not be edited, false is returned before any
             // question is asked, so callers treat it like a cancel.
-            if (CommandDefault.Instance().DisableAllSaveFunctions || !Generic.CurrentAccount.LinePermission.LinePermission_Edit || CommandOptions.Instance().DisableAllControls)
+            if (CommandDefault.Instance().DisableAllSaveFunctions || !_selection.IsWritable || CommandOptions.Instance().DisableAllControls)
                 return false;
 
-            // A selection with a Created entry in its history is tracked by the new-item command,
+            // A new record, not saved yet, is tracked by the new-item command,
             // any other by the save-item command, so each checks a different dirty flag.
-            if (_history.Any(hsd => hsd.WhatsChanging == WhatsChanging.Created))
+            if (_selection.IsNewMark)
             {
                 if (CommandNewItem.Instance().Dirty)
                 {

@@ -104,7 +104,7 @@ namespace BelviVo.UI.Xplorer
                 Children.Clear();
                 // Connections are detached before the loop, so database devices are attached
                 // afresh on every rebuild rather than added a second time.
-                QvxApp.ConnectionManager.DetachAll();
+                QvxApp.ConnectionManager.CleanupTree();
                 // This is reset on every rebuild and becomes true only when at least one device
                 // provides a database.
                 _hasqvma = false;
@@ -128,7 +128,7 @@ namespace BelviVo.UI.Xplorer
                             if (gpsDev.Gps.Capabilities.HasFlag(Capabilities.ProvidesDatabase))
                             {
                                 var dbsItem = new GpsDbsGridItem(gpsDev);
-                                QvxApp.ConnectionManager.Attach(dbsItem);
+                                QvxApp.ConnectionManager.UpdateTreeNode(dbsItem);
                                 _hasqvma = true;
                             }
                             else

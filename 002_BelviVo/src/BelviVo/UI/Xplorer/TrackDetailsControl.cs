@@ -62,7 +62,7 @@ namespace BelviVo.UI.Xplorer
 				_status.ReportProgress(AppResources.TrprocReduce + "-" + AppResources.TrprocResolution + _details._selection.ToString(), eReportStatus.Busy);
 				// The snapshot must be taken before ReduceAsync runs so undo restores the points
 				// as they were before thinning.
-				QvxApp.UndoManager.Snapshot(_details._selection, WhatsChanging.All);  // reducing changes everything
+				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);  // reducing changes everything
 				await LanraVia.Geo.TrackProzessor.ReduceAsync(_details._selection, reducemodePicker.SelectedItem, (int)pointsStepper.Value,
 									 (int)usermeterStepper.Value);
 
@@ -116,7 +116,7 @@ namespace BelviVo.UI.Xplorer
 			closeGapsButton.Click += async (sender, e) =>
 			{
 				_status.ReportProgress(((Button)sender).Text + "-" + _details._selection.ToString(), eReportStatus.Busy);
-				QvxApp.UndoManager.Snapshot(_details._selection, WhatsChanging.All);
+				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);
 				var n = await LanraVia.Geo.TrackProzessor.CloseFpsAsync(_details._selection);
 				// The result is the count of gaps closed; at zero the tab is left as it was and
 				// the track is not flagged as changed, though the snapshot has already been
@@ -180,7 +180,7 @@ namespace BelviVo.UI.Xplorer
 			calcSpeedCourseButton.Click += async (sender, e) =>
 			{
 				_status.ReportProgress(((Button)sender).Text + "-" + _details._selection.ToString(), eReportStatus.Busy);
-				QvxApp.UndoManager.Snapshot(_details._selection, WhatsChanging.All);
+				QvxApp.UndoManager.Add(_details._selection, WhatsChanging.All);
 				if (await LanraVia.Geo.TrackProzessor.CalcSpeedCourse(_details._selection))
 				{
 					GeometryChanged();

@@ -679,7 +679,7 @@ namespace BelviVo.UI.Xplorer
 
                     var style = g <= 2 ? labelfontleft : labelfontcenter;
 
-                    _scene.E19l(labelfontcenter.Draworder, r, q, style, label.Label);
+                    _scene.AddPoint(labelfontcenter.Draworder, r, q, style, label.Label);
                 }
 
                 var labelsY = _diagram.GetLabelsY(d, 1d, true);
@@ -692,7 +692,7 @@ namespace BelviVo.UI.Xplorer
                     {
                         u -= 15f;
 
-                        _scene.E19l(labelfontcenter.Draworder, 2f, u, labelfontleft, label.Label);
+                        _scene.AddPoint(labelfontcenter.Draworder, 2f, u, labelfontleft, label.Label);
                         continue;
                     }
 
@@ -702,7 +702,7 @@ namespace BelviVo.UI.Xplorer
                         u += 10f;
 
                     if (u > labelfontcenter.Size)
-                        _scene.E19l(labelfontcenter.Draworder, _widthY - 5, u, labelfontright, label.Label);
+                        _scene.AddPoint(labelfontcenter.Draworder, _widthY - 5, u, labelfontright, label.Label);
                 }
 
                 {
@@ -799,7 +799,7 @@ namespace BelviVo.UI.Xplorer
                 var cc = _heightGraph / 2;
 
                 _scene.E19l(cursorstyle.Draworder, a, b, cursorstyle, null, null, true);
-                _scene.E19l(cursorfont.Draworder, a[0], cc, cursorfont, _cursor.ToString());
+                _scene.AddPoint(cursorfont.Draworder, a[0], cc, cursorfont, _cursor.ToString());
             }
 
             {

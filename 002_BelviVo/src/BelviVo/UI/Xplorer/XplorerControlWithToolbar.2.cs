@@ -55,9 +55,8 @@ namespace BelviVo.UI.Xplorer
                     // own variable, so every item imports its own table.
                     var menuItem = new ButtonMenuItem() { Text = kv.Item1, Command = new Command((s, ev) =>
                     {
-                        // Wraps the chosen table in a new Selection as the import target, while
-                        // the panel's current Selection goes in as the second argument.
-                        QvxApp.ImportManager.ImportExisting(new Selection(kv.Item2), Selection, Wj.SJ0.Q903(154266));
+                        // Wraps the chosen table in a new Selection as the import target.
+                        BelviVo.Import.ImportDialogs.SelectAndImportVectorFiles(new Selection(kv.Item2));
                     }) };
 
                     cm.Items.Add(menuItem);

@@ -215,12 +215,12 @@ namespace BelviVo.UI.Xplorer
 
         public async System.Threading.Tasks.Task ShowMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl._tree.DataStore).ShowMark(markex);
+            await SelectInTreeAndListAsync(false, new Selection(markex));
         }
 
         public async System.Threading.Tasks.Task SelectMark(IMarkEx markex)
         {
-            ((MultiQueryDataForm)TreeControl._tree.DataStore).SelectMark(markex);
+            await SelectInTreeAndListAsync(false, new Selection(markex));
         }
 
         private void CreateActiveTableCommand()

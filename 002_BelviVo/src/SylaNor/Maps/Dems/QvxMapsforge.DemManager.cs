@@ -6,6 +6,7 @@ using LanraVia.Db;
 using LanraVia.Dems;
 using LanraVia.Portal;
 using BelviVo;
+using BelviVo.Database;
 using Wj;
 
 namespace SylaNor.Maps.Dems
@@ -20,7 +21,7 @@ namespace SylaNor.Maps.Dems
         {
             var results = await QvxApp.ConnectionManager.SearchAsync(SJ0.Q903(130094), null,
                 QvxApp.MainWindow.Map.Center.Latitude, QvxApp.MainWindow.Map.Center.Longitude);
-            foreach (var item in results.ViewModels)
+            foreach (var item in results.Marks)
             {
                 var uid = UID.Create(item as IMarkEx).Name;
                 // Portal items whose uid contains this marker are left out of the sync altogether.

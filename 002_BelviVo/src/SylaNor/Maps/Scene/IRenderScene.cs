@@ -18,6 +18,11 @@ namespace SylaNor.Maps.Scene
         /// </summary>
         void E19l(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label, int[] InnerBorders = null, bool dont_convert_points = false);
 
+        /// <summary>
+        /// Adds a label or poi at x, y, which are taken as they are (not converted).
+        /// </summary>
+        void AddPoint(int draworder, float x, float y, SingleStyle style, string label);
+
         void AddImage(int draworder, float x1, float y1, float y2, float x2, Wj.ABj image, bool dont_convert_points = false);
 
         void AddDrawing(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, SingleStyle style2, DrawingEntityType entitytype);

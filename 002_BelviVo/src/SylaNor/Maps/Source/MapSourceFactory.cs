@@ -387,7 +387,7 @@ namespace SylaNor.Maps.Source
                             else
                                 newmapsource = child;
 
-                            ((IQmvReader)qmvreader).AddChild(child);
+                            ((QmvReaderMultiSkia)qmvreader).Add(child);
                             return newmapsource;
                         }
                     default:

@@ -134,7 +134,7 @@ namespace SylaNor.Maps.Source
                         new TagsList(poi.Info).ToInfo(idmap);
 
                     _poisRenderer.FZe(styleKeySelected, styleLabels, texts, new Coordinate(poi.Lat, poi.Lon), Point.Zero,
-                        _vmapSettings.IconFactor, _vmapSettings.FontFactor, html, cat.Key, visibilityOnMap: false, id: poi.Id);
+                        _vmapSettings.IconFactor, _vmapSettings.FontFactor, html, cat.Key, checkvisibility: false, poiid: poi.Id);
                 }
             }
             // Flags the renderer to recheck visibility after the new points are added.

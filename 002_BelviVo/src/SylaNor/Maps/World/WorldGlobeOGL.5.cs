@@ -37,7 +37,7 @@ namespace SylaNor.Maps.World
 				// instead of adding another.
 				if (_myLocationMark == null) {
 
-					_myLocationMark = (LanraVia.Db.WaypointEx)QvxApp.StandardMapmarks.CreateMyLocationMark();
+					_myLocationMark = StandardMaps.CreateMyLocationMark();
 
 					_wpsLayer.MapmarksRenderer.uZE(_myLocationMark, true, true);
 					v1PJ(eRenderLoopFlags.Render);
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.World
 
 			// Waypoint commands are added only when DrawInMap returns false.
 			if (!DrawInMap.ProcessPopup(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), false, true))
-				menu.Items.AddWaypointCommands(GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), ReportProgress);
+				BelviVo.Planning.TourPlanning.AddContextMenuItems(menu.Items, GeoCursor.ToWp(QvLoc.Resources.Resources3.r0073), ReportProgress);
 
 			menu.Show(null);
 		}
@@ -132,7 +132,7 @@ namespace SylaNor.Maps.World
 
 		void CopyCursorCoordinates(object a, System.EventArgs b)
 		{
-			QvxApp.Clipboard.SetText(GeoCursor.ToString());
+			QvxApp.Clipboard.Text = GeoCursor.ToString();
 		}
 
 
@@ -156,12 +156,12 @@ namespace SylaNor.Maps.World
 				// A temporary waypoint is edited as a map mark; other waypoints are edited through
 				// their stored waypoint.
 				if (mark is LanraVia.Db.WaypointEx wpx) {
-					if (wpx.Mark.Flags.HasFlag(DbWaypoint.WaypointFlag.Temp)) {
+					if (LanraVia.HelperX.IsFlagSet(wpx.Mark.Flags, (int)DbWaypoint.WaypointFlag.Temp)) {
 						QvXLib.MapMarkEditForm.EditMark(QvxApp.MainWindow, wpx, false, false);
 
 					}
 					else {
-						var pm = ((DbWaypointMark)wpx.Mark).WptBase;
+						var pm = wpx.Mark;
 						QvXLib.MapMarkEditForm.EditSelectMark(QvxApp.MainWindow, pm, null);
 					}
 

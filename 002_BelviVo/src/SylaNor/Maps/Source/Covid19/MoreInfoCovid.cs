@@ -18,7 +18,7 @@ namespace SylaNor.Maps.Source.Covid19
             var titleLabel = new Eto.Forms.Label { Text = Localiztion.Text("Map:") };
 
             // ValueLabels and Values pair up by position, so both lists must keep the same order.
-            var stateOptionPicker = new OptionPicker<eMode>(title: Localiztion.Text("Case type"), width:170)
+            var stateOptionPicker = new OptionPicker<eMode>(label: Localiztion.Text("Case type"), pickerWidth:170)
             {
                 ValueLabels = new List<string>
                 {
