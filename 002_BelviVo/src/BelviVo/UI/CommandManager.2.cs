@@ -222,12 +222,11 @@ namespace BelviVo.UI
 
         /// <summary>
         /// Runs the BeforeSave event first, and only for ActionMarkEx items, so handlers can change
-        /// the item before it is written. When markex is not an ActionMarkEx, the conditional
-        /// access yields null, and awaiting that null task throws.
+        /// the item before it is written.
         /// </summary>
         public async Task RaiseEventAndSave(IMarkEx markex, ReportProgressDelegate progress, bool save = true)
         {
-            await (markex as ActionMarkEx)?.RaiseEvent(LanraVia.Diagnose.EventType.BeforeSave, progress);
+            await ((markex as ActionMarkEx)?.RaiseEvent(LanraVia.Diagnose.EventType.BeforeSave, progress) ?? Task.CompletedTask);
 
             if (save)
             {
@@ -268,19 +267,19 @@ namespace BelviVo.UI
 
                 bool reportdone = false;
 
-                // The progress dialog opens lazily. It appears only when the save hands a non-null
-                // ProgressToken back, and reportdone records that, so Finish is called only on a
-                // dialog this save actually opened.
-                ReportProgressDelegate progress = delegate (ProgressToken _)
+                // The progress shows in the main window only when the save reports a message, and
+                // reportdone records that, so the progress is cleared only when this save showed it.
+                ReportProgressDelegate progress = delegate (string message, eReportStatus status, int percent)
                 {
-                    if (_ != null)
+                    if (message != null)
                     {
                         string text = Path.GetFileName(markex.Path);
 
-                        Application.Instance.InvokeSynchronusProgressDialog($"Saving {text}.", _);
+                        QvxApp.MainWindow.ReportProgress($"Saving {text}.", status, percent);
 
                         reportdone = true;
                     }
+                    return true;
                 };
 
                 await RaiseEventAndSave(markex, progress);
@@ -294,7 +293,7 @@ namespace BelviVo.UI
 
                 if (reportdone)
                 {
-                    Application.Instance.InvokeSynchronusProgressDialog()?.Finish();
+                    QvxApp.MainWindow.ReportProgress("", eReportStatus.Clear);
                 }
             }
             catch (Exception exception)
@@ -312,10 +311,7 @@ namespace BelviVo.UI
             // before writing has finished.
             markex.Save(true);
 
-            Application.Instance.Invoke<Task>(() => SimpleMapPanelCanvasController.NewInstance(delegate (SimpleMapPanelCanvasController a)
-            {
-                a.AddFileMarks(new MarkListPath(markex.Path), AlreadyOpenFileEventType.DoNothing, null, true);
-            }));
+            Application.Instance.Invoke(() => QvxApp.MapsManager.ActiveInstance?.AddSelectionNow(new Selection(markex), BelviVo.Settings.MapSettings.ShowInMapParameters.JustAddToMapCurrent));
         }
 
         public async Task FillElevation(Selection selection)

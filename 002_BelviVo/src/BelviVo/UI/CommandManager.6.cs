@@ -38,10 +38,10 @@ namespace BelviVo.UI
 
             try
             {
-				Point p = selection.Center;
+				Coordinate p = selection.Center;
                 // Formats the selection's center as a degree string. Nothing is copied when Center
                 // or formatting throws.
-                string s = p.ToDegreeString(0, true, true);
+                string s = Coordinatesystems.ToStringLat(p.Latitude) + " " + Coordinatesystems.ToStringLon(p.Longitude);
                 Clipboard.Instance.Text = s;
 			}
             catch (Exception ex)
@@ -63,11 +63,11 @@ namespace BelviVo.UI
                     mark = selection.Parent.MapsByLayer[0].MarkExFirstItem;
                 if (mark != null)
                 {
-                    CoordinateSystemsWPF.Coordinate coordlatlon = mark.Mark;
+                    Coordinate coordlatlon = mark.Coordinate();
                     // Narrowing to float drops precision beyond about seven significant digits
                     // before formatting.
-                    Point p = new Point((float)coordlatlon.X, (float)coordlatlon.Y);
-                    string s = p.ToDegreeString(0, true, true);
+                    Coordinate p = new Coordinate((float)coordlatlon.Latitude, (float)coordlatlon.Longitude);
+                    string s = Coordinatesystems.ToStringLat(p.Latitude) + " " + Coordinatesystems.ToStringLon(p.Longitude);
                     Clipboard.Instance.Text = s;
                 }
             }
@@ -148,15 +148,17 @@ namespace BelviVo.UI
            
             if (useCenterPoint)
             {
-				await CoordinateSystemsWPF.CrsMarkHelper.CopyToClipboard(selection, selection.SpatialReference, separator);
+				// Latitude and longitude of the center, in degrees, with the separator between.
+				Clipboard.Instance.Text = Coordinatesystems.ToStringLat(selection.Center.Latitude) + separator + Coordinatesystems.ToStringLon(selection.Center.Longitude);
 
 			}
 			else
 			{
 				// With no items there are no marks to copy, so the clipboard is left unchanged.
-				if (selection.Items.Count == 0)
+				if (selection.Count == 0)
 					return;
-				await CoordinateSystemsWPF.CrsMarkHelper.CopyToClipboard(selection.Items.SelectMany(item => item.Marks), selection.SpatialReference, separator);
+				// One line for each item: its position (the center of lines and areas).
+				Clipboard.Instance.Text = string.Join(Environment.NewLine, selection.Select(item => item.Coordinate()).Where(c => c != null).Select(c => Coordinatesystems.ToStringLat(c.Latitude) + separator + Coordinatesystems.ToStringLon(c.Longitude)));
 
 			}
 
@@ -167,14 +169,12 @@ namespace BelviVo.UI
 		public async Task SearchLocation(Selection parent, MadMapperConfig mapperconfig)
 		{
 			
-			// The number is taken before the task is queued, so the task is tied to the parent's
-			// number at call time.
-			int selectionNo = SelectionHelper.GetSelectionNumber(parent);
-
-			parent.AddTask(
-				new Task(() =>
+			// The text is read as a position in the current coordinate system, in the background.
+			await Task.Run(
+				() =>
 				{
-					Location? location = SearchHelper.SearchPropertyLocation(parent.SpatialReference, QvxApp.Settings.SearchLocationString);
+					Coordinate location = null;
+					Coordinatesystems.TryParse(QvxApp.Settings.SearchLocationString, ref location);
 
 					if (location == null)
 					{
@@ -183,17 +183,14 @@ namespace BelviVo.UI
 						return;
 					}
 					else
-						QvxApp.MainWindow.ReportProgress(@"Found this location as search result: " + location.Value.Marks[0].X + @" /" + location.Value.Marks[0].Y);
+						QvxApp.MainWindow.ReportProgress(@"Found this location as search result: " + location.Longitude + @" /" + location.Latitude);
 
-					// Only the first mark of the result is used, converted to the base system
-					// before building the new selection.
-					Coordinate locationTrans = location.Value.Marks[0].ConvertToBase();
-                    Location locdegree = new Location(new List<Coordinate>() { locationTrans }, new List<string>() { "" }, null);
+					// The position (in degrees) becomes a waypoint of the new selection, which
+					// joins the parent.
+                    Selection newSel = new Selection(new WaypointEx(location.ToWp(), null));
 
-                    Selection newSel = new Selection(this, parent, BelviVo.DragDrop.SelectionLocationBase.GetGeoJsonData(locdegree, QvxApp.Settings.AutoZoomSteps), null);
-
-					parent.AddSelection(newSel);
-				}), selectionNo);
+					parent.AddRange(newSel);
+				});
 
 		}
 
