@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using LanraVia.Db;
 using LanraVia.Files;
 using BelviVo.Gps;
-using BelviVo.Commands;
 
 namespace BelviVo.UI.Xplorer
 {

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using Eto.Forms;
 using Eto.Drawing;
 using LanraVia.DragDrop;
-using BelviVo.Commands;
 using LanraVia.Db;
 
 using Command = Eto.Forms.Command;

@@ -1,6 +1,0 @@
-namespace BelviVo.Commands
-{
-    public static class ExecuteCommands
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace Wj
-{
-    public static class vH
-    {
-    }
-}

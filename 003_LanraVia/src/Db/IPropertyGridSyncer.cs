@@ -1,6 +1,0 @@
-namespace LanraVia.Db
-{
-    public interface IPropertyGridSyncer
-    {
-    }
-}

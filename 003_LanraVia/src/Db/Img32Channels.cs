@@ -1,7 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum Img32Channels
-    {
-        U8C4
-    }
-}

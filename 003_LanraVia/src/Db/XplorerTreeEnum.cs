@@ -1,7 +1,0 @@
-namespace LanraVia.Db
-{
-    public enum XplorerTreeEnum
-    {
-        ShowInMapList
-    }
-}

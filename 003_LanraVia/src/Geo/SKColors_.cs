@@ -1,8 +1,0 @@
-namespace LanraVia.Geo
-{
-    public enum SKColors_
-    {
-        Black,
-        White
-    }
-}

@@ -1,6 +1,0 @@
-namespace LanraVia
-{
-    public interface IPixel
-    {
-    }
-}
