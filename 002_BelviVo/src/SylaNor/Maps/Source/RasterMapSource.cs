@@ -502,7 +502,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 
 			if (calInfo.IsCalibrated)
 			{
-				if (calInfo.CalMode == CalMode.Proj)
+				if (calInfo.CalMode != CalMode.Simple)
 				{
 					ProjectionMap = new Proj4(calInfo, 0);
 				}

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using BelviVo.Settings;
+using LanraVia;
+using LanraVia.Db;
+using LanraVia.Geo;
+using LanraVia.Tiles;
+using OpenTK;
+using SQLite;
+using SylaNor.Maps;
+using SylaNor.Maps.Dashboard;
+using SylaNor.Maps.Source;
+using SylaNor.Maps.Source.Sqlite;
+using Xunit;
+
+namespace BelviVo.Tests
+{
+    public class MapSourceTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "mapsource" + Guid.NewGuid().ToString("N"));
+
+        public MapSourceTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        /// <summary>
+        /// The map window a map source is made for: it tells the map cursor and the visible area;
+        /// every other call gives the default.
+        /// </summary>
+        public class MapView : DispatchProxy
+        {
+            public Coordinate Cursor;
+            public LocationArea Detail;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                switch (method.Name)
+                {
+                    case "get_GeoCursor": return Cursor;
+                    case "get_CurrentMapDetail": return Detail;
+                    case "get_ReportProgress": return (ReportProgressDelegate)((text, status, percent) => true);
+                }
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
+        /// <summary>
+        /// An OruxMaps map of 3072 x 2048 pixels over 47..47.5 N, 11..11.75 E: the SQLite file of
+        /// tiles (levels 12 and 13) and its calibration file beside it.
+        /// </summary>
+        internal static string MakeOruxMap(string dir)
+        {
+            string db = Path.Combine(dir, "Alps.db");
+            using (var conn = new SQLiteConnectionEx(db, false, true))
+            {
+                conn.Execute("CREATE TABLE android_metadata (locale TEXT)");
+                conn.Execute("CREATE TABLE tiles (x INTEGER, y INTEGER, z INTEGER, image BLOB)");
+                conn.Execute("INSERT INTO tiles VALUES (?, ?, ?, ?)", 0, 0, 12, new byte[] { 1 });
+                conn.Execute("INSERT INTO tiles VALUES (?, ?, ?, ?)", 5, 3, 13, new byte[] { 1 });
+            }
+            File.WriteAllText(Path.Combine(dir, "Alps.otrk2.xml"), @"<OruxTracker xmlns=""http://oruxtracker.com/app/res/calibration"" versionCode=""3.0"">
+  <MapCalibration layers=""true"" layerLevel=""0""><MapName>Alps</MapName>
+    <OruxTracker versionCode=""2.1""><MapCalibration layers=""false"" layerLevel=""13""><MapName>Alps 13</MapName>
+      <MapDimensions height=""2048"" width=""3072"" />
+      <MapBounds minLat=""47.0"" maxLat=""47.5"" minLon=""11.0"" maxLon=""11.75"" />
+    </MapCalibration></OruxTracker>
+  </MapCalibration>
+</OruxTracker>");
+            return db;
+        }
+
+        static IMapControlQvx1 NewView(Coordinate cursor = null)
+        {
+            var view = DispatchProxy.Create<IMapControlQvx1, MapView>();
+            ((MapView)(object)view).Cursor = cursor;
+            return view;
+        }
+
+        [Fact]
+        public void OruxMapIsReadAndPlacedByItsCalibration()
+        {
+            var map = MapSourceFactory.FromFile(MakeOruxMap(_dir), (text, status, percent) => true);
+
+            Assert.Equal(("Alps 13", 12, 13, 10), (map.Name, map.MinZoomLevel, map.MaxZoomLevel, map.Layer));
+            Assert.Equal((47.5, 47.0, 11.0, 11.75), (map.AreaNorth, map.AreaSouth, map.AreaWest, map.AreaEast));
+
+            var reader = Assert.IsType<OruxmapsTileReader>(MapSourceFactory.CreateMapSource(new MapEx(map, null), NewView()));
+            // 0.75 degrees fit a tile of level 8; the stored tiles go down to level 13.
+            Assert.Equal((8, 13), (reader.MinLevel, reader.MaxLevel));
+
+            // Rows follow the Mercator projection: the middle latitude lies below the middle row.
+            double Y(double lat) => Math.Log(Math.Tan(Math.PI / 4 + lat * Math.PI / 360));
+            reader.u19Y(new Coordinate(47.25, 11.375), out float px, out float py);
+            Assert.Equal(1536, px, 2);
+            Assert.Equal((Y(47.5) - Y(47.25)) / (Y(47.5) - Y(47)) * 2048, py, 1);
+            var back = reader.t19o(new Coordinate(2048 - py, px));
+            Assert.Equal((47.25, 11.375), (Math.Round(back.Latitude, 5), Math.Round(back.Longitude, 5)));
+            reader.Dispose();
+        }
+
+        [Fact]
+        public async Task WebMapTilesOfARegionAreListedAndLoaded()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)l.LocalEndpoint).Port}/";
+            l.Stop();
+            var requested = new ConcurrentBag<string>();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var ctx = await listener.GetContextAsync();
+                    requested.Add(ctx.Request.Url.AbsolutePath);
+                    ctx.Response.OutputStream.WriteByte(1);
+                    ctx.Response.Close();
+                }
+            });
+            try
+            {
+                var map = new MapItem { Name = "Web", Url = url + "{z}/{x}/{y}.png", MaxZoomLevel = 18, CacheModeOptionPicker = 2 };
+                var view = NewView(new Coordinate(48.1372, 11.5756));
+                var source = Assert.IsType<WebTileReader>(MapSourceFactory.CreateMapSource(new MapEx(map, null), view));
+
+                // 2 km around the cursor, which lies near a row edge: two tiles at levels 10 to 12,
+                // six at level 13.
+                var around = source.GetTiles(10, 13, 2, 0, null, out bool limit, 100);
+                Assert.False(limit);
+                for (int z = 10; z <= 13; z++)
+                {
+                    var under = WebTiles.FromLatLngToTile(48.1372, 11.5756, z);
+                    Assert.Contains(around, t => (t.Z, t.X, t.Y) == (z, under.X, under.Y));
+                }
+                Assert.Equal(new[] { 2, 2, 2, 6 }, around.GroupBy(t => t.Z).Select(g => g.Count()));
+
+                // The visible area gives the tiles the tile maths lists for it, up to the limit.
+                var detail = new LocationArea(48.2, 11.4, 48.0, 11.8);
+                ((MapView)(object)view).Detail = detail;
+                var visible = source.GetTiles(12, 12, 0, 1, null, out limit, 1000);
+                Assert.Equal(WebTiles.TileListArea(detail, 12, 0, 1000).Select(t => (t.X, t.Y)).OrderBy(t => t), visible.Select(t => (t.X, t.Y)).OrderBy(t => t));
+                Assert.Equal(3, source.GetTiles(12, 12, 0, 1, null, out limit, 3).Count);
+                Assert.True(limit);
+
+                var percents = new List<int>();
+                await source.Fill(around, (text, status, percent) => { percents.Add(percent); return true; });
+                Assert.Equal(around.Select(t => $"/{t.Z}/{t.X}/{t.Y}.png").OrderBy(p => p), requested.OrderBy(p => p));
+                Assert.Equal(100, percents.Last());
+                source.Dispose();
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
+        [Fact]
+        public async Task MapDashboardIsHandedOutAsACopyAndItsPanelsTakeTheirData()
+        {
+            var settings = new MapSettings();
+            var dash = MapWindowDashboard.GetMapWindowDashboard(settings);
+
+            Assert.NotNull(settings.MapDashbord);
+            Assert.NotSame(settings.MapDashbord, dash);
+            Assert.Equal((true, false), (dash.ShowScale, dash.ShowCamera));
+            dash.FontSize = 20;
+            Assert.Equal(12, settings.MapDashbord.FontSize);
+
+            // The scale panel sits in the bottom right corner and grows with its text; 0 clears it.
+            var scale = dash.Panels.OfType<MapScalePanel>().Single();
+            dash.Size = new Vector3(800, 600, 0);
+            dash.EtG(DashElement.Scale, 25000);
+            using (scale.CreateBitmap())
+                Assert.True(scale.Width > 40);
+            var box = scale.ScreenRect(800, 600);
+            Assert.Equal((800 - scale.Width, 600 - scale.Height), (box.X, box.Y));
+            var hits = new List<object>();
+            Assert.True(dash.d1PG(new Vector3(box.X + 1, box.Y + 1, 0), null, ref hits));
+            Assert.Same(scale, hits.Single());
+
+            // A popup handler is only installed; what is replayed stays the last data shown.
+            int width = scale.Width;
+            dash.EtG(DashElement.Scale, (DashPopupDelegate)(p => { }));
+            Assert.NotNull(scale.PopupFunc);
+            await scale.SetData(0);
+            using (scale.CreateBitmap())
+                Assert.Equal(10, scale.Width);
+            dash.UpdateData(DashElement.Scale);
+            using (scale.CreateBitmap())
+                Assert.Equal(width, scale.Width);
+
+            dash.Hidden = true;
+            Assert.False(dash.d1PG(new Vector3(box.X + 1, box.Y + 1, 0), null, ref hits));
+        }
+    }
+}
