@@ -271,9 +271,10 @@ namespace ZensaLix.Usb
             // Only the port name is needed; baud and delay are discarded.
             ParsePortBaud(provider.Source, out string comport, out int scrap1, out int scrap2);
 
-            // Case-insensitive substring match of the parsed port name against each provider's
-            // Source. If the provider is already in the list, it counts as its own duplicate.
-            var dupe = providers.Find(p => p.Source.ContainsCaseInvariant(comport));
+            // Case-insensitive match of the parsed port name against the port part of each
+            // provider's Source, so COM1 is no duplicate of COM10. If the provider is already in
+            // the list, it counts as its own duplicate.
+            var dupe = providers.Find(p => (p.Source + ",").StartsWithCaseInvariant(comport + ","));
             return dupe == null;
         }
 
