@@ -107,10 +107,10 @@ namespace LanraVia.Xml
                 var track = new TrackEx(new Track { Name = Text(e, "name") }, null);
                 foreach (var seg in e.Elements(ns + "trkseg"))
                 {
-                    bool first = true;
+                    bool first = track.Points.Count > 0;
                     foreach (var p in seg.Elements(ns + "trkpt"))
                     {
-                        track.Track.AddPoint(new Trackpoint { Lat = Number(p, "lat"), Lon = Number(p, "lon"), Alt = Number(p, "ele"), Datetime = Time(p), Fp = first });
+                        track.Points.Add(new Trackpoint { Lat = Number(p, "lat"), Lon = Number(p, "lon"), Alt = Number(p, "ele"), Datetime = Time(p), Fp = first });
                         first = false;
                     }
                 }
