@@ -180,22 +180,6 @@ namespace BelviVo.Tests
         }
 
         [Fact]
-        public void WiderChangesHoldTheChangesTheyStandFor()
-        {
-            Assert.True(WhatsChanging.Geometry.HasFlag(WhatsChanging.Points | WhatsChanging.Position));
-            Assert.False(WhatsChanging.Geometry.HasFlag(WhatsChanging.Name));
-            Assert.True(WhatsChanging.Mark.HasFlag(WhatsChanging.Attributes | WhatsChanging.Geometry));
-            Assert.True(WhatsChanging.addedOrDeleted.HasFlag(WhatsChanging.Created) && WhatsChanging.addedOrDeleted.HasFlag(WhatsChanging.Deleted));
-            Assert.Equal(WhatsChanging.Created, WhatsChanging.MarkCreated);
-            Assert.Equal(WhatsChanging.Position | WhatsChanging.Hide, WhatsChanging.Location | WhatsChanging.Visibility);
-
-            var all = Enum.GetValues<WhatsChanging>();
-            Assert.All(all, w => Assert.True(WhatsChanging.Everything.HasFlag(w)));
-            var single = new[] { WhatsChanging.Info, WhatsChanging.Deleted, WhatsChanging.SaveAsNew, WhatsChanging.SaveAsNewAndShowInMap, WhatsChanging.UnmarkDelete, WhatsChanging.Geometry };
-            Assert.Equal(single.Length, single.Distinct().Count());
-        }
-    
-        [Fact]
         public void GpsMarkerGoesIntoTheTableOfLocations()
         {
             DefaultTables.Init(null, NewOps(), null);

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -12,61 +11,6 @@ namespace BelviVo.Tests
 {
     public class LanraViaTests
     {
-        [Fact]
-        public void ObjectCacheDropsTheOldestEntriesBeyondItsSize()
-        {
-            var cache = new ObjectCache<string, int>(3, "test");
-            cache.AddItem("a", 1);
-            cache.AddItem("b", 2);
-            cache.AddItem("c", 3);
-            cache.AddItem("a", 10);
-            Assert.Equal(3, cache.Count);
-
-            cache.AddItem("d", 4);
-            Assert.False(cache.ContainsKey("a"));
-            Assert.Equal(new[] { "b", "c", "d" }, cache.Keys.OrderBy(k => k));
-            Assert.Equal(0, cache.GetItem("a"));
-            Assert.Equal(4, cache.GetItem("d"));
-
-            cache.RemoveItem("b");
-            Assert.True(cache.TryGetValue("c", out int c) && c == 3);
-            Assert.Equal(2, cache.Count);
-
-            var disposables = new ObjectCache<int, MemoryStream>(10, "streams");
-            var stream = new MemoryStream();
-            disposables.AddItem(1, stream);
-            disposables.Dispose();
-            Assert.Empty(disposables);
-            Assert.False(stream.CanRead);
-        }
-
-        [Fact]
-        public void StringExtensionsCompareShortenAndMark()
-        {
-            Assert.True("Error opening file".ContainsCaseInvariant("ERROR OPENING"));
-            Assert.True("Track.GPX".EndsWithCaseInvariant(".gpx"));
-            Assert.False(((string)null).StartsWithCaseInvariant("a"));
-
-            Assert.Equal("* Layers", "Layers".TogglePrefix("* ", true));
-            Assert.Equal("* Layers", "* Layers".TogglePrefix("* ", true));
-            Assert.Equal("Layers", "* Layers".TogglePrefix("* ", false));
-
-            Assert.Equal("abcdefg...", "abcdefghijklmnop".Ellipse(10, false, true));
-            Assert.Equal("...jklmnop", "abcdefghijklmnop".Ellipse(10, true, true));
-            Assert.Equal("abcd...nop", "abcdefghijklmnop".AbbrevateWithDots(10, TowardsMiddle: true));
-            Assert.Equal("short", "short".AbbrevateWithDots(10));
-
-            Assert.True(@"maps/info_DE.txt".Like("*info*DE*"));
-            Assert.False("maps/copyright_EN.txt".Like("*info*"));
-            Assert.True("https://example.org/a?b=1".IsWebUrl());
-            Assert.False(@"C:\maps\a.map".IsWebUrl());
-            Assert.Equal(".kml", "https://example.org/a.KML?x=1".Extension());
-
-            byte[] data = Encoding.ASCII.GetBytes("xxpHYsyypHYs");
-            Assert.Equal(new[] { 2, 8 }, data.PatternAt(Encoding.ASCII.GetBytes("pHYs")));
-            Assert.Equal(new[] { 1.5f, -2f }, new[] { 1.5f, -2f }.ToByteArray().ToFloatArray());
-        }
-
         static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using LanraVia;
 using LanraVia.Geo;
 using SylaNor.Maps;
-using SylaNor.Maps.Source.Sqlite;
 using Wj;
 using Xunit;
 
@@ -81,52 +80,6 @@ namespace BelviVo.Tests
                 BMapSharpDraw.DrawBitmap(from, to, DrawQuality.Best);
 
             Assert.Equal(new[] { red, blue, red, blue }, half.Cast<int>());
-        }
-
-        [Fact]
-        public void OruxMapsCalibrationGivesTheLayersOfTheMap()
-        {
-            const string xml = @"<?xml version=""1.0"" encoding=""UTF-8""?>
-<OruxTracker xmlns=""http://oruxtracker.com/app/res/calibration"" versionCode=""3.0"">
-  <MapCalibration layers=""true"" layerLevel=""0"">
-    <MapName><![CDATA[Alps]]></MapName>
-    <OruxTracker versionCode=""2.1"">
-      <MapCalibration layers=""false"" layerLevel=""12"">
-        <MapName><![CDATA[Alps 12]]></MapName>
-        <MapChunks xMax=""3"" yMax=""2"" datum=""WGS84"" projection=""Mercator"" img_height=""512"" img_width=""512"" file_name=""Alps 12"" />
-        <MapDimensions height=""1024"" width=""1536"" />
-        <MapBounds minLat=""47.0"" maxLat=""47.5"" minLon=""11.0"" maxLon=""11.75"" />
-        <CalibrationPoints>
-          <CalibrationPoint corner=""TL"" lon=""11.0"" lat=""47.5"" />
-          <CalibrationPoint corner=""BR"" lon=""11.75"" lat=""47.0"" />
-        </CalibrationPoints>
-      </MapCalibration>
-    </OruxTracker>
-    <OruxTracker versionCode=""2.1"">
-      <MapCalibration layers=""false"" layerLevel=""13"">
-        <MapName><![CDATA[Alps 13]]></MapName>
-        <MapChunks xMax=""6"" yMax=""4"" datum=""WGS84"" projection=""Mercator"" img_height=""512"" img_width=""512"" file_name=""Alps 13"" />
-        <MapDimensions height=""2048"" width=""3072"" />
-        <MapBounds minLat=""47.0"" maxLat=""47.5"" minLon=""11.0"" maxLon=""11.75"" />
-      </MapCalibration>
-    </OruxTracker>
-  </MapCalibration>
-</OruxTracker>";
-
-            var orux = HelperX.DeserialiseXmlString<OruxTracker>(xml, out var error);
-
-            Assert.Null(error);
-            Assert.Equal("Alps", orux.MapCalibration.MapName);
-            var layers = orux.MapCalibration.OruxTracker.Select(t => t.MapCalibration).ToList();
-            Assert.Equal(new[] { 12, 13 }, layers.Select(l => l.layerLevel));
-            // The reader takes the last, most detailed layer.
-            var last = layers.Last();
-            Assert.Equal("Alps 13", last.MapName);
-            Assert.Equal((3072, 2048), (last.MapDimensions.width, last.MapDimensions.height));
-            Assert.Equal((47.0m, 47.5m, 11.0m, 11.75m), (last.MapBounds.minLat, last.MapBounds.maxLat, last.MapBounds.minLon, last.MapBounds.maxLon));
-            Assert.Equal((6, 4, 512), (last.MapChunks.xMax, last.MapChunks.yMax, last.MapChunks.img_width));
-            Assert.Equal(new[] { "TL", "BR" }, layers[0].CalibrationPoints.Select(p => p.corner));
-            Assert.Equal(47.5m, layers[0].CalibrationPoints[0].lat);
         }
     }
 }

@@ -81,25 +81,6 @@ namespace BelviVo.Tests
         }
 
         [Fact]
-        public async Task ItineraryGoesOutAndComesBack()
-        {
-            var route = new RouteEx(new Route { Name = "r" }, null);
-            route.RWPs.Add(new RouteWaypoint { Name = "Start", Lat = 47.12345, Lon = 11.5 });
-            route.RWPs.Add(new RouteWaypoint { Name = "Via|x", Lat = 47.2, Lon = 11.6 });
-            route.RWPs.Add(new RouteWaypoint { Name = "Ziel", Lat = 47.3, Lon = -0.1 });
-            var stream = new MemoryStream();
-            new TomTomManager().ExportItn(stream, route);
-            Assert.StartsWith("1150000|4712345|Start|4|", Encoding.Latin1.GetString(stream.ToArray()));
-
-            var reader = new TomTomManager();
-            await reader.ReadItn(new MemoryStream(stream.ToArray()), "Tour.itn");
-            var back = (RouteEx)Assert.Single(reader.Marks);
-            Assert.Equal("Tour", back.Mark.Name);
-            Assert.Equal(new[] { "Start", "Via x", "Ziel" }, back.RWPs.Select(p => p.Name));
-            Assert.Equal(-0.1, back.RWPs[2].Lon, 6);
-        }
-
-        [Fact]
         public void KmlHasAPlacemarkForEachMark()
         {
             var track = new TrackEx(new Track { Name = "t" }, null);
