@@ -95,6 +95,7 @@ namespace BelviVo.Tests
             routex.InsertNewStation(new RouteWaypoint { Name = "Pass", Lat = 47.1, Lon = 11.1 }, 1, true);
             routex.InsertRouteWp(new RouteWaypoint { Lat = 47.05, Lon = 11.05, Flags = (int)EnumsConsts.RouteFlags.Shape }, 1, false);
             routex.Mark.Navitrack = new List<Trackpoint> { new Trackpoint { Lat = 47.0, Lon = 11.0 }, new Trackpoint { Lat = 47.2, Lon = 11.2, Alt = 900 } };
+            routex.Profile = new LanraVia.Navi.Profiles.Profile((int)LanraVia.Navi.Profiles.OptionFlags.Car, null, new LanraVia.Navi.Profiles.Truck { Height = 4 });
             await routex.Save(true);
             vm.Dispose();
 
@@ -106,6 +107,8 @@ namespace BelviVo.Tests
             Assert.Equal(new[] { "Start", "Pass", "Goal" }, back.JustStations().Select(r => r.Name));
             Assert.Equal(new[] { 11.0, 11.2 }, back.Mark.Navitrack.Select(p => p.Lon));
             Assert.Equal(900, back.Mark.Navitrack[1].Alt);
+            Assert.Equal(routex.Profile, back.Profile);
+            Assert.Equal(4, back.Profile.Truck.Height);
 
             back.RevertPoints();
             Assert.Equal("Goal", back.RWPs[0].Name);
@@ -135,6 +138,38 @@ namespace BelviVo.Tests
             Assert.Equal(new[] { false, false, true }, back.Points.Select(p => p.Fp));
             Assert.Equal(new[] { 90, 120, 0 }, back.Points.Select(p => p.HeartBeatsPerMinute));
             Assert.Equal(3, vm2.GetConenction().GetCounts("Trackpoint"));
+        }
+
+        [Fact]
+        public async Task DrawingIsWrittenWithItsEntitiesAndReadBack()
+        {
+            var vm = NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true);
+            var drawing = new DrawingEx(new Drawing { Name = "Fence", IdCat = vm.GetOrCreateCategorieId(null, eDatatypes.Drawing) }, vm) { NewEntityType = DrawingEntityType.Polyline };
+            drawing.AddPoint(new Waypoint { Lat = 47.0, Lon = 11.0 }, -1);
+            drawing.AddPoint(new Waypoint { Lat = 47.1, Lon = 11.1 }, -1);
+            await drawing.Save(true);
+
+            var back = new DrawingEx((Drawing)vm.GetMark(drawing.Mark.Id, eDatatypes.Drawing), vm);
+            Assert.Equal(new[] { 11.0, 11.1 }, back.DREs.Single().Points.Select(p => p.Lon));
+        }
+
+        [Fact]
+        public async Task RouteSavedAsTrackAndTheCutOffPartAreWritten()
+        {
+            var vm = NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true);
+            var routex = new RouteEx(new Route { Name = "Loop" }, null);
+            for (int i = 0; i < 3; i++)
+                routex.AddPoint(new Waypoint { Lat = 47.0, Lon = 11.0 + i / 10.0 }, -1);
+            var trackex = (TrackEx)(await TrackProzessor.ToTrack(new Selection(routex), int.MaxValue)).Single();
+            trackex.Viewmodel = vm;
+            trackex.Mark.IdCat = vm.GetOrCreateCategorieId(null, eDatatypes.Track);
+            await trackex.Save(true);
+            Assert.Equal(3, new TrackEx((Track)vm.GetMark(trackex.Mark.Id, eDatatypes.Track), vm).CountPoints());
+
+            var rest = TrackProzessor.Cut(trackex, trackex.Points[1]);
+            await rest.Save(true);
+            var back = (Track)vm.GetMark(rest.Mark.Id, eDatatypes.Track);
+            Assert.Equal((trackex.Mark.IdCat, 2), (back.IdCat, new TrackEx(back, vm).CountPoints()));
         }
 
         [Fact]

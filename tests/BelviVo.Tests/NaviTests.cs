@@ -58,6 +58,20 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public async Task RouteWithoutEngineIsJoinedByStraightLines()
+        {
+            var routex = new LanraVia.Db.RouteEx(new LanraVia.Db.Route { Profile = Profile.NoProfile }, null);
+            foreach (var (lat, lon) in new[] { (47.0, 11.0), (47.0, 11.01), (47.02, 11.01) })
+                routex.AddPoint(new LanraVia.Db.Waypoint { Lat = lat, Lon = lon }, -1);
+            NaviStatus status = await routex.CalculateAsync(null, false);
+            Assert.True(status.ResultOk);
+            Assert.Equal(3, routex.Mark.Navitrack.Count);
+            Assert.Equal(2224, Math.Round(routex.RWPs[2].TotalMeters - routex.RWPs[1].TotalMeters));
+            Assert.Equal(routex.RWPs[2].TotalMeters, routex.Mark.LengthMeters);
+            Assert.Equal(90, routex.RWPs[1].Course, 0);
+        }
+
+        [Fact]
         public void ProfilesSplitVehicleAndEngine()
         {
             var offline = new Profile((int)(OptionFlags.Itinero4 | OptionFlags.Bicycle | OptionFlags.SHORTEST), null, null);

@@ -3,6 +3,7 @@ using System.Linq;
 using LanraVia.Geo;
 using LanraVia.Qmv;
 using LanraVia.Db.Style;
+using SQLite;
 
 namespace LanraVia.Db
 {
@@ -13,6 +14,7 @@ namespace LanraVia.Db
         /// <summary>
         /// The points of the entity as a segment; setting it sets the points.
         /// </summary>
+        [Ignore]
         public Segment Segment
         {
             get

@@ -63,6 +63,24 @@ namespace LanraVia.Db
         /// </summary>
         public async Task<NaviStatus> CalculateAsync(ReportProgressDelegate a_progress, bool a_full)
         {
+            if (Profile?.IsOffroad == true)
+            {
+                // Without an engine the stations are joined by straight lines; each station gets
+                // the metres from the start and the course of the leg that ends at it.
+                ApplyAndCalcOffroadProfile();
+                double meters = 0;
+                for (int i = 0; i < RWPs.Count; i++)
+                {
+                    if (i > 0)
+                    {
+                        meters += Calculations.CalcDistanceMeter(RWPs[i - 1].Coordinate, RWPs[i].Coordinate);
+                        RWPs[i].Course = Calculations.CalcCourse(RWPs[i - 1].Coordinate, RWPs[i].Coordinate);
+                    }
+                    RWPs[i].TotalMeters = meters;
+                }
+                Mark.LengthMeters = meters;
+                return new NaviStatus { ResultOk = true, LengthMeters = Mark.LengthMeters, CountPoints = RWPs.Count };
+            }
             var done = new TaskCompletionSource<NaviStatus>();
             Navi.StatusAction = s =>
             {

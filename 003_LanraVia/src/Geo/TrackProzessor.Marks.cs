@@ -198,7 +198,7 @@ namespace LanraVia.Geo
             int i = all.IndexOf(point);
             if (i <= 0 || i >= all.Count - 1)
                 return null;
-            var rest = new TrackEx(new Track { Name = track.Mark.Name }, null);
+            var rest = new TrackEx(new Track { Name = track.Mark.Name, IdCat = track.Mark.IdCat }, track.Viewmodel);
             rest.Track.Add(new Segment(all.Skip(i)));
             track.Track.Clear();
             track.Track.Add(new Segment(all.Take(i + 1)));
@@ -238,7 +238,7 @@ namespace LanraVia.Geo
                     : new Segment((m as RouteEx)?.RWPs.Cast<IMarkPoint>() ?? Enumerable.Empty<IMarkPoint>());
                 if (points.Count > maxPoints && maxPoints > 1)
                     points = new Segment(Enumerable.Range(0, maxPoints).Select(i => points[(int)((long)i * (points.Count - 1) / (maxPoints - 1))]));
-                track.Track.Add(points);
+                track.Track.Add(new Segment(points.Select(p => p as Trackpoint ?? new Trackpoint { Lat = p.Lat, Lon = p.Lon, Alt = p.Alt, Datetime = p.Datetime })));
                 result.Add(track);
             }
             return Task.FromResult(new Selection(result));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace LanraVia.Navi.Profiles
 {
@@ -16,6 +17,7 @@ namespace LanraVia.Navi.Profiles
 
         const OptionFlags VehicleMask = OptionFlags.Car | OptionFlags.Bicycle | OptionFlags.Pedestrian;
 
+        [JsonConstructor]
         public Profile(OptionFlags flags)
         {
             Flags = flags;
@@ -45,6 +47,7 @@ namespace LanraVia.Navi.Profiles
 
         public OptionFlags Flags { get; }
 
+        [JsonIgnore]
         public OptionFlags Engine => Flags & EngineMask;
 
         public MoreOptionFlags MoreOptions { get; set; }
@@ -56,16 +59,19 @@ namespace LanraVia.Navi.Profiles
 
         public Truck Truck { get; set; }
 
+        [JsonIgnore]
         public bool IsTruck => Truck != null && (Flags & VehicleMask) != OptionFlags.Bicycle && (Flags & VehicleMask) != OptionFlags.Pedestrian;
 
         /// <summary>
         /// True when the engine routes offline from a routing data file.
         /// </summary>
+        [JsonIgnore]
         public bool HasRouterDb => Engine == OptionFlags.Itinero4;
 
         /// <summary>
         /// True without an engine: points are joined by straight lines.
         /// </summary>
+        [JsonIgnore]
         public bool IsOffroad => Engine == OptionFlags.None;
 
         /// <summary>
@@ -95,6 +101,7 @@ namespace LanraVia.Navi.Profiles
         /// <summary>
         /// Vehicle and optimisation in words.
         /// </summary>
+        [JsonIgnore]
         public string Hint => IsOffroad ? "Offroad" : Names(Flags);
 
         /// <summary>

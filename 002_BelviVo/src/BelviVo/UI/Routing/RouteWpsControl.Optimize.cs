@@ -35,7 +35,7 @@ namespace BelviVo.UI.Routing
             }
             ordered.Add(stations[stations.Count - 1]);
             for (int i = 0; i < ordered.Count; i++)
-                ordered[i].Pos = i;
+                ordered[i].Pos = i + 1;
 
             rte.RWPs = ordered;
             status.ReportProgress(AppResources.RouteOptimize, eReportStatus.Info);

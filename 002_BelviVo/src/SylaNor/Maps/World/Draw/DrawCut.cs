@@ -111,6 +111,8 @@ namespace SylaNor.Maps.World.Draw
               // Undo snapshot of the parent is taken before the cut changes it.
               QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = (IMarkEx)TrackProzessor.Cut(rx, _cutObject.Mark as RouteWaypoint);
+              // At an end point there is nothing to cut off.
+              if (neu == null) return false;
               await QvxApp.CommandManager.CalculateRouteAsync(x, _manager.ReportProgress, true);
               await QvxApp.CommandManager.CalculateRouteAsync(neu, _manager.ReportProgress, true);
               }
@@ -119,6 +121,7 @@ namespace SylaNor.Maps.World.Draw
               CursorName = (string)Wj.SJ0.Q903(19690);
               QvxApp.UndoManager.Add(x, WhatsChanging.addedOrDeleted);
               neu = TrackProzessor.Cut(tx, _cutObject.Mark as Trackpoint);
+              if (neu == null) return false;
               QvxApp.CommandManager.SaveTrack(x, false, true);
               }
             else return false;
