@@ -83,6 +83,8 @@ namespace BelviVo.Tests
             check = receiver.CheckCapabilities();
             await gps.SendUntil(Rmc, check);
             Assert.Equal(Capabilities.LivePosition, await check);
+            // The GPS button (F4) takes the providers with this capability (DeviceManager.GetProviders).
+            Assert.True(receiver.Capabilities.HasFlag(Capabilities.SmartphoneSensors));
             Assert.Equal("NMEA at gps", receiver.Name);
 
             var positions = new ConcurrentQueue<Coordinate>();

@@ -28,7 +28,7 @@ namespace LanraVia.Db
         LiveTracking = GpsOnline,
         Location = GpsOnline,
         Pos = GpsOnline,
-        SmartphoneSensors = 1L << 10,
+        SmartphoneSensors = GpsOnline,
         TransferTracks = 1L << 11,
         TransferTrainingHistory = 1L << 12,
         TransferActivites = 1L << 13,
