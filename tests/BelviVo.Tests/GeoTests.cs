@@ -223,5 +223,19 @@ namespace BelviVo.Tests
             Assert.Equal(new[] { 1, 1, 2, 2, 3 }, track.GetTrpIdx2RwpIdx(new[] { r.RWPs[0], r.RWPs[2], new RouteWaypoint { Lat = 0, Lon = 4 } }));
             Assert.Equal(4, track.BoundingBox.East);
         }
+
+        [Fact]
+        public void SpeedAndCourseComeFromThePointsTimes()
+        {
+            var start = new DateTime(2024, 5, 1, 10, 0, 0);
+            var t = new TrackEx(new Track(), null);
+            t.Track.Add(new Segment(Enumerable.Range(0, 3).Select(i => (IMarkPoint)new Trackpoint { Lat = 0, Lon = i * 0.01, Datetime = start.AddMinutes(i) })));
+            Assert.True(TrackProzessor.CalcSpeedCourse(new Selection(t)).Result);
+            var p = t.Track.GetPoint(2);
+            // 1112 m a minute to the east.
+            Assert.Equal(66.7, p.Speed, 1);
+            Assert.Equal(90, p.Course, 3);
+        }
+
     }
 }

@@ -73,8 +73,9 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
-        /// Sets each point's speed (km/h) from its distance and time to the previous point, and
-        /// the metres and seconds from the start; false when there was no track.
+        /// Sets each point's speed (km/h) from its distance and time to the previous point, its
+        /// course from the previous point, and the metres and seconds from the start; false when
+        /// there was no track.
         /// </summary>
         public static Task<bool> CalcSpeedCourse(Selection selection)
         {
@@ -89,7 +90,9 @@ namespace LanraVia.Geo
                     if (last != null)
                     {
                         meters += Calculations.CalcDistanceMeter(last.Coordinate, p.Coordinate);
-                        p.Speed = Calculations.CalSpeedMeterSec(last.Coordinate, p.Coordinate) * 3.6;
+                        double seconds = Math.Abs((p.Datetime - last.Datetime).TotalSeconds);
+                        p.Speed = seconds > 0 ? Calculations.CalcDistanceMeter(last.Coordinate, p.Coordinate) / seconds * 3.6 : 0;
+                        p.Course = Calculations.CalcCourse(last.Coordinate, p.Coordinate);
                     }
                     p.TotalMeters = meters;
                     p.TotalSeconds = (p.Datetime - start).TotalSeconds;
