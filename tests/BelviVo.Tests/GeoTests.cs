@@ -237,5 +237,23 @@ namespace BelviVo.Tests
             Assert.Equal(90, p.Course, 3);
         }
 
+        [Fact]
+        public void PhotosArePlacedWithTheClockOffsetOfTheReferencePhoto()
+        {
+            // The calls of the photo dialog (AssignCoordinates): offset from the reference photo,
+            // then each other photo placed by its time moved by it.
+            var start = new DateTime(2024, 5, 1, 10, 0, 0);
+            var track = new Segments();
+            track.Add(new Segment(Enumerable.Range(0, 10).Select(i => (IMarkPoint)new Trackpoint { Lat = 0, Lon = i * 0.01, Datetime = start.AddMinutes(i) })));
+            // The camera's clock is an hour ahead: the reference photo was taken at the fourth
+            // point, the other one at the seventh.
+            var reference = new Photo { Lat = 0, Lon = 0.03, Datetime = start.AddMinutes(63) };
+            var photo = new Photo { Datetime = start.AddMinutes(66) };
+            track.ClosestPointPosition(reference, out int offset);
+            var index = track.ClosestPointTime(photo, offset, out int newtime);
+            track.InterpolateTime(photo, index, newtime);
+            Assert.Equal(-3600, offset);
+            Assert.Equal(0.06, photo.Lon, 6);
+        }
     }
 }

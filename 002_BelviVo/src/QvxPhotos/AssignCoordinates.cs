@@ -77,12 +77,12 @@ namespace QvxPhotos
 					await QvxApp.CommandManager.UpdateAfterChange(selectionA, null, WhatsChanging.Features);
 				});
 
-				// Picks the track whose closest point in time to the reference photo gives the
-				// smallest difference, which then becomes the starting offset.
+				// Picks the track whose point nearest to the reference photo's position gives the
+				// smallest time difference, which then becomes the starting offset.
 				int diff = int.MaxValue;
 				foreach (var tracks in alltracks)
 				{
-					tracks.Track.ClosestPointTime(photowithcoordinate.Mark as IMarkPoint, 0, out int d);
+					tracks.Track.ClosestPointPosition(photowithcoordinate.Mark as IMarkPoint, out int d);
 					if (d < diff)
 					{
 						phototrack = tracks;

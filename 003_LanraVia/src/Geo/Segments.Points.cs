@@ -175,6 +175,18 @@ namespace LanraVia.Geo
         }
 
         /// <summary>
+        /// Index of the point nearest to the point's position; diff is the found point's time
+        /// minus the point's time, in seconds (the offset of the point's clock).
+        /// </summary>
+        public int ClosestPointPosition(IMarkPoint point, out int diff)
+        {
+            var all = AllJoined();
+            int best = all.ClosestPoint(point.Coordinate, out _);
+            diff = best < 0 ? int.MaxValue : (int)Math.Round((all[best].Datetime - point.Datetime).TotalSeconds);
+            return best;
+        }
+
+        /// <summary>
         /// Puts the point where the track was diff seconds after (before, when negative) the
         /// point of the index, between it and its neighbour.
         /// </summary>
