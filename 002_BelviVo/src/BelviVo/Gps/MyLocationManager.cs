@@ -34,7 +34,7 @@ namespace BelviVo.Gps
                 if (_naviManager == null)
                     _naviManager = new NaviManager(this);
 
-				_naviManager?.Dispose();
+				_naviManager?.InitIfNeeded();
 
                 return _naviManager;
             }

@@ -69,6 +69,14 @@ namespace BelviVo.Gps
             // manual stop.
             if (_active?.Navi.Status.Arrived ?? false) VgS("");
         }
+        /// <summary>
+        /// A session whose route has arrived is over: it is cleared as a stop clears it, without
+        /// the question, so the manager is as new for the next navigation.
+        /// </summary>
+        internal void InitIfNeeded()
+        {
+            if (_active?.Navi.Status.Arrived ?? false) VgS("", false);
+        }
 
         void ShowNaviInstructions(bool show)
         {
@@ -154,7 +162,7 @@ namespace BelviVo.Gps
             });
         }
 
-        internal bool VgS(string gpxname = "")
+        internal bool VgS(string gpxname = "", bool ask = true)
         {
             // The active route takes precedence; the pending destination is only used while no
             // route is active yet.
@@ -163,7 +171,7 @@ namespace BelviVo.Gps
             string stop = AppResources.NaviStop;
             // Returning false without touching state keeps navigation running when the user
             // declines.
-            if (!Helper.MessageBoxShowOkCancel(stop + "\n" + dest!.Mark.Name + gpxname, stop, MessageBoxDefaultButton.OK))
+            if (ask && !Helper.MessageBoxShowOkCancel(stop + "\n" + dest!.Mark.Name + gpxname, stop, MessageBoxDefaultButton.OK))
                 return false;
 
             // Restore the original dest
