@@ -19,10 +19,10 @@ namespace BelviVo.Import
             // is not refreshed.
             if (e != null)
             {
-                // The selected paths are imported for a single preset category into DefaultDest.
+                // The selected paths are imported with every mark of the file into DefaultDest.
                 Task<Selection> task = ImportFiles(e.ToArray(), new List<eDatatypes>
                 {
-                    (eDatatypes)33591382
+                    eDatatypes.All
                 }, DefaultDest);
                 // The import is awaited first so the refresh below sees the newly imported data.
                 await task;

@@ -186,7 +186,7 @@ namespace ZensaLix.Usb
                         {
                             // The second tuple item is handed to the importer for that group of
                             // files; the GPX groups pass an empty string.
-                            var result = await importmanager.Import(fp.LocalPathFile, EnumsConsts.eDatatypes.Marks, null, to_import.Item2, false);
+                            var result = await importmanager.Import(fp.LocalPathFile, EnumsConsts.eDatatypes.All, null, to_import.Item2, false);
                             if (result == true)
                                 _marks.AddRange(importmanager.ImportedMarks);
 
