@@ -100,7 +100,7 @@ namespace BelviVo.Tests
         }
 
         [Fact]
-        public void KmlHasAPlacemarkForEachMark()
+        public async Task KmlHasAPlacemarkForEachMarkAndIsImportedBack()
         {
             var track = new TrackEx(new Track { Name = "t" }, null);
             track.Points.Add(new Trackpoint { Lat = 47, Lon = 11 });
@@ -114,6 +114,12 @@ namespace BelviVo.Tests
             Assert.Equal(new[] { "w", "t" }, placemarks.Select(p => (string)p.Element(KmlManager.Kml + "name")));
             Assert.Equal("10.5,46.5,0", (string)placemarks[0].Descendants(KmlManager.Kml + "coordinates").Single());
             Assert.Equal("11,47,0 11.1,47.1,5", (string)placemarks[1].Descendants(KmlManager.Kml + "coordinates").Single());
+
+            // The importer reads KML and KMZ files through MarkFileManager.
+            var reader = new MarkFileManager();
+            await reader.Read(File.OpenRead(file), file);
+            Assert.Equal("w", Assert.Single(reader.GetMarks().OfType<WaypointEx>()).Mark.Name);
+            Assert.Equal(new[] { 47, 47.1 }, Assert.Single(reader.GetMarks().OfType<TrackEx>()).Track.SelectMany(s => s).Select(p => p.Lat));
         }
     }
 }
