@@ -545,6 +545,11 @@ namespace BelviVo
             RouterDbFactory.Init(RoutingRoot, PackageRoot, 9, FileOperations);
             PlatformDependant.CreateQmrNavi = HelperItinero.CreateItineroNavi;
 
+            // The place searches (the search worker's world source, the quick search) run on the
+            // Windows map service.
+            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.World] = WindowsPortal.GetInstance();
+            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.Advdb] = WindowsPortal.GetInstance();
+
             SplashScreen.Status(SJ0.Q903(179836));
 
             // SymbolsDir and RenderthemeRoot must be set before the style factory and the render
