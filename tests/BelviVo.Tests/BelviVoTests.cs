@@ -1,4 +1,5 @@
 using BelviVo.Native;
+using BelviVo.UI.Xplorer;
 using Xunit;
 
 namespace BelviVo.Tests
@@ -9,6 +10,13 @@ namespace BelviVo.Tests
         public void DownloadFolderWithAnIdThatIsNoGuidIsNoneAndDoesNotStopTheStart()
         {
             Assert.Null(FileSystem.GetDownloadFolder());
+        }
+
+        [Fact]
+        public void ExplorerColumnsLoadWithOwnListsForProjectFoldersAndLinks()
+        {
+            // The start builds the explorer, which loads the column lists of every datatype.
+            Assert.Null(Xunit.Record.Exception(() => ListColumns.Load(null)));
         }
     }
 }

@@ -150,7 +150,8 @@ namespace LanraVia.Db
             TPRegionItem = 1L << 27,
             Region = TPRegionItem,
             ProjItemFolder = 1L << 28,
-            ProjItemLink = ProjItemFolder,
+            /// <summary>A link in a project: no bit is left, so the folder's bit with that of connections.</summary>
+            ProjItemLink = ProjItemFolder | Connection,
             GrmMedia = 1L << 29,
             GrmCategory = 1L << 30,
             Other = 1L << 31,
