@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using BelviVo;
+using BelviVo.Oem;
+using BelviVo.UI;
 using QvxUserShared.User;
 using Wj;
 using Xunit;
@@ -41,6 +44,19 @@ namespace BelviVo.Tests
                 Assert.False(edition.y1hd(nameof(Qjd.ImportGpx)));
                 Assert.Null(edition.GetLicense());
             }
+        }
+
+        [Fact]
+        public void CommandWithoutAGateStaysOpenInTheStartEdition()
+        {
+            // Quit, About and the manual are built without a gate; Backup is gated.
+            QvxApp.OemConfig ??= new Erxm();
+            var quit = new StatusButtonEx((s, e) => { }) { Text = "Quit" };
+            var backup = new StatusButtonEx((s, e) => { }) { Text = "Backup", Allowed = Qjd.WriteableDbs };
+            Pjf.HlW(new gjz());
+            Assert.True(quit.Enabled);
+            Assert.Equal("Quit", quit.Text);
+            Assert.False(backup.Enabled);
         }
 
         [Fact]

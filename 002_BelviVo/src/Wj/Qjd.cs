@@ -1,15 +1,15 @@
 namespace Wj
 {
     /// <summary>
-    /// The features an edition allows or refuses (the gates of commands and jobs). None, the
-    /// default, is no feature: a command without a gate.
+    /// The features an edition allows or refuses (the gates of commands and jobs). Basic, the
+    /// default, is what every edition allows: a command without a gate. None is no feature.
     /// </summary>
     public enum Qjd
     {
+        Basic,
         None,
         AlternativeRoutes,
         Always,
-        Basic,
         CalibrateMaps,
         ChooseMaps,
         CloudSync,
