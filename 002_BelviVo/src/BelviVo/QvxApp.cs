@@ -96,7 +96,7 @@ namespace BelviVo
                 }
                 else
                 {
-                    YFl.InvokeOnApplication();
+                    YFl.p5A();
                 }
             }
 
