@@ -60,11 +60,12 @@ namespace Wj
 		}
 
 		/// <summary>
-		/// The query of a module and its data: the JSON of the query and the JSON of the module.
+		/// The query of a module or a device record and its data: the JSON of the query both
+		/// records carry and the JSON of the record.
 		/// </summary>
-		private static KeyValuePair<string, string[]> bFu(Uc module)
+		private static KeyValuePair<string, string[]> bFu(object module)
 		{
-			string query = HelperX.SerialiseJsonStringFull (module.Modulequery);
+			string query = HelperX.SerialiseJsonStringFull (module is L76 device ? device.Modulequery : ((Uc)module).Modulequery);
 			return new KeyValuePair<string, string[]> (query, new[] { HelperX.SerialiseJsonStringFull (module) });
 		}
 

@@ -146,7 +146,7 @@ namespace Wj
 
 		public static async Task<int> XK0(object a)
 		{
-			Uc module = (Uc)a;
+			object module = a;
 			KeyValuePair<string, string[]> moduleparts = bFu(module);
 			string moduleQuery = moduleparts.Key;
 			string[] array = moduleparts.Value;
