@@ -36,7 +36,7 @@ namespace BelviVo
         /// F1 triggers this same button, so the key and the status-bar click open the manual the
         /// same way.
         /// </summary>
-        static readonly StatusButtonEx s_wikiButton = new StatusButtonEx((s, e) => Helper.OpenUrl(""))
+        static readonly StatusButtonEx s_wikiButton = new StatusButtonEx((s, e) => Helper.OpenWiki(""))
         {
             Text = AppResources.OnlineManual + "" + AppResources.OnlineManualPdf + AppResources.More,
             Shortcut = Keys.F1

@@ -339,6 +339,7 @@ namespace BelviVo.UI
 			_mainMenu.ApplicationItems.Add(backupCommand);
 			_mainMenu.ApplicationItems.Add(new SeparatorMenuItem());
 			_mainMenu.HelpItems.Add(Support.WikiCommand);
+			_mainMenu.HelpItems.Add(Support.SupoortCommand);
 
 			#region Map-Menu 'Open'
 
