@@ -184,15 +184,18 @@ namespace BelviVo.Tests
         {
             Assert.True(WhatsChanging.Geometry.HasFlag(WhatsChanging.Points | WhatsChanging.Position));
             Assert.False(WhatsChanging.Geometry.HasFlag(WhatsChanging.Name));
-            Assert.True(WhatsChanging.Mark.HasFlag(WhatsChanging.Attributes | WhatsChanging.Geometry));
+            Assert.True(WhatsChanging.Changed.HasFlag(WhatsChanging.Attributes | WhatsChanging.Geometry));
             Assert.True(WhatsChanging.addedOrDeleted.HasFlag(WhatsChanging.Created) && WhatsChanging.addedOrDeleted.HasFlag(WhatsChanging.Deleted));
             Assert.Equal(WhatsChanging.Created, WhatsChanging.MarkCreated);
-            Assert.Equal(WhatsChanging.Position | WhatsChanging.Hide, WhatsChanging.Location | WhatsChanging.Visibility);
+            Assert.Equal(WhatsChanging.Position | WhatsChanging.Hide, WhatsChanging.Points | WhatsChanging.Visibility);
 
             var all = Enum.GetValues<WhatsChanging>();
             Assert.All(all, w => Assert.True(WhatsChanging.Everything.HasFlag(w)));
             var single = new[] { WhatsChanging.Info, WhatsChanging.Deleted, WhatsChanging.SaveAsNew, WhatsChanging.SaveAsNewAndShowInMap, WhatsChanging.UnmarkDelete, WhatsChanging.Geometry };
             Assert.Equal(single.Length, single.Distinct().Count());
+            // What UndoManager.Add's callers pass is one of the changes it keeps a point for.
+            var undone = new[] { WhatsChanging.Points, WhatsChanging.Position, WhatsChanging.Route, WhatsChanging.Mark, WhatsChanging.Name, WhatsChanging.Links };
+            Assert.All(undone, w => Assert.Contains(w, single));
         }
     
         [Fact]

@@ -5,8 +5,9 @@ namespace LanraVia.Db
     /// <summary>
     /// What changed on records, layers or views, so that each view updates only what it shows.
     /// Each kind of change has its own bit; names for the same change have the same value, and
-    /// wider changes combine the bits they stand for (Geometry holds Points and Position,
-    /// Everything holds all).
+    /// wider changes combine the bits they stand for (Everything holds all). Undo keeps a point
+    /// for the info and for the geometry alone: names, text and links are the info, points,
+    /// positions, routes and marks are the geometry.
     /// </summary>
     [Flags]
     public enum WhatsChanging : long
@@ -15,12 +16,14 @@ namespace LanraVia.Db
 
         Name = 1L << 0,
         Text = Name,
-        Info = 1L << 1,
+        Info = Name,
         Style = 1L << 2,
         DefaultStyle = 1L << 3,
-        Links = 1L << 4,
-        Position = 1L << 5,
-        Location = Position,
+        Links = Info,
+        Position = Points,
+        /// <summary>Where markers stand: its own bit, so that the views comparing it are not told
+        /// of point changes.</summary>
+        Location = 1L << 5,
         Points = 1L << 6,
         GeometriesPoints = Points,
         Elevation = 1L << 7,
@@ -90,16 +93,16 @@ namespace LanraVia.Db
         /// <summary>The records were added or deleted.</summary>
         addedOrDeleted = Created | Deleted,
         /// <summary>The shape: points and where they are.</summary>
-        Geometry = Points | Position | Elevation,
+        Geometry = Points,
         WhatsMoving = Position | Points,
         GeometryAndOrRouteDescription = Geometry | Calculation,
-        Route = Geometry | Calculation,
+        Route = Geometry,
         Track = Geometry,
         /// <summary>What the details show besides the shape.</summary>
         Attributes = Name | Info | Style | Links,
-        Mark = Attributes | Geometry,
+        Mark = Geometry,
         /// <summary>Some change of the records.</summary>
-        Changed = Mark,
+        Changed = Attributes | Geometry,
         Change = Changed,
         Update = Changed,
         Updated = Changed,
