@@ -1406,8 +1406,8 @@ namespace LanraVia
 		public static string GetVersion(string assembly_fullname)
 		{
 			// Version=4.0.2.0, Culture=n
-			int p1 = assembly_fullname.IndexOf("Version=");
-			int p2 = assembly_fullname.IndexOf(",");
+			int p1 = assembly_fullname.IndexOf(", Version=");
+			int p2 = assembly_fullname.IndexOf(",", p1 + 1);
 			if (p1 > 0 && p2 > 0)
 			{
 				var version = assembly_fullname.Substring(p1 + 10, p2 - p1 - 10);

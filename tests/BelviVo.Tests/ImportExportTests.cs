@@ -88,6 +88,36 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public async Task EachFormatOfTheDialogsReachesAnExporter()
+        {
+            // The start edition, as QvxApp's constructor sets it (the Eto application cannot start here).
+            typeof(QvxApp).GetField("_actualVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new Wj.gjz());
+            var selection = new Selection(new List<IMarkEx> { new WaypointEx(new Waypoint { Name = "w", Lat = 46.5, Lon = 10.5 }), Route("Tour", "Start", "Ziel") });
+            var parameter = new MarksExportParameter { Format = MarksExportFormat.Gpx, File = Path.Combine(_dir, "out.gpx") };
+            await Assert.IsType<GpxExporter>(DbExportWorker.From(parameter, null)).Export(selection, null);
+            var gpx = System.Xml.Linq.XDocument.Load(parameter.File).Root;
+            Assert.EndsWith(Wj.SJ0.Q903(8966) + typeof(QvxApp).Assembly.GetName().Version, (string)gpx.Attribute("creator"));
+            Assert.Equal("1.2.3.4", LanraVia.HelperX.GetVersion("BelviVo, Version=1.2.3.4, Culture=neutral, PublicKeyToken=null"));
+            Assert.Equal(new[] { "wpt", "rte" }, gpx.Elements().Select(e => e.Name.LocalName).Where(n => n != "metadata"));
+
+            parameter.Format = MarksExportFormat.Kmz;
+            parameter.File = Path.Combine(_dir, "out.kmz");
+            await Assert.IsType<KMLExporter>(DbExportWorker.From(parameter, null)).Export(selection, null);
+            using (var zip = System.IO.Compression.ZipFile.OpenRead(parameter.File))
+            using (var kml = Assert.Single(zip.Entries).Open())
+                Assert.Equal(2, System.Xml.Linq.XDocument.Load(kml).Descendants(KmlManager.Kml + "Placemark").Count());
+
+            foreach (var format in new[] { MarksExportFormat.Kml, MarksExportFormat.Csv, MarksExportFormat.Print })
+                Assert.IsType(format == MarksExportFormat.Kml ? typeof(KMLExporter) : typeof(CSVExporter), DbExportWorker.From(new MarksExportParameter { Format = format }, null));
+            foreach (var format in new[] { MarksExportFormat.Txt, MarksExportFormat.Html, MarksExportFormat.GeoJson, MarksExportFormat.Xlsx, MarksExportFormat.TomTomOv2 })
+            {
+                parameter = new MarksExportParameter { Format = format, File = Path.Combine(_dir, "out." + format) };
+                await Assert.ThrowsAsync<NotSupportedException>(() => DbExportWorker.From(parameter, null).Export(selection, null));
+                Assert.False(File.Exists(parameter.File));
+            }
+        }
+
+        [Fact]
         public async Task MapFilesAreImportedAsMaps()
         {
             string db = MapSourceTests.MakeOruxMap(_dir);

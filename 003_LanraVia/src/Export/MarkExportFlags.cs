@@ -15,7 +15,6 @@ namespace LanraVia.Export
         TotalSeconds = 1 << 7,
         Summary = 1 << 8,
         DecimalPoint = 1 << 9,
-        Profile = 1 << 10,
-        WaypointName = 1 << 11
+        Profile = 1 << 10
     }
 }

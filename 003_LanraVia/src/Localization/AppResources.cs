@@ -186,11 +186,15 @@ namespace LanraVia.Localization
         public static string FindWhere => ResourceManager.GetString("FindWhere", resourceCulture);
         public static string FindWhichFields => ResourceManager.GetString("FindWhichFields", resourceCulture);
         public static string FontSize => ResourceManager.GetString("FontSize", resourceCulture);
+        public static string FormatNotSupported => ResourceManager.GetString("FormatNotSupported", resourceCulture);
         public static string FtpActivateServer => ResourceManager.GetString("FtpActivateServer", resourceCulture);
         public static string FtpHintCloud => ResourceManager.GetString("FtpHintCloud", resourceCulture);
         public static string FtpHintQvx => ResourceManager.GetString("FtpHintQvx", resourceCulture);
         public static string FtpPort => ResourceManager.GetString("FtpPort", resourceCulture);
         public static string GECopyFirst => ResourceManager.GetString("GECopyFirst", resourceCulture);
+        public static string GEExportCursor => ResourceManager.GetString("GEExportCursor", resourceCulture);
+        public static string GEExportMarks => ResourceManager.GetString("GEExportMarks", resourceCulture);
+        public static string GEImportCursor => ResourceManager.GetString("GEImportCursor", resourceCulture);
         public static string GENotInstalled => ResourceManager.GetString("GENotInstalled", resourceCulture);
         public static string GetElevetion => ResourceManager.GetString("GetElevetion", resourceCulture);
         public static string GpsInfo => ResourceManager.GetString("GpsInfo", resourceCulture);

@@ -1,4 +1,6 @@
 using System.Globalization;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using LanraVia.Db;
@@ -34,9 +36,10 @@ namespace LanraVia.Xml
 
         /// <summary>
         /// Writes the waypoints, routes and tracks of the selection into the file; the creator
-        /// (name and version of the program) goes into the document's description.
+        /// (name and version of the program) goes into the document's description. A KMZ file is
+        /// a zip holding the KML document as doc.kml.
         /// </summary>
-        public void Export(string a_file, Selection a_selection, string a_creator)
+        public void Export(string a_file, Selection a_selection, string a_creator, bool a_kmz = false)
         {
             var document = new XElement(Kml + "Document", new XElement(Kml + "description", a_creator ?? ""));
             foreach (var m in a_selection)
@@ -55,7 +58,16 @@ namespace LanraVia.Xml
                         break;
                 }
             }
-            new XDocument(new XDeclaration("1.0", "utf-8", null), new XElement(Kml + "kml", document)).Save(a_file);
+            var kml = new XDocument(new XDeclaration("1.0", "utf-8", null), new XElement(Kml + "kml", document));
+            if (!a_kmz)
+            {
+                kml.Save(a_file);
+                return;
+            }
+            using (var stream = File.Create(a_file))
+            using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+            using (var entry = zip.CreateEntry("doc.kml").Open())
+                kml.Save(entry);
         }
     }
 }

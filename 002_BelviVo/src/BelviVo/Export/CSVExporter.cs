@@ -203,7 +203,7 @@ namespace BelviVo.Export
                         // the format lambda below, or the columns will not line up.
                         if ((ppv & MarkExportFlags.Number) != 0)
                             HelperX.AddToString(ref line, separator, "#");
-                        if ((ppv & MarkExportFlags.WaypointName) != 0)
+                        if ((ppv & MarkExportFlags.Name) != 0)
                             HelperX.AddToString(ref line, separator, "Name");
                         if ((ppv & MarkExportFlags.Symbol) != 0)
                             HelperX.AddToString(ref line, separator, "Symbol");
@@ -235,7 +235,7 @@ namespace BelviVo.Export
                                 HelperX.AddToString(ref markline, separator, rwp.Pos.ToString());
                             }
 
-                            if ((ppv & MarkExportFlags.WaypointName) != 0)
+                            if ((ppv & MarkExportFlags.Name) != 0)
                             {
                                 HelperX.AddToString(ref markline, separator, rwp.Name);
                             }
@@ -247,22 +247,22 @@ namespace BelviVo.Export
 
                             if ((ppv & MarkExportFlags.TotalMeters) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.TotalMeters.ToString("0.ff") : Units.ToStringDist(rwp.TotalMeters, false, false, false, false));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.TotalMeters.ToString("0.00") : Units.ToStringDist(rwp.TotalMeters, false, false, false, false));
                             }
 
                             if ((ppv & MarkExportFlags.Distance) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? td.ToString("0.ff") : Units.ToStringDist(td, false, false, false, false));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? td.ToString("0.00") : Units.ToStringDist(td, false, false, false, false));
                             }
 
                             if ((ppv & MarkExportFlags.TotalSeconds) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.TotalSeconds.ToString("0.ff") : Units.ToStringDuration(rwp.TotalSeconds, true));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.TotalSeconds.ToString("0.00") : Units.ToStringDuration(rwp.TotalSeconds, true));
                             }
 
                             if ((ppv & MarkExportFlags.Coordinate) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.Lat.ToString("0.fffff") + separator + rwp.Lon.ToString("0.fffff") : Units.ToStringCoo(rwp.Coordinate));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? rwp.Lat.ToString("0.00000") + separator + rwp.Lon.ToString("0.00000") : Units.ToStringCoo(rwp.Coordinate));
                             }
 
                             if ((ppv & MarkExportFlags.Comment) != 0)
@@ -336,7 +336,7 @@ namespace BelviVo.Export
 
                             if ((ppv & MarkExportFlags.Coordinate) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? wp.Lat.ToString("0.fffff") + separator + wp.Lon.ToString("0.fffff") : Units.ToStringCoo(wp.Coordinate));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? wp.Lat.ToString("0.00000") + separator + wp.Lon.ToString("0.00000") : Units.ToStringCoo(wp.Coordinate));
                             }
 
                             if ((ppv & MarkExportFlags.Comment) != 0)
@@ -392,22 +392,22 @@ namespace BelviVo.Export
 
                             if ((ppv & MarkExportFlags.TotalMeters) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.TotalMeters.ToString("0.ff") : Units.ToStringDist(trp.TotalMeters, false, false, false, false));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.TotalMeters.ToString("0.00") : Units.ToStringDist(trp.TotalMeters, false, false, false, false));
                             }
 
                             if ((ppv & MarkExportFlags.Distance) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? td.ToString("0.ff") : Units.ToStringDist(td, false, false, false, false));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? td.ToString("0.00") : Units.ToStringDist(td, false, false, false, false));
                             }
 
                             if ((ppv & MarkExportFlags.TotalSeconds) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.TotalSeconds.ToString("0.ff") : Units.ToStringDuration(trp.TotalSeconds, true));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.TotalSeconds.ToString("0.00") : Units.ToStringDuration(trp.TotalSeconds, true));
                             }
 
                             if ((ppv & MarkExportFlags.Coordinate) != 0)
                             {
-                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.Lat.ToString("0.fffff") + separator + trp.Lon.ToString("0.fffff") : Units.ToStringCoo(trp.Coordinate));
+                                HelperX.AddToString(ref markline, separator, decimalpoint ? trp.Lat.ToString("0.00000") + separator + trp.Lon.ToString("0.00000") : Units.ToStringCoo(trp.Coordinate));
                             }
 
                             if ((ppv & MarkExportFlags.Comment) != 0)

@@ -44,10 +44,10 @@ namespace BelviVo.Export
             {
                 switch (marksexportfileinfo.Format)
                 {
-                    case MarksExportFormat.QvKMZ:
-                    case MarksExportFormat.QvKML:
-                        // KMZ and KML share one exporter, which reads the format again to pick its
-                        // file dialog.
+                    case MarksExportFormat.Kmz:
+                    case MarksExportFormat.Kml:
+                        // KMZ and KML share one exporter, which reads the format again to zip a KMZ
+                        // and to pick its file dialog.
                         return new KMLExporter(marksexportfileinfo, (ReportProgressDelegate)progressView);                        
 
                     case MarksExportFormat.QvQMP:
@@ -59,24 +59,28 @@ namespace BelviVo.Export
                     case MarksExportFormat.GarGPX:
                         return new GarminGpxExporter(marksexportfileinfo, (ReportProgressDelegate)progressView);
 
-                    case MarksExportFormat.QvCSV:
+                    case MarksExportFormat.Csv:
+                    case MarksExportFormat.Print:
                         // Only the CSV exporter receives the file list. The other exporters never
-                        // see it.
+                        // see it. It also prints the list when given print settings.
                         return new CSVExporter(marksexportfileinfo, (ReportProgressDelegate)progressView, fileList);
 
                     case MarksExportFormat.TomTomGPX:
                         return new TomTomGpxEporter(marksexportfileinfo, (ReportProgressDelegate)progressView);
 
-                    case MarksExportFormat.QvGPX:
+                    case MarksExportFormat.Gpx:
                         return new GpxExporter(marksexportfileinfo, (ReportProgressDelegate)progressView);
 
                     case MarksExportFormat.QvQMV:
                         return new QmvExporter(marksexportfileinfo, (ReportProgressDelegate)progressView);
+
+                    default:
+                        // No exporter writes this format: the destination reports it.
+                        return new NotSupportedExporter(marksexportfileinfo);
                 }
             }
 
-            // Formats with no case above also return null, so callers must check the result before
-            // using it.
+            // Only a parameter that is not a MarksExportParameter returns null.
             return null;
 
         }  

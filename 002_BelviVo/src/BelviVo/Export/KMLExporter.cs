@@ -40,7 +40,7 @@ namespace BelviVo.Export
             {
                 // Runs synchronously on the caller's thread. The app name and version are passed
                 // along with the selection and target path.
-                new KmlManager().Export((string)_parameter.File, selection, QvxApp.NameVersion);
+                new KmlManager().Export((string)_parameter.File, selection, QvxApp.NameVersion, _parameter.Format == MarksExportFormat.Kmz);
             }
             catch (Exception)
             {
@@ -58,8 +58,8 @@ namespace BelviVo.Export
         {
             get
             {
-                // Only QvKMZ gets the KMZ dialog purpose. Any other format falls back to KML.
-                if (_parameter.Format == LanraVia.Export.MarksExportFormat.QvKMZ)
+                // Only Kmz gets the KMZ dialog purpose. Any other format falls back to KML.
+                if (_parameter.Format == LanraVia.Export.MarksExportFormat.Kmz)
                 {
                     return FileDialogPurpose.ExportKmz;
                 }

@@ -1,11 +1,13 @@
 using LanraVia.Db;
+using LanraVia.Localization;
 
 namespace BelviVo.UI.Map
 {
     public partial class GoogleEarth
     {
         /// <summary>
-        /// The commands of the map window's Google Earth group, working on that map.
+        /// The commands of the map window's Google Earth group, working on that map; their buttons
+        /// go into the map toolbar's Google Earth section.
         /// </summary>
         public GoogleEarth(IMapControlQvm3 mapControl)
         {
@@ -13,15 +15,18 @@ namespace BelviVo.UI.Map
 
             ExportCursor = new StatusButtonEx(ExportViewCursor)
             {
-                Text = "Google Earth: cursor"
+                Text = AppResources.GEExportCursor,
+                ToolbarGroup = Wj.SJ0.Q903(142684)
             };
             ExportMarks = new StatusButtonEx(ExportMarksView)
             {
-                Text = "Google Earth: loaded marks"
+                Text = AppResources.GEExportMarks,
+                ToolbarGroup = Wj.SJ0.Q903(142684)
             };
             ImportView = new StatusButtonEx(ImportViewCursor)
             {
-                Text = "Google Earth: cursor from clipboard"
+                Text = AppResources.GEImportCursor,
+                ToolbarGroup = Wj.SJ0.Q903(142684)
             };
         }
     }

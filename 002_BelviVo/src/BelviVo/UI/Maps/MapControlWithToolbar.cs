@@ -215,7 +215,7 @@ namespace BelviVo.UI.Maps
 			DrawManager drawManager = (_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).DrawInMap;
 			drawManager.CommandHandlerInitialisieren(this);
 
-			new GoogleEarth(_mapControlQvm3);
+			GoogleEarth googleEarth = new GoogleEarth(_mapControlQvm3);
 
 			StatusButtonEx recentmaps = new StatusButtonEx(OnRecentMapsClick)
 			{
@@ -251,7 +251,8 @@ namespace BelviVo.UI.Maps
 			{
 				_mapButton, maptypes.Button, layers.Button, recentmaps.Button, automap.Button, zoomoriginal.Button, zoomout.Button, zoom.Button, mapzoom.Button, zoomWindowSelection.Button, zoommarked.Button, SaveCursorCommand.Button,
 				drawManager.DrawAppendCommand.Button, drawManager.DrawMoveCommand.Button, drawManager.DrawInsertCommand.Button, drawManager.DrawDeleteCommand.Button, drawManager.DrawCutCommand.Button,
-				drawManager.DrawJoinCommand.Button, drawManager.DrawSelectionCommand.Button, drawManager.DrawMagnetCommand.Button
+				drawManager.DrawJoinCommand.Button, drawManager.DrawSelectionCommand.Button, drawManager.DrawMagnetCommand.Button,
+				googleEarth.ExportCursor.Button, googleEarth.ExportMarks.Button, googleEarth.ImportView.Button
 			};
 			Toolbar = new WrappingGroupedButtonToolbar(0.85f, controls.ToArray());
 
