@@ -44,6 +44,28 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public async Task APackageWithARoutingFileIsInstalledInThePackageFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "core-pkg-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                QvxApp.HomeDir = dir;
+                QvxApp.PackageRoot = Path.Combine(dir, "package root");
+                string package = Path.Combine(dir, "alps.qmp");
+                using (var archive = ZipFile.Open(package, ZipArchiveMode.Create))
+                    archive.CreateEntry("alps" + LanraVia.Navi.RouterDbFactory.Extension).Open().Dispose();
+
+                Assert.True(await new BelviVo.Packages.PackageImporter().ImportAsync(package, null, null));
+                Assert.True(File.Exists(Path.Combine(QvxApp.PackageRoot, "alps", "alps.qmr")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public async Task FileListsAreReadFromTheServer()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);

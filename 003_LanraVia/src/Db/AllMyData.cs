@@ -26,7 +26,7 @@ namespace LanraVia.Db
         /// <summary>
         /// The folder the packages are downloaded to and installed in (a folder for each).
         /// </summary>
-        public string PackageRoot => Path.Combine(HomeDir ?? "", "Packages");
+        public string PackageRoot => BelviVo.QvxApp.PackageRoot;
 
         /// <summary>
         /// The style sheet of the package dialog among the core's resources.

@@ -180,11 +180,11 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// A routing database (Itinero router db).
+        /// A routing data file of the offline router (.qmr).
         /// </summary>
         public static bool IsRoutingFile(string a_file)
         {
-            return string.Equals(Path.GetExtension(a_file), ".routerdb", StringComparison.OrdinalIgnoreCase) && File.Exists(a_file);
+            return LanraVia.Navi.RouterDbFactory.IsRouterDb(a_file) && File.Exists(a_file);
         }
 
         private static bool StartsWith(string a_file, byte[] a_signature)
