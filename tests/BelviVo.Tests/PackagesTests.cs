@@ -1,11 +1,18 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
+using BelviVo.Packages;
+using BelviVo.UI.Xplorer;
+using Eto.Forms;
+using LanraVia.Db;
 using LanraVia.Packages;
 using Xunit;
 
@@ -62,6 +69,51 @@ namespace BelviVo.Tests
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// An Eto handler that only keeps the values set on it (there is no UI platform here).
+        /// </summary>
+        public class Handler : DispatchProxy
+        {
+            readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name.StartsWith("set_"))
+                    _values[method.Name.Substring(4)] = args[0];
+                else if (_values.TryGetValue(method.Name.Replace("get_", ""), out object value))
+                    return value;
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
+        class MenuPlatform : Eto.Platform
+        {
+            public override string ID => "Menu";
+        }
+
+        [Fact]
+        public void ThePackageListOffersItsMenu()
+        {
+            var platform = new MenuPlatform();
+            platform.Add(() => DispatchProxy.Create<ButtonMenuItem.IHandler, Handler>());
+            platform.Add(() => DispatchProxy.Create<SeparatorMenuItem.IHandler, Handler>());
+            using (platform.Context)
+            {
+                QvxApp.PackageRoot ??= Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                var control = (DownloadControl)RuntimeHelpers.GetUninitializedObject(typeof(DownloadControl));
+                typeof(DownloadControl).GetField("_qmpManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, new PackageManager(new AllMyData(null, null, null), null));
+                var menu = new ButtonMenuItem().Items;
+                var andes = new QvFiles.File { Name = "Andes", Url = "http://x/andes-" + Guid.NewGuid().ToString("N") + ".qmp" };
+                ((IPresenterExtra)control).ContextmenuOpening(menu, new PackagefilesTreeGridItem(andes, null));
+
+                // A package not yet present offers install (and the address), not delete.
+                Assert.Equal(8, menu.Count);
+                Assert.True(menu[1].Enabled);
+                Assert.True(menu[2].Enabled);
+                Assert.False(menu[7].Enabled);
             }
         }
 

@@ -189,6 +189,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
     #region IPresenterExtra
     async void IPresenterExtra.ContextmenuOpening(MenuItemCollection menuitems, ListPresenterItem currentlistitem)
     {
+        list_ContextmenuItemClick(currentlistitem, menuitems);
     }
     void IPresenterExtra.GotFocus() { }
     bool IPresenterExtra.ProcessDoubleClick()
