@@ -83,7 +83,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 
 	public async Task DeleteFile(File qmpfile)
 	{
-		Helper.Todo( N[180336] + qmpfile.Name );
+		await OnDelete( qmpfile );
 	}
 
 	protected override async void OnMouseDown(MouseEventArgs mdevargs)
