@@ -178,6 +178,10 @@ namespace ZensaLix.Usb
                 p = new QvmAndroidWpd(device, QvxApp.FileOperations);
                 if ((await p.CheckCapabilities()) != Capabilities.None)
                     return p;
+
+                p = new IphonePhotosWpd(device, QvxApp.FileOperations);
+                if ((await p.CheckCapabilities()) != Capabilities.None)
+                    return p;
             }
 
             if (online && QvxApp.Settings.Gps.IgnoreWindowsLocationService == false)
