@@ -1,5 +1,15 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using BelviVo.Native;
+using BelviVo.Search;
+using LanraVia.Db;
+using LanraVia.Geo;
+using LanraVia.Search;
+using SQLite;
 using Xunit;
+using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
 namespace BelviVo.Tests
 {
@@ -9,6 +19,30 @@ namespace BelviVo.Tests
         public void DownloadFolderWithAnIdThatIsNoGuidIsNoneAndDoesNotStopTheStart()
         {
             Assert.Null(FileSystem.GetDownloadFolder());
+        }
+
+        [Fact]
+        public async Task AutoMapSearchFindsTheMapsAtThePosition()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "maps" + Guid.NewGuid().ToString("N") + ".db");
+            using (var db = new ViewModel(new SQLiteConnectionEx(file, false, true)))
+            {
+                int cat = db.GetOrCreateCategorieId("Maps", eDatatypes.Map);
+                foreach (var (name, north, west, south, east) in new[] { ("Innsbruck", 47.3, 11.3, 47.2, 11.5), ("Alps", 48.0, 6.0, 44.0, 16.0), ("Hamburg", 53.7, 9.8, 53.4, 10.3) })
+                    db.SaveMap(new MapItem { Name = name, IdCat = cat, AreaNorth = north, AreaWest = west, AreaSouth = south, AreaEast = east });
+
+                var worker = new Worker(null, null, new() { db }, db, 0, null, null, new Coordinate(47.26, 11.39), false);
+                var parameter = SearchParameter.AutoMap;
+                parameter.Where = SearchParameter.eWhere.Database;
+                await worker.Run(parameter, false);
+                Assert.Equal(new[] { "Innsbruck", "Alps" }, worker.Results.Marks.Select(m => m.Name));
+
+                // A search by name still finds a map elsewhere.
+                parameter.TextToSearch = "Hamburg";
+                await worker.Run(parameter, false);
+                Assert.Equal("Hamburg", worker.Results.Marks.Single().Name);
+            }
+            File.Delete(file);
         }
     }
 }

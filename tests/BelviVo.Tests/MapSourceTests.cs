@@ -22,6 +22,7 @@ using Xunit;
 
 namespace BelviVo.Tests
 {
+    [Collection("Db")]
     public class MapSourceTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "mapsource" + Guid.NewGuid().ToString("N"));
@@ -109,6 +110,23 @@ namespace BelviVo.Tests
             var back = reader.t19o(new Coordinate(2048 - py, px));
             Assert.Equal((47.25, 11.375), (Math.Round(back.Latitude, 5), Math.Round(back.Longitude, 5)));
             reader.Dispose();
+        }
+
+        [Fact]
+        public void VectorMapOpensOverTheAreaOfItsMap()
+        {
+            string file = Path.Combine(_dir, "Tirol.poi");
+            using (var conn = new SQLiteConnectionEx(file, false, true))
+            {
+                conn.Execute("CREATE TABLE metadata (name TEXT, value TEXT)");
+                conn.Execute("INSERT INTO metadata VALUES ('type', 'geoinfo')");
+            }
+            DefaultTables.Init(null, new LocalDbOperations(_dir, _dir, _dir, null, null), null);
+            var map = new MapItem { Name = "Tirol", Url = file, AreaNorth = 48, AreaWest = 11, AreaSouth = 47, AreaEast = 12 };
+            var source = Assert.IsType<MapsforgePoisVectorMapSource>(MapSourceFactory.CreateMapSource(new MapEx(map, null), NewView()));
+            Assert.Equal((48.0, 11.0, 47.0, 12.0), (source.Boundingbox.North, source.Boundingbox.West, source.Boundingbox.South, source.Boundingbox.East));
+            source.Dispose();
+            DefaultTables.Init(null, null, null);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using LanraVia.Geo;
 using LanraVia.Maps;
 using LanraVia.Pois;
 using LanraVia.Portal;
@@ -34,6 +35,10 @@ namespace LanraVia.Db
         public bool ShowCalpoints { get; set; }
         public IPoiSource PoiSource { get; set; }
         public VectorMap VectorMap { get; set; }
+        /// <summary>
+        /// The area of the map.
+        /// </summary>
+        public LocationArea BoundingBox => Mark?.Area(0);
 
         public List<Category> VisiblePoiCategories => _visiblePoiCategories.ToList();
 

@@ -87,8 +87,8 @@ namespace BelviVo.Search
         }
 
         /// <summary>
-        /// Keeps the marks in the map's view (BestPlacesInView) and within the radius; sorts them
-        /// by their distance from the centre.
+        /// Keeps the marks in the map's view (BestPlacesInView), the maps at the centre (without a
+        /// text) and the marks within the radius; sorts them by their distance from the centre.
         /// </summary>
         private void Filter(SearchParameter a_parameter)
         {
@@ -99,6 +99,9 @@ namespace BelviVo.Search
             var centre = Centre;
             if (Coordinate.IsCoordinateOk(centre))
             {
+                // Without a text the maps at the position are searched: those whose area holds it.
+                if (string.IsNullOrEmpty(a_parameter.TextToSearch))
+                    marks = marks.Where(m => !(m.Mark is MapItem) || m.BoundingBox.IsPointIn(centre, 0)).ToList();
                 foreach (var m in marks.Where(m => m.Coordinate() != null))
                     m.Vector = new MarkVector(centre, m.Coordinate());
                 if (a_parameter.RadiusMeter > 0)
