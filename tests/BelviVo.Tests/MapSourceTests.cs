@@ -113,6 +113,31 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void MapUnderTheHomeFolderFindsItsFileCalibrationAndLegend()
+        {
+            Rootfolder.Root = _dir;
+            string db = MakeOruxMap(_dir);
+            var map = MapSourceFactory.FromFile(db, (text, status, percent) => true);
+            Assert.Equal("qvm:Alps.db", map.Url);
+            File.WriteAllText(Path.Combine(_dir, "Alps.cal"), "");
+            Assert.True(map.ExistingCalibrationFile(out string cal));
+            Assert.Equal(Path.Combine(_dir, "Alps.cal"), cal);
+
+            // Without a legend the hint tells the folder where it is looked for.
+            var mapex = new MapEx(map, null);
+            Assert.Equal("", mapex.GetLegend(out string folder, out _));
+            Assert.Equal(_dir, folder);
+            string legend = Path.Combine(_dir, "Alps_legend.png");
+            File.WriteAllBytes(legend, new byte[1]);
+            Assert.Equal(legend, mapex.GetLegend(out _, out bool web));
+            Assert.False(web);
+
+            Assert.True(MapSourceFactory.Activate(map, out string error));
+            Assert.Equal(db, map.Url);
+            Rootfolder.Root = null;
+        }
+
+        [Fact]
         public void VectorMapOpensOverTheAreaOfItsMap()
         {
             string file = Path.Combine(_dir, "Tirol.poi");

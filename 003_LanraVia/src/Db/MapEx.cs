@@ -56,7 +56,8 @@ namespace LanraVia.Db
 
         /// <summary>
         /// The legend of the map: a file beside the map file named like it with "_legend"
-        /// (image, page or document). a_isWebContent tells a page. Empty when there is none.
+        /// (image, page or document). a_isWebContent tells a page. Empty when there is none;
+        /// a_path is the folder where it is looked for.
         /// </summary>
         public string GetLegend(out string a_path, out bool a_isWebContent)
         {
@@ -64,11 +65,12 @@ namespace LanraVia.Db
             a_isWebContent = false;
             if (Mark.IsOnlineMap || Mark.IsInternalMap)
                 return "";
-            string stem = Path.Combine(Path.GetDirectoryName(Mark.Url) ?? "", Path.GetFileNameWithoutExtension(Mark.Url) + "_legend");
+            string mapfile = Rootfolder.ToRealPath(Mark.Url);
+            a_path = Path.GetDirectoryName(mapfile) ?? "";
+            string stem = Path.Combine(a_path, Path.GetFileNameWithoutExtension(mapfile) + "_legend");
             string file = new[] { ".html", ".htm", ".png", ".jpg", ".pdf" }.Select(e => stem + e).FirstOrDefault(File.Exists);
             if (file == null)
                 return "";
-            a_path = Path.GetDirectoryName(file);
             a_isWebContent = file.EndsWith(".html") || file.EndsWith(".htm");
             return file;
         }

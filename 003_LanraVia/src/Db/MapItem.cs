@@ -144,12 +144,13 @@ namespace LanraVia.Db
         public string DataFile(out string a_error)
         {
             a_error = null;
-            if (IsOnlineMap || IsInternalMap || !File.Exists(Url))
+            string file = Rootfolder.ToRealPath(Url);
+            if (IsOnlineMap || IsInternalMap || !File.Exists(file))
             {
                 a_error = Url;
                 return null;
             }
-            return Url;
+            return file;
         }
 
         /// <summary>
@@ -161,7 +162,7 @@ namespace LanraVia.Db
             if (IsOnlineMap || IsInternalMap)
                 return false;
             string[] extensions = { ".cal", ".kal", ".wld", ".jgw", ".pgw", ".tfw", ".gmi" };
-            a_file = extensions.Select(e => Path.ChangeExtension(Url, e)).FirstOrDefault(File.Exists);
+            a_file = extensions.Select(e => Path.ChangeExtension(Rootfolder.ToRealPath(Url), e)).FirstOrDefault(File.Exists);
             return a_file != null;
         }
 
