@@ -138,6 +138,28 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void TiffMapKeepsThePixelSizeReadIntoItsCalibration()
+        {
+            string file = Path.Combine(_dir, "Sheet.tif");
+            using (var tiff = BitMiracle.LibTiff.Classic.Tiff.Open(file, "w"))
+            {
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 8);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 4);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 8);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL, 1);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISBLACK);
+                for (int row = 0; row < 4; row++)
+                    tiff.WriteScanline(new byte[8], row);
+            }
+            var map = MapSourceFactory.FromFile(file, (text, status, percent) => true);
+
+            Assert.Equal((8, 4), (map.Calibration.PixelWidth, map.Calibration.PixelHeight));
+            Assert.Equal((4.0, 8.0), (map.AreaNorth, map.AreaEast));
+            // The stored data holds what was set on the calibration object.
+            Assert.Equal(8, new MapItem { CalibrationData = map.CalibrationData }.Calibration.PixelWidth);
+        }
+
+        [Fact]
         public void VectorMapOpensOverTheAreaOfItsMap()
         {
             string file = Path.Combine(_dir, "Tirol.poi");

@@ -51,7 +51,18 @@ namespace LanraVia.Db
         public string ModuleId { get; set; }
         public string MapProperties { get; set; }
         public string LinksData { get; set; }
-        public string CalibrationData { get; set; }
+        /// <summary>
+        /// The stored form of Calibration; it holds the changes made to the calibration object.
+        /// </summary>
+        public string CalibrationData
+        {
+            get => _calibration == null ? _calibrationData : JsonConvert.SerializeObject(_calibration);
+            set
+            {
+                _calibrationData = value;
+                _calibration = null;
+            }
+        }
         public string VecmapsettingsData { get; set; }
 
         [Ignore, JsonIgnore]
@@ -61,11 +72,21 @@ namespace LanraVia.Db
             set => LinksData = value?.ToString();
         }
 
+        private string _calibrationData;
+        private CalibrationInfo _calibration;
+
+        /// <summary>
+        /// One object for the map: what is changed on it is kept.
+        /// </summary>
         [Ignore, JsonIgnore]
         public CalibrationInfo Calibration
         {
-            get => string.IsNullOrEmpty(CalibrationData) ? null : JsonConvert.DeserializeObject<CalibrationInfo>(CalibrationData);
-            set => CalibrationData = value == null ? null : JsonConvert.SerializeObject(value);
+            get => _calibration ??= string.IsNullOrEmpty(_calibrationData) ? null : JsonConvert.DeserializeObject<CalibrationInfo>(_calibrationData);
+            set
+            {
+                _calibrationData = value == null ? null : JsonConvert.SerializeObject(value);
+                _calibration = value;
+            }
         }
 
         [Ignore, JsonIgnore]
@@ -205,8 +226,19 @@ namespace LanraVia.Db
             };
         }
 
+        /// <summary>
+        /// A copy with its own calibration object.
+        /// </summary>
         [Ignore, JsonIgnore]
-        public MapItem Clone => (MapItem)MemberwiseClone();
+        public MapItem Clone
+        {
+            get
+            {
+                var clone = (MapItem)MemberwiseClone();
+                clone.CalibrationData = CalibrationData;
+                return clone;
+            }
+        }
 
         IMark IMark.Clone => Clone;
     }
