@@ -18,6 +18,7 @@ using SylaNor.Maps;
 using SylaNor.Maps.Dashboard;
 using SylaNor.Maps.Source;
 using SylaNor.Maps.Source.Sqlite;
+using SylaNor.Maps.World;
 using Xunit;
 
 namespace BelviVo.Tests
@@ -201,11 +202,14 @@ namespace BelviVo.Tests
             {
                 var map = new MapItem { Name = "Web", Url = url + "{z}/{x}/{y}.png", MaxZoomLevel = 18, CacheModeOptionPicker = 2 };
                 var view = NewView(new Coordinate(48.1372, 11.5756));
-                var source = Assert.IsType<WebTileReader>(MapSourceFactory.CreateMapSource(new MapEx(map, null), view));
+                var mapex = new MapEx(map, null);
+                var source = Assert.IsType<WebTileReader>(MapSourceFactory.CreateMapSource(mapex, view));
+                // The map's cache page finds the layer of the map in the window as its cache layer.
+                var cache = Assert.IsAssignableFrom<ICacheLayer>(new Layers { source }.GetContainingMapLayer(mapex));
 
                 // 2 km around the cursor, which lies near a row edge: two tiles at levels 10 to 12,
                 // six at level 13.
-                var around = source.GetTiles(10, 13, 2, 0, null, out bool limit, 100);
+                var around = cache.GetTiles(10, 13, 2, 0, null, out bool limit, 100);
                 Assert.False(limit);
                 for (int z = 10; z <= 13; z++)
                 {
@@ -217,13 +221,13 @@ namespace BelviVo.Tests
                 // The visible area gives the tiles the tile maths lists for it, up to the limit.
                 var detail = new LocationArea(48.2, 11.4, 48.0, 11.8);
                 ((MapView)(object)view).Detail = detail;
-                var visible = source.GetTiles(12, 12, 0, 1, null, out limit, 1000);
+                var visible = cache.GetTiles(12, 12, 0, 1, null, out limit, 1000);
                 Assert.Equal(WebTiles.TileListArea(detail, 12, 0, 1000).Select(t => (t.X, t.Y)).OrderBy(t => t), visible.Select(t => (t.X, t.Y)).OrderBy(t => t));
-                Assert.Equal(3, source.GetTiles(12, 12, 0, 1, null, out limit, 3).Count);
+                Assert.Equal(3, cache.GetTiles(12, 12, 0, 1, null, out limit, 3).Count);
                 Assert.True(limit);
 
                 var percents = new List<int>();
-                await source.Fill(around, (text, status, percent) => { percents.Add(percent); return true; });
+                await cache.Fill(around, (text, status, percent) => { percents.Add(percent); return true; });
                 Assert.Equal(around.Select(t => $"/{t.Z}/{t.X}/{t.Y}.png").OrderBy(p => p), requested.OrderBy(p => p));
                 Assert.Equal(100, percents.Last());
                 source.Dispose();

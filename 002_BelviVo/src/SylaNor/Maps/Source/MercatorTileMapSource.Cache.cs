@@ -8,7 +8,7 @@ using LanraVia.Tiles;
 
 namespace SylaNor.Maps.Source
 {
-    public partial class MercatorTileMapSource
+    public partial class MercatorTileMapSource : ICacheLayer
     {
         const double KmPerDegree = 111.32;
 
