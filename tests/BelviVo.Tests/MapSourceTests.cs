@@ -161,6 +161,18 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void ElevationTileIsImportedAsAMapOfItsDegree()
+        {
+            string file = Path.Combine(_dir, "N47E011.hgt");
+            File.WriteAllBytes(file, new byte[] { 0, 1, 0, 2, 0, 3, 0, 4 });
+            var map = MapSourceFactory.FromFile(file, (text, status, percent) => true);
+
+            Assert.Equal(("N47E011", file, 10), (map.Name, map.Url, map.Layer));
+            Assert.Equal((48.0, 47.0, 11.0, 12.0), (map.AreaNorth, map.AreaSouth, map.AreaWest, map.AreaEast));
+            Assert.NotNull(map.Vecmapsettings);
+        }
+
+        [Fact]
         public void VectorMapOpensOverTheAreaOfItsMap()
         {
             string file = Path.Combine(_dir, "Tirol.poi");

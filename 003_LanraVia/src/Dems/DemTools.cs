@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using LanraVia.Db;
 using LanraVia.Geo;
+using LanraVia.Qmv;
 
 namespace LanraVia.Dems
 {
@@ -113,9 +115,11 @@ namespace LanraVia.Dems
             readonly int _size;
             readonly int _south;
             readonly int _west;
+            readonly string _path;
 
             public HgtReader(string path)
             {
+                _path = path;
                 string name = Path.GetFileNameWithoutExtension(path).ToUpperInvariant();
                 if (name.Length < 7 || (name[0] != 'N' && name[0] != 'S') || (name[3] != 'E' && name[3] != 'W'))
                     throw new FormatException("Height file name must be like N47E011: " + name);
@@ -136,6 +140,20 @@ namespace LanraVia.Dems
             public double ColumnWidth => 1.0 / (_size - 1);
 
             public double RowHeight => 1.0 / (_size - 1);
+
+            /// <summary>
+            /// The file as a map over its one-degree tile; the relief layer reads its settings.
+            /// </summary>
+            public MapItem MapInfo => new MapItem
+            {
+                Name = Path.GetFileNameWithoutExtension(_path),
+                Url = _path,
+                AreaNorth = _south + 1,
+                AreaSouth = _south,
+                AreaWest = _west,
+                AreaEast = _west + 1,
+                Vecmapsettings = new VecmapSettings()
+            };
 
             float At(int row, int col)
             {
