@@ -288,5 +288,25 @@ namespace BelviVo.Tests
             dash.Hidden = true;
             Assert.False(dash.d1PG(new Vector3(box.X + 1, box.Y + 1, 0), null, ref hits));
         }
+
+        [Fact]
+        public void CursorAndGpsPanelsShowTheDataOfTheirElement()
+        {
+            var dash = MapWindowDashboard.GetMapWindowDashboard(new MapSettings());
+            var cursor = dash.Panels.OfType<CursorInfoPanel>().Single();
+            dash.EtG(DashElement.Cursor, new Coordinate(47.26, 11.39), null, 12, null, null);
+            using (cursor.CreateBitmap())
+                Assert.True(cursor.Width > 40);
+
+            var gps = new GpsCurrentPanel();
+            var trip = new GpsTripPanel { Hidden = true };
+            var navi = new MapWindowDashboard { Panels = new List<IDashPanel> { new NaviInstructionsPanel(), gps, trip } };
+            navi.EtG(DashElement.NaviCurrent, new Coordinate(47.26, 11.39) { Speed = 10 });
+            using (gps.CreateBitmap())
+                Assert.True(gps.Width > 40);
+            Assert.False(navi.ShowGpsTripPanel);
+            navi.ShowGpsTripPanel = true;
+            Assert.False(trip.Hidden);
+        }
     }
 }

@@ -21,6 +21,24 @@ namespace SylaNor.Maps.Dashboard
 		readonly DashElement element;
 		readonly List<DashElementInfos> availableInfos;
 
+		public CursorInfoPanel()
+		{
+			element = DashElement.Cursor;
+			// The infos SetData can show; the local ones are on at first, the online lookups off.
+			availableInfos = new List<DashElementInfos> { DashElementInfos.Coordinates, DashElementInfos.Elevation, DashElementInfos.ElevationOnline,
+				DashElementInfos.MagneticVariation, DashElementInfos.DistLocationCursor, DashElementInfos.TimeZoneOnline,
+				DashElementInfos.AddresseOnline, DashElementInfos.RoadsurfaceOnline };
+			ElementInfos = DashElementInfos.Coordinates | DashElementInfos.Elevation | DashElementInfos.DistLocationCursor;
+
+			ttT("-");
+			Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
+			X = 0;
+			Y = 45;
+			Width = 250;
+			Height = 40;
+			FontSize = 11;
+		}
+
 		public  override DashElement Element => element;
 
 		public override List<DashElementInfos> AvailableInfos => availableInfos;

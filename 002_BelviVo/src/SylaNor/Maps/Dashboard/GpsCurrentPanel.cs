@@ -17,6 +17,23 @@ namespace SylaNor.Maps.Dashboard
 
         string __textStatus;
 
+        public GpsCurrentPanel()
+        {
+            _element = DashElement.NaviCurrent;
+            // The readings SetData can show; speed, course and altitude are on at first.
+            _elementInfos = new List<DashElementInfos> { DashElementInfos.GpsSpeed, DashElementInfos.GpsCourse, DashElementInfos.GpsAlt, DashElementInfos.GpsTime,
+                DashElementInfos.GpsHorizontalAccuracy, DashElementInfos.GpsVerticalAccuracy, DashElementInfos.GpsSatellites, DashElementInfos.GpsOkFix };
+            ElementInfos = DashElementInfos.GpsSpeed | DashElementInfos.GpsCourse | DashElementInfos.GpsAlt;
+
+            ttT("-");
+            Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
+            X = 0;
+            Y = 0;
+            Width = 250;
+            Height = 40;
+            FontSize = 11;
+        }
+
         public override DashElement Element => _element;
 
         public override List<DashElementInfos> AvailableInfos => _elementInfos;

@@ -163,8 +163,8 @@ namespace SylaNor.Maps.Dashboard
         [JsonIgnore]
         public bool ShowGpsTripPanel
         {
-            get { return !GetPanel(typeof(TripInfoPanel)).Hidden; }
-            set { GetPanel(typeof(TripInfoPanel)).Hidden = !value; }
+            get { return !GetPanel(typeof(GpsTripPanel)).Hidden; }
+            set { GetPanel(typeof(GpsTripPanel)).Hidden = !value; }
         }
 
         [JsonIgnore]

@@ -11,6 +11,22 @@ namespace SylaNor.Maps.Dashboard
         readonly DashElement _element;
         readonly List<DashElementInfos> _elementInfos;
 
+        public NaviInstructionsPanel()
+        {
+            _element = DashElement.NaviInstructions;
+            // The parts of an instruction SetData can give; all are on at first.
+            _elementInfos = new List<DashElementInfos> { DashElementInfos.Info123, DashElementInfos.InstructionText, DashElementInfos.InstructionSpeech, DashElementInfos.DistTimeToDest };
+            ElementInfos = DashElementInfos.Info123 | DashElementInfos.InstructionText | DashElementInfos.InstructionSpeech | DashElementInfos.DistTimeToDest;
+
+            ttT("-");
+            Allign = PanelAllign.Top | PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
+            X = 0;
+            Y = 0;
+            Width = 300;
+            Height = 45;
+            FontSize = 11;
+        }
+
         public override DashElement Element => _element;
 
         public override List<DashElementInfos> AvailableInfos => _elementInfos;

@@ -1,6 +1,0 @@
-namespace LanraVia.Db
-{
-    public class TripInfoPanel
-    {
-    }
-}
