@@ -18,10 +18,12 @@ using SylaNor.Maps;
 using SylaNor.Maps.Dashboard;
 using SylaNor.Maps.Source;
 using SylaNor.Maps.Source.Sqlite;
+using SylaNor.Maps.World;
 using Xunit;
 
 namespace BelviVo.Tests
 {
+    [Collection("Db")]
     public class MapSourceTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "mapsource" + Guid.NewGuid().ToString("N"));
@@ -112,6 +114,82 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void MapUnderTheHomeFolderFindsItsFileCalibrationAndLegend()
+        {
+            Rootfolder.Root = _dir;
+            string db = MakeOruxMap(_dir);
+            var map = MapSourceFactory.FromFile(db, (text, status, percent) => true);
+            Assert.Equal("qvm:Alps.db", map.Url);
+            File.WriteAllText(Path.Combine(_dir, "Alps.cal"), "");
+            Assert.True(map.ExistingCalibrationFile(out string cal));
+            Assert.Equal(Path.Combine(_dir, "Alps.cal"), cal);
+
+            // Without a legend the hint tells the folder where it is looked for.
+            var mapex = new MapEx(map, null);
+            Assert.Equal("", mapex.GetLegend(out string folder, out _));
+            Assert.Equal(_dir, folder);
+            string legend = Path.Combine(_dir, "Alps_legend.png");
+            File.WriteAllBytes(legend, new byte[1]);
+            Assert.Equal(legend, mapex.GetLegend(out _, out bool web));
+            Assert.False(web);
+
+            Assert.True(MapSourceFactory.Activate(map, out string error));
+            Assert.Equal(db, map.Url);
+            Rootfolder.Root = null;
+        }
+
+        [Fact]
+        public void TiffMapKeepsThePixelSizeReadIntoItsCalibration()
+        {
+            string file = Path.Combine(_dir, "Sheet.tif");
+            using (var tiff = BitMiracle.LibTiff.Classic.Tiff.Open(file, "w"))
+            {
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 8);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 4);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 8);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL, 1);
+                tiff.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISBLACK);
+                for (int row = 0; row < 4; row++)
+                    tiff.WriteScanline(new byte[8], row);
+            }
+            var map = MapSourceFactory.FromFile(file, (text, status, percent) => true);
+
+            Assert.Equal((8, 4), (map.Calibration.PixelWidth, map.Calibration.PixelHeight));
+            Assert.Equal((4.0, 8.0), (map.AreaNorth, map.AreaEast));
+            // The stored data holds what was set on the calibration object.
+            Assert.Equal(8, new MapItem { CalibrationData = map.CalibrationData }.Calibration.PixelWidth);
+        }
+
+        [Fact]
+        public void ElevationTileIsImportedAsAMapOfItsDegree()
+        {
+            string file = Path.Combine(_dir, "N47E011.hgt");
+            File.WriteAllBytes(file, new byte[] { 0, 1, 0, 2, 0, 3, 0, 4 });
+            var map = MapSourceFactory.FromFile(file, (text, status, percent) => true);
+
+            Assert.Equal(("N47E011", file, 10), (map.Name, map.Url, map.Layer));
+            Assert.Equal((48.0, 47.0, 11.0, 12.0), (map.AreaNorth, map.AreaSouth, map.AreaWest, map.AreaEast));
+            Assert.NotNull(map.Vecmapsettings);
+        }
+
+        [Fact]
+        public void VectorMapOpensOverTheAreaOfItsMap()
+        {
+            string file = Path.Combine(_dir, "Tirol.poi");
+            using (var conn = new SQLiteConnectionEx(file, false, true))
+            {
+                conn.Execute("CREATE TABLE metadata (name TEXT, value TEXT)");
+                conn.Execute("INSERT INTO metadata VALUES ('type', 'geoinfo')");
+            }
+            DefaultTables.Init(null, new LocalDbOperations(_dir, _dir, _dir, null, null), null);
+            var map = new MapItem { Name = "Tirol", Url = file, AreaNorth = 48, AreaWest = 11, AreaSouth = 47, AreaEast = 12 };
+            var source = Assert.IsType<MapsforgePoisVectorMapSource>(MapSourceFactory.CreateMapSource(new MapEx(map, null), NewView()));
+            Assert.Equal((48.0, 11.0, 47.0, 12.0), (source.Boundingbox.North, source.Boundingbox.West, source.Boundingbox.South, source.Boundingbox.East));
+            source.Dispose();
+            DefaultTables.Init(null, null, null);
+        }
+
+        [Fact]
         public async Task WebMapTilesOfARegionAreListedAndLoaded()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
@@ -136,11 +214,14 @@ namespace BelviVo.Tests
             {
                 var map = new MapItem { Name = "Web", Url = url + "{z}/{x}/{y}.png", MaxZoomLevel = 18, CacheModeOptionPicker = 2 };
                 var view = NewView(new Coordinate(48.1372, 11.5756));
-                var source = Assert.IsType<WebTileReader>(MapSourceFactory.CreateMapSource(new MapEx(map, null), view));
+                var mapex = new MapEx(map, null);
+                var source = Assert.IsType<WebTileReader>(MapSourceFactory.CreateMapSource(mapex, view));
+                // The map's cache page finds the layer of the map in the window as its cache layer.
+                var cache = Assert.IsAssignableFrom<ICacheLayer>(new Layers { source }.GetContainingMapLayer(mapex));
 
                 // 2 km around the cursor, which lies near a row edge: two tiles at levels 10 to 12,
                 // six at level 13.
-                var around = source.GetTiles(10, 13, 2, 0, null, out bool limit, 100);
+                var around = cache.GetTiles(10, 13, 2, 0, null, out bool limit, 100);
                 Assert.False(limit);
                 for (int z = 10; z <= 13; z++)
                 {
@@ -152,13 +233,13 @@ namespace BelviVo.Tests
                 // The visible area gives the tiles the tile maths lists for it, up to the limit.
                 var detail = new LocationArea(48.2, 11.4, 48.0, 11.8);
                 ((MapView)(object)view).Detail = detail;
-                var visible = source.GetTiles(12, 12, 0, 1, null, out limit, 1000);
+                var visible = cache.GetTiles(12, 12, 0, 1, null, out limit, 1000);
                 Assert.Equal(WebTiles.TileListArea(detail, 12, 0, 1000).Select(t => (t.X, t.Y)).OrderBy(t => t), visible.Select(t => (t.X, t.Y)).OrderBy(t => t));
-                Assert.Equal(3, source.GetTiles(12, 12, 0, 1, null, out limit, 3).Count);
+                Assert.Equal(3, cache.GetTiles(12, 12, 0, 1, null, out limit, 3).Count);
                 Assert.True(limit);
 
                 var percents = new List<int>();
-                await source.Fill(around, (text, status, percent) => { percents.Add(percent); return true; });
+                await cache.Fill(around, (text, status, percent) => { percents.Add(percent); return true; });
                 Assert.Equal(around.Select(t => $"/{t.Z}/{t.X}/{t.Y}.png").OrderBy(p => p), requested.OrderBy(p => p));
                 Assert.Equal(100, percents.Last());
                 source.Dispose();
@@ -206,6 +287,26 @@ namespace BelviVo.Tests
 
             dash.Hidden = true;
             Assert.False(dash.d1PG(new Vector3(box.X + 1, box.Y + 1, 0), null, ref hits));
+        }
+
+        [Fact]
+        public void CursorAndGpsPanelsShowTheDataOfTheirElement()
+        {
+            var dash = MapWindowDashboard.GetMapWindowDashboard(new MapSettings());
+            var cursor = dash.Panels.OfType<CursorInfoPanel>().Single();
+            dash.EtG(DashElement.Cursor, new Coordinate(47.26, 11.39), null, 12, null, null);
+            using (cursor.CreateBitmap())
+                Assert.True(cursor.Width > 40);
+
+            var gps = new GpsCurrentPanel();
+            var trip = new GpsTripPanel { Hidden = true };
+            var navi = new MapWindowDashboard { Panels = new List<IDashPanel> { new NaviInstructionsPanel(), gps, trip } };
+            navi.EtG(DashElement.NaviCurrent, new Coordinate(47.26, 11.39) { Speed = 10 });
+            using (gps.CreateBitmap())
+                Assert.True(gps.Width > 40);
+            Assert.False(navi.ShowGpsTripPanel);
+            navi.ShowGpsTripPanel = true;
+            Assert.False(trip.Hidden);
         }
     }
 }
