@@ -570,6 +570,8 @@ namespace BelviVo
 
             LiveManager = new LiveManager();
 
+            ConnectionManager.RootConnection = new Connection { Connectiontype = ConnectionType.Folder, Name = Consts.cSpecialQvdFolderName, Source = DbRoot, Internal = true };
+            ConnectionManager.DeviceListConnection = new Connection { Name = AppResources.TextDevice, Internal = true };
             ConnectionManager = new ConnectionManager();
 
             #endregion

@@ -104,7 +104,7 @@ namespace BelviVo.UI.Xplorer
 		/// <summary>
 		/// Redraws the tree
 		/// </summary>
-		void RefreshTree()
+		internal void RefreshTree()
 		{
 			var store=new TreeGridItemCollection() ;
 

@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
                 content = LanraVia.Db.UID.Create(QvxApp.Settings.XPlorer.TreeCurrentUid, QvxApp.DatabaseFactory);
             }
 
-            if (content != null)
+            if (content != null && content.IsValid)
             {
                 await TreeControl.RefreshTree(content, null, false);
             }

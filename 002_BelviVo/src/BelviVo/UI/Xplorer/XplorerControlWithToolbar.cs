@@ -150,7 +150,8 @@ namespace BelviVo.UI.Xplorer
             }
              
             ListControl.ShowForward(-1);
-            
+            TreeControl.RefreshTree();
+            await SelectTreeNodeAsync(content);
         }
 
         public UID Content
