@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using BelviVo.Search;
 using LanraVia.Db;
+using LanraVia.Search;
 using Xunit;
 using eDatatypes = LanraVia.Db.EnumsConsts.eDatatypes;
 
@@ -100,6 +103,37 @@ namespace BelviVo.Tests
             Assert.Equal("Gone", _vm.GetMark(trackId, eDatatypes.Track).Name);
             Assert.Equal(3, _vm.GetChildren<Trackpoint>(trackId).Count);
             Assert.NotNull(_vm.GetMark(wpex.Mark.Id, eDatatypes.Waypoint));
+        }
+
+        [Fact]
+        public async Task NormalDeleteMovesToTheTrashBinWhichRestoresAndEmpties()
+        {
+            int cat = _vm.GetOrCreateCategorieId(null, eDatatypes.Waypoint);
+            var wps = new List<WaypointEx>();
+            for (int i = 0; i < 4; i++)
+            {
+                wps.Add(new WaypointEx(new Waypoint { Name = "W" + i, IdCat = cat }, _vm));
+                await wps[i].Save(false);
+            }
+            Assert.True(new Selection(wps.Take(2)).Delete(DeleteMode.Normal, null));
+
+            async Task<List<IMarkEx>> Search(SearchParameter a_parameter)
+            {
+                var worker = new Worker(null, null, new List<ViewModel> { _vm }, null, 0, null, null, null, false);
+                await worker.Run(a_parameter, false);
+                return worker.Results.Marks;
+            }
+            var trash = await Search(SearchParameter.DeletedItems);
+            Assert.Equal(new[] { "W0", "W1" }, trash.Select(m => m.Mark.Name).OrderBy(n => n));
+            Assert.Equal(2, (await Search(SearchParameter.MyDataSmartSearch)).Count);
+
+            new Selection(trash.Where(m => m.Mark.Name == "W0")).Restore();
+            Assert.Equal(3, (await Search(SearchParameter.MyDataSmartSearch)).Count);
+            trash = await Search(SearchParameter.DeletedItems);
+            Assert.True(new Selection(trash).Delete(DeleteMode.Permanent, null));
+            Assert.Null(_vm.GetMark(wps[1].Mark.Id, eDatatypes.Waypoint));
+            Assert.Empty(await Search(SearchParameter.DeletedItems));
+            Assert.Equal(3, _vm.GetCategorieRecordsCount(eDatatypes.Waypoint, cat));
         }
 
         [Fact]

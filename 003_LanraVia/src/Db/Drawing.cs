@@ -31,6 +31,7 @@ namespace LanraVia.Db
         public int Color2 { get; set; }
         public int Flagstyle { get; set; }
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         public string LinksData { get; set; }
         public string StyleEx
         {

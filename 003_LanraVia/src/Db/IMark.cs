@@ -39,5 +39,10 @@ namespace LanraVia.Db
         /// The comment of a route; other records have none.
         /// </summary>
         string Comment { get => null; set { } }
+
+        /// <summary>
+        /// When the record was moved to the trash bin; null for a record that is not in it.
+        /// </summary>
+        System.DateTime? DateDeleted { get => null; set { } }
     }
 }

@@ -48,6 +48,7 @@ namespace LanraVia.Db
         /// </summary>
         public int OverlayAlpha { get; set; } = 255;
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         public string ModuleId { get; set; }
         public string MapProperties { get; set; }
         public string LinksData { get; set; }

@@ -47,6 +47,7 @@ namespace LanraVia.Db
         public string Continent { get; set; }
         public string Exif { get; set; }
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         public byte[] Thumb32 { get; set; }
         public byte[] Thumb128 { get; set; }
         public byte[] Thumb512 { get; set; }

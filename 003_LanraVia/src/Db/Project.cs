@@ -20,6 +20,7 @@ namespace LanraVia.Db
         public string Summary { get; set; }
         public DateTime Datetime { get; set; }
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         public string LinksData { get; set; }
 
         [Ignore]

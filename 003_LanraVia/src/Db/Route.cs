@@ -37,6 +37,7 @@ namespace LanraVia.Db
         public int Flagstyle { get; set; }
         public bool Visible { get; set; } = true;
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         public double LengthMeters { get; set; }
         public double DurationSeconds { get; set; }
         public DateTime StartTime { get; set; }

@@ -6,8 +6,9 @@ namespace LanraVia.Db
     public partial class Selection
     {
         /// <summary>
-        /// Deletes as the mode says: records from their databases; with DeleteFile database files
-        /// and folders too (to the trash bin).
+        /// Deletes as the mode says: Normal and Standard move records to the trash bin, the other
+        /// modes delete them from their databases; with DeleteFile database files and folders go
+        /// too (to the trash bin of the system).
         /// </summary>
         public bool Delete(DeleteMode a_mode, IFileOperations a_fileOperations)
         {
@@ -19,7 +20,7 @@ namespace LanraVia.Db
                     a_fileOperations.DeleteToTrashbin(m.Mark.Source);
                 }
             }
-            return Delete();
+            return Delete(a_mode == DeleteMode.Normal || a_mode == DeleteMode.Standard);
         }
     }
 }

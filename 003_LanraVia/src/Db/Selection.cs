@@ -432,10 +432,11 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// Deletes the records from their databases; points are removed from their route,
-        /// track or drawing. The selection keeps them, so Restore can write them again.
+        /// Deletes the records from their databases (a_toTrash: moves them to the trash bin, they
+        /// get the date of deletion); points are removed from their route, track or drawing. The
+        /// selection keeps them, so Restore can write them again.
         /// </summary>
-        public bool Delete()
+        public bool Delete(bool a_toTrash = false)
         {
             foreach (var group in this.Where(m => m.Parent() is IMarkWithPointsEx).GroupBy(m => m.Parent() as IMarkWithPointsEx))
                 DeletePoints(group.Key, group.ToList());
@@ -443,6 +444,12 @@ namespace LanraVia.Db
             {
                 if (m.Viewmodel == null || m.Mark.Id == 0 || m is FileEx || m is FolderEx || m is ConnectionEx)
                     continue;
+                if (a_toTrash && IsRecord(m))
+                {
+                    m.Mark.DateDeleted = DateTime.UtcNow;
+                    m.Viewmodel.SaveMark(m.Mark);
+                    continue;
+                }
                 (m as IMarkWithPointsEx)?.CountPoints();
                 (m as ProjectEx)?.Items.Count();
                 m.Viewmodel.DeleteMark(m.Mark);
@@ -460,7 +467,10 @@ namespace LanraVia.Db
                 if (m is TrackpointEx || m is RouteWaypointEx || m is DrawingEntityEx)
                     RestorePoint(m);
                 else if (m.Viewmodel != null)
+                {
+                    m.Mark.DateDeleted = null;
                     m.Save(true).Wait();
+                }
             }
         }
 

@@ -270,15 +270,23 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// The records of a category.
+        /// The records of a category; those in the trash bin are left out.
         /// </summary>
         public List<IMark> GetMarks(Categorie a_cat)
+        {
+            return GetMarks(a_cat, false);
+        }
+
+        /// <summary>
+        /// The records of a category that are in the trash bin (a_deleted) or not.
+        /// </summary>
+        public List<IMark> GetMarks(Categorie a_cat, bool a_deleted)
         {
             if (!_tableTypes.TryGetValue(a_cat.Datatype, out Type type) || !HasTable(type))
                 return new List<IMark>();
             var mapping = _conn.GetMapping(type);
             string catColumn = mapping.FindColumnWithPropertyName(nameof(IMark.IdCat)).Name;
-            return _conn.Query(mapping, "select * from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?", a_cat.Id).Cast<IMark>().ToList();
+            return _conn.Query(mapping, "select * from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?", a_cat.Id).Cast<IMark>().Where(m => (m.DateDeleted != null) == a_deleted).ToList();
         }
 
         /// <summary>
@@ -321,7 +329,7 @@ namespace LanraVia.Db
         {
             if (a_mark is Categorie cat)
             {
-                foreach (var m in GetMarks(cat))
+                foreach (var m in GetMarks(cat).Concat(GetMarks(cat, true)))
                     DeleteMark(m);
             }
             if (!HasTable(a_mark.GetType()))

@@ -43,6 +43,7 @@ namespace LanraVia.Db
         }
         public string LinksData { get; set; }
         public int Rating { get; set; }
+        public DateTime? DateDeleted { get; set; }
         /// <summary>
         /// The last status text of a shared location.
         /// </summary>

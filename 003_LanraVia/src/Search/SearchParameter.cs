@@ -17,7 +17,8 @@ namespace LanraVia.Search
             Default = 0,
             BestPlacesInView = 1 << 0,
             Linestring = 1 << 1,
-            ProjectedLocation = 1 << 2
+            ProjectedLocation = 1 << 2,
+            Deleted = 1 << 3
         }
 
         public enum eSearchResult
@@ -168,6 +169,7 @@ namespace LanraVia.Search
         {
             What = eWhat.MyData,
             Where = eWhere.Database,
+            Filter = eFilter.Deleted,
             AutoRun = true,
             TextToSearchVisible = false,
             WhatPickerOptionsVisible = false,

@@ -110,6 +110,8 @@ namespace BelviVo.Search
                     param.RadiusMeter = (int)(_radius.Value * 1000);
                 }
                 param.TextToSearch = _searchterm.Text;
+                // The trash bin's search stays one whatever the pickers give.
+                param.Filter |= _defaultvalues.Filter & SearchParameter.eFilter.Deleted;
 
                 // Copies the search text into the follow-up search, so that search runs on the
                 // same term.

@@ -79,7 +79,7 @@ namespace BelviVo.Search
             {
                 var cats = db.GetCategories(eDatatypes.AllMarks).Where(c => a_parameter.Where != SearchParameter.eWhere.CurrentTable || c.Id == _currCatId);
                 foreach (var cat in cats)
-                    found.AddRange(db.GetMarks(cat).Where(Match).Select(m => DbHelper.NewMarkEx(m, db, null, null)));
+                    found.AddRange(db.GetMarks(cat, a_parameter.Filter.HasFlag(SearchParameter.eFilter.Deleted)).Where(Match).Select(m => DbHelper.NewMarkEx(m, db, null, null)));
                 if (found.Count >= cMaxResults)
                     break;
             }

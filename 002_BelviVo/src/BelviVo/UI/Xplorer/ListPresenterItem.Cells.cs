@@ -29,6 +29,11 @@ namespace BelviVo.UI.Xplorer
 		public string Source => Mark?.Source;
 
 		/// <summary>
+		/// When the record was moved to the trash bin, in local time.
+		/// </summary>
+		public string DateDeleted => Mark?.DateDeleted == null ? "" : LanraVia.Geo.Units.ToStringDateTimeUser(Mark.DateDeleted.Value.ToLocalTime());
+
+		/// <summary>
 		/// The row's icon; also the sort key of the icon column.
 		/// </summary>
 		public Image IconImage => Icon;

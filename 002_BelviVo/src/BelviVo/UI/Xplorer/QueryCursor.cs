@@ -188,7 +188,7 @@ namespace BelviVo.UI.Xplorer
           // full count. The enumerator then walks all rows instead of stopping after the first
           // page.
           _pageSize = Count;
-          IEnumerable<T> items = conn.Query<T>(tmpsql, false);
+          IEnumerable<T> items = conn.Query<T>(tmpsql, false).Where(i => i.DateDeleted == null);
           if (sortcolumn != null)
             items = sortcolumn.OrderBySource<T>(items);
           int index = 0;
@@ -199,6 +199,8 @@ namespace BelviVo.UI.Xplorer
             if (Cancelled)
               break;
             }
+          // Records in the trash bin are left out, so the count is that of the rows listed.
+          Count = _pageSize = index;
           // The end of progress is reported only for a load that finished, so a cancelled load
           // never reports completion.
           if (!Cancelled)
