@@ -38,6 +38,9 @@ namespace BelviVo.Tests
             var db = ops.StandardDb(DefaultDbs.DbType.UserInputs);
 
             Assert.True(File.Exists(Path.Combine(_home, "Db", "UserInputs" + FileExtensions.Wj)));
+            // The folder scan of a connection and the file types know the program's databases.
+            var found = new LanraVia.Files.LocalFileOperations(_home).GetFiles("Db", Consts.QvdExension);
+            Assert.True(LanraVia.Files.Filetypes.MatchContent(Assert.Single(found).LocalPathFile, LanraVia.Files.Subtype.qvd));
             Assert.Same(db, ops.StandardDb(DefaultDbs.DbType.UserInputs));
             var cats = db.GetCategories(true).ToList();
             Assert.Contains(cats, c => c.Name == "Overlay" && c.Datatype == eDatatypes.Waypoint && c.IsActive);

@@ -10,8 +10,8 @@ namespace LanraVia.Db
         public const string cSpecialQvdFolderName = "Qvd";
 
         /// <summary>
-        /// The search pattern of qvd files.
+        /// The search pattern of the program's database files.
         /// </summary>
-        public const string QvdExension = "*.qvd";
+        public const string QvdExension = "*" + FileExtensions.Wj;
     }
 }

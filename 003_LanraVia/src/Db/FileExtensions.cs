@@ -5,6 +5,6 @@ namespace LanraVia.Db
         /// <summary>
         /// The extension of the program's database files.
         /// </summary>
-        public const string Wj = ".wj9";
+        public const string Wj = ".qvdb";
     }
 }

@@ -69,7 +69,7 @@ namespace LanraVia.Files
 
         static readonly List<Filetype> _all = new List<Filetype>
         {
-            new Filetype("Qv Database", ".qvdb", new[] { Subtype.qvd, Subtype.Sqlite }, EnumsConsts.eDatatypes.Database | Marks, _sqlite),
+            new Filetype("Qv Database", FileExtensions.Wj, new[] { Subtype.qvd, Subtype.Sqlite }, EnumsConsts.eDatatypes.Database | Marks, _sqlite),
             new Filetype("SQLite", ".sqlite", new[] { Subtype.Sqlite, Subtype.Subtype_OSMDROID_Database_Sqlite, Subtype.Subtype_RASTER, Subtype.Subtype_OFFLINE }, EnumsConsts.eDatatypes.Map, _sqlite),
             new Filetype("MBTiles", ".mbtiles", new[] { Subtype.Sqlite, Subtype.Subtype_RASTER, Subtype.Subtype_OFFLINE }, EnumsConsts.eDatatypes.Map, _sqlite),
             new Filetype("Osmdroid ZIP", ".zip", new[] { Subtype.Subtype_OSMDROID_Database_Zip }, EnumsConsts.eDatatypes.Map, _zip),

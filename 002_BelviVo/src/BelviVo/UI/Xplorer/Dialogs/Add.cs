@@ -44,7 +44,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
         /// <param name="refresh_action"></param>
         private static async Task Database(object destination, Action<Selection> refresh_action)
         {
-            const string DefaultDbExtension = ".mbtiles";
+            const string DefaultDbExtension = LanraVia.Db.FileExtensions.Wj;
 
             var dbViewmodel = (Selection)destination;
 
@@ -112,8 +112,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     else if (rbDb.Checked) // ... or one database
                     {
                         // The extension is always appended, so entering "maps" creates
-                        // "maps.mbtiles" and entering "maps.mbtiles" creates
-                        // "maps.mbtiles.mbtiles".
+                        // "maps.qvdb" and entering "maps.qvdb" creates "maps.qvdb.qvdb".
                         if (!string.IsNullOrEmpty(textboxDb.Text))
                         {
                             // Providing filename
