@@ -185,6 +185,16 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void ProvidersOfTheNewConnectionDialogMakeTheirServices()
+        {
+            // The two cloud choices of the dialog ((Providers)2, (Providers)1) and the FTP provider
+            // under both its names.
+            Assert.IsType<OneDriveProvider>(CloudTools.CreateCloudServices((LanraVia.Live.Cloud.Providers)2, ""));
+            Assert.IsType<DropBoxProvider>(CloudTools.CreateCloudServices((LanraVia.Live.Cloud.Providers)1, ""));
+            Assert.IsType<FtpClient>(CloudTools.CreateCloudServices(LanraVia.Live.Cloud.Providers.Ftp, "127.0.0.1:21"));
+        }
+
+        [Fact]
         public async Task FtpConnectToNoServerReportsAnError()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
