@@ -50,7 +50,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
             {
                 // This dialog has no test step, so OK is never disabled and the source is whatever
                 // the parameter control holds when OK is pressed.
-                Connection connection = new Connection {Connectiontype = ConnectionType.ftp, Source = ftpparams.IpPort, Name = textboxName.Text.Trim()};
+                Connection connection = new Connection {Connectiontype = ConnectionType.ftp, Cloudprovider = Providers.FTP, Source = ftpparams.IpPort, Name = textboxName.Text.Trim()};
                 refresh_action(connection);
             };
 
@@ -109,6 +109,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 Connection connection = new Connection
                 {
                     Connectiontype = ConnectionType.ftp,
+                    Cloudprovider = Providers.FTP,
                     Source = textboxIp.Text.Trim() + Wj.SJ0.Q903(10676) + textboxPort.Text.Trim(),
                     Name = textboxName.Text.Trim()
                 };
