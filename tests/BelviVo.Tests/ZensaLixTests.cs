@@ -18,7 +18,7 @@ namespace BelviVo.Tests
     {
         /// <summary>
         /// A small FTP server on 127.0.0.1 (passive mode): its files live in a dictionary keyed by
-        /// path; a listing gives the long format the client parses by column.
+        /// path; LIST gives the long format the client parses by column, NLST the names alone.
         /// </summary>
         sealed class LoopbackFtpServer : IDisposable
         {
@@ -79,7 +79,7 @@ namespace BelviVo.Tests
                                     string dir = (arg == "" ? cwd : path).TrimEnd('/') + "/";
                                     var text = new StringBuilder();
                                     foreach (var f in Files.Where(f => f.Key.StartsWith(dir) && f.Key.IndexOf('/', dir.Length) < 0))
-                                        text.Append("-rw-r--r--   1 owner    group".PadRight(29) + f.Value.Length.ToString().PadLeft(13) + " Mar  5 14:07 " + f.Key.Substring(dir.Length) + "\r\n");
+                                        text.Append((cmd == "NLST" ? "" : "-rw-r--r--   1 owner    group".PadRight(29) + f.Value.Length.ToString().PadLeft(13) + " Mar  5 14:07 ") + f.Key.Substring(dir.Length) + "\r\n");
                                     byte[] bytes = Encoding.ASCII.GetBytes(text.ToString());
                                     await s.WriteAsync(bytes, 0, bytes.Length);
                                 });

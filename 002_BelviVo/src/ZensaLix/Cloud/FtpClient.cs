@@ -102,7 +102,7 @@ namespace ZensaLix.Cloud
             try
             {
                 var result = new List<FileProperties>();
-                var run = CreateFtpWebRequest("/shared", WebRequestMethods.Ftp.ListDirectory);
+                var run = CreateFtpWebRequest("/shared", WebRequestMethods.Ftp.ListDirectoryDetails);
                 var answer = await SendCommandAndGetAnswers(run);
                 foreach (var line in answer)
                 {
