@@ -89,6 +89,20 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public async Task UnfilteredListOfATableHoldsItsRecords()
+        {
+            var vm = NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true);
+            foreach (var (name, table) in new[] { ("A", "Huts"), ("B", "Huts"), ("C", "Peaks") })
+                await new WaypointEx(new Waypoint { Name = name, IdCat = vm.GetOrCreateCategorieId(table, eDatatypes.Waypoint) }, vm).Save(false);
+
+            var list = new BelviVo.UI.Xplorer.QueryCursor(null, CancellationToken.None);
+            list.SetQuery<Waypoint>(vm.GetConenction(), "Waypoint", vm.GetOrCreateCategorieId("Huts", eDatatypes.Waypoint), "", "");
+            Assert.Equal(2, list.Count);
+            Assert.Equal(new[] { "A", "B" }, list.Cast<BelviVo.UI.Xplorer.ListPresenterGridItem>().Select(i => i.Mark.Name));
+            vm.Dispose();
+        }
+
+        [Fact]
         public async Task RouteIsWrittenWithItsStationsAndReadBack()
         {
             var vm = NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true);

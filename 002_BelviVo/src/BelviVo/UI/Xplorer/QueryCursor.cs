@@ -138,8 +138,8 @@ namespace BelviVo.UI.Xplorer
         // every match is loaded here, up front.
         if (string.IsNullOrEmpty(where) && string.IsNullOrEmpty(order))
           {
-          Count = _conn.GetCounts(tablename);
-          sql += " where catid=" + tablename + " ";
+          Count = _conn.GetCounts(tablename, "catid=" + catid);
+          sql += " where catid=" + catid + " ";
           GetListItemAt = overall_index =>
             {
             if (_cache.ContainsKey(overall_index))
