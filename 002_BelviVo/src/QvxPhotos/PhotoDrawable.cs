@@ -127,7 +127,7 @@ namespace QvxPhotos
             menu.Items.Add(menuOpenWith);
             Action showondiscaction = delegate
             {
-                QvxApp.CommandManager.ShowInfoBoxView((_photos.MarkFirstItem as Photo).PathFile);
+                QvxApp.CommandManager.ShowOnDisc((_photos.MarkFirstItem as Photo).PathFile);
             };
             PopupMenuCommandEx menuShowOnDisc = new PopupMenuCommandEx(delegate
             {

@@ -68,7 +68,7 @@ namespace BelviVo.Export
 			LinkButton				btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc } ;
 			btnOpenResult.Click += (sender, args) =>
 			{
-				QvxApp.CommandManager.ShowInfoBoxView(parameter.File) ;
+				QvxApp.CommandManager.ShowOnDisc(parameter.File) ;
 			} ;
 
 			CheckBox				chkEachMarkSeparateFile = new CheckBox

@@ -56,6 +56,21 @@ namespace BelviVo.UI
             }
         }
 
+        /// <summary>
+        /// Shows the file or folder selected in its folder in the file manager.
+        /// </summary>
+        public void ShowOnDisc(string path)
+        {
+            try
+            {
+                FileSystem.OpenFileLocation(path);
+            }
+            catch (Exception ex)
+            {
+                Helper.Message(ex.Message, MessageBoxType.Error);
+            }
+        }
+
         async void OpenElevationSeaLevelMap(object a, EventArgs b)
         {
             await Application.Instance.GetOpenInstanceAsync<ColorRangeSeaForm>();

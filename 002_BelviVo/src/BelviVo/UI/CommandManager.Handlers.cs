@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Eto.Forms;
@@ -106,17 +105,14 @@ namespace BelviVo.UI
         }
 
         /// <summary>
-        /// Opens the folder of the selected folder or database in the file manager; for a file
-        /// its folder is opened.
+        /// Shows the selected folder or database in its folder in the file manager.
         /// </summary>
         private void ShowOnDiskCommand_Executed(object sender, EventArgs e)
         {
             string path = Selection.MarkExFirstItem?.Path;
             if (string.IsNullOrEmpty(path))
                 return;
-            if (File.Exists(path))
-                path = Path.GetDirectoryName(path);
-            ShowInfoBoxView(path);
+            ShowOnDisc(path);
         }
 
         private async void BackupGpsCommand_Executed(object sender, EventArgs e)

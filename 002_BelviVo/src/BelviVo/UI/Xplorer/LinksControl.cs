@@ -191,7 +191,7 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
         void ShowOnDisc(object s, EventArgs e)
         {
             if (currentlistitem is LinkTreeGridItem l && l.Link != null)
-                QvxApp.CommandManager.ShowInfoBoxView(l.Link.Address);
+                QvxApp.CommandManager.ShowOnDisc(l.Link.Address);
         }
 
         void Delete(object s, EventArgs e)

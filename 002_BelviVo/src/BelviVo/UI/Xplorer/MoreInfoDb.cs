@@ -34,7 +34,7 @@ namespace BelviVo.UI.Xplorer
                 // database selection.
                 var path = ((_details._selection.MarkExFirstItem.Mark as FileItem)).Source;
 
-                QvxApp.CommandManager.ShowInfoBoxView(path);
+                QvxApp.CommandManager.ShowOnDisc(path);
             };
 
             _error = new Label();

@@ -23,7 +23,7 @@ namespace BelviVo.UI.Xplorer
                 // the first item.
                 var path = ((_details._selection.MarkExFirstItem.Mark as FileItem) as FolderItem).Source;
 
-                QvxApp.CommandManager.ShowInfoBoxView(path);
+                QvxApp.CommandManager.ShowOnDisc(path);
             };
 
             var tl = new TableLayout { Padding = new Padding(0, 0, 0, 12), Spacing = new Size(3, 3) };

@@ -87,7 +87,7 @@ public class PhotoMetaControl : LazyTabPage, IDetails
 		// Uses only the first marked item; the cast yields null if it is not a Photo.
 		var ph = _details._selection.MarkFirstItem as Photo;
 		var fn = ph.PathFile;
-		QvxApp.CommandManager.ShowInfoBoxView(fn);
+		QvxApp.CommandManager.ShowOnDisc(fn);
 	}
 	
 	void OnControlChanged(Control _)

@@ -39,7 +39,7 @@ namespace SylaNor.Maps.Export
 			{
 				_filePicker = new SaveFilePickerControl((FileDialogPurpose)_parameter.Format, 45);
 				btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc, Enabled = false };
-				void ft() => QvxApp.CommandManager.ShowInfoBoxView(
+				void ft() => QvxApp.CommandManager.ShowOnDisc(
 					_filePicker.Value				
 					);
 
