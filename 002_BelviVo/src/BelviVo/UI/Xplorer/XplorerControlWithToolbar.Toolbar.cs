@@ -58,12 +58,13 @@ namespace BelviVo.UI.Xplorer
         private static string JkCo(StatusButtonEx command) => command.Text;
 
         /// <summary>
-        /// Makes the selected database writable or read-only; mode is the text of the command
-        /// that asked for it.
+        /// Makes the selected database files writable or read-only; mode is the text of the
+        /// command that asked for it.
         /// </summary>
         private void pkC8(string mode)
         {
-            Selection.ForceWritable = mode == Wj.SJ0.Q903(152086);
+            foreach (var m in Selection)
+                (m as FileEx)?.SetReadonly(mode != Wj.SJ0.Q903(152086));
             UpdateToolbar();
         }
 
