@@ -63,7 +63,7 @@ namespace BelviVo.UI.Xplorer
         if ( selection.IsActiveNavi )
           details = new ActiveRouteDetailsControl(callbackOnClose, selectedTab);
         else
-          details = new DetailsControl(null, callbackOnClose, null);
+          details = new DetailsControl(null, callbackOnClose, selectedTab);
         details.ParentDetailsControl = parentdetailscontrol;
 
         details.ShowDetails(selection, tabToShow);

@@ -21,7 +21,7 @@ namespace BelviVo.UI.Xplorer
         /// <summary>
         /// The add button's text when nothing is selected.
         /// </summary>
-        private static string LkC6() => "+";
+        private static string LkC6() => LanraVia.Localization.AppResources.AppBarNewText;
 
         private void Buv() => UpdateButtonText();
 
