@@ -316,8 +316,8 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 	private async Task<SearchParameter.eSearchResult> SearchMarks(SearchParameter settings)
 	{
 		// Under app settings the parameters just used are stored back, so the next panel opens
-		// with them.
-		if (QvxApp.Settings.Search.UseAppSettings)
+		// with them; the trash bin's search is not stored.
+		if (QvxApp.Settings.Search.UseAppSettings && !settings.Filter.HasFlag(SearchParameter.eFilter.Deleted))
 		{
 			QvxApp.Settings.Search.Parameter = settings;
 		}
