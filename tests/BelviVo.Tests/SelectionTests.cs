@@ -126,6 +126,9 @@ namespace BelviVo.Tests
             var trash = await Search(SearchParameter.DeletedItems);
             Assert.Equal(new[] { "W0", "W1" }, trash.Select(m => m.Mark.Name).OrderBy(n => n));
             Assert.Equal(2, (await Search(SearchParameter.MyDataSmartSearch)).Count);
+            var table = new BelviVo.UI.Xplorer.QueryCursor(null, System.Threading.CancellationToken.None);
+            table.SetQuery<Waypoint>(_vm.GetConenction(), "Waypoint", cat, "catid=" + cat, "");
+            Assert.Equal(2, table.Count);
 
             new Selection(trash.Where(m => m.Mark.Name == "W0")).Restore();
             Assert.Equal(3, (await Search(SearchParameter.MyDataSmartSearch)).Count);
