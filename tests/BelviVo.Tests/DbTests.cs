@@ -38,6 +38,9 @@ namespace BelviVo.Tests
             var db = ops.StandardDb(DefaultDbs.DbType.UserInputs);
 
             Assert.True(File.Exists(Path.Combine(_home, "Db", "UserInputs" + FileExtensions.Wj)));
+            // The folder scan of a connection and the file types know the program's databases.
+            var found = new LanraVia.Files.LocalFileOperations(_home).GetFiles("Db", Consts.QvdExension);
+            Assert.True(LanraVia.Files.Filetypes.MatchContent(Assert.Single(found).LocalPathFile, LanraVia.Files.Subtype.qvd));
             Assert.Same(db, ops.StandardDb(DefaultDbs.DbType.UserInputs));
             var cats = db.GetCategories(true).ToList();
             Assert.Contains(cats, c => c.Name == "Overlay" && c.Datatype == eDatatypes.Waypoint && c.IsActive);
@@ -83,6 +86,20 @@ namespace BelviVo.Tests
             Assert.Equal(wp.Id, vm2.FindFirstMark("Hut", eDatatypes.Waypoint, 0).Id);
             Assert.Equal(1, vm2.GetCategorieRecordsCount(eDatatypes.Waypoint, wp.IdCat));
             Assert.Null(vm2.GetMark(wp.Id, eDatatypes.Track));
+        }
+
+        [Fact]
+        public async Task UnfilteredListOfATableHoldsItsRecords()
+        {
+            var vm = NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true);
+            foreach (var (name, table) in new[] { ("A", "Huts"), ("B", "Huts"), ("C", "Peaks") })
+                await new WaypointEx(new Waypoint { Name = name, IdCat = vm.GetOrCreateCategorieId(table, eDatatypes.Waypoint) }, vm).Save(false);
+
+            var list = new BelviVo.UI.Xplorer.QueryCursor(null, CancellationToken.None);
+            list.SetQuery<Waypoint>(vm.GetConenction(), "Waypoint", vm.GetOrCreateCategorieId("Huts", eDatatypes.Waypoint), "", "");
+            Assert.Equal(2, list.Count);
+            Assert.Equal(new[] { "A", "B" }, list.Cast<BelviVo.UI.Xplorer.ListPresenterGridItem>().Select(i => i.Mark.Name));
+            vm.Dispose();
         }
 
         [Fact]
