@@ -37,6 +37,8 @@ namespace BelviVo.UI.Xplorer
         public StatusButtonEx RefreshCommand;
         public StatusButtonEx ImportCommand;
         public StatusButtonEx ShowTablesCommand;
+        public StatusButtonEx SetDbWritableCommand;
+        public StatusButtonEx SetDbReadonlyCommand;
         private StatusButtonEx _arrangePanels;
         public CheckCommand ConnectedCheckCommand;
         private Button _xplorerButton;
@@ -86,7 +88,7 @@ namespace BelviVo.UI.Xplorer
 
             // Buttons appear in this order. Those sharing a Group ("Table", "View", "Data") are
             // combined by the toolbar, and ApplyToolbarDefaults picks a default button per group.
-            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.CommandManager).ImportPhotoCommand.Button,_arrangePanels.Button,null);
+            _toolbar = new WrappingGroupedButtonToolbar(0.85f,_xplorerButton, AddCommand.Button, ActiveTableCommand.Button, ShowTablesCommand.Button, ImportCommand.Button, ((CommandManager) QvxApp.CommandManager).ImportPhotoCommand.Button,_arrangePanels.Button,SetDbWritableCommand.Button,SetDbReadonlyCommand.Button,null);
 
             Rows.Add(new TableRow(_toolbar));
             var r = new TableRow(new TableCell( (_splitContainer1) ));
@@ -322,6 +324,19 @@ namespace BelviVo.UI.Xplorer
             {
                 Text = AppResources.Refresh,
                 Image = IconFactory.GetToolbarDynamicIcon("LanraVia.Refresh", 0, 2)
+            };
+
+            // The database files of the selection made writable or read-only; the command's text is
+            // the mode handed on.
+            SetDbWritableCommand = new StatusButtonEx(SetDbWritableCommand_Click)
+            {
+                Text = Wj.SJ0.Q903(152086),
+                ToolbarGroup = "Data"
+            };
+            SetDbReadonlyCommand = new StatusButtonEx(SetDbReadonlyCommand_Click)
+            {
+                Text = Wj.SJ0.Q903(152142),
+                ToolbarGroup = "Data"
             };
 
             // The active table command is created last. The constructor needs every command to
