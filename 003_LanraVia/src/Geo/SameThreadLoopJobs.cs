@@ -17,6 +17,7 @@ namespace LanraVia.Geo
         private volatile bool _stop;
         private volatile bool _running;
         private volatile bool _jobPending;
+        private volatile int _jobNumber;
 
         /// <summary>
         /// Hands a job to the loop thread and returns its result.
@@ -90,14 +91,16 @@ namespace LanraVia.Geo
                 _newJob.WaitOne();
                 if (_stop)
                     break;
+                int job = _jobNumber;
                 try
                 {
                     RenderJob();
                 }
                 finally
                 {
-                    // A job that failed must still release the waiting DoJob.
-                    if (_jobPending)
+                    // A job that failed must still release the waiting DoJob; the next caller's
+                    // job, already pending, is not released before it has run.
+                    if (_jobPending && _jobNumber == job)
                         ReportJobDone();
                 }
             }
@@ -124,6 +127,7 @@ namespace LanraVia.Geo
             {
                 if (!_running || _stop)
                     return;
+                _jobNumber++;
                 _jobPending = true;
                 _newJob.Set();
                 _jobDone.WaitOne();
