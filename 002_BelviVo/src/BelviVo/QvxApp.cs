@@ -547,8 +547,9 @@ namespace BelviVo
 
             // The place searches (the search worker's world source, the quick search) run on the
             // Windows map service.
-            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.World] = WindowsPortal.GetInstance();
-            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.Advdb] = WindowsPortal.GetInstance();
+            var placePortal = WindowsPortal.GetInstance();
+            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.World] = placePortal;
+            LanraVia.Portal.MultiSearch.Portals[LanraVia.Portal.eSearchWhere.Advdb] = placePortal;
 
             SplashScreen.Status(SJ0.Q903(179836));
 

@@ -89,9 +89,10 @@ namespace LanraVia.Geo
                 {
                     if (last != null)
                     {
-                        meters += Calculations.CalcDistanceMeter(last.Coordinate, p.Coordinate);
+                        double distance = Calculations.CalcDistanceMeter(last.Coordinate, p.Coordinate);
+                        meters += distance;
                         double seconds = Math.Abs((p.Datetime - last.Datetime).TotalSeconds);
-                        p.Speed = seconds > 0 ? Calculations.CalcDistanceMeter(last.Coordinate, p.Coordinate) / seconds * 3.6 : 0;
+                        p.Speed = seconds > 0 ? distance / seconds * 3.6 : 0;
                         p.Course = Calculations.CalcCourse(last.Coordinate, p.Coordinate);
                     }
                     p.TotalMeters = meters;
