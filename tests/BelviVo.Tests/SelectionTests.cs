@@ -140,6 +140,24 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public async Task DialogDeleteGoesToTheTrashBinOutOfTheCountAndUndoBringsItBack()
+        {
+            int cat = _vm.GetOrCreateCategorieId(null, eDatatypes.Waypoint);
+            var wp = new WaypointEx(new Waypoint { Name = "Back", IdCat = cat }, _vm);
+            await wp.Save(false);
+            await new WaypointEx(new Waypoint { Name = "Kept", IdCat = cat }, _vm).Save(false);
+            var sel = new Selection(wp);
+            Assert.True(sel.Delete(DeleteMode.DeleteFile, null));
+            var worker = new Worker(null, null, new List<ViewModel> { _vm }, null, 0, null, null, null, false);
+            await worker.Run(SearchParameter.DeletedItems, false);
+            Assert.Equal("Back", Assert.Single(worker.Results.Marks).Mark.Name);
+            Assert.Equal(1, _vm.GetCategorieRecordsCount(eDatatypes.Waypoint, cat));
+
+            sel.Restore();
+            Assert.Equal(2, _vm.GetCategorieRecordsCount(eDatatypes.Waypoint, cat));
+        }
+
+        [Fact]
         public async Task DeletingPointsTakesThemOutOfTheirTrack()
         {
             var track = await SavedTrack("Shorter", 3);

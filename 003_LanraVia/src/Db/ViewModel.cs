@@ -235,7 +235,7 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// The number of records of the category.
+        /// The number of records of the category; those in the trash bin are left out.
         /// </summary>
         public int GetCategorieRecordsCount(eDatatypes a_datatype, int a_catId)
         {
@@ -243,7 +243,8 @@ namespace LanraVia.Db
                 return 0;
             var mapping = _conn.GetMapping(type);
             string catColumn = mapping.FindColumnWithPropertyName(nameof(IMark.IdCat)).Name;
-            return _conn.ExecuteScalar<int>("select count(*) from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?", a_catId);
+            var deletedColumn = mapping.FindColumnWithPropertyName(nameof(IMark.DateDeleted));
+            return _conn.ExecuteScalar<int>("select count(*) from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?" + (deletedColumn == null ? "" : " and \"" + deletedColumn.Name + "\" is null"), a_catId);
         }
 
         #endregion

@@ -94,9 +94,9 @@ namespace BelviVo.UI
                     _prev.Add(sta);
                     break;
                 case WhatsChanging.Deleted:
-                    sta = new PreviousState(UndoAction.Delete, whatsChanging, afterundoaction);
+                    sta = new PreviousState(UndoAction.UnmarkDelete, whatsChanging, afterundoaction);
                     // The selection object itself is kept, not a copy, because undo acts on those
-                    // same items by deleting them.
+                    // same items by restoring them from the trash bin.
                     sta.Selection = sel;
                     _prev.Add(sta);
                     break;
