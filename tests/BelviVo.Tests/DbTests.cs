@@ -187,6 +187,23 @@ namespace BelviVo.Tests
             await rest.Save(true);
             var back = (Track)vm.GetMark(rest.Mark.Id, eDatatypes.Track);
             Assert.Equal((trackex.Mark.IdCat, 2), (back.IdCat, new TrackEx(back, vm).CountPoints()));
+            // The cut track is saved as the map's cut saves it (CommandManager.SaveTrack(x, false, true)).
+            await trackex.Save(false);
+            back = (Track)vm.GetMark(trackex.Mark.Id, eDatatypes.Track);
+            Assert.Equal((2, 2), (back.CountPoints, new TrackEx(back, vm).CountPoints()));
+        }
+
+        [Fact]
+        public async Task DatabaseAndPackageFilesAreImportedIntoAFolder()
+        {
+            NewOps().OpenDatabase(DbFile, false, eDatatypes.None, true).Dispose();
+            string package = Path.Combine(_home, "Alps.qvxpkg");
+            File.WriteAllText(package, "");
+            typeof(QvxApp).GetProperty(nameof(QvxApp.DatabaseFactory)).SetValue(null, NewOps());
+            string dest = Directory.CreateDirectory(Path.Combine(_home, "Imported")).FullName;
+
+            Assert.Equal(2, await new BelviVo.Import.ImportManager((m, s, p) => true).Import(new List<string> { DbFile, package }, dest));
+            Assert.True(File.Exists(Path.Combine(dest, "Mine" + FileExtensions.Wj)) && File.Exists(Path.Combine(dest, "Alps.qvxpkg")));
         }
 
         [Fact]

@@ -78,12 +78,12 @@ namespace QvxPhotos
 				});
 
 				// Picks the track whose point nearest to the reference photo's position gives the
-				// smallest time difference, which then becomes the starting offset.
+				// smallest time difference (by its size), which then becomes the starting offset.
 				int diff = int.MaxValue;
 				foreach (var tracks in alltracks)
 				{
 					tracks.Track.ClosestPointPosition(photowithcoordinate.Mark as IMarkPoint, out int d);
-					if (d < diff)
+					if (Math.Abs(d) < Math.Abs(diff))
 					{
 						phototrack = tracks;
 						diff = d;

@@ -41,7 +41,7 @@ namespace QvxPhotos
       lblFolder = new Eto.Forms.Label() { Text = QvxApp.Settings.PhotoSettings.ExportFolder };
 
       var btnLink = new LinkButton() { Text = AppResources.TextShowOnDisc };
-      btnLink.Click += (s, e) => QvxApp.CommandManager.ShowInfoBoxView(QvxApp.Settings.PhotoSettings.ExportFolder);
+      btnLink.Click += (s, e) => QvxApp.CommandManager.ShowOnDisc(QvxApp.Settings.PhotoSettings.ExportFolder);
 
       var btnBrowse = new ButtonEx() { Text = AppResources.Export };
 

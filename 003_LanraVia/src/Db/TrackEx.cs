@@ -73,12 +73,14 @@ namespace LanraVia.Db
         }
 
         /// <summary>
-        /// Writes the track; a full save writes its points and their count too.
+        /// Writes the track; a full save writes its points and their count too, and so does any
+        /// save once the points were read (they may have been changed, as a cut or join does).
         /// </summary>
         public Task Save(bool a_full)
         {
             if (Viewmodel == null)
                 return Task.CompletedTask;
+            a_full |= _points != null || _track != null;
             if (a_full)
             {
                 SyncPointsFromTrack();

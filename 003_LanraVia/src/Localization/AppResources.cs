@@ -5,7 +5,8 @@ namespace LanraVia.Localization
 {
     /// <summary>
     /// The other half of the resource class: its manager, its culture and the strings the code uses
-    /// that the Designer part lacks. Each string's key is its member's name.
+    /// that the Designer part lacks. Each string's key is its member's name; the database and
+    /// package extensions are the program's own (FileExtensions, the file-type table).
     /// </summary>
     public partial class AppResources
     {
@@ -126,7 +127,7 @@ namespace LanraVia.Localization
         public static string CursorNotSet => ResourceManager.GetString("CursorNotSet", resourceCulture);
         public static string CursorSetAllMaps => ResourceManager.GetString("CursorSetAllMaps", resourceCulture);
         public static string Dashboard => ResourceManager.GetString("Dashboard", resourceCulture);
-        public static string DatabaseExtension => ResourceManager.GetString("DatabaseExtension", resourceCulture);
+        public static string DatabaseExtension => Db.FileExtensions.Wj;
         public static string DatabaseProperties => ResourceManager.GetString("DatabaseProperties", resourceCulture);
         public static string DatabasesText => ResourceManager.GetString("DatabasesText", resourceCulture);
         public static string DatabaseText => ResourceManager.GetString("DatabaseText", resourceCulture);
@@ -413,7 +414,7 @@ namespace LanraVia.Localization
         public static string QuestionSendAgain => ResourceManager.GetString("QuestionSendAgain", resourceCulture);
         public static string QvShopMyDownloadsHint => ResourceManager.GetString("QvShopMyDownloadsHint", resourceCulture);
         public static string QvShopMyPurchases => ResourceManager.GetString("QvShopMyPurchases", resourceCulture);
-        public static string qvxpkgextension => ResourceManager.GetString("qvxpkgextension", resourceCulture);
+        public static string qvxpkgextension => Files.Filetypes.DialogExtensions(Files.Subtype.Subtype_Package)[0];
         public static string Rastermaps => ResourceManager.GetString("Rastermaps", resourceCulture);
         public static string Rating => ResourceManager.GetString("Rating", resourceCulture);
         public static string RecentItems => ResourceManager.GetString("RecentItems", resourceCulture);

@@ -254,7 +254,7 @@ namespace BelviVo.UI
         private void OpenMark(string path)
         {
             if (!string.IsNullOrEmpty(path))
-                ShowInfoBoxView(path);
+                Helper.OpenUrl(path);
         }
 
         private async Task RefreshDataOfActiveControls(Selection selection)

@@ -96,7 +96,7 @@ namespace BelviVo.UI.Xplorer
                 Helper.Message(message, MessageBoxType.Warning);
                 return;
             }
-            QvxApp.CommandManager.ShowInfoBoxView(s);
+            QvxApp.CommandManager.ShowOnDisc(s);
         }
 
         void _stepper_OnNewValue(Control control)

@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Export
                 btnOpenResult = new LinkButton() { Text = AppResources.TextShowOnDisc, Enabled = false, Height = 25 };
                 this.btnOpenResult.Click += (s, e) =>
                 {
-                    QvxApp.CommandManager.ShowInfoBoxView(_filePicker.Value);
+                    QvxApp.CommandManager.ShowOnDisc(_filePicker.Value);
                 };
                 var exportlevelpicker = new LabelNumericStepper(SJ0.Q903(129052), _parameter.QmzMinLevel, 0, 18, 1, W, 0, "", 0, null);
                 exportlevelpicker.OnNewValue += (s) =>

@@ -235,7 +235,7 @@ namespace SylaNor.Maps.Export
 
 
                 btnOpenResult = new LinkButton { Text = AppResources.TextShowOnDisc, Enabled = false, Height = 25 };
-                btnOpenResult.Click += (s, e) => QvxApp.CommandManager.ShowInfoBoxView(_filePicker.Value);
+                btnOpenResult.Click += (s, e) => Helper.OpenUrl(_filePicker.Value);
 
 
 
