@@ -73,7 +73,8 @@ namespace BelviVo.Tests
         }
 
         /// <summary>
-        /// An Eto handler that only keeps the values set on it (there is no UI platform here).
+        /// An Eto handler that keeps the values set on it, runs what it is given to invoke and answers
+        /// dialogs with OK (there is no UI platform here).
         /// </summary>
         public class Handler : DispatchProxy
         {
@@ -81,6 +82,10 @@ namespace BelviVo.Tests
 
             protected override object Invoke(MethodInfo method, object[] args)
             {
+                if (method.Name == "Invoke")
+                    ((Action)args[0])();
+                if (method.ReturnType == typeof(DialogResult))
+                    return DialogResult.Ok;
                 if (method.Name.StartsWith("set_"))
                     _values[method.Name.Substring(4)] = args[0];
                 else if (_values.TryGetValue(method.Name.Replace("get_", ""), out object value))
@@ -98,22 +103,43 @@ namespace BelviVo.Tests
         public void ThePackageListOffersItsMenu()
         {
             var platform = new MenuPlatform();
-            platform.Add(() => DispatchProxy.Create<ButtonMenuItem.IHandler, Handler>());
-            platform.Add(() => DispatchProxy.Create<SeparatorMenuItem.IHandler, Handler>());
+            foreach (var t in typeof(Control).Assembly.GetTypes().Where(t => t.IsInterface && t.Name == "IHandler" && !t.ContainsGenericParameters))
+                platform.Add(t, () => DispatchProxy.Create(t, typeof(Handler)));
             using (platform.Context)
             {
-                QvxApp.PackageRoot ??= Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                QvxApp.PackageRoot = QvxApp.DownloadsDir = Directory.CreateTempSubdirectory().FullName;
+                var hidden = BindingFlags.NonPublic | BindingFlags.Instance;
                 var control = (DownloadControl)RuntimeHelpers.GetUninitializedObject(typeof(DownloadControl));
-                typeof(DownloadControl).GetField("_qmpManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, new PackageManager(new AllMyData(null, null, null), null));
-                var menu = new ButtonMenuItem().Items;
-                var andes = new QvFiles.File { Name = "Andes", Url = "http://x/andes-" + Guid.NewGuid().ToString("N") + ".qmp" };
-                ((IPresenterExtra)control).ContextmenuOpening(menu, new PackagefilesTreeGridItem(andes, null));
+                var list = new ListPresenter(default, control, null, false, false, false);
+                var files = new QvFiles.FileList { Files = { new QvFiles.File { Name = "Alps", Url = "http://x/alps.qmp", Creator = "Bob" }, new QvFiles.File { Name = "Andes", Url = "http://x/andes.qmp" } } };
+                foreach (var (name, value) in new (string, object)[] { ("_list", list), ("_filelist", files), ("_pickCat", new BelviVo.UI.OptionPicker<string>("") { SelectedItem = "" }),
+                    ("_filter", new BelviVo.UI.LabelTextbox("", false)), ("_qmpManager", new PackageManager(new AllMyData(DispatchProxy.Create<IDbOperations, Handler>(), null, null), null)) })
+                    typeof(DownloadControl).GetField(name, hidden).SetValue(control, value);
+                typeof(DownloadControl).GetMethod("OnPickCatOnNewValue", hidden).Invoke(control, null);
+                var alps = (PackagefilesTreeGridItem)list.DataStore[0];
+                Assert.Equal("Bob", alps.Creator);
 
                 // A package not yet present offers install (and the address), not delete.
+                list.SelectedItem = alps;
+                var opening = typeof(ListPresenter).GetMethod("ContextMenu_Opening", hidden);
+                opening.Invoke(list, new object[] { null, null });
+                var menu = list.ContextMenu.Items;
                 Assert.Equal(8, menu.Count);
                 Assert.True(menu[1].Enabled);
                 Assert.True(menu[2].Enabled);
                 Assert.False(menu[7].Enabled);
+
+                // A downloaded package offers delete, which asks (an application on this thread's
+                // platform, answering OK) and removes it.
+                string andes = Path.Combine(QvxApp.PackageRoot, "andes.qmp");
+                File.WriteAllText(andes, "");
+                typeof(Application).GetProperty("Instance").SetValue(null, typeof(Application).GetConstructors(hidden)[0].Invoke(new object[] { null }));
+                typeof(QvxApp).GetField("_actualVersion", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Wj.gjz());
+                list.SelectedItem = list.DataStore[1];
+                opening.Invoke(list, new object[] { null, null });
+                Assert.True(menu[7].Enabled);
+                ((ButtonMenuItem)menu[7]).PerformClick();
+                Assert.False(File.Exists(andes));
             }
         }
 

@@ -31,7 +31,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
     LabelTextbox _filter = null!;
 
     UITimer _timer = null!;
-    IEnumerable<PackagefilesTreeGridItem> _items = null!;
+    IEnumerable<UI.Xplorer.PackagefilesTreeGridItem> _items = null!;
     public static async Task LoadDialog()
     {
         if (_dialogLoaded)
@@ -155,7 +155,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
 
             // This projection is lazy. The wrapper items are built when the grid collection
             // enumerates them, and again on each later enumeration of _items.
-            _items = items.Select(f => new PackagefilesTreeGridItem(f));
+            _items = items.Select(f => CreateTreeGridItem(f));
             _list.DataStore = new TreeGridItemCollection(_items);
 
             // The progress line shows how many packages passed the category and text filters, not
@@ -196,7 +196,7 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
     {
         if (_list.SelectedItem != null)
         {
-            var qmpfile = ((PackagefilesTreeGridItem)_list.SelectedItem).File;
+            var qmpfile = ((UI.Xplorer.PackagefilesTreeGridItem)_list.SelectedItem).File;
 
             // Installed packages open their manual on double-click. Any other status shows the
             // context menu so an action can be chosen.

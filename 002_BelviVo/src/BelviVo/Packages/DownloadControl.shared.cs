@@ -35,6 +35,7 @@ namespace BelviVo.Packages
 
                 var mnuShowWebpage = new ButtonMenuItem { Text = LanraVia.Localization.AppResources.OpenWebpage };
                 mnuShowWebpage.Enabled = false;
+                mnuShowWebpage.Click += (s, a) => App.ChromiumEmbedded.ProcessUri(qmpfile.Manual);
 
                 ButtonMenuItem mnuInstall = new ButtonMenuItem();
                 mnuInstall.Text = LanraVia.Localization.AppResources.DownloadAndInstall;
@@ -47,13 +48,16 @@ namespace BelviVo.Packages
                 };
                 mnuDelete.Image = IconFactory.GetToolbarDynamicIcon("fa-trash", 0, 2);
                 mnuDelete.Enabled = false;
+                mnuDelete.Click += (s, a) => me.DeleteFile(qmpfile);
 
                 var mnuCopyShareAddress = new ButtonMenuItem();
                 mnuCopyShareAddress.Text = LanraVia.Localization.AppResources.CopyDownloadAddress;
                 mnuCopyShareAddress.Enabled = false;
+                mnuCopyShareAddress.Click += (s, a) => me.OnPressOpenUrlButton(qmpfile);
 
                 var mnuOnMap = new ButtonMenuItem { Text = LanraVia.Localization.AppResources.TextShowInMap };
                 mnuOnMap.Enabled = false;
+                mnuOnMap.Click += (s, a) => me.OnPressOpenShowMarker(qmpfile);
 
                 var mnuManage = new ButtonMenuItem();
                 mnuManage.Text = AppResources.TextShowInDb;
@@ -106,7 +110,7 @@ namespace BelviVo.Packages
                 btnItemclick.Enabled = _list.SelectedItem != null;
                 // With a selection, the tooltip appends a quote and the file name to the options
                 // text; with none, it is the plain options text.
-                btnItemclick.ToolTip = !btnItemclick.Enabled ? LanraVia.Localization.AppResources.AppBarOptionsText : LanraVia.Localization.AppResources.AppBarOptionsText + " '" + (_list.SelectedItem as PackagefilesTreeGridItem).File.Name;
+                btnItemclick.ToolTip = !btnItemclick.Enabled ? LanraVia.Localization.AppResources.AppBarOptionsText : LanraVia.Localization.AppResources.AppBarOptionsText + " '" + (_list.SelectedItem as UI.Xplorer.PackagefilesTreeGridItem).File.Name;
 
             // Always returns false, whatever the selection.
             return false;

@@ -24,6 +24,8 @@ namespace BelviVo.UI.Xplorer
 		public string Name => File.Name;
 		public string DateCatSize => File.DateCatSize;
 		public string Info => File.Info;
+		public string Version => File.NewestAsset?.Version;
+		public string Creator => File.Creator;
 
 		async Task SetupThumbnailbitmap()
 		{
