@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using LanraVia.Db;
@@ -305,15 +303,6 @@ namespace BelviVo.Tests
             Assert.NotNull(project.LoadError);
         }
 
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         private class MbTile
         {
             public int zoom_level { get; set; }
@@ -325,10 +314,7 @@ namespace BelviVo.Tests
         [Fact]
         public async Task TileManagersFindTilesInCacheServerFolderAndMbtiles()
         {
-            string url = $"http://127.0.0.1:{FreePort()}/";
-            var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
+            var listener = Loopback.Listen(out string url);
             var server = Task.Run(async () =>
             {
                 var ctx = await listener.GetContextAsync();

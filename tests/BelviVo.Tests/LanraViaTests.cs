@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using LanraVia;
@@ -11,22 +9,10 @@ namespace BelviVo.Tests
 {
     public class LanraViaTests
     {
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         [Fact]
         public async Task DownloadsGoThroughHttp()
         {
-            string url = $"http://127.0.0.1:{FreePort()}/";
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
+            using var listener = Loopback.Listen(out string url);
             byte[] file = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
             var server = Task.Run(async () =>
             {

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using BelviVo.Settings;
@@ -192,14 +190,8 @@ namespace BelviVo.Tests
         [Fact]
         public async Task WebMapTilesOfARegionAreListedAndLoaded()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string url = $"http://127.0.0.1:{((IPEndPoint)l.LocalEndpoint).Port}/";
-            l.Stop();
             var requested = new ConcurrentBag<string>();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
+            var listener = Loopback.Listen(out string url);
             _ = Task.Run(async () =>
             {
                 while (listener.IsListening)

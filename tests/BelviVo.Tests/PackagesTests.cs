@@ -3,8 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -146,13 +144,7 @@ namespace BelviVo.Tests
         [Fact]
         public async Task FileListsAreReadFromTheServer()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string url = $"http://127.0.0.1:{((IPEndPoint)l.LocalEndpoint).Port}/";
-            l.Stop();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
+            using var listener = Loopback.Listen(out string url);
             const string list = "<?xml version=\"1.0\"?><FileList><Name>Maps</Name><Files>"
                 + "<File><Name>Alps</Name><Url>http://x/alps.qmv</Url><FileSize>2048</FileSize><Categories><string>Europe</string></Categories></File>"
                 + "<File><Name>Andes</Name><Url>http://x/andes.qmv</Url><Categories><string>America</string></Categories></File>"

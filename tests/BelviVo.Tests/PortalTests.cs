@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using LanraVia.Db;
@@ -19,13 +18,7 @@ namespace BelviVo.Tests
         /// </summary>
         static (HttpListener listener, string url) Serve(string answer, StringBuilder query)
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string url = $"http://127.0.0.1:{((IPEndPoint)l.LocalEndpoint).Port}/";
-            l.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
+            var listener = Loopback.Listen(out string url);
             Task.Run(async () =>
             {
                 var ctx = await listener.GetContextAsync();

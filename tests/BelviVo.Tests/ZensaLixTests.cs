@@ -197,12 +197,7 @@ namespace BelviVo.Tests
         [Fact]
         public async Task FtpConnectToNoServerReportsAnError()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            var client = new FtpClient("127.0.0.1:" + port);
+            var client = new FtpClient("127.0.0.1:" + Loopback.FreePort());
             Assert.False(await client.Connect());
             Assert.Equal(LanraVia.Live.Cloud.ConnectionStatus.Error, client.Status);
             Assert.Null(await client.GetAccountInfo());
