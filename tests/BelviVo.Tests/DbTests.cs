@@ -393,5 +393,5 @@ namespace BelviVo.Tests
             Assert.True(status.LostRoute);
             Assert.InRange(status.LostBackCourse, 269, 270);
         }
-}
+    }
 }

@@ -196,7 +196,7 @@ namespace BelviVo.Tests
             Assert.Equal(2, _vm.GetChildren<Trackpoint>(wayup.Id).Count);
             Assert.False(new Selection(sel.MarkExFirstItem).IsNewMark);
         }
-    
+
         [Fact]
         public async Task CombiningJoinsTracksInTheirTimeOrder()
         {
@@ -212,5 +212,5 @@ namespace BelviVo.Tests
             Assert.Equal(2, early.Track.Count);
             Assert.Equal(2, new CatEx(_vm.GetCategorie(early.Mark.IdCat), _vm).GetAllItems().Count);
         }
-}
+    }
 }
