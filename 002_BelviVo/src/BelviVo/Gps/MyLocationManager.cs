@@ -135,7 +135,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(OnStopGps);
+                StatusButtonEx cmd = new StatusButtonEx(StopGpsCommand_Execute);
                 cmd.Text = AppResources.GpsMenuStopText;
                 cmd.Allowed = AllowedFeature.Navi;
                 manager.StopGpsCommand = cmd;
@@ -144,7 +144,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager locationDevice = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(GpsStatusButton_Click);
+                StatusButtonEx cmd = new StatusButtonEx(GpsOnlineCommand_Execute);
                 cmd.Text = QvLoc.Resources.Resources7.r0897;
                 cmd.ToolTip = QvLoc.Resources.Resources7.r0897;
                 cmd.Shortcut = Keys.F4;
@@ -170,7 +170,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(RefreshLocation_Click);
+                StatusButtonEx cmd = new StatusButtonEx(CenterLocatonCommand_Execute);
                 cmd.Text = QvLoc.Resources.Resources7.r0113;
                 cmd.Image = IconFactory.LocatorCenteringIcon(0, 2);
                 cmd.ToolbarGroup = "Action";
@@ -180,7 +180,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(ShowGpsInfo);
+                StatusButtonEx cmd = new StatusButtonEx(GpsInfosCommand_Execute);
                 cmd.Text = AppResources.GpsMenuDeviceText + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -189,7 +189,7 @@ namespace BelviVo.Gps
 
             {
                 MyLocationManager manager = this;
-                StatusButtonEx cmd = new StatusButtonEx(ViewActiveLogInfos);
+                StatusButtonEx cmd = new StatusButtonEx(ActivelogInfoCommand_Execute);
                 cmd.Text = AppResources.GpsMenuDeviceText + AppResources.GpsMenuActiveLogSubMenu + "...";
 
                 cmd.Image = IconFactory.InformationIcon(0, 2);
@@ -201,7 +201,7 @@ namespace BelviVo.Gps
             {
                 MyLocationManager manager = this;
 
-                StatusButtonEx cmd = new StatusButtonEx(StartNavi_Click);
+                StatusButtonEx cmd = new StatusButtonEx(StartNaviCommand_Execute);
                 cmd.Text = QvLoc.Resources.Resources7.r0488;
 
                 cmd.Image = IconFactory.NavigationIcon(0, 2);
