@@ -4,11 +4,9 @@ namespace BelviVo
 {
     public partial class QvxApp
     {
-        private static Clipboard _clipboard;
-
         /// <summary>
-        /// The system clipboard, made on first use.
+        /// The system clipboard (Eto's shared instance).
         /// </summary>
-        public static Clipboard Clipboard => _clipboard ??= new Clipboard();
+        public static Clipboard Clipboard => Eto.Forms.Clipboard.Instance;
     }
 }
