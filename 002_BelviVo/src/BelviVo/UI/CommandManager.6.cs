@@ -41,7 +41,7 @@ namespace BelviVo.UI
 				Coordinate p = selection.Center;
                 // Formats the selection's center as a degree string. Nothing is copied when Center
                 // or formatting throws.
-                string s = Coordinatesystems.ToStringLat(p.Latitude) + " " + Coordinatesystems.ToStringLon(p.Longitude);
+                string s = DegreeText(p, ' ');
                 Clipboard.Instance.Text = s;
 			}
             catch (Exception ex)
@@ -67,7 +67,7 @@ namespace BelviVo.UI
                     // Narrowing to float drops precision beyond about seven significant digits
                     // before formatting.
                     Coordinate p = new Coordinate((float)coordlatlon.Latitude, (float)coordlatlon.Longitude);
-                    string s = Coordinatesystems.ToStringLat(p.Latitude) + " " + Coordinatesystems.ToStringLon(p.Longitude);
+                    string s = DegreeText(p, ' ');
                     Clipboard.Instance.Text = s;
                 }
             }
@@ -149,7 +149,7 @@ namespace BelviVo.UI
             if (useCenterPoint)
             {
 				// Latitude and longitude of the center, in degrees, with the separator between.
-				Clipboard.Instance.Text = Coordinatesystems.ToStringLat(selection.Center.Latitude) + separator + Coordinatesystems.ToStringLon(selection.Center.Longitude);
+				Clipboard.Instance.Text = DegreeText(selection.Center, separator);
 
 			}
 			else
@@ -158,13 +158,21 @@ namespace BelviVo.UI
 				if (selection.Count == 0)
 					return;
 				// One line for each item: its position (the center of lines and areas).
-				Clipboard.Instance.Text = string.Join(Environment.NewLine, selection.Select(item => item.Coordinate()).Where(c => c != null).Select(c => Coordinatesystems.ToStringLat(c.Latitude) + separator + Coordinatesystems.ToStringLon(c.Longitude)));
+				Clipboard.Instance.Text = string.Join(Environment.NewLine, selection.Select(item => item.Coordinate()).Where(c => c != null).Select(c => DegreeText(c, separator)));
 
 			}
 
 		}
 
 		
+		/// <summary>
+		/// Latitude and longitude in degrees, with the separator between.
+		/// </summary>
+		static string DegreeText(Coordinate c, char separator)
+		{
+			return Coordinatesystems.ToStringLat(c.Latitude) + separator + Coordinatesystems.ToStringLon(c.Longitude);
+		}
+
 
 		public async Task SearchLocation(Selection parent, MadMapperConfig mapperconfig)
 		{
