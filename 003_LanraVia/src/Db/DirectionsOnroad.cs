@@ -16,7 +16,7 @@ namespace LanraVia.Db
         public const double LostMeters = 50;
         public const double ArrivedMeters = 20;
 
-        private readonly List<IMarkPoint> _way;
+        private readonly Segment _way;
         private readonly double[] _meters;
         private readonly List<RouteWaypoint> _directions;
         private readonly double[] _directionMeters;
@@ -27,36 +27,20 @@ namespace LanraVia.Db
         /// </summary>
         public DirectionsOnroad(object a_track, List<RouteWaypoint> a_directions, NaviStatus a_status)
         {
-            _way = (a_track as IEnumerable<IMarkPoint>)?.ToList() ?? new List<IMarkPoint>();
+            _way = new Segment((a_track as IEnumerable<IMarkPoint>) ?? new List<IMarkPoint>());
             _meters = new double[_way.Count];
             for (int i = 1; i < _way.Count; i++)
                 _meters[i] = _meters[i - 1] + Calculations.CalcDistanceMeter(_way[i - 1].Coordinate, _way[i].Coordinate);
             _directions = a_directions ?? new List<RouteWaypoint>();
-            _directionMeters = _directions.Select(d => _way.Count == 0 ? 0 : _meters[Nearest(d.Coordinate, out _)]).ToArray();
+            _directionMeters = _directions.Select(d => _way.Count == 0 ? 0 : _meters[_way.ClosestPoint(d.Coordinate, out _)]).ToArray();
             _status = a_status;
-        }
-
-        private int Nearest(Coordinate a_location, out double a_distance)
-        {
-            int best = 0;
-            a_distance = double.MaxValue;
-            for (int i = 0; i < _way.Count; i++)
-            {
-                double d = Calculations.CalcDistanceMeter(_way[i].Coordinate, a_location);
-                if (d < a_distance)
-                {
-                    a_distance = d;
-                    best = i;
-                }
-            }
-            return best;
         }
 
         public void NewLocation(Coordinate a_location)
         {
             if (_way.Count == 0 || !Coordinate.IsCoordinateOk(a_location))
                 return;
-            int index = Nearest(a_location, out double off);
+            int index = _way.ClosestPoint(a_location, out double off);
             _status.LostRoute = off > LostMeters;
             if (_status.LostRoute)
             {
