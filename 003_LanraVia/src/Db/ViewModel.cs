@@ -283,11 +283,19 @@ namespace LanraVia.Db
         /// </summary>
         public List<IMark> GetMarks(Categorie a_cat, bool a_deleted)
         {
+            return AllMarks(a_cat).Where(m => (m.DateDeleted != null) == a_deleted).ToList();
+        }
+
+        /// <summary>
+        /// The records of a category, those in the trash bin too.
+        /// </summary>
+        private IEnumerable<IMark> AllMarks(Categorie a_cat)
+        {
             if (!_tableTypes.TryGetValue(a_cat.Datatype, out Type type) || !HasTable(type))
                 return new List<IMark>();
             var mapping = _conn.GetMapping(type);
             string catColumn = mapping.FindColumnWithPropertyName(nameof(IMark.IdCat)).Name;
-            return _conn.Query(mapping, "select * from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?", a_cat.Id).Cast<IMark>().Where(m => (m.DateDeleted != null) == a_deleted).ToList();
+            return _conn.Query(mapping, "select * from \"" + mapping.TableName + "\" where \"" + catColumn + "\" = ?", a_cat.Id).Cast<IMark>();
         }
 
         /// <summary>
@@ -330,7 +338,7 @@ namespace LanraVia.Db
         {
             if (a_mark is Categorie cat)
             {
-                foreach (var m in GetMarks(cat).Concat(GetMarks(cat, true)))
+                foreach (var m in AllMarks(cat))
                     DeleteMark(m);
             }
             if (!HasTable(a_mark.GetType()))
