@@ -47,7 +47,7 @@ namespace LanraVia.Db
             var coordinate = a_other?.Coordinate();
             if (!Coordinate.IsCoordinateOk(coordinate))
                 return "";
-            return Units.ToStringDistCourse(Calculations.CalcDistanceMeter(coordinate, Mark.Coordinate), Calculations.CalcCourse(coordinate, Mark.Coordinate), true);
+            return new MarkVector(coordinate, Mark.Coordinate).Info;
         }
 
         public Task Save(bool a_full)
