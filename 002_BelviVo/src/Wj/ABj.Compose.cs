@@ -12,19 +12,6 @@ namespace Wj
 		}
 
 		/// <summary>
-		/// Draws the image over this one, scaled to its size (gso).
-		/// </summary>
-		public void Draw(ABj image)
-		{
-			this.gso(image);
-		}
-
-		public void DrawImage(ABj image)
-		{
-			this.gso(image);
-		}
-
-		/// <summary>
 		/// Takes over a copy of the other image's pixels; an image of another size is scaled to
 		/// this one.
 		/// </summary>
