@@ -19,8 +19,6 @@ namespace Garx7.GM
         {
         }
 
-        public int Height => q6L();
-
         /// <summary>
         /// Draws the image with its top-left corner (or its centre) at x, y; transparent pixels
         /// leave this bitmap as it is.
