@@ -11,11 +11,11 @@ namespace Garx7.GM
         {
         }
 
-        public Bitmap(Color<byte>[,] pixels) : base(ToPixels(pixels, c => c))
+        public Bitmap(Color<byte>[,] pixels) : base(YpY.OTt<Color<byte>, H3X<byte>>(pixels, (Color<byte> c, ref H3X<byte> p) => p = c))
         {
         }
 
-        public Bitmap(Color32[,] pixels) : base(ToPixels(pixels, c => c))
+        public Bitmap(Color32[,] pixels) : base(YpY.OTt<Color32, H3X<byte>>(pixels, (Color32 c, ref H3X<byte> p) => p = c))
         {
         }
 
@@ -41,19 +41,6 @@ namespace Garx7.GM
         public void ClearTransparent(Color32 color)
         {
             t60(color);
-        }
-
-        static H3X<byte>[,] ToPixels<TColor>(TColor[,] pixels, System.Func<TColor, H3X<byte>> convert)
-        {
-            H3X<byte>[,] result = new H3X<byte>[pixels.GetLength(0), pixels.GetLength(1)];
-            for (int y = 0; y < pixels.GetLength(0); y++)
-            {
-                for (int x = 0; x < pixels.GetLength(1); x++)
-                {
-                    result[y, x] = convert(pixels[y, x]);
-                }
-            }
-            return result;
         }
     }
 }
