@@ -1,3 +1,5 @@
+using Wj;
+
 namespace Garx7.GM
 {
     public static class ArrayExtensions
@@ -7,13 +9,7 @@ namespace Garx7.GM
         /// </summary>
         public static void Fill<T>(this T[,] array, T value)
         {
-            for (int y = 0; y < array.GetLength(0); y++)
-            {
-                for (int x = 0; x < array.GetLength(1); x++)
-                {
-                    array[y, x] = value;
-                }
-            }
+            Y6L.HTc(array, value);
         }
     }
 }
