@@ -174,18 +174,8 @@ namespace LanraVia.Geo
         {
             if (route.RWPs.Count < 2 || position == null)
                 return;
-            int nearest = 0;
-            double best = double.MaxValue;
-            for (int i = 0; i < route.RWPs.Count; i++)
-            {
-                double d = Calculations.CalcDistanceMeter(route.RWPs[i].Coordinate, position);
-                if (d < best)
-                {
-                    best = d;
-                    nearest = i;
-                }
-            }
-            if (nearest == 0)
+            int nearest = new Segment(route.RWPs).ClosestPoint(position, out _);
+            if (nearest <= 0)
                 return;
             route.RWPs = route.RWPs.Take(nearest + 1).ToList();
             route.RWPs.Last().MakeStation();
