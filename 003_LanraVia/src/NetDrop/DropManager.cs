@@ -69,7 +69,7 @@ namespace LanraVia.NetDrop
         public void CheckStillSameIP()
         {
             bool listen = _worker.SettingsInstance?.Listening == true;
-            var ip = LocalAddress();
+            var ip = listen ? LocalAddress() : null;
             if (WorkerActive && (!listen || !ip.Equals(_ip)))
                 Stop();
             if (listen && !WorkerActive)
