@@ -1,5 +1,3 @@
-using System;
-using System.Runtime.InteropServices;
 using SkiaSharp;
 using Wj;
 
@@ -25,14 +23,9 @@ namespace Galtevio
             int height = pixels.GetLength(0);
             int width = pixels.GetLength(1);
             SKBitmap bitmap = new SKBitmap(width, height, SKColorType.Bgra8888, SKAlphaType.Unpremul);
-            GCHandle handle = GCHandle.Alloc(pixels, GCHandleType.Pinned);
-            try
+            using (J19<H3X<byte>> pinned = Y6L.mTd<H3X<byte>>(pixels))
             {
-                apa.mTS(handle.AddrOfPinnedObject(), bitmap.GetPixels(), width * 4, bitmap.RowBytes, height);
-            }
-            finally
-            {
-                handle.Free();
+                apa.mTS(pinned.ImageData, bitmap.GetPixels(), pinned.Stride, bitmap.RowBytes, height);
             }
             return new RasterItem(bitmap);
         }
