@@ -45,6 +45,7 @@ namespace GarXface.Collections
 	private unsafe void DisposeFields()
 	{
 		GarXface4.ComPortNameList *p_ToDelete = m_pLst;
+		m_pLst = null;
 		if (p_ToDelete != null)
 		{
 			ComPortNameList_Destruct(p_ToDelete);
