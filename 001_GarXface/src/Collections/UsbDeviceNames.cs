@@ -34,6 +34,7 @@ namespace GarXface.Collections
             UsbDeviceNameList* pLst = m_pLst;
             if (pLst != null)
             {
+                m_pLst = null;
                 Module1.rw(pLst);
                 Module1.delete(pLst, 24UL);
             }
