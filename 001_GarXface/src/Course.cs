@@ -69,6 +69,7 @@ namespace GarXface
 				{
 					Course_Destruct(p_ToDelete);
 					delete(p_ToDelete);
+					m_pCourse = null;
 				}
 			}
 		}
