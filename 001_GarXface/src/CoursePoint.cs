@@ -59,6 +59,7 @@ namespace GarXface
 			if (!m_bCreatedInternal)
 			{
 				GarXface4.CoursePoint *p_ToDelete = m_pCourse;
+				m_pCourse = null;
 				if (p_ToDelete != null)
 				{
 					CoursePoint_Destruct(p_ToDelete);
