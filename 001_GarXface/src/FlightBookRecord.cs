@@ -351,6 +351,7 @@ namespace GarXface
                 {
                     Module1.pz(pFBR);
                     Module1.delete(pFBR);
+                    m_pFBR = null;
                 }
             }
         }
