@@ -53,6 +53,7 @@ namespace GarXface
             {
                 Module1.qa(pCPD);
                 Module1.delete(pCPD, 32UL);
+                m_pComPortDevice = null;
             }
 
             GarXface4.GpsUsbDevice* pUd = m_pUsbDevice;
@@ -60,6 +61,7 @@ namespace GarXface
             {
                 Module1.qy(pUd);
                 Module1.delete(pUd, 48UL);
+                m_pUsbDevice = null;
             }
 
             GarXface4.Gps* pGps = m_pGps;
@@ -67,6 +69,7 @@ namespace GarXface
             {
                 Module1.qc(pGps);
                 Module1.delete(pGps, 200UL);
+                m_pGps = null;
             }
         }
 
@@ -339,8 +342,8 @@ namespace GarXface
         //===============================================================
         public void Dispose()
         {
-            // Calling Dispose twice runs CleanUp twice, because the pointers are not cleared
-            // afterwards.
+            // Calling Dispose twice runs CleanUp twice, which frees nothing again because the
+            // pointers are cleared afterwards.
             Dispose(true);
             GC.SuppressFinalize(this);
         }
