@@ -312,6 +312,7 @@ namespace BelviVo.Database
 
                 var connection = QvxApp.SettingsUser.Connections.FirstOrDefault(c => c.Source == node.Mark.Source);
                 QvxApp.SettingsUser.Connections.Remove(connection);
+                _allConnections.RemoveAll(c => !c.Connection().Internal && c.Mark.Source == node.Mark.Source);
                 // Selection moves to the first remaining item, so at least one item must stay in
                 // the tree.
                 lp.SelectedItem =  items[0];
