@@ -25,7 +25,7 @@ namespace BelviVo.Database
             Eto.Forms.Application.Instance.Invoke(() =>
             {
 
-                Eto.Forms.Control content = CreateControl(_solution, selection.MarkFirstItem);
+                Eto.Forms.Control content = CreateControl(_solution, a);
 
                 // Declared before assignment so the lambda can be referenced by name.
                 Action action = null;
