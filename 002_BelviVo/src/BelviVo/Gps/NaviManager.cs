@@ -195,6 +195,7 @@ namespace BelviVo.Gps
             _active = null;
             _pendingDest = null;
             _gobackRoute = null;
+            _lostRoute = false;
             UpdateNaviButtonStatus();
 
             // Clearing the stored uid keeps the next start from resuming this route.
