@@ -45,5 +45,16 @@ namespace BelviVo.Tests
             }
             File.Delete(file);
         }
+
+        [Fact]
+        public void ACapturedProcessWritingMuchOutputIsWaitedForToItsEnd()
+        {
+            string output = null, error = null;
+            var run = Task.Run(() => Helper.RunProcess("sh", out output, out error, "-c \"head -c 300000 /dev/zero; head -c 300000 /dev/zero >&2\"", true, true));
+
+            Assert.True(run.Wait(30000));
+            Assert.Equal(0, run.Result);
+            Assert.Equal((300000, 300000), (output.Length, error.Length));
+        }
     }
 }

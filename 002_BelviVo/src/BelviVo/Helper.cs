@@ -89,9 +89,10 @@ namespace BelviVo
 				{
 					using (Process process = Process.Start(processStartInfo))
 					{
-						// Output is read only after the process exits. A child that fills the
-						// redirected pipe buffer before exiting blocks on the write while this
-						// call waits for it.
+						// Output is drained while the process runs, so a child that writes a lot
+						// does not block on a full redirected pipe.
+						System.Threading.Tasks.Task<string> ErrTask = HideAndCapture ? process.StandardError.ReadToEndAsync() : null;
+						string OutText = HideAndCapture ? process.StandardOutput.ReadToEnd() : null;
 						process.WaitForExit();
 						ProcessExitCode = process.ExitCode;
 						if (HideAndCapture)
@@ -99,7 +100,7 @@ namespace BelviVo
 							StreamReader OutputStreamReader = process.StandardOutput;
 							try // io could throw
 							{
-								Result = OutputStreamReader.ReadToEnd();
+								Result = OutText;
 							}
 							finally
 							{
@@ -109,7 +110,7 @@ namespace BelviVo
 							StreamReader ErrorStreamReader = process.StandardError;
 							try // io could throw
 							{
-								Err = ErrorStreamReader.ReadToEnd();
+								Err = ErrTask.Result;
 							}
 							finally
 							{
