@@ -23,7 +23,7 @@ namespace BelviVo.Import
         {
             try
             {
-                var newmarks = await ImportVectorFiles(files, new List<EnumsConsts.eDatatypes> { destination.CategorieDatatype }, null);
+                var newmarks = await ImportVectorFiles(files, destination == null ? new List<EnumsConsts.eDatatypes>() : new List<EnumsConsts.eDatatypes> { destination.CategorieDatatype }, null);
                 // View model, category and the info panel are applied only when at least one mark
                 // was created.
                 if (newmarks.Count > 0)
@@ -102,7 +102,7 @@ namespace BelviVo.Import
                                 }
 
                                 File.Copy(file,
-                                    Path.Combine(info.DestinationFile + "." + Path.GetExtension(file)), true);
+                                    Path.Combine(info.DestinationFile + Path.GetExtension(file)), true);
 
                                 // The marks are imported into the current folder before the
                                 // destination is rescanned, so the rescan sees them.
