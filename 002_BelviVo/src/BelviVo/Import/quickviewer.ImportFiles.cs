@@ -89,7 +89,8 @@ namespace BelviVo.Import
                             if (!progress.WasCancelled)
                                 progress.ReportProgress(null, eReportStatus.report, (int)(i++ / files.Length * 85));
 
-                            factory.CreateDatabase(it, createdbindestfolder);
+                            IMarkEx m = factory.CreateDatabase(it, createdbindestfolder);
+                            if (m != null) newmarks.Add(m);
                         }
                     });
 
