@@ -40,7 +40,7 @@ namespace BelviVo.Native
 
         /// <summary>
         /// Builds a new synthesizer on every call. The voice is matched by its Description against
-        /// the saved setting, and only among enabled voices. If no voice matches or selection
+        /// the given voice, and only among enabled voices. If no voice matches or selection
         /// throws, the default voice stays and the voice list is logged.
         /// </summary>
         private static SpeechSynthesizer SyncVoiceType(object voice)
@@ -49,7 +49,7 @@ namespace BelviVo.Native
             
             _synth.SetOutputToDefaultAudioDevice();
             var syn = _synth.GetInstalledVoices().Where(v => v.Enabled);
-            var name = QvxApp.Settings.Navi.SpeechVoice;
+            var name = (string)voice;
             var first = (syn.FirstOrDefault(v => v.VoiceInfo.Description == name));
 
             if (first != null)
