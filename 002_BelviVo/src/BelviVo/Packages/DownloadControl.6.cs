@@ -98,9 +98,9 @@ public partial class DownloadControl : TableLayout, IPresenterExtra
         var serverlist = await _qvFiles.GetServers(_progress.ReportProgress, QvFiles.DefaultServerListQvx2022);
 
         // The local server is always first and OpenAndroMaps always last.
-        serverlist.Insert(0, PackageServers.LocalServer);
+        serverlist?.Insert(0, PackageServers.LocalServer);
 
-        serverlist.Add(MapsForge.OpenAndroMapsServer);
+        serverlist?.Add(MapsForge.OpenAndroMapsServer);
 
         _pickServer.Values = serverlist;
 
