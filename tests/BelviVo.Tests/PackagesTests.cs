@@ -63,6 +63,11 @@ namespace BelviVo.Tests
 
                 Assert.True(await new BelviVo.Packages.PackageImporter().ImportAsync(package, null, null));
                 Assert.True(File.Exists(Path.Combine(QvxApp.PackageRoot, "alps", "alps.qmr")));
+
+                // A file that nothing can import gives false, also without a progress report.
+                string other = Path.Combine(dir, "notes.unknown");
+                File.WriteAllText(other, "x");
+                Assert.False(await new BelviVo.Packages.PackageImporter().ImportAsync(other, null, null));
             }
             finally
             {

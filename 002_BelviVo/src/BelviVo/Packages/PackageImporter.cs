@@ -115,10 +115,10 @@ namespace BelviVo.Packages
                 }
                 catch (Exception ex)
                 {
-                    // Errors are reported rather than rethrown, so the method returns false. This
-                    // call runs even when reportprogress is null, unlike the progress calls above
-                    // it.
-                    reportprogress(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), LanraVia.eReportStatus.Error, 0);
+                    // Errors are reported rather than rethrown, so the method returns false. Like
+                    // the progress calls above it, this call is skipped when reportprogress is null.
+                    if (reportprogress != null)
+                        reportprogress(LanraVia.HelperX.CreateExeptionMessage(ex, false, null), LanraVia.eReportStatus.Error, 0);
                 }
             }
             finally
@@ -241,9 +241,10 @@ namespace BelviVo.Packages
                     }
                 }
 
-                // The file is reported with a success status even though the method returns false.
-                // reportprogress is called here without a null check.
-                reportprogress(string.Concat(Wj.SJ0.Q903(192016), file), LanraVia.eReportStatus.CompleteSuccess, 0);
+                // The file is reported with an error status and the method returns false.
+                // reportprogress is called here only when it is set.
+                if (reportprogress != null)
+                    reportprogress(string.Concat(Wj.SJ0.Q903(192016), file), LanraVia.eReportStatus.Error, 0);
                 return false;
             }
         }
