@@ -83,7 +83,7 @@ namespace BelviVo.Packages
                 reportprogress?.Invoke(string.Format(AppResources.Importing, ""), eReportStatus.Progress, 0);
                 string productpath = System.IO.Path.Combine(destpath, _articleno);
                 Directory.CreateDirectory(productpath);
-                await Task.Run(async () =>
+                bool allimported = await Task.Run(async () =>
                 {
                     var imported_paths = new List<string>();
                     var paths = new List<string>();
@@ -100,7 +100,7 @@ namespace BelviVo.Packages
                                 continue;
                             if (entry.FullName == _destroot)
                                 continue;
-                            string filename = entry.FullName.Replace(_destroot, "");
+                            string filename = _destroot.Length == 0 ? entry.FullName : entry.FullName.Replace(_destroot, "");
                             var fullname = System.IO.Path.Combine(productpath, filename);
                             fullname = fullname.Replace("<path-separator>", "<local-separator>");
                             // Entries whose resolved path would leave productpath, for example
@@ -142,11 +142,15 @@ namespace BelviVo.Packages
                     string articlename = _articlename;
                     // Imports run one after another, only after the whole archive is extracted and
                     // closed, and in the order the entries were found.
+                    bool result = true;
                     foreach (var path in paths)
-                        await importaction(path, articlename);
+                        if (!await importaction(path, articlename))
+                            result = false;
+                    return result;
                 });
-                reportprogress?.Invoke(string.Format(AppResources.ImportSuccessful, _articlename), eReportStatus.OK, 0);
-                ok = true;
+                if (allimported)
+                    reportprogress?.Invoke(string.Format(AppResources.ImportSuccessful, _articlename), eReportStatus.OK, 0);
+                ok = allimported;
             }
             catch (Exception ex)
             {
