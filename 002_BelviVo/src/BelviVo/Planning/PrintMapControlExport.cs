@@ -28,7 +28,7 @@ namespace BelviVo.Planning
                 if (_instance == null)
                     _instance = new PrintMapControlExport();
 
-                return new PrintMapControlExport();
+                return _instance;
             }
         }
 
