@@ -43,7 +43,7 @@ namespace BelviVo.Planning
 			this.Rows.Add(new Eto.Forms.TableRow(_details) { ScaleHeight = true });
 		}
 
-		public string Typename => Typename;
+		public string Typename => nameof(RouteRoundtripControl);
 		public string AddCommandText => LanraVia.Localization.AppResources.RoundtripSetStart;
 		public string AddCommandIcon => LanraVia.Localization.IconResources.ICO_ROUTEPOINTADD;
 
