@@ -62,13 +62,11 @@ namespace BelviVo.Planning
 
 		internal static async Task StartMode(Mode mode, bool active)
 		{
-			// When switching straight to another mode, the previous planner is deactivated without
-			// awaiting. This lets the new planner take over in the same call, and the old panel
-			// stays open because TBo is only called with false when active is false.
+			// When switching straight to another mode, the previous mode is turned off first. Its
+			// panel is hidden and its deactivation is awaited before the new planner takes over.
 			if (active && _activePlanner != null)
 			{
-				_activePlanner.SetActive(false);
-				_activePlanner = null;
+				await StartMode(_mode, false);
 			}
 
 			string title;
