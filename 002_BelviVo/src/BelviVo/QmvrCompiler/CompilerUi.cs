@@ -196,9 +196,10 @@ namespace BelviVo.QmvrCompiler
                 {
                     start.ReportProgress(Wj.SJ0.Q903(192490), LanraVia.eReportStatus.Started, 0);
                     start.Enabled = false;
-                    // This appends the land polygon files to the same list that holds the chosen
+                    // This appends the land polygon files to a copy of the list that holds the chosen
                     // extract files, so they are compiled as extra inputs.
-                    if (shps.IsChecked) files.AddRange(landshapes);
+                    List<string> inputs = new List<string>(files);
+                    if (shps.IsChecked) inputs.AddRange(landshapes);
                     // The first label language is always included. German and English are only
                     // added when their boxes are checked.
                     List<string> labels = new List<string> { Wj.SJ0.Q903(23952) };
@@ -209,7 +210,7 @@ namespace BelviVo.QmvrCompiler
                         Name = txtName.Text,
                     };
                     Proj.Info = txtInfo.Text;
-                    Proj.Files = files.ToArray();
+                    Proj.Files = inputs.ToArray();
                     Proj.Renderthemes = new List<string> { rtPicker.SelectedItem };
                     Proj.Tagmapping = tmPicker.SelectedItem;
                     Proj.LabelLanguages = labels;
@@ -234,6 +235,7 @@ namespace BelviVo.QmvrCompiler
                 {
                     string msg = LanraVia.HelperX.CreateExeptionMessage(ex, true, null);
                     start.ReportProgress(msg, LanraVia.eReportStatus.Exception, 0);
+                    start.Enabled = true;
                 }
             };
             start.Click += (s, e) => importaction();
@@ -342,6 +344,7 @@ namespace BelviVo.QmvrCompiler
                 Spacing = new Size(5, 5),
             };
             layout.Rows.Add(chkDriving);
+            layout.Rows.Add(chkOverland);
             layout.Rows.Add(chkBicycle);
             layout.Rows.Add(chkWalking);
             layout.Rows.Add(chkContract);
@@ -356,22 +359,31 @@ namespace BelviVo.QmvrCompiler
 
             Action importaction = async () =>
             {
-                // The start time is taken here so the elapsed time added to the results covers the
-                // whole compile.
-                DateTime starttime = DateTime.Now;
-                qmrStart.Enabled = false;
-                string rtd = QvxApp.RoutingRoot;
-                string results = await QvxItinero.QmrTools.CompileQmrMulti(files, rtd, chkDriving.Checked.Value, chkOverland.Checked.Value, chkWalking.Checked.Value,
-                    chkBicycle.Checked.Value, chkContract.Checked.Value, chkJoin.Checked.Value, qmrStart.ReportProgress);
-                qmrResults.Text = String.Concat(qmrResults.Text, Wj.SJ0.Q903(1692), results);
-                // The routing database list is refreshed so new databases show up without a
-                // restart.
-                RouterDbFactory.RefreshQmrList();
-                qmrStart.ReportProgress("", LanraVia.eReportStatus.Finished, 0);
-                qmrStart.Enabled = true;
-                TimeSpan ts = DateTime.Now - starttime;
-                qmrResults.Text = String.Concat(qmrResults.Text, String.Format(Wj.SJ0.Q903(192580), Units.ToStringDuration(ts)));
-                dialog.Show();
+                try
+                {
+                    // The start time is taken here so the elapsed time added to the results covers the
+                    // whole compile.
+                    DateTime starttime = DateTime.Now;
+                    qmrStart.Enabled = false;
+                    string rtd = QvxApp.RoutingRoot;
+                    string results = await QvxItinero.QmrTools.CompileQmrMulti(files, rtd, chkDriving.Checked.Value, chkOverland.Checked.Value, chkWalking.Checked.Value,
+                        chkBicycle.Checked.Value, chkContract.Checked.Value, chkJoin.Checked.Value, qmrStart.ReportProgress);
+                    qmrResults.Text = String.Concat(qmrResults.Text, Wj.SJ0.Q903(1692), results);
+                    // The routing database list is refreshed so new databases show up without a
+                    // restart.
+                    RouterDbFactory.RefreshQmrList();
+                    qmrStart.ReportProgress("", LanraVia.eReportStatus.Finished, 0);
+                    qmrStart.Enabled = true;
+                    TimeSpan ts = DateTime.Now - starttime;
+                    qmrResults.Text = String.Concat(qmrResults.Text, String.Format(Wj.SJ0.Q903(192580), Units.ToStringDuration(ts)));
+                    dialog.Show();
+                }
+                catch (Exception ex)
+                {
+                    string msg = LanraVia.HelperX.CreateExeptionMessage(ex, true, null);
+                    qmrStart.ReportProgress(msg, LanraVia.eReportStatus.Exception, 0);
+                    qmrStart.Enabled = true;
+                }
             };
             qmrStart.Click += (s, e) => importaction();
             dialog.Closing += (s, e) => qmrStart.ReportProgress("", LanraVia.eReportStatus.Waiting, 0);
