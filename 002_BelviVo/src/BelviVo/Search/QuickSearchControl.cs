@@ -62,7 +62,7 @@ namespace BelviVo.Search
 
                                      mysearch.AddPortalSearch(eSearchWhere.Advdb, searchtermy);
                                      
-                                     var results = await mysearch.Search(0, SearchParameter.PlacesSmartSearch, _searchCancelTokenSource.Token); 
+                                     var results = await mysearch.Search(0, SearchParameter.PlacesSmartSearch, tok); 
                                      return results; 
                              }, 
                              tok).ContinueWith(task => // the task from the Task.Run call 
