@@ -94,8 +94,9 @@ namespace BelviVo.Search
                 }
                 else if (_pickFilter.Value == SearchParameter.eFilter.BestPlacesInView)
                 {
-                    param = SearchParameter.DeletedItems;
+                    param = new SearchParameter();
                     param.What = _pickWhat.SelectedItem;
+                    param.Filter = _pickFilter.Value;
                 }
                 else
                 {
