@@ -418,6 +418,7 @@ namespace BelviVo.Settings
 	    public StackLayout GetUsbConnection()
 	    {
 		    var progress = new ReportProgressControl(false, false, false);
+		    var progressBottom = new ReportProgressControl(false, false, false);
 
 		    QvxApp.DeviceManager.OnDeviceListChanging += (bool busy, string name) =>
 		    {
@@ -426,6 +427,7 @@ namespace BelviVo.Settings
 			    if (busy)
 			    {
 				    progress.ReportProgress(AppResources.TextUpdating, eReportStatus.Busy);
+				    progressBottom.ReportProgress(AppResources.TextUpdating, eReportStatus.Busy);
 				    return;
 			    }
 			    // This reads the application-wide settings, not this instance. The status follows
@@ -433,6 +435,7 @@ namespace BelviVo.Settings
 			    if (QvxApp.Settings.Gps.AutoScanPorts)
 			    {
 				    progress.ReportProgress("", eReportStatus.Ok);
+				    progressBottom.ReportProgress("", eReportStatus.Ok);
 				    return;
 			    }
 			    var com = QvxApp.Settings.Gps.ManualName;
@@ -441,11 +444,13 @@ namespace BelviVo.Settings
 			    if (QvxApp.DeviceManager.Providers.FirstOrDefault(p => p.Name.Contains(com)) != null)
 			    {
 				    progress.ReportProgress("", eReportStatus.Ok);
+				    progressBottom.ReportProgress("", eReportStatus.Ok);
 				    return;
 			    }
 			    // Info, not an error: with manual ports the device may simply not be plugged in
 			    // yet.
 			    progress.ReportProgress("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
+			    progressBottom.ReportProgress("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
 		    };
 
 		    var comportpicker = new PickerSettingControl<string>("COM port manual", this, "Manual Com Port", SettingsGps.getUsbComPortsList(), null, 20, 40, 70);
@@ -481,8 +486,8 @@ namespace BelviVo.Settings
 			    await QvxApp.DeviceManager.Refresh();
 		    };
 
-		    // The same progress control is placed twice, next to the auto-scan switch and at the
-		    // bottom.
+		    // The status is shown twice, next to the auto-scan switch and at the
+		    // bottom, each by its own progress control.
 		    return StandardLayouts.VerticalMargin(
 			    new BoolSettingControl(AppResources.SettingsGpsIgnoreSensor, this, "Ignore sensor and wait for GPS on serial port", 0),
 			    StandardLayouts.CenterVertical(
@@ -493,7 +498,7 @@ namespace BelviVo.Settings
 			    combaudpicker,
 
 			    new BoolSettingControl(AppResources.SettingsGpsLogNmea, this, "Log NMEA messages to file", 0),
-			    progress
+			    progressBottom
 			    );
 	    }
 
