@@ -166,7 +166,7 @@ namespace BelviVo.Settings
 
             // Both BoolSettingControl instances that share "SpeechInstructions" bind the same
             // property, so toggling either one changes SpeechInstructions.
-            var autoRecalcEnabled = new BoolSettingControl(AppResources.SettingsNaviAutoRecalc, this, "AutoReroute", 0);
+            var autoRecalcEnabled = new BoolSettingControl(AppResources.SettingsNaviAutoRecalc, this, "AutoRecalc", 0);
 
             // The handler reads the property after the change and enables the voice picker only
             // while spoken instructions are on.
