@@ -181,7 +181,7 @@ namespace BelviVo.Settings
         /// </summary>
         public Control GetGui(int colWidth=120)
         {
-            var t1 = new BoolSettingControl(AppResources.PhotoSettings2, this, nameof(ImportFolder));
+            var t1 = new BoolSettingControl(AppResources.PhotoSettings2, this, nameof(TablenamesFromFolders));
 
             // Values and labels pair by position; 0 is shown as the no-preview label, and the
             // other entries are pixel sizes for the preview's longest side.
