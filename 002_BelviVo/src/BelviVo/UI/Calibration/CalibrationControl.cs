@@ -231,7 +231,7 @@ namespace BelviVo.UI.Calibration
 		/// </summary>
 		private bool GetCursorPos(out System.Tuple<double /*px*/, double /*py*/> mappixel)
 		{
-			Coordinate cursor = _mapControl.CursorLocation;
+			Coordinate cursor = MapLayer != null && _mapControl != null ? _mapControl.CursorLocation : null;
 
 			// Invalid position to derive map pixel from
 			if (cursor == null || cursor.More == null || cursor.More.Pixel == null)
@@ -626,6 +626,7 @@ namespace BelviVo.UI.Calibration
 		private void ChkPointsAreWgs_OnNewValue(Eto.Forms.Control a)
 		{
 			FillGrid(); // Update the calpoint's coordinates
+			NotifyChanged();
 		}
 		private void ChkCalpoints_OnNewValue(Eto.Forms.Control a)
 		{
