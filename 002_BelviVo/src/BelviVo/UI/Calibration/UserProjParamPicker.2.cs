@@ -157,7 +157,7 @@ namespace BelviVo.UI.Calibration
             // projection key is skipped because the projection already comes from the combo.
             foreach (KeyValuePair<string, string> paramKvp in Proj4Cs.SplitParametersValues(Parameters.AllProjectionsDatum.First().ProjParams))
             {
-                if (paramKvp.Key == Wj.SJ0.Q903(28274))
+                if (paramKvp.Key == Wj.SJ0.Q903(28274) || kvplist.Any(k => k.Key == paramKvp.Key))
                     continue;
                 else
                 {
