@@ -123,7 +123,7 @@ namespace BelviVo.UI
 
             drawable.Paint += (s, e) =>
             {
-                e.Graphics.FillEllipse(Colors.LightGrey, panel.Bounds);
+                e.Graphics.FillEllipse(Colors.LightGrey, new RectangleF(0, 0, curSize, curSize));
 
                 // This inverts the mapping above. For Value 0 the angle is 90°, so the point is
                 // (center.X, center.Y - r), straight up.
@@ -146,7 +146,7 @@ namespace BelviVo.UI
 
                 // The translucent overlay must be painted last so it dims everything drawn above.
                 if (!Enabled)
-                    e.Graphics.FillEllipse(Color.FromArgb(100, 100, 100, 100), panel.Bounds);
+                    e.Graphics.FillEllipse(Color.FromArgb(100, 100, 100, 100), new RectangleF(0, 0, curSize, curSize));
             };
         }
     }
