@@ -54,7 +54,7 @@ namespace BelviVo.UI
 
             // A mark with Id 0 is never saved here, even when saving is requested.
             if (save && routex.Mark.Id != 0)
-                routex.Save(true);
+                await routex.Save(true);
 
             await Application.Instance.Invoke<Task>(() => OnRouteCalculatedAsync(routex));
         }
