@@ -21,7 +21,7 @@ namespace BelviVo.UI
             if (string.IsNullOrEmpty(newName)) return;
             markEx.Mark.Name = newName;
             // The name is saved before the views refresh, so the refresh reads the stored value.
-            markEx.Save(false);
+            await markEx.Save(false);
             await this.UpdateAfterChange(this.Selection, null, WhatsChanging.Data);
         }
 
