@@ -85,7 +85,7 @@ namespace BelviVo.UI.Controls
 
                     // A strip is only created when a button is added, so First never runs on an
                     // empty strip.
-                    string group = (string)groupButtons.First().Tag;
+                    string group = (string)groupButtons.First().Tag ?? string.Empty;
 
                     // Groups whose tag ends in "Group" are kept out of the menu.
                     if (group.EndsWith("Group"))
