@@ -69,7 +69,7 @@ namespace BelviVo.UI.Controls
             if (Parent == null)
                 return;
 
-            _size = (int)(Parent.Width * EtoHelper.ScreenDpiFactor);
+            _size = (int)(Parent.Width / EtoHelper.ScreenDpiFactor);
 
             List< List<Control>> itemsList = new List<List<Control>>();
             List < Control > currentItems = null;
