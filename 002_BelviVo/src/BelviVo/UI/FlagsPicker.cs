@@ -213,7 +213,9 @@ namespace BelviVo.UI
                 // Does work only if value is a kind of bit field with single bits
                 try
                 {
-                    var descriptions = _values.Where(this.IsSet).Select(this.GetDescriptionValue);
+                    var descriptions = _values == null
+                        ? new[] { value.ToString() }
+                        : _values.Where(this.IsSet).Select(v => _valueLabels != null && _valueLabels.ContainsKey(v) ? this.GetDescriptionValue(v) : v.ToString());
                     _label.Text = string.Join(", ", descriptions);
                 }
                 catch (System.Exception)
