@@ -491,7 +491,7 @@ namespace BelviVo.UI
 		public enum InitTab : int
 		{
 			Default = 0,
-			Search = 3,
+			Search = 400,
 		}
 
 		private static void OnDialogClosing(object s, EventArgs e)
