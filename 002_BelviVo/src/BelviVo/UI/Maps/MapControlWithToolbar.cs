@@ -93,7 +93,7 @@ namespace BelviVo.UI.Maps
 		}
 
 		/// <summary>
-		/// Point marks are only redrawn, because deleting them changes their parent. All other
+		/// For point marks only their parent is redrawn, because deleting them changes it. All other
 		/// marks are removed from the map.
 		/// </summary>
 		public async Task UpdateAfterDelete(Selection selection)
@@ -102,7 +102,7 @@ namespace BelviVo.UI.Maps
 			foreach (IMarkEx mark in selection)
 			{
 				if (mark is IMarkPointEx)
-					_mapControlQvm3.UpdateMark(mark, WhatsChanging.EVERYTHING);
+					_mapControlQvm3.UpdateMark(DbHelper.GetParent(mark), WhatsChanging.EVERYTHING);
 				else
 					removeSelection.Add(mark);
 			}
