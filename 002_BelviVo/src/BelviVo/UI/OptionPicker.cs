@@ -21,6 +21,7 @@ namespace BelviVo.UI
         Label _label;
 
         List<T> _values;
+        List<string> _generatedLabels;
         public event ValueChangedDelegate OnNewValue;
 
         public OptionPicker(string label, int labelWidth = 0, int pickerWidth = 0, int leftpadding =0)
@@ -71,7 +72,7 @@ namespace BelviVo.UI
                 _values = value;
                 // Labels are kept only if their count matches the new values; a null list counts
                 // as zero, so null values with no labels keep them null.
-                if( _values?.Count != ValueLabels?.Count)
+                if( _values?.Count != ValueLabels?.Count || ReferenceEquals(ValueLabels, _generatedLabels))
                     ValueLabels = null;
                 if (_values == null)
                     return;
@@ -79,6 +80,7 @@ namespace BelviVo.UI
                 // to ToString below.
                 if (ValueLabels == null && typeof(T).IsEnum) {
                     ValueLabels = Values.Select(v => LocalizedStrings.LocalizeEnum(v as Enum)).ToList();
+                    _generatedLabels = ValueLabels;
                     }
                 _picker.Items.Clear();
                 // With image resources the image list drives the loop, so ValueLabels needs at
@@ -187,7 +189,7 @@ namespace BelviVo.UI
                 if (i == 0) {
                     SelectedItem = values[i]; // set to first
                     }
-                else if(SelectedItem.Equals(values[i]) ==false)
+                else if(object.Equals(SelectedItem, values[i]) ==false)
                     {
                     _picker.SelectedIndex = -1;
                     break;
