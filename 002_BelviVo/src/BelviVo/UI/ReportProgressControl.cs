@@ -98,7 +98,7 @@ namespace BelviVo.UI
                 // Remaining time is elapsed time scaled by the share still to do, with a floor of
                 // 5 on the divisor and 15 seconds added. Example: 30 s elapsed at i=20, divisor
                 // 100 gives 30*80/20+15 = 135.
-                if ((i == 0) && (_startTime != default))
+                if ((i > 0) && (_startTime != default))
                 _label.Text +=   " (about " + Units.ToStringDuration((DateTime.Now - _startTime).TotalSeconds * (divisor - i) / Math.Max(5,i) + 15) + " seconds)"; // (+15) puffer
                 
                 _activity.Enabled = StartActivity || !_percentmode;
