@@ -212,7 +212,7 @@ namespace BelviVo.UI
                           _prev.Remove(last);
                           UndoCommand.Enabled = CanUndo;
                       }
-                      catch (Exception) { }
+                      catch (Exception ex) { UndoCommand.Enabled = CanUndo; Helper.Message(ex.Message, MessageBoxType.Error); }
                   }
               )
             {
