@@ -175,10 +175,19 @@ namespace BelviVo.UI.Xplorer
 				if (_color2!.HasValue)
                    	s.SetColorAndUSe(2, _color2.Value);
 
-				// This replaces all of Flagstyle: the chosen source, plus UseColorFromSegments
-				// when the data mode is checked. Any other bits are cleared.
+				// This replaces the colour-source bits with the chosen source, and sets
+				// UseColorFromSegments when a mode is checked. Any other bits are kept.
 				if (_hasDataColors)
-					s.Flagstyle = (int)_pickerSegmentColors!.SelectedItem | (_rbColors2!.Checked ? (int)eFlagsStyle.UseColorFromSegments : 0);
+				{
+					var sourceMask = (int)(eFlagsStyle.FirstColorFromSegmentAlt | eFlagsStyle.FirstColorFromSegmentSpeedKmH | eFlagsStyle.FirstColorFromSegmentRoadSurface | eFlagsStyle.FirstColorFromSegmentIndex | eFlagsStyle.FirstColorFromSegmentHeartbeats | eFlagsStyle.FirstColorFromSegmentCadenz);
+					var flags = s.Flagstyle;
+					var source = (int)_pickerSegmentColors!.SelectedItem;
+					if (source != 0)
+						flags = (flags & ~sourceMask) | source;
+					if (_rbColors1!.Checked || _rbColors2!.Checked)
+						flags = (flags & ~(int)eFlagsStyle.UseColorFromSegments) | (_rbColors2!.Checked ? (int)eFlagsStyle.UseColorFromSegments : 0);
+					s.Flagstyle = flags;
+				}
 			}
 
 			RefreshLegend();
