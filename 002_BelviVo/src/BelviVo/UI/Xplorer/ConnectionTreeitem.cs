@@ -36,7 +36,7 @@ namespace BelviVo.UI.Xplorer
             // file items passing the filter appear.
             var files = await GetCursor(null, CancellationToken.None);
             this.Children.Clear();
-            foreach (var item in files)
+            foreach (var item in files ?? Enumerable.Empty<object>())
             {
                 var lpgi = (ListPresenterGridItem)item;
                 if (lpgi.Mark as FileItem != null)
