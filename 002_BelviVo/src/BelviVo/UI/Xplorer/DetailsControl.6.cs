@@ -67,7 +67,7 @@ namespace BelviVo.UI.Xplorer
 
                 // Items with no details flags, and route selections, get pages by datatype;
                 // otherwise the flags 16, 32 and 64 pick Info, XY and Legend pages.
-                if (!selection.HasAnyDetailsFlag() || selection.IsRoutes)
+                if (selection != null && (!selection.HasAnyDetailsFlag() || selection.IsRoutes))
                 {
                     // GpsOnline items get no Info page, and a GpsOnline page only when links are
                     // not possible.
@@ -137,7 +137,7 @@ namespace BelviVo.UI.Xplorer
                         }
                     }
                 }
-                else
+                else if (selection != null)
                 {
                     if (selection.HasFlag(16))
                     {
@@ -168,6 +168,8 @@ namespace BelviVo.UI.Xplorer
 
             // Set again because the rebuild block is skipped when the pages are kept.
             _selection = selection;
+            if (_selection == null)
+                return;
 
             // A new writable basic mark counts as unsaved from the start, so Save is enabled and a
             // default viewmodel and category are set if none is given.
