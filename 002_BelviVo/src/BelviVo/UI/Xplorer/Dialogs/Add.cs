@@ -88,8 +88,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
             {
                 string dest_db = null;
 
-                // Any failure while creating the folder or the database is swallowed, so the
-                // dialog gives no error and refresh_action is not called for that attempt.
+                // Any failure while creating the folder or the database is shown in a message
+                // box, and refresh_action is not called for that attempt.
                 try
                 {
                     // Creating a new folder ...
@@ -127,8 +127,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, MessageBoxType.Error);
                 }
             });
 
@@ -167,7 +168,7 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 QvLoc.Resources.Resources7.r3202, layout, Wj.SJ0.Q903(187564), delegate()
             {
                 // The chosen types are stored before the tables are created, so they are
-                // remembered even when creating a table throws and the exception is swallowed.
+                // remembered even when creating a table throws and the error is reported.
                 try
                 {
                     // createtables:  Get the selected new datatype
@@ -184,8 +185,10 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     // empty, the view is still refreshed.
                     refresh_action(dbViewmodel);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, MessageBoxType.Error);
+                    refresh_action(dbViewmodel);
                 }
             });
 
