@@ -179,6 +179,9 @@ namespace BelviVo.UI.Xplorer.Dialogs
 
                 btnRefresh.Enabled = false;
 
+                try
+                {
+
                 // Assigning Values to the picker fires OnNewValue, which overwrites _lastChoice,
                 // so the previous choice is saved here and restored after filling.
                 var lastchoice = _lastChoice; //remember last value, filling the picker changes it
@@ -211,6 +214,11 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     message = message + Environment.NewLine + Environment.NewLine + QvxApp.NetDropManager.WorkerStatus;
 
                 progress.ReportProgress(message, eReportStatus.Waiting);
+                }
+                catch (Exception ex)
+                {
+                    progress.ReportProgress(HelperX.CreateExeptionMessage(ex), eReportStatus.CriticalError);
+                }
 
                 btnRefresh.Enabled = true;
             });
