@@ -107,10 +107,10 @@ namespace BelviVo.UI.Xplorer.Dialogs
                     // This assignment shares the stored instance. It does not copy it, so the
                     // Filename changes below also apply to the entry held in settings.
                     if (_Dlg) _Filter = _Stored;
-                    if (_Filter.NoValidFile)
-                        _Filter.Filename = Path.Combine(QvxApp.ExportRoot, "");
-                    else if (_Filter.JustFileNoFolder)
+                    if (_Filter.JustFileNoFolder)
                         _Filter.Filename = Path.Combine(QvxApp.ExportRoot, _Filter.Filename);
+                    else if (_Filter.NoValidFile)
+                        _Filter.Filename = Path.Combine(QvxApp.ExportRoot, "");
                     return _Filter;
                 case FileDialogPurpose.ExportGpx:
                 case FileDialogPurpose.ExportItn:
@@ -119,10 +119,10 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 case FileDialogPurpose.ExportCsv:
                 case FileDialogPurpose.ExportQmp:
                     if (_Dlg) _Filter = _Stored;
-                    if (_Filter.NoValidFile)
-                        _Filter.Filename = Path.Combine(QvxApp.ExportRoot, "");
-                    else if (_Filter.JustFileNoFolder)
+                    if (_Filter.JustFileNoFolder)
                         _Filter.Filename = Path.Combine(QvxApp.ExportRoot, _Filter.Filename);
+                    else if (_Filter.NoValidFile)
+                        _Filter.Filename = Path.Combine(QvxApp.ExportRoot, "");
                     return _Filter;
                 case FileDialogPurpose.ImportMap:
                 case FileDialogPurpose.ImportTrRtWp:
