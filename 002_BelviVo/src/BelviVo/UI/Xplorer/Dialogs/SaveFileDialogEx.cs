@@ -63,8 +63,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 return (string)fileName;
             }
             // Only the first extension of the first filter is used, e.g. "track.txt" with
-            // ExportCsv gives "track.csv", since ChangeExtension ignores the leading "*".
-            return System.IO.Path.ChangeExtension((string)fileName, filters[0].Extensions[0]);
+            // ExportCsv gives "track.csv", once the leading "*" is trimmed from the extension.
+            return System.IO.Path.ChangeExtension((string)fileName, filters[0].Extensions[0].TrimStart('*'));
         }
 
         /// <summary>
