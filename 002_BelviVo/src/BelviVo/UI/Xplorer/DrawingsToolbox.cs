@@ -73,7 +73,8 @@ namespace BelviVo.UI.Xplorer
             // Assumes every kind passed in has a button; if it does not, the dictionary lookup
             // throws.
             radiobuttons[mode].Checked = false;
-            _drex.NewEntityType = DrawingEntityType.None;
+            if (_drex != null)
+              _drex.NewEntityType = DrawingEntityType.None;
             _styleControl.Control.Enabled = false;
           }
 
