@@ -139,7 +139,7 @@ public override List<GridColumn> GetColumns()
                     var dirInfo = new DirectoryInfo(d);
                     FolderItem dirItem = new FolderItem();
                     dirItem.Source = d;
-                    dirItem.Name = System.IO.Path.GetFileNameWithoutExtension(d);
+                    dirItem.Name = System.IO.Path.GetFileName(d);
                     // Directories are given size zero.
                     dirItem.Properties = new FileProperties(d, dirInfo.LastWriteTimeUtc, 0L,
                         dirInfo.Attributes.HasFlag(FileAttributes.ReadOnly));
