@@ -76,11 +76,18 @@ namespace BelviVo.UI.Xplorer
         form = new FormEx(title, details, true, true);
 
         form.Size = new Size(500, 500);
+        bool closeconfirmed = false;
         form.Closing += async (s, e) =>
         {
-          // Closing cannot wait for the awaited dirty check, so any e.Cancel set after the first
-          // await may come too late to keep the form open.
-          var tokeepformopen = await details.CheckDirtySavedCancel();
+          if ( closeconfirmed )
+            return;
+          // Closing cannot wait for a pending dirty check, so the close is held back then and
+          // repeated once the check allows it.
+          var check = details.CheckDirtySavedCancel();
+          bool pending = !check.IsCompleted;
+          if ( pending )
+            e.Cancel = true;
+          var tokeepformopen = await check;
           //true betyder att formen INTE ska stängas
           if ( tokeepformopen == true )
             e.Cancel = true;
@@ -90,13 +97,21 @@ namespace BelviVo.UI.Xplorer
             _allDetailInfos.Remove(details);
           }
 
-          // This runs on every close attempt, whether or not the close went ahead, so the
-          // callbacks can fire more than once for one dialog.
+          // The dirty callback runs on every close attempt, whether or not the close went ahead,
+          // so it can fire more than once for one dialog.
           if ( selection.Dirty && cancelledstilldirtyaction != null )
             cancelledstilldirtyaction();
 
-          if (formclosedaction != null)
-            formclosedaction();
+          if ( tokeepformopen != true )
+          {
+            if ( pending )
+            {
+              closeconfirmed = true;
+              form.Close();
+            }
+            if (formclosedaction != null)
+              formclosedaction();
+          }
         };
       }
       form.Show();
