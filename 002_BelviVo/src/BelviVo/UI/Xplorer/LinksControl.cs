@@ -199,11 +199,14 @@ public class LinksControl : LazyTabPage, IDetails, IPresenterExtra, IDragDrop
             DeleteItem(currentlistitem);
         }
 
-        // Unlike a single delete, clearing all rows records no undo state first.
+        // Like a single delete, clearing all rows records the undo state first.
         void DeleteAll(object s, EventArgs e)
         {
             if (_list.DataStore is TreeGridItemCollection ct)
+            {
+                QvxApp.UndoManager.Add(_details._selection, WhatsChanging.Links, null);
                 ct.Clear();
+            }
             _list.ReloadData();
             _details.Save(true, true);
         }
