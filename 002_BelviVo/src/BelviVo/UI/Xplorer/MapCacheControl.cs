@@ -306,12 +306,13 @@ namespace BelviVo.UI.Xplorer
                 ValueLabels = new List<string>() { "around current map", "around loaded tracks, routes, wps", "around mapwps and rwps" },
                 Values = new List<RegionToCache>() { RegionToCache.CurrentMapDetail, RegionToCache.AroundLoadedTracksRoutesWps, RegionToCache.AroundWPsRwps }
             };
-            pickRegion.OnNewValue += (r) =>
+            pickRegion.OnNewValue += async (r) =>
             {
                 // The radius only applies around tracks or waypoints; the current map region uses
                 // the visible map area.
                 stepperRadius.Enabled = r != RegionToCache.CurrentMapDetail;
                 QvxApp.Settings.Maps.RegionToCache = (int)r;
+                if (grpFillCache != null) await CollectTilesAsync();
             };
 
             // 0 is not a RegionToCache value, so an unset setting defaults to the current map
