@@ -29,6 +29,7 @@ namespace BelviVo.UI.Xplorer
 
         DetailsControl _details;
         bool _isLocal;
+        bool _hasInternalMap;
 
         public MapInfoPage(DetailsControl details) : base()
         {
@@ -133,6 +134,7 @@ namespace BelviVo.UI.Xplorer
             // Any internal map in the selection hides the address, folder, file and scale fields
             // and skips filling them, though max level and extents are still filled.
             bool hasSelection = _details._selection.Find(item => (item.Mark as MapItem).IsInternalMap) != null;
+            _hasInternalMap = hasSelection;
 
             _txtUrl.Visible = !_isLocal && !hasSelection;
             _txtPath.Visible = _isLocal && !hasSelection;
@@ -187,7 +189,11 @@ namespace BelviVo.UI.Xplorer
 
                 // _isLocal comes from the last Refresh, so SaveChanges must run on the same
                 // selection that Refresh saw.
-                if (_isLocal)
+                if (_hasInternalMap)
+                {
+                    // the location fields are hidden and not filled, so the location is kept
+                }
+                else if (_isLocal)
                 {
                     // A field without a value keeps each map's own folder or file, so editing only
                     // the file renames every map inside its own folder.
@@ -206,7 +212,7 @@ namespace BelviVo.UI.Xplorer
 
                 // The stepper is cast to int, so a fractional value is cut off rather than
                 // rounded.
-                if (_stepperScale.HasValue)
+                if (!_hasInternalMap && _stepperScale.HasValue)
                     map.Scale = (int)_stepperScale.Value;
 
                 if (_stepperMaxlevel.HasValue)
