@@ -19,13 +19,15 @@ namespace BelviVo.UI.Xplorer
         Connection _conn;
         bool _isFtp;
         CheckBox _rememberCredentials;
+        DetailsControl _details;
 
         #region GUI managment
 
         public MoreInfoConnection(DetailsControl details) : base()
         {
-            // The connection is taken once from the first marked item, so Refresh and SaveChanges
-            // always work on that same connection.
+            // The connection is taken from the first marked item; Refresh takes it again so
+            // SaveChanges works on the connection currently shown.
+            this._details = details;
             this._conn = details._selection.MarkFirstItem as Connection;
             this._isFtp = _conn.Cloudprovider == Providers.Ftp;
 
@@ -62,6 +64,8 @@ namespace BelviVo.UI.Xplorer
         /// </summary>
         public override void Refresh()
         {
+            this._conn = _details._selection.MarkFirstItem as Connection;
+            this._isFtp = _params != null && _conn?.Cloudprovider == Providers.Ftp;
             // Only FTP connections build the parameter field, so this guard is what stops a null
             // field from being touched for other providers.
             if (this._isFtp)
