@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Eto.Drawing;
 using Eto.Forms;
@@ -58,6 +59,7 @@ namespace BelviVo.UI.Xplorer
 
 		static UITimer RefreshTimer;
 		static bool timerrefresh;
+		static readonly HashSet<PackagefilesTreeGridItem> _refreshItems = new HashSet<PackagefilesTreeGridItem>();
 		bool _busyLoading;
 
 		void StartRefreshTimer()
@@ -72,13 +74,20 @@ namespace BelviVo.UI.Xplorer
 			}
 
 			// Only marks a reload; the next tick performs it at most once.
+			_refreshItems.Add(this);
 			timerrefresh = true;
 		}
 
 		void RefreshTimer_Elapsed(object sender, EventArgs e)
 		{
 			if (timerrefresh)
-				_parent.ReloadItem(this);
+			{
+				var items = new List<PackagefilesTreeGridItem>(_refreshItems);
+				_refreshItems.Clear();
+				timerrefresh = false;
+				foreach (var item in items)
+					item._parent.ReloadItem(item);
+			}
 			timerrefresh = false;
 		}
 	}
