@@ -175,7 +175,7 @@ namespace BelviVo.UI.Xplorer
                     DataCell = new TextBoxCell(nameof(ListPresenterItem.Source))
                         { VerticalAlignment = VerticalAlignment.Center },
                     HeaderText = AppResources.ParameterSource.ToString(),
-                    SortColumn = nameof(ListPresenterItem.Summary)
+                    SortColumn = nameof(ListPresenterItem.Source)
                 };
 
                 return col;
