@@ -85,11 +85,12 @@ namespace BelviVo.UI.Xplorer
             foreach (RouteEx route in _details._selection)
             {
                 // AutoCalcRoute is forced on only for this call so a manual recalculation really
-                // computes; the checkbox value is put back right after.
+                // computes; the route's own setting is put back right after.
+                bool autocalc = route.AutoCalcRoute;
                 route.AutoCalcRoute = true;
                 if (await CalcAsync(route))
                     anyok = true;
-                route.AutoCalcRoute = _chkAutorecalc.Value.Value;
+                route.AutoCalcRoute = autocalc;
             }
             if (anyok)
                 _details.Save(true, true);
