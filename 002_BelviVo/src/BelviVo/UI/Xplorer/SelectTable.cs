@@ -81,7 +81,7 @@ public class SelectTable
         // default button, so file rows cannot be confirmed.
         list.SelectionChanged += (s, e) =>
                              {
-                                 var entry         = (list.SelectedItem as PmTreeGridItem).MarkEx;
+                                 var entry         = (list.SelectedItem as PmTreeGridItem)?.MarkEx;
                                  dialog.DefaultButton.Enabled = entry is CatEx;
                              };
         list.Focus();
