@@ -527,7 +527,7 @@ namespace BelviVo.UI.Xplorer
 
                     // In point mode the cursor follows the selected point, even when the parent is
                     // unchanged and the early return below skips reloading the curves.
-                    if (_linkListPointCursor && _diagram != null)
+                    if (_linkListPointCursor && _diagram != null && uid.IsEqual(_pointsParentUid))
                     {
                         _cursor = _diagram.GetCurvePointInfoIndex(_curves[0], (_selection.MarkFirstItem as IMarkPoint).Pos);
                         _cursor.UiX /= _zoom;
@@ -546,6 +546,7 @@ namespace BelviVo.UI.Xplorer
                     // a single point.
                     ResetZoom();
                     _pointsMode = false;
+                    _pointsParentUid = null;
                     sel = _selection;
                 }
 
@@ -592,6 +593,12 @@ namespace BelviVo.UI.Xplorer
                     // curve can never stay hidden with no menu item to show it again.
                     if (_curves.Count > 1 && _prevVisible != null && _prevVisible.TryGetValue(a.Mark.Name, out bool visible))
                         a.Visible = visible;
+                }
+
+                if (_pointsMode && _linkListPointCursor && _diagram != null && _curves.Count > 0)
+                {
+                    _cursor = _diagram.GetCurvePointInfoIndex(_curves[0], (_selection.MarkFirstItem as IMarkPoint).Pos);
+                    _cursor.UiX /= _zoom;
                 }
             }
             catch (Exception ex)
