@@ -38,8 +38,8 @@ namespace Galtevio {
 		public override long Length => (long)NativeMethods.CaptureGetProperty(handle, CaptureProperty.FrameCount);
 		public bool ConvertRgb {
 			get => (int)NativeMethods.CaptureGetProperty(handle, CaptureProperty.ConvertRgb) != 0;
-			// Writes 0 for true and 1 for false, the inverse of what the getter reads back.
-			set => NativeMethods.CaptureSetProperty(handle, CaptureProperty.ConvertRgb, value ? 0 : 1);
+			// Writes 1 for true and 0 for false, matching what the getter reads back.
+			set => NativeMethods.CaptureSetProperty(handle, CaptureProperty.ConvertRgb, value ? 1 : 0);
 		}
 		public OpenMode OpenMode { get => NativeMethods.CaptureGetType(handle); }
 		public float Fps { get => (float)NativeMethods.CaptureGetProperty(handle, CaptureProperty.Fps); }
