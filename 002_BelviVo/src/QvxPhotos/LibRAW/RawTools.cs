@@ -85,12 +85,9 @@ namespace QvxPhotos.LibRAW
                 returnImg = new ImageBitmap(data.width, data.height);
                 using (PixelLock<Rgb<byte>> pixels = PixelAccess.Lock<Rgb<byte>>(returnImg.GetPixelData()))
                 {
-                    // The pixel buffer holds width * height pixels of 3 bytes each
-                    long pixelBufferSize = (long)data.width * data.height * 3;
-                    // The copy length is capped by the decoded size, the padded row list and the
-                    // target buffer, so a short or padded source never writes past width * height
-                    // * 3 bytes; for example, 4000 x 3000 gives a cap of 36,000,000 bytes.
-                    int copyLength = (int)Math.Min(Math.Min((long)data.data_size, imageList.Count), pixelBufferSize);
+                    // The copy length is capped by the padded row list and the target buffer,
+                    // whose rows are padded alike, so a short source never writes past it.
+                    int copyLength = Math.Min(imageList.Count, returnImg.GetPixelData().Length);
                     Marshal.Copy(imageList.ToArray(), 0, pixels.ImageData, copyLength);
                 }
 
@@ -177,11 +174,11 @@ namespace QvxPhotos.LibRAW
                 int counter = 0;
                 IntPtr cameraHandle = libraw_cameraList();
 
-                // Each list entry is a pointer 8 bytes wide, so this loop assumes a 64-bit process
-                // and prints only the first ten names.
+                // Each list entry is a pointer IntPtr.Size bytes wide, and this loop prints only
+                // the first ten names.
                 for (int n = 0; n < 10; n++)
                 {
-                    WriteLine($"{Marshal.PtrToStringAnsi(Marshal.ReadIntPtr(cameraHandle,8 * counter))}");
+                    WriteLine($"{Marshal.PtrToStringAnsi(Marshal.ReadIntPtr(cameraHandle, IntPtr.Size * counter))}");
                     counter += 1;
                 }
 
@@ -292,6 +289,15 @@ namespace QvxPhotos.LibRAW
                     return;
                 }
 
+                // Demosaic the image
+                retv = libraw_dcraw_process(libRawHandle);
+                if (retv != LibRaw_errors.LIBRAW_SUCCESS)
+                {
+                    WriteLine("Unable to process raw file: " + Marshal.PtrToStringAnsi(libraw_strerror(retv)));
+                    libraw_close(libRawHandle);
+                    return;
+                }
+
                 int errorCode = 0;
 
                 // Convert data to unmanaged memory structure
@@ -336,6 +342,13 @@ namespace QvxPhotos.LibRAW
                 for (int i = 0; i < data.height; i++)
                 {
                     Buffer.BlockCopy(data.data, i * rowLengthInBytes, imageArray, 0, rowLengthInBytes);
+                    // The bitmap stores each pixel as blue, green, red
+                    for (int p = 0; p + 2 < rowLengthInBytes; p += 3)
+                    {
+                        byte r = imageArray[p];
+                        imageArray[p] = imageArray[p + 2];
+                        imageArray[p + 2] = r;
+                    }
                     imageList.AddRange(imageArray);
                     if (rowEndArray != null) imageList.AddRange(rowEndArray);
                 }
