@@ -120,9 +120,9 @@ namespace QvxPhotos
 
                 var destFile = Path.Combine(destFolder, relPath);
 
-                // Without an overwrite flag this throws when the destination exists, which stops
-                // the whole run.
-                File.Copy(file, destFile);
+                // Overwrites the destination when it already exists, for example from an earlier
+                // run.
+                File.Copy(file, destFile, true);
 
                 numCopied++;
             }
