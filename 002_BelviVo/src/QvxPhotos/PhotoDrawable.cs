@@ -61,11 +61,15 @@ namespace QvxPhotos
             if (_photos.Count <= 1)
             {
                 _photo = photos.MarkExFirstItem as PhotoEx;
-                Tuple<Bitmap, string> result = await HelperPhotos.LoadImage(_photo.Mark as Photo, QvxApp.Settings.PhotoSettings.LoadFullImage, _progress);
-                _image = result.Item1;
+                if (_photo != null)
+                {
+                    Tuple<Bitmap, string> result = await HelperPhotos.LoadImage(_photo.Mark as Photo, QvxApp.Settings.PhotoSettings.LoadFullImage, _progress);
+                    _image = result.Item1;
+                }
             }
             else
             {
+                _photo = null;
                 // With several photos selected no single image is shown; a 100x100 transparent
                 // bitmap keeps painting and zooming working.
                 _image = new Bitmap(100, 100, PixelFormat.Format24bppRgb);
