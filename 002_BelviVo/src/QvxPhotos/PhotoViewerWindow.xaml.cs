@@ -27,16 +27,13 @@ namespace QvxPhotos
 
         public void Show()
         {
-            // The control is built once from the selection at the first call; setting Photos later
-            // does not reach it.
-            if(_control == null)
-            {
-                _control = new PhotoViewerControl(Photos);
-            }
+            // A new control is built from the current selection at each call, so every form
+            // gets its own.
+            _control = new PhotoViewerControl(Photos);
 
             if (_control != null)
             {
-                // Each call opens a new form at the top-left corner, all sharing the same control.
+                // Each call opens a new form at the top-left corner, each with its own control.
                 var form = new FormEx("Photo viewer", "", _control, "", null, true, false);
                 form.Location = new Eto.Drawing.Point(0, 0);
                 form.Size = new Eto.Drawing.Size(500, 700);
