@@ -116,7 +116,7 @@ namespace SylaNor.Maps.Dashboard
 				// A track-error marker is added only when a target bearing is known and it differs
 				// from the course by more than 5 degrees, and never while the route is being
 				// calculated.
-				if (maneuver != eManeuver.RouteCalculating && shouldGo.HasValue && Math.Abs(shouldGo.Value - course) > 5)
+				if (maneuver != eManeuver.RouteCalculating && shouldGo.HasValue && Calculations.CalcAngleBetween(shouldGo.Value, course) > 5)
 				{
 					ABj bitmap3 = func(new MarkStyle("DASHBOARD_COMPASS_TRACK_ERROR"), 360 - course + mapViewRotation);
 					bitmap2.gso(bitmap3);
