@@ -298,7 +298,7 @@ namespace SylaNor.Maps.Dashboard
                 };
                 // Visibility follows the location manager only at the moment the default is built;
                 // later changes do not update it.
-                d.Hidden = QvxApp.MyLocationManager.IsActive;
+                d.Hidden = !QvxApp.MyLocationManager.IsActive;
                 d.Panels = new List<IDashPanel>()
                 {
                     new NaviInstructionsPanel(),
