@@ -27,11 +27,12 @@ namespace SylaNor.Maps.Dashboard
             PopupFuncParams = null;
             if (base.d1PG(mouse_screen_x, mouse_screen_y, ref parameter))
             {
-                // Slots are counted up from the bottom edge. Each slot is _size + 2*_pad high.
-                // With size 40 and pad 10, Height is 300, and a click 10 px below the top gives
-                // (300-10)/60 = 4.
-                var index = (Height - (mouse_screen_y - Y)) / (_size + _pad * 2);
-                // A click exactly on the top edge gives 300/60 = 5, so the index is clipped back
+                // The mouse y counts up from the bottom of the view; slots are counted down from
+                // the panel's top edge, wherever its alignment puts it. Each slot is _size + 2*_pad
+                // high. With size 40 and pad 10, Height is 300, and a click 10 px below the top
+                // gives 10/60 = 0.
+                var index = (ViewportSize.GetHeight() - mouse_screen_y - ScreenRect(ViewportSize.Width, ViewportSize.GetHeight()).Top) / (_size + _pad * 2);
+                // A click exactly on the bottom edge gives 300/60 = 5, so the index is clipped back
                 // into the array.
                 LanraVia.HelperX.Clip(ref index, 0, _command.Length - 1);
                 PopupFuncParams = _command[index];
