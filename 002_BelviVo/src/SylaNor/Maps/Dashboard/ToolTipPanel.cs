@@ -50,7 +50,7 @@ namespace SylaNor.Maps.Dashboard
         /// <returns></returns>
         public override async Task SetData(params object[] parameter)
         {
-            if (parameter == null)
+            if (parameter == null || parameter.Length == 0)
             {
                 ElementHide(null);
                 return;
