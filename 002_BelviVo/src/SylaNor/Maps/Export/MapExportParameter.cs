@@ -70,8 +70,8 @@ namespace SylaNor.Maps.Export
 			// Page counts add one to the integer quotient, so an exact multiple still gets an
 			// extra page; those stay with no tiles and zero rows and columns. A zero maximum size
 			// throws DivideByZeroException.
-			int pagesX = widthPixel / maxWidth + 1;
-			int pagesY = heightPixel / maxHeight + 1;
+			int pagesX = p.Columns / (maxWidth / Prepare.TileWidth) + 1;
+			int pagesY = p.Rows / (maxHeight / Prepare.TileHeight) + 1;
 			List<Preparation.Page> pages = new List<Preparation.Page>();
 			// Whole tiles per output page; if the maximum page size is smaller than one tile this
 			// is zero and the divisions below throw.
@@ -108,8 +108,8 @@ namespace SylaNor.Maps.Export
 
 			foreach (Preparation.Page page in pages)
 				{
-				page.out_pixel_w = page.Columns * Prepare.MaxAreaPixelPage.Width;
-				page.out_pixel_h = page.Rows * Prepare.MaxAreaPixelPage.Height;
+				page.out_pixel_w = page.Columns * Prepare.TileWidth;
+				page.out_pixel_h = page.Rows * Prepare.TileHeight;
 				}
 			Prepare.Pages = pages;
 			}
