@@ -141,7 +141,7 @@ namespace SylaNor.Maps.Export
             }
 
             using (var qmzmanager = new LanraVia.Tiles.QmzManager(
-                System.IO.File.OpenWrite(path),
+                System.IO.File.Create(path),
                 _parameter.QmzKey,
                 mapitem,
                 _parameter.ReportProgress)) // QMZ: only one file
