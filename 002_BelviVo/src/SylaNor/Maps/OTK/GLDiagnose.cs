@@ -66,13 +66,13 @@ public static void AddReport(object diagnose)
             Task.Run(() =>
             {
                 _initError = string.Empty;
-                // The GL.GetString and GL.GetFloat calls need a current OpenGL context, so a
-                // window is created on this thread purely to supply one.
-                new OpenTK.GameWindow().MakeCurrent();
                 StringBuilder sbFull = new StringBuilder();
                 StringBuilder sb = new StringBuilder();
                 try
                 {
+                    // The GL.GetString and GL.GetFloat calls need a current OpenGL context, so a
+                    // window is created on this thread purely to supply one.
+                    new OpenTK.GameWindow().MakeCurrent();
                     string _vendor = GL.GetString(StringName.Vendor);
                     string _version = (string)GL.GetString(StringName.Version);
                     string ver = (string)GL.GetString(StringName.ShadingLanguageVersion);
@@ -101,8 +101,8 @@ public static void AddReport(object diagnose)
                     {
                         sb.AppendLine("GLSL VERSION NOT FOUND");
                     }
-                    // Any version string starting with 3. or 4. is reported as an error here.
-                    if (_version.StartsWith("3.") || _version.StartsWith("4."))
+                    // Any version string not starting with 3. or 4. is reported as an error here.
+                    if (!(_version.StartsWith("3.") || _version.StartsWith("4.")))
                     {
                         sb.AppendLine("OpenGL version " + _version + " is not supported");
                     }
