@@ -113,6 +113,7 @@ namespace SylaNor.Maps.OTK
 				_emptyTexture = GL.GenTexture();
 				GL.BindTexture(TextureTarget.Texture2D, _emptyTexture.Value);
 
+				GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Nearest);
 				byte[] pixel = new byte[] { 255, 255, 255, 255 };
 				GL.TexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, 1, 1, 0, PixelFormat.Rgba, PixelType.UnsignedByte, pixel);
 
@@ -342,12 +343,13 @@ namespace SylaNor.Maps.OTK
 			Vector3 three = new Vector3(x2, 0, y2);
 
 			angle1 = Angle(center, one, two);
-			angle2 = Angle(center, one, three) - angle1;
+			angle2 = ((y2 < y) == (y1 < y) ? Angle(center, one, three) : -Angle(center, one, three)) - angle1;
 
 			// Acos only yields 0..180, so the side of y1 relative to y decides the sign.
-			if(y1 < y) { return -angle2; }
+			if(y1 < y) { angle2 = -angle2; }
 
-			return angle2;
+			// The difference of two signed angles spans -360..360; it is folded into -180..180.
+			return angle2 > 180 ? angle2 - 360 : angle2 < -180 ? angle2 + 360 : angle2;
         }
 
 		[M(MO.NoInlining)]
