@@ -37,9 +37,8 @@ namespace SylaNor.Maps.OTK
             GL.BindFramebuffer(FramebufferTarget.Framebuffer, fb);
             GL.FramebufferRenderbuffer(FramebufferTarget.Framebuffer, FramebufferAttachment.ColorAttachment0, RenderbufferTarget.Renderbuffer, rb);
 
-            // The default framebuffer is bound again after attaching, so render reads from it
-            // unless a caller binds fb.
-            GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
+            // fb stays bound after attaching, so drawing and render use the renderbuffer.
+            GL.BindFramebuffer(FramebufferTarget.Framebuffer, fb);
 
             _bmpWidth = width;
             _bmpHeight = height;
