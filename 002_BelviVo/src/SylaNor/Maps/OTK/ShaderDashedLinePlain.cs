@@ -12,7 +12,7 @@ namespace SylaNor.Maps.OTK
             Shaders = new List<Shader> { vertexShader(), fragmentShader() };
             // Names here must match the uniforms declared in the shader sources for their
             // locations to be looked up.
-            Uniforms = new List<string>() { "o", "g_PatternColor", "g_DashWidth", "g_GapWidth", "g_LineWidth", "g_HaloWidth", "g_DashOrigin" };
+            Uniforms = new List<string>() { "u_MVP", "g_PatternColor", "g_DashWidth", "g_GapWidth", "g_LineWidth", "g_HaloWidth", "g_DashOrigin" };
         }
 
         public List<Shader> Shaders { get; private set; }
@@ -61,7 +61,7 @@ namespace SylaNor.Maps.OTK
             p += "void main (void) {\n";
 
             // One pattern period is one dash plus one gap, in pixels.
-            p += "  const float tick = g_DashWidth + g_GapWidth;\n";
+            p += "  float tick = g_DashWidth + g_GapWidth;\n";
 
             p += "  // Ticks localization\n";
             // Window coordinates are floored relative to the origin so the pattern stays anchored
@@ -76,8 +76,8 @@ namespace SylaNor.Maps.OTK
             p += "  float h_shape = step(fr.x, g_LineWidth / tick);\n";
 
             p += "  // Vertical vertical does not depend on X\n";
-            p += "  const float t = (tick - g_DashWidth) / 2;\n";
-            p += "  const float w = (g_DashWidth - g_LineWidth) / 2;\n";
+            p += "  float t = (tick - g_DashWidth) / 2.;\n";
+            p += "  float w = (g_DashWidth - g_LineWidth) / 2.;\n";
             // t and w locate the dash centre within the period; fragments at least w from it are
             // covered.
             p += "  float v_shape = step(w, abs(fr.y * tick - (t + g_DashWidth / 2)));\n";
