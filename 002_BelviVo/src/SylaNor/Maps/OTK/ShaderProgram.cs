@@ -64,7 +64,7 @@ namespace SylaNor.Maps.OTK
 
       [MethodImpl(MethodImplOptions.NoInlining)] public void BindFragDataLocation(int colorNumber, string name)
       {
-         GL.BindAttribLocation(_handle, colorNumber, name);
+         GL.BindFragDataLocation(_handle, colorNumber, name);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)] public void Use()
