@@ -38,8 +38,8 @@ public ShaderTextureLightFog()
                 VertexS(),
                 FragmentS(),
             };
-            // FOG_END is used by the fragment shader but not included in this list.
-            Uniforms = new List<string> { "TRANSFORMATION", "sunDir3DLight", "ambientDir3DLight", "fog_color", "FOG_START" };
+            // FOG_END is used by the fragment shader and included in this list.
+            Uniforms = new List<string> { "TRANSFORMATION", "sunDir3DLight", "ambientDir3DLight", "fog_color", "FOG_START", "FOG_END" };
             #endregion
         }
 		
@@ -53,7 +53,7 @@ private Shader VertexS()
             // 1) / 2, e.g. a straight-on normal with sun z = 0 yields 0.5.
             return new Shader(ShaderType.VertexShader,
 #region vertex_shader
-@"#version 330+
+@"#version 330
 
 uniform mat4 TRANSFORMATION;
 uniform vec3 sunDir3DLight;
@@ -87,13 +87,17 @@ private Shader FragmentS()
             // end would divide by zero.
             return new Shader(ShaderType.FragmentShader,
 #region fragment_shader
-@"#version 330+
+@"#version 330
 uniform samplerCube Background;
 uniform sampler2D Flat;
 uniform vec3 fog_color;
 uniform float FOG_START, FOG_END;
 
-in void main(void)
+in vec2 texPos;
+in float fInt;
+out vec4 fragColor;
+
+void main(void)
 {
     float fog_factor;
     float realDist = gl_FragCoord.z / gl_FragCoord.w;
