@@ -48,14 +48,14 @@ namespace SylaNor.Maps.Scene
         }
         public void RenderStateChanged(IRenderObject _this, Wj.qwJ _currentProjection, bool projectionChanged)
         {
-            if (_resolutionDP != _mapControl.ResolutionDegreePerPixel)
+            if (_segments != null && _resolutionDP != _mapControl.ResolutionDegreePerPixel)
                 DoInvalidate();
         }
         void DoInvalidate()
         {
             // Piece length in degrees is degrees-per-pixel times the pixel spacing, e.g. 0.0001 ×
             // 150 = 0.015 degrees.
-            double dp = _resolutionDP * _pixel;
+            double dp = _mapControl.ResolutionDegreePerPixel * _pixel;
             List<Tuple<Coordinate, Coordinate>> subSegments = new List<Tuple<Coordinate, Coordinate>>();
             foreach (var seg in _segments)
             {
