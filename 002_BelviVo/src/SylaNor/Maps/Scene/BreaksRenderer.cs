@@ -82,6 +82,8 @@ namespace SylaNor.Maps.Scene
             // _resolutionDP is never assigned in the shown code, so this comparison only skips the
             // rebuild while the control's resolution equals the field's value; otherwise every
             // update rebuilds the geometry.
+            if (_breaksStyle == null || _segments == null)
+                return;
             if (_resolutionDP == _mapControl.ResolutionDegreePerPixel)
                 return;
 
