@@ -23,6 +23,7 @@ namespace SylaNor.Maps.Scene
         Wj.H3X<byte> _backColor = new Wj.H3X<byte>(220, 245, 245, 255);
 
         static Dictionary<string, SkiaSharp.SKBitmap> BitmapCache;
+        private static readonly object BitmapCacheLock = new object();
         static Dictionary<string, SkiaSharp.SKPaint> PaintCache;
         static SkiaSharp.SKTypeface ArialTypeface;
         static SingleStyle _defaultStyle = new SingleStyle() { Color = LanraVia.HelperX.Rgb2Color(0, 0, 0), Size = 20, Flagstyle = 5 };
@@ -232,13 +233,13 @@ namespace SylaNor.Maps.Scene
 
         public async Task RenderAsync(IGraphicsRendererImg32 graphicrenderer, CancellationToken cancellationtoken)
         {
-            // The background is filled before the null image check, and the flag is cleared only
+            // The background is filled after the null image check, and the flag is cleared only
             // after a full pass, so a cancelled or empty render fills it again next time.
-            if (graphicrenderer.NeedBackground)
-                graphicrenderer.Image.t60(_backColor);
-
             if (graphicrenderer.Image == null)
                 return;
+
+            if (graphicrenderer.NeedBackground)
+                graphicrenderer.Image.t60(_backColor);
 
             if (_elements.Count <= 0)
                 return;
@@ -467,17 +468,20 @@ namespace SylaNor.Maps.Scene
         {
             SkiaSharp.SKBitmap bitmap;
 
-            if (BitmapCache == null)
-                BitmapCache = new Dictionary<string, SkiaSharp.SKBitmap>();
-
-            if (!BitmapCache.TryGetValue(el.Style.Key, out bitmap))
+            lock (BitmapCacheLock)
             {
-                bitmap = GetBitmap(el.Style, Math.Max(1f, _lineSizeFactor / 2f));
-                // A style whose bitmap cannot be built draws nothing and is not cached, so it is
-                // retried on every call.
-                if (bitmap == null)
-                    return;
-                BitmapCache.Add(el.Style.Key, bitmap);
+                if (BitmapCache == null)
+                    BitmapCache = new Dictionary<string, SkiaSharp.SKBitmap>();
+
+                if (!BitmapCache.TryGetValue(el.Style.Key, out bitmap))
+                {
+                    bitmap = GetBitmap(el.Style, Math.Max(1f, _lineSizeFactor / 2f));
+                    // A style whose bitmap cannot be built draws nothing and is not cached, so it is
+                    // retried on every call.
+                    if (bitmap == null)
+                        return;
+                    BitmapCache.Add(el.Style.Key, bitmap);
+                }
             }
 
             // A segment must be longer than twice the symbol's width plus height to get its own
@@ -634,9 +638,9 @@ namespace SylaNor.Maps.Scene
                     paint.IsAntialias = true;
                     paint.FilterQuality = SkiaSharp.SKFilterQuality.High;
 
-                    if (style.IsFilledArea && style.Image != null)
+                    var bitmap = style.IsFilledArea && style.Image != null ? GetBitmap(style, imageFactor) : null;
+                    if (bitmap != null)
                     {
-                        var bitmap = GetBitmap(style, imageFactor);
                         var matrix = SkiaSharp.SKMatrix.MakeScale(lineFactor, lineFactor);
                         paint.Shader = SkiaSharp.SKShader.CreateBitmap(bitmap, SkiaSharp.SKShaderTileMode.Repeat, SkiaSharp.SKShaderTileMode.Repeat, matrix);
                     }
