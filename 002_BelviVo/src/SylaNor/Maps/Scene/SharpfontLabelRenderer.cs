@@ -304,6 +304,7 @@ namespace SylaNor.Maps.Scene
                 byte[] gray = ftBitmap.BufferData;
                 for (int y = 0; y < ftBitmap.Rows; y++)
                 {
+                    curPixel = y * ftBitmap.Pitch;
                     for (int x = 0; x < ftBitmap.Width; x++)
                     {
                         if (wideColor)
