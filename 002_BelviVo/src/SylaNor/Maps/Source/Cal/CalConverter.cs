@@ -150,7 +150,7 @@ namespace SylaNor.Maps.Source.Cal
         {
             try
             {
-                var x = MatchFilename(fileName, ".cal.txt");
+                var x = MatchFilename(fileName, "cal.txt");
                 if (!File.Exists(x))
                     return null;
 
