@@ -19,8 +19,8 @@ namespace SylaNor.Maps.Source.Covid19
             Add("Deaths", "Anzahl Toter", "Tod");
             Add("Recovered", "Anzahl Geheilter", "Genesen");
             Add("DeltaRegistered", "Relative ƒnderung der Anzahl Best‰tigter am Folgetag in % gegen¸ber aktuellem Tag (r˙tlich: neg., blˆulich: pos.)", "Delta registriert (prozentual relativ)");
-            Add("DeltaDeaths", "Relative ƒnderung der Anzahl Geheiltep am Folgetag in % gegen¸ber aktuellem Tag (r˙tlich: neg., blˆulich: pos.)", "Delta Tote (prozentual relativ)");
-            Add("DeltaRecovered", "Relative ƒnderung der Anzahl verstorbener am Folgetag in % gegen¸ber aktuellem Tag (r˙tlich: neg., blˆulich: pos.)", "Delta genesen (prozentual relativ)");
+            Add("DeltaDeaths", "Relative ƒnderung der Anzahl verstorbener am Folgetag in % gegen¸ber aktuellem Tag (r˙tlich: neg., blˆulich: pos.)", "Delta Tote (prozentual relativ)");
+            Add("DeltaRecovered", "Relative ƒnderung der Anzahl Geheilter am Folgetag in % gegen¸ber aktuellem Tag (r˙tlich: neg., blˆulich: pos.)", "Delta genesen (prozentual relativ)");
             Add("HylineByRegistered", "Min/Avg/Max-Werte aller Zeiten", "Min/Avg/Max-Werte aller Zeiten");
             Add("HylineByDeaths", "Min/Avg/Max-Werte aller Zeiten", "Min/Avg/Max-Werte aller Zeiten");
             Add("HylineByRecovered", "Min/Avg/Max-Werte aller Zeiten", "Min/Avg/Max-Werte aller Zeiten");
