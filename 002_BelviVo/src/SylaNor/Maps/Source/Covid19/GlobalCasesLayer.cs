@@ -109,9 +109,9 @@ namespace SylaNor.Maps.Source.Covid19
 			Tuple
 				<System.DateTime,int,int,int,double,double,double> a)
 		{
-			if (Mode == eMode.Cases) return a.Item3;
-			if (Mode == eMode.Recovered) return a.Item4;
-			if (Mode == eMode.Deaths) return a.Item5;
+			if (Mode == eMode.Cases) return a.Item2;
+			if (Mode == eMode.Recovered) return a.Item3;
+			if (Mode == eMode.Deaths) return a.Item4;
 			return 0;
 		}
 
