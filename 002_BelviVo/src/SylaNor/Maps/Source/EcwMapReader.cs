@@ -50,15 +50,19 @@ namespace SylaNor.Maps.Source
             InitEcw();
 
             // Open the file view
-            NCSFunctions.OpenFileView(
+            NCSFunctions.ThrowOnError(
+                NCSFunctions.OpenFileView(
                         path,
                         out _fileViewPointer,
                     IntPtr.Zero
-                    );
+                    ),
+                "ECW error opening file");
 
             // Get the NCSFileInfo struct.
             IntPtr pv;
-            NCSFunctions.GetViewFileInfo(_fileViewPointer, out pv);
+            NCSFunctions.ThrowOnError(
+                NCSFunctions.GetViewFileInfo(_fileViewPointer, out pv),
+                "ECW error reading file info");
             _fileInfo = Marshal.PtrToStructure<NCSFileInfo>(pv);
 
             // Band i reads source band i, so the view returns the bands in file order.
