@@ -118,10 +118,14 @@ namespace SylaNor.Maps.Source
               // refreshed.
               if (name.Length > 0 && name != "." && name != ".." && !File.Exists(filename))
               {
+                bool ok;
                 using (FileStream fs = File.Create(filename))
                 {
-                  await HelperWeb.DownloadFile(url, fs, null, false);
+                  ok = await HelperWeb.DownloadFile(url, fs, null, false);
                 }
+                // A failed or broken-off download leaves no file behind to be reused.
+                if (!ok)
+                  File.Delete(filename);
               }
             }
           }
