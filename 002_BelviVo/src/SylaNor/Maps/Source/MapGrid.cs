@@ -182,9 +182,10 @@ namespace SylaNor.Maps.Source
                     list.Add(de);
 
                     // On cancel, the method returns before the list is assigned, so the previous
-                    // lines stay on the drawing. The stored area is already updated, though.
+                    // lines stay on the drawing. The stored area is cleared so the next paint redraws.
                     if (cancellationtoken.IsCancellationRequested)
                     {
+                        this._currentMapDetailBig = null;
                         return;
                     }
 
@@ -213,6 +214,7 @@ namespace SylaNor.Maps.Source
 
                     if (cancellationtoken.IsCancellationRequested)
                     {
+                        this._currentMapDetailBig = null;
                         return;
                     }
 
@@ -297,6 +299,7 @@ namespace SylaNor.Maps.Source
 
                 if (cancellationtoken.IsCancellationRequested)
                 {
+                    this._currentMapDetailBig = null;
                     return;
                 }
 
@@ -324,6 +327,7 @@ namespace SylaNor.Maps.Source
 
                 if (cancellationtoken.IsCancellationRequested)
                 {
+                    this._currentMapDetailBig = null;
                     return;
                 }
 
