@@ -48,6 +48,7 @@ namespace SylaNor.Maps.Source
 			}
 
 			// Only levels 0 through 19 are probed, one count query each.
+			bool minZoomFound = false;
 			for (int i = 0; i < 20; ++i)
 			{
 				string query = string.Format(Q903(23964), i);
@@ -56,14 +57,14 @@ namespace SylaNor.Maps.Source
 
 				if (count > 0)
 				{
-					// The first level with tiles becomes the minimum; each later one overwrites
-					// the maximum. A level 0 with tiles leaves MinZoomLevel at 0, so the next
-					// populated level also lands in MinZoomLevel. With tiles only at one level,
-					// MaxZoomLevel stays unset.
-					if (m.MinZoomLevel == 0)
+					// The first level with tiles becomes the minimum; each populated level,
+					// the first included, overwrites the maximum.
+					if (!minZoomFound)
+					{
 						m.MinZoomLevel = i;
-					else
-						m.MaxZoomLevel = i;
+						minZoomFound = true;
+					}
+					m.MaxZoomLevel = i;
 				}
 			}
 
