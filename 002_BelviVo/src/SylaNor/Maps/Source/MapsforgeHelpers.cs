@@ -125,10 +125,11 @@ namespace SylaNor.Maps.Source
                 }
                 // Label text is the value of the tag named by the style's key; a style whose tag
                 // is missing or empty is not used.
-                label = tags.FirstOrDefault(t => t.Key == singleStyle.K)?.Value;
-                if (!string.IsNullOrEmpty(label))
+                string tagValue = tags.FirstOrDefault(t => t.Key == singleStyle.K)?.Value;
+                if (!string.IsNullOrEmpty(tagValue))
                 {
                     labelStyle = singleStyle;
+                    label = tagValue;
                 }
             }
         }
