@@ -143,14 +143,17 @@ namespace SylaNor.Maps.Source
                 }
 
                 // TileListArea and FromLatLngToPixel use the tile size set here, so it must match
-                // the source before they are called; it is set back to 256 after the block, but an
-                // early return skips that reset.
+                // the source before they are called; it is set back to 256 after the block and
+                // before each early return.
                 WebTiles.SetTileSize(OriginalTilePixelSize.Width, OriginalTilePixelSize.Height);
                 var tileblocks = WebTiles.TileListArea(tileMercator, tile.Level, 0, 1000);
                 // Zero tiles means nothing to draw; 1000 or more means the list hit the cap passed
                 // to TileListArea and would be incomplete, so the tile is reported as not drawn.
                 if (tileblocks.Count < 1 || tileblocks.Count >= 1000)
+                {
+                    WebTiles.SetTileSize(256, 256);
                     return false;
+                }
 
                 var upperLeft = WebTiles.FromLatLngToPixel(tileMercator.North, tileMercator.West, tile.Level);
                 var lowerRight = WebTiles.FromLatLngToPixel(tileMercator.South, tileMercator.East, tile.Level);
@@ -168,7 +171,10 @@ namespace SylaNor.Maps.Source
                     foreach (WebTile tilebox in tileblocks)
                     {
                         if (cancellationtoken.IsCancellationRequested)
+                        {
+                            WebTiles.SetTileSize(256, 256);
                             return false;
+                        }
 
                         // Offset of this web tile inside the mosaic bitmap, relative to the
                         // top-left pixel of the area.
@@ -375,9 +381,9 @@ namespace SylaNor.Maps.Source
                 sumTiles = resultList.Count + oldCount;
             }
 
-            // Only the area mode sets sumTiles; for modes 2 and 3 it stays 0 and this is always
-            // false.
-            IsLimitExceeded = sumTiles >= hardlimit;
+            // Only the area mode sets sumTiles; for modes 2 and 3 it stays 0 and the collected
+            // count is used instead.
+            IsLimitExceeded = Math.Max(sumTiles, resultList.Count) >= hardlimit;
             return resultList;
         }
     }
