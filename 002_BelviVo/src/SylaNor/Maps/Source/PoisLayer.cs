@@ -105,7 +105,7 @@ namespace SylaNor.Maps.Source
 
                     // Categories that are no longer visible lose their rendered marks and their
                     // job entries, so they load again if shown later.
-                    foreach (var cat in _currentsCats)
+                    foreach (var cat in _currentsCats ?? new List<Category>())
                     {
                         if (visibleCats.Find(c => c.Key == cat.Key) != null) continue;
 
@@ -239,8 +239,8 @@ namespace SylaNor.Maps.Source
                     if (_jobCache != null)
                     {
                         // The entry is added before any loading, so a tile and category pair is
-                        // requested only once per job cache. It stays even if this pass returns
-                        // early.
+                        // requested only once per job cache. It is removed again if the server
+                        // returns an error.
                         if (_jobCache.ContainsKey(status)) continue;
 
                         _jobCache.AddItem(status, true);
@@ -265,9 +265,13 @@ namespace SylaNor.Maps.Source
                             var result = await GetServerPois(tile, status, currentsLevelid, cat);
 
                             // A server error ends the whole pass. The remaining tiles and
-                            // categories wait for the next render, but this tile's job entry is
-                            // already set.
-                            if (result.HasError) return;
+                            // categories wait for the next render, and this tile's job entry is
+                            // removed so it is requested again.
+                            if (result.HasError)
+                            {
+                                _jobCache?.RemoveItem(status);
+                                return;
+                            }
 
                             hitsmark = result.Marks.Select(m => m.Mark as PoiMark);
 
