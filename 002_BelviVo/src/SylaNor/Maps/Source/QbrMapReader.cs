@@ -936,7 +936,7 @@ namespace SylaNor.Maps.Source
         ABj GetTile(int map_x, int map_y, int tilelevel)
         {
             // cache
-            long cache_key = tilelevel + map_x * 10000 + map_y * 10000000;
+            long cache_key = tilelevel + ((long)map_x << 4) + ((long)map_y << 32);
             if (_qbrtileCache.ContainsKey(cache_key))
             {
                 return _qbrtileCache.GetItem(cache_key);    // already stored in cache
