@@ -38,6 +38,8 @@ namespace SylaNor.Maps.Source
 
         static QmvPoisLayer _this;
 
+        private readonly Dictionary<SingleStyle, int> _baseDraworder = new Dictionary<SingleStyle, int>();
+
         public void SET_RenderThemeEx(RenderThemeEx rt)
         {
             _renderThemeEx = rt;
@@ -96,8 +98,14 @@ namespace SylaNor.Maps.Source
                     // When the adjusted min zoom passes the max zoom, max is widened to 32 so the
                     // style stays in range.
                     if (ki.MaxZoom < ki.MinZoom) ki.MaxZoom = 32;
-                    // Adds the point's Z, so a point with higher Z draws above lower ones.
-                    ki.Draworder += (int)poi.Z;   //Higher zoom POI - higher draworder  
+                    // Sets the style's original order plus the point's Z, so a point with higher Z draws above lower ones.
+                    int baseOrder;
+                    if (!_baseDraworder.TryGetValue(ki, out baseOrder))
+                    {
+                        baseOrder = ki.Draworder;
+                        _baseDraworder[ki] = baseOrder;
+                    }
+                    ki.Draworder = baseOrder + (int)poi.Z;   //Higher zoom POI - higher draworder  
 
                     if (ki.IsPoiOk)
                     {
