@@ -341,12 +341,13 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     private void DrawLine(LanraVia.Qmv.Line line, QmvReaderChild qmv, float zoom, IRenderScene scene, bool renderSurfaces,
         bool renderAreas, bool renderRoads)
     {
-        // Ways are cached by Id alone across all children, already reduced for the current
+        // Ways are cached by Id and child position, already reduced for the current
         // _degPerPixel. The cache is cleared whenever a reprojection is needed, because the
         // reduction depends on that scale.
-        if (_wayCache.ContainsKey(line.Id))
+        var cacheKey = line.Id * _allQmv.Count + _allQmv.IndexOf(qmv);
+        if (_wayCache.ContainsKey(cacheKey))
         {
-            line = _wayCache[line.Id];
+            line = _wayCache[cacheKey];
         }
         else
         {
@@ -357,7 +358,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             // Lines with Id 0 or 1 are reduced again on every draw and are never cached.
             if (line.Id > 1)
             {
-                _wayCache.AddItem(line.Id, line);
+                _wayCache.AddItem(cacheKey, line);
             }
         }
 
