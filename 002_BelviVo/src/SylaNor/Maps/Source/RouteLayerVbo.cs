@@ -93,7 +93,7 @@ namespace SylaNor.Maps.Source {
                 var track   = ((Segment)_routex.Navi.ResultTrack);
                 // When the navigation result track is empty, the first segment of the mark's own
                 // track is used in its place.
-                if(track?.Count == 0)
+                if(track == null || track.Count == 0)
                     track = ((List<Segment>)MarkEx.Track)[0];
                 track.RecalcTrpIdx2RwpIdx(_routex.JustStations());
                 int lineIdx = track.GetNextRwpIdx(distanceIdx);
