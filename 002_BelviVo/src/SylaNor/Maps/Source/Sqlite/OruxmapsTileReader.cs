@@ -121,10 +121,10 @@ namespace SylaNor.Maps.Source.Sqlite
 				}
 
 				int tileWidth = 512, tileHeight = 512;
-				// Integer division drops a trailing partial tile, so a 1300-pixel-wide page gives
-				// 2 columns and the rightmost 276 pixels are never requested.
-				int columns = tp.Width / tileWidth;
-				int rows = tp.Height / tileHeight;
+				// Rounding up keeps a trailing partial tile, so a 1300-pixel-wide page gives
+				// 3 columns and the rightmost 276 pixels are requested too.
+				int columns = (tp.Width + tileWidth - 1) / tileWidth;
+				int rows = (tp.Height + tileHeight - 1) / tileHeight;
 
 				var range = new Rectangle();
 				// Converts the visible source rectangle into tile indices at this level, clamped
