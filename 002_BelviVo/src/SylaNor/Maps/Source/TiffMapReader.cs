@@ -282,10 +282,10 @@ public class TiffMapReader:RasterMapSource
 
 		var tileWidth = _tiles[page].Width;
 		var tileHeight = _tiles[page].Height;
-		// Integer division drops a partial tile at the right or bottom edge, so the clamps below
-		// never reach it.
-		var columns = _pages[page].Width / tileWidth;
-		var rows = _pages[page].Height / tileHeight;
+		// Division rounds up so a partial tile at the right or bottom edge is counted and the
+		// clamps below can reach it.
+		var columns = (_pages[page].Width + tileWidth - 1) / tileWidth;
+		var rows = (_pages[page].Height + tileHeight - 1) / tileHeight;
 
 		// range of tiles touched by the source area
 		var range = default(Rectangle);
