@@ -33,7 +33,7 @@ namespace SylaNor.Maps.Source
 				// Each level below MaxLevel halves the width: with width 4096, MaxLevel 18 and
 				// level 16, 4096 >> 1 gives 2048 and Factor 0.5. The shift binds after the
 				// subtraction.
-				int newwidth = BitmapSizePixel.Width >> MaxLevel - tile.Level - 1;
+				int newwidth = BitmapSizePixel.Width >> Math.Max(0, MaxLevel - tile.Level - 1);
 				tile.Factor = (double)newwidth / BitmapSizePixel.Width;
 			}
 
