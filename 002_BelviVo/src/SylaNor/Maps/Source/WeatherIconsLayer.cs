@@ -55,6 +55,7 @@ namespace SylaNor.Maps.Source
             // 3,600,000 ms, used as both the first delay and the period.
             int ms = 1000 * 60 * 60; // 1 hour
 
+            _autorefreshTimer?.Dispose();
             _autorefreshTimer = new Timer(OnRefreshTimerTick, null, ms, ms);
         }
 
