@@ -205,7 +205,7 @@ namespace SylaNor.Maps.World.Draw
 
       // The first click on an editable object only picks the end to extend and starts the guide
       // line there; no point is added yet.
-      if (this.g1ib(objects))
+      if (this.FindAppendableEnd(objects, coo))
       {
         this._appendingObject = this._appendableObject;
         this._col4 = HelperOGL.ToColor4(((this._parent.Mark as IMarkStyle).Color1));
