@@ -156,6 +156,7 @@ namespace SylaNor.Maps.World.Draw
             // hovered point.
             if (_drawOnce)
                 IsActive = false;
+            _deletableObject = null;
             CursorName = _defaultCursor;
             return true;
         }
