@@ -173,9 +173,9 @@ namespace SylaNor.Maps.World.Draw
                 return true;
             }
 
-            // The second click uses the last snapped end point, even if the type and parent checks
-            // failed during the move.
-            if (mx == null) return false;
+            // The second click uses the last snapped end point only if it is of the same kind and
+            // belongs to a different parent.
+            if (mx == null || mx1.GetType() != mx.GetType() || mx1.Parent().IsSame(mx.Parent())) return false;
 
             CursorName = "<join-cursor>";
             mx2 = mx;
