@@ -105,6 +105,7 @@ namespace SylaNor.Maps.World.Draw
                 if (_movingObject == null)
                 {
                     _movingObject = _movableObject;
+                    _newCoordinate = _movingObject?.Mark is LanraVia.Db.IMarkPoint startPoint ? startPoint.Coordinate : coo;
                     // A calpoint refreshes its whole parent map's calpoints, while any other
                     // object refreshes only its own selection.
                     if (_movingObject is LanraVia.Db.CalpointEx cp)
