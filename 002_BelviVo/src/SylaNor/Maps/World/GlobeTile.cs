@@ -167,6 +167,7 @@ namespace SylaNor.Maps.World
             }
             _createTextureCancelTokenSource = new CancellationTokenSource();
             var canceltoken = _createTextureCancelTokenSource.Token;
+            var cancelsource = _createTextureCancelTokenSource;
 
             Task.Run(() =>
             {
@@ -214,11 +215,12 @@ namespace SylaNor.Maps.World
                 return (Wj.ABj) graphicrender.Image;
             }, canceltoken).ContinueWith((task) =>
             {
-                // A cancelled build re-raises the flag so the next Render starts a fresh build;
-                // the cancelling call has already cleared it.
+                // A cancelled build re-raises the flag only while it is still the current build,
+                // so a build that was replaced does not cancel its successor.
                 if (canceltoken.IsCancellationRequested)
                 {
-                    NeedTextureUpdate = true;
+                    if (cancelsource == _createTextureCancelTokenSource)
+                        NeedTextureUpdate = true;
                     return;
                 }
                 if (task.Status == TaskStatus.RanToCompletion)
