@@ -178,6 +178,7 @@ namespace SylaNor.Maps.World {
         private Dictionary<long, bool> _poiIndex = new Dictionary<long, bool>();
         private Wj.qwJ _vpRect;
         private CancellationTokenSource _updateCancelTokenSource;
+        private readonly object _visiblesLock = new object();
         private Vector3 _location;
         private Vector4 _rotation;
         private Vector3 _size;
@@ -212,13 +213,12 @@ namespace SylaNor.Maps.World {
 
             // The token is also given to Task.Run, so a pass cancelled before it starts never
             // runs.
-            Task.Run(() => calculateVisibles(canceltoken), canceltoken);
+            Task.Run(() => { lock (_visiblesLock) calculateVisibles(canceltoken); }, canceltoken);
         }
 
         private void calculateVisibles(CancellationToken canceltoken) {
-            // The overlap tree and the new list are fields replaced per pass; an older pass that
-            // has not yet seen its cancellation can still be writing to the objects of a newer
-            // pass.
+            // The overlap tree and the new list are fields replaced per pass; passes run one at a
+            // time, so an older pass finishes before a newer one replaces them.
             _rtree = new RTreeOverlap();
             _newTexturesForRender = new List<Texture>();
             var candidates = new List<Texture>();
@@ -571,6 +571,7 @@ namespace SylaNor.Maps.World {
                 if (mm == null)
                     continue;
                 mmmarks.Remove(mm);
+                releaseTextures(mm);
                 change = true;
             }
             if (change == false)
@@ -592,6 +593,7 @@ namespace SylaNor.Maps.World {
             bool found = torem.Count() > 0;
             foreach (var x in torem) {
                 mmmarks.Remove(x);
+                releaseTextures(x);
                 // Removing from the id index lets the same POI id be added again later.
                 _poiIndex.Remove(x.Markex.ID);
             }
@@ -746,10 +748,10 @@ namespace SylaNor.Maps.World {
             foreach (var item in _mapmarks.SaveList()) {
                 if (!item.Visible)
                     continue;
-                // Hitting an internal cursor mark ends the whole export, so marks after it in the
-                // list are not exported.
+                // An internal cursor mark is skipped; marks after it in the list are still
+                // exported.
                 if (DbHelper.IsInternalCursor(item.Markex.Mark))
-                    return;
+                    continue;
 
                 IMark mark = item.Markex.Mark;
                 m_basemap.u19Y((mark as IMarkPoint).Coordinate, out x[0], out y[0]);
@@ -793,6 +795,7 @@ namespace SylaNor.Maps.World {
                     if (mark.Markex.IsSame(markex)) {
                         mark.Markex = markex;
                         mark.Visible = !markex.Hidden;
+                        releaseTextures(mark);
                         mark.Reset();
                         break;
                     }
@@ -832,7 +835,7 @@ namespace SylaNor.Maps.World {
                     }
                     else if (item.mm.Poistyle.Size != 0f) {
                         item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, (int)item.mm.Poistyle.Size, out Eto.Drawing.SizeF imagesize);
-                        item.SizePixel = new SizeF(imagesize.Width, imagesize.Height);
+                        item.SizePixel = new SizeF(imagesize.Width * factor, imagesize.Height * factor);
                     }
                     else {
                         item.Id = TextureCache.GetImage(item.mm.Poistyle, _mapControl.UniqueId, 0, out Eto.Drawing.SizeF defaultsize);
@@ -943,9 +946,22 @@ namespace SylaNor.Maps.World {
         }
 
         public void dyF() {
-            foreach (var u in _mapmarks)
+            foreach (var u in _mapmarks) {
+                releaseTextures(u);
                 u.Reset();
+            }
             _needVisibleCheck = true;
+        }
+
+        /// <summary>
+        /// Frees the mark's GPU textures; they leave the render list too, so Render does not load
+        /// them again.
+        /// </summary>
+        private void releaseTextures(Mapmark mm) {
+            foreach (var texture in mm.Textures) {
+                _texturesForRender.Remove(texture);
+                _mapControl.c1PD(texture);
+            }
         }
 
         /// <summary>
