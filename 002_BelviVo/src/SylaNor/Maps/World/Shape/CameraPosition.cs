@@ -26,8 +26,20 @@ namespace SylaNor.Maps.World.Shape
 
 	    public override bool Equals(object o)
 	    {
-	        // Not efficient! Not suitable for using in STL containers.
-	        return GetHashCode() == o.GetHashCode();
+	        // Compares every field.
+	        if (!(o is CameraPosition))
+	            return false;
+	        CameraPosition other = (CameraPosition)o;
+	        return this.Position.Equals(other.Position) &&
+	               this.Up.Equals(other.Up) &&
+	               this.Lookat.Equals(other.Lookat) &&
+	               this.Ok == other.Ok &&
+	               this.AltWorld.Equals(other.AltWorld) &&
+	               this.ViewportSize.Equals(other.ViewportSize) &&
+	               this.Level == other.Level &&
+	               object.Equals(this.GeoPosition, other.GeoPosition) &&
+	               this.ResolutionMeterPerPixel.Equals(other.ResolutionMeterPerPixel) &&
+	               this.Worldmode.Equals(other.Worldmode);
 	    }
 
 	    /// <summary>
