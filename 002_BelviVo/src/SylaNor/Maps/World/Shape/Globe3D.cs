@@ -30,9 +30,9 @@ namespace SylaNor.Maps.World.Shape
         {
             _defaults.Radius = 1000000; 
             _defaults.ZNear = 10;
-            // The far plane at 1.8 × radius stays beyond the globe for camera heights up to
-            // AltWorldMax (1.3 × radius).
-            _defaults.ZFar = _defaults.Radius * 1.8f;
+            // The far plane at 3.3 × radius (the diameter plus AltWorldMax) stays beyond the globe
+            // for camera heights up to AltWorldMax (1.3 × radius).
+            _defaults.ZFar = _defaults.Radius * (2f + 1.3f);
             _defaults.FovY = 60;
             _defaults.AltWorldMin = 20;
             _defaults.AltWorldMax = _defaults.Radius * 1.3f;
