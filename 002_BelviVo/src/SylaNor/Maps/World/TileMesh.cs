@@ -117,7 +117,7 @@ namespace SylaNor.Maps.World
 			// The elevation-grid density is the number of elevation columns across the area. It is
 			// halved until it is no more than resolution. For example, 300 columns with resolution
 			// 64 gives 150, 75, then 37.
-			int demRes = (int)(((LanraVia.Geo.LocationArea)area).Width / ((LanraVia.Dems.IDemReader)dem).ColumnWidth);
+			int demRes = System.Math.Max(1, (int)(((LanraVia.Geo.LocationArea)area).Width / ((LanraVia.Dems.IDemReader)dem).ColumnWidth));
 			while (demRes > resolution)
 				demRes /= 2;
 			int extend = 1;
