@@ -94,10 +94,10 @@ namespace SylaNor.Maps.World
                 }
             }
 
-            // The chosen area is always widened to cover the main layer's bounds; an invalid or
-            // missing area, such as no visible map, falls back to those bounds alone.
+            // The chosen area is used as it is; an invalid or missing area, such as no visible
+            // map, falls back to the main layer's bounds alone.
             if (LocationArea.IsValid(area))
-                parameter.AreaWgs = (LocationArea) area.Union((LocationArea) _mainLayer.Boundingbox);
+                parameter.AreaWgs = area;
             else
                 parameter.AreaWgs = (LocationArea) _mainLayer.Boundingbox;
 
