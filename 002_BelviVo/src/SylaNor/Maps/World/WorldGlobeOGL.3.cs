@@ -31,7 +31,7 @@ namespace SylaNor.Maps.World
                     if (_needResolutionCalc)
                         return 10000;
 
-                    return CurrentMapDetail.Width / _vpRect.La8();
+                    return _resolutionMeterPerPixel;
                 }
                 catch (Exception)
                 {
@@ -66,9 +66,8 @@ namespace SylaNor.Maps.World
 			set
 			{
 				var Angle = value - _camViewDirection;
-                // Compares the delta with the previous delta, not the target, so repeating the
-                // same step is ignored.
-                if (_prevAngle == Angle) // no change
+                // Only a target equal to the current direction is ignored.
+                if (Angle == 0) // no change
                     return;
                 _prevAngle = Angle;
 				var center = WorldCenterScreen;
@@ -320,7 +319,7 @@ namespace SylaNor.Maps.World
 					item.Dispose();
 				}
 			}
-			// The whole layer collection is disposed after the individual layers are removed.
+			// The layer lookup caches are released after the individual layers are removed.
 			Layer.Dispose();
 			((BelviVo.UI.Maps.MapsManager)Yvm()).UpdateProjectManager();
 
