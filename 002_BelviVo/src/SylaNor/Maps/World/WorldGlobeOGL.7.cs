@@ -155,7 +155,8 @@ namespace SylaNor.Maps.World
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.MapWindowCountChanged))
                         {
                             _mapIndex = QvxApp.MapsManager.IndexOf(UniqueId);
-                            if (QvxApp.MyLocationManager.Dashboard != null)
+                            // A window that stays map index 0 keeps the shared location dashboard as it is.
+                            if (QvxApp.MyLocationManager.Dashboard != null && (_mapIndex != 0 || _gpsDashboard != QvxApp.MyLocationManager.Dashboard))
                             {
                                 // The old GPS dashboard is disposed and removed before its
                                 // replacement is added, so the screen list never holds both. Only
