@@ -121,7 +121,7 @@ namespace SylaNor.Maps.World {
                         if (mouse.dragdirection == eMouseStatus.none) {
                             _rotcenter = WorldCenterScreen;
                             if (_rotcenter != Vector3.Zero)
-                                mouse.dragdirection = mouse.AbsDx > mouse.AbsDy ? eMouseStatus.dragx : eMouseStatus.dragy;
+                                mouse.dragdirection = _mouse.dragdirection = mouse.AbsDx > mouse.AbsDy ? eMouseStatus.dragx : eMouseStatus.dragy;
                         }
 
                         if (mouse.dragdirection != eMouseStatus.none) {
