@@ -87,6 +87,12 @@ public static class BitmapPixelExtensions
         case 8:
         {
           Palette palette = bitmap.GetPalette();
+          // Without palette entries (a grey format) the index is the grey value.
+          if (palette.Count == 0)
+          {
+            pixels = ReadPixels<Luminance<byte>>(data).LuminanceToRgba();
+            break;
+          }
           upC<Luminance<byte>, H3X<byte>> converter = new upC<Luminance<byte>, H3X<byte>>((Luminance<byte> paletteIndex, ref H3X<byte> bgra) =>
           {
             byte index = paletteIndex.Value;
@@ -147,6 +153,8 @@ public static class BitmapPixelExtensions
     // Only a WPF WriteableBitmap backing exposes a palette here; any other control object makes
     // the cast yield null.
     BitmapSource source = ((global::Eto.Widget) bitmap).ControlObject as WriteableBitmap;
+    if (source == null || source.Palette == null)
+      return palette;
     foreach (global::System.Windows.Media.Color color in source.Palette.Colors)
       palette.Add(new Color((float) color.R / (float) byte.MaxValue, (float) color.G / (float) byte.MaxValue, (float) color.B / (float) byte.MaxValue, 1f));
     return palette;
