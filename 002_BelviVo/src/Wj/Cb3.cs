@@ -103,6 +103,7 @@ namespace Wj {
 			}
 		}
 		async Task DoCalc(List<RouteWaypoint> rwps, Profile profile){
+			LanraVia.Navi.NaviStatus calcStatus=(LanraVia.Navi.NaviStatus)status;
 			try{
 				List<Geopoint> points=new List<Geopoint>();
 				foreach(RouteWaypoint rwp in rwps){points.Add(kbp.oCO(rwp.Coordinate));}
@@ -122,6 +123,7 @@ namespace Wj {
 					if(profile.HasOption(MoreOptionFlags.HIGHWAYS)){restrictions|=MapRouteRestrictions.Highways;}
 					result=await MapRouteFinder.GetDrivingRouteFromWaypointsAsync(points,optimization,restrictions);
 				}
+				if(!ReferenceEquals(calcStatus,status)){return;}
 				if(result.Status==MapRouteFinderStatus.Success){
 					mapRoute=result.Route;
 					// Clearing the cached results and the handler makes the getters rebuild from
@@ -138,12 +140,14 @@ namespace Wj {
 				}else{
 					((LanraVia.Navi.NaviStatus)status).ResultSummary=result.Status.ToString();
 				}
+				calcStatus.IsBusy=false;
 				StatusAction?.Invoke((LanraVia.Navi.NaviStatus)status);
 			}catch(Exception ex){
-				((LanraVia.Navi.NaviStatus)status).Error=ex;
-				StatusAction?.Invoke((LanraVia.Navi.NaviStatus)status);
+				calcStatus.Error=ex;
+				calcStatus.IsBusy=false;
+				if(ReferenceEquals(calcStatus,status)){StatusAction?.Invoke(calcStatus);}
 			}finally{
-				((LanraVia.Navi.NaviStatus)status).IsBusy=false;
+				calcStatus.IsBusy=false;
 			}
 		}
 		string Summary{get{
@@ -232,7 +236,7 @@ namespace Wj {
 				case MapRouteManeuverKind.UTurnRight:return LanraVia.Navi.eManeuver.DirReverseR;
 				case MapRouteManeuverKind.TurnKeepLeft:return LanraVia.Navi.eManeuver.DirTurn1L;
 				case MapRouteManeuverKind.TurnKeepRight:return LanraVia.Navi.eManeuver.DirTurn1R;
-				case MapRouteManeuverKind.TurnLightLeft:return LanraVia.Navi.eManeuver.DirTurn2L;
+				case MapRouteManeuverKind.TurnLightLeft:return LanraVia.Navi.eManeuver.DirSlightL;
 				case MapRouteManeuverKind.TurnLightRight:return LanraVia.Navi.eManeuver.DirSlightR;
 				case MapRouteManeuverKind.TurnLeft:return LanraVia.Navi.eManeuver.DirTurn1L;
 				case MapRouteManeuverKind.TurnRight:return LanraVia.Navi.eManeuver.DirTurn1R;

@@ -23,6 +23,7 @@ namespace LanraVia.Navi
         DirReverseR,
         DirSlightR,
         DirTurn2R,
-        NoneUnknown
+        NoneUnknown,
+        DirSlightL
     }
 }
