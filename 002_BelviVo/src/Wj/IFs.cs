@@ -34,7 +34,7 @@ namespace Wj
 			list.Columns.Add(NText("Used", nameof(Module1.ActUsage) , nameof(Module1.ActUsage), TextAlignment.Center));
 			list.Columns.Add(NText("Order Status", nameof(Module1.OstToString) , nameof(Module1.OrderStatus), TextAlignment.Center));
 			list.Columns.Add(NText("Article", nameof(Module1.QvArticleNo) , nameof(Module1.QvArticleNo), TextAlignment.Center));
-			list.Columns.Add(NText("Expire Info", AppResources.ExpireDate, nameof(Module1.ExpireInfo)));
+			list.Columns.Add(NText("Expire Info", nameof(Module1.ExpireInfo), nameof(Module1.ExpireInfo)));
 			list.Columns.Add(NText("Serial", nameof(Module1.Serial) , nameof(Module1.Serial)));
 			
 			var button = new Button { Text = "Update" };
