@@ -70,7 +70,7 @@ namespace Wj
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return li8().GetHashCode() ^ Sim().GetHashCode();
         }
     }
 }
