@@ -132,7 +132,7 @@ namespace Wj
                         dest[channel] = sourcePixel[channel];
                     dest += channels;
                 }
-                dest += rowPadding;
+                dest = (short*)((byte*)dest + rowPadding);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Wj
                         dest[channel] = sourcePixel[channel];
                     dest += channels;
                 }
-                dest += rowPadding;
+                dest = (int*)((byte*)dest + rowPadding);
             }
         }
 
@@ -206,7 +206,7 @@ namespace Wj
                         dest[channel] = sourcePixel[channel];
                     dest += channels;
                 }
-                dest += rowPadding;
+                dest = (double*)((byte*)dest + rowPadding);
             }
         }
     }
