@@ -97,6 +97,7 @@ namespace Wj
 
             for (int row = 0; row < height; row++)
             {
+                target = (byte*)((j1X)dest).ImageData.ToPointer() + row * GetStride(dest);
                 for (int column = 0; column < width; column++)
                 {
                     int x0 = (int)(scaleX * column);
@@ -124,8 +125,8 @@ namespace Wj
                     {
                         target[3] = color.APg;
                     }
-                    // The target pointer advances by one pixel per column and is never reset
-                    // between rows. Destination rows are therefore filled back to back.
+                    // The target pointer advances by one pixel per column and is reset to the
+                    // start of each destination row, so any row padding in the stride is skipped.
                     target += bytesPerPixel;
                 }
             }
