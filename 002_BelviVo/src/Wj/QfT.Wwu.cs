@@ -65,20 +65,19 @@ namespace Wj
         public Circle(Qwb a, Qwb b, Qwb c)
         {
             Circle.EnsureRuntime();
-            // Slopes of chords AB and BC. Equal X values give an infinite slope, and collinear
-            // points make slopeBC equal slopeAB so the next line divides by zero.
+            // Slopes of chords AB and BC. Equal X values give an infinite slope, so the center
+            // below is solved without dividing by these slopes.
             double slopeAB = (b.Y - a.Y) / (b.X - a.X);
             double slopeBC = (c.Y - b.Y) / (c.X - b.X);
-            // Intersection of the perpendicular bisectors of AB and BC, solved for X. Example:
-            // (0,0), (1,1), (2,0) give slopes 1 and -1, so centerX = (1·(-1)·0 + (-1)·1 - 1·3) /
-            // (2·(-2)) = 1.
-            double centerX = (slopeAB * slopeBC * (a.Y - c.Y) + slopeBC * (a.X + b.X) - slopeAB * (b.X + c.X)) / (2.0 * (slopeBC - slopeAB));
-            // Uses the bisector of AB unless its slope is zero, because the formula divides by the
-            // slope; in that case it falls back to BC. In the example, centerY = 1 - (1 - 0.5)/1 =
-            // 0.5.
-            double centerY = slopeAB != 0.0
-                ? (a.Y + b.Y) / 2.0 - (centerX - (a.X + b.X) / 2.0) / slopeAB
-                : (b.Y + c.Y) / 2.0 - (centerX - (b.X + c.X) / 2.0) / slopeBC;
+            // Intersection of the perpendicular bisectors of AB and BC, solved with determinants so
+            // vertical chords are handled; collinear points make d zero. Example: (0,0), (1,1),
+            // (2,0) give d = -4, centerX = 1 and centerY = 0.
+            double d = 2.0 * ((double)a.X * (b.Y - c.Y) + (double)b.X * (c.Y - a.Y) + (double)c.X * (a.Y - b.Y));
+            double sqA = (double)a.X * a.X + (double)a.Y * a.Y;
+            double sqB = (double)b.X * b.X + (double)b.Y * b.Y;
+            double sqC = (double)c.X * c.X + (double)c.Y * c.Y;
+            double centerX = (sqA * (b.Y - c.Y) + sqB * (c.Y - a.Y) + sqC * (a.Y - b.Y)) / d;
+            double centerY = (sqA * (c.X - b.X) + sqB * (a.X - c.X) + sqC * (b.X - a.X)) / d;
             this.CenterX = (float)centerX;
             this.CenterY = (float)centerY;
             // Radius is measured to point a using the float-rounded center, so distances to b and
