@@ -24,6 +24,8 @@ namespace Wj
         public static extern void WarpAffine(IplImage* source, IplImage* destination, IntPtr mapMatrix, sF8 flags, Wj.bF2 fillValue);
         [DllImport("opencv_world320", EntryPoint = "cvCreateMat", CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr CreateMat(int rows, int columns, iFS type);
+        [DllImport("opencv_world320", EntryPoint = "cvReleaseMat", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void ReleaseMat(ref IntPtr mat);
         [DllImport("opencv_world320", EntryPoint = "cvrotate", CallingConvention = CallingConvention.Cdecl)]
         public static extern void Rotate(IplImage* source, IplImage* destination, int mode);
         [DllImport("opencv_world320", EntryPoint = "cvGetPerspectiveTransform", CallingConvention = CallingConvention.Cdecl)]
@@ -79,6 +81,7 @@ namespace Wj
             Wj.CvNative.RotationMatrix2D(new Wj.Qwb(source.Width / 2, source.Height / 2), angle, 1, matrix);
             // Destination pixels that map from outside the source are filled with the zero scalar.
             Wj.CvNative.WarpAffine(&source, &destination, matrix, sF8.Linear | sF8.FillOutliers, fillValue);
+            Wj.CvNative.ReleaseMat(ref matrix);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static unsafe void JsL(this IplImage source, IplImage destination, object sourcePoints, object destinationPoints)
@@ -88,6 +91,7 @@ namespace Wj
             matrix = Wj.CvNative.CreateMat(3, 3, iFS.Float);
             Wj.CvNative.GetPerspectiveTransform((Wj.Qwb[])sourcePoints, (Wj.Qwb[])destinationPoints, matrix);
             Wj.CvNative.WarpPerspective(&source, &destination, matrix, sF8.Linear, default(Wj.bF2));
+            Wj.CvNative.ReleaseMat(ref matrix);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static unsafe void Lsv(this IplImage source, IplImage destination, Wj.xFt interpolation = Wj.xFt.Auto)
