@@ -68,9 +68,9 @@ namespace Wj
 			double root = Math.Sqrt(difference * difference + 4.0 * covariance * covariance);
 			double major = (sum + root) / 2.0;
 			double minor = (sum - root) / 2.0;
-			// Direction of the major axis, measured in radians. When difference + root is 0 and
-			// covariance is 0, Atan2 returns 0.
-			double angle = Math.Atan2(2.0 * covariance, difference + root);
+			// Direction of the major axis, measured in radians. When difference is negative and
+			// covariance is 0, the angle is a quarter turn.
+			double angle = 0.5 * Math.Atan2(2.0 * covariance, difference);
 			// The fit counts as a success only when both axes are strictly positive. A result is
 			// still returned either way, and a negative minor yields a NaN height.
 			success = (major > 0.0 && minor > 0.0);
