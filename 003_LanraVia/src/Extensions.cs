@@ -30,6 +30,17 @@ namespace LanraVia
             return s != null && end != null && s.EndsWith(end, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>
+        /// True for a path below the folder; a sibling whose name starts with the folder's name is
+        /// not in it.
+        /// </summary>
+        public static bool IsInFolder(this string path, string folder)
+        {
+            string prefix = folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            return path.Length > prefix.Length && path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)
+                && (path[prefix.Length] == Path.DirectorySeparatorChar || path[prefix.Length] == Path.AltDirectorySeparatorChar);
+        }
+
         public static bool EqualCaseInvariant(this string s, string other)
         {
             return string.Equals(s, other, StringComparison.OrdinalIgnoreCase);

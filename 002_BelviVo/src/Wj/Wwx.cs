@@ -59,6 +59,7 @@ namespace Wj
             // Not yes there, so open
             string dbname = this._ShortnameToDbname(shortname, aliases, out bool isnew);
             var result = OpenDatabase(dbname, false, datatype, false);
+            if (result == null) return null;
 
             // The type and standard flag are set after opening, which makes the lookup above
             // succeed on later calls.
@@ -144,10 +145,10 @@ namespace Wj
         {
             try
             {
-                // The match is a case-insensitive substring test on the cache key, so any database
-                // whose path merely contains the folder text is closed as well. ToList takes a
-                // snapshot because closing removes entries from the cache during the loop.
-                foreach (KeyValuePair<string, ViewModel> known in _knownDbs.Where(x => x.Key.ContainsCaseInvariant(folder)).ToList())
+                // The match is a case-insensitive test that the cache key lies inside the folder.
+                // ToList takes a snapshot because closing removes entries from the cache during the
+                // loop.
+                foreach (KeyValuePair<string, ViewModel> known in _knownDbs.Where(x => x.Key.IsInFolder(folder)).ToList())
                     _CloseKnownDb(known.Key);
 
                 BelviVo.QvxApp.FileOperations.DeleteToTrashbin(folder);
@@ -341,9 +342,9 @@ namespace Wj
         public ViewModel CreateSaveTempDb(string filename, List<IMarkEx> temp)
         {
             {
-                // OpenDatabase can return null here, and the dereference on the next line would
-                // then throw.
+                // OpenDatabase can return null here, in which case null is returned.
                 ViewModel viewModel = OpenDatabase(filename, false, eDatatypes.None, false);
+                if (viewModel == null) return null;
                 viewModel.IsTemp = true;
 
                 foreach (IMarkEx x in temp)
@@ -388,18 +389,15 @@ namespace Wj
 
             String shortname = Rootfolder.ToRealPath(uidex.Path);
 
-            // The result of the open is not used; the second lookup below decides, and it only
-            // succeeds when the opened key equals this path exactly.
-            if (!_knownDbs.ContainsKey(shortname))
-                _OpenKnownDb(shortname);
+            // The result of the open is used directly, since it may be cached under another key.
+            ViewModel v = _knownDbs.ContainsKey(shortname) ? _knownDbs[shortname] : _OpenKnownDb(shortname);
 
-            if (!_knownDbs.ContainsKey(shortname))
+            if (v == null)
             {
                 resultString = string.Format(LanraVia.Localization.AppResources.DbNotFoundError, uidex.Path);
                 return null;
             }
 
-            ViewModel v = _knownDbs[shortname];
             IMark m = (IMark)v.GetMark(uidex.Id, uidex.Datatype);
 
             if (m != null) return DbHelper.NewMarkEx(m, v, null, null);
