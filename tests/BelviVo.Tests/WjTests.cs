@@ -206,5 +206,21 @@ namespace BelviVo.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void FtpServerStopsWhileAClientIsConnected()
+        {
+            var server = new vw2();
+            int port = Loopback.FreePort();
+            server.Start(port, Path.GetTempPath());
+            using var client = new System.Net.Sockets.TcpClient("127.0.0.1", port);
+            var greeting = new byte[3];
+            client.GetStream().ReadExactly(greeting);
+            Assert.Equal("220", System.Text.Encoding.ASCII.GetString(greeting));
+            // The session is listed right after its greeting is sent.
+            System.Threading.Thread.Sleep(200);
+
+            Assert.True(Task.Run(server.Dispose).Wait(10000));
+        }
     }
 }

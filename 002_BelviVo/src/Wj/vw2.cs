@@ -176,11 +176,16 @@ namespace Wj
                 }
                 listeners.Clear();
             }
-            // Each Dispose is expected to remove the session from the list through
-            // OnSessionDisposed; the loop ends only when the list is empty.
+            // Each session is taken off the list before it is disposed; the loop ends only when
+            // the list is empty.
             while (sessions != null && sessions.Count > 0)
             {
-                sessions[0].Dispose();
+                xwL session = sessions[0];
+                lock (SyncRoot)
+                {
+                    sessions.Remove(session);
+                }
+                session.Dispose();
             }
             RaiseMessage("FTP-Server gestoppt");
         }
@@ -193,14 +198,32 @@ namespace Wj
             // accepted while this client is being set up.
             if (running)
             {
-                listener.BeginAcceptTcpClient(OnAcceptTcpClient, listener);
+                try
+                {
+                    listener.BeginAcceptTcpClient(OnAcceptTcpClient, listener);
+                }
+                catch (InvalidOperationException)
+                {
+                    return;
+                }
             }
             else
             {
                 // When stopped, EndAcceptTcpClient is not called and no session is created.
                 return;
             }
-            client = listener.EndAcceptTcpClient(result);
+            try
+            {
+                client = listener.EndAcceptTcpClient(result);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            catch (SocketException)
+            {
+                return;
+            }
             xwL session;
             session = new xwL(rootPath);
             // The removal handler is attached before the session is handed the client.
