@@ -52,21 +52,36 @@ namespace ZensaLix.Usb
         public async Task UpdateDeviceList()
         {
             _manager.NotifyBusy(true);
-            List<LanraVia.Gps.IDevice> list = GetDevices();
-            await _manager.Find(list);
-            // Busy is reported as false only if Find completes; an exception leaves the manager
-            // marked busy.
-            _manager.NotifyBusy(false);
+            try
+            {
+                List<LanraVia.Gps.IDevice> list = GetDevices();
+                await _manager.Find(list);
+            }
+            finally
+            {
+                // Busy is reported as false whether or not Find completes.
+                _manager.NotifyBusy(false);
+            }
         }
         private async void UpdateDevicesTimerProc(object state)
         {
             QvxApp.Diagnose.AddEvent("DeviceDetecting", EventType.Debug, "Checking ports...", false);
-            await UpdateDeviceList();
-            // Cleared only after the scan finishes, so events arriving during a scan do not start
-            // a second one.
-            if (_timer != null)
-                _timer.Dispose();
-            _timer = null;
+            try
+            {
+                await UpdateDeviceList();
+            }
+            catch (Exception ex)
+            {
+                QvxApp.Diagnose.AddEvent("DeviceDetecting", EventType.Debug, "Device scan failed: " + ex.Message, false);
+            }
+            finally
+            {
+                // Cleared only after the scan finishes, so events arriving during a scan do not start
+                // a second one.
+                if (_timer != null)
+                    _timer.Dispose();
+                _timer = null;
+            }
         }
 
     }
