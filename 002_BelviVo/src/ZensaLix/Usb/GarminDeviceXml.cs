@@ -1340,6 +1340,10 @@ namespace ZensaLix.Usb
 			// Any element whose namespace differs from the one declared on its property is skipped
 			// by XmlSerializer and leaves that property null or zero.
 			xml396.Device device = HelperX.DeserialiseXmlString<xml396.Device>(xmlcontent, out ex);
+			if (device == null)
+			{
+				throw new InvalidDataException("The device description could not be read.", ex);
+			}
 			mModel = device.Model.Description;
 			// SoftwareVersion is an integer, so it is shown without a decimal point. For example,
 			// 320 becomes "320".
