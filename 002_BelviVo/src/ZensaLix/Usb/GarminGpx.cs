@@ -258,7 +258,7 @@ namespace ZensaLix.Usb
 
                         // The name includes the current date and time, so a later upload writes a
                         // new file instead of one named the same.
-                        string filename = "Hedcet_" + HelperX.DateToString(DateTime.Now, false) + ".txt";
+                        string filename = "Hedcet_" + HelperX.DateToString(DateTime.Now, false) + ".gpx";
                         string tempfile = Path.Combine(QvxApp.TempDir, filename);
                         // The file is written and closed in the temp folder first; only the
                         // finished file is copied to the device.
