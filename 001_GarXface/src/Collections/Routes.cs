@@ -33,6 +33,11 @@ namespace GarXface.Collections
             Module1.GarXface4_RouteList_Back(m_pLst, newObject.GetInternalPtr());
         }
 
+        public void Clear()
+        {
+            Module1.gl((GarXface4.GxList*)m_pLst);
+        }
+
         public class Enumerator : IEnumerator
         {
             int index;

@@ -108,7 +108,11 @@ namespace ZensaLix.Usb
 
                           return marks;
                     }
-                    catch (Exception e) {throw;}
+                    catch (Exception e)
+                    {
+                        RestoreAfterFailedTransfer();
+                        throw;
+                    }
                 });
 
 
@@ -132,11 +136,13 @@ namespace ZensaLix.Usb
 
                         if (Capabilities.HasFlag(Capabilities.SendWaypoints))
                         {
+                            _garmin.Waypoints.Clear();
+
                             foreach (IMarkEx wpx in marks.Where(m => m.Datatype == eDatatypes.Waypoint))
                             {
                                 // Items are appended to the library's collections and the whole
-                                // collection is transmitted, so whatever those collections already
-                                // hold is sent as well.
+                                // collection is transmitted, so each collection is emptied first
+                                // and only this selection is sent.
                                 _garmin.Waypoints.Add(ToGarminWaypoint(wpx.Mark as Waypoint));
                             }
 
@@ -150,6 +156,8 @@ namespace ZensaLix.Usb
 
                         if (Capabilities.HasFlag(Capabilities.SendRoutes))
                         {
+                            _garmin.Routes.Clear();
+
                             foreach (RouteEx rt in marks.Where(m => m.Datatype == eDatatypes.Route)
                                 .Select(m => m as RouteEx))
                             {
@@ -164,6 +172,8 @@ namespace ZensaLix.Usb
 
                         if (Capabilities.HasFlag(Capabilities.SendTracks))
                         {
+                            _garmin.TrackLogs.Clear();
+
                             foreach (TrackEx tr in marks.Where(m => m.Datatype == eDatatypes.Track)
                                 .Select(m => m as TrackEx))
                             {
@@ -187,7 +197,11 @@ namespace ZensaLix.Usb
                         }
                     }
                 }
-                catch (Exception e) {throw;}
+                catch (Exception e)
+                {
+                    RestoreAfterFailedTransfer();
+                    throw;
+                }
             });
         }
 
@@ -309,6 +323,30 @@ namespace ZensaLix.Usb
 
                 _usb.Dispose();
                 _usb = null;
+            }
+        }
+
+        /// <summary>
+        /// Undoes the transfer pause after a failed transfer: streaming resumes when online,
+        /// otherwise the connection is closed.
+        /// </summary>
+        private void RestoreAfterFailedTransfer()
+        {
+            _paused = false;
+
+            try
+            {
+                if (_gpsOnlineActive)
+                {
+                    if (_garmin != null) _garmin.PVTdataOn = true;
+                }
+                else
+                {
+                    CloseGarmin();
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -716,8 +754,7 @@ namespace ZensaLix.Usb
 
         /// <summary>
         /// Turning online mode off makes the PVT loop exit and close the connection on its next
-        /// pass. The explicit IDisposable implementation below does nothing, so this only happens
-        /// when Dispose is called through the class type.
+        /// pass. The explicit IDisposable implementation below forwards here as well.
         /// </summary>
         public void Dispose()
         {
@@ -726,6 +763,7 @@ namespace ZensaLix.Usb
 
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         public Task Remove(IMarkEx markex)
