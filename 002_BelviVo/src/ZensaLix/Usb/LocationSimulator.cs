@@ -281,7 +281,13 @@ namespace ZensaLix.Usb
 
       _form = new FormEx("Location Simulator",
         StandardLayouts.VerticalMargin(startposbox, newposbox, speedbox, coursebox, btnOne, cont, this._fix));
-      _form.Closing += (s, e) => { };
+      _form.Closing += (s, e) =>
+      {
+        if (_timer != null) _timer.Dispose();
+        _timer = null;
+        _gpsOnlineActive = false;
+        Status = "Location Simulator off";
+      };
       _form.Show();
     }
 
