@@ -168,7 +168,7 @@ namespace ZensaLix.Usb
                         {
                         // The cast yields null when Source is not a PortableDevice; the exception
                         // from Connect is then swallowed by the empty catch, and Disconnect in
-                        // finally runs on null.
+                        // finally is skipped.
                         _pdDevice = _device.Source as QvWpd.PortableDevice;
                         _pdDevice.Connect();
                         CheckTomTom();
@@ -181,7 +181,7 @@ namespace ZensaLix.Usb
                     {
                     // Disconnect runs even after a failed check, so the device is released between
                     // calls; Send later uses _pdDevice and _rootFolder as this check left them.
-                    _pdDevice.Disconnect();
+                    _pdDevice?.Disconnect();
                     }
                 }
             return Capabilities;
