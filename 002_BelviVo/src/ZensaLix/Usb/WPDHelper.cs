@@ -9,8 +9,7 @@ namespace ZensaLix.Usb
 	{
 		internal static void Send(QvWpd.PortableDevice device, string destfolderid, List<string> files, bool delete)
 		{
-			// Any exception stops the remaining files unsent and is swallowed, so callers cannot
-			// tell how many files arrived.
+			// Any exception stops the remaining files unsent and is passed on to the caller.
 			try
 			{
 				device.Connect();
@@ -28,6 +27,7 @@ namespace ZensaLix.Usb
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			finally
 			{
