@@ -60,6 +60,7 @@ namespace GarXface
 				{
 					CourseLimits_Destruct(p_ToDelete);
 					delete(p_ToDelete);
+					m_pCourseLimits = null;
 				}
 			}
 		}

@@ -70,6 +70,7 @@ namespace GarXface
 			{
 				FitnessUserProfile_Destruct(p_ToDelete);
 				delete(p_ToDelete, 64);
+				m_pProfile = null;
 			}
 		}
 	    #endregion
@@ -252,6 +253,7 @@ public partial class FitnessUserProfile
 				{
 					FitnessUserProfile_Activity_Destruct(p_ToDelete);
 					delete(p_ToDelete, 128);
+					m_pActivity = null;
 				}
 			}
 #endregion
@@ -358,6 +360,7 @@ public partial class FitnessUserProfile
 						if (p_ToDelete != null && !m_bCreatedInternal)
 						{
 							delete(p_ToDelete, 8);
+							m_pHeartRateZone = null;
 						}
 					}
 #endregion
@@ -466,6 +469,7 @@ public partial class FitnessUserProfile
 						{
 							FitnessUserProfile_Activity_SpeedZone_Destruct(p_ToDelete);
 							delete(p_ToDelete, 16);
+							m_pSpeedZone = null;
 						}
 					}
 #endregion

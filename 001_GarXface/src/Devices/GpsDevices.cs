@@ -21,6 +21,7 @@ namespace GarXface.Devices
             {
                 Module1.qa(pCPD);
                 Module1.delete(pCPD, 32UL);
+                m_pDevice = null;
             }
         }
         //------------------------------------------------------------
@@ -96,6 +97,7 @@ namespace GarXface.Devices
             {
                 Module1.qy(pUSB);
                 Module1.delete(pUSB);
+                m_pDevice = null;
             }
         }
         //------------------------------------------------------------
