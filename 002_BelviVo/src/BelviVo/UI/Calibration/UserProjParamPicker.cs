@@ -282,8 +282,7 @@ namespace BelviVo.UI.Calibration
 
 
             // In All mode the parameters of the first entry in AllProjectionsDatum are also
-            // offered under a separate label, skipping proj; keys already shown reuse the same
-            // field instance.
+            // offered under a separate label, skipping proj and the keys already shown.
             if (_parameterMode == ParameterMode.All)
             {
                 var proj = Proj4CSharp.Proj4CSharp.SplitParametersValues(Proj4CSharp.Parameters.AllProjectionsDatum.First().ProjParams);
@@ -291,7 +290,7 @@ namespace BelviVo.UI.Calibration
                 _paramsStack.Items.Add(new Label() { Text = Wj.SJ0.Q903(144170/*remaining params:*/) });
                 foreach (var kvp in proj)
                 {
-                    if (kvp.Key == Wj.SJ0.Q903(28274/*proj*/))
+                    if (kvp.Key == Wj.SJ0.Q903(28274/*proj*/) || vals.ContainsKey(kvp.Key))
                         continue;
 
                     _paramsStack.Items.Add(ppp(kvp).Control);
