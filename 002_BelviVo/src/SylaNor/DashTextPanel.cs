@@ -222,7 +222,8 @@ namespace SylaNor
             Init(false);
             if (Hidden || _dontRender || ViewportSize.Width == 0)
                 return false;
-            if (!ScreenRect(ViewportSize.Width, ViewportSize.GetHeight()).Contains(mouse_screen_x, mouse_screen_y))
+            // The mouse y counts up from the bottom of the view (pwl), the box down from its top.
+            if (!ScreenRect(ViewportSize.Width, ViewportSize.GetHeight()).Contains(mouse_screen_x, ViewportSize.GetHeight() - mouse_screen_y))
                 return false;
             if (parameter == null)
                 parameter = new List<object>();
