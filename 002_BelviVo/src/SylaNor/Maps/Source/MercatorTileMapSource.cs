@@ -116,8 +116,8 @@ namespace SylaNor.Maps.Source
             var size = BitmapSizePixel;
             // Pixel width of one tile at this level in full-resolution pixels. Example: MaxLevel
             // 18, level 17 gives size.Width >> 0, the full width; each level lower halves it.
-            // Level equal to MaxLevel makes the shift count -1, which C# masks to 31.
-            var factor = (int) (size.Width >> (MaxLevel - tile.Level - 1));
+            // Level equal to MaxLevel also gives the full width.
+            var factor = (int) (size.Width >> Math.Max(0, MaxLevel - tile.Level - 1));
 
             tile.Factor = (double) factor / BitmapSizePixel.Width;
             if (_needReproject)
