@@ -128,7 +128,7 @@ namespace ZensaLix.Usb
                     {
                         // The device is disconnected after every probe, whether it succeeds or
                         // fails.
-                        _pdDevice.Disconnect();
+                        _pdDevice?.Disconnect();
                     }
                 }
 

@@ -53,8 +53,8 @@ namespace ZensaLix.Usb
                 {
                     // Runs even when CheckZumo or Connect throws, so the device is never left
                     // connected; if Source is not a PortableDevice, _pdDevice is null here and
-                    // this line throws.
-                    _pdDevice.Disconnect();
+                    // Disconnect is skipped.
+                    _pdDevice?.Disconnect();
                 }
             }
             return Capabilities;

@@ -55,7 +55,7 @@ namespace ZensaLix.Usb
 			}
 			finally
 			{
-				_pdDevice.Disconnect();
+				_pdDevice?.Disconnect();
 			}
 			return Capabilities;
 		}

@@ -60,7 +60,7 @@ namespace ZensaLix.Usb
                     }
                     finally
                     {
-                        _pdDevice.Disconnect();
+                        _pdDevice?.Disconnect();
                     }
                 }
 
