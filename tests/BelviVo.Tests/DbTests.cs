@@ -393,5 +393,20 @@ namespace BelviVo.Tests
             Assert.True(status.LostRoute);
             Assert.InRange(status.LostBackCourse, 269, 270);
         }
+
+        [Fact]
+        public void DeletingAFolderClosesOnlyTheDatabasesInIt()
+        {
+            var ops = new LocalDbOperations(_home, Path.Combine(_home, "Db"), Path.Combine(_home, "Cache"), new LanraVia.Files.LocalFileOperations(_home), null);
+            string maps = Path.Combine(_home, "maps");
+            var inside = ops.OpenDatabase(Path.Combine(maps, "a" + FileExtensions.Wj), false, eDatatypes.None, true);
+            var sibling = ops.OpenDatabase(Path.Combine(_home, "maps2", "b" + FileExtensions.Wj), false, eDatatypes.None, true);
+
+            ops.DeleteDbs(new Selection(new FolderEx(new FolderItem { Source = maps }, ops)));
+
+            Assert.False(Directory.Exists(maps));
+            Assert.True(inside.IsDisposed);
+            Assert.Same(sibling, Assert.Single(ops.AllDbs));
+        }
     }
 }

@@ -211,11 +211,12 @@ namespace LanraVia.Db
         partial void MoveToTrashbin(string a_path, ref bool a_moved);
 
         /// <summary>
-        /// Closes the database of the file and forgets it.
+        /// Closes the database of the file, or those in the folder, and forgets them; a sibling
+        /// folder whose name starts with the same text keeps its databases.
         /// </summary>
         private void CloseKnownDb(string a_path)
         {
-            foreach (var key in _knownDbs.Keys.Where(k => k.StartsWith(a_path, StringComparison.OrdinalIgnoreCase)).ToList())
+            foreach (var key in _knownDbs.Keys.Where(k => k.EqualsCaseInvariant(a_path) || k.IsInFolder(a_path)).ToList())
             {
                 _knownDbs[key].Dispose();
                 _knownDbs.Remove(key);
