@@ -445,14 +445,14 @@ namespace SylaNor.Maps.OTK
 		}
 
 		[M(MO.NoInlining)]
-		public static Vector3 RayPlaneIntersectionPoint(Vector3 r0, Vector3 planeN, Vector3 planeCenter, Vector3 planeDirection)
+		public static Vector3 RayPlaneIntersectionPoint(Vector3 planePoint, Vector3 planeN, Vector3 rayOrigin, Vector3 rayDirection)
 		{
-			var i = Vector3.Dot(planeN, r0 - planeCenter);
-			var o = Vector3.Dot(planeN, planeDirection);
+			var i = Vector3.Dot(planeN, planePoint - rayOrigin);
+			var o = Vector3.Dot(planeN, rayDirection);
 		
-			// A zero denominator means the direction is parallel to the plane, so the center is
+			// A zero denominator means the direction is parallel to the plane, so the ray's origin is
 			// returned.
-			return o == 0 ? planeCenter : planeCenter + planeDirection * (i / o);
+			return o == 0 ? rayOrigin : rayOrigin + rayDirection * (i / o);
 		}
 		
 		[M(MO.NoInlining)]
