@@ -65,10 +65,6 @@ namespace Wj
         public Circle(Qwb a, Qwb b, Qwb c)
         {
             Circle.EnsureRuntime();
-            // Slopes of chords AB and BC. Equal X values give an infinite slope, so the center
-            // below is solved without dividing by these slopes.
-            double slopeAB = (b.Y - a.Y) / (b.X - a.X);
-            double slopeBC = (c.Y - b.Y) / (c.X - b.X);
             // Intersection of the perpendicular bisectors of AB and BC, solved with determinants so
             // vertical chords are handled; collinear points make d zero. Example: (0,0), (1,1),
             // (2,0) give d = -4, centerX = 1 and centerY = 0.

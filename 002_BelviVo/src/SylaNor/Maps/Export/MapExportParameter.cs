@@ -63,8 +63,6 @@ namespace SylaNor.Maps.Export
 			// Only the first page is split; the tile grid of any further page is ignored and the
 			// list is replaced.
 			Preparation.Page p = Prepare.Pages[0];
-			int widthPixel = p.Columns * Prepare.TileWidth;
-			int heightPixel = p.Rows * Prepare.TileHeight;
 			int maxWidth = (int)Prepare.MaxAreaPixelPage.Width;
 			int maxHeight = (int)Prepare.MaxAreaPixelPage.Height;
 			// Page counts add one to the integer quotient, so an exact multiple still gets an
