@@ -264,7 +264,7 @@ namespace BelviVo.Tests
             Assert.Equal((800 - scale.Width, 600 - scale.Height), (box.X, box.Y));
             var hits = new List<object>();
             // The map control gives the mouse y counted up from the bottom of the view.
-            Assert.True(dash.d1PG(new Vector3(box.X + 1, 600 - box.Y - 1, 0), null, ref hits));
+            Assert.True(dash.HitTest(new Vector3(box.X + 1, 600 - box.Y - 1, 0), null, ref hits));
             Assert.Same(scale, hits.Single());
 
             // A popup handler is only installed; what is replayed stays the last data shown.
@@ -279,7 +279,7 @@ namespace BelviVo.Tests
                 Assert.Equal(width, scale.Width);
 
             dash.Hidden = true;
-            Assert.False(dash.d1PG(new Vector3(box.X + 1, 600 - box.Y - 1, 0), null, ref hits));
+            Assert.False(dash.HitTest(new Vector3(box.X + 1, 600 - box.Y - 1, 0), null, ref hits));
         }
 
         [Fact]

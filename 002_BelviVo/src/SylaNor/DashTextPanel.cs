@@ -217,7 +217,7 @@ namespace SylaNor
             return new SKColor(c.LPn, c.QPH, c.tPf, c.APg);
         }
 
-        public override bool d1PG(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
+        public override bool HitTest(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
         {
             Init(false);
             if (Hidden || _dontRender || ViewportSize.Width == 0)

@@ -245,7 +245,7 @@ namespace SylaNor.World
 		/// Hit testing never selects the crosshair.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-public bool d1PG(OpenTK.Vector3 renderFrom, Coordinate mousePos, ref List<object> selRetObjs)
+public bool HitTest(OpenTK.Vector3 renderFrom, Coordinate mousePos, ref List<object> selRetObjs)
 		{
 			return false;
 		}

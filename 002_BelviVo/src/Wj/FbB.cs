@@ -117,7 +117,7 @@ namespace Wj
         /// <summary>
         /// Adds the marks of this layer hit at the position or area to the hits.
         /// </summary>
-        Task d1PG(object parameter, List<IMarkEx> hits) => Task.CompletedTask;
+        Task HitTest(object parameter, List<IMarkEx> hits) => Task.CompletedTask;
 
         /// <summary>
         /// True while the layer is still loading.

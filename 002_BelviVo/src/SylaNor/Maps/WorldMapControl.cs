@@ -474,7 +474,7 @@ namespace SylaNor.Maps
                foreach (var shape in _mapControlQvx1.Layer)
                {
                   var removed = new List<IMarkEx>();
-                  await shape.d1PG(item, removed);
+                  await shape.HitTest(item, removed);
                   if (removed.Count > 0)
                   {
                      await RemoveSelection(new Selection(removed));

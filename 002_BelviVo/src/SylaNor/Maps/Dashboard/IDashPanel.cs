@@ -76,7 +76,7 @@ namespace SylaNor.Maps.Dashboard
         /// <summary>
         /// True when the screen point lies on the panel.
         /// </summary>
-        public virtual bool d1PG(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
+        public virtual bool HitTest(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
         {
             return false;
         }

@@ -452,7 +452,7 @@ namespace SylaNor.Maps.Dashboard
             }
         }
 
-        public bool d1PG(Vector3 p, Coordinate c, ref List<object> code)
+        public bool HitTest(Vector3 p, Coordinate c, ref List<object> code)
         {
             if (Hidden)
                 return false;
@@ -464,7 +464,7 @@ namespace SylaNor.Maps.Dashboard
             {
                 // Panels are tested in list order, and the first hit stops the search. An earlier
                 // panel covering the point shadows later ones.
-                if (panel.d1PG(x, y, ref code))
+                if (panel.HitTest(x, y, ref code))
                     return true;
             }
             return false;

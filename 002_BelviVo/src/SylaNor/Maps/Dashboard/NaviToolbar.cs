@@ -21,11 +21,11 @@ namespace SylaNor.Maps.Dashboard
         public override List<DashElementInfos> AvailableInfos
         => eve;
 
-        public override bool d1PG(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
+        public override bool HitTest(int mouse_screen_x, int mouse_screen_y, ref List<object> parameter)
         {
             // Cleared first so that a click outside the toolbar leaves no stale command behind.
             PopupFuncParams = null;
-            if (base.d1PG(mouse_screen_x, mouse_screen_y, ref parameter))
+            if (base.HitTest(mouse_screen_x, mouse_screen_y, ref parameter))
             {
                 // The mouse y counts up from the bottom of the view; slots are counted down from
                 // the panel's top edge, wherever its alignment puts it. Each slot is _size + 2*_pad
@@ -80,10 +80,10 @@ namespace SylaNor.Maps.Dashboard
             icon.FsC(b_zoomout, _pad, i * (_size + 2 * _pad) + _pad, false); i++;
 
 
-            // The index into this array comes from the slot position in d1PG, so the order of the
+            // The index into this array comes from the slot position in HitTest, so the order of the
             // entries and the drawn icons must stay aligned.
             _command = ["===2dmap", "===3dmap", "toggle2d3d", "zoomin", "zoomout"];
-            // The hit test in d1PG relies on Height matching the bitmap height.
+            // The hit test in HitTest relies on Height matching the bitmap height.
             Width = icon.Width;
             Height = icon.Height;
         }

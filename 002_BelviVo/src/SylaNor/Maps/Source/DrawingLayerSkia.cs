@@ -59,7 +59,7 @@ namespace SylaNor.Maps.Source
 		/// <param name="parameter">the area around the hit position, or another hit parameter that is tested against the whole drawing.</param>
 		/// <param name="hits">This list receives the hit drawing entity or the drawing.</param>
 		/// <returns>Task</returns>
-		public override async Task d1PG(object parameter, List<IMarkEx> hits)
+		public override async Task HitTest(object parameter, List<IMarkEx> hits)
 		{
 			if (parameter is LocationArea)
 			{

@@ -199,7 +199,7 @@ namespace SylaNor.Maps.Source
 			ClearPoiRenderer();
 		}
 
-		public override async Task d1PG(object parameter, List<IMarkEx> hits)
+		public override async Task HitTest(object parameter, List<IMarkEx> hits)
 		{
 			_poisRenderer.oZu(parameter, hits);
 		}

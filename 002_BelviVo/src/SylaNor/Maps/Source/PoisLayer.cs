@@ -132,7 +132,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override async Task d1PG(object parameter, List<IMarkEx> hits)
+        public override async Task HitTest(object parameter, List<IMarkEx> hits)
         {
             _poisRenderer.oZu(parameter, hits);
         }

@@ -204,7 +204,7 @@ namespace SylaNor.Maps.Source
             return _poiStyleIds.Contains(styleId);
         }
 
-        public override async Task d1PG(object parameter, List<IMarkEx> hits)
+        public override async Task HitTest(object parameter, List<IMarkEx> hits)
         {
             try
             {
@@ -221,7 +221,7 @@ namespace SylaNor.Maps.Source
                     if (poisLayer == null)
                         return;
 
-                    await poisLayer.d1PG(parameter, hits);
+                    await poisLayer.HitTest(parameter, hits);
 
                     if (((BelviVo.Settings.Settings)QvxApp.Settings).Maps.QmvExpertEditMode)
                     {

@@ -110,13 +110,13 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         _mapControl.v1PJ(eRenderLoopFlags.MeshDirty);
     }
 
-    public async override Task d1PG(object parameter, List<IMarkEx> hits)
+    public async override Task HitTest(object parameter, List<IMarkEx> hits)
     {
         try
         {
             foreach (var qmv in _allQmv)
             {
-                await qmv.d1PG(parameter, hits);
+                await qmv.HitTest(parameter, hits);
             }
         }
         catch (Exception)

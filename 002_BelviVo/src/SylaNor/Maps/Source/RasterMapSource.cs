@@ -559,7 +559,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		}
 
 		#region LifeCycle
-		public async Task d1PG(object parameter, List<IMarkEx> hits)
+		public async Task HitTest(object parameter, List<IMarkEx> hits)
 		{
 			if (parameter is LocationArea)
 			{

@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Source {
             base.Dispose();
         }
 
-        public override async Task d1PG(object parameter, List<IMarkEx> hits) {
+        public override async Task HitTest(object parameter, List<IMarkEx> hits) {
             if(parameter is LocationArea bb) {
                 // A cheap bounding box test comes before the waypoint and line hit tests.
                 if(!bb.IsIntersecting(Boundingbox))

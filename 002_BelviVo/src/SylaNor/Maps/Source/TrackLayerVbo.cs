@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Source
 		}
 
 
-		public override async Task d1PG(object parameter, List<IMarkEx> hits)
+		public override async Task HitTest(object parameter, List<IMarkEx> hits)
 		{
 			if (parameter is LocationArea la)
 			{

@@ -170,7 +170,7 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        public virtual Task d1PG(object sender, List<IMarkEx> marks)
+        public virtual Task HitTest(object sender, List<IMarkEx> marks)
         {
             return Task.CompletedTask;
         }

@@ -93,7 +93,7 @@ namespace SylaNor.Maps.Source
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      public async override Task d1PG(object parameter, List<LanraVia.Db.IMarkEx> hits)
+      public async override Task HitTest(object parameter, List<LanraVia.Db.IMarkEx> hits)
       {
          if (parameter is LanraVia.Geo.LocationArea)
          {

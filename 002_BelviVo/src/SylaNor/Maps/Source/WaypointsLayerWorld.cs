@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Source
 
 #pragma warning disable 1998
         // {====================================================================
-        public override async Task d1PG(object parameter, List<IMarkEx> hits)
+        public override async Task HitTest(object parameter, List<IMarkEx> hits)
         {
             MapmarksRenderer.oZu(parameter, hits);
         }

@@ -40,7 +40,7 @@ namespace SylaNor.Maps.World
         /// <summary>
         /// Adds what lies under the screen position to the hits; true if something was hit.
         /// </summary>
-        bool d1PG(Vector3 position, Coordinate coordinate, ref List<object> hits)
+        bool HitTest(Vector3 position, Coordinate coordinate, ref List<object> hits)
         {
             return false;
         }

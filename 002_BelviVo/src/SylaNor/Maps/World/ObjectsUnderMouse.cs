@@ -73,7 +73,7 @@ namespace SylaNor.Maps.World
             foreach (Wj.FbB map in _mapControlQvx1.Layer)
             {
                 if (map.Visible)
-                    await map.d1PG(locationArea, _found);
+                    await map.HitTest(locationArea, _found);
             }
 
             OnFoundObjects?.Invoke(_found);
@@ -82,7 +82,7 @@ namespace SylaNor.Maps.World
         public void CheckMapObjects(Coordinate coo, List<IMarkEx> found)
         {
             foreach (Wj.FbB map in _mapControlQvx1.Layer.Where(m => m.MarkEx is MapEx).ToList())
-                map.d1PG(coo, found);
+                map.HitTest(coo, found);
 
             //add basemap
             if (!found.Contains(_mapControlQvx1.Layer.Basemap.MarkEx) && !(_mapControlQvx1.Layer.Basemap is QmvReaderMultiSkia))
@@ -104,7 +104,7 @@ namespace SylaNor.Maps.World
                     //objects rendered on screen are checked first
                     List<object> all = new List<object>();
                     foreach (var m in renderobjectsscreen)
-                        m.d1PG(new Vector3(mx, my, 0), null, ref all);
+                        m.HitTest(new Vector3(mx, my, 0), null, ref all);
 
                     // Hits on screen objects win, and the map layers are not searched at all.
                     if (all.Count > 0) //all not empty
@@ -130,7 +130,7 @@ namespace SylaNor.Maps.World
                             // marked, and a hidden one is always marked as having none.
                             int countBefore = found.Count;
                             if (map.Visible)
-                                await map.d1PG(locationArea, found);
+                                await map.HitTest(locationArea, found);
                             MapSourceExtensions.SetHighlighted(map, found.Count > countBefore);
                         }
                     }

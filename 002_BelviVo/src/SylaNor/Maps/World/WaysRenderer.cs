@@ -314,7 +314,7 @@ namespace SylaNor.Maps.World
         public void Dispose()
         {
         }
-        public bool d1PG(Vector3 openTKposition, Coordinate worldposition, ref List<object> items)
+        public bool HitTest(Vector3 openTKposition, Coordinate worldposition, ref List<object> items)
         {
             return false;
         }

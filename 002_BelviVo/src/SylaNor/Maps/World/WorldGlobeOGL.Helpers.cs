@@ -233,7 +233,7 @@ namespace SylaNor.Maps.World
         {
             var hits = new List<object>();
             foreach (var renderObject in _renderObjectsScreen)
-                renderObject.d1PG(new Vector3(_mouse.x, _mouse.y, 0), coordinate, ref hits);
+                renderObject.HitTest(new Vector3(_mouse.x, _mouse.y, 0), coordinate, ref hits);
             var panel = hits.OfType<IDashPanel>().FirstOrDefault();
             panel?.PopupFunc?.Invoke(panel is DashTextPanel text ? text.PopupFuncParams : null);
         }

@@ -73,7 +73,7 @@ namespace SylaNor.Maps.World
 			throw new NotImplementedException();
 		}
 
-		public bool d1PG(Vector3 mouseposition, Coordinate screencenter, ref List<object> list)
+		public bool HitTest(Vector3 mouseposition, Coordinate screencenter, ref List<object> list)
 		{
 			return false;
 		}
