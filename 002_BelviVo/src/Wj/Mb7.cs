@@ -88,7 +88,7 @@ namespace Wj
                     if (tp.g1qs() != 0) continue;
 
                     l.t1i7();
-                    az._mapControl.v1PJ(eRenderLoopFlags.Render);
+                    az._mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
                     }
                 }
             }

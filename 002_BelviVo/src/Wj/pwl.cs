@@ -239,15 +239,15 @@ namespace Wj
 
         private void RaiseMouseEvent()
         {
-            mapControl.v1PJ(eRenderLoopFlags.MouseEvent, mouseKeysStatus);
+            mapControl.RequestRenderLoop(eRenderLoopFlags.MouseEvent, mouseKeysStatus);
         }
         private void RaiseKeyEvent()
         {
-            mapControl.v1PJ(eRenderLoopFlags.KeyEvent, mouseKeysStatus);
+            mapControl.RequestRenderLoop(eRenderLoopFlags.KeyEvent, mouseKeysStatus);
         }
         private void HandlePaint(object sender, PaintEventArgs e)
         {
-            mapControl.v1PJ(eRenderLoopFlags.Render);
+            mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
         }
         /// <summary>
         /// Disposes the GL context only while the control and the context still exist. Errors are
@@ -283,7 +283,7 @@ namespace Wj
             if (Math.Abs(Height - lastHeight) <= 1 && Math.Abs(Width - lastWidth) <= 1) return;
             lastWidth = Width;
             lastHeight = Height;
-            mapControl.v1PJ(eRenderLoopFlags.Resize | eRenderLoopFlags.Delayed);
+            mapControl.RequestRenderLoop(eRenderLoopFlags.Resize | eRenderLoopFlags.Delayed);
         }
         int lastWidth = 0;
         int lastHeight = 0;

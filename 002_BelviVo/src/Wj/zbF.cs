@@ -198,7 +198,7 @@ namespace Wj
 			}
 
 			if (repaint)
-				(mapControl as IMapControlQvx1).v1PJ(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.Delayed);
+				(mapControl as IMapControlQvx1).RequestRenderLoop(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.Delayed);
 
 			// Marking the job done before clearing Busy keeps it from being picked up again by the
 			// preparer loop triggered below.

@@ -76,7 +76,7 @@ namespace SylaNor.Maps
         /// Asks the render loop for the work the flags name; mouse and key events bring their
         /// state.
         /// </summary>
-        void v1PJ(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null);
+        void RequestRenderLoop(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null);
 
         /// <summary>
         /// Releases a GL resource on the render thread at the next pass.

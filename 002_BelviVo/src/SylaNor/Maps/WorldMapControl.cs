@@ -524,7 +524,7 @@ namespace SylaNor.Maps
 
       public void Resume()
       {
-         _mapControlQvx1.v1PJ(eRenderLoopFlags.CamChanged);
+         _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.CamChanged);
       }
 
       public void Close()

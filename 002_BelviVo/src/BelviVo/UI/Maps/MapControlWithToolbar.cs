@@ -46,7 +46,7 @@ namespace BelviVo.UI.Maps
 		public void ActiveChanged(bool active)
 		{
 			_world.Active = active;
-			_world.v1PJ(eRenderLoopFlags.Render);
+			_world.RequestRenderLoop(eRenderLoopFlags.Render);
 			_mapButton.TextColor = active ? Colors.Black : Colors.Gray;
 			QvxApp.MapsManager.UpdateProjectManager();
 		}
@@ -132,7 +132,7 @@ namespace BelviVo.UI.Maps
 
 		public async Task UpdateAfterUnitsChange()
 		{
-			(_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).v1PJ(eRenderLoopFlags.UnitsChanged);
+			(_mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).RequestRenderLoop(eRenderLoopFlags.UnitsChanged);
 		}
 
 		#region Maptoolbar functions

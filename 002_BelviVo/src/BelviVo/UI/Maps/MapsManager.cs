@@ -514,7 +514,7 @@ namespace BelviVo.UI.Maps
     public void NotifyRenderLoop(eRenderLoopFlags flags = eRenderLoopFlags.LayerDirty)
     {
       foreach (var mapControl in this)
-        (mapControl._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).v1PJ(flags);
+        (mapControl._mapControlQvm3.PerformCommand(LanraVia.Maps.MapHelpers.Commands.GetMapForm) as IMapControlQvx1).RequestRenderLoop(flags);
     }
 
     public IMapControlQvx1 GetActiveMapControl()

@@ -19,7 +19,7 @@ namespace BelviVo.UI.Maps
                 // The map is redrawn so the new highlight appears without waiting for other
                 // changes.
                 map.Layer.SortByDrawOrder();
-                map.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
+                map.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
             }
             // A clone is kept so later changes to the tree selection do not change what gets
             // unhighlighted.

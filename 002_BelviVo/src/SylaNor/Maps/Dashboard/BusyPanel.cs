@@ -100,7 +100,7 @@ namespace SylaNor.Maps.Dashboard
       ttT(str);
       Hidden = false;
       // Runs on a timer callback, so a render is requested to show the change.
-      _mapcontrol.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
+      _mapcontrol.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
     }
 
     private void CloseElapsed(object a)
@@ -110,7 +110,7 @@ namespace SylaNor.Maps.Dashboard
       ttT("");
       Hidden = true;
       _busy1 = false;
-      _mapcontrol.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
+      _mapcontrol.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
     }
   }
 }

@@ -74,7 +74,7 @@ namespace SylaNor.Maps.Dashboard
                 // the pointer has stayed put for _showDelay (300 ms); continued movement keeps
                 // pushing it back.
                 _timerShow.Change(_showDelay, -1);
-                _mapControlQvx1.v1PJ(eRenderLoopFlags.Render);
+                _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.Render);
                 // The mark at the cursor is optional, so a one-element call still moves and
                 // re-arms the tooltip.
                 if (parameter.Length<2) return;
@@ -96,7 +96,7 @@ namespace SylaNor.Maps.Dashboard
                 {
                     ttT(info);
                     _dontRender = false;
-                    _mapControlQvx1.v1PJ(eRenderLoopFlags.Render);
+                    _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.Render);
                     // One-shot hide after _hideDelay (5000 ms) from the moment the text is shown.
                     _timerHide.Change(_hideDelay, -1);    
                 }
@@ -133,7 +133,7 @@ namespace SylaNor.Maps.Dashboard
             // time.
             _timerHide.Change(-1, -1);
             _dontRender = true;
-            _mapControlQvx1.v1PJ(eRenderLoopFlags.Render);
+            _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.Render);
         }
     }
 }

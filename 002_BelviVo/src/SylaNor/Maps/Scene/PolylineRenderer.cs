@@ -148,7 +148,7 @@ namespace SylaNor.Maps.Scene
             _isOutside = false;
 
             // Requests another render pass so the pending array gets swapped in and drawn.
-            _mapControl.v1PJ(SylaNor.Maps.World.eRenderLoopFlags.Render);
+            _mapControl.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
         }
 
         public void CalculateVisibleBoundingBox(IRenderObject visibleObject, Wj.qwJ rect, bool mouseOver)

@@ -107,7 +107,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         // dirty.
         RenderObjectsWorld = _allQmv.Select(x => x.RenderObject).ToList();
         NeedReproject(true);
-        _mapControl.v1PJ(eRenderLoopFlags.MeshDirty);
+        _mapControl.RequestRenderLoop(eRenderLoopFlags.MeshDirty);
     }
 
     public async override Task HitTest(object parameter, List<IMarkEx> hits)

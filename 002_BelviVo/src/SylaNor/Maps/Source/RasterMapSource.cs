@@ -555,7 +555,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				_calpointsRenderer.uZE(new CalpointEx(cal, MarkEx), false, true);
 			}
 
-			_mapControl.v1PJ(eRenderLoopFlags.TileMeshCreated);
+			_mapControl.RequestRenderLoop(eRenderLoopFlags.TileMeshCreated);
 		}
 
 		#region LifeCycle
@@ -588,7 +588,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			{
 				Calibrate();
 				ReloadCalpoints();
-				_mapControl.v1PJ(eRenderLoopFlags.CaliOrShapeChanged);
+				_mapControl.RequestRenderLoop(eRenderLoopFlags.CaliOrShapeChanged);
 			}
 			else if (whatsChanging == WhatsChanging.ShowCalpoints)
 			{

@@ -89,7 +89,7 @@ namespace SylaNor.Maps.Source
 
          // Redraw is requested on every change, including kinds handled by neither branch above,
          // so visibility changes still show.
-         this._mapControl.v1PJ(eRenderLoopFlags.Render);
+         this._mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]

@@ -54,7 +54,7 @@ namespace SylaNor.Maps.Source
         {
             MapmarksRenderer.y1PB(m, flags);
             // A changed mark only shows after the map control is asked for a new render pass.
-            _mapControl.v1PJ(eRenderLoopFlags.Render);
+            _mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
         }
 
 

@@ -231,7 +231,7 @@ namespace SylaNor.Maps.World
                     // replacement is uploaded.
                     _textureIdOld = _textureId;
                     _textureId = 0;
-                    _mapControlQvx1.v1PJ(eRenderLoopFlags.Render);
+                    _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.Render);
                 }
             });
         }
@@ -377,7 +377,7 @@ namespace SylaNor.Maps.World
                         // UpdateVertexArray; a null mesh leaves the previous buffer in place.
                         _hasNewVertexBuffer = true;
                         _vertexBuffer = task.Result;
-                        _mapControlQvx1.v1PJ(eRenderLoopFlags.TileMeshCreated);
+                        _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.TileMeshCreated);
                     }
                 }
             });

@@ -269,7 +269,7 @@ namespace SylaNor.Maps.World {
 
             // A redraw is requested before the render list is swapped in; the swap itself replaces
             // the whole list so the render loop never sees a half-built set.
-            _mapControl.v1PJ(eRenderLoopFlags.Render);
+            _mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
             _texturesForRender.Recreate(_newTexturesForRender);
         }
 
@@ -1008,7 +1008,7 @@ namespace SylaNor.Maps.World {
 
                 _suspended = value;
 
-                _mapControl.v1PJ(eRenderLoopFlags.Render);
+                _mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
             }
         }
     }

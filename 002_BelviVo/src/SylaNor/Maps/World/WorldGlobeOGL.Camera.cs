@@ -172,7 +172,7 @@ namespace SylaNor.Maps.World
             // with the camera.
             _camGeo = WorldShape.F1iP(newCamPos.Position);
 
-            v1PJ(eRenderLoopFlags.CamChanged);
+            RequestRenderLoop(eRenderLoopFlags.CamChanged);
         }
         private void OnCameraPropertyChangeDelta(float delta, Vector3 focus)
         {

@@ -40,7 +40,7 @@ namespace SylaNor.Maps.World
 					_myLocationMark = StandardMaps.CreateMyLocationMark();
 
 					_wpsLayer.MapmarksRenderer.uZE(_myLocationMark, true, true);
-					v1PJ(eRenderLoopFlags.Render);
+					RequestRenderLoop(eRenderLoopFlags.Render);
 					dhv?.Invoke();
 				}
 
@@ -51,7 +51,7 @@ namespace SylaNor.Maps.World
 				_mapDashboard.EtG(DashElement.NaviCurrent, _myLocationMark);
 				_mapDashboard.EtG(DashElement.NaviInstructions, _myLocationMark);
 
-				v1PJ(eRenderLoopFlags.Render);
+				RequestRenderLoop(eRenderLoopFlags.Render);
 			}
 		}
 

@@ -116,7 +116,7 @@ namespace SylaNor.Maps.World
         /// <summary>
         /// The new pyramid layer is drawn from the next frame on.
         /// </summary>
-        void xnb(FbB layer) => v1PJ(eRenderLoopFlags.LayerDirty);
+        void xnb(FbB layer) => RequestRenderLoop(eRenderLoopFlags.LayerDirty);
 
         static void vn9(Globe globe) => globe.UpdateTextures();
 
@@ -154,7 +154,7 @@ namespace SylaNor.Maps.World
                 CurrentMapDetail = area;
         }
 
-        void OnInvalidate() => v1PJ(eRenderLoopFlags.Render);
+        void OnInvalidate() => RequestRenderLoop(eRenderLoopFlags.Render);
 
         /// <summary>
         /// The cursor panel of the dashboard opens the cursor menu.
@@ -269,7 +269,7 @@ namespace SylaNor.Maps.World
         {
             _cancelTokenSource = new CancellationTokenSource();
             RenderLoop(_cancelTokenSource.Token);
-            v1PJ(eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.Resize);
+            RequestRenderLoop(eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.Resize);
         }
 
         #endregion

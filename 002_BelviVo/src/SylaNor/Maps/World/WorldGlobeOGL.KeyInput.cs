@@ -91,7 +91,7 @@ namespace SylaNor.Maps.World
 				}
 				else if (_keys.Key('Q'))
 				{
-					v1PJ(eRenderLoopFlags.QRefresh);
+					RequestRenderLoop(eRenderLoopFlags.QRefresh);
 				}
 				else if (_keys.Key(32))
 				{

@@ -92,18 +92,18 @@ namespace SylaNor.Maps.World
 
                 if (whats == WhatsChanging.QmvChanged)
                 {
-                    v1PJ(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
+                    RequestRenderLoop(eRenderLoopFlags.LayerDirty | eRenderLoopFlags.CaliOrShapeChanged);
                 }
                 else if (whats == WhatsChanging.MeshChanged)
                 {
                     // Invoked before the mesh is rebuilt.
                     dhv?.Invoke();
                     CreateGlobeMesh();
-                    v1PJ(eRenderLoopFlags.Render);
+                    RequestRenderLoop(eRenderLoopFlags.Render);
                 }
                 else
                 {
-                    v1PJ(eRenderLoopFlags.LayerDirty);
+                    RequestRenderLoop(eRenderLoopFlags.LayerDirty);
                 }
             }
         }
@@ -180,11 +180,11 @@ namespace SylaNor.Maps.World
             {
                 vn9(_globe);
                 CreateGlobeMesh();
-                v1PJ(eRenderLoopFlags.LayerDirty);
+                RequestRenderLoop(eRenderLoopFlags.LayerDirty);
             }
             else
             {
-                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
+                RequestRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
             }
 
             Lva(Yvm());
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.World
             // detail or the main layer area.
             if (XnQ(pyramidLayer) != 0)
             {
-                v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
+                RequestRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace SylaNor.Maps.World
             // old one.
             DrawInMap.WorldShape = WorldShape;  //Scheme is independant       
 
-            v1PJ(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
+            RequestRenderLoop(eRenderLoopFlags.Resize | eRenderLoopFlags.CreateGlobe | eRenderLoopFlags.CaliOrShapeChanged);
         }
 
 

@@ -91,7 +91,7 @@ namespace SylaNor.Maps.World
             CamPosition = HelperOGL.Rotate(CamPosition, RotationCenter, RotationAxis, RotAngle);
             CamLookat = HelperOGL.Rotate(CamLookat, RotationCenter, RotationAxis, RotAngle);
             CamUp = HelperOGL.Rotate(CamUp, RotationCenter, RotationAxis, RotAngle);
-            v1PJ(eRenderLoopFlags.CamChanged);
+            RequestRenderLoop(eRenderLoopFlags.CamChanged);
         }
         #endregion Animate
         #region Calc Geometry
@@ -232,7 +232,7 @@ namespace SylaNor.Maps.World
 			// Moves look-at and position by the same delta, so the view direction stays unchanged.
 			CamLookat = HelperOGL.TranslateVector3(CamLookat, vpNew);
             CamPosition += vpNew;
-            v1PJ(eRenderLoopFlags.CamChanged);
+            RequestRenderLoop(eRenderLoopFlags.CamChanged);
 		}
 		private void TranslateWindowSpace(float vpX, float VpY)
 		{
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.World
 				_photosLayer.MapmarksRenderer.yZJ(pois);
 			else
 				_wpsLayer.MapmarksRenderer.yZJ(pois);
-			v1PJ(eRenderLoopFlags.Render);
+			RequestRenderLoop(eRenderLoopFlags.Render);
 			Lva(Yvm());
 			var c = dhv;
 			if (c != null)
@@ -331,12 +331,12 @@ namespace SylaNor.Maps.World
 		public void h1PW(params FbB[] newlayers)
 		{
 			AddLayers(newlayers);
-			v1PJ(eRenderLoopFlags.UpdateVisibleTiles);
+			RequestRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
 		}
 		public void R1PN(params FbB[] oldlayers)
 		{
 			RemoveLayers(oldlayers);
-			v1PJ(eRenderLoopFlags.LayerDirty);
+			RequestRenderLoop(eRenderLoopFlags.LayerDirty);
 
 			_globe?.RemoveUnneeded();
 		}

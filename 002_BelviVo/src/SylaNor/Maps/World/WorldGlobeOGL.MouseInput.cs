@@ -148,7 +148,7 @@ namespace SylaNor.Maps.World {
                     break;
             }
 
-            v1PJ(eRenderLoopFlags.Render);
+            RequestRenderLoop(eRenderLoopFlags.Render);
         }
     }
 }

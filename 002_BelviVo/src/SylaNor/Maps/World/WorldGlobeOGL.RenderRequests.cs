@@ -19,7 +19,7 @@ namespace SylaNor.Maps.World
 
         public Vector2 ViewportSize => new Vector2(_vpRect.Width, _vpRect.GetHeight());
 
-        public void v1PJ(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null)
+        public void RequestRenderLoop(eRenderLoopFlags flags, CurrentMouseKeysStatus mouseKeysStatus = null)
         {
             if (_ignoreRenderEvents)
                 return;

@@ -242,7 +242,7 @@ namespace SylaNor.Maps.Source.Covid19
 				_iconRenderer.wyQ();
 				_iconRenderer.SZC(l.ToArray());
 				_renderer.XyA();
-				_mapControl.v1PJ(eRenderLoopFlags.Render);
+				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
 		}
 
@@ -282,7 +282,7 @@ namespace SylaNor.Maps.Source.Covid19
 				_iconRenderer.wyQ();
 				_iconRenderer.SZC(l.ToArray());	
 				_renderer.XyA();
-				_mapControl.v1PJ(eRenderLoopFlags.Render);
+				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
 		}
 

@@ -199,7 +199,7 @@ namespace SylaNor.Maps.World.Draw
                     }
                     _magnet.CheckHighlight();
                     _magnet.IsActive = magnetActive;
-                    _mapControl.v1PJ(eRenderLoopFlags.Render);
+                    _mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
                 }))
                 {
                     MenuText = _active.UsePointCommandLabel + " " + pointOrPoly.Name
