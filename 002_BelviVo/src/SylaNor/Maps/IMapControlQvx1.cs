@@ -81,7 +81,7 @@ namespace SylaNor.Maps
         /// <summary>
         /// Releases a GL resource on the render thread at the next pass.
         /// </summary>
-        void c1PD(IDisposable glResource);
+        void ReleaseGlResource(IDisposable glResource);
 
         void SetFocus();
 

@@ -110,7 +110,7 @@ namespace SylaNor.Maps.Scene
         {
             if (_vertexArray != null)
             {
-                _mapControl.c1PD(_vertexArray);
+                _mapControl.ReleaseGlResource(_vertexArray);
             }
         }
 

@@ -162,7 +162,7 @@ namespace SylaNor.Maps.Scene
             {
                 // The array is handed to the control for the next render cycle instead of being
                 // disposed here.
-                _mapControl.c1PD(_vertexArray);
+                _mapControl.ReleaseGlResource(_vertexArray);
             }
         }
 

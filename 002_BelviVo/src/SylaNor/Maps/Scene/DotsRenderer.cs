@@ -107,7 +107,7 @@ namespace SylaNor.Maps.Scene
 		public void Dispose()
 			{
 			if(_vertexArray != null)
-				_mapControl.c1PD(_vertexArray);
+				_mapControl.ReleaseGlResource(_vertexArray);
 			}
 
 		public bool MouseEvent(OpenTK.Vector3 world_point, Coordinate world_coordinate, ref List<object> info_out)

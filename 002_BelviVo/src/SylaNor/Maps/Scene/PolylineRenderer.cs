@@ -264,7 +264,7 @@ namespace SylaNor.Maps.Scene
             _dotsRenderer?.Dispose();
             _breaksRenderer?.Dispose();
             if (_vertexArray != null)
-                _mapControl.c1PD(_vertexArray);
+                _mapControl.ReleaseGlResource(_vertexArray);
         }
 
         public bool GetRandomPixel(Vector3 global, Coordinate randomCoord, ref List<object> experiences)

@@ -925,7 +925,7 @@ namespace SylaNor.Maps.World {
         public void wyQ() {
             foreach (var mapmark in _mapmarks) {
                 foreach (var texture in mapmark.Textures)
-                    _mapControl.c1PD(texture);
+                    _mapControl.ReleaseGlResource(texture);
             }
             _mapmarks.Clear();
             _poiIndex.Clear();
@@ -960,7 +960,7 @@ namespace SylaNor.Maps.World {
         private void releaseTextures(Mapmark mm) {
             foreach (var texture in mm.Textures) {
                 _texturesForRender.Remove(texture);
-                _mapControl.c1PD(texture);
+                _mapControl.ReleaseGlResource(texture);
             }
         }
 
@@ -976,7 +976,7 @@ namespace SylaNor.Maps.World {
             wyQ();
 
             if (_vertexArray != null)
-                _mapControl.c1PD(_vertexArray);
+                _mapControl.ReleaseGlResource(_vertexArray);
         }
 
         public Vector3 Location { get => _location; set => _location = value; }

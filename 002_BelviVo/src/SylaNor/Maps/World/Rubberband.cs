@@ -80,7 +80,7 @@ namespace SylaNor.Maps.World
             // through Init with the new colour.
             if (_vertexArray != null)
             {
-                _mapControl.c1PD(_vertexArray);
+                _mapControl.ReleaseGlResource(_vertexArray);
             }
             _vertexBuffer = null;
 

@@ -182,7 +182,7 @@ namespace SylaNor.Maps.World
                     var w = wenum.Current;
                     // Each way's vertex array is passed back to the map control before the
                     // collections are replaced; ways sharing one array pass it more than once.
-                    _mapControl.c1PD(w.va);
+                    _mapControl.ReleaseGlResource(w.va);
                 }
             }
             _ways = new ConcurrentBag<Way>();

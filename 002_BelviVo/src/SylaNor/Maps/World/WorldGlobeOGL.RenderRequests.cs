@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World
             }
         }
 
-        public void c1PD(IDisposable glResource)
+        public void ReleaseGlResource(IDisposable glResource)
         {
             if (glResource == null)
                 return;
