@@ -88,7 +88,7 @@ namespace SylaNor.Maps
         /// <summary>
         /// Renders the map for an export; prepare only sets up the view.
         /// </summary>
-        Task n1Ps(MapExportParameter parameter, bool prepare);
+        Task ExportMapAsync(MapExportParameter parameter, bool prepare);
 
         /// <summary>
         /// Screen position of a world position.

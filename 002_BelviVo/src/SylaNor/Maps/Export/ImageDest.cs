@@ -91,7 +91,7 @@ namespace SylaNor.Maps.Export
 
 			pp.SizeOnePageMM = null;
 
-			await mapcontrol.n1Ps(parameter, true);
+			await mapcontrol.ExportMapAsync(parameter, true);
 
 			return;
 						
@@ -147,7 +147,7 @@ namespace SylaNor.Maps.Export
 				};
 
 
-				await mapcontrol.n1Ps(_parameter, false);
+				await mapcontrol.ExportMapAsync(_parameter, false);
 
 				// On a cancelled or failed render nothing is saved. The status is reported after
 				// the await.

@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Export
                 Unit = eUnits.Millimeter
             };
 
-            await mapcontrol.n1Ps(parameter, true);
+            await mapcontrol.ExportMapAsync(parameter, true);
         }
 
         bool IDestination.P1d0(out string sErrorMessage)
@@ -183,7 +183,7 @@ namespace SylaNor.Maps.Export
 
             internal async Task RenderTilesAsync()
             {
-                await mapcontrol.n1Ps(owner._parameter, false);
+                await mapcontrol.ExportMapAsync(owner._parameter, false);
             }
 
             internal void PrintPage(object sender, PrintPageEventArgs e)

@@ -43,7 +43,7 @@ namespace SylaNor.Maps.Export
             // area to LocationArea.MaxPixel before the control prepares the pages.
             _parameter.Prepare.MaxAreaPixelPage = LocationArea.MaxPixel;
             _parameter.Prepare.SizeOnePageMM = null;
-            await mapcontrol.n1Ps(parameter, true);
+            await mapcontrol.ExportMapAsync(parameter, true);
         }
 
         public Action ParameterChangedAction { get => _parameterChangedAction; set => _parameterChangedAction = value; }
@@ -244,8 +244,8 @@ namespace SylaNor.Maps.Export
                         _parameter.ExportLevel = level;
                         // The control is called twice per level, first with true and then with
                         // false. The first call matches the one made in PrepareExport.
-                        await mapcontrol.n1Ps(_parameter, true);
-                        await mapcontrol.n1Ps(_parameter, false);
+                        await mapcontrol.ExportMapAsync(_parameter, true);
+                        await mapcontrol.ExportMapAsync(_parameter, false);
                         vecMap.Connection.Execute(SJ0.Q903(191886));
                         if (_parameter.Status == ExportStatus.Cancelled)
                         {

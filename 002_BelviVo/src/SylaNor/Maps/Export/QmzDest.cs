@@ -37,7 +37,7 @@ namespace SylaNor.Maps.Export
             // maximum, with no physical page size.
             _parameter.Prepare.MaxAreaPixelPage = LocationArea.MaxPixel;
             _parameter.Prepare.SizeOnePageMM = null;
-            await mapcontrol.n1Ps(parameter, true);
+            await mapcontrol.ExportMapAsync(parameter, true);
         }
 
 
@@ -169,8 +169,8 @@ namespace SylaNor.Maps.Export
 
                     // Each level is acquired twice, first with true and then with false. The tiles
                     // reach the package through ProcessTileAction, which is set above.
-                    await mapcontrol.n1Ps(_parameter, true);
-                    await mapcontrol.n1Ps(_parameter, false);
+                    await mapcontrol.ExportMapAsync(_parameter, true);
+                    await mapcontrol.ExportMapAsync(_parameter, false);
 
                     if (_parameter.Status == ExportStatus.Cancelled) break;
                 }

@@ -43,7 +43,7 @@ namespace SylaNor.Maps.World
         /// Exports the chosen map area; when prepare is true only the page layout or area is
         /// computed and no pixels are read or written.
         /// </summary>
-        public async Task n1Ps(MapExportParameter parameter, bool prepare)
+        public async Task ExportMapAsync(MapExportParameter parameter, bool prepare)
         {
             parameter.Error = null;
             parameter.Status = ExportStatus.Preparing;
