@@ -758,7 +758,7 @@ namespace BelviVo.UI.Xplorer
                         dl += 2;
                     }
 
-                    _scene.E19l(gridlinestyle.Draworder, x, y, gridlinestyle, null, cu, true);
+                    _scene.AddElement(gridlinestyle.Draworder, x, y, gridlinestyle, null, cu, true);
                 }
             }
 
@@ -774,7 +774,7 @@ namespace BelviVo.UI.Xplorer
             {
                 var b1 = new float[] { 0, _widthY, _widthY, 0, 0 };
                 var h1 = new float[] { 0, 0, _heightGraph, _heightGraph, 0 };
-                _scene.E19l(axisbackground.Draworder, b1, h1, axisbackground, null, null, true);
+                _scene.AddElement(axisbackground.Draworder, b1, h1, axisbackground, null, null, true);
             }
 
             {
@@ -783,7 +783,7 @@ namespace BelviVo.UI.Xplorer
                 // The lower band starts at the graph's bottom edge and covers the x-axis label
                 // area below it.
                 DiagramExtensions.Offset(h1, _heightGraph);
-                _scene.E19l(axisbackground.Draworder, b1, h1, axisbackground, null, null, true);
+                _scene.AddElement(axisbackground.Draworder, b1, h1, axisbackground, null, null, true);
             }
         }
 
@@ -805,7 +805,7 @@ namespace BelviVo.UI.Xplorer
 
                 var cc = _heightGraph / 2;
 
-                _scene.E19l(cursorstyle.Draworder, a, b, cursorstyle, null, null, true);
+                _scene.AddElement(cursorstyle.Draworder, a, b, cursorstyle, null, null, true);
                 _scene.AddPoint(cursorfont.Draworder, a[0], cc, cursorfont, _cursor.ToString());
             }
 
@@ -813,7 +813,7 @@ namespace BelviVo.UI.Xplorer
                 var a = new float[] { _widthY, _widthGraph + _widthY };
                 var b = new float[] { _heightGraph - (float)_cursor.UiY, _heightGraph - (float)_cursor.UiY };
 
-                _scene.E19l(cursorstyle.Draworder, a, b, cursorstyle, null, null, true);
+                _scene.AddElement(cursorstyle.Draworder, a, b, cursorstyle, null, null, true);
             }
         }
 

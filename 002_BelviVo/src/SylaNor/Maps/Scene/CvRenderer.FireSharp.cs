@@ -107,11 +107,11 @@ namespace SylaNor.Maps.Scene
             float[] x1= new float[] { x};
             float[] y1 = new float[] { y };
 
-            E19l(draworder, x1, y1, style, label, null, true);
+            AddElement(draworder, x1, y1, style, label, null, true);
 
         }
 
-        public void E19l(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label , int[] InnerBorders=null, bool dont_convert_points = false)
+        public void AddElement(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label , int[] InnerBorders=null, bool dont_convert_points = false)
         {
             // Text and label styles without text add no element at all.
             if ((style.IsPolylineText || style.IsLabel) && string.IsNullOrEmpty(label))

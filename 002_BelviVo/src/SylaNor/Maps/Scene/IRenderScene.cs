@@ -16,7 +16,7 @@ namespace SylaNor.Maps.Scene
         /// Adds a line, area, label or poi; InnerBorders holds the start indices of the rings of an
         /// area and its end.
         /// </summary>
-        void E19l(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label, int[] InnerBorders = null, bool dont_convert_points = false);
+        void AddElement(int draworder, float[] Xpoints, float[] Ypoints, SingleStyle style, string label, int[] InnerBorders = null, bool dont_convert_points = false);
 
         /// <summary>
         /// Adds a label or poi at x, y, which are taken as they are (not converted).

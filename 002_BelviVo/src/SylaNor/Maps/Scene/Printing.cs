@@ -57,14 +57,14 @@ public class Printing {
 		if (StyleExtensions.RenderOuterColor(markItem))
 		{
 			SingleStyle outlineStyle = (SingleStyle)StyleExtensions.ToOutlineLineStyle(markItem, 1f);
-			scene.E19l(bklevel, xpoints, ypoints, outlineStyle, null, indicesLines, false);
+			scene.AddElement(bklevel, xpoints, ypoints, outlineStyle, null, indicesLines, false);
 		}
 		// The inner fill is drawn only when no per-segment colours are given, since coloured parts
 		// take its place.
 		if (segmentColors == null && StyleExtensions.RenderInnerColor(markItem))
 		{
 			SingleStyle fillStyle = (SingleStyle)StyleExtensions.ToInnerLineStyle(markItem, 1f);
-			scene.E19l(bklevel + 1, xpoints, ypoints, fillStyle, null, indicesLines, false);
+			scene.AddElement(bklevel + 1, xpoints, ypoints, fillStyle, null, indicesLines, false);
 		}
 		// Flag bit 2 of Flagstyle suppresses the name label.
 		if (HelperX.IsFlagNotSet((mark as IMarkStyle).Flagstyle, 2))
@@ -72,7 +72,7 @@ public class Printing {
 			SingleStyle labelStyle = (SingleStyle)StyleExtensions.ToLabelStyleExtra(markItem, 150001, 1f);
 			// Levels are bklevel for the outline, +1 for the fill and +2 for the label, so the
 			// label lies on top.
-			scene.E19l(bklevel + 2, xpoints, ypoints, labelStyle, markItem.Name, indicesLines, false);
+			scene.AddElement(bklevel + 2, xpoints, ypoints, labelStyle, markItem.Name, indicesLines, false);
 		}
 		if (segmentColors == null)
 		{
@@ -97,7 +97,7 @@ public class Printing {
 			{
 				// Coloured parts use the fill level and no index table, as each part is one
 				// continuous line.
-				scene.E19l(bklevel + 1, segmentXs, segmentYs, segmentStyle, null, null, false);
+				scene.AddElement(bklevel + 1, segmentXs, segmentYs, segmentStyle, null, null, false);
 			}
 		}
 	}

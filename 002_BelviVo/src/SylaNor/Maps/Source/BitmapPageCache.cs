@@ -187,7 +187,7 @@ namespace SylaNor.Maps.Source
                 float[] xa = { Left, cap.Width - Width, cap.Width - Width, Left, Left };
                 float[] ya = { y, y, cap.Height - Width, cap.Height - Width, y };
 
-                this._scene.E19l(0, xa, ya, SampleStyles._styleMagenta, null, null, true);
+                this._scene.AddElement(0, xa, ya, SampleStyles._styleMagenta, null, null, true);
 
 
             int charSz = (int)(cap.Height/25f);

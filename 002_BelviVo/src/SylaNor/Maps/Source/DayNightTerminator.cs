@@ -86,9 +86,9 @@ namespace SylaNor.Maps.Source
                 }
             }
             // The shapes are added on every draw, including draws that reuse the cached arrays.
-            _scene.E19l(0, _sx, _sy, sunstyle, null, null, false);
-            _scene.E19l(0, _mx, _my, moonstyle, null, null, false);
-            _scene.E19l(0, _x, _y, blacklinestyle, null, null, false);
+            _scene.AddElement(0, _sx, _sy, sunstyle, null, null, false);
+            _scene.AddElement(0, _mx, _my, moonstyle, null, null, false);
+            _scene.AddElement(0, _x, _y, blacklinestyle, null, null, false);
         }
 
         private string _mainlayer;

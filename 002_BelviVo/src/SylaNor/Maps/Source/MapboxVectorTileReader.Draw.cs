@@ -17,7 +17,7 @@ namespace SylaNor.Maps.Source
 				if (feature.Geometry is LineString line && line.Coordinates.Count > 1)
 				{
 					LineStringToPixels(line, out float[] xs, out float[] ys);
-					_scene.E19l(draworder, xs, ys, SampleStyles._styleBlack, null, null, false);
+					_scene.AddElement(draworder, xs, ys, SampleStyles._styleBlack, null, null, false);
 				}
 			}
 		}

@@ -360,20 +360,20 @@ namespace SylaNor.Maps.Source
                         offset = (mapsforgeWay.Layer - 5) * 50;
                     }
                     // The +1 puts a line above an area that has the same draworder.
-                    sideDataSave.E19l(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.AddElement(dataStyle.Draworder + offset + 1, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsArea)
                 {
                     // Outlines go one step above filled areas with the same draworder, so the
                     // outline is never covered by the fill.
                     int offset = !dataStyle.IsFilledArea ? 1 : 0;
-                    sideDataSave.E19l(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
+                    sideDataSave.AddElement(dataStyle.Draworder + offset, xs, ys, dataStyle, string.Empty, latlons.OuterInnerIdx, false);
                 }
                 else if (dataStyle.IsPolylineText)
                 {
                     string labeltext = mapsforgeWay.Tags.FirstOrDefault(t => t.Key == dataStyle.K)?.Value;
                     if (string.IsNullOrEmpty(labeltext)) continue;
-                    sideDataSave.E19l(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
+                    sideDataSave.AddElement(dataStyle.Draworder, xs, ys, dataStyle, labeltext, null, false);
                 }
                 else if (dataStyle.IsLabel)
                 {
@@ -383,7 +383,7 @@ namespace SylaNor.Maps.Source
                     if (dataStyle.K == "") continue;
                     Coordinate ci = latlons.LabelPoint(style.HasAreas);
                     u19Y(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
-                    sideDataSave.E19l(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
+                    sideDataSave.AddElement(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
                 }
             }
         }

@@ -400,7 +400,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             if (single.IsLine)
             {
                 if (!renderRoads) continue;
-                scene.E19l(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.AddElement(single.Draworder, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsArea)
             {
@@ -408,7 +408,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
                 // Outline-only areas go one draw order above filled areas of the same style, so
                 // outlines draw over the fills.
                 var offset = !single.IsFilledArea ? 1 : 0;
-                scene.E19l(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
+                scene.AddElement(single.Draworder + offset, points, extents, single, null, line.LatLons.OuterInnerIdx, false);
             }
             else if (single.IsPoi)
             {
@@ -418,7 +418,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             {
                 var label = QmvHelper.GetLabelK(line, single.K);
                 if (string.IsNullOrEmpty(label)) continue;
-                scene.E19l(single.Draworder, points, extents, single, label, null, false);
+                scene.AddElement(single.Draworder, points, extents, single, label, null, false);
             }
         }
     }

@@ -139,18 +139,18 @@ public class XYMapSource : FbB, IDisposable
 			polyStyle.Color = HelperX.Rgb2Color(213, 234, 182); // light green
 			polyStyle.Flagstyle = 1;
 			polyStyle.Draworder = 9;
-			scene.E19l(level, floatList4.ToArray(), floatList5.ToArray(), polyStyle, (string)null, (int[])null, true);
+			scene.AddElement(level, floatList4.ToArray(), floatList5.ToArray(), polyStyle, (string)null, (int[])null, true);
 		}
 
 		if (mark.RenderOuterColor())
 		{
 			SingleStyle singleStyle = mark.ToOutlineLineStyle(1f);
-			scene.E19l(level, xs, ys, singleStyle, (string)null, segmentIndices, false);
+			scene.AddElement(level, xs, ys, singleStyle, (string)null, segmentIndices, false);
 		}
 		if (HelperX.IsFlagNotSet((mark as IMarkStyle).Flagstyle, 2))
 		{
 			SingleStyle singleStyle2 = mark.ToLineLabelStyle(1f);
-			scene.E19l(level + 2, xs, ys, singleStyle2, mark.Name, segmentIndices, false);
+			scene.AddElement(level + 2, xs, ys, singleStyle2, mark.Name, segmentIndices, false);
 		}
 		
 		if (segmentColors == null)
@@ -158,7 +158,7 @@ public class XYMapSource : FbB, IDisposable
 			if (mark.RenderInnerColor())
 			{
 				SingleStyle innerLine = mark.ToInnerLineStyle(1f);
-				scene.E19l(level + 1, xs, ys, innerLine, (string)null, segmentIndices, false);
+				scene.AddElement(level + 1, xs, ys, innerLine, (string)null, segmentIndices, false);
 			}
 			return;
 		}
@@ -182,7 +182,7 @@ public class XYMapSource : FbB, IDisposable
 			--index1;
 			SingleStyle segmentStyle = segmentColors.Styles[index2];
 			if (segmentStyle != null)
-				scene.E19l(level + 1, floatArray1, floatArray2, segmentStyle, (string)null, (int[])null, false);
+				scene.AddElement(level + 1, floatArray1, floatArray2, segmentStyle, (string)null, (int[])null, false);
 		}
 		
 	}

@@ -759,18 +759,18 @@ namespace SylaNor.Maps.World {
                     if (texture.Flag == TextureType.IconMarkStyle) {
                         Wj.ABj bitmap = new Wj.ABj(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);
                         SingleStyle iconstyle = mark.ToIconStyle(11998, bitmap, 1f);
-                        target.E19l(iconstyle.Draworder, x, y, iconstyle, (string)null, (int[])null, false);
+                        target.AddElement(iconstyle.Draworder, x, y, iconstyle, (string)null, (int[])null, false);
                         continue;
                     }
                     if (texture.Flag == TextureType.IconSingleStylePoi) {
-                        target.E19l(11998, x, y, item.Poistyle, (string)null, (int[])null, false);
+                        target.AddElement(11998, x, y, item.Poistyle, (string)null, (int[])null, false);
                         continue;
                     }
                     if (texture.Flag == TextureType.Label) {
                         SingleStyle labelstyle = mark.ToLabelStyle(11999, 1f);
                         labelstyle.Dx = (int)(texture.OffsetPixel.Width * scale);
                         labelstyle.Dy = -(int)(texture.OffsetPixel.Height * scale);
-                        target.E19l(labelstyle.Draworder, x, y, labelstyle, mark.Name, (int[])null, false);
+                        target.AddElement(labelstyle.Draworder, x, y, labelstyle, mark.Name, (int[])null, false);
                     }
                 }
             }
