@@ -103,10 +103,10 @@ namespace BelviVo.Tests
 
             // Rows follow the Mercator projection: the middle latitude lies below the middle row.
             double Y(double lat) => Math.Log(Math.Tan(Math.PI / 4 + lat * Math.PI / 360));
-            reader.u19Y(new Coordinate(47.25, 11.375), out float px, out float py);
+            reader.CoordinateToPixel(new Coordinate(47.25, 11.375), out float px, out float py);
             Assert.Equal(1536, px, 2);
             Assert.Equal((Y(47.5) - Y(47.25)) / (Y(47.5) - Y(47)) * 2048, py, 1);
-            var back = reader.t19o(new Coordinate(2048 - py, px));
+            var back = reader.PixelToCoordinate(new Coordinate(2048 - py, px));
             Assert.Equal((47.25, 11.375), (Math.Round(back.Latitude, 5), Math.Round(back.Longitude, 5)));
             reader.Dispose();
         }

@@ -97,12 +97,12 @@ namespace Wj
         /// <summary>
         /// Position of a coordinate on the layer's pixel grid.
         /// </summary>
-        void u19Y(Coordinate coordinate, out float x, out float y);
+        void CoordinateToPixel(Coordinate coordinate, out float x, out float y);
 
         /// <summary>
         /// The coordinate of a position on the layer's pixel grid.
         /// </summary>
-        Coordinate t19o(Coordinate pixel) => pixel;
+        Coordinate PixelToCoordinate(Coordinate pixel) => pixel;
 
         /// <summary>
         /// The parts the layer is made of, each drawn as one piece of the globe.

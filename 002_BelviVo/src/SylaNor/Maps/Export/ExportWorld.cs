@@ -155,7 +155,7 @@ namespace SylaNor.Maps.Export
                 {
                     float cursorX;
                     float cursorY;
-                    baselayer.u19Y(_mapControl.GeoCursor, out cursorX, out cursorY);
+                    baselayer.CoordinateToPixel(_mapControl.GeoCursor, out cursorX, out cursorY);
                     cursorTile = page.Tiles.FirstOrDefault(t => t.IsPointIn(baselayer.BitmapSizePixel.Height - cursorY, cursorX, 0d));
                 }
 

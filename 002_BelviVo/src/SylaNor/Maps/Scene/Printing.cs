@@ -33,7 +33,7 @@ public class Printing {
 			float item6;
 			foreach (IMarkPoint current in points)
 			{
-				projection.u19Y(current.Coordinate, out xres, out item6);
+				projection.CoordinateToPixel(current.Coordinate, out xres, out item6);
 				xs.Add(xres);
 				ys.Add(item6);
 			}
@@ -89,7 +89,7 @@ public class Printing {
 			float[] segmentYs = new float[segmentPoints.Count];
 			for (int k = 0; k < segmentPoints.Count; k++)
 			{
-				projection.u19Y(segmentPoints[k].Coordinate, out segmentXs[k], out segmentYs[k]);
+				projection.CoordinateToPixel(segmentPoints[k].Coordinate, out segmentXs[k], out segmentYs[k]);
 			}
 			SingleStyle segmentStyle = colors.Styles[x];
 			// A segment with a null style is skipped.

@@ -59,8 +59,8 @@ namespace SylaNor.Maps.Source
                 _sy = new float[1];
                 _mx = new float[1];
                 _my = new float[1];
-                u19Y(_sunZenith, out _sx[0], out _sy[0]);
-                u19Y(_moonZenith, out _mx[0], out _my[0]);
+                CoordinateToPixel(_sunZenith, out _sx[0], out _sy[0]);
+                CoordinateToPixel(_moonZenith, out _mx[0], out _my[0]);
 
 
                 var pointsCount = terminator.Count;
@@ -70,7 +70,7 @@ namespace SylaNor.Maps.Source
                 {
                     // The terminator points hold latitude in Y and longitude in X, so they are
                     // swapped into the order Coordinate expects.
-                    u19Y(new Coordinate(terminator[i].Y, terminator[i].X), out _x[i], out _y[i]);
+                    CoordinateToPixel(new Coordinate(terminator[i].Y, terminator[i].X), out _x[i], out _y[i]);
                 }
 
                 // The icon name follows the moon's altitude truncated toward zero, e.g. 12.7 gives

@@ -135,10 +135,10 @@ namespace SylaNor.Maps.Source
 			GraphicsRendererImg32OpenCv graphics;
 			// The tile's north-west and south-east corners give the image origin and extent in the
 			// same projected units as the entity coordinates.
-			u19Y(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
+			CoordinateToPixel(new Coordinate(webtile.North, webtile.West), out offsetx, out offsety);
 			float right;
 			float bottom;
-			u19Y(new Coordinate(webtile.South, webtile.East), out right, out bottom);
+			CoordinateToPixel(new Coordinate(webtile.South, webtile.East), out right, out bottom);
 
 			var skiarenderer = new SkiaRenderer((double)offsetx, (double)offsety, (double)(right - offsetx), (double)(bottom - offsety), width, height);
 			var settings = new VecmapSettings();

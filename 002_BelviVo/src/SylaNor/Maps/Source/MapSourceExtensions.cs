@@ -169,7 +169,7 @@ namespace SylaNor.Maps.Source
     /// row. With height 1000 and Y 250, the pixel coordinate passed in has 750 first and X second.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static Coordinate PxToLocation(this object a, object p) => ((FbB) a).t19o(new Coordinate(((FbB) a).BitmapSizePixel.Height - ((CalibrationInfo.Point) p).Y.Value, ((CalibrationInfo.Point) p).X.Value, LanraVia.Geo.Units.eUnits.Pixel));
+    public static Coordinate PxToLocation(this object a, object p) => ((FbB) a).PixelToCoordinate(new Coordinate(((FbB) a).BitmapSizePixel.Height - ((CalibrationInfo.Point) p).Y.Value, ((CalibrationInfo.Point) p).X.Value, LanraVia.Geo.Units.eUnits.Pixel));
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static LocationArea ScreenBoundsToArea(this object a, object p)
@@ -195,14 +195,14 @@ namespace SylaNor.Maps.Source
       // curved projection an edge midpoint can lie outside its corners' extent.
       float[] xs = new float[8];
       float[] ys = new float[8];
-      map.u19Y(area.Northwest, out xs[0], out ys[0]);
-      map.u19Y(area.NortCenter, out xs[1], out ys[1]);
-      map.u19Y(area.Northeast, out xs[2], out ys[2]);
-      map.u19Y(area.WestCenter, out xs[3], out ys[3]);
-      map.u19Y(area.EastCenter, out xs[4], out ys[4]);
-      map.u19Y(area.Southwest, out xs[5], out ys[5]);
-      map.u19Y(area.SouthCenter, out xs[6], out ys[6]);
-      map.u19Y(area.Southeast, out xs[7], out ys[7]);
+      map.CoordinateToPixel(area.Northwest, out xs[0], out ys[0]);
+      map.CoordinateToPixel(area.NortCenter, out xs[1], out ys[1]);
+      map.CoordinateToPixel(area.Northeast, out xs[2], out ys[2]);
+      map.CoordinateToPixel(area.WestCenter, out xs[3], out ys[3]);
+      map.CoordinateToPixel(area.EastCenter, out xs[4], out ys[4]);
+      map.CoordinateToPixel(area.Southwest, out xs[5], out ys[5]);
+      map.CoordinateToPixel(area.SouthCenter, out xs[6], out ys[6]);
+      map.CoordinateToPixel(area.Southeast, out xs[7], out ys[7]);
       // The casts cut off fractions, so the rectangle can be up to one pixel smaller than the
       // projected extent.
       int left = (int) xs.Min();
@@ -221,14 +221,14 @@ namespace SylaNor.Maps.Source
       if (area.Unit != LanraVia.Geo.Units.eUnits.Pixel)
         return area;
       FbB map = (FbB) a;
-      Coordinate northwest = map.t19o(area.Northwest);
-      Coordinate southwest = map.t19o(area.Southwest);
-      Coordinate northeast = map.t19o(area.Northeast);
-      Coordinate southeast = map.t19o(area.Southeast);
-      Coordinate northCenter = map.t19o(area.NortCenter);
-      Coordinate southCenter = map.t19o(area.SouthCenter);
-      Coordinate westCenter = map.t19o(area.WestCenter);
-      Coordinate eastCenter = map.t19o(area.EastCenter);
+      Coordinate northwest = map.PixelToCoordinate(area.Northwest);
+      Coordinate southwest = map.PixelToCoordinate(area.Southwest);
+      Coordinate northeast = map.PixelToCoordinate(area.Northeast);
+      Coordinate southeast = map.PixelToCoordinate(area.Southeast);
+      Coordinate northCenter = map.PixelToCoordinate(area.NortCenter);
+      Coordinate southCenter = map.PixelToCoordinate(area.SouthCenter);
+      Coordinate westCenter = map.PixelToCoordinate(area.WestCenter);
+      Coordinate eastCenter = map.PixelToCoordinate(area.EastCenter);
       // North takes the largest latitude and South the smallest, so the result covers all eight
       // projected points. Centre points only count toward their own edge.
       LocationArea result = new LocationArea()

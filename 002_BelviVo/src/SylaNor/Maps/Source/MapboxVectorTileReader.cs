@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source
 			for (int j = 0; j < n; j++)
 			{
 				IPosition position = ls.Coordinates[j];
-				u19Y(new Coordinate(position.Latitude, position.Longitude), out xarray[j], out yarray[j]);
+				CoordinateToPixel(new Coordinate(position.Latitude, position.Longitude), out xarray[j], out yarray[j]);
 			}
 		}
 	}

@@ -223,8 +223,8 @@ namespace SylaNor.Maps.Source
             // The bounds must be recalculated before North, West, South and East are read for the
             // mercator corners.
             smalltile.RecalcBounds();
-            u19Y(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
-            u19Y(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
+            CoordinateToPixel(new Coordinate(smalltile.North, smalltile.West), out float left, out float top);
+            CoordinateToPixel(new Coordinate(smalltile.South, smalltile.East), out float right, out float bottom);
 
             // use new tile object
             SkiaRenderer tilerenderer = new SkiaRenderer(left, top, right - left, bottom - top, w, h);
@@ -382,7 +382,7 @@ namespace SylaNor.Maps.Source
                     // A label needs a key. A style with an empty K never yields a label.
                     if (dataStyle.K == "") continue;
                     Coordinate ci = latlons.LabelPoint(style.HasAreas);
-                    u19Y(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
+                    CoordinateToPixel(new Coordinate(ci.Latitude, ci.Longitude), out float ctrx, out float ctry);
                     sideDataSave.AddElement(dataStyle.Draworder, new float[] { ctrx }, new float[] { ctry }, dataStyle, labeltext, null, false);
                 }
             }

@@ -130,9 +130,9 @@ namespace SylaNor.Maps.Source
                     var areatile = new LocationArea(tile.North, tile.West, tile.South, tile.East);
                     areatile.Unit = eUnits.pixel;
                     Coordinate latlng_nw =
-                        (Coordinate) _mainLayer.t19o(areatile.Northwest);
+                        (Coordinate) _mainLayer.PixelToCoordinate(areatile.Northwest);
                     Coordinate latlng_se =
-                        (Coordinate) _mainLayer.t19o(areatile.Southeast);
+                        (Coordinate) _mainLayer.PixelToCoordinate(areatile.Southeast);
 
                     tileMercator = new LocationArea(latlng_nw.Latitude, latlng_nw.Longitude, latlng_se.Latitude,
                         latlng_se.Longitude);

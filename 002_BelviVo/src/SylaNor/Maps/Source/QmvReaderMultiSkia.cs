@@ -254,8 +254,8 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     private async Task<QmvImageTile> GetImageTileFromWeb(LocationArea webtile, int width, int height,
         CancellationToken cancellationtoken)
     {
-        u19Y(new Coordinate(webtile.North, webtile.West), out var upperx, out var uppery);
-        u19Y(new Coordinate(webtile.South, webtile.East), out var lowerx, out var lowery);
+        CoordinateToPixel(new Coordinate(webtile.North, webtile.West), out var upperx, out var uppery);
+        CoordinateToPixel(new Coordinate(webtile.South, webtile.East), out var lowerx, out var lowery);
 
         var renderer = new SkiaRenderer(upperx, uppery, lowerx - upperx, lowery - uppery, width, height);
         foreach (var qmv in _allQmv)
@@ -331,8 +331,8 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
             if (!single.IsTile) continue;
             // Tile corners are projected through the main layer, not through ToWorld of this
             // source.
-            _mainLayer.u19Y(new Coordinate(tile.Top, tile.Left), out var left, out var top);
-            _mainLayer.u19Y(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
+            _mainLayer.CoordinateToPixel(new Coordinate(tile.Top, tile.Left), out var left, out var top);
+            _mainLayer.CoordinateToPixel(new Coordinate(tile.Bottom, tile.Right), out var right, out var bottom);
             var image = new Wj.ABj((byte[])tile.Bitmap, tile.OverzoomRect);
             scene.AddImage(single.Draworder, left, top, bottom, right, image, false);
         }

@@ -318,10 +318,10 @@ namespace SylaNor.Maps.Source
 
 			// The corners of the pixel extent are turned into world coordinates, giving a closed
 			// ring: the first corner is repeated at the end.
-			var topleft = t19o(info.Northwest);
-			var bottomleft = t19o(info.Southwest);
-			var topright = t19o(info.Northeast);
-			var bottomright = t19o(info.Southeast);
+			var topleft = PixelToCoordinate(info.Northwest);
+			var bottomleft = PixelToCoordinate(info.Southwest);
+			var topright = PixelToCoordinate(info.Northeast);
+			var bottomright = PixelToCoordinate(info.Southeast);
 
 			ListLatLon way = new ListLatLon();
 
@@ -406,9 +406,9 @@ GetTileMeshPositions(area, sourceRect, renderer );
 					double longitude = area.West + x * advLongitude;
 					Coordinate c = new Coordinate(latitude, longitude);
 					c.Unit = area.Unit;
-					Coordinate mapcoord = _mainLayer.t19o(c);
+					Coordinate mapcoord = _mainLayer.PixelToCoordinate(c);
 
-					u19Y(mapcoord, out float sx, out float sy);
+					CoordinateToPixel(mapcoord, out float sx, out float sy);
 					// Mesh positions are relative to the source rectangle and clipped to 0..1, so
 					// mesh points outside the rectangle take the colour of its edge.
 					float px = (sx - sourceRect.Left) / sourceRect.Width;
@@ -458,7 +458,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			return retVal;
 		}
 
-		public virtual void u19Y(LanraVia.Geo.Coordinate a, out float px, out float py)
+		public virtual void CoordinateToPixel(LanraVia.Geo.Coordinate a, out float px, out float py)
 		{
 			double ix, iy;
 			if (a.Unit == LanraVia.Geo.Units.eUnits.PICTUREPIXEL)
@@ -480,7 +480,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			py = (float)iy;
 		}
 
-		public virtual Coordinate t19o(Coordinate a)
+		public virtual Coordinate PixelToCoordinate(Coordinate a)
 		{
 			double X = a.Longitude;
 

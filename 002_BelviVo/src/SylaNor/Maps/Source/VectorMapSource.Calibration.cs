@@ -58,8 +58,8 @@ namespace SylaNor.Maps.Source
 
 				// The scene uses pixel bounds, but the level setup and the web tile lookup below
 				// need lat/lon, so the corners are converted through the basemap.
-				Coordinate northWest = (Coordinate)_mainLayer.t19o(tile.Northwest);
-				Coordinate southEast = (Coordinate)_mainLayer.t19o(tile.Southeast);
+				Coordinate northWest = (Coordinate)_mainLayer.PixelToCoordinate(tile.Northwest);
+				Coordinate southEast = (Coordinate)_mainLayer.PixelToCoordinate(tile.Southeast);
 				_tile = new LocationArea(northWest.Latitude, northWest.Longitude, southEast.Latitude, southEast.Longitude) { Level = tile.Level };
 			}
 			else
@@ -154,13 +154,13 @@ namespace SylaNor.Maps.Source
 		/// <param name="coo"></param>
 		/// <param name="x"></param>
 		/// <param name="y"></param>
-		public void u19Y(Coordinate coo, out float x, out float y)
+		public void CoordinateToPixel(Coordinate coo, out float x, out float y)
 		{
 			if (_noproj)
 			{
 				if (_needReproject)
 				{
-					_mainLayer.u19Y(coo, out x, out y);
+					_mainLayer.CoordinateToPixel(coo, out x, out y);
 					return;
 				}
 
@@ -189,7 +189,7 @@ namespace SylaNor.Maps.Source
 		/// For a pixel on the rendered bitmap, where is the location in "real world" latlon?
 		/// </summary>
 		/// <param name="coo"></param>
-		public Coordinate t19o(Coordinate coo)
+		public Coordinate PixelToCoordinate(Coordinate coo)
 		{
 			if (_noproj)
 				return coo;
@@ -259,7 +259,7 @@ namespace SylaNor.Maps.Source
 			rx = new float[stop];
 			ry = new float[stop];
 			for (int i = 0; i < stop; ++i)
-				u19Y(new Coordinate(seg[i].Lat, seg[i].Lon), out rx[i], out ry[i]);
+				CoordinateToPixel(new Coordinate(seg[i].Lat, seg[i].Lon), out rx[i], out ry[i]);
 		}
 
 		protected void ToXY(ListLatLon latLonAll, out float[] x, out float[] y)
@@ -269,7 +269,7 @@ namespace SylaNor.Maps.Source
 			y = new float[count];
 
 			for (int i = 0; i < count; i++)
-				u19Y(new Coordinate(latLonAll[i]), out x[i], out y[i]);
+				CoordinateToPixel(new Coordinate(latLonAll[i]), out x[i], out y[i]);
 		}
 
 		protected bool CalculateTrafficJamXY(ListLatLon lls,
@@ -286,12 +286,12 @@ namespace SylaNor.Maps.Source
 			if (StressLevel)
 			{
 				var latLonRepresentative = (LanraVia.Qmv.LatLon)lls.Center;
-				u19Y(new Coordinate(latLonRepresentative), out x, out y);
+				CoordinateToPixel(new Coordinate(latLonRepresentative), out x, out y);
 				return true;
 			}
 
 			// Uses the middle point by index, not by length: with 5 points that is lls[2].
-			u19Y(new Coordinate(lls[n / 2]), out x, out y);
+			CoordinateToPixel(new Coordinate(lls[n / 2]), out x, out y);
 
 			if (!segNwValue.Equals("route", StringComparison.CurrentCultureIgnoreCase) &&
 				!segNwValue.ContainsCaseInvariant("ferry"))

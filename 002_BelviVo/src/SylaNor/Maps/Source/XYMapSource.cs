@@ -32,7 +32,7 @@ public class XYMapSource : FbB, IDisposable
 		RenderProfile(mark, segments, _segmentColors, scene, this, 2, null);
 	}
 	
-	public void u19Y(Coordinate c, out float x, out float y) {
+	public void CoordinateToPixel(Coordinate c, out float x, out float y) {
 		// The y axis is flipped so a larger Latitude value is drawn higher. For example,
 		// _heightGraph 200 and Latitude 50 give y 150.
 		y = (float)(_heightGraph - c.Latitude);
@@ -106,7 +106,7 @@ public class XYMapSource : FbB, IDisposable
 			// segments of 3 and 4 points give [0, 2, 3, 6].
 			segmentIndices[++indexPos] = pointIndex;
 			for (int index = 0; index < segmentPoints.Count; ++index) {
-				map.u19Y(segmentPoints[index].Coordinate, out x1, out y1);
+				map.CoordinateToPixel(segmentPoints[index].Coordinate, out x1, out y1);
 				floatList1.Add(x1);
 				floatList2.Add(y1);
 			}

@@ -200,7 +200,7 @@ namespace SylaNor.Maps.World
             Vector3 tile_front = _mapControlQvx1.WorldShape.a1iI(front);
             float x, y;
             LanraVia.Geo.Coordinate point;
-            ((FbB) _mapControlQvx1.Layer.Basemap).u19Y(coordinate, out x, out y);
+            ((FbB) _mapControlQvx1.Layer.Basemap).CoordinateToPixel(coordinate, out x, out y);
             var s = ((FbB) _mapControlQvx1.Layer.Basemap).BitmapSizePixel;
             // Pixel y is flipped against the bitmap height. For example, with a height of 1024 and
             // y = 100 the row becomes 924, with x as the second component.

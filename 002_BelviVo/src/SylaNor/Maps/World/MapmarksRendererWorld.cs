@@ -754,7 +754,7 @@ namespace SylaNor.Maps.World {
                     continue;
 
                 IMark mark = item.Markex.Mark;
-                m_basemap.u19Y((mark as IMarkPoint).Coordinate, out x[0], out y[0]);
+                m_basemap.CoordinateToPixel((mark as IMarkPoint).Coordinate, out x[0], out y[0]);
                 foreach (Texture texture in item.Textures) {
                     if (texture.Flag == TextureType.IconMarkStyle) {
                         Wj.ABj bitmap = new Wj.ABj(BitmapConverter.vst(QvxApp.StyleFactory.GetBitmap(mark as IMarkStyle, 0f, string.Empty))).s6K(scale);

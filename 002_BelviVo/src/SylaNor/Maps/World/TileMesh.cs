@@ -139,11 +139,11 @@ namespace SylaNor.Maps.World
 				{
 					double lon = ((LanraVia.Geo.LocationArea)area).West + col * lonStep;
 					float alt = 0;
-					// For web-unit areas, the lat/lon passed to GetAlt first goes through t19o.
+					// For web-unit areas, the lat/lon passed to GetAlt first goes through PixelToCoordinate.
 					// The mesh position still uses the unconverted lat/lon.
 					if (((LanraVia.Geo.LocationArea)area).Unit == LanraVia.Geo.Units.eUnits.WebTile)
 					{
-						var p = ((Wj.FbB)subdiv).t19o(new LanraVia.Geo.Coordinate(lat, lon));
+						var p = ((Wj.FbB)subdiv).PixelToCoordinate(new LanraVia.Geo.Coordinate(lat, lon));
 						// ElevationFactorPercent scales the height. For example, 100 keeps the
 						// stored altitude, 200 doubles it and 0 lays the mesh flat.
 						alt = ((LanraVia.Dems.IDemReader)dem).GetAlt(p.Latitude, p.Longitude) * BelviVo.QvxApp.Settings.Maps.Dem.ElevationFactorPercent / 100f;

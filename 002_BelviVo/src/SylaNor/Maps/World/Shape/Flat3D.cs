@@ -99,7 +99,7 @@ namespace SylaNor.Maps.World.Shape
             coordinate.Latitude = (pos3D.Y + Offset.Y) / _factor;
             coordinate.Altitude = pos3D.Z / _altScale;
 
-            return (Coordinate)_mainLayer.t19o(coordinate);
+            return (Coordinate)_mainLayer.PixelToCoordinate(coordinate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -129,7 +129,7 @@ namespace SylaNor.Maps.World.Shape
             if (pos.Unit == eUnits.DEGREE && _bb.Unit == LanraVia.Geo.Units.eUnits.METER)
             {
                 float x, y;
-                _mainLayer.u19Y(pos, out x, out y);
+                _mainLayer.CoordinateToPixel(pos, out x, out y);
                 lon = x;
                 lat = (float)_bb.Height - y;
             }

@@ -19,7 +19,7 @@ namespace SylaNor.Maps.World.Shape
 			coo.Longitude = (v.X + Offset.X) / _factor;
 			coo.Latitude = (v.Y + Offset.Y) / _factor;
 			coo.Altitude = 0;
-			return _mainLayer.t19o(coo);
+			return _mainLayer.PixelToCoordinate(coo);
 		}
 
 		public override Vector3 ToVector(Coordinate c)
@@ -28,7 +28,7 @@ namespace SylaNor.Maps.World.Shape
 			// box height.
 			if (c.Unit == eUnits.DEGREES && _bb.Unit == eUnits.UNITS)
 			{
-				_mainLayer.u19Y(c, out float x, out float y);
+				_mainLayer.CoordinateToPixel(c, out float x, out float y);
 				y = (float)_bb.Height - y;
 				return (Vector3)new Vector3d(x * _factor - Offset.X, y * _factor - Offset.Y, 0);
 			}
