@@ -112,7 +112,7 @@ namespace Wj
         /// <summary>
         /// Draws the tile into the graphics; false if the layer has nothing for it.
         /// </summary>
-        Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationToken) => Task.FromResult(false);
+        Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationToken) => Task.FromResult(false);
 
         /// <summary>
         /// Adds the marks of this layer hit at the position or area to the hits.

@@ -155,7 +155,7 @@ namespace Wj
 
 					try
 					{
-						await ((FbB)tile).m191(job.AEW(), renderer, null, job.zC5().Token).ConfigureAwait(false);
+						await ((FbB)tile).RenderTileAsync(job.AEW(), renderer, null, job.zC5().Token).ConfigureAwait(false);
 
 						if (((FbB)tile).MarkEx is MapEx)
 						{

@@ -169,10 +169,10 @@ namespace SylaNor.Maps.Source
         }
 
  
-        protected override async Task N1iV(System.Threading.CancellationToken ct, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(System.Threading.CancellationToken ct, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
   
-            await base.N1iV(ct, graphics);
+            await base.DrawAsync(ct, graphics);
 
             float y = 0;
 

@@ -38,9 +38,9 @@ namespace SylaNor.Maps.Source
             base.y1PB(mark, whats);
         }
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
 
             // only refresh when the minute changes as this is sufficiently exact
             var now = DateTime.UtcNow;

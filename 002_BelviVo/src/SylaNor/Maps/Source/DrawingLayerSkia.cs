@@ -110,9 +110,9 @@ namespace SylaNor.Maps.Source
 				return base.Contains(markEx);
 		}
 
-		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-			await base.N1iV(cancellationtoken, graphics);
+			await base.DrawAsync(cancellationtoken, graphics);
 			// Cancellation is checked after the base preparation so no image is rendered for an
 			// abandoned tile.
 			if (cancellationtoken.IsCancellationRequested)

@@ -257,11 +257,11 @@ namespace SylaNor.Maps.Source
         /// <param name="mainlayer"></param>
         /// <param name="cancellationtoken"></param>
         /// <returns></returns>
-        public override async Task<bool> m191(
+        public override async Task<bool> RenderTileAsync(
             LocationArea tile, IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // If the base declines the tile, nothing is read.
-            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             try

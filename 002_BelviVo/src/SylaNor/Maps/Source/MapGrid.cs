@@ -26,9 +26,9 @@ namespace SylaNor.Maps.Source
             }
         }
 
-        protected async override Task N1iV(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected async override Task DrawAsync(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
 
             // Skips the redraw while the tile still lies inside the area stored by the last redraw
             // and the zoom level is unchanged. Panning within that stored area reuses the existing

@@ -82,9 +82,9 @@ namespace SylaNor.Maps.Source
 			InitializeTileSource();
 		}
 
-		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-				await base.N1iV(cancellationtoken, graphics);
+				await base.DrawAsync(cancellationtoken, graphics);
 
 				foreach (WebTile webtile in WebTiles.TileListArea(_tile, _tile.Level, 0, 1000))
 				{

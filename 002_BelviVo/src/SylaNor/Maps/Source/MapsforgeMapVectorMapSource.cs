@@ -144,9 +144,9 @@ namespace SylaNor.Maps.Source
             ClearCache();
         }
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
 
             // This lists the tiles around the current tile at its level, at most 1000.
             foreach (WebTile tile in WebTiles.TileListArea(_tile, _tile.Level, 0, 1000))

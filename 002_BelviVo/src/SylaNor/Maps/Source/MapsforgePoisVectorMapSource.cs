@@ -205,9 +205,9 @@ namespace SylaNor.Maps.Source
 		}
 
 		
-		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
-			await base.N1iV(cancellationtoken, graphics);
+			await base.DrawAsync(cancellationtoken, graphics);
 
 			// ZoomOffsetPois shifts the zoom used for points; for example, zoom 14 with offset -1
 			// renders points as at zoom 13.

@@ -96,11 +96,11 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics,
+        public override async Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics,
             Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // Base drawing decides first whether this tile should be drawn at all.
-            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             if (_tileLoader == null)

@@ -172,10 +172,10 @@ namespace SylaNor.Maps.Source
         }
 
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
             // Base rendering runs first, then the points are placed over it.
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
 
             // When printing, only points already loaded are put in the scene; nothing is fetched.
             if (graphics.IsPrinting)

@@ -141,9 +141,9 @@ namespace SylaNor.Maps.Source
         /// <summary>
         /// get the tiles into mapview
         /// </summary>
-        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
         {
-            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             // choose the map level (one map can have several zoom levels)

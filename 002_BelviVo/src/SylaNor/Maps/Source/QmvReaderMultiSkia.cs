@@ -208,10 +208,10 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
     }
 
         
-    protected override async Task N1iV(CancellationToken cancellationtoken,
+    protected override async Task DrawAsync(CancellationToken cancellationtoken,
         IGraphicsRendererImg32 graphics)
     {
-        await base.N1iV(cancellationtoken, graphics);
+        await base.DrawAsync(cancellationtoken, graphics);
         if (cancellationtoken.IsCancellationRequested) return;
         // An overlay requests reprojection on every tile fetch.
         if (_isOverlay)

@@ -703,7 +703,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 		/// <summary>
 		/// Decide whether the tile has to be drawn.
 		/// </summary>
-		public virtual async Task<bool> m191(LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, Wj.FbB layer, CancellationToken cancellationToken)
+		public virtual async Task<bool> RenderTileAsync(LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, Wj.FbB layer, CancellationToken cancellationToken)
 		{
 			if (tile.FullyCovering)
 				return false;

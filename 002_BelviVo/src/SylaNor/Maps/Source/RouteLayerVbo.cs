@@ -146,12 +146,12 @@ namespace SylaNor.Maps.Source {
             }
         }
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics) {
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics) {
             // The scene is only rendered for printing; on screen the world render objects draw the
             // route.
             if(!graphics.IsPrinting)
                 return;
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
             Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
             _rwpRenderer.Sy7(_scene, _tile, graphics.ExportParameter);

@@ -66,9 +66,9 @@ namespace SylaNor.Maps.Source {
             base.Init(mapitem, mapcontrol, reportprogress);
             }
 
-        public override async System.Threading.Tasks.Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, System.Threading.CancellationToken cancellationtoken) {
+        public override async System.Threading.Tasks.Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, System.Threading.CancellationToken cancellationtoken) {
             // When the base call returns false, the cache is never queried.
-            if(!await base.m191(tile, graphics, mainlayer, cancellationtoken)) 
+            if(!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken)) 
                 return false;
 
             double factor;

@@ -259,9 +259,9 @@ public class TiffMapReader:RasterMapSource
 
 	#region render
 
-	public override async Task<bool> m191(LanraVia.Geo.LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
+	public override async Task<bool> RenderTileAsync(LanraVia.Geo.LocationArea tile, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
 	{
-		if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+		if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
 			return false;
 
 		// first page that is not wider than the limit

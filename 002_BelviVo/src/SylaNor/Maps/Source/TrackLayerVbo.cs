@@ -110,12 +110,12 @@ namespace SylaNor.Maps.Source
 		}
 
 
-		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
 			// Only printing and export draw here, using per-segment colours built for each call.
 			if (graphics.IsPrinting)
 			{
-				await base.N1iV(cancellationtoken, graphics);
+				await base.DrawAsync(cancellationtoken, graphics);
 
 				SegmentColors.Create(MarkEx.Mark as IMark, MarkEx.Track as Segments, false, ref _segmentColors);
 				Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);

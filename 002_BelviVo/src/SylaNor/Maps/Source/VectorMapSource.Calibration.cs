@@ -21,7 +21,7 @@ namespace SylaNor.Maps.Source
 		/// <param name="graphics"></param>
 		/// <param name="mapSource"></param>
 		/// <param name="cancellationtoken"></param>
-		public async Task<bool> m191(LocationArea tile, Scene.IGraphicsRendererImg32 graphics, Wj.FbB mapSource, CancellationToken cancellationtoken)
+		public async Task<bool> RenderTileAsync(LocationArea tile, Scene.IGraphicsRendererImg32 graphics, Wj.FbB mapSource, CancellationToken cancellationtoken)
 		{
 			if (!Visible)
 				return false;
@@ -80,13 +80,13 @@ namespace SylaNor.Maps.Source
 			this._scene = new Scene.SkiaRenderer(xLeft, yTop, width, height, graphics.Width, graphics.Height);
 			_scene.Setup(_tile.Level, _vmapSettings);
 
-			await N1iV(cancellationtoken, graphics);
+			await DrawAsync(cancellationtoken, graphics);
 			await _scene.RenderAsync(graphics, cancellationtoken);
 
 			return true;
 		}
 
-		protected virtual async Task N1iV(CancellationToken cancellationtoken, Scene.IGraphicsRendererImg32 graphics)
+		protected virtual async Task DrawAsync(CancellationToken cancellationtoken, Scene.IGraphicsRendererImg32 graphics)
 		{
 			// The ratio is integer division before adding 1: viewport 1000 and tile 512 gives 1 +
 			// 1 = 2.

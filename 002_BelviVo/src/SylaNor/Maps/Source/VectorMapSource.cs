@@ -143,7 +143,7 @@ namespace SylaNor.Maps.Source
 
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      protected override async Task N1iV(CancellationToken cancellationToken, IGraphicsRendererImg32 graphics)
+      protected override async Task DrawAsync(CancellationToken cancellationToken, IGraphicsRendererImg32 graphics)
       {
          // Drawing happens through the registered WaysRenderer, so this raster path does no
          // rendering.

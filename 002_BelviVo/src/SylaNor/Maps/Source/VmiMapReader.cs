@@ -56,11 +56,11 @@ namespace SylaNor.Maps.Source
             ProjectionMap = _vmiThread;
             _calPointInterpolator = CalibrationPointInterpolation.CreateEmpty(MarkEx.Mark.Name);
         }
-        public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
+        public override async Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics, Wj.FbB mainlayer, CancellationToken cancellationtoken)
         {
             // Base call decides visibility and sets _sourceRect and _needReproject used below; a
             // false result means nothing to draw for this tile.
-            if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+            if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
                 return false;
 
             Wj.ABj image = _vmiThread.DoJob(_sourceRect, graphics.Width, graphics.Height);

@@ -65,13 +65,13 @@ namespace SylaNor.Maps.Source
             MapmarksRenderer.oZu(parameter, hits);
         }
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
         {
             // On screen the renderer draws the waypoints; this path only runs when printing, so
             // nothing is drawn twice.
             if (graphics.IsPrinting)
             {
-                await base.N1iV(cancellationtoken, graphics);
+                await base.DrawAsync(cancellationtoken, graphics);
                 MapmarksRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
             }
         }

@@ -67,9 +67,9 @@ namespace SylaNor.Maps.Source
             TilePreparer.Refresh();
         }
 
-        protected override async Task N1iV(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
+        protected override async Task DrawAsync(CancellationToken cancellationtoken, SylaNor.Maps.Scene.IGraphicsRendererImg32 graphics)
         {
-            await base.N1iV(cancellationtoken, graphics);
+            await base.DrawAsync(cancellationtoken, graphics);
 
             string levelKey = (string)_tile.LevelKey;
             // Tiles already asked are skipped, keyed by level key.

@@ -245,7 +245,7 @@ namespace SylaNor.Maps.World
                 {
                     // FullyCovering is reset before each layer draw.
                     _area.FullyCovering = false;
-                    await layer.m191(_area, graphicrender, null, CancellationToken.None);
+                    await layer.RenderTileAsync(_area, graphicrender, null, CancellationToken.None);
 
                     // Only raster layers get their overlay alpha applied, and never for JPEG
                     // export.

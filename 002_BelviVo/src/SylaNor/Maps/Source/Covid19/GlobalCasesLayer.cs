@@ -127,7 +127,7 @@ namespace SylaNor.Maps.Source.Covid19
 			return 0;
 		}
 		
-		protected override async Task N1iV(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
+		protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
 		{
 			// The data is loaded lazily, once, on the first draw. After that, redraws reuse _data.
 			if (_data == null)
@@ -136,7 +136,7 @@ namespace SylaNor.Maps.Source.Covid19
 				await LoadData();
 				_reportProgress("", eReportStatus.Ready, 0);
 			}
-			await base.N1iV(cancellationtoken, graphics);
+			await base.DrawAsync(cancellationtoken, graphics);
 		}
 
 		private async Task LoadData()

@@ -99,9 +99,9 @@ namespace SylaNor.Maps.Source.Sqlite
 			BitmapSizePixel = new Rectangle(0, 0, mi.Calibration.PixelWidth, mi.Calibration.PixelHeight);
 			CreatePages();
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)] public override async Task<bool> m191(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
+		[MethodImpl(MethodImplOptions.NoInlining)] public override async Task<bool> RenderTileAsync(LocationArea tile, IGraphicsRendererImg32 graphics, FbB mainlayer, CancellationToken cancellationtoken)
 		{
-			if (!await base.m191(tile, graphics, mainlayer, cancellationtoken))
+			if (!await base.RenderTileAsync(tile, graphics, mainlayer, cancellationtoken))
 			{
 				return false;
 			}
