@@ -18,7 +18,7 @@ namespace LanraVia.Export
         /// <summary>
         /// The control with the export's options.
         /// </summary>
-        Control W15s();
+        Control CreateOptionsControl();
 
         Task Export(Selection selection, object moreparameter = null);
     }

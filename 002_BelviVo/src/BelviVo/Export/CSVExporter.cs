@@ -53,7 +53,7 @@ namespace BelviVo.Export
                 linesperpage = (int)(width / fontheight);
                 // The left margin is three line heights wide, so it grows with the font size.
                 left = fontheight * 3;
-                // Printing uses the text from the most recent preview rebuild, so W15s must have
+                // Printing uses the text from the most recent preview rebuild, so CreateOptionsControl must have
                 // run before Export is called.
                 var lines = _output.Split('\n');
 
@@ -90,7 +90,7 @@ namespace BelviVo.Export
         /// Builds the options expander and the read-only preview. It fills the preview immediately,
         /// so the export text exists before the user changes anything.
         /// </summary>
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             var exp = new ExpanderEx(AppResources.TextColumns, false, true);
             // Heading lines that are written above each route or track. Both pickers start from

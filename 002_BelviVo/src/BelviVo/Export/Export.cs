@@ -129,7 +129,7 @@ namespace BelviVo.Export
 			{
 				parameter.Format = MarksExportFormat.Photos ;
 				dest = DbExportWorker.From(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
-				grpExportOptions.Content = dest.W15s() ;
+				grpExportOptions.Content = dest.CreateOptionsControl() ;
 				filePicker.Purpose = dest.FileDialogPurpose ;
 				btnOpenResult.Enabled = false ;
 
@@ -149,7 +149,7 @@ namespace BelviVo.Export
 				{
 					parameter.Format = formatPicker.SelectedItem ;
 					dest = DbExportWorker.From(parameter, new ReportProgressDelegate(progress.ReportProgress), selection) ;
-					grpExportOptions.Content = dest.W15s() ;
+					grpExportOptions.Content = dest.CreateOptionsControl() ;
 					filePicker.Purpose = dest.FileDialogPurpose ;
 					btnOpenResult.Enabled = false ;
 				} ;
@@ -288,7 +288,7 @@ namespace BelviVo.Export
 
 			StackLayout				layoutPrint = StandardLayouts.CenterVertical(new object[] { btnExport, progress, new Padding(6, 0, 0, 0) }) ;
 			StackLayout				layoutSettings = StandardLayouts.CenterVertical(new object[] { printerSettings, new Padding(6, 10, 0, 0) }) ;
-			TableLayout				layout = StandardLayouts.GenericForm(new object[] { layoutPrint, layoutSettings, dest.W15s(), new Padding(6) }) ;
+			TableLayout				layout = StandardLayouts.GenericForm(new object[] { layoutPrint, layoutSettings, dest.CreateOptionsControl(), new Padding(6) }) ;
 
 			string					title = SJ0.Q903(188384) + AppResources.TextPrint ;
 			string					text = AppResources.TextPrintLists + SJ0.Q903(1692) + selection.ToString() ;

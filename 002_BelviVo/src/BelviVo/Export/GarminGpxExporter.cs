@@ -64,7 +64,7 @@ namespace BelviVo.Export
         }
 
 
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             _chkFillupPoints = new CheckBox();
             _chkFillupPoints.Text = AppResources.ExportFillupRoutepoints;

@@ -43,7 +43,7 @@ using System.Threading.Tasks;
       /// <summary>
       /// This destination has no options, so an empty label fills the options area.
       /// </summary>
-      public Control W15s()
+      public Control CreateOptionsControl()
       {
          return new Label();
       }

@@ -28,7 +28,7 @@ namespace BelviVo.Export
             throw new NotSupportedException(Message);
         }
 
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             return new Label { Text = Message };
         }

@@ -40,7 +40,7 @@ namespace BelviVo.Export
             return;
         }
 
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             return new Label();
         }

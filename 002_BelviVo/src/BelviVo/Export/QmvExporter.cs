@@ -87,7 +87,7 @@ using BelviVo.UI.Xplorer.Dialogs;
          vmap.Dispose();
       }
 
-      public Control W15s()
+      public Control CreateOptionsControl()
       {
          // The stepper range of 0 to 18 bounds the minimum zoom level; it starts at the last
          // chosen value.

@@ -53,7 +53,7 @@ namespace BelviVo.Export
             await new GpxExporter(_parameter, _progress).Export(track, null);
         }
 
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             GroupBox gb = new GroupBox();
             gb.Text = (string)"Suite 3";

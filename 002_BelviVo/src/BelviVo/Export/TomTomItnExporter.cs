@@ -51,7 +51,7 @@ namespace BelviVo.Export
             return;
         }
 
-        public Control W15s()
+        public Control CreateOptionsControl()
         {
             Label newLabel = new Label();
             return newLabel;
