@@ -93,12 +93,12 @@ namespace SylaNor.Maps
         /// <summary>
         /// Screen position of a world position.
         /// </summary>
-        Vector2 P1cq(Vector3 world);
+        Vector2 WorldToScreen(Vector3 world);
 
         /// <summary>
         /// World position under a screen position.
         /// </summary>
-        Vector3 u1cp(int x, int y);
+        Vector3 ScreenToWorld(int x, int y);
 
         void h1PW(params FbB[] newlayers);
 

@@ -312,8 +312,8 @@ namespace SylaNor.Maps
          if (selection.DropPointInMap != null)
          {
             CurrentMouseKeysStatus info = (CurrentMouseKeysStatus)selection.DropPointInMap;
-            OpenTK.Vector3 vec = _mapControlQvx1.u1cp(info.x, selection.DropPointInMap.y);
-            _mapControlQvx1.WorldShape.F1iP(vec);
+            OpenTK.Vector3 vec = _mapControlQvx1.ScreenToWorld(info.x, selection.DropPointInMap.y);
+            _mapControlQvx1.WorldShape.WorldToCoordinate(vec);
             return false;
          }
 

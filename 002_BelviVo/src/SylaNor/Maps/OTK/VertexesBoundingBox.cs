@@ -125,7 +125,7 @@ namespace SylaNor.Maps.OTK
             foreach (var point in Corners)
             {
                 var pointFloat = point - offset;
-                areaBox.AddMinMax(control.P1cq(pointFloat));
+                areaBox.AddMinMax(control.WorldToScreen(pointFloat));
             }
 
             // One separated side proves there is no overlap. If the projected X runs 10 to 20 and

@@ -224,7 +224,7 @@ namespace SylaNor.Maps.Source
             if (poiStyle != null || labelStyle != null)
             {
                 Coordinate point = new Coordinate(((PointOfInterest)poi).Position.Latitude, ((PointOfInterest)poi).Position.Longitude);
-                Vector3 position = ((IMapControlQvx1)mapControl).WorldShape.L1ic(point);
+                Vector3 position = ((IMapControlQvx1)mapControl).WorldShape.CoordinateToWorld(point);
                 ((MapmarksRendererWorld)renderer).dZz(poiStyle, labelStyle, label, point, position, iconSize, fontSize, (string)layer, "", true, 0L);
                 // Only drawn points are cached, so points without a style at this zoom are tried
                 // again at other zooms.

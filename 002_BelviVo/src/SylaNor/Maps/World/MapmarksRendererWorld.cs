@@ -462,7 +462,7 @@ namespace SylaNor.Maps.World {
             if (mm.LocationWorld == Vector3.Zero)
                 updateLocationWorld(mm);
 
-            Vector2 screenpos = _mapControl.P1cq(mm.LocationWorld - _mapControl.WorldShape.Offset);
+            Vector2 screenpos = _mapControl.WorldToScreen(mm.LocationWorld - _mapControl.WorldShape.Offset);
 
             mm.ScreenPixel = screenpos;
 
@@ -473,7 +473,7 @@ namespace SylaNor.Maps.World {
             var wm = _mapControl.WorldShape;
             // The world shape's offset is added here and subtracted again when projecting or
             // rendering, so stored locations stay in absolute world space.
-            mm.LocationWorld = wm.L1ic(mm.Markex.Mark.Coordinate()) + wm.Offset;
+            mm.LocationWorld = wm.CoordinateToWorld(mm.Markex.Mark.Coordinate()) + wm.Offset;
         }
 
         public MapmarksRendererWorld(IMapControlQvx1 mapcontrol, string name) {

@@ -128,10 +128,10 @@ namespace SylaNor.Maps.World
                             Coordinate c1 = new Coordinate(_c0.Latitude, c.Longitude);
                             Coordinate c2 = new Coordinate(c.Latitude, _c0.Longitude);
 
-                            Vector3 v0 = WorldShape.L1ic(_c0);
-                            Vector3 v1 = WorldShape.L1ic(c1);
-                            Vector3 v2 = WorldShape.L1ic(c);
-                            Vector3 v3 = WorldShape.L1ic(c2);
+                            Vector3 v0 = WorldShape.CoordinateToWorld(_c0);
+                            Vector3 v1 = WorldShape.CoordinateToWorld(c1);
+                            Vector3 v2 = WorldShape.CoordinateToWorld(c);
+                            Vector3 v3 = WorldShape.CoordinateToWorld(c2);
 
                             _vertexBuffer.iMh(0, v0);
                             _vertexBuffer.iMh(1, v1);
@@ -156,7 +156,7 @@ namespace SylaNor.Maps.World
 
                             for (int i = 0; i < arcpoints.Count; i++)
                             {
-                                Vector3 vv = WorldShape.L1ic(arcpoints[i]);
+                                Vector3 vv = WorldShape.CoordinateToWorld(arcpoints[i]);
                                 _vertexBuffer.iMh(i, vv);
                             }
                         }
@@ -166,9 +166,9 @@ namespace SylaNor.Maps.World
                         if (_boundingBox == null)
                         {
                             //LINE
-                            Vector3 v0 = WorldShape.L1ic(_c0);
-                            Vector3 v1 = WorldShape.L1ic(_c1);
-                            Vector3 vc = WorldShape.L1ic(c);
+                            Vector3 v0 = WorldShape.CoordinateToWorld(_c0);
+                            Vector3 v1 = WorldShape.CoordinateToWorld(_c1);
+                            Vector3 vc = WorldShape.CoordinateToWorld(c);
 
                             // The strip runs from the fixed point through the cursor to _c1; the
                             // last point fills the remaining slots so the five-vertex strip adds
@@ -184,10 +184,10 @@ namespace SylaNor.Maps.World
                             //BOUNDING BOX
                             Coordinate diff = (Coordinate)(c - _c0);
 
-                            Vector3 v0 = WorldShape.L1ic(_boundingBox.Northwest + diff);
-                            Vector3 v1 = WorldShape.L1ic(_boundingBox.Northeast + diff);
-                            Vector3 v2 = WorldShape.L1ic(_boundingBox.Southeast + diff);
-                            Vector3 v3 = WorldShape.L1ic(_boundingBox.Southwest + diff);
+                            Vector3 v0 = WorldShape.CoordinateToWorld(_boundingBox.Northwest + diff);
+                            Vector3 v1 = WorldShape.CoordinateToWorld(_boundingBox.Northeast + diff);
+                            Vector3 v2 = WorldShape.CoordinateToWorld(_boundingBox.Southeast + diff);
+                            Vector3 v3 = WorldShape.CoordinateToWorld(_boundingBox.Southwest + diff);
 
                             _vertexBuffer.iMh(0, v0);
                             _vertexBuffer.iMh(1, v1);

@@ -17,7 +17,7 @@ namespace SylaNor.Maps.World
 				for (int col = 0; col <= resolution; ++col)
 				{
 					double lon = ((LanraVia.Geo.LocationArea)area).West + col * lonStep;
-					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).L1ic(new LanraVia.Geo.Coordinate(lat, lon){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
+					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).CoordinateToWorld(new LanraVia.Geo.Coordinate(lat, lon){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
 					// The texture v coordinate is flipped (1 - ...). The south edge then maps to v
 					// = 1 and the north edge to v = 0, while u runs from 0 at West to 1 at East.
 					OpenTK.Vector2 texCoord = new OpenTK.Vector2((float)((lon - ((LanraVia.Geo.LocationArea)area).West) / ((LanraVia.Geo.LocationArea)area).Width), (float)(1 - (lat - ((LanraVia.Geo.LocationArea)area).South) / ((LanraVia.Geo.LocationArea)area).Height));
@@ -74,7 +74,7 @@ namespace SylaNor.Maps.World
 					// Altitude is always 0 here, so the shape mesh follows the world surface
 					// without elevation.
 					double factor = 0;
-					OpenTK.Vector3 pos = world.L1ic(new LanraVia.Geo.Coordinate(lat, lon, factor, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
+					OpenTK.Vector3 pos = world.CoordinateToWorld(new LanraVia.Geo.Coordinate(lat, lon, factor, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
 					OpenTK.Vector2 texCoord = new OpenTK.Vector2((float)((lon - ((LanraVia.Geo.LocationArea)area).West) / ((LanraVia.Geo.LocationArea)area).Width), (float)(1 - (lat - ((LanraVia.Geo.LocationArea)area).South) / ((LanraVia.Geo.LocationArea)area).Height));
 					// The normal comes from the world shape at each position, not from
 					// neighbouring triangles. It is therefore exact for the bare surface.
@@ -150,7 +150,7 @@ namespace SylaNor.Maps.World
 					}
 					else
 						alt = ((LanraVia.Dems.IDemReader)dem).GetAlt(lat, lon) * BelviVo.QvxApp.Settings.Maps.Dem.ElevationFactorPercent / 100f;
-					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).L1ic(new LanraVia.Geo.Coordinate(lat, lon, alt, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
+					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).CoordinateToWorld(new LanraVia.Geo.Coordinate(lat, lon, alt, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
 					OpenTK.Vector2 texCoord = new OpenTK.Vector2((float)((lon - ((LanraVia.Geo.LocationArea)area).West) / ((LanraVia.Geo.LocationArea)area).Width), (float)(1 - (lat - ((LanraVia.Geo.LocationArea)area).South) / ((LanraVia.Geo.LocationArea)area).Height));
 					vertexe[vertexn] = new SylaNor.Maps.OTK.TextureVertexNormal(pos, OpenTK.Vector3.Zero, texCoord);
 					// Ring vertices are kept in the vertex array, so index arithmetic stays a
@@ -281,7 +281,7 @@ namespace SylaNor.Maps.World
 				{
 					double lon = ((LanraVia.Geo.LocationArea)area).West + col * lonStep;
 					float alt = ((LanraVia.Dems.IDemReader)dem).GetAlt(lat, lon) * BelviVo.QvxApp.Settings.Maps.Dem.ElevationFactorPercent / 100f;
-					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).L1ic(new LanraVia.Geo.Coordinate(lat, lon, alt, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
+					OpenTK.Vector3 pos = ((SylaNor.Maps.World.Shape.IWorldShape)world).CoordinateToWorld(new LanraVia.Geo.Coordinate(lat, lon, alt, 0, 0, default(System.DateTime), 0, 0, 0){Unit = ((LanraVia.Geo.LocationArea)area).Unit});
 					OpenTK.Vector2 texCoord = new OpenTK.Vector2((float)((lon - ((LanraVia.Geo.LocationArea)area).West) / ((LanraVia.Geo.LocationArea)area).Width), (float)(1 - (lat - ((LanraVia.Geo.LocationArea)area).South) / ((LanraVia.Geo.LocationArea)area).Height));
 					vertexe[vertexn] = new SylaNor.Maps.OTK.TextureVertexNormal(pos, OpenTK.Vector3.Zero, texCoord);
 					// Marks the outer ring. Its triangles are dropped from the index list but

@@ -170,7 +170,7 @@ namespace SylaNor.Maps.World
             _altWorld = newCamPos.AltWorld;
             // The geo coordinate is derived from the new 3D position so that Center stays in step
             // with the camera.
-            _camGeo = WorldShape.F1iP(newCamPos.Position);
+            _camGeo = WorldShape.WorldToCoordinate(newCamPos.Position);
 
             RequestRenderLoop(eRenderLoopFlags.CamChanged);
         }
@@ -211,7 +211,7 @@ namespace SylaNor.Maps.World
             {
                 _viewWorld = Matrix4.LookAt(CamPosition, CamLookat, CamUp);
                 // The combined view*projection matrix and its inverse drive screen/world
-                // conversion in Get3DByCoordinates and P1cq.
+                // conversion in Get3DByCoordinates and WorldToScreen.
                 _frustrumMatrix = _viewWorld * _projWorld;
                 _frustrumMatrixInverse = Matrix4.Invert(_frustrumMatrix);
             }
@@ -243,7 +243,7 @@ namespace SylaNor.Maps.World
             // vector is used to find the ground point that gives the view direction.
             Vector3 middle = _camAnglePitch < 20 ? retUp :retFront;
             var p = WorldShape.Intersect(CamPosition, middle);
-            Coordinate c = WorldShape.F1iP(p);
+            Coordinate c = WorldShape.WorldToCoordinate(p);
            
             _camViewDirection = (float)WorldShape.AzimuthLamp(_camGeo, c);
             _sichtweiteGrad = (float)WorldShape.T1id(CameraProperty.Sichtweite, CurrentCameraPosition);
@@ -254,12 +254,12 @@ namespace SylaNor.Maps.World
             return WorldShape.IntersectClippingHelper(new Vector3(x, y, depth), _vpRect.X, _vpRect.Y, _vpRect.Width, _vpRect.La8(),
                                       0f, 1f, _frustrumMatrixInverse);
         }
-        public Vector2 P1cq(Vector3 wow)
+        public Vector2 WorldToScreen(Vector3 wow)
         {
             return WorldShape.FromClippingHelper(wow, _vpRect.X, _vpRect.Y, _vpRect.Width, _vpRect.La8(),
                                                   _frustrumMatrix);
         }
-        public Vector3 u1cp(int x, int y)
+        public Vector3 ScreenToWorld(int x, int y)
         {
             float depth = 0;
             // Depth can only be read once a frame has been rendered.

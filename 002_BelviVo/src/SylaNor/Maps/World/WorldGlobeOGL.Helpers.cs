@@ -190,11 +190,11 @@ namespace SylaNor.Maps.World
         {
             if (mouse == null)
                 return;
-            var world = u1cp(mouse.x, mouse.y);
+            var world = ScreenToWorld(mouse.x, mouse.y);
             if (world == Vector3.Zero)
                 return;
             _geoMouseWorld = world;
-            GeoMouse = WorldShape.F1iP(world);
+            GeoMouse = WorldShape.WorldToCoordinate(world);
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace SylaNor.Maps.World
         {
             if (value == null)
                 return;
-            _geoCursorWorld = WorldShape?.L1ic(value) ?? Vector3.Zero;
+            _geoCursorWorld = WorldShape?.CoordinateToWorld(value) ?? Vector3.Zero;
         }
 
         /// <summary>

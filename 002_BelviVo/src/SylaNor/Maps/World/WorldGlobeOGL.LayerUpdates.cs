@@ -322,7 +322,7 @@ namespace SylaNor.Maps.World
         }
 
 
-        Vector3 WorldCenterScreen => u1cp(_vpRect.paH() + _vpRect.Width / 2, _vpRect.kaB() + _vpRect.La8() / 2);
+        Vector3 WorldCenterScreen => ScreenToWorld(_vpRect.paH() + _vpRect.Width / 2, _vpRect.kaB() + _vpRect.La8() / 2);
     }
 
 }

@@ -106,14 +106,14 @@ namespace SylaNor.Maps.World
             var offsetpx = 3;
             // Corners sit 3 px inside the viewport edges, so the pick ray still hits the globe at
             // the border; a zero vector means a corner missed and the scale is left at zero.
-            Vector3 a = u1cp(offsetpx, _vpRect.La8() - offsetpx),
-                    b = u1cp(_vpRect.Width - offsetpx, _vpRect.La8() - offsetpx);
+            Vector3 a = ScreenToWorld(offsetpx, _vpRect.La8() - offsetpx),
+                    b = ScreenToWorld(_vpRect.Width - offsetpx, _vpRect.La8() - offsetpx);
 
             if (a == Vector3.Zero || b == Vector3.Zero)
                 return;
 
-            var c = (Coordinate)WorldShape.F1iP(a);
-            var d = (Coordinate)WorldShape.F1iP(b);
+            var c = (Coordinate)WorldShape.WorldToCoordinate(a);
+            var d = (Coordinate)WorldShape.WorldToCoordinate(b);
 
             if (c == null || d == null)
             {
@@ -159,10 +159,10 @@ namespace SylaNor.Maps.World
             var bottom = _vpRect.La8() - offsetpx;
 
             var cornerPoints = new List<Vector3>();
-            cornerPoints.Add(u1cp(left, top));
-            cornerPoints.Add(u1cp(right, top));
-            cornerPoints.Add(u1cp(left, bottom));
-            cornerPoints.Add(u1cp(right, bottom));
+            cornerPoints.Add(ScreenToWorld(left, top));
+            cornerPoints.Add(ScreenToWorld(right, top));
+            cornerPoints.Add(ScreenToWorld(left, bottom));
+            cornerPoints.Add(ScreenToWorld(right, bottom));
 
             // If any corner misses the globe, the area comes from the camera's show-area instead
             // of the four picked points.
@@ -175,7 +175,7 @@ namespace SylaNor.Maps.World
             var detail = new CoordinateList();
             foreach (var item in cornerPoints)
             {
-                detail.Add(WorldShape.F1iP(item));
+                detail.Add(WorldShape.WorldToCoordinate(item));
             }
             _currentMapDetail = new LocationArea(detail);
 

@@ -50,7 +50,7 @@ namespace SylaNor.Maps.World {
 
             #region update coordinates
 
-            Vector3 mousePos = u1cp(mouse.x, mouse.y);
+            Vector3 mousePos = ScreenToWorld(mouse.x, mouse.y);
             // ScreenToWorld returns Vector3.Zero when the pointer misses the globe, so zero means
             // off the globe here and in the drag and pan checks.
             if (mousePos == Vector3.Zero) {
@@ -58,7 +58,7 @@ namespace SylaNor.Maps.World {
                 return;
             }
 
-            var coordinate = WorldShape.F1iP(mousePos);
+            var coordinate = WorldShape.WorldToCoordinate(mousePos);
             if (coordinate is null) return;
 
             if (mouse.state == eMouseStatus.none) {
@@ -108,7 +108,7 @@ namespace SylaNor.Maps.World {
                 case eMouseStatus.drag:
                     if (mouse.button1) {
                         if (mouse.Delta > 0) {
-                            var prevPos = u1cp(mouse.x_prev, mouse.y_prev);
+                            var prevPos = ScreenToWorld(mouse.x_prev, mouse.y_prev);
                             if (mousePos != Vector3.Zero && prevPos != Vector3.Zero && mousePos != prevPos) {
                                 OnCameraPropertyChangeDragMove(mousePos, prevPos);
                                 SetAxisLock(mouse.Key('A'));
@@ -131,7 +131,7 @@ namespace SylaNor.Maps.World {
                     }
                     break;
                 case eMouseStatus.pan:
-                    var deltaPos = u1cp(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
+                    var deltaPos = ScreenToWorld(mouse.x - mouse.deltax, mouse.y + mouse.deltay);
                     if (mousePos != Vector3.Zero && deltaPos != Vector3.Zero && mousePos != deltaPos) {
                         OnCameraPropertyChangeDragMove(mousePos, deltaPos);
                         SetAxisLock(mouse.Key('A'));

@@ -128,7 +128,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 int num2 = points.Count - 1;
                 for (int i = 0; i <= num2; i++)
                 {
-                    Vector3 position = worldShape.L1ic(points[i].Coordinate) + worldShape.Offset;
+                    Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
                     vertexBuffer.BMA(new UniVertex(position));
                     num++;
                     list.Add((uint)num);
@@ -172,7 +172,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 // emitted when i is 1.
                 for (int i = 0; i <= num2; i++)
                 {
-                    Vector3 position = worldShape.L1ic(points[i].Coordinate) + worldShape.Offset;
+                    Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
                     vertexBuffer.BMA(new UniVertex(position));
                     // A single-point segment emits four copies of index 0.
                     if (num2 == 0)
@@ -260,7 +260,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 int num2 = points.Count - 1;
                 for (int i = 0; i <= num2; i++)
                 {
-                    Vector3 position = worldShape.L1ic(points[i].Coordinate) + worldShape.Offset;
+                    Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
                     vertexBuffer.BMA(new UniVertex(position));
                     num++;
                     list.Add((uint)num);
@@ -296,7 +296,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 int num2 = points.Count - 1;
                 for (int i = 0; i <= num2; i++)
                 {
-                    Vector3 position = worldShape.L1ic(points[i].Coordinate) + worldShape.Offset;
+                    Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
                     // The colour is looked up by the global vertex index (num + 1), not by the
                     // index within the segment.
                     Color4 color = HelperOGL.ToColor4(((ISegmentColors)cols).GetColor1(num + 1));
@@ -379,9 +379,9 @@ namespace SylaNor.Maps.OTK.VboGeometries
             IWorldShape worldShape = (IWorldShape)shape;
             foreach (Tuple<Coordinate, Coordinate> item in list)
             {
-                Vector3 position = worldShape.L1ic(item.Item1) + worldShape.Offset;
+                Vector3 position = worldShape.CoordinateToWorld(item.Item1) + worldShape.Offset;
                 vertexBuffer.BMA(new UniVertex(position));
-                Vector3 position2 = worldShape.L1ic(item.Item2) + worldShape.Offset;
+                Vector3 position2 = worldShape.CoordinateToWorld(item.Item2) + worldShape.Offset;
                 vertexBuffer.BMA(new UniVertex(position2));
                 list2.Add(num);
                 list2.Add((ushort)(num + 1));
@@ -413,7 +413,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 List<IMarkPoint> points = item;
                 foreach (IMarkPoint item2 in points)
                 {
-                    Vector3 position = worldShape.L1ic(item2.Coordinate) + worldShape.Offset;
+                    Vector3 position = worldShape.CoordinateToWorld(item2.Coordinate) + worldShape.Offset;
                     vertexBuffer.BMA(new UniVertex(position));
                     list.Add(num);
                     num++;

@@ -144,7 +144,7 @@ namespace SylaNor.Maps.World.Draw
                 if (mouse.state == LanraVia.Maps.eMouseStatus.Move)
                 {
                     _newCoordinate = coo;
-                    var r = rubberband.WorldShape.L1ic(coo);
+                    var r = rubberband.WorldShape.CoordinateToWorld(coo);
                     // A shape with no anchor is offset by its own point coordinate; an anchored
                     // shape, or one without a point mark, is offset by the rubberband vector
                     // instead.

@@ -8,9 +8,9 @@ namespace SylaNor.Maps.World.Shape
 {
     public partial class Flat3D
     {
-        Vector3 IWorldShape.L1ic(Coordinate coordinate) => ToVector(coordinate);
+        Vector3 IWorldShape.CoordinateToWorld(Coordinate coordinate) => ToVector(coordinate);
 
-        Coordinate IWorldShape.F1iP(Vector3 world) => ToCoordinate(world);
+        Coordinate IWorldShape.WorldToCoordinate(Vector3 world) => ToCoordinate(world);
 
         object IWorldShape.T1id(CameraProperty property, CameraPosition camPos) => GetCameraProperty(property, camPos);
 

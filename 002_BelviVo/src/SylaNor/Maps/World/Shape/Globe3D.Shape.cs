@@ -7,9 +7,9 @@ namespace SylaNor.Maps.World.Shape
 {
     public partial class Globe3D
     {
-        Vector3 IWorldShape.L1ic(Coordinate coordinate) => Location(coordinate);
+        Vector3 IWorldShape.CoordinateToWorld(Coordinate coordinate) => Location(coordinate);
 
-        Coordinate IWorldShape.F1iP(Vector3 world) => Position(world);
+        Coordinate IWorldShape.WorldToCoordinate(Vector3 world) => Position(world);
 
         object IWorldShape.T1id(CameraProperty property, CameraPosition camPos) => Attr(property, camPos);
 

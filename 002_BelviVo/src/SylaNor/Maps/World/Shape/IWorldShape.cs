@@ -27,12 +27,12 @@ namespace SylaNor.Maps.World.Shape
         /// <summary>
         /// World position of a coordinate.
         /// </summary>
-        Vector3 L1ic(Coordinate coordinate);
+        Vector3 CoordinateToWorld(Coordinate coordinate);
 
         /// <summary>
         /// Coordinate of a world position.
         /// </summary>
-        Coordinate F1iP(Vector3 world);
+        Coordinate WorldToCoordinate(Vector3 world);
 
         /// <summary>
         /// A camera property (zoom, tile level, shown area, ...) for the camera position.
