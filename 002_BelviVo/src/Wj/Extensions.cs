@@ -237,7 +237,7 @@ namespace SylaNor.World
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void G1P7(IRenderObject childObject, Wj.qwJ objectSize, bool invokeChildOnResize)
+		public void PrepareForView(IRenderObject childObject, Wj.qwJ objectSize, bool invokeChildOnResize)
 		{
 		}
 

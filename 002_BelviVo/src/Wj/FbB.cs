@@ -107,7 +107,7 @@ namespace Wj
         /// <summary>
         /// The parts the layer is made of, each drawn as one piece of the globe.
         /// </summary>
-        List<LocationArea> j1i6() => new List<LocationArea>();
+        List<LocationArea> GetTileAreas() => new List<LocationArea>();
 
         /// <summary>
         /// Draws the tile into the graphics; false if the layer has nothing for it.

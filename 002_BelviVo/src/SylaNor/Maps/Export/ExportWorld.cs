@@ -58,7 +58,7 @@ namespace SylaNor.Maps.Export
             int bestDifference = 100;
             int targetTileCount = 30;
             Preparation.Page firstPage = preparation.Pages.First();
-            List<LocationArea> rootTiles = baselayer.j1i6();
+            List<LocationArea> rootTiles = baselayer.GetTileAreas();
 
             for (int level = parameter.QmzMinLevel; level <= parameter.ExportLevel; level++)
             {
@@ -108,7 +108,7 @@ namespace SylaNor.Maps.Export
             foreach (Preparation.Page page in preparation.Pages)
             {
                 List<LocationArea> tiles = new List<LocationArea>();
-                foreach (LocationArea tile in baselayer.j1i6())
+                foreach (LocationArea tile in baselayer.GetTileAreas())
                     CollectTilesAtLevel(tile, page.areapixel, exportLevel, ref tiles, maxTiles);
 
                 // The same limit is checked for the chosen level on every page. A page over the

@@ -172,7 +172,7 @@ namespace SylaNor.Maps.Scene
             _breaksRenderer?.UpdateNow(visibleObject, rect, mouseOver);
         }
 
-        void IRenderObject.G1P7(IRenderObject parent, Wj.qwJ viewport, bool data) => CalculateVisibleBoundingBox(parent, viewport, data);
+        void IRenderObject.PrepareForView(IRenderObject parent, Wj.qwJ viewport, bool data) => CalculateVisibleBoundingBox(parent, viewport, data);
 
         private bool PrepareRender()
         {

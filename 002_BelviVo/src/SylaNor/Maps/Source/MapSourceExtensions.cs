@@ -114,7 +114,7 @@ namespace SylaNor.Maps.Source
       if (a == null)
         return 1d;
       // First() throws if the map reports no areas, so a map with no areas is not handled here.
-      LocationArea area = ((FbB) a).j1i6().First();
+      LocationArea area = ((FbB) a).GetTileAreas().First();
       // The ratio is worked out before the unit check, but it is only returned for pixel areas.
       // With height 300 and width 400 the scale is 0.75.
       double scale = area.Height / area.Width;

@@ -81,7 +81,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override List<LocationArea> j1i6()
+        public override List<LocationArea> GetTileAreas()
         {
             return _globe;
         }

@@ -47,9 +47,9 @@ namespace SylaNor.Maps.Source
 			base.Init(mark, mp, reportProgress);
 		}
 
-		public override List<LanraVia.Geo.LocationArea> j1i6()
+		public override List<LanraVia.Geo.LocationArea> GetTileAreas()
 		{
-			return base.j1i6();
+			return base.GetTileAreas();
 		}
 
 		public QmzReader()

@@ -304,7 +304,7 @@ namespace SylaNor.Maps.Source
 			if (Boundingbox.IsGlobal)
 				return;
 
-			var loc = j1i6();
+			var loc = GetTileAreas();
 
 			if (loc == null)
 				return;
@@ -624,7 +624,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 			use	= false;		//Do not paint anything by default
 		}
 
-		public virtual List<LocationArea> j1i6()
+		public virtual List<LocationArea> GetTileAreas()
 		{
 			// The parts are built once and cached, so a later change of BitmapSizePixel or
 			// MinLevel does not change them.

@@ -53,7 +53,7 @@ namespace SylaNor.Maps.Source {
             BitmapSizePixel = new Eto.Drawing.Rectangle(_cache.BitmapSize);
 
             // Size of original tile in Pixels at 100% Zoom
-            var tilearea = j1i6()[0];
+            var tilearea = GetTileAreas()[0];
             // The loop below halves both sides until neither exceeds 500, keeping the aspect
             // ratio. For example, 1200x800 becomes 600x400 and then 300x200.
             OriginalTilePixelSize = new Size((int)tilearea.Width, (int)tilearea.Height);

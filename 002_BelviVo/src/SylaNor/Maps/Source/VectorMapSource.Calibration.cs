@@ -115,7 +115,7 @@ namespace SylaNor.Maps.Source
 		/// Calibrate projection for all globes - all tiles
 		/// </summary>
 		/// <returns>Rectangles of tiles</returns>
-		public virtual List<LocationArea> j1i6()
+		public virtual List<LocationArea> GetTileAreas()
 		{
 			// used also by other radars for proper calibration
 			if (_noproj && _globeTiles == null)

@@ -26,7 +26,7 @@ namespace SylaNor.Maps.World
         /// <summary>
         /// Prepares the object for the view of its parent (the globe) of the given size.
         /// </summary>
-        void G1P7(IRenderObject parent, qwJ viewport, bool data)
+        void PrepareForView(IRenderObject parent, qwJ viewport, bool data)
         {
         }
 

@@ -805,7 +805,7 @@ namespace SylaNor.Maps.World {
             _needVisibleCheck = true;
         }
 
-        public void G1P7(IRenderObject o, Wj.qwJ view, bool suppressrender) {
+        public void PrepareForView(IRenderObject o, Wj.qwJ view, bool suppressrender) {
             _vpRect = view;
             _needVisibleCheck = true;
         }

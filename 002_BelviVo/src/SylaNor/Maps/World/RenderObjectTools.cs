@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World
 				return;
 
 			foreach (IRenderObject renderer in list)
-				renderer.G1P7((IRenderObject)sender, iCoordinateTransformer, shiftTransform);
+				renderer.PrepareForView((IRenderObject)sender, iCoordinateTransformer, shiftTransform);
 		}
 
 		public static void NotifyChange(List<IRenderObject> list, object sender, WhatsChanging whats)

@@ -433,7 +433,7 @@ namespace SylaNor.Maps.World
         string _key;
         string _name;
 
-        public void G1P7(IRenderObject a, qwJ b, bool c)
+        public void PrepareForView(IRenderObject a, qwJ b, bool c)
         {
         }
     }

@@ -203,7 +203,7 @@ namespace SylaNor.Maps.World
                 }
             }
         }
-        public void G1P7(IRenderObject render, Wj.qwJ viewportRect, bool outside)
+        public void PrepareForView(IRenderObject render, Wj.qwJ viewportRect, bool outside)
         {
             using (var wenum = _ways.GetEnumerator())
             {

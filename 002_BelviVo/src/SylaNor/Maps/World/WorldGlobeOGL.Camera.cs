@@ -51,7 +51,7 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.G1P7(_globe, _vpRect, false);
+                    overlay.PrepareForView(_globe, _vpRect, false);
 
                 RenderObjectTools.Initialize(layer.RenderObjectsWorld, _globe, _vpRect, true);
             }
@@ -63,7 +63,7 @@ namespace SylaNor.Maps.World
             {
                 IRenderObject overlay = layer.RenderObjectScreen;
                 if (overlay != null)
-                    overlay.G1P7(_globe, _vpRect, true);
+                    overlay.PrepareForView(_globe, _vpRect, true);
 
                 RenderObjectTools.NotifyChange(layer.RenderObjectsWorld, layer.MarkEx, WhatsChanging.Camera);
             }

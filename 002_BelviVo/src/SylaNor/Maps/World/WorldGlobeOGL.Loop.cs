@@ -77,7 +77,7 @@ namespace SylaNor.Maps.World
                 return;
             LocationArea view = MapSourceExtensions.ScreenBoundsToArea(_mainLayer, CurrentMapDetail);
             var tiles = new Dictionary<string, LocationArea>();
-            var todo = new Stack<LocationArea>(_mainLayer.j1i6());
+            var todo = new Stack<LocationArea>(_mainLayer.GetTileAreas());
             while (todo.Count > 0)
             {
                 var tile = todo.Pop();

@@ -300,7 +300,7 @@ namespace SylaNor.Maps.World
 				var rendererObject = oP2(item);
 				if (rendererObject != null)
 				{
-					((IRenderObject)rendererObject).G1P7(_globe, _vpRect, true);
+					((IRenderObject)rendererObject).PrepareForView(_globe, _vpRect, true);
 				}
 			}
 			Layer.SortByDrawOrder();

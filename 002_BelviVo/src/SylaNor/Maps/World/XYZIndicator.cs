@@ -37,7 +37,7 @@ namespace SylaNor.Maps.World
 			}
 		}
 
-		public void G1P7(IRenderObject sender, Wj.qwJ iCoordinateTransformer, bool shiftTransform)
+		public void PrepareForView(IRenderObject sender, Wj.qwJ iCoordinateTransformer, bool shiftTransform)
 		{
 		}
 
