@@ -99,7 +99,7 @@ namespace SylaNor.Maps.World.Draw
     /// </summary>
     private bool FindAppendableEnd(List<IMarkEx> objects, Coordinate coo)
     {
-      if (this.g1ib(objects))
+      if (this.CanWorkOn(objects))
       {
         IMarkEx first = this._parent.FirstPoint();
         IMarkEx last = this._parent.LastPoint();
@@ -118,7 +118,7 @@ namespace SylaNor.Maps.World.Draw
     /// Returns false while appending is in progress, so hovering cannot switch to another object
     /// mid-edit. Side effect: _parent is overwritten with the match, or null when none matches.
     /// </summary>
-    public bool g1ib(List<IMarkEx> objects)
+    public bool CanWorkOn(List<IMarkEx> objects)
     {
       if (objects == null || (object) this._appendingObject != null)
         return false;
@@ -135,17 +135,17 @@ namespace SylaNor.Maps.World.Draw
     /// Starts from the first object's coordinate and replays a left click, so objects must not be
     /// empty.
     /// </summary>
-    public async Task M1ih(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
+    public async Task StartAsync(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
     {
       this._drawOnce = true;
       coo = objects[0].Coordinate();
-      await this.u1iL(new CurrentMouseKeysStatus()
+      await this.HandleMouseAsync(new CurrentMouseKeysStatus()
       {
         state = eMouseStatus.LeftButtonPressed
       }, coo, objects, rubberband, magnet);
     }
 
-    public async Task<bool> u1iL(
+    public async Task<bool> HandleMouseAsync(
       CurrentMouseKeysStatus mouse,
       Coordinate coo,
       List<IMarkEx> objects,
@@ -178,7 +178,7 @@ namespace SylaNor.Maps.World.Draw
           return false;
         }
         // Key 27 is Escape. A true result from AddPoint with a null point keeps appending going;
-        // otherwise appending stops, and a one-shot session started from M1ih also turns the tool
+        // otherwise appending stops, and a one-shot session started from StartAsync also turns the tool
         // off.
         if (mouse.Key(27))
         {

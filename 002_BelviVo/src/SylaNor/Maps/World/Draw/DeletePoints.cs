@@ -58,7 +58,7 @@ namespace SylaNor.Maps.World.Draw
         }
 
         //*******************************************************************************************
-        public bool g1ib(List<IMarkEx> objects)
+        public bool CanWorkOn(List<IMarkEx> objects)
         {
             if (objects is null)
                 return false;
@@ -77,12 +77,12 @@ namespace SylaNor.Maps.World.Draw
         /// Entry point for a one-shot deletion from a command. It sets _drawOnce so the tool
         /// switches itself off after this single click is handled.
         /// </summary>
-        public async Task M1ih(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
+        public async Task StartAsync(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
         {
             _drawOnce = true;
             var mouse = new CurrentMouseKeysStatus()
             { state = eMouseStatus.Click };
-            await u1iL(mouse, coo, objects, rubberband, magnet);
+            await HandleMouseAsync(mouse, coo, objects, rubberband, magnet);
         }
 
         private bool _drawOnce = false;
@@ -90,7 +90,7 @@ namespace SylaNor.Maps.World.Draw
         /// Returns true only when a point was actually removed. A move or any non-click state
         /// returns false, so the caller keeps handling the mouse.
         /// </summary>
-        public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
             if (!IsActive)
                 return false;
@@ -99,7 +99,7 @@ namespace SylaNor.Maps.World.Draw
             // on the point last hovered, not on the click position.
             if (mouse.state == eMouseStatus.Move)
             {
-                if (!g1ib(objects))
+                if (!CanWorkOn(objects))
                 {
                     CursorName = _defaultCursor;
                     return false;

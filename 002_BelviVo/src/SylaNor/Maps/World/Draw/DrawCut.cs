@@ -62,7 +62,7 @@ namespace SylaNor.Maps.World.Draw
       _manager = dm;
       }
 
-    public bool g1ib(List<IMarkEx> l)
+    public bool CanWorkOn(List<IMarkEx> l)
       {
       if (l == null) return false;
       // Picks the first editable route waypoint or trackpoint whose parent can be folded; null or
@@ -77,14 +77,14 @@ namespace SylaNor.Maps.World.Draw
     /// Hover snaps the magnet to the candidate point; a mouse-down performs the cut. Returns true
     /// only when a cut was made.
     /// </summary>
-    public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate loc, List<IMarkEx> objects, Rubberband rb, Magnet magnet)
+    public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate loc, List<IMarkEx> objects, Rubberband rb, Magnet magnet)
       {
       if (IsActive)
         {
         switch (mouse.state)
           {
           case eMouseStatus.None:
-            if (g1ib(objects))
+            if (CanWorkOn(objects))
               {
               CursorName = (string)Wj.SJ0.Q903(19702);
               var location = (Coordinate)DbExtensions.Coordinate(_cutObject);
@@ -143,7 +143,7 @@ namespace SylaNor.Maps.World.Draw
         }
       else return false;
       }
-    public Task M1ih(List<IMarkEx> l, Rubberband rb, Magnet m, Coordinate c)
+    public Task StartAsync(List<IMarkEx> l, Rubberband rb, Magnet m, Coordinate c)
       {
       return Task.CompletedTask;
       }

@@ -36,13 +36,13 @@ namespace SylaNor.Maps.World.Draw
 
     IMarkEx o;
 
-    public bool g1ib(List<IMarkEx> l)
+    public bool CanWorkOn(List<IMarkEx> l)
       {
       // Remembers the first object under the cursor, or null when the list is empty.
       o = l.FirstOrDefault();
       return o!=null;
       }
-    public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate loc, List<IMarkEx> quelle, Rubberband rb, Magnet magnet)
+    public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate loc, List<IMarkEx> quelle, Rubberband rb, Magnet magnet)
       {
       // Acts on release over a point; returns true even when the remembered object is not a route.
       if (mouse.state == eMouseStatus.UpOverPoint)
@@ -59,7 +59,7 @@ namespace SylaNor.Maps.World.Draw
 
       return false;
       }
-    public async Task M1ih(List<IMarkEx> l, Rubberband rb, Magnet magnet, Coordinate c)
+    public async Task StartAsync(List<IMarkEx> l, Rubberband rb, Magnet magnet, Coordinate c)
       {
       await Task.Delay(0);
       }

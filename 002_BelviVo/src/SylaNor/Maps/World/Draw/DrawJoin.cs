@@ -68,7 +68,7 @@ namespace SylaNor.Maps.World.Draw
             nearest = null;
             index = 0;
 
-            if(g1ib(marks))
+            if(CanWorkOn(marks))
             {
                 // Only the start and end points of the first matching track or route are
                 // candidates; inner points are never offered for snapping.
@@ -93,7 +93,7 @@ namespace SylaNor.Maps.World.Draw
         /// <summary>
         /// find for later use
         /// </summary>
-        public bool g1ib(List<LanraVia.Db.IMarkEx> marks)
+        public bool CanWorkOn(List<LanraVia.Db.IMarkEx> marks)
         {
             if (marks == null) return false;
 
@@ -108,7 +108,7 @@ namespace SylaNor.Maps.World.Draw
         /// <summary>
         /// new click - join tracks
         /// </summary>
-        public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
             if (!IsActive) return false;
 
@@ -213,7 +213,7 @@ namespace SylaNor.Maps.World.Draw
             return true;
         }
 
-        public Task M1ih(List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
+        public Task StartAsync(List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo)
         {
             throw new NotSupportedException();
         }

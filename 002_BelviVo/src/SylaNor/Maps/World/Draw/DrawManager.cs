@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World.Draw
                 // The snap preview from the previous mouse event is cleared before the tool draws
                 // a new one.
                 _magnet.CheckHighlight();
-                bool retVal = await _active.u1iL(mouse, coo, _objectsUnderMouse._found, _rubberBand, _magnet);
+                bool retVal = await _active.HandleMouseAsync(mouse, coo, _objectsUnderMouse._found, _rubberBand, _magnet);
                 // Escape stops the active tool only when the tool itself did not consume the
                 // event; the stop is marshalled to the UI thread and the key counts as handled.
                 if (!retVal && mouse.Key(27) && _active.IsActive)
@@ -104,7 +104,7 @@ namespace SylaNor.Maps.World.Draw
 
         public void ProcessRightMouse(Coordinate coo)
         {
-            _active.u1iL(new CurrentMouseKeysStatus { state = eMouseStatus.DoubleClick }, coo, null, _rubberBand, _magnet);
+            _active.HandleMouseAsync(new CurrentMouseKeysStatus { state = eMouseStatus.DoubleClick }, coo, null, _rubberBand, _magnet);
         }
 
         /// <summary>
@@ -191,8 +191,8 @@ namespace SylaNor.Maps.World.Draw
                     {
                         // A Down followed by a DoubleClick at the point's coordinate replays a
                         // click and finish as if the user had clicked the point itself.
-                        await _active.u1iL(new CurrentMouseKeysStatus { state = eMouseStatus.Down }, point.Coordinate, new List<IMarkEx> { DbHelper.NewMarkEx(pointOrPoly) }, null, _magnet);
-                        await _active.u1iL(new CurrentMouseKeysStatus { state = eMouseStatus.DoubleClick }, point.Coordinate, new List<IMarkEx> { DbHelper.NewMarkEx(pointOrPoly) }, _rubberBand, _magnet);
+                        await _active.HandleMouseAsync(new CurrentMouseKeysStatus { state = eMouseStatus.Down }, point.Coordinate, new List<IMarkEx> { DbHelper.NewMarkEx(pointOrPoly) }, null, _magnet);
+                        await _active.HandleMouseAsync(new CurrentMouseKeysStatus { state = eMouseStatus.DoubleClick }, point.Coordinate, new List<IMarkEx> { DbHelper.NewMarkEx(pointOrPoly) }, _rubberBand, _magnet);
                     }
                     catch (Exception)
                     {
@@ -428,7 +428,7 @@ namespace SylaNor.Maps.World.Draw
                     break;
                 }
                 // The move entry is offered only when the move tool accepts the selection.
-                if (!_drawMove.g1ib(selection))
+                if (!_drawMove.CanWorkOn(selection))
                 {
                     break;
                 }
@@ -437,7 +437,7 @@ namespace SylaNor.Maps.World.Draw
                     // The move tool is activated before StartMove, so it is the current tool while
                     // it receives the selection and the coordinate.
                     Activate(_drawMove, true);
-                    _drawMove.M1ih(selection, _rubberBand, _magnet, coo);
+                    _drawMove.StartAsync(selection, _rubberBand, _magnet, coo);
                 })
                 {
                     MenuText = LanraVia.Localization.AppResources.DrawMove,

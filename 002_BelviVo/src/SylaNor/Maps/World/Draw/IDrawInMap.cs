@@ -29,16 +29,16 @@ namespace SylaNor.Maps.World.Draw
         /// <summary>
         /// Handles a mouse event on the marks under the mouse; true if the tool used it.
         /// </summary>
-        Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet);
+        Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet);
 
         /// <summary>
         /// True if the tool can work on these marks.
         /// </summary>
-        bool g1ib(List<IMarkEx> objects) => false;
+        bool CanWorkOn(List<IMarkEx> objects) => false;
 
         /// <summary>
         /// Starts the tool on these marks at the coordinate, as one click.
         /// </summary>
-        Task M1ih(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo) => Task.CompletedTask;
+        Task StartAsync(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo) => Task.CompletedTask;
     }
 }

@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World.Draw
         int _insertIdx;
         bool _drawOnce = false;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool g1ib(List<IMarkEx> objects) {
+        public bool CanWorkOn(List<IMarkEx> objects) {
             if (objects == null)
                 return false;
             // While a point is being placed no other object may become the insert target, so hover
@@ -106,7 +106,7 @@ namespace SylaNor.Maps.World.Draw
 
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public async Task M1ih(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo) {
+        public async Task StartAsync(List<IMarkEx> objects, Rubberband rubberband, Magnet magnet, Coordinate coo) {
 
             // Marks this as a one-shot insert so the tool switches itself off after the commit or
             // a cancel.
@@ -114,10 +114,10 @@ namespace SylaNor.Maps.World.Draw
             // The given coordinate is replaced by the first object's position, so the list must
             // not be empty.
             coo = objects[0].Coordinate();
-            await u1iL(new CurrentMouseKeysStatus() { state = eMouseStatus.Down },coo, objects, rubberband,magnet);
+            await HandleMouseAsync(new CurrentMouseKeysStatus() { state = eMouseStatus.Down },coo, objects, rubberband,magnet);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
             if (IsActive == false)
                 return false;
@@ -126,7 +126,7 @@ namespace SylaNor.Maps.World.Draw
                 case eMouseStatus.Move: {
                         // Hovering a segment only updates the snap and cursor and does not consume
                         // the event.
-                        if (g1ib(objects) == true) {
+                        if (CanWorkOn(objects) == true) {
                             magnet.ApplySnap(coo);
                             CursorName = "PointerInsert";
                             return false;
@@ -165,7 +165,7 @@ namespace SylaNor.Maps.World.Draw
                         return true;
                     }
                 case eMouseStatus.Down: {
-                        if (g1ib(objects) == true) {
+                        if (CanWorkOn(objects) == true) {
                             // The new point goes after the hovered segment's start: a hit on
                             // segment 3 (between vertices 3 and 4) gives index 4.
                             _insertIdx = _insertableObject.MouseHit.LineIdx.Value + 1;

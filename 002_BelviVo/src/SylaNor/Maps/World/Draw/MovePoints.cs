@@ -71,7 +71,7 @@ namespace SylaNor.Maps.World.Draw
         LanraVia.Db.IMarkEx _movableObject;
         LanraVia.Geo.Coordinate _newCoordinate;
 
-        public bool g1ib(System.Collections.Generic.List<LanraVia.Db.IMarkEx> mark_list)
+        public bool CanWorkOn(System.Collections.Generic.List<LanraVia.Db.IMarkEx> mark_list)
         {
             if (mark_list == null || mark_list.Count == 0)
                 return false;
@@ -87,18 +87,18 @@ namespace SylaNor.Maps.World.Draw
             return true;
         }
 
-        public async System.Threading.Tasks.Task M1ih(System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, LanraVia.Geo.Coordinate coo)
+        public async System.Threading.Tasks.Task StartAsync(System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet, LanraVia.Geo.Coordinate coo)
         {
             // Setting this flag first makes the forced left click count as a click, and it keeps
             // later left drags from being taken as clicks.
             _drawOnce = true;
-            await u1iL(new LanraVia.Maps.CurrentMouseKeysStatus { state = LanraVia.Maps.eMouseStatus.LeftClick }, coo, objects, rubberband, magnet);
+            await HandleMouseAsync(new LanraVia.Maps.CurrentMouseKeysStatus { state = LanraVia.Maps.eMouseStatus.LeftClick }, coo, objects, rubberband, magnet);
         }
         bool _drawOnce = false;
 
-        public async System.Threading.Tasks.Task<bool> u1iL(LanraVia.Maps.CurrentMouseKeysStatus mouse, LanraVia.Geo.Coordinate coo, System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public async System.Threading.Tasks.Task<bool> HandleMouseAsync(LanraVia.Maps.CurrentMouseKeysStatus mouse, LanraVia.Geo.Coordinate coo, System.Collections.Generic.List<LanraVia.Db.IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
-            // The first click picks up the candidate found by g1ib; the second
+            // The first click picks up the candidate found by CanWorkOn; the second
             // click drops and saves it.
             if (mouse.state == LanraVia.Maps.eMouseStatus.LeftClick || (mouse.state == LanraVia.Maps.eMouseStatus.LeftDragged && _drawOnce == false))
             {

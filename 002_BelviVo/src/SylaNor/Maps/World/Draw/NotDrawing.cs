@@ -23,7 +23,7 @@ namespace SylaNor.Maps.World.Draw
 
         public string UsePointCommandLabel => null;
 
-        public Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
+        public Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> objects, Rubberband rubberband, Magnet magnet)
         {
             return Task.FromResult(false);
         }

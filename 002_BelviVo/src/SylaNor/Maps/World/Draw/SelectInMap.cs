@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World.Draw
 			IsActive = true;
 		}
 
-		public async Task<bool> u1iL(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> marks, Rubberband rubberband, Magnet _)
+		public async Task<bool> HandleMouseAsync(CurrentMouseKeysStatus mouse, Coordinate coo, List<IMarkEx> marks, Rubberband rubberband, Magnet _)
 		{
 			if (IsActive)
 			{
