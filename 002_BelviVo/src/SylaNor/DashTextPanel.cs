@@ -253,7 +253,7 @@ namespace SylaNor
                     new VertexAttribute("position", 3, VertexAttribPointerType.Float, 20, 0, false),
                     new VertexAttribute("texuv", 2, VertexAttribPointerType.Float, 20, 12, false));
                 _shader = new ShaderProgram(new ShaderTexture());
-                _vertexArray.y1PB(_shader);
+                _vertexArray.CreateArray(_shader);
             }
 
             var r = ScreenRect(ViewportSize.Width, ViewportSize.GetHeight());

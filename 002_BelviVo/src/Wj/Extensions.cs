@@ -87,14 +87,14 @@ namespace SylaNor.World
 				// offset of Vector3.SizeInBytes in the attributes below.
 				_vertexBuffer = new VertexBuffer<ColouredVertex>(28, 4, 2);
 
-				// All four vertices start at the origin. y1PB writes the real endpoints on every
-				// redraw, so before the first y1PB the lines are degenerate.
+				// All four vertices start at the origin. ApplyChange writes the real endpoints on every
+				// redraw, so before the first ApplyChange the lines are degenerate.
 				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
 				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
 				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
 				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
 				// Indices 0-1 form the vertical line and 2-3 the horizontal one under
-				// BeginMode.Lines. The order must match the slots y1PB writes.
+				// BeginMode.Lines. The order must match the slots ApplyChange writes.
 				ushort[] индексы = new ushort[]{0, 1, 2, 3};
 
 				_vertexBuffer.lMZ(индексы, BeginMode.Lines);
@@ -105,7 +105,7 @@ namespace SylaNor.World
 					new VertexAttribute((string)GetString(19284), 4, VertexAttribPointerType.Float, 28, OpenTK.Vector3.SizeInBytes, false)
 				);
 
-				_vertexArray.y1PB(_shader);
+				_vertexArray.CreateArray(_shader);
 			}
 		}
 
@@ -129,9 +129,9 @@ namespace SylaNor.World
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void y1PB(object _params, LanraVia.Db.WhatsChanging whatsChanging)
+		public void ApplyChange(object _params, LanraVia.Db.WhatsChanging whatsChanging)
 		{
-			// Also returns while hidden. If the crosshair is shown and y1PB runs before any Render
+			// Also returns while hidden. If the crosshair is shown and ApplyChange runs before any Render
 			// has called Init, _vertexBuffer is still null.
 			if (Hidden)
 				return;
@@ -155,7 +155,7 @@ namespace SylaNor.World
 
 			// Pushes the changed vertex positions to the GPU. Without it the moved endpoints stay
 			// in memory only.
-			_vertexArray.y1PB(_shader);
+			_vertexArray.CreateArray(_shader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -289,7 +289,7 @@ public bool HitTest(OpenTK.Vector3 renderFrom, Coordinate mousePos, ref List<obj
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void UpdateArray(object array, object shader)
 		{
-			((VertexArray<ColouredVertex>)array).y1PB((ShaderProgram)shader);
+			((VertexArray<ColouredVertex>)array).CreateArray((ShaderProgram)shader);
 		}
 
 		internal static Crosshair _instance;

@@ -85,7 +85,7 @@ namespace Wj
         /// <summary>
         /// The mark of the layer or some of its properties have changed.
         /// </summary>
-        void y1PB(IMarkEx markEx, WhatsChanging whatsChanging)
+        void ApplyChange(IMarkEx markEx, WhatsChanging whatsChanging)
         {
         }
 

@@ -252,7 +252,7 @@ namespace SylaNor.Maps
          var shp = FindShape(item);
          if (shp != null)
          {
-            shp.y1PB(item, whats);
+            shp.ApplyChange(item, whats);
          }
       }
 
@@ -264,7 +264,7 @@ namespace SylaNor.Maps
          var shp = FindShape(item);
          if (shp != null)
          {
-            shp.y1PB(item, whats);
+            shp.ApplyChange(item, whats);
             var sharedTrack = (item as WaypointEx)?.SharedLocationTrackEx;
             // The track is added only when it is missing, so repeated updates never add it more
             // than once.

@@ -647,7 +647,7 @@ namespace BelviVo.UI.Calibration
 
 			_mapex.ShowCalpoints = _chkCalpoints.Value.Value;
 			// Tells the layer to redraw for the changed point visibility.
-			MapLayer.y1PB(_mapex, WhatsChanging.ShowCalpoints);
+			MapLayer.ApplyChange(_mapex, WhatsChanging.ShowCalpoints);
 			UpdateButtons();
 		}
 

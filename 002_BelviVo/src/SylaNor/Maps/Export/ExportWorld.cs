@@ -181,7 +181,7 @@ namespace SylaNor.Maps.Export
 
             FbB previewLayer = _mapControl.Layer.GetContainingMapLayer(parameter.PreviewDrawing);
             if (previewLayer != null)
-                previewLayer.y1PB(parameter.PreviewDrawing, WhatsChanging.Entities);
+                previewLayer.ApplyChange(parameter.PreviewDrawing, WhatsChanging.Entities);
         }
 
         async Task Export(MapExportParameter parameter)

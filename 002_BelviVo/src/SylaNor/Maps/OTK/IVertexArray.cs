@@ -19,7 +19,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Creates the GL array for the shader program.
         /// </summary>
-        void y1PB(ShaderProgram program);
+        void CreateArray(ShaderProgram program);
 
         void Render();
 

@@ -42,7 +42,7 @@ namespace SylaNor.Maps.OTK
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void y1PB(ShaderProgram program)
+        public void CreateArray(ShaderProgram program)
         {
             // Any earlier array is deleted first, so calling Set again replaces it instead of
             // leaking a GL handle.

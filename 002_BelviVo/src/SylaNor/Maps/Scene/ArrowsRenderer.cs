@@ -77,7 +77,7 @@ namespace SylaNor.Maps.Scene
                 if (_vertexArray != null)
                     _vertexArray.Dispose();
                 _vertexArray = _newVA;
-                _vertexArray.y1PB(_shader);
+                _vertexArray.CreateArray(_shader);
                 // Clearing the pending buffer means later frames reuse the current one until the
                 // data or scale changes again.
                 _newVA = null;

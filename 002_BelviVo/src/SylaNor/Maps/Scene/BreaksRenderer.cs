@@ -127,7 +127,7 @@ namespace SylaNor.Maps.Scene
 
                 _vertexArray = _newVA;
 
-                _vertexArray.y1PB(_shader);
+                _vertexArray.CreateArray(_shader);
                 // Clearing the pending array makes later renders reuse the uploaded buffer instead
                 // of swapping again.
                 _newVA = null;

@@ -73,7 +73,7 @@ namespace SylaNor.Maps.Scene
 				if(_vertexArray != null)
 					_vertexArray.Dispose();
 				_vertexArray = _newVA;
-				_vertexArray.y1PB(_shader);
+				_vertexArray.CreateArray(_shader);
 				_newVA = null;
 				return true;
 				}

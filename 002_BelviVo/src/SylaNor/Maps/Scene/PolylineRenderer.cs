@@ -45,7 +45,7 @@ namespace SylaNor.Maps.Scene
             _mapControl = mapControl;
         }
 
-        public void y1PB(object rmark, WhatsChanging whatsChanging)
+        public void ApplyChange(object rmark, WhatsChanging whatsChanging)
         {
             IMark mark = (rmark as IMarkEx)?.Mark;
             Segments segments;
@@ -186,7 +186,7 @@ namespace SylaNor.Maps.Scene
                 _vertexArray = _newVA;
                 // The new array is rendered once with its shader as part of the swap, before the
                 // uniforms for this frame are set.
-                _vertexArray.y1PB(_shader);
+                _vertexArray.CreateArray(_shader);
                 _newVA = null;
                 return true;
             }

@@ -33,9 +33,9 @@ namespace SylaNor.Maps.Source
             TilePreparer.Refresh();
         }
 
-        public override void y1PB(IMarkEx mark, WhatsChanging whats)
+        public override void ApplyChange(IMarkEx mark, WhatsChanging whats)
         {
-            base.y1PB(mark, whats);
+            base.ApplyChange(mark, whats);
         }
 
         protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)

@@ -44,11 +44,11 @@ namespace SylaNor.Maps.Source
     }
 
 
-    public override void y1PB(IMarkEx it, WhatsChanging whatsChanging)
+    public override void ApplyChange(IMarkEx it, WhatsChanging whatsChanging)
     {
       // Only MarkCreated reaches the manager; every change still goes to the base class.
       if (whatsChanging == WhatsChanging.MarkCreated) _manager.SetMapInfo(it.Mark as MapItem, whatsChanging);
-      base.y1PB(it, whatsChanging);
+      base.ApplyChange(it, whatsChanging);
     }
   }
 }

@@ -48,10 +48,10 @@ namespace SylaNor.Maps.Source
 			TilePreparer = new TilePreparer();
 			base.Init(markEx, mapControl, reportProgress);
 		}
-		public override void y1PB(IMarkEx markEx, WhatsChanging whats)
+		public override void ApplyChange(IMarkEx markEx, WhatsChanging whats)
 		{
 			MarkEx = markEx;
-			base.y1PB(markEx, whats);
+			base.ApplyChange(markEx, whats);
 		}
 		/// <summary>
 		/// Gets the first hit on the drawing entities within the given area.

@@ -22,7 +22,7 @@ namespace SylaNor.Maps.Source
 		/// <summary>
 		/// Similar to init
 		/// </summary>
-		public override void y1PB(IMarkEx mark, LanraVia.Db.WhatsChanging what)
+		public override void ApplyChange(IMarkEx mark, LanraVia.Db.WhatsChanging what)
 		{
 			string newurl = ((MapItem)mark.Mark).Url;
 			// The tile manager is rebuilt only when the folder location changes; other edits just
@@ -32,7 +32,7 @@ namespace SylaNor.Maps.Source
 				_url = newurl;
 				SetupTileManager((MapItem)mark.Mark);
 			}
-			base.y1PB(mark, what);
+			base.ApplyChange(mark, what);
 		}
 
 		private void SetupTileManager(MapItem map)

@@ -165,7 +165,7 @@ namespace SylaNor.Maps.Source
 			// Each job brings its own moved grid points, so the uv coordinates are loaded again
 			// before every draw.
 			_vertexBuffer.SetCoordinates(_job.Uv);		//	re-specify, since _job changes
-			_vertexArray.y1PB(_shader);
+			_vertexArray.CreateArray(_shader);
 			HelperOGL.GetError();
 
 			var tex = _job.Bmp1.u6i(true, false);

@@ -48,7 +48,7 @@ namespace SylaNor.Maps.Source
             }
         }
 
-        public override void y1PB(IMarkEx mark, WhatsChanging whats)
+        public override void ApplyChange(IMarkEx mark, WhatsChanging whats)
         {
             if (whats == WhatsChanging.Name)
             {
@@ -57,7 +57,7 @@ namespace SylaNor.Maps.Source
                 this._currentMapDetailBig = null;
             }
 
-            base.y1PB(mark, whats);
+            base.ApplyChange(mark, whats);
         }
 
         private DrawingEntity CreateGrid(string name, Segment segment, double value, GridSettings settings)
@@ -224,7 +224,7 @@ namespace SylaNor.Maps.Source
 
             drawing.DREs = list;
             // This reports DrawingList rather than Name, so the stored area survives the update.
-            this.y1PB(drawing, WhatsChanging.DrawingList);
+            this.ApplyChange(drawing, WhatsChanging.DrawingList);
         }
 
         private async Task RedrawDegreeGrid(CancellationToken cancellationtoken, GridSettings settings)
@@ -335,7 +335,7 @@ namespace SylaNor.Maps.Source
             }
 
             drawing.DREs = list;
-            this.y1PB(drawing, WhatsChanging.DrawingList);
+            this.ApplyChange(drawing, WhatsChanging.DrawingList);
         }
     }
 }

@@ -73,9 +73,9 @@ namespace SylaNor.Maps.Source
             ProjectionMap.Id = ToString();
         }
 
-        public override void y1PB(IMarkEx locale, WhatsChanging whatsChanging)
+        public override void ApplyChange(IMarkEx locale, WhatsChanging whatsChanging)
         {
-            base.y1PB(locale, whatsChanging);
+            base.ApplyChange(locale, whatsChanging);
 
             _mapItem = (MapItem)locale.Mark;
             _vmapSettings = _mapItem.Vecmapsettings;

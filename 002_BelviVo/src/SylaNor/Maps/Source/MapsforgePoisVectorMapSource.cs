@@ -146,9 +146,9 @@ namespace SylaNor.Maps.Source
 			InitializeTileSource();
 		}
 
-		public override void y1PB(IMarkEx a, WhatsChanging whatsChanged)
+		public override void ApplyChange(IMarkEx a, WhatsChanging whatsChanged)
 		{
-			base.y1PB(a, whatsChanged);
+			base.ApplyChange(a, whatsChanged);
 
 			_mapItem = (MapItem)a.Mark;
 			_vmapSettings = (VecmapSettings)_mapItem.Vecmapsettings;

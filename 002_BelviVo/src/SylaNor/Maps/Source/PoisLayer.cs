@@ -66,7 +66,7 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override void y1PB(IMarkEx markex, WhatsChanging what)
+        public override void ApplyChange(IMarkEx markex, WhatsChanging what)
         {
             MarkEx = markex;
 
@@ -119,7 +119,7 @@ namespace SylaNor.Maps.Source
                     break;
             }
 
-            base.y1PB(markex, what);
+            base.ApplyChange(markex, what);
         }
 
         public override void Dispose()

@@ -126,7 +126,7 @@ namespace SylaNor.Maps.Source
             return MarkEx.IsSame(markEx);
         }
 
-        public override void y1PB(IMarkEx markEx, WhatsChanging whatsChanged)
+        public override void ApplyChange(IMarkEx markEx, WhatsChanging whatsChanged)
         {
             MarkEx = markEx;
             _map = MarkEx.Mark as MapItem;
@@ -141,7 +141,7 @@ namespace SylaNor.Maps.Source
 
             UpdateRenderTheme();
 
-            this.PoisLayer.y1PB(markEx, whatsChanged);
+            this.PoisLayer.ApplyChange(markEx, whatsChanged);
         }
 
         private void UpdateRenderTheme()

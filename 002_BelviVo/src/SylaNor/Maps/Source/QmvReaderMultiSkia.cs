@@ -133,7 +133,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         return false;
     }
 
-    public override void y1PB(IMarkEx map, WhatsChanging how)
+    public override void ApplyChange(IMarkEx map, WhatsChanging how)
     {
         if (how == WhatsChanging.DatabaseItemChanged)
         {
@@ -142,7 +142,7 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         }
         foreach (var child in _allQmv)
         {
-            if (child.MarkEx.IsSame(map)) child.y1PB(map, how);
+            if (child.MarkEx.IsSame(map)) child.ApplyChange(map, how);
         }
         // Content and visibility changes clear both the way and tile caches. RedrawToggle clears
         // only the tile cache.

@@ -577,7 +577,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				hits.Add(this.MarkEx);
 		}
 
-		public virtual void y1PB(IMarkEx mx, LanraVia.Db.WhatsChanging whatsChanging)
+		public virtual void ApplyChange(IMarkEx mx, LanraVia.Db.WhatsChanging whatsChanging)
 		{
 			MarkEx = mx;
 			Visible = !MarkEx.Hidden;

@@ -39,7 +39,7 @@ namespace SylaNor.Maps.Source {
             // Mark Rendering
             _routex = MarkEx as RouteEx;
             _lineRenderer       = new PolylineRenderer(_mapControl);
-            _lineRenderer.y1PB(MarkEx,  WhatsChanging.Rendering);
+            _lineRenderer.ApplyChange(MarkEx,  WhatsChanging.Rendering);
 
             // Render Track
             RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _lineRenderer);
@@ -137,7 +137,7 @@ namespace SylaNor.Maps.Source {
                     var idx = RenderObjectsWorld.IndexOf(_lineRenderer);
                     RenderObjectsWorld.Insert(idx, _lineRendererAlternatives);
                 }
-                _lineRendererAlternatives.y1PB(_routex.TrackAlternatives, WhatsChanging.Rendering);
+                _lineRendererAlternatives.ApplyChange(_routex.TrackAlternatives, WhatsChanging.Rendering);
             } else {
                 if(_lineRendererAlternatives != null) {
                     RenderObjectTools.RemoveDisposableList(RenderObjectsWorld, _lineRendererAlternatives);

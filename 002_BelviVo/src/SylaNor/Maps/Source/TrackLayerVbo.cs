@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Source
 			_labelRenderer = new MapmarksRendererWorld(_mapControl, (markEx.Mark as IMark).Name);
 			RenderObjectTools.AddIfNotExists(RenderObjectsWorld, _labelRenderer);
 
-			_lineRenderer.y1PB(MarkEx, WhatsChanging.Everything);
+			_lineRenderer.ApplyChange(MarkEx, WhatsChanging.Everything);
 
 			Visible = !MarkEx.Hidden;
 			DrawOrder = 40000;

@@ -180,7 +180,7 @@ namespace SylaNor.Maps.Source
             return markEx.IsSame(this.MarkEx);
         }
 
-        public virtual void y1PB(IMarkEx m, WhatsChanging whatsChanging)
+        public virtual void ApplyChange(IMarkEx m, WhatsChanging whatsChanging)
         {
             // A Value change copies only the inner mark into the existing wrapper; any other
             // change replaces the wrapper.

@@ -54,11 +54,11 @@ namespace SylaNor.Maps.Source
          base.Init(mE, mapControl, ReportProgress);
          // Forces a full build of the graphics from the current drawing so the layer is populated
          // right after initialisation.
-         this.y1PB(this.MarkEx, WhatsChanging.Everything);
+         this.ApplyChange(this.MarkEx, WhatsChanging.Everything);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      public override void y1PB(LanraVia.Db.IMarkEx mE, WhatsChanging whatsChanging)
+      public override void ApplyChange(LanraVia.Db.IMarkEx mE, WhatsChanging whatsChanging)
       {
          this.Visible = !mE.Hidden;
 
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.Source
                this._renderer.jys(drawingEntity, 1f, 0);
             }
          }
-         base.y1PB(mE, whatsChanging);
+         base.ApplyChange(mE, whatsChanging);
 
          // Redraw is requested on every change, including kinds handled by neither branch above,
          // so visibility changes still show.
@@ -98,7 +98,7 @@ namespace SylaNor.Maps.Source
          if (parameter is LanraVia.Geo.LocationArea)
          {
             // Any previous selection is cleared before a new pick is tested.
-            this._renderer.y1PB(null, LanraVia.Db.WhatsChanging.Update);
+            this._renderer.ApplyChange(null, LanraVia.Db.WhatsChanging.Update);
 
             var p = parameter as LanraVia.Geo.LocationArea;
             // The drawing's overall bounds are tested first so a pick outside them skips the
@@ -115,7 +115,7 @@ namespace SylaNor.Maps.Source
                      // wide, points and segments within 10 units count.
                      if (drawingEntity.Segment.HitPoint(p.Center, p.Width / 5.0) >= 0)
                      {
-                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.ApplyChange(drawingEntity, WhatsChanging.Selection);
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                         // A point hit selects that entity and ends the pick at once, so at most
                         // one point hit is reported.
@@ -127,7 +127,7 @@ namespace SylaNor.Maps.Source
                      int idx = drawingEntity.Segment.HitLine(p.Center, p.Width / 5.0, true);
                      if (idx >= 0)
                      {
-                        this._renderer.y1PB(drawingEntity, WhatsChanging.Selection);
+                        this._renderer.ApplyChange(drawingEntity, WhatsChanging.Selection);
                         this.MarkEx.MouseHit = new LanraVia.Maps.MouseHit { LineIdx = idx };
                         hits.Add(new DrawingEntityEx(drawingEntity, de));
                      }

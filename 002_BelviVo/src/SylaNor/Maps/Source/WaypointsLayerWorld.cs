@@ -50,9 +50,9 @@ namespace SylaNor.Maps.Source
         }
 
 
-        public override void y1PB(IMarkEx m, WhatsChanging flags)
+        public override void ApplyChange(IMarkEx m, WhatsChanging flags)
         {
-            MapmarksRenderer.y1PB(m, flags);
+            MapmarksRenderer.ApplyChange(m, flags);
             // A changed mark only shows after the map control is asked for a new render pass.
             _mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
         }

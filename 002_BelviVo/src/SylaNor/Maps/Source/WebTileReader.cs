@@ -25,14 +25,14 @@ namespace SylaNor.Maps.Source
 		/// <summary>
 		/// Similar to init
 		/// </summary>
-		public override void y1PB(IMarkEx mark, LanraVia.Db.WhatsChanging what)
+		public override void ApplyChange(IMarkEx mark, LanraVia.Db.WhatsChanging what)
 		{
 			MapItem mi = (MapItem)mark.Mark;
 
 			// Unchanged flags keep the existing tile manager and only pass the change to the base.
 			if (mi.Flags == _flags)
 			{
-				base.y1PB(mark, what);
+				base.ApplyChange(mark, what);
 				return;
 			}
 
@@ -40,7 +40,7 @@ namespace SylaNor.Maps.Source
 
 			SetupTileManager(mi);
 
-			base.y1PB(mark, what);
+			base.ApplyChange(mark, what);
 		}
 
 		private void SetupTileManager(MapItem mi)

@@ -401,7 +401,7 @@ namespace SylaNor.Maps.World
                 new VertexAttribute("normal", 3, VertexAttribPointerType.Float, 32, 12, false),
                 new VertexAttribute("tex_uv", 2, VertexAttribPointerType.Float, 32, 24, false),
             });
-            _vertexArray.y1PB(shaderprogram);
+            _vertexArray.CreateArray(shaderprogram);
         }
     }
 }

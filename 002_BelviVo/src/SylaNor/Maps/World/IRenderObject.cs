@@ -33,7 +33,7 @@ namespace SylaNor.Maps.World
         /// <summary>
         /// The data or the camera the object shows has changed.
         /// </summary>
-        void y1PB(object sender, WhatsChanging whatsChanging)
+        void ApplyChange(object sender, WhatsChanging whatsChanging)
         {
         }
 

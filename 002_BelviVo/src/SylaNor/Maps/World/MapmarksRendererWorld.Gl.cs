@@ -24,7 +24,7 @@ namespace SylaNor.Maps.World
             _vertexArray = new VertexArray<TextureVertex>(_vertexBuffer,
                 new VertexAttribute("position", 3, VertexAttribPointerType.Float, 20, 0, false),
                 new VertexAttribute("texuv", 2, VertexAttribPointerType.Float, 20, 12, false));
-            _vertexArray.y1PB(_shader);
+            _vertexArray.CreateArray(_shader);
         }
     }
 }

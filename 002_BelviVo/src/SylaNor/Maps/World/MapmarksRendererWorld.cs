@@ -780,7 +780,7 @@ namespace SylaNor.Maps.World {
         /// A location change drops every cached world position; other changes reset only the
         /// matching mark so its textures are rebuilt.
         /// </summary>
-        public void y1PB(object markexchildobj, WhatsChanging wc) {
+        public void ApplyChange(object markexchildobj, WhatsChanging wc) {
             if (wc == WhatsChanging.Location) {
                 foreach (var mmarkset in _mapmarks.SaveList()) {
                     mmarkset.LocationWorld = Vector3.Zero;

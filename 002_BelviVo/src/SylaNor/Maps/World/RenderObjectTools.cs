@@ -90,7 +90,7 @@ namespace SylaNor.Maps.World
 				return;
 
 			foreach (IRenderObject renderer in list)
-				renderer.y1PB(sender, whats);
+				renderer.ApplyChange(sender, whats);
 		}
 
 		public static void UpdateMarkRenderers(List<IRenderObject> m_renderObjects)

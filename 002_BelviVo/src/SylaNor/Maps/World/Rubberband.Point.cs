@@ -15,7 +15,7 @@ namespace SylaNor.Maps.World
                 return;
             SetVertex(_color, position.Clone(), position.Clone(), DrawingEntityType.Line);
             if (cursor != null)
-                y1PB(cursor, WhatsChanging.Position);
+                ApplyChange(cursor, WhatsChanging.Position);
         }
     }
 }

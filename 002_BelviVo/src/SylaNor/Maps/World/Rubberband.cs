@@ -103,7 +103,7 @@ namespace SylaNor.Maps.World
             Hidden = false;
         }
 
-        public void y1PB(object sender, WhatsChanging change)
+        public void ApplyChange(object sender, WhatsChanging change)
         {
             Coordinate c = (sender as Coordinate);
 
@@ -200,7 +200,7 @@ namespace SylaNor.Maps.World
 
                 // Sends the changed vertices to the shader; it must follow all iMh writes of one
                 // move.
-                _vertexArray.y1PB(_shader);
+                _vertexArray.CreateArray(_shader);
             }
             catch (Exception ex)
             {
@@ -226,7 +226,7 @@ namespace SylaNor.Maps.World
             // Each vertex is 28 bytes: three position floats (12 bytes) and four colour floats (16
             // bytes), matching the stride and the colour offset of 12 below.
             _vertexBuffer = new VertexBuffer<ColouredVertex>(28, 8, 2);
-            // Five placeholder vertices at the origin carry the colour; y1PB moves them
+            // Five placeholder vertices at the origin carry the colour; ApplyChange moves them
             // to real positions.
             _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
             _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
@@ -243,7 +243,7 @@ namespace SylaNor.Maps.World
                 new VertexAttribute("vColour", 4, VertexAttribPointerType.Float, 28, 12, false)
             );
 
-            _vertexArray.y1PB(_shader);
+            _vertexArray.CreateArray(_shader);
         }
 
         public void Render(Matrix4 projection_matrix, Matrix4 view_matrix)

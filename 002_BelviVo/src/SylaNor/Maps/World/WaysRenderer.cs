@@ -274,7 +274,7 @@ namespace SylaNor.Maps.World
                 // created both shaders.
                 if (!w.ready)
                 {
-                    w.va.y1PB(w.HasDashes ? _shaderDashed : _shader);
+                    w.va.CreateArray(w.HasDashes ? _shaderDashed : _shader);
                     w.ready = true;
                 }
 
@@ -319,7 +319,7 @@ namespace SylaNor.Maps.World
             return false;
         }
         long _isHighlight;
-        public void y1PB(object item, WhatsChanging wchg)
+        public void ApplyChange(object item, WhatsChanging wchg)
         {
             if (wchg == WhatsChanging.Selected)
             {

@@ -82,9 +82,9 @@ namespace SylaNor.Maps.World
 
         static bool wvB(object layer, IMarkEx mark) => ((FbB)layer).Contains(mark);
 
-        static void KvT(object layer, IMarkEx mark, WhatsChanging whats) => ((FbB)layer).y1PB(mark, whats);
+        static void KvT(object layer, IMarkEx mark, WhatsChanging whats) => ((FbB)layer).ApplyChange(mark, whats);
 
-        static void Qve(object layer) => ((FbB)layer).y1PB(((FbB)layer).MarkEx, WhatsChanging.All);
+        static void Qve(object layer) => ((FbB)layer).ApplyChange(((FbB)layer).MarkEx, WhatsChanging.All);
 
         static void jLX(FbB[] layers)
         {
@@ -92,7 +92,7 @@ namespace SylaNor.Maps.World
                 Qve(layer);
         }
 
-        static void Jvz(IQmvReader reader, IMarkEx map) => ((FbB)reader).y1PB(map, WhatsChanging.QmvChanged);
+        static void Jvz(IQmvReader reader, IMarkEx map) => ((FbB)reader).ApplyChange(map, WhatsChanging.QmvChanged);
 
         /// <summary>
         /// True when a layer's area is known, so it needs no update of its own.

@@ -38,7 +38,7 @@ namespace SylaNor.Maps.World {
             #region tooltip
 
             if (QvxApp.Settings.Maps.MouseCrosshair) {
-                _crossHair.y1PB(new List<int>
+                _crossHair.ApplyChange(new List<int>
                     { mouse.x, mouse.y, _vpRect.Width, _vpRect.GetHeight() }, WhatsChanging.RotationTransform);
             }
 

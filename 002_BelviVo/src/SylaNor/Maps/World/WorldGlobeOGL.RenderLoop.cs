@@ -133,13 +133,13 @@ namespace SylaNor.Maps.World
                             GeoCursor = _geoCursor;
                             Wj.FbB layer = Layer.Find(IsUnitsLayer);
                             if (layer != null)
-                                layer.y1PB(layer.MarkEx, WhatsChanging.All);
+                                layer.ApplyChange(layer.MarkEx, WhatsChanging.All);
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.QmvRefresh))
                         {
                             foreach (Wj.FbB layer in Layer.Where(IsQmvLayer))
                             {
-                                layer.y1PB(layer.MarkEx, WhatsChanging.Calculation);
+                                layer.ApplyChange(layer.MarkEx, WhatsChanging.Calculation);
                             }
                         }
                         else if (ConsumeRenderLoopFlag(eRenderLoopFlags.DashSettingsChanged))

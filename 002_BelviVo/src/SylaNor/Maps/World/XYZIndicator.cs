@@ -33,7 +33,7 @@ namespace SylaNor.Maps.World
 				// The buffer and shader must already exist before Cursor is set, or this throws.
 				_vertexBuffer.iMh(7, value);
 				// The array is rebuilt against the shader after each buffer update.
-				_vertexArray.y1PB(_shader);
+				_vertexArray.CreateArray(_shader);
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace SylaNor.Maps.World
 			throw new NotImplementedException();
 		}
 
-		public void y1PB(object sender, WhatsChanging whats)
+		public void ApplyChange(object sender, WhatsChanging whats)
 		{
 			throw new NotImplementedException();
 		}

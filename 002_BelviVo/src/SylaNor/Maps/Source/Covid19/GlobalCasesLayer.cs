@@ -86,7 +86,7 @@ namespace SylaNor.Maps.Source.Covid19
             base.Init(markEx, map_control, report_progress);
         }
 
-		public override void y1PB(LanraVia.Db.IMarkEx markex, WhatsChanging whats_changing)
+		public override void ApplyChange(LanraVia.Db.IMarkEx markex, WhatsChanging whats_changing)
 		{
 			// Only option changes rebuild the markers. Other changes leave the current ones in
 			// place.

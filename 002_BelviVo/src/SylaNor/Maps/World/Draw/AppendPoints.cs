@@ -192,7 +192,7 @@ namespace SylaNor.Maps.World.Draw
           return true;
         }
         Coordinate snapped = magnet.OnMouseMove(coo, objects);
-        rubberband?.y1PB(snapped, WhatsChanging.Points);
+        rubberband?.ApplyChange(snapped, WhatsChanging.Points);
         this.CursorName = this._defaultCursor;
         return false;
       }

@@ -138,7 +138,7 @@ namespace SylaNor.Maps.World.Draw
                     return true;
                 }
 
-                rubberband?.y1PB(coo, WhatsChanging.Position);
+                rubberband?.ApplyChange(coo, WhatsChanging.Position);
 
                 // The guide line only snaps to an end of the same kind (track to track, route to
                 // route) that belongs to a different parent, so a track cannot be joined to
@@ -146,7 +146,7 @@ namespace SylaNor.Maps.World.Draw
                 if (FindNearestEnd(objects, coo, out mx, out _) && mx1.GetType() == mx.GetType() && !mx1.Parent().IsSame(mx.Parent()))
                 {
                     magnet.ApplySnap((mx.Mark as IMarkPoint).Coordinate);
-                    rubberband?.y1PB((mx.Mark as IMarkPoint).Coordinate, WhatsChanging.Position);
+                    rubberband?.ApplyChange((mx.Mark as IMarkPoint).Coordinate, WhatsChanging.Position);
                 }
 
                 return true;

@@ -157,7 +157,7 @@ namespace SylaNor.Maps.World.Draw
                         coo = magnet.OnMouseMove(coo, objects);
 
                         if (rubberband != null)
-                            rubberband.y1PB(coo, WhatsChanging.WhatsMoving);
+                            rubberband.ApplyChange(coo, WhatsChanging.WhatsMoving);
                         else
                             Debug.Assert(false);
 

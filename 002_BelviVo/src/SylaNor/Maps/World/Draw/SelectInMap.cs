@@ -84,7 +84,7 @@ namespace SylaNor.Maps.World.Draw
 				}
 				else if (mouse.state == eMouseStatus.Move)
 				{
-					rubberband.y1PB(coo, WhatsChanging.End);
+					rubberband.ApplyChange(coo, WhatsChanging.End);
 				}
 				else if (mouse.state == eMouseStatus.Up)
 				{
