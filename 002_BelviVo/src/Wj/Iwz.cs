@@ -11,14 +11,14 @@ namespace Wj
         /// <summary>
         /// The number of jobs not yet done.
         /// </summary>
-        int g1qs();
+        int PendingJobCount();
 
         ICollection<tbj> w1p0();
 
         /// <summary>
         /// The number of jobs rendering now.
         /// </summary>
-        int h1qE();
+        int RunningJobCount();
 
         void O1pH(bool value);
 

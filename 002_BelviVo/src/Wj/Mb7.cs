@@ -64,12 +64,12 @@ namespace Wj
                     {
                     var tp = (Iwz)l.TilePreparer;
 
-                    if (tp.g1qs() <= 0) continue;
+                    if (tp.PendingJobCount() <= 0) continue;
 
                     var j = tp.w1p0().Where(k => !k.gCl()).ToList();
                     foreach (var m in j)
                         {
-                        if (tp.h1qE() >= QvxApp.Settings.Maps.MaxConcurrentTileJobs) continue;
+                        if (tp.RunningJobCount() >= QvxApp.Settings.Maps.MaxConcurrentTileJobs) continue;
 
                         // A job is only marked fully covering when an earlier job in this pass has
                         // already stored its level key, so the first job per key never is.
@@ -85,7 +85,7 @@ namespace Wj
                         }
 
                     // Only a layer with no tiles left requests a redraw.
-                    if (tp.g1qs() != 0) continue;
+                    if (tp.PendingJobCount() != 0) continue;
 
                     l.t1i7();
                     az._mapControl.RequestRenderLoop(eRenderLoopFlags.Render);

@@ -242,7 +242,7 @@ namespace Wj
 			{
 				// The tile-level call runs only when no job is rendering, so new keys don't
 				// disturb work already in progress.
-				if (h1qE() == 0)
+				if (RunningJobCount() == 0)
 					(tile as FbB).y1ia();
 				RequestRenderLayer();
 			}
@@ -290,13 +290,13 @@ namespace Wj
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public int g1qs()
+		public int PendingJobCount()
 		{
 			return jobs.Count(entry => !entry.Value.gCl());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public int h1qE()
+		public int RunningJobCount()
 		{
 			return jobs.Count(entry => entry.Value.Busy);
 		}

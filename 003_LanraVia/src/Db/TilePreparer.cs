@@ -10,7 +10,7 @@ namespace LanraVia.Db
     /// </summary>
     public class TilePreparer : IRenderTilePreparer
     {
-        public int g1qs()
+        public int PendingJobCount()
         {
             return 0;
         }
@@ -20,7 +20,7 @@ namespace LanraVia.Db
             return new List<tbj>();
         }
 
-        public int h1qE()
+        public int RunningJobCount()
         {
             return 0;
         }

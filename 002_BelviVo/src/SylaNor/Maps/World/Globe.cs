@@ -123,7 +123,7 @@ namespace SylaNor.Maps.World
             RenderStatistic = "";
             // The sum of pending preparer jobs over visible layers; removal waits until this is
             // zero.
-            TileJobsBusy = _mapControlQvx1.Layer.Where(l => l.Visible).Sum(l => l.TilePreparer.g1qs());
+            TileJobsBusy = _mapControlQvx1.Layer.Where(l => l.Visible).Sum(l => l.TilePreparer.PendingJobCount());
             int removed = 0;
             // Tiles draw in ascending RenderOrder. Flagged tiles still draw here, so the old area
             // stays visible until the new tiles are ready.
