@@ -25,6 +25,11 @@ namespace BelviVo.UI.Xplorer
 		private bool _hasDataColors;
 
 		private RadioButton? _rbColors1, _rbColors2;
+
+		/// <summary>
+		/// The colour-source bits of Flagstyle.
+		/// </summary>
+		const int ColorSourceMask = (int)(eFlagsStyle.FirstColorFromSegmentAlt | eFlagsStyle.FirstColorFromSegmentSpeedKmH | eFlagsStyle.FirstColorFromSegmentRoadSurface | eFlagsStyle.FirstColorFromSegmentIndex | eFlagsStyle.FirstColorFromSegmentHeartbeats | eFlagsStyle.FirstColorFromSegmentCadenz);
 		
 		public Control Control { get; private set; } = null!;
 
@@ -131,8 +136,7 @@ namespace BelviVo.UI.Xplorer
 
             // Keeps only the colour-source bits of Flagstyle so other style flags do not split the
             // distinct list.
-            var styleMask = (int)(eFlagsStyle.FirstColorFromSegmentAlt | eFlagsStyle.FirstColorFromSegmentSpeedKmH | eFlagsStyle.FirstColorFromSegmentRoadSurface | eFlagsStyle.FirstColorFromSegmentIndex | eFlagsStyle.FirstColorFromSegmentHeartbeats | eFlagsStyle.FirstColorFromSegmentCadenz);
-            var styles = m.Select(s => (eFlagsStyle)((s.Mark as IMarkStyle)!.Flagstyle & styleMask)).Distinct().ToList();
+            var styles = m.Select(s => (eFlagsStyle)((s.Mark as IMarkStyle)!.Flagstyle & ColorSourceMask)).Distinct().ToList();
 
             // When every item has no source bit set, altitude is shown as the default choice.
             if (styles.Count == 1 && styles[0] == 0)
@@ -179,11 +183,10 @@ namespace BelviVo.UI.Xplorer
 				// UseColorFromSegments when a mode is checked. Any other bits are kept.
 				if (_hasDataColors)
 				{
-					var sourceMask = (int)(eFlagsStyle.FirstColorFromSegmentAlt | eFlagsStyle.FirstColorFromSegmentSpeedKmH | eFlagsStyle.FirstColorFromSegmentRoadSurface | eFlagsStyle.FirstColorFromSegmentIndex | eFlagsStyle.FirstColorFromSegmentHeartbeats | eFlagsStyle.FirstColorFromSegmentCadenz);
 					var flags = s.Flagstyle;
 					var source = (int)_pickerSegmentColors!.SelectedItem;
 					if (source != 0)
-						flags = (flags & ~sourceMask) | source;
+						flags = (flags & ~ColorSourceMask) | source;
 					if (_rbColors1!.Checked || _rbColors2!.Checked)
 						flags = (flags & ~(int)eFlagsStyle.UseColorFromSegments) | (_rbColors2!.Checked ? (int)eFlagsStyle.UseColorFromSegments : 0);
 					s.Flagstyle = flags;
