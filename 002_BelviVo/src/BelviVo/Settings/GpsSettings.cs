@@ -419,6 +419,12 @@ namespace BelviVo.Settings
 	    {
 		    var progress = new ReportProgressControl(false, false, false);
 		    var progressBottom = new ReportProgressControl(false, false, false);
+		    // The status goes to both places it is shown.
+		    Action<string, eReportStatus> report = (text, status) =>
+		    {
+			    progress.ReportProgress(text, status);
+			    progressBottom.ReportProgress(text, status);
+		    };
 
 		    QvxApp.DeviceManager.OnDeviceListChanging += (bool busy, string name) =>
 		    {
@@ -426,16 +432,14 @@ namespace BelviVo.Settings
 			    // below would see a half-built list.
 			    if (busy)
 			    {
-				    progress.ReportProgress(AppResources.TextUpdating, eReportStatus.Busy);
-				    progressBottom.ReportProgress(AppResources.TextUpdating, eReportStatus.Busy);
+				    report(AppResources.TextUpdating, eReportStatus.Busy);
 				    return;
 			    }
 			    // This reads the application-wide settings, not this instance. The status follows
 			    // the live settings even when the panel was built from another GpsSettings object.
 			    if (QvxApp.Settings.Gps.AutoScanPorts)
 			    {
-				    progress.ReportProgress("", eReportStatus.Ok);
-				    progressBottom.ReportProgress("", eReportStatus.Ok);
+				    report("", eReportStatus.Ok);
 				    return;
 			    }
 			    var com = QvxApp.Settings.Gps.ManualName;
@@ -443,14 +447,12 @@ namespace BelviVo.Settings
 			    // contains that text.
 			    if (QvxApp.DeviceManager.Providers.FirstOrDefault(p => p.Name.Contains(com)) != null)
 			    {
-				    progress.ReportProgress("", eReportStatus.Ok);
-				    progressBottom.ReportProgress("", eReportStatus.Ok);
+				    report("", eReportStatus.Ok);
 				    return;
 			    }
 			    // Info, not an error: with manual ports the device may simply not be plugged in
 			    // yet.
-			    progress.ReportProgress("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
-			    progressBottom.ReportProgress("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
+			    report("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
 		    };
 
 		    var comportpicker = new PickerSettingControl<string>("COM port manual", this, "Manual Com Port", SettingsGps.getUsbComPortsList(), null, 20, 40, 70);
