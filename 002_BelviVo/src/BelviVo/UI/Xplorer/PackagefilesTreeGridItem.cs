@@ -84,7 +84,6 @@ namespace BelviVo.UI.Xplorer
 			{
 				var items = new List<PackagefilesTreeGridItem>(_refreshItems);
 				_refreshItems.Clear();
-				timerrefresh = false;
 				foreach (var item in items)
 					item._parent.ReloadItem(item);
 			}
