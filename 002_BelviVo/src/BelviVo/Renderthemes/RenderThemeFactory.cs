@@ -407,9 +407,7 @@ public static RenderThemeEx GetDefaultBuiltIn()
 
             string zippath = Path.Combine(_renderThemeRoot, Path.Combine(Wj.SJ0.Q903(180828), Wj.SJ0.Q903(180862), Wj.SJ0.Q903(181096)));
 
-            // OpenWrite does not truncate an existing file, so a shorter download leaves old
-            // trailing bytes in place.
-            using (FileStream filestream = File.OpenWrite(zippath))
+            using (FileStream filestream = File.Create(zippath))
                 await HelperWeb.DownloadFile(url, filestream, progress, true);
 
             if (!File.Exists(zippath))
