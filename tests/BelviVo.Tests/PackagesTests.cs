@@ -97,7 +97,7 @@ namespace BelviVo.Tests
             }
         }
 
-        class MenuPlatform : Eto.Platform
+        internal class MenuPlatform : Eto.Platform
         {
             public override string ID => "Menu";
         }

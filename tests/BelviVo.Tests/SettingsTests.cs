@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using BelviVo.Settings;
 using LanraVia.Db;
 using Xunit;
@@ -23,6 +25,24 @@ namespace BelviVo.Tests
             Assert.Empty(copy.Connections);
             Assert.Equal("token-1", copy.Keys["dropbox"]);
             Assert.False(copy.SaveCloudCredentials);
+        }
+
+        [Fact]
+        public void TheGpsSettingsPanelsShowTheSettingsTheyEdit()
+        {
+            var platform = new PackagesTests.MenuPlatform();
+            foreach (var t in typeof(Eto.Forms.Control).Assembly.GetTypes().Where(t => t.IsInterface && t.Name == "IHandler" && !t.ContainsGenericParameters))
+                platform.Add(t, () => DispatchProxy.Create(t, typeof(PackagesTests.Handler)));
+            using (platform.Context)
+            {
+                var gps = new GpsSettings { AlwaysActivateTouchscreenmode = false, AutoCenterLocation = false };
+                gps.GetMapGroup();
+                gps.GetPOIGroup();
+                var output = gps.GetOutputGroup();
+
+                var touchscreen = output.Children.OfType<Eto.Forms.CheckBox>().Single(c => c.Text == QvLoc.Resources.Resources7.r0756);
+                Assert.False(touchscreen.Checked);
+            }
         }
     }
 }

@@ -48,8 +48,8 @@ namespace BelviVo.Gps
 
         public async void OnGpsSettingChanged(string setting)
         {
-            // Only the on-device setting is handled; any other setting name is ignored.
-            if (setting == Strings.OnDevice)
+            // Only the track-log ShowInMap setting is handled; any other setting name is ignored.
+            if (setting == nameof(BelviVo.Settings.GpsSettings.TracklogShowInMap))
             {
                 // The track is only added or removed when a track log exists and a map instance is
                 // active.

@@ -455,7 +455,7 @@ namespace BelviVo.Settings
 			    report("[" + com + "]" + AppResources.TextNotFound, eReportStatus.Info);
 		    };
 
-		    var comportpicker = new PickerSettingControl<string>("COM port manual", this, "Manual Com Port", SettingsGps.getUsbComPortsList(), null, 20, 40, 70);
+		    var comportpicker = new PickerSettingControl<string>("COM port manual", this, nameof(ManualComPort), SettingsGps.getUsbComPortsList(), null, 20, 40, 70);
 		    // Changing the port or the speed re-scans devices, so the status line reflects the new
 		    // "port@baud".
 		    comportpicker.ValueChangedAction = async (s, v) =>
@@ -469,7 +469,7 @@ namespace BelviVo.Settings
 		    // Declared before it is assigned, in the same style as the picker above. The auto-scan
 		    // handler below refers to it.
 		    PickerSettingControl<int> combaudpicker = null;
-		    combaudpicker = new PickerSettingControl<int>("COM port speed", this, "Manual Com Baud", new List<int>() { 4800, 9600, 19200, 38400 }, null, 20, 40, 70)
+		    combaudpicker = new PickerSettingControl<int>("COM port speed", this, nameof(ManualComBaud), new List<int>() { 4800, 9600, 19200, 38400 }, null, 20, 40, 70)
 		    {
 			    ValueChangedAction = async (s, v) =>
 			    {
@@ -479,7 +479,7 @@ namespace BelviVo.Settings
 
 		    combaudpicker.Enabled = !AutoScanPorts;
 
-		    var boolAutoPortScan = new BoolSettingControl(AppResources.SettingsGpsAutoPortScan, this, "Auto install/update devices", 0);
+		    var boolAutoPortScan = new BoolSettingControl(AppResources.SettingsGpsAutoPortScan, this, nameof(AutoScanPorts), 0);
 		    boolAutoPortScan.ValueChangedAction = async (s, v) =>
 		    {
 			    // Reads the property rather than the handler value. This assumes the control has
@@ -491,7 +491,7 @@ namespace BelviVo.Settings
 		    // The status is shown twice, next to the auto-scan switch and at the
 		    // bottom, each by its own progress control.
 		    return StandardLayouts.VerticalMargin(
-			    new BoolSettingControl(AppResources.SettingsGpsIgnoreSensor, this, "Ignore sensor and wait for GPS on serial port", 0),
+			    new BoolSettingControl(AppResources.SettingsGpsIgnoreSensor, this, nameof(IgnoreWindowsLocationService), 0),
 			    StandardLayouts.CenterVertical(
 				    boolAutoPortScan,
 				    progress
@@ -499,7 +499,7 @@ namespace BelviVo.Settings
 			    comportpicker,
 			    combaudpicker,
 
-			    new BoolSettingControl(AppResources.SettingsGpsLogNmea, this, "Log NMEA messages to file", 0),
+			    new BoolSettingControl(AppResources.SettingsGpsLogNmea, this, nameof(LogNmea), 0),
 			    progressBottom
 			    );
 	    }
@@ -509,28 +509,28 @@ namespace BelviVo.Settings
 	    /// </summary>
 	    public StackLayout GetOutputGroup()
 	    {
-		    var sharemylocation = new BoolSettingControl(Resources7.r0755, this, "Share my location", 0);
+		    var sharemylocation = new BoolSettingControl(Resources7.r0755, this, nameof(ShareMyLocation), 0);
 		    sharemylocation.Enabled = false;
 
-		    var touchscreenmode = new BoolSettingControl(Resources7.r0756, this, "Always activate touchscreen mode", 0);
+		    var touchscreenmode = new BoolSettingControl(Resources7.r0756, this, nameof(AlwaysActivateTouchscreenmode), 0);
 
-		    var tracklogshowinmapparameter = new BoolSettingControl(AppResources.TextShowInMap, this, "State of the track-log ShowInMap parameter", 0);
+		    var tracklogshowinmapparameter = new BoolSettingControl(AppResources.TextShowInMap, this, nameof(TracklogShowInMap), 0);
 		    // The location manager is told by the setting's key string, so it must match the key
 		    // used in the control.
 		    tracklogshowinmapparameter.ValueChangedAction = (s, v) =>
 		    {
-			    QvxApp.MyLocationManager.OnGpsSettingChanged("State of the track-log ShowInMap parameter");
+			    QvxApp.MyLocationManager.OnGpsSettingChanged(nameof(TracklogShowInMap));
 		    };
 
 		    // Values 75, 50 and 0 map to low, medium and full. Full is 0, and the default of 50 is
 		    // medium.
-		    var tracklogresolution = new PickerSettingControl<int>(AppResources.TracklogResolution, this, "Resolution of the trackloging",
+		    var tracklogresolution = new PickerSettingControl<int>(AppResources.TracklogResolution, this, nameof(TracklogResolution),
 			    new List<int>() { 75, 50, 0 },
 			    new List<string>() { AppResources.TracklogResolutionLow, AppResources.TracklogResolutionMed, AppResources.TracklogResolutionFull });
 
 		    // Showing the track in the map and choosing its resolution only apply when the track
 		    // is saved. The handler enables both controls from the new value.
-		    var saveInDb = new BoolSettingControl(AppResources.SaveTracklog, this, "Saves the trackdata in the database", 0)
+		    var saveInDb = new BoolSettingControl(AppResources.SaveTracklog, this, nameof(TracklogSaveInDb), 0)
 		    {
 			    ValueChangedAction = (s, v) =>
 			    {
@@ -559,9 +559,9 @@ namespace BelviVo.Settings
 		    const int textwidth = 150;
 
 		    return StandardLayouts.VerticalMargin(
-			    new BoolSettingControl(AppResources.SettingsAutoCenter, this, "Center the map at pos", 0),
-			    new PickerSettingControl<MapOrientation>(AppResources.TextOrientation, this, "Map orientation", ((MapOrientation[])Enum.GetValues(typeof(MapOrientation))).ToList(), null, 0, labelwidth, textwidth),
-			    new PickerSettingControl<MapCenter>(AppResources.TextCenter, this, "Map center", ((MapCenter[])Enum.GetValues(typeof(MapCenter))).ToList(), null, 0, labelwidth, textwidth));
+			    new BoolSettingControl(AppResources.SettingsAutoCenter, this, nameof(AutoCenterLocation), 0),
+			    new PickerSettingControl<MapOrientation>(AppResources.TextOrientation, this, nameof(MapOrientation), ((MapOrientation[])Enum.GetValues(typeof(MapOrientation))).ToList(), null, 0, labelwidth, textwidth),
+			    new PickerSettingControl<MapCenter>(AppResources.TextCenter, this, nameof(MapCenter), ((MapCenter[])Enum.GetValues(typeof(MapCenter))).ToList(), null, 0, labelwidth, textwidth));
 	    }
 
 	    /// <summary>
@@ -574,10 +574,10 @@ namespace BelviVo.Settings
 		    const int pickerwidth = 120;
 		    const int textwidth = 60;
 
-		    var nextnr = new NumericSettingControl<int>(AppResources.ParamNext, this, "Next number", 0, labelwidth, textwidth, false);
-		    var format = new NumericSettingControl<string>("Format", this, "Format", 0, labelwidth, textwidth, false);
+		    var nextnr = new NumericSettingControl<int>(AppResources.ParamNext, this, nameof(MobNameNextNumber), 0, labelwidth, textwidth, false);
+		    var format = new NumericSettingControl<string>("Format", this, nameof(MobNameFormat), 0, labelwidth, textwidth, false);
 
-		    var mobnameparameter = new PickerSettingControl<int>(AppResources.ParameterDate, this, "Automatic naming", new List<int>() { 0, 1, 2 },
+		    var mobnameparameter = new PickerSettingControl<int>(AppResources.ParameterDate, this, nameof(MobNameMode), new List<int>() { 0, 1, 2 },
 			    new List<string>() { AppResources.ParameterDate, AppResources.ParamNumber, AppResources.Address }, 0, labelwidth, pickerwidth,
 			    (s, v) =>
 			    {

@@ -38,7 +38,6 @@ namespace BelviVo.UI
         public static string MapRenderAreasWhenOverlay => ResourceManager.GetString("MapRenderAreasWhenOverlay");
         public static string MapRenderInternalPoi => ResourceManager.GetString("MapRenderInternalPoi");
         public static string NEXT_MAP => ResourceManager.GetString("NEXT_MAP");
-        public static string OnDevice => ResourceManager.GetString("OnDevice");
         public static string PREVIOUS_MAP => ResourceManager.GetString("PREVIOUS_MAP");
         public static string REDO => ResourceManager.GetString("REDO");
         public static string Rtfc_Qmv_Extension => ResourceManager.GetString("Rtfc_Qmv_Extension");
