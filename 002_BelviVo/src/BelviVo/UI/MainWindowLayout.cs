@@ -106,7 +106,7 @@ namespace BelviVo.UI
 				};
 			// The values 16, 20, 26 and 32 pair in order with the four size labels, so both lists
 			// must keep the same length and order.
-			var pickerbuttonsize = new BelviVo.Settings.Controls.PickerSettingControl<int>(LanraVia.Localization.AppResources.SizeToolbarButtons, this, "Toolbar-Size", new List<int> { 16, 20, 26, 32 }, new List<string>() { LanraVia.Localization.AppResources.SizeSmall, LanraVia.Localization.AppResources.SizeNormal, LanraVia.Localization.AppResources.SizeLarge, LanraVia.Localization.AppResources.SizeExtraLarge }, 0, size, min, handler, false);
+			var pickerbuttonsize = new BelviVo.Settings.Controls.PickerSettingControl<int>(LanraVia.Localization.AppResources.SizeToolbarButtons, this, nameof(ToolbarButtonImageSize), new List<int> { 16, 20, 26, 32 }, new List<string>() { LanraVia.Localization.AppResources.SizeSmall, LanraVia.Localization.AppResources.SizeNormal, LanraVia.Localization.AppResources.SizeLarge, LanraVia.Localization.AppResources.SizeExtraLarge }, 0, size, min, handler, false);
 
 			var result = StandardLayouts.CenterVertical(pickerbuttonsize, previewbutton, new Eto.Drawing.Padding(0), Eto.Drawing.Colors.GreenYellow);
 			// Fixed height keeps the row the same whatever size the preview button grows to.
