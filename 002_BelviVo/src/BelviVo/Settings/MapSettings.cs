@@ -267,6 +267,9 @@ namespace BelviVo.Settings
         private bool qmvRenderUmknown;
         public bool QmvRenderUmknown { get { return qmvRenderUmknown; } set { qmvRenderUmknown = value; } }
 
+        private bool qmvRefresh;
+        public bool QmvRefresh { get { return qmvRefresh; } set { qmvRefresh = value; } }
+
         private int regionToCache = 1;
         public int RegionToCache { get { return regionToCache; } set { regionToCache = value; } }
 
@@ -301,6 +304,9 @@ namespace BelviVo.Settings
 
         private bool mouseCrosshair;
         public bool MouseCrosshair { get { return mouseCrosshair; } set { mouseCrosshair = value; } }
+
+        private string crosshairSize;
+        public string CrosshairSize { get { return crosshairSize; } set { crosshairSize = value; } }
 
         private MapWindowDashboard mapDashboard;
         public MapWindowDashboard MapDashbord { get { return mapDashboard; } set { mapDashboard = value; } }

@@ -242,7 +242,7 @@ namespace BelviVo.UI
 		{
 			return new SettingsTreeGridItem(() =>
 			{
-				var expertMode = new BoolSettingControl(AppResources.QmvExpertMode, settings.Maps, "QmvExpertMode", 0);
+				var expertMode = new BoolSettingControl(AppResources.QmvExpertMode, settings.Maps, "QmvExpertEditMode", 0);
 				// Expert mode changes how tiles render, so all tiles are redrawn and the details
 				// view is refreshed.
 				expertMode.Checkbox.CheckedChanged += delegate
@@ -381,11 +381,11 @@ namespace BelviVo.UI
 				Action<object, object> dashSettingsChanged = (s, v) => QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.DashSettingsChanged);
 
 				var alwaysAsk = new BoolSettingControl(AppResources.MapSettingAlwaysAskParameter, settings.Maps.ShowInMap, "AlwaysAskParameter", 0) { ValueChangedAction = updateShowInMap };
-				var rememberView = new BoolSettingControl(AppResources.MapSettingRememberActivetMapView, settings.Maps, "RememberActiveMapView", 0);
+				var rememberView = new BoolSettingControl(AppResources.MapSettingRememberActivetMapView, settings.Maps, "RememberSession", 0);
 				var zoomCenters = new BoolSettingControl(AppResources.MapSettingZoomCentersCursor, settings.Maps, "ZoomCentersCursor", 0);
 				var zoomMark = new BoolSettingControl(AppResources.MapSettingZoomMarkAfterDrop, settings.Maps, "ZoomMarkAfterDrop", 0);
-				var reverseWheel = new BoolSettingControl(AppResources.MapSettingReverseMouseWheel, settings.Maps, "ReverseMouseWheel", 0);
-				var crosshair = new BoolSettingControl(AppResources.CrosshairInMap, settings.Maps, "CrosshairInMap", 0) { ValueChangedAction = dashSettingsChanged };
+				var reverseWheel = new BoolSettingControl(AppResources.MapSettingReverseMouseWheel, settings.Maps, "ReverseMouseWheelZoom", 0);
+				var crosshair = new BoolSettingControl(AppResources.CrosshairInMap, settings.Maps, "MouseCrosshair", 0) { ValueChangedAction = dashSettingsChanged };
 				var crosshairSize = new NumericSettingControl<string>("Crosshair size", settings.Maps, "CrosshairSize", 0, 0, 0, false);
 
 				// Sets the initial enabled state of the two groups from the stored
