@@ -212,5 +212,13 @@ namespace BelviVo.Tests
             Assert.Equal(2, early.Track.Count);
             Assert.Equal(2, new CatEx(_vm.GetCategorie(early.Mark.IdCat), _vm).GetAllItems().Count);
         }
+
+        [Fact]
+        public async Task ADetailsViewWithoutUnsavedEditsLetsItsDialogClose()
+        {
+            var details = (BelviVo.UI.Xplorer.DetailsControl)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(BelviVo.UI.Xplorer.DetailsControl));
+            typeof(BelviVo.UI.Xplorer.DetailsControl).GetField("_selection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(details, new Selection(await SavedTrack("Loop", 2)));
+            Assert.False(await details.CheckDirtySavedCancel());
+        }
     }
 }

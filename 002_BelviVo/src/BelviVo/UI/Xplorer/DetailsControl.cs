@@ -194,8 +194,8 @@ namespace BelviVo.UI.Xplorer
             if (_selection == null)
                 return false;
 
-            // When saving is turned off or the selection may not be edited, false is returned before any
-            // question is asked, so callers treat it like a cancel.
+            // When saving is turned off or the selection may not be edited, nothing can be saved,
+            // so false is returned before any question is asked.
             if (CommandDefault.Instance().DisableAllSaveFunctions || !_selection.IsWritable || CommandOptions.Instance().DisableAllControls)
                 return false;
 
@@ -207,13 +207,13 @@ namespace BelviVo.UI.Xplorer
                 {
                     switch (await CommandSave.SaveQuestion())
                     {
-                        // Yes saves and then still returns true, so the caller goes on (for
+                        // Yes saves and then returns false, so the caller goes on (for
                         // example closing). Only Cancel stops it.
                         case QuestionResult.Yes:
                             Save();
                             break;
                         case QuestionResult.Cancel:
-                            return false;
+                            return true;
                     }
                 }
             }
@@ -227,11 +227,11 @@ namespace BelviVo.UI.Xplorer
                             Save();
                             break;
                         case QuestionResult.Cancel:
-                            return false;
+                            return true;
                     }
                 }
             }
-            return true;
+            return false;
         }
 
 
@@ -332,7 +332,7 @@ namespace BelviVo.UI.Xplorer
 
         private async Task CloseAsync()
         {
-            if (await CheckDirtySavedCancel())
+            if (!await CheckDirtySavedCancel())
                 _close(this, null);
         }
 
