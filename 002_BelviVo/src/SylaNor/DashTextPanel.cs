@@ -244,11 +244,11 @@ namespace SylaNor
             if (_vertexArray == null)
             {
                 _vertexBuffer = new VertexBuffer<TextureVertex>(20, 4, 6);
-                _vertexBuffer.BMA(new TextureVertex(new Vector3(0, 0, 0), new Vector2(0, 0)));
-                _vertexBuffer.BMA(new TextureVertex(new Vector3(1, 0, 0), new Vector2(1, 0)));
-                _vertexBuffer.BMA(new TextureVertex(new Vector3(1, 1, 0), new Vector2(1, 1)));
-                _vertexBuffer.BMA(new TextureVertex(new Vector3(0, 1, 0), new Vector2(0, 1)));
-                _vertexBuffer.lMZ(new ushort[] { 0, 1, 2, 0, 2, 3 }, BeginMode.Triangles);
+                _vertexBuffer.AddVertex(new TextureVertex(new Vector3(0, 0, 0), new Vector2(0, 0)));
+                _vertexBuffer.AddVertex(new TextureVertex(new Vector3(1, 0, 0), new Vector2(1, 0)));
+                _vertexBuffer.AddVertex(new TextureVertex(new Vector3(1, 1, 0), new Vector2(1, 1)));
+                _vertexBuffer.AddVertex(new TextureVertex(new Vector3(0, 1, 0), new Vector2(0, 1)));
+                _vertexBuffer.SetIndices(new ushort[] { 0, 1, 2, 0, 2, 3 }, BeginMode.Triangles);
                 _vertexArray = new VertexArray<TextureVertex>(_vertexBuffer,
                     new VertexAttribute("position", 3, VertexAttribPointerType.Float, 20, 0, false),
                     new VertexAttribute("texuv", 2, VertexAttribPointerType.Float, 20, 12, false));
@@ -259,7 +259,7 @@ namespace SylaNor
             var r = ScreenRect(ViewportSize.Width, ViewportSize.GetHeight());
             var projection = Matrix4.CreateOrthographicOffCenter(0, ViewportSize.Width, ViewportSize.GetHeight(), 0, -1, 1);
             var modelview = Matrix4.CreateScale(r.Width, r.Height, 1) * Matrix4.CreateTranslation(r.X, r.Y, 0);
-            _shader.cGw(new List<Tuple<string, object>>
+            _shader.SetUniforms(new List<Tuple<string, object>>
             {
                 Tuple.Create<string, object>("projection_matrix", projection),
                 Tuple.Create<string, object>("modelview_matrix", modelview)

@@ -89,15 +89,15 @@ namespace SylaNor.World
 
 				// All four vertices start at the origin. ApplyChange writes the real endpoints on every
 				// redraw, so before the first ApplyChange the lines are degenerate.
-				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
-				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
-				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
-				_vertexBuffer.BMA(new ColouredVertex(OpenTK.Vector3.Zero, _color));
+				_vertexBuffer.AddVertex(new ColouredVertex(OpenTK.Vector3.Zero, _color));
+				_vertexBuffer.AddVertex(new ColouredVertex(OpenTK.Vector3.Zero, _color));
+				_vertexBuffer.AddVertex(new ColouredVertex(OpenTK.Vector3.Zero, _color));
+				_vertexBuffer.AddVertex(new ColouredVertex(OpenTK.Vector3.Zero, _color));
 				// Indices 0-1 form the vertical line and 2-3 the horizontal one under
 				// BeginMode.Lines. The order must match the slots ApplyChange writes.
 				ushort[] индексы = new ushort[]{0, 1, 2, 3};
 
-				_vertexBuffer.lMZ(индексы, BeginMode.Lines);
+				_vertexBuffer.SetIndices(индексы, BeginMode.Lines);
 
 				_vertexArray = new VertexArray<ColouredVertex>(
 					_vertexBuffer,
@@ -117,7 +117,7 @@ namespace SylaNor.World
 			if (Hidden)
 				return;
 			Init();
-			_shader.cGw(shader_params);
+			_shader.SetUniforms(shader_params);
 			GL.LineWidth(1);
 			HelperOGL.GetError();
 			// Depth testing is turned off so the crosshair draws over all map geometry, then
@@ -143,15 +143,15 @@ namespace SylaNor.World
 			// Vertical line at x = crossX, from y = 0 to the window height. With a 800x600 window
 			// centred at 400,300 it runs from (400,0) to (400,600).
 			var pos1 = new OpenTK.Vector3(_crossX, 0, 0); //сверху вниз
-			_vertexBuffer.iMh(0, pos1);
+			_vertexBuffer.SetPosition(0, pos1);
 			var pos2 = new OpenTK.Vector3(_crossX, winHeight, 0);
-			_vertexBuffer.iMh(1, pos2);
+			_vertexBuffer.SetPosition(1, pos2);
 
 			// Horizontal line at y = crossY spanning the full window width.
 			var pos3 = new OpenTK.Vector3(0, _crossY, 0); //слева направо
-			_vertexBuffer.iMh(2, pos3);
+			_vertexBuffer.SetPosition(2, pos3);
 			var pos4 = new OpenTK.Vector3(winWidth, _crossY, 0);
-			_vertexBuffer.iMh(3, pos4);
+			_vertexBuffer.SetPosition(3, pos4);
 
 			// Pushes the changed vertex positions to the GPU. Without it the moved endpoints stay
 			// in memory only.
@@ -283,7 +283,7 @@ public bool HitTest(OpenTK.Vector3 renderFrom, Coordinate mousePos, ref List<obj
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void SetVertex(object buffer, int index, OpenTK.Vector3 position)
 		{
-			((VertexBuffer<ColouredVertex>)buffer).iMh(index, position);
+			((VertexBuffer<ColouredVertex>)buffer).SetPosition(index, position);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

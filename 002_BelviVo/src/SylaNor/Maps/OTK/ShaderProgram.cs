@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace SylaNor.Maps.OTK
 {
    /// <summary>
-   /// Wraps one linked GL program and the uniform locations found at construction; RG2 only
+   /// Wraps one linked GL program and the uniform locations found at construction; SetUniform only
    /// reaches names found then.
    /// </summary>
    public sealed class ShaderProgram
@@ -76,18 +76,18 @@ namespace SylaNor.Maps.OTK
       /// The program is bound first because the uniform calls apply to the current program;
       /// optional values come last and overwrite main ones with the same name.
       /// </summary>
-      [MethodImpl(MethodImplOptions.NoInlining)] public void cGw(List<Tuple<string, object>> main_shader_params, params Tuple<string, object>[] optional_shader_params)
+      [MethodImpl(MethodImplOptions.NoInlining)] public void SetUniforms(List<Tuple<string, object>> main_shader_params, params Tuple<string, object>[] optional_shader_params)
       {
          Use();
          foreach(var i in main_shader_params)
             if(_uniformLocations.ContainsKey(i.Item1))
-               RG2(i.Item1, i.Item2);
+               SetUniform(i.Item1, i.Item2);
          foreach(var i in optional_shader_params)
             if(_uniformLocations.ContainsKey(i.Item1))
-               RG2(i.Item1, i.Item2);
+               SetUniform(i.Item1, i.Item2);
       }
 
-      [MethodImpl(MethodImplOptions.NoInlining)] public void RG2(string key, object obj)
+      [MethodImpl(MethodImplOptions.NoInlining)] public void SetUniform(string key, object obj)
       {
          if(!_uniformLocations.ContainsKey(key))
             return;

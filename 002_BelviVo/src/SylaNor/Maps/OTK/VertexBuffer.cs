@@ -55,7 +55,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Adds a vertex.
         /// </summary>
-        public void BMA(T vertex)
+        public void AddVertex(T vertex)
         {
             _vertices.Add(vertex);
             _dirty = true;
@@ -64,7 +64,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Replaces all vertices.
         /// </summary>
-        public void jMr(T[] vertices)
+        public void SetVertices(T[] vertices)
         {
             _vertices.Clear();
             _vertices.AddRange(vertices);
@@ -74,7 +74,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Moves a vertex.
         /// </summary>
-        public void iMh(int index, Vector3 position)
+        public void SetPosition(int index, Vector3 position)
         {
             T v = _vertices[index];
             Unsafe.As<T, Vector3>(ref v) = position;
@@ -109,7 +109,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Sets 16 bit indices and how they are drawn.
         /// </summary>
-        public void lMZ(ushort[] indices, BeginMode mode)
+        public void SetIndices(ushort[] indices, BeginMode mode)
         {
             _indices16 = indices;
             _indices32 = null;
@@ -120,7 +120,7 @@ namespace SylaNor.Maps.OTK
         /// <summary>
         /// Sets 32 bit indices and how they are drawn.
         /// </summary>
-        public void tMy(uint[] indices, BeginMode mode)
+        public void SetIndices(uint[] indices, BeginMode mode)
         {
             _indices32 = indices;
             _indices16 = null;

@@ -102,7 +102,7 @@ namespace SylaNor.Maps.Scene
             // The buffers hold GPS coordinates, so the world shape's offset is passed to the
             // shader.
             extra.Add(new Tuple<string, object>("eyeOffset", _mapControl.WorldShape.Offset));
-            _shader.cGw(shader_params, extra.ToArray());
+            _shader.SetUniforms(shader_params, extra.ToArray());
 
             OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
         }

@@ -151,7 +151,7 @@ namespace SylaNor.Maps.Scene
                 return;
 
             var origin = new Tuple<string, object>("uOrigin", _mapControl.WorldShape.Offset);
-            _shader.cGw(shader_params, origin);
+            _shader.SetUniforms(shader_params, origin);
             OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
         }
 

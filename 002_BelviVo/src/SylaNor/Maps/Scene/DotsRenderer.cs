@@ -94,7 +94,7 @@ namespace SylaNor.Maps.Scene
 			// The world offset is applied in the shader because the reduced geometry is stored
 			// relative to it.
 			var offsetparam = new Tuple<string, object>("u_worldOffset", _mapControl.WorldShape.Offset); //wegen reduced only at render nach dem relativieren!!!
-			_shader.cGw(shader_params, offsetparam);
+			_shader.SetUniforms(shader_params, offsetparam);
 			OTK.VboGeometries.Polylines.RenderOutlined(_shader, _vertexArray, _style, 1f, 3f);
 
 

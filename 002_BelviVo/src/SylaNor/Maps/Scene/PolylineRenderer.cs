@@ -218,7 +218,7 @@ namespace SylaNor.Maps.Scene
             var tUniform_mapOffset = new Tuple<string, object>("mapOffset", 
                 _mapControl.WorldShape.Offset);
             var tUniform_zDepth = new Tuple<string, object>("zDepth", 0.5f);
-            _shader.cGw(shader_params, tUniform_mapOffset,tUniform_zDepth);
+            _shader.SetUniforms(shader_params, tUniform_mapOffset,tUniform_zDepth);
 
             // Depth testing is off while the line and its arrows, dots and breaks draw, and turned
             // back on only at the end of this method; an early return before this point leaves it
@@ -233,7 +233,7 @@ namespace SylaNor.Maps.Scene
                 // A zero or negative width skips the draw call entirely.
                 if (lineWidth > 0)
                 {
-                    _shader.RG2("lineWidth", lineWidth);
+                    _shader.SetUniform("lineWidth", lineWidth);
                     _vertexArray.Render();
                 }
             }

@@ -95,7 +95,7 @@ namespace SylaNor.Maps.Source
 				Tuple.Create<string, object>("modelview_matrix",	modelview)
 			};
 
-			_shader.cGw(u);
+			_shader.SetUniforms(u);
 
 			// The mesh covers the unit square with _segments subdivisions; it is built once here,
 			// so a new density only takes effect through SetBounds restarting the loop.

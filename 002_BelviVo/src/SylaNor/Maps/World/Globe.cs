@@ -119,7 +119,7 @@ namespace SylaNor.Maps.World
             {
                 _shader = new ShaderProgram(new ShaderTextureLight());
             }
-            _shader?.cGw(shader_params, new Tuple<string, object>[] {});
+            _shader?.SetUniforms(shader_params, new Tuple<string, object>[] {});
             RenderStatistic = "";
             // The sum of pending preparer jobs over visible layers; removal waits until this is
             // zero.

@@ -855,7 +855,7 @@ namespace SylaNor.Maps.World {
             shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19392), Vector2.Zero));
             shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19422), Vector2.Zero));
 
-            _shader.cGw(shader_params);
+            _shader.SetUniforms(shader_params);
 
             // Depth testing is off so markers always draw over the terrain; it is turned back on
             // at the end.
@@ -878,7 +878,7 @@ namespace SylaNor.Maps.World {
                 // The last bound id is tracked so an unchanged texture is not bound again.
                 HelperOGL.BindTexture(item.Id, ref lastid);
 
-                _shader.RG2(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
+                _shader.SetUniform(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
 
                 if (item.Rotate) {
                     // Icons turn by the mark's course and labels by their angle plus 90 degrees,
@@ -888,10 +888,10 @@ namespace SylaNor.Maps.World {
                                  : item.Flag == TextureType.Label ? 90 + item.Angle - _mapControl.ViewDirection : 0;
                     Matrix2 mat = HelperOGL.Rotate(id, item.SizePixel);
 
-                    _shader.RG2(Wj.SJ0.Q903(19456), (object)mat);
+                    _shader.SetUniform(Wj.SJ0.Q903(19456), (object)mat);
                 }
                 else
-                    _shader.RG2(Wj.SJ0.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
+                    _shader.SetUniform(Wj.SJ0.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
 
                 // Size and offset are sent as a fraction of the viewport times two; for a 64 px
                 // icon in a 1280 px wide view that is 0.1.
@@ -899,13 +899,13 @@ namespace SylaNor.Maps.World {
                 // Size and offset uniforms are set only when they differ from the previous
                 // texture's.
                 if (!size.Equals(item.SizePixel)) {
-                    _shader.RG2(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.SetUniform(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.SizePixel.Height / _vpRect.La8() * HighDpiSupport));
                     size = item.SizePixel;
                 }
 
                 if (!offset.Equals(item.OffsetPixel)) {
-                    _shader.RG2(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.SetUniform(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.OffsetPixel.Height / _vpRect.La8() * HighDpiSupport));
                     offset = item.OffsetPixel;
                 }

@@ -133,13 +133,13 @@ namespace SylaNor.Maps.World
                             Vector3 v2 = WorldShape.CoordinateToWorld(c);
                             Vector3 v3 = WorldShape.CoordinateToWorld(c2);
 
-                            _vertexBuffer.iMh(0, v0);
-                            _vertexBuffer.iMh(1, v1);
-                            _vertexBuffer.iMh(2, v2);
-                            _vertexBuffer.iMh(3, v3);
+                            _vertexBuffer.SetPosition(0, v0);
+                            _vertexBuffer.SetPosition(1, v1);
+                            _vertexBuffer.SetPosition(2, v2);
+                            _vertexBuffer.SetPosition(3, v3);
                             // Writing the first corner again as the fifth vertex closes the line
                             // strip into a loop.
-                            _vertexBuffer.iMh(4, v0);
+                            _vertexBuffer.SetPosition(4, v0);
                         }
                         break;
 
@@ -157,7 +157,7 @@ namespace SylaNor.Maps.World
                             for (int i = 0; i < arcpoints.Count; i++)
                             {
                                 Vector3 vv = WorldShape.CoordinateToWorld(arcpoints[i]);
-                                _vertexBuffer.iMh(i, vv);
+                                _vertexBuffer.SetPosition(i, vv);
                             }
                         }
                         break;
@@ -173,11 +173,11 @@ namespace SylaNor.Maps.World
                             // The strip runs from the fixed point through the cursor to _c1; the
                             // last point fills the remaining slots so the five-vertex strip adds
                             // no extra segment.
-                            _vertexBuffer.iMh(0, v0);
-                            _vertexBuffer.iMh(1, vc);
-                            _vertexBuffer.iMh(2, v1);
-                            _vertexBuffer.iMh(3, v1);
-                            _vertexBuffer.iMh(4, v1);
+                            _vertexBuffer.SetPosition(0, v0);
+                            _vertexBuffer.SetPosition(1, vc);
+                            _vertexBuffer.SetPosition(2, v1);
+                            _vertexBuffer.SetPosition(3, v1);
+                            _vertexBuffer.SetPosition(4, v1);
                         }
                         else
                         {
@@ -189,16 +189,16 @@ namespace SylaNor.Maps.World
                             Vector3 v2 = WorldShape.CoordinateToWorld(_boundingBox.Southeast + diff);
                             Vector3 v3 = WorldShape.CoordinateToWorld(_boundingBox.Southwest + diff);
 
-                            _vertexBuffer.iMh(0, v0);
-                            _vertexBuffer.iMh(1, v1);
-                            _vertexBuffer.iMh(2, v2);
-                            _vertexBuffer.iMh(3, v3);
-                            _vertexBuffer.iMh(4, v0);
+                            _vertexBuffer.SetPosition(0, v0);
+                            _vertexBuffer.SetPosition(1, v1);
+                            _vertexBuffer.SetPosition(2, v2);
+                            _vertexBuffer.SetPosition(3, v3);
+                            _vertexBuffer.SetPosition(4, v0);
                         }
                         break;
                 }
 
-                // Sends the changed vertices to the shader; it must follow all iMh writes of one
+                // Sends the changed vertices to the shader; it must follow all SetPosition writes of one
                 // move.
                 _vertexArray.CreateArray(_shader);
             }
@@ -228,15 +228,15 @@ namespace SylaNor.Maps.World
             _vertexBuffer = new VertexBuffer<ColouredVertex>(28, 8, 2);
             // Five placeholder vertices at the origin carry the colour; ApplyChange moves them
             // to real positions.
-            _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
-            _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
-            _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
-            _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
-            _vertexBuffer.BMA(new ColouredVertex(Vector3.Zero, _color));
+            _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
+            _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
+            _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
+            _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
+            _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
             ushort[] indices = { 0, 1, 2, 3, 4 };
             // Five indices in a line strip give up to four segments, enough for a closed rectangle
             // or box.
-            _vertexBuffer.lMZ(indices, BeginMode.LineStrip);
+            _vertexBuffer.SetIndices(indices, BeginMode.LineStrip);
 
             _vertexArray = new VertexArray<ColouredVertex>(_vertexBuffer,
                 new VertexAttribute("vVertex", 3, VertexAttribPointerType.Float, 28, 0, false),
@@ -261,7 +261,7 @@ namespace SylaNor.Maps.World
             // SetVertex.
             Init();
 
-            _shader.cGw(shader_params);
+            _shader.SetUniforms(shader_params);
             GL.LineWidth(2);
             HelperOGL.GetError();
             // Depth testing is off only for this draw so terrain and objects never hide the

@@ -21,7 +21,7 @@ namespace SylaNor.Maps.World
 					// The texture v coordinate is flipped (1 - ...). The south edge then maps to v
 					// = 1 and the north edge to v = 0, while u runs from 0 at West to 1 at East.
 					OpenTK.Vector2 texCoord = new OpenTK.Vector2((float)((lon - ((LanraVia.Geo.LocationArea)area).West) / ((LanraVia.Geo.LocationArea)area).Width), (float)(1 - (lat - ((LanraVia.Geo.LocationArea)area).South) / ((LanraVia.Geo.LocationArea)area).Height));
-					vb.BMA(new SylaNor.Maps.OTK.TextureVertex(pos, texCoord));
+					vb.AddVertex(new SylaNor.Maps.OTK.TextureVertex(pos, texCoord));
 				}
 			}
 			System.Collections.Generic.List<ushort> indices = new System.Collections.Generic.List<ushort>();
@@ -50,7 +50,7 @@ namespace SylaNor.Maps.World
 					vertexOffset += 1;
 			}
 
-			vb.lMZ(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
+			vb.SetIndices(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
 			return vb;
 		}
 
@@ -103,11 +103,11 @@ namespace SylaNor.Maps.World
 					vnOffset += 1;
 			}
 
-			// The vertex array is filled completely before it is handed to jMr. Index building
+			// The vertex array is filled completely before it is handed to SetVertices. Index building
 			// only reads the grid size, so the two loops could run in either order.
 			var mesh = new SylaNor.Maps.OTK.VertexBuffer<SylaNor.Maps.OTK.TextureVertexNormal>(32, 0, 2);
-			mesh.jMr(vertices);
-			mesh.lMZ(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
+			mesh.SetVertices(vertices);
+			mesh.SetIndices(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
 			return mesh;
 		}
 
@@ -256,8 +256,8 @@ namespace SylaNor.Maps.World
 			}
 
 			var mesh = new SylaNor.Maps.OTK.VertexBuffer<SylaNor.Maps.OTK.TextureVertexNormal>(32, 0, 2);
-			mesh.jMr(vertexe);
-			mesh.lMZ(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
+			mesh.SetVertices(vertexe);
+			mesh.SetIndices(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
 			return mesh;
 		}
 
@@ -375,8 +375,8 @@ namespace SylaNor.Maps.World
 			}
 
 			var mesh = new SylaNor.Maps.OTK.VertexBuffer<SylaNor.Maps.OTK.TextureVertexNormal>(32, 0, 2);
-			mesh.jMr(vertexe);
-			mesh.lMZ(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
+			mesh.SetVertices(vertexe);
+			mesh.SetIndices(indices.ToArray(), OpenTK.Graphics.OpenGL.BeginMode.Triangles);
 			return mesh;
 		}
 

@@ -288,22 +288,22 @@ namespace SylaNor.Maps.World
 
                 if (w.HasDashes)
                 {
-                    _shaderDashed.cGw(shader_params, lst1);
-                    _shaderDashed.RG2("u_resolution", _mapControl.ViewportSize);
+                    _shaderDashed.SetUniforms(shader_params, lst1);
+                    _shaderDashed.SetUniform("u_resolution", _mapControl.ViewportSize);
                     // HasDashes has already ensured at least two entries; only the first two are
                     // read, as dash length then gap length.
-                    _shaderDashed.RG2("u_dashsize", w.dashes[0]);
-                    _shaderDashed.RG2("u_gapsize", w.dashes[1]);
-                    _shaderDashed.RG2("u_color", w.col);
+                    _shaderDashed.SetUniform("u_dashsize", w.dashes[0]);
+                    _shaderDashed.SetUniform("u_gapsize", w.dashes[1]);
+                    _shaderDashed.SetUniform("u_color", w.col);
                     // Dashed ways take their width from the fixed-function line width, while solid
                     // ways pass it to the shader as u_thickness.
                     GL.LineWidth(width);
                 }
                 else
                 {
-                    _shader.cGw(shader_params, lst1, lst2);
-                    _shader.RG2("u_color", w.col);
-                    _shader.RG2("u_thickness", width);
+                    _shader.SetUniforms(shader_params, lst1, lst2);
+                    _shader.SetUniform("u_color", w.col);
+                    _shader.SetUniform("u_thickness", width);
                 }
 
                 w.va.Render();

@@ -31,7 +31,7 @@ namespace SylaNor.Maps.World
 			set
 			{
 				// The buffer and shader must already exist before Cursor is set, or this throws.
-				_vertexBuffer.iMh(7, value);
+				_vertexBuffer.SetPosition(7, value);
 				// The array is rebuilt against the shader after each buffer update.
 				_vertexArray.CreateArray(_shader);
 			}
@@ -52,7 +52,7 @@ namespace SylaNor.Maps.World
 				return;
 
 			_shader.Use();
-			_shader.cGw(shader_params);
+			_shader.SetUniforms(shader_params);
 
 			// Line width is global GL state and stays at 3 for whatever draws next.
 			GL.LineWidth(3f);

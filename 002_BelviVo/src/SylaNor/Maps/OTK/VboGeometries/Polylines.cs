@@ -129,7 +129,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 for (int i = 0; i <= num2; i++)
                 {
                     Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
-                    vertexBuffer.BMA(new UniVertex(position));
+                    vertexBuffer.AddVertex(new UniVertex(position));
                     num++;
                     list.Add((uint)num);
                     if (i < num2 - 1)
@@ -139,7 +139,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 }
             }
 
-            vertexBuffer.tMy(list.ToArray(), BeginMode.Lines);
+            vertexBuffer.SetIndices(list.ToArray(), BeginMode.Lines);
             return new VertexArray<UniVertex>(vertexBuffer, new VertexAttribute[1]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 12, 0, false)
@@ -173,7 +173,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 for (int i = 0; i <= num2; i++)
                 {
                     Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
-                    vertexBuffer.BMA(new UniVertex(position));
+                    vertexBuffer.AddVertex(new UniVertex(position));
                     // A single-point segment emits four copies of index 0.
                     if (num2 == 0)
                     {
@@ -232,7 +232,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
             }
 
             BeginMode mode = BeginMode.LinesAdjacency;
-            vertexBuffer.tMy(list.ToArray(), mode);
+            vertexBuffer.SetIndices(list.ToArray(), mode);
             return new VertexArray<UniVertex>(vertexBuffer, new VertexAttribute[1]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 12, 0, false)
@@ -261,13 +261,13 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 for (int i = 0; i <= num2; i++)
                 {
                     Vector3 position = worldShape.CoordinateToWorld(points[i].Coordinate) + worldShape.Offset;
-                    vertexBuffer.BMA(new UniVertex(position));
+                    vertexBuffer.AddVertex(new UniVertex(position));
                     num++;
                     list.Add((uint)num);
                 }
             }
 
-            vertexBuffer.tMy(list.ToArray(), asPoints ? BeginMode.Points : BeginMode.LineStrip);
+            vertexBuffer.SetIndices(list.ToArray(), asPoints ? BeginMode.Points : BeginMode.LineStrip);
             return new VertexArray<UniVertex>(vertexBuffer, new VertexAttribute[1]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 12, 0, false)
@@ -300,7 +300,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
                     // The colour is looked up by the global vertex index (num + 1), not by the
                     // index within the segment.
                     Color4 color = HelperOGL.ToColor4(((ISegmentColors)cols).GetColor1(num + 1));
-                    vertexBuffer.BMA(new ColouredVertex(position, color));
+                    vertexBuffer.AddVertex(new ColouredVertex(position, color));
                     if (num2 == 0)
                     {
                         list.AddRange(new List<uint>
@@ -356,7 +356,7 @@ namespace SylaNor.Maps.OTK.VboGeometries
             }
 
             BeginMode mode = BeginMode.LinesAdjacency;
-            vertexBuffer.tMy(list.ToArray(), mode);
+            vertexBuffer.SetIndices(list.ToArray(), mode);
             return new VertexArray<ColouredVertex>(vertexBuffer, new VertexAttribute[2]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 28, 0, false),
@@ -380,15 +380,15 @@ namespace SylaNor.Maps.OTK.VboGeometries
             foreach (Tuple<Coordinate, Coordinate> item in list)
             {
                 Vector3 position = worldShape.CoordinateToWorld(item.Item1) + worldShape.Offset;
-                vertexBuffer.BMA(new UniVertex(position));
+                vertexBuffer.AddVertex(new UniVertex(position));
                 Vector3 position2 = worldShape.CoordinateToWorld(item.Item2) + worldShape.Offset;
-                vertexBuffer.BMA(new UniVertex(position2));
+                vertexBuffer.AddVertex(new UniVertex(position2));
                 list2.Add(num);
                 list2.Add((ushort)(num + 1));
                 num += 2;
             }
 
-            vertexBuffer.lMZ(list2.ToArray(), BeginMode.Lines);
+            vertexBuffer.SetIndices(list2.ToArray(), BeginMode.Lines);
             return new VertexArray<UniVertex>(vertexBuffer, new VertexAttribute[1]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 12, 0, false)
@@ -414,13 +414,13 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 foreach (IMarkPoint item2 in points)
                 {
                     Vector3 position = worldShape.CoordinateToWorld(item2.Coordinate) + worldShape.Offset;
-                    vertexBuffer.BMA(new UniVertex(position));
+                    vertexBuffer.AddVertex(new UniVertex(position));
                     list.Add(num);
                     num++;
                 }
             }
 
-            vertexBuffer.lMZ(list.ToArray(), BeginMode.Points);
+            vertexBuffer.SetIndices(list.ToArray(), BeginMode.Points);
             return new VertexArray<UniVertex>(vertexBuffer, new VertexAttribute[1]
             {
                 new VertexAttribute(Wj.SJ0.Q903(19262), 3, VertexAttribPointerType.Float, 12, 0, false)
@@ -449,14 +449,14 @@ namespace SylaNor.Maps.OTK.VboGeometries
             }
 
             vertexArray.Bind();
-            shader.RG2(Wj.SJ0.Q903(19650), (object)num);
+            shader.SetUniform(Wj.SJ0.Q903(19650), (object)num);
 
             if (StyleExtensions.RenderOuterColor(style))
             {
                 Vector4 outerColour = HelperOGL.ToColor4(style.Color2).ToVector4();
                 // The outline width is scaled by the same two factors as the line width.
-                shader.RG2(Wj.SJ0.Q903(35542), (object)(width * QvxApp.Settings.Maps.RenderScaleFactor * renderscale));
-                shader.RG2(Wj.SJ0.Q903(19636), (object)outerColour);
+                shader.SetUniform(Wj.SJ0.Q903(35542), (object)(width * QvxApp.Settings.Maps.RenderScaleFactor * renderscale));
+                shader.SetUniform(Wj.SJ0.Q903(19636), (object)outerColour);
                 vertexArray.RenderRaw();
             }
 
@@ -464,8 +464,8 @@ namespace SylaNor.Maps.OTK.VboGeometries
             {
                 Vector4 innerColour = HelperOGL.ToColor4(style.Color1).ToVector4();
                 // The extra width is reset to 0 so the fill pass does not keep the outline width.
-                shader.RG2(Wj.SJ0.Q903(35542), (object)0f);
-                shader.RG2(Wj.SJ0.Q903(19636), (object)innerColour);
+                shader.SetUniform(Wj.SJ0.Q903(35542), (object)0f);
+                shader.SetUniform(Wj.SJ0.Q903(19636), (object)innerColour);
                 vertexArray.RenderRaw();
             }
 
@@ -490,10 +490,10 @@ namespace SylaNor.Maps.OTK.VboGeometries
                 GL.LineWidth(num);
             }
 
-            shader.RG2(Wj.SJ0.Q903(19560), (object)viewport);
-            shader.RG2(Wj.SJ0.Q903(19590), (object)5);
-            shader.RG2(Wj.SJ0.Q903(19610), (object)3);
-            shader.RG2(Wj.SJ0.Q903(19636), (object)colour);
+            shader.SetUniform(Wj.SJ0.Q903(19560), (object)viewport);
+            shader.SetUniform(Wj.SJ0.Q903(19590), (object)5);
+            shader.SetUniform(Wj.SJ0.Q903(19610), (object)3);
+            shader.SetUniform(Wj.SJ0.Q903(19636), (object)colour);
             ((IVertexArray)geometry).Render();
         }
     }
