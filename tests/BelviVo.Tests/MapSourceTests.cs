@@ -257,7 +257,7 @@ namespace BelviVo.Tests
             // The scale panel sits in the bottom right corner and grows with its text; 0 clears it.
             var scale = dash.Panels.OfType<MapScalePanel>().Single();
             dash.Size = new Vector3(800, 600, 0);
-            dash.EtG(DashElement.Scale, 25000);
+            dash.SetData(DashElement.Scale, 25000);
             using (scale.CreateBitmap())
                 Assert.True(scale.Width > 40);
             var box = scale.ScreenRect(800, 600);
@@ -269,7 +269,7 @@ namespace BelviVo.Tests
 
             // A popup handler is only installed; what is replayed stays the last data shown.
             int width = scale.Width;
-            dash.EtG(DashElement.Scale, (DashPopupDelegate)(p => { }));
+            dash.SetData(DashElement.Scale, (DashPopupDelegate)(p => { }));
             Assert.NotNull(scale.PopupFunc);
             await scale.SetData(0);
             using (scale.CreateBitmap())
@@ -287,14 +287,14 @@ namespace BelviVo.Tests
         {
             var dash = MapWindowDashboard.GetMapWindowDashboard(new MapSettings());
             var cursor = dash.Panels.OfType<CursorInfoPanel>().Single();
-            dash.EtG(DashElement.Cursor, new Coordinate(47.26, 11.39), null, 12, null, null);
+            dash.SetData(DashElement.Cursor, new Coordinate(47.26, 11.39), null, 12, null, null);
             using (cursor.CreateBitmap())
                 Assert.True(cursor.Width > 40);
 
             var gps = new GpsCurrentPanel();
             var trip = new GpsTripPanel { Hidden = true };
             var navi = new MapWindowDashboard { Panels = new List<IDashPanel> { new NaviInstructionsPanel(), gps, trip } };
-            navi.EtG(DashElement.NaviCurrent, new Coordinate(47.26, 11.39) { Speed = 10 });
+            navi.SetData(DashElement.NaviCurrent, new Coordinate(47.26, 11.39) { Speed = 10 });
             using (gps.CreateBitmap())
                 Assert.True(gps.Width > 40);
             Assert.False(navi.ShowGpsTripPanel);

@@ -91,13 +91,13 @@ namespace SylaNor
         protected ABj Icon
         {
             get { return _icon; }
-            set { Pti(value); }
+            set { SetIcon(value); }
         }
 
         /// <summary>
         /// Sets the text to show; lines are separated by line feeds.
         /// </summary>
-        protected void ttT(string text)
+        protected void SetText(string text)
         {
             _textToPaint = text ?? "";
             _needTextureUpdate = true;
@@ -106,7 +106,7 @@ namespace SylaNor
         /// <summary>
         /// Sets the icon shown above the text.
         /// </summary>
-        protected void Pti(ABj icon)
+        protected void SetIcon(ABj icon)
         {
             _icon = icon;
             _needTextureUpdate = true;

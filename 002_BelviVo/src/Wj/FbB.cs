@@ -124,7 +124,7 @@ namespace Wj
         /// </summary>
         void z19I(out bool busy);
 
-        void y1ia()
+        void UpdateRenderStatistic()
         {
         }
 
@@ -135,7 +135,7 @@ namespace Wj
         {
         }
 
-        void t1i7()
+        void ResetRenderStatistic()
         {
         }
     }

@@ -87,7 +87,7 @@ namespace Wj
                     // Only a layer with no tiles left requests a redraw.
                     if (tp.PendingJobCount() != 0) continue;
 
-                    l.t1i7();
+                    l.ResetRenderStatistic();
                     az._mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
                     }
                 }

@@ -243,7 +243,7 @@ namespace Wj
 				// The tile-level call runs only when no job is rendering, so new keys don't
 				// disturb work already in progress.
 				if (RunningJobCount() == 0)
-					(tile as FbB).y1ia();
+					(tile as FbB).UpdateRenderStatistic();
 				RequestRenderLayer();
 			}
 		}
@@ -262,7 +262,7 @@ namespace Wj
 
 			O1pH(false);
 
-			(tile as FbB).y1ia();
+			(tile as FbB).UpdateRenderStatistic();
 			RequestRenderLayer();
 		}
 

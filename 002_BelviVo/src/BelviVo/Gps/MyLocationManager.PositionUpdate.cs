@@ -108,12 +108,12 @@ namespace BelviVo.Gps
                     _nextIsFP = true;
                 }
 
-                Dashboard.EtG(
+                Dashboard.SetData(
                     DashElement.NaviCurrent, 
                     Location
                 );
 
-                Dashboard.EtG(
+                Dashboard.SetData(
                     DashElement.GpsTrip, 
                     TrackLog
                 );
@@ -124,7 +124,7 @@ namespace BelviVo.Gps
                 }
                 else
                 {
-                    Dashboard.EtG(
+                    Dashboard.SetData(
                         DashElement.Compass, 
                         Location, 
                         null, 

@@ -84,7 +84,7 @@ namespace BelviVo.Gps
             // The dashboard stays visible while either the GPS panel or the instructions are
             // shown.
             _dashboard.Hidden = !_dashboard.ShowGpsCurrent && !_dashboard.ShowNaviInstructions;
-            _dashboard.EtG(DashElement.NaviInstructions, new DashPopupDelegate(Xgn));
+            _dashboard.SetData(DashElement.NaviInstructions, new DashPopupDelegate(Xgn));
             QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
         }
 
@@ -203,7 +203,7 @@ namespace BelviVo.Gps
 
             // Redraws the compass with no navi status so the bearing arrow to the route
             // disappears.
-            _dashboard.EtG(DashElement.Compass, _location, null, _dashboard.Parent!.ViewDirection);
+            _dashboard.SetData(DashElement.Compass, _location, null, _dashboard.Parent!.ViewDirection);
             return true;
         }
 
@@ -351,7 +351,7 @@ namespace BelviVo.Gps
 
             _locationManager.StartGps();
 
-            _dashboard.EtG(DashElement.NaviInstructions, AppResources.NaviWaitingFix + ": " + dest.Mark.Name);
+            _dashboard.SetData(DashElement.NaviInstructions, AppResources.NaviWaitingFix + ": " + dest.Mark.Name);
             UpdateNaviButtonStatus();
 
             ShowNaviInstructions(true);
@@ -551,8 +551,8 @@ namespace BelviVo.Gps
             if (!_location!.IsOk)
                 nav.NextInfo2 = AppResources.TextNoGpsPosition;
 
-            _dashboard.EtG(DashElement.NaviInstructions, nav, _location!);
-            _dashboard.EtG(DashElement.Compass, _location, nav, _dashboard.Parent!.ViewDirection);
+            _dashboard.SetData(DashElement.NaviInstructions, nav, _location!);
+            _dashboard.SetData(DashElement.Compass, _location, nav, _dashboard.Parent!.ViewDirection);
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace BelviVo.Gps
         /// </summary>
         bool ReportProgress(string message, eReportStatus status = eReportStatus.InWork, int figure = 0)
         {
-            _dashboard.EtG(DashElement.NaviInstructions, message);
+            _dashboard.SetData(DashElement.NaviInstructions, message);
             QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
             return true;
         }

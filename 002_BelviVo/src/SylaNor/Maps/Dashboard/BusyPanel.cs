@@ -60,7 +60,7 @@ namespace SylaNor.Maps.Dashboard
         // Period 0 makes this fire once, 5000 ms after Ready.
         _closeTimer = new Timer(CloseElapsed, null, 5000, 0);
         Hidden = false;
-        ttT(_text);
+        SetText(_text);
         return;
       }
       Hidden = string.IsNullOrEmpty(_text);
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.Dashboard
         _busyTimer = new Timer(AnimateBusy, null, 0, 500);
         return;
       }
-      ttT(_text);
+      SetText(_text);
     }
 
     private void AnimateBusy(object a)
@@ -97,7 +97,7 @@ namespace SylaNor.Maps.Dashboard
       string str = _text + " " + new string('-', _aniCount) + new string(' ', length - _aniCount + length);
       str = "<" + str + "<";
       _aniCount++;
-      ttT(str);
+      SetText(str);
       Hidden = false;
       // Runs on a timer callback, so a render is requested to show the change.
       _mapcontrol.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);
@@ -107,7 +107,7 @@ namespace SylaNor.Maps.Dashboard
     {
       _closeTimer.Dispose();
       _closeTimer = null;
-      ttT("");
+      SetText("");
       Hidden = true;
       _busy1 = false;
       _mapcontrol.RequestRenderLoop(SylaNor.Maps.World.eRenderLoopFlags.Render);

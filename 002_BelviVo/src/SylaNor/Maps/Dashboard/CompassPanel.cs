@@ -38,7 +38,7 @@ namespace SylaNor.Maps.Dashboard
 				DashElementInfos.GpsCourse,
 				DashElementInfos.InstructionIcon
 			};
-			ttT((string)SJ0.Q903(130850));
+			SetText((string)SJ0.Q903(130850));
 			_foreColor = H3X<byte>.bP5();
 			_backColor = H3X<byte>.aPy();
 			X = 0;
@@ -158,8 +158,8 @@ namespace SylaNor.Maps.Dashboard
 					ABj courseIcon = GetCompassIcon(eManeuver.RouteCalculating, (int)coordinate.Course, mapViewRotation);
 					if (courseIcon != null)
 					{
-						Pti(courseIcon);
-						ttT((string)SJ0.Q903(1692) + Units.ToStringCourse(coordinate.Course));
+						SetIcon(courseIcon);
+						SetText((string)SJ0.Q903(1692) + Units.ToStringCourse(coordinate.Course));
 					}
 				}
 				return;
@@ -185,17 +185,17 @@ namespace SylaNor.Maps.Dashboard
 				ABj lostIcon = GetCompassIcon(maneuver, (int)coordinate.Course, mapViewRotation, (int)status.LostBackCourse);
 				if (lostIcon != null)
 				{
-					Pti(lostIcon);
+					SetIcon(lostIcon);
 				}
-				ttT((string)SJ0.Q903(1692) + Units.ToStringDist(status.LostBackDist, false, false, false, false));
+				SetText((string)SJ0.Q903(1692) + Units.ToStringDist(status.LostBackDist, false, false, false, false));
 				return;
 			}
 			ABj instructionIcon = GetCompassIcon(status.Symbol, (int)coordinate.Course, mapViewRotation, (int)status.NextBearingDegree);
 			if (instructionIcon != null)
 			{
-				Pti(instructionIcon);
+				SetIcon(instructionIcon);
 			}
-			ttT((string)SJ0.Q903(1692) + (status.OffroadNavi ? status.NextInfo2 : status.NextInfo3));
+			SetText((string)SJ0.Q903(1692) + (status.OffroadNavi ? status.NextInfo2 : status.NextInfo3));
 			// The background switches to the alert colour when the next turn is less than 1000 m
 			// away.
 			_backColor = status.NextDistMeter < 1000.0 ? H3X<byte>.QPI() : H3X<byte>.aPy();

@@ -30,7 +30,7 @@ namespace SylaNor.Maps.Dashboard
 				DashElementInfos.AddresseOnline, DashElementInfos.RoadsurfaceOnline };
 			ElementInfos = DashElementInfos.Coordinates | DashElementInfos.Elevation | DashElementInfos.DistLocationCursor;
 
-			ttT("-");
+			SetText("-");
 			Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
 			X = 0;
 			Y = 45;
@@ -97,14 +97,14 @@ namespace SylaNor.Maps.Dashboard
 
 			// The local text is shown before any await, so the panel is not blank while the online
 			// lookups run.
-			ttT(text);
+			SetText(text);
 			if (!showDetails)
 				return;
 
 			if (ElementInfos.HasFlag(DashElementInfos.TimeZoneOnline)) {
 				if (await LanraVia.Portal.Geonames.GeoNamesTimezones.GetTimezone(cursor)) {
 					LanraVia.HelperX.AddToString(ref text, Wj.SJ0.Q903(902), LanraVia.Geo.Units.ToStringTimeOffset(cursor));
-					ttT(text);
+					SetText(text);
 					// Each lookup that succeeds shows its partial text at once and requests a
 					// render rather than waiting for the later lookups.
 					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
@@ -116,7 +116,7 @@ namespace SylaNor.Maps.Dashboard
 				if (address != null) {
 					cursor.More.Address = address;
 					LanraVia.HelperX.AddLine(ref text, LanraVia.Extensions.Ellipse(cursor.More.Address.Long, 50, false, true));
-					ttT(text);
+					SetText(text);
 					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
@@ -129,7 +129,7 @@ namespace SylaNor.Maps.Dashboard
 					string road = text.Contains(highway.Name) ? "" : highway.Name;
 					LanraVia.HelperX.AddToString(ref road, Wj.SJ0.Q903(8200), highway.Info);
 					LanraVia.HelperX.AddLine(ref text, road);
-					ttT(text);
+					SetText(text);
 					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}
@@ -155,7 +155,7 @@ namespace SylaNor.Maps.Dashboard
 					// The altitude placeholder written earlier is swapped for the fetched value
 					// instead of adding a second altitude line.
 					text = text.Replace(placeholder, Wj.SJ0.Q903(902) + LanraVia.Geo.Units.ToStringAlt(cursor.Altitude, false, false));
-					ttT(text);
+					SetText(text);
 					BelviVo.QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
 				}
 			}

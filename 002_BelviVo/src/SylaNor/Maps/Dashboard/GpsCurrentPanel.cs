@@ -25,7 +25,7 @@ namespace SylaNor.Maps.Dashboard
                 DashElementInfos.GpsHorizontalAccuracy, DashElementInfos.GpsVerticalAccuracy, DashElementInfos.GpsSatellites, DashElementInfos.GpsOkFix };
             ElementInfos = DashElementInfos.GpsSpeed | DashElementInfos.GpsCourse | DashElementInfos.GpsAlt;
 
-            ttT("-");
+            SetText("-");
             Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
             X = 0;
             Y = 0;
@@ -82,7 +82,7 @@ namespace SylaNor.Maps.Dashboard
             // readout.
             var text = __textStatus;
             HelperX.AddToString(ref text, "#text.current", __textCurrent);
-            ttT(text);
+            SetText(text);
         }
     }
 }

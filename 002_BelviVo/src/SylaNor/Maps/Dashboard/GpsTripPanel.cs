@@ -20,7 +20,7 @@ namespace SylaNor.Maps.Dashboard
             Height = 45;
             // Nothing clears this text when there is no mark, so it stays until the first trip
             // with a mark arrives.
-            ttT("-"); // das ist wichtig, damit sich nicht die Höhe auf 0 ändert bei einem neuen Text, und der Renderer das erste Mal anzeigt
+            SetText("-"); // das ist wichtig, damit sich nicht die Höhe auf 0 ändert bei einem neuen Text, und der Renderer das erste Mal anzeigt
             FontSize = 20;
             _backColor = new Wj.H3X<byte>(0, 0, 0, 140);
             _foreColor = Wj.H3X<byte>.bPs();
@@ -53,7 +53,7 @@ namespace SylaNor.Maps.Dashboard
                 var time = DateTime.UtcNow - mark.Datetime;
                 var l_seconds = time.TotalSeconds;
                 var t = $"{LanraVia.Geo.Units.ToStringDist(mark.LengthMeters, false, false, false, false)}, {LanraVia.Geo.Units.ToStringDuration(l_seconds, true)}";
-                ttT(t);
+                SetText(t);
             }
         }
 

@@ -30,7 +30,7 @@ namespace SylaNor.Maps.Dashboard
         public override Task SetData(params object[] parameter)
         {
             int scale = parameter.Length > 0 && parameter[0] is int n ? n : 0;
-            ttT(scale > 0 ? Units.MapScaleLegend(scale) : "");
+            SetText(scale > 0 ? Units.MapScaleLegend(scale) : "");
             return Task.CompletedTask;
         }
     }

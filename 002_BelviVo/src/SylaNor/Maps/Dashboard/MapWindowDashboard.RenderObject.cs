@@ -14,7 +14,7 @@ namespace SylaNor.Maps.Dashboard
         public void GpsPosSetTo(IMarkEx mark)
         {
             if (mark?.Mark is IMarkPoint point)
-                EtG(DashElement.NaviCurrent, point.Coordinate);
+                SetData(DashElement.NaviCurrent, point.Coordinate);
         }
     }
 }

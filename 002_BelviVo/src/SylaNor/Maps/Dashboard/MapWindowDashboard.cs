@@ -376,7 +376,7 @@ namespace SylaNor.Maps.Dashboard
         }
 
         Dictionary<DashElement, object[]> _lastParameter;
-        public void EtG(DashElement element, params object[] parameter)
+        public void SetData(DashElement element, params object[] parameter)
         {
             var p = Panels.Find(x => x.Element == element);
             if (p == null)
@@ -413,7 +413,7 @@ namespace SylaNor.Maps.Dashboard
             // speed, "Update"}.
             oldp.Add("Update");
 
-            EtG(element, oldp.ToArray());
+            SetData(element, oldp.ToArray());
         }
 
         public void UpdateSettings()

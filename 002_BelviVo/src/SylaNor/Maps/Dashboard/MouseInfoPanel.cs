@@ -22,7 +22,7 @@ namespace SylaNor.Maps.Dashboard {
             // DistMouseCursor, so elevation starts off.
             _dashElementInfos = new List<DashElementInfos>() { DashElementInfos.Coordinates, DashElementInfos.Elevation, DashElementInfos.DistMouseCursor };
 
-            ttT("waiting for data...");
+            SetText("waiting for data...");
             _foreColor = H3X<byte>.bP5();
             _backColor = H3X<byte>.bPs();
             Allign = PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
@@ -83,7 +83,7 @@ namespace SylaNor.Maps.Dashboard {
                 }
             }
 
-            ttT(text);
+            SetText(text);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace SylaNor.Maps.Dashboard
             _elementInfos = new List<DashElementInfos> { DashElementInfos.Info123, DashElementInfos.InstructionText, DashElementInfos.InstructionSpeech, DashElementInfos.DistTimeToDest };
             ElementInfos = DashElementInfos.Info123 | DashElementInfos.InstructionText | DashElementInfos.InstructionSpeech | DashElementInfos.DistTimeToDest;
 
-            ttT("-");
+            SetText("-");
             Allign = PanelAllign.Top | PanelAllign.DynamicWidth | PanelAllign.DynamicHeight;
             X = 0;
             Y = 0;
@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Dashboard
             // A string is painted as is and skips the status handling below.
             if (parameter[0] is string s)
             {
-                ttT(s);
+                SetText(s);
                 return;
             }
 
@@ -74,7 +74,7 @@ namespace SylaNor.Maps.Dashboard
             else
                 status.DontTalk = true;
 
-            ttT(text);
+            SetText(text);
         }
     }
 }

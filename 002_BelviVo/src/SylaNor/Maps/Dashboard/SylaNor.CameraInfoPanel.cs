@@ -29,7 +29,7 @@ namespace SylaNor.Maps.Dashboard
             ElementInfos = DashElementInfos.ViewAngles | DashElementInfos.Level | DashElementInfos.Fps | DashElementInfos.CamZ;
             text1 = string.Empty;
             text4 = string.Empty;
-            ttT(SJ0.Q903(130144));
+            SetText(SJ0.Q903(130144));
 
             X = 0;
             Y = 45;
@@ -73,7 +73,7 @@ namespace SylaNor.Maps.Dashboard
             // Both kinds of update redraw the full text, with text1 joined after the camera lines.
             string text = text4;
             LanraVia.HelperX.AddToString(ref text, SJ0.Q903(1692), text1);
-            ttT(text);
+            SetText(text);
         }
     }
 }

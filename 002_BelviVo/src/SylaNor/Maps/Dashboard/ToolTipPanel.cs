@@ -94,7 +94,7 @@ namespace SylaNor.Maps.Dashboard
                 var info = String.Join("\n", _objectsUnderMouse._found.Where(f=>!(f is Weather)).Select(Text));
                 if (!String.IsNullOrEmpty(info))
                 {
-                    ttT(info);
+                    SetText(info);
                     _dontRender = false;
                     _mapControlQvx1.RequestRenderLoop(eRenderLoopFlags.Render);
                     // One-shot hide after _hideDelay (5000 ms) from the moment the text is shown.

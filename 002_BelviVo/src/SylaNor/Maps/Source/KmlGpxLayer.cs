@@ -194,7 +194,7 @@ namespace SylaNor.Maps.Source
         start.Join(wp.BoundingBox);
 
       _iconRenderer.SZC(_wps.ToArray());
-      _renderer.XyA();
+      _renderer.MarkAllInView();
 
     }
   }

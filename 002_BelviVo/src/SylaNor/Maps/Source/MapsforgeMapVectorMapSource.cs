@@ -86,7 +86,7 @@ namespace SylaNor.Maps.Source
             {
                 _tileCache.Clear();
                 _poiCache.Clear();
-                _poisRenderer.wyQ();
+                _poisRenderer.Clear();
 
                 RenderThemeEx render = _renderThemeEx;
 
@@ -118,12 +118,12 @@ namespace SylaNor.Maps.Source
         /// <summary>
         /// reset from menu, f.e.
         /// </summary>
-        public override void t1i7()
+        public override void ResetRenderStatistic()
         {
             RenderStatistic = "";
         }
 
-        public override void y1ia()
+        public override void UpdateRenderStatistic()
         {
             RenderStatistic = String.Format("POIs: {0} | Tile Cache: {1} | Labels/Lines/Pts {2}", Units.FormatInt1000(_poiCache.Count), Units.FormatInt1000(_tileCache.Count), Units.FormatInt1000(l2));
         }
@@ -131,7 +131,7 @@ namespace SylaNor.Maps.Source
         void ClearCache()
         {
             _poiCache.Clear();
-            _poisRenderer.wyQ();
+            _poisRenderer.Clear();
         }
 
         void ClearTileCache()
@@ -200,7 +200,7 @@ namespace SylaNor.Maps.Source
             // POIs are only rendered directly into the output when printing.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Export(_scene, _tile, graphics.ExportParameter);
             }
         }
 

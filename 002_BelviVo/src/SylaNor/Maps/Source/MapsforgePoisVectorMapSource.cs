@@ -178,7 +178,7 @@ namespace SylaNor.Maps.Source
 			}
 		}
 
-		public override void y1ia()
+		public override void UpdateRenderStatistic()
 		{
 			RenderStatistic = String.Format("Pois:{0}", _poisRenderer.Count);
 		}
@@ -190,7 +190,7 @@ namespace SylaNor.Maps.Source
 			// that is no longer drawn.
 			RenderStatistic = "";
 			_cache.Clear();
-			_poisRenderer.wyQ();
+			_poisRenderer.Clear();
 		}
 
 		protected override void Transformation2Bitmap()
@@ -201,7 +201,7 @@ namespace SylaNor.Maps.Source
 
 		public override async Task HitTest(object parameter, List<IMarkEx> hits)
 		{
-			_poisRenderer.oZu(parameter, hits);
+			_poisRenderer.HitTest(parameter, hits);
 		}
 
 		
@@ -246,7 +246,7 @@ namespace SylaNor.Maps.Source
 				if (graphics.IsPrinting)
 				{
 					_scene.Setup(_tile.Level, _vmapSettings);
-					_poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+					_poisRenderer.Export(_scene, _tile, graphics.ExportParameter);
 				}
 			}
 		}

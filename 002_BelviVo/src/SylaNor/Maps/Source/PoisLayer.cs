@@ -87,7 +87,7 @@ namespace SylaNor.Maps.Source
             {
                 case WhatsChanging.RendererXml:
 
-                    _poisRenderer.wyQ();
+                    _poisRenderer.Clear();
                     // Clearing the job cache makes every tile reload under the new theme.
                     _jobCache?.Clear();
 
@@ -134,7 +134,7 @@ namespace SylaNor.Maps.Source
 
         public override async Task HitTest(object parameter, List<IMarkEx> hits)
         {
-            _poisRenderer.oZu(parameter, hits);
+            _poisRenderer.HitTest(parameter, hits);
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace SylaNor.Maps.Source
             // When printing, only points already loaded are put in the scene; nothing is fetched.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Export(_scene, _tile, graphics.ExportParameter);
             }
             else if (!cancellationtoken.IsCancellationRequested)
             {
@@ -195,7 +195,7 @@ namespace SylaNor.Maps.Source
             // When printing, nothing is fetched; only already loaded points go to the scene.
             if (graphics.IsPrinting)
             {
-                _poisRenderer.Sy7(scene, _tile, graphics.ExportParameter);
+                _poisRenderer.Export(scene, _tile, graphics.ExportParameter);
                 return;
             }
 

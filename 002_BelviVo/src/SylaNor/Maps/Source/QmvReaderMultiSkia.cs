@@ -158,11 +158,11 @@ public class QmvReaderMultiSkia : VectorMapSource,IQmvReader
         TilePreparer?.ClearBitmaps();
     }
 
-    public override void t1i7()
+    public override void ResetRenderStatistic()
     {
         RenderStatistic = "";
     }
-    public override void y1ia()
+    public override void UpdateRenderStatistic()
     {
         var cachedFeature = QvxApp.Settings.Maps.QmvExpertEditMode;
         if (cachedFeature)

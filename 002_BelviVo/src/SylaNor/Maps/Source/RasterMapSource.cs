@@ -552,7 +552,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 
 				var cal=(Waypoint)calPoint.CreateCalWaypoint(number++);
 				cal.Coordinate = MapSourceExtensions.PxToLocation(this, calPoint.MapPoint);
-				_calpointsRenderer.uZE(new CalpointEx(cal, MarkEx), false, true);
+				_calpointsRenderer.AddMark(new CalpointEx(cal, MarkEx), false, true);
 			}
 
 			_mapControl.RequestRenderLoop(eRenderLoopFlags.TileMeshCreated);
@@ -568,7 +568,7 @@ GetTileMeshPositions(area, sourceRect, renderer );
 				if ((MarkEx as MapEx).ShowCalpoints)
 				{
 					if (_calpointsRenderer != null)
-						_calpointsRenderer.oZu(parameter, hits);
+						_calpointsRenderer.HitTest(parameter, hits);
 				}
 				else if (Boundingbox.IsIntersecting(parameter as LocationArea))
 					hits.Add(MarkEx);

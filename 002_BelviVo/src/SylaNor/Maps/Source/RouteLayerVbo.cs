@@ -67,7 +67,7 @@ namespace SylaNor.Maps.Source {
                 if(!bb.IsIntersecting(Boundingbox))
                     return;
                 var wpHits = new List<IMarkEx>();
-                if(_rwpRenderer.oZu(parameter, wpHits)) {
+                if(_rwpRenderer.HitTest(parameter, wpHits)) {
                     // Only relevant waypoints count, and PointIdx is the index among the stations,
                     // so markers that are not stations never shift the numbering.
                     var wp = wpHits.Find(r=> (r.Mark as RouteWaypoint)?.IsRelevant == true);
@@ -154,7 +154,7 @@ namespace SylaNor.Maps.Source {
             await base.DrawAsync(cancellationtoken, graphics);
             SegmentColors.Create(MarkEx.Mark, (Segments)MarkEx.Track, false, ref _segmentColors);
             Printing.print_render_element(MarkEx.Mark, MarkEx.Track, _segmentColors, _scene, this, 0, _tile, graphics.ExportParameter);
-            _rwpRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+            _rwpRenderer.Export(_scene, _tile, graphics.ExportParameter);
         }
 
         void RenderWaypoints() {
@@ -166,7 +166,7 @@ namespace SylaNor.Maps.Source {
             _rwpRenderer.KZN(_routex);
             foreach(var rwp in _routex.RWPs) {
                 if(rwp.IsRelevant)
-                    _rwpRenderer.uZE(new RouteWaypointEx(rwp, _routex), false, false);
+                    _rwpRenderer.AddMark(new RouteWaypointEx(rwp, _routex), false, false);
             }
         }
 

@@ -101,7 +101,7 @@ namespace SylaNor.Maps.Source
 
 		private void xx9()
 		{
-			_labelRenderer.wyQ();
+			_labelRenderer.Clear();
 			// Labels are skipped when the mark's flags contain 8388608.
 			if (HelperX.IsFlagNotSet((MarkEx.Mark as IMark).Flags, 8388608))
 			{

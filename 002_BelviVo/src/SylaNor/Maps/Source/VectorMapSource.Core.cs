@@ -162,11 +162,11 @@ namespace SylaNor.Maps.Source
         {
         }
 
-        public virtual void y1ia()
+        public virtual void UpdateRenderStatistic()
         {
         }
 
-        public virtual void t1i7()
+        public virtual void ResetRenderStatistic()
         {
         }
 

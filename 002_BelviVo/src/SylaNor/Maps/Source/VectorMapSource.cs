@@ -76,7 +76,7 @@ namespace SylaNor.Maps.Source
             {
                this._renderer.iy6(drawingEntity, 1f, 0);
             }
-            this._renderer.XyA();
+            this._renderer.MarkAllInView();
          }
          else if (whatsChanging == WhatsChanging.Additively)
          {

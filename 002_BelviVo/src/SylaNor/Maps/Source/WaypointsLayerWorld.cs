@@ -62,7 +62,7 @@ namespace SylaNor.Maps.Source
         // {====================================================================
         public override async Task HitTest(object parameter, List<IMarkEx> hits)
         {
-            MapmarksRenderer.oZu(parameter, hits);
+            MapmarksRenderer.HitTest(parameter, hits);
         }
 
         protected override async Task DrawAsync(CancellationToken cancellationtoken, IGraphicsRendererImg32 graphics)
@@ -72,7 +72,7 @@ namespace SylaNor.Maps.Source
             if (graphics.IsPrinting)
             {
                 await base.DrawAsync(cancellationtoken, graphics);
-                MapmarksRenderer.Sy7(_scene, _tile, graphics.ExportParameter);
+                MapmarksRenderer.Export(_scene, _tile, graphics.ExportParameter);
             }
         }
     }

@@ -36,7 +36,7 @@ namespace SylaNor.Maps.Source
         public override void Dispose()
         {
             base.Dispose();
-            _iconsRenderer.wyQ();
+            _iconsRenderer.Clear();
             _iconCache.Clear();
             _autorefreshTimer.Dispose();
         }
@@ -49,7 +49,7 @@ namespace SylaNor.Maps.Source
 
         private void begin_autorefreshTimer()
         {
-            _iconsRenderer.wyQ();
+            _iconsRenderer.Clear();
             _iconCache.Clear();
 
             // 3,600,000 ms, used as both the first delay and the period.
@@ -61,7 +61,7 @@ namespace SylaNor.Maps.Source
 
         private void OnRefreshTimerTick(object e)
         {
-            _iconsRenderer.wyQ();
+            _iconsRenderer.Clear();
             _iconCache.Clear();
             // Both are cleared first, so the reloaded tiles miss the cache and are asked again.
             TilePreparer.Refresh();
@@ -92,7 +92,7 @@ namespace SylaNor.Maps.Source
             if (results.HasResult)
             {
                 // Only the first result is shown.
-                _iconsRenderer.uZE(results.Marks.FirstOrDefault(), false, true);
+                _iconsRenderer.AddMark(results.Marks.FirstOrDefault(), false, true);
             }
             // The tile is recorded even when the search found nothing, so each tile is asked only
             // once per refresh period.

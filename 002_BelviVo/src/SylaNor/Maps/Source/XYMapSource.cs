@@ -68,10 +68,10 @@ public class XYMapSource : FbB, IDisposable
 		loading = false;
 	}
 
-	public virtual void y1ia() {
+	public virtual void UpdateRenderStatistic() {
 	}
 
-	public virtual void t1i7() {
+	public virtual void ResetRenderStatistic() {
 	}
 
 	private void RenderProfile(

@@ -487,7 +487,7 @@ namespace SylaNor.Maps.World {
         /// Hit test against the last rendered textures; stops after six matches and skips marks
         /// already in the result list.
         /// </summary>
-        public bool oZu(object geoObjectEx, List<IMarkEx> pois) {
+        public bool HitTest(object geoObjectEx, List<IMarkEx> pois) {
             if (Hidden || Suspended || Count == 0)
                 return false;
             int count = 0;
@@ -583,7 +583,7 @@ namespace SylaNor.Maps.World {
         public void lZo(string key) {
             // This key clears every mark instead of removing by key.
             if (key == Wj.SJ0.Q903(19344)) {
-                wyQ();
+                Clear();
                 _needVisibleCheck = true;
                 return;
             }
@@ -608,7 +608,7 @@ namespace SylaNor.Maps.World {
         /// The property handlers are attached only when the mark is to be kept; they refresh
         /// location or visibility without rebuilding textures.
         /// </summary>
-        public void uZE(IMarkEx poi, bool kartestills, bool suppressrender = true) {
+        public void AddMark(IMarkEx poi, bool kartestills, bool suppressrender = true) {
             Mapmark mmposition = new Mapmark { Markex = poi, Visible = !poi.Hidden, IgnoreRtree = suppressrender };
 
             _mapmarks.Add(mmposition);
@@ -690,7 +690,7 @@ namespace SylaNor.Maps.World {
                 Name = labels
             };
             style.CopyStyleToMark(posiz);
-            this.uZE(new WaypointEx(posiz, null), false, true);
+            this.AddMark(new WaypointEx(posiz, null), false, true);
             _needVisibleCheck = true;
         }
 
@@ -739,7 +739,7 @@ namespace SylaNor.Maps.World {
             FZe(singleStyle, stylearray, labelarray, pos, locationworld, vmspoifactor, vmsfontfactor, info, key, checkvisibility, poiid);
         }
 
-        public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
+        public void Export(IRenderScene target, LocationArea view, MapExportParameter pars) {
             target.SetExportFactors(pars);
             Wj.FbB m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
@@ -922,7 +922,7 @@ namespace SylaNor.Maps.World {
         /// Releases every texture through the map control, empties marks, index and render list,
         /// and unhides the renderer.
         /// </summary>
-        public void wyQ() {
+        public void Clear() {
             foreach (var mapmark in _mapmarks) {
                 foreach (var texture in mapmark.Textures)
                     _mapControl.ReleaseGlResource(texture);
@@ -973,7 +973,7 @@ namespace SylaNor.Maps.World {
         }
 
         public void Dispose() {
-            wyQ();
+            Clear();
 
             if (_vertexArray != null)
                 _mapControl.ReleaseGlResource(_vertexArray);

@@ -191,7 +191,7 @@ namespace SylaNor.Maps.World
             // afterwards.
             Hidden = false;
         }
-        public void XyA()
+        public void MarkAllInView()
         {
             using (var wenum = _ways.GetEnumerator())
             {

@@ -39,7 +39,7 @@ namespace SylaNor.Maps.World
 
 					_myLocationMark = StandardMaps.CreateMyLocationMark();
 
-					_wpsLayer.MapmarksRenderer.uZE(_myLocationMark, true, true);
+					_wpsLayer.MapmarksRenderer.AddMark(_myLocationMark, true, true);
 					RequestRenderLoop(eRenderLoopFlags.Render);
 					dhv?.Invoke();
 				}
@@ -48,8 +48,8 @@ namespace SylaNor.Maps.World
 
 				// The dashboard is filled only after the coordinate is assigned, so both entries
 				// show the new position.
-				_mapDashboard.EtG(DashElement.NaviCurrent, _myLocationMark);
-				_mapDashboard.EtG(DashElement.NaviInstructions, _myLocationMark);
+				_mapDashboard.SetData(DashElement.NaviCurrent, _myLocationMark);
+				_mapDashboard.SetData(DashElement.NaviInstructions, _myLocationMark);
 
 				RequestRenderLoop(eRenderLoopFlags.Render);
 			}
@@ -85,7 +85,7 @@ namespace SylaNor.Maps.World
 				// when nothing was found.
 				_firstMarkAtCursor = _objectsUnderMouse._found?.FirstOrDefault();
 
-				_mapDashboard.EtG(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
+				_mapDashboard.SetData(DashElement.Cursor, _geoCursor, _geoMouse, Level, _cursorMark.Mark, MyLocForCursordist);
 
 				if (dhv!=null)
 					dhv();

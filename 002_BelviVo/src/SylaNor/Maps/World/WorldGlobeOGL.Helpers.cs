@@ -203,7 +203,7 @@ namespace SylaNor.Maps.World
         void ClearMousePosition()
         {
             _geoMouseWorld = Vector3.Zero;
-            _mapDashboard.EtG(DashElement.Mouse, _geoCursor, null);
+            _mapDashboard.SetData(DashElement.Mouse, _geoCursor, null);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace SylaNor.Maps.World
                 _geoMouse = value;
                 // Runs after _geoMouse is stored so the dashboard shows the new mouse position;
                 // the altitude is set on the value first.
-                _mapDashboard.EtG(DashElement.Mouse, _geoCursor, _geoMouse);
+                _mapDashboard.SetData(DashElement.Mouse, _geoCursor, _geoMouse);
             }
         }
 

@@ -44,7 +44,7 @@ namespace SylaNor.Maps.World {
 
             // Clears the tooltip first; it is shown again only when the pointer is idle over the
             // globe.
-            _mapDashboard.EtG(DashElement.Tooltip, null);
+            _mapDashboard.SetData(DashElement.Tooltip, null);
 
             #endregion
 
@@ -62,7 +62,7 @@ namespace SylaNor.Maps.World {
             if (coordinate is null) return;
 
             if (mouse.state == eMouseStatus.none) {
-                _mapDashboard.EtG(DashElement.Tooltip, new object[] { mouse, _firstMarkAtCursor });
+                _mapDashboard.SetData(DashElement.Tooltip, new object[] { mouse, _firstMarkAtCursor });
                 GeoMouse = coordinate;
                 _geoMouseWorld = mousePos;
 

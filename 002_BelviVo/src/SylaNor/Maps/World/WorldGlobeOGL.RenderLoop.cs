@@ -186,7 +186,7 @@ namespace SylaNor.Maps.World
                         _fpsCounter.Start();
                         Render();
                         _fpsCounter.Stop();
-                        _mapDashboard.EtG(DashElement.Camera, 5,  _camViewDirection,
+                        _mapDashboard.SetData(DashElement.Camera, 5,  _camViewDirection,
                                           _globe.TilesCount, _tileLevel, QvxApp.Settings.Maps.LevelOffset,
                                           _fpsCounter.ToString(), CamPosition, _altWorld);
                     }

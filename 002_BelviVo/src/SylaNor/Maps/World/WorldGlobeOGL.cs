@@ -91,7 +91,7 @@ public partial class WorldGlobeOGL : IMapControlQvx1
         // The cursor is recomputed with no hit in the map, so a hand cursor from hovering an
         // object drops back to the default until the next object search reports again.
         UpdateCursor(false);
-        _mapDashboard.EtG(DashElement.Busy, this, aMessage, aStatus);
+        _mapDashboard.SetData(DashElement.Busy, this, aMessage, aStatus);
         // Returning true tells the reporting side to keep going; this handler never asks it to
         // stop.
         return true;  // continue
@@ -234,16 +234,16 @@ public partial class WorldGlobeOGL : IMapControlQvx1
         // The cursor mark and the location mark are both added to the waypoint layer, so the
         // waypoint layer must exist before these two steps.
         _cursorMark = StandardMaps.CursorMarkInMap;
-        _wpsLayer.MapmarksRenderer.uZE(_cursorMark, true, true);
+        _wpsLayer.MapmarksRenderer.AddMark(_cursorMark, true, true);
         WaypointEx locationMark = (WaypointEx)fP0();
-        _wpsLayer.MapmarksRenderer.uZE(locationMark, true, true);
+        _wpsLayer.MapmarksRenderer.AddMark(locationMark, true, true);
 
         _renderObjectsScreen = new List<IRenderObject>();
         // The map dashboard is added to the screen objects before the GPS dashboard and the
         // crosshair, which fixes their order in the screen list.
         _mapDashboard = (MapWindowDashboard)iPR(VPs(rPp()));
-        _mapDashboard.EtG(DashElement.Tooltip, _objectsUnderMouse, this);
-        _mapDashboard.EtG(DashElement.Cursor, new DashPopupDelegate(ULJ));
+        _mapDashboard.SetData(DashElement.Tooltip, _objectsUnderMouse, this);
+        _mapDashboard.SetData(DashElement.Cursor, new DashPopupDelegate(ULJ));
         _renderObjectsScreen.Add(_mapDashboard);
         // Starts as the shared empty dashboard, so the screen list always holds a GPS dashboard
         // entry.

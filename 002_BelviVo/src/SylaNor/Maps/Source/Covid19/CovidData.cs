@@ -86,7 +86,7 @@ namespace SylaNor.Maps.Source.Covid19
             get => string.Format(Wj.SJ0.Q903(30146),
                 CountryRegions,
                 string.IsNullOrEmpty(ProvinceState) ? "" : Wj.SJ0.Q903(1490) + ProvinceState,
-                Units.FormatInt1000(GlobalCasesLayer.T15(this)),
+                Units.FormatInt1000(GlobalCasesLayer.CountForMode(this)),
                 GlobalCasesLayer.E1s(this).ToString(Wj.SJ0.Q903(30190)) + Wj.SJ0.Q903(30200),
                 GlobalCasesLayer.npz());
             // The name is always built from the current fields, so any assigned value is dropped.

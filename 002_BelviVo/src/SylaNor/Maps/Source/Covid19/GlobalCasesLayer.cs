@@ -97,7 +97,7 @@ namespace SylaNor.Maps.Source.Covid19
         /// <summary>
         /// Returns the count for the current Mode, or 0 for any mode not listed.
         /// </summary>
-        internal static int T15(object a)
+        internal static int CountForMode(object a)
 		{
 			if (Mode == eMode.Cases) return ((CovidData) a).Confirmed;
 			if (Mode == eMode.Recovered) return ((CovidData) a).Recovered;
@@ -183,7 +183,7 @@ namespace SylaNor.Maps.Source.Covid19
 		{
 			if (parameter is LocationArea)
 			{
-				_iconRenderer.oZu(parameter, hits);
+				_iconRenderer.HitTest(parameter, hits);
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace SylaNor.Maps.Source.Covid19
 		{
 			Task.Run(() =>
 			{
-				// The way renderer is cleared before the rebuild and committed by XyA only after
+				// The way renderer is cleared before the rebuild and committed by MarkAllInView only after
 				// the icons are replaced, and then a render is requested.
 				_renderer.Iyi();
 				var l = new List<WaypointEx>();
@@ -239,9 +239,9 @@ namespace SylaNor.Maps.Source.Covid19
 					l.Add(w);
 				}
 
-				_iconRenderer.wyQ();
+				_iconRenderer.Clear();
 				_iconRenderer.SZC(l.ToArray());
-				_renderer.XyA();
+				_renderer.MarkAllInView();
 				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
 		}
@@ -279,9 +279,9 @@ namespace SylaNor.Maps.Source.Covid19
 					l.Add(w);
 				}
 
-				_iconRenderer.wyQ();
+				_iconRenderer.Clear();
 				_iconRenderer.SZC(l.ToArray());	
-				_renderer.XyA();
+				_renderer.MarkAllInView();
 				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
 		}
@@ -370,17 +370,17 @@ namespace SylaNor.Maps.Source.Covid19
 			// 5,000 gives 200 + 50 = 250. The range is 100 for counts under 10 up to 450 for
 			// counts of 10,000,000 or more.
 			var size = 50;
-			if (T15(latestdata) >= 100)
+			if (CountForMode(latestdata) >= 100)
 			{
-				if (T15(latestdata) >= 1000)
+				if (CountForMode(latestdata) >= 1000)
 				{
-					if (T15(latestdata) >= 10000)
+					if (CountForMode(latestdata) >= 10000)
 					{
-						if (T15(latestdata) >= 100000)
+						if (CountForMode(latestdata) >= 100000)
 						{
-							if (T15(latestdata) >= 1000000)
+							if (CountForMode(latestdata) >= 1000000)
 							{
-								if (T15(latestdata) >= 10000000)
+								if (CountForMode(latestdata) >= 10000000)
 								{
 									return 400+size;
 								}
@@ -400,7 +400,7 @@ namespace SylaNor.Maps.Source.Covid19
 				return 150 + size;
 			}
 
-			if (T15(latestdata) >= 10)
+			if (CountForMode(latestdata) >= 10)
 				return 100 + size;
 
 			return 50 + size;
@@ -412,7 +412,7 @@ namespace SylaNor.Maps.Source.Covid19
 	        var cp = E1s(a);
 	        
 	        // Grey marks regions with no count and no growth for the current mode.
-	        if (cp == 0 && T15(a) == 0)
+	        if (cp == 0 && CountForMode(a) == 0)
 	        {
 		        return LanraVia.HelperX.Argb2Color (c,100, 100, 100);
 	        }
