@@ -111,7 +111,7 @@ namespace BelviVo.Gps
                 var wp = QvxApp.MapsManager.Active._mapControlQvm3.CursorLocation.ToWp("Navigation end");
                 // The target waypoint gets the MyLocation default style before guidance starts.
                 DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.MyLocation, wp);
-                await NaviManagerCreate.sgV(new WaypointEx(wp, null), false);
+                await NaviManagerCreate.NavigateToAsync(new WaypointEx(wp, null), false);
             }
             catch (Exception)
             {
@@ -123,7 +123,7 @@ namespace BelviVo.Gps
             try
             {
                 // Only the first marked item of the selection becomes the target.
-                await NaviManagerCreate.sgV(QvxApp.CommandManager.Selection.MarkExFirstItem, false);
+                await NaviManagerCreate.NavigateToAsync(QvxApp.CommandManager.Selection.MarkExFirstItem, false);
             }
             catch (Exception)
             {

@@ -43,7 +43,7 @@ namespace BelviVo.Gps
             // nothing is loaded.
             var route = QvxApp.DatabaseFactory.CreateFromUid(LanraVia.Db.UID.Create(QvxApp.Settings.Navi.ActiveRouteUid, QvxApp.DatabaseFactory), out name);
             if (route != null)
-                await NaviManagerCreate.sgV(route, false);
+                await NaviManagerCreate.NavigateToAsync(route, false);
         }
 
         public async void OnGpsSettingChanged(string setting)

@@ -43,7 +43,7 @@ namespace BelviVo.Gps
                 // A maneuver is fetched only when the fix value is above zero.
                 if ((int)Location.More.Fix > 0 && _naviManager != null)
                 {
-                    await _naviManager.dg8();
+                    await _naviManager.StartPendingNavigationAsync();
                 }
 
                 Run(RunLoopFlags.UpdateUI);

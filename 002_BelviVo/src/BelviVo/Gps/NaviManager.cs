@@ -210,24 +210,24 @@ namespace BelviVo.Gps
         async Task RecalcRoute(bool auto_recalc)
         {
             // Guards against overlapping recalculations from auto recalc and the menu; the flag is
-            // reset only after a normal return, and sgV swallows its own exceptions.
+            // reset only after a normal return, and NavigateToAsync swallows its own exceptions.
             if (_busyRecalc == false)
             {
                 _busyRecalc = true;
                 RouteEx recalc = _active!.GetRecalcRoute(null!);
 
-                await sgV(recalc, auto_recalc);
+                await NavigateToAsync(recalc, auto_recalc);
                 _busyRecalc = false;
             }
         }
 
-        public async Task dg8()
+        public async Task StartPendingNavigationAsync()
         {
             if (_pendingDest != null)
             {
                 // Called once a fix arrives; calculation is forced because the user already chose
                 // to navigate.
-                await sgV(_pendingDest, true);
+                await NavigateToAsync(_pendingDest, true);
                 UpdateNaviButtonStatus();
             }
         }
@@ -307,7 +307,7 @@ namespace BelviVo.Gps
 
             // Marks the new route as a way back so it cannot be reversed again.
             recalc.Mark.Flags |= 16777216;
-            _ = sgV(recalc, false);
+            _ = NavigateToAsync(recalc, false);
         }
 
         internal async void Pg2(RouteEx active)
@@ -344,9 +344,9 @@ namespace BelviVo.Gps
             QvxApp.Settings.Navi.ActiveRouteUid = LanraVia.Db.UID.Create(_active).ToStringRelativePath(QvxApp.DatabaseFactory);
         }
 
-        public void Ag4(IMarkEx dest)
+        public void NavigateAfterFix(IMarkEx dest)
         {
-            // Stored so that dg8 can start the route once a fix arrives.
+            // Stored so that StartPendingNavigationAsync can start the route once a fix arrives.
             _pendingDest = dest;
 
             _locationManager.StartGps();
@@ -357,7 +357,7 @@ namespace BelviVo.Gps
             ShowNaviInstructions(true);
         }
 
-        public async Task sgV(IMarkEx dest, bool auto_calculate = false)
+        public async Task NavigateToAsync(IMarkEx dest, bool auto_calculate = false)
         {
             RouteEx? active;
 
@@ -394,7 +394,7 @@ namespace BelviVo.Gps
 
                 if (!_locationManager.HasLocation)
                 {
-                    Ag4(dest);
+                    NavigateAfterFix(dest);
                     return;
                 }
 
@@ -423,7 +423,7 @@ namespace BelviVo.Gps
                 // The prefix is removed before being added so repeated recalculations do not stack
                 // it.
                 active.Mark.Name = Wj.SJ0.Q903(181214) + dest.Mark.Name.Replace(Wj.SJ0.Q903(181214), "");
-                // The flag 4096 lets later calls to sgV recognise this route as a navigation
+                // The flag 4096 lets later calls to NavigateToAsync recognise this route as a navigation
                 // route.
                 active.Mark.Flags |= 4096;
                 DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.NaviRoute, active.Mark);
