@@ -174,7 +174,7 @@ namespace QvxPhotos
                 else if (newdb != null)
                 {
                     await QvxApp.ConnectionManager.InitConnections();
-                    await QvxApp.XplorerManager.OjU(newdb);
+                    await QvxApp.XplorerManager.ShowMark(newdb);
                 }
                 var duration = Units.ToStringDuration(DateTime.Now - actionStartTime);
                 progress.ReportProgress("", eReportStatus.Waiting);

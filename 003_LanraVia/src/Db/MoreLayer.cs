@@ -25,7 +25,7 @@ namespace LanraVia.Db
         /// The layer of the name: the map of that name in the standard maps database; a new map of
         /// that name when it holds none.
         /// </summary>
-        public static IMarkEx Jm5(string a_name)
+        public static IMarkEx GetLayer(string a_name)
         {
             var map = Maps().FirstOrDefault(m => m.Name == a_name);
             return new MapEx(map ?? new MapItem { Name = a_name }, map == null ? null : MapsDb);

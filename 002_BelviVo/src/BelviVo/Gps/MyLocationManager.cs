@@ -347,7 +347,7 @@ namespace BelviVo.Gps
                 contextMenu.Items.Add(new SeparatorMenuItem());
                 contextMenu.Items.Add((Command)QvxApp.MainWindow.SettingsCommand, 0);
                 contextMenu.Items.Add(Touchscreenmode.TouchscreenmodeCommand, 0);
-                contextMenu.oB5(null);
+                contextMenu.ShowItems(null);
             }
         }
 
@@ -374,7 +374,7 @@ namespace BelviVo.Gps
             ctxMenu.Items.Add(new SeparatorMenuItem());
 
             ctxMenu.Items.Add(Touchscreenmode.TouchscreenmodeCommand, 0);
-            ctxMenu.oB5(null);
+            ctxMenu.ShowItems(null);
         }
 
         private async void StopCommand_Click(object sender, EventArgs e)

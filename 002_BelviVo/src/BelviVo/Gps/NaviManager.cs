@@ -136,7 +136,7 @@ namespace BelviVo.Gps
                 cm.Items.First().Command.Execute(null); // if only one entry, execute it
                 return;
             }
-            cm.oB5(null);
+            cm.ShowItems(null);
         }
 
         void UpdateNaviButtonStatus()

@@ -70,7 +70,7 @@ namespace BelviVo.Import
                 ret = string.Format(AppResources.ImportSuccessful + Wj.SJ0.Q903(181236), sel.ToString(), dbname);
 
                 await QvxApp.CommandManager.UpdateAfterNew(sel, false);
-                await QvxApp.XplorerManager.ijX(sel.MarkExFirstItem);
+                await QvxApp.XplorerManager.SelectMark(sel.MarkExFirstItem);
             }
             else
             {

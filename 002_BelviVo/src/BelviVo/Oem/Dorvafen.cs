@@ -138,14 +138,14 @@ namespace BelviVo.Oem
                 // place, so anything that enumerates Maps must tolerate null items.
                 if (maps == null)
                     maps = new List<IMarkEx>(new IMarkEx[] {
-                        MoreLayer.Jm5( "mtb" ),
-                        MoreLayer.Jm5( "cycle" ),
-                        MoreLayer.Jm5( "hill-veins3" ),
-                        MoreLayer.Jm5( "unstructured" ),
+                        MoreLayer.GetLayer( "mtb" ),
+                        MoreLayer.GetLayer( "cycle" ),
+                        MoreLayer.GetLayer( "hill-veins3" ),
+                        MoreLayer.GetLayer( "unstructured" ),
                         null,
-                        MoreLayer.Jm5( "naturalearth" ),
-                        MoreLayer.Jm5( "lines2" ),
-                        MoreLayer.Jm5( "smmhike" ),
+                        MoreLayer.GetLayer( "naturalearth" ),
+                        MoreLayer.GetLayer( "lines2" ),
+                        MoreLayer.GetLayer( "smmhike" ),
                         null,
                         new DrawingEx(new Drawing { Name="highway7", Info="Maleko3 Löcher / highway6 wie 7 aber weniger",
                                     Source="file2:/storage/emulated/0/maps/WpdMap/share1/CCLF/cc0/highway6.dbmap",Layer=10001,

@@ -50,7 +50,7 @@ namespace BelviVo.Packages
                     }
                     if (!importer.Imported.IsEmpty) {
                         await QvxApp.CommandManager.UpdateAfterNew(importer.Imported, false);
-                        await QvxApp.XplorerManager.OjU(importer.Imported.MarkExFirstItem);
+                        await QvxApp.XplorerManager.ShowMark(importer.Imported.MarkExFirstItem);
                     }
                     progress.ReportProgress("", eReportStatus.Finished, 0);
                     txtResults.Text = progress.Summary;

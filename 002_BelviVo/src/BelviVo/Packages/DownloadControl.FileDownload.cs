@@ -66,7 +66,7 @@ public partial class DownloadControl: TableLayout, IPresenterExtra
 			if( !importer.Imported.IsEmpty )
 			{
 				await QvxApp.CommandManager.UpdateAfterNew( importer.Imported, false );
-				await QvxApp.XplorerManager.OjU( importer.Imported.MarkExFirstItem );
+				await QvxApp.XplorerManager.ShowMark( importer.Imported.MarkExFirstItem );
 
 				// Status changes only after a non-empty import, so a failed import still offers
 				// the same menu.

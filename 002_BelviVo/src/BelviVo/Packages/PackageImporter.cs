@@ -194,7 +194,7 @@ namespace BelviVo.Packages
                                 reportprogress(string.Format(AppResources.ImportSuccessful + Wj.SJ0.Q903(181236), selection.ToString(), dbname), LanraVia.eReportStatus.CompleteSuccess, 0);
 
                             await QvxApp.CommandManager.UpdateAfterNew(selection, false);
-                            await QvxApp.XplorerManager.ijX(selection.MarkExFirstItem);
+                            await QvxApp.XplorerManager.SelectMark(selection.MarkExFirstItem);
                         }
 
                         owner.Imported = selection;

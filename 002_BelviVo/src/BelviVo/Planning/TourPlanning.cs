@@ -305,7 +305,7 @@ namespace BelviVo.Planning
 				// not observed here.
 				i1.Click += delegate { StartMode(Mode.Off,false); };
 				menu.Items.Add(i1);
-				menu.oB5(burgerbutton);
+				menu.ShowItems(burgerbutton);
 			};
 			
 			return new BelviVo.UI.Controls.GroupedButtonToolbar(0.85f, new Eto.Forms.Control[] { burgerbutton });

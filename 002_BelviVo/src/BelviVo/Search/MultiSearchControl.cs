@@ -307,7 +307,7 @@ public class MultiSearchControl : TableLayout, LwV, IControl, IPresenterExtra, I
 				PerformClickSearchMenu(makeItVisible: false);
 			};
 			menu.Items.Add(showSearchOption);
-			menu.oB5(button);
+			menu.ShowItems(button);
 		};
 		return new GroupedButtonToolbar(0.85f, button);
 	}

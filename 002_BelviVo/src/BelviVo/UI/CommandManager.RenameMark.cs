@@ -49,7 +49,7 @@ namespace BelviVo.UI
 
         async void OnShowInXplorer(object sender, EventArgs e)
         {
-            await QvxApp.XplorerManager.OjU((IMarkEx)Selection.MarkExFirstItem);
+            await QvxApp.XplorerManager.ShowMark((IMarkEx)Selection.MarkExFirstItem);
         }
     }
 }

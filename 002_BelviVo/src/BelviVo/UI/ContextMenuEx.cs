@@ -14,7 +14,7 @@ namespace BelviVo.UI
 
         }
 
-        public void oB5(Eto.Forms.Control control)
+        public void ShowItems(Eto.Forms.Control control)
         {
             if (Items.Count == 0) return;
 
@@ -26,10 +26,10 @@ namespace BelviVo.UI
             Show(control);
         }
 
-        public void eBd()
+        public void ShowItems()
         {
             // Shows the menu without an anchor control.
-            oB5(null);
+            ShowItems(null);
         }
     }
 }

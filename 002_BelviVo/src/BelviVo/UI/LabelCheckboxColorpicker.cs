@@ -78,7 +78,7 @@ namespace BelviVo.UI
         /// Shows one value when every tuple in the list is equal, otherwise null for a mixed state;
         /// an empty list also leaves null. Events are suppressed while loading.
         /// </summary>
-        public void vBl(System.Collections.Generic.List<System.Tuple<bool, int>> values)
+        public void SetValues(System.Collections.Generic.List<System.Tuple<bool, int>> values)
         {
             _noevent = true;
 

@@ -249,7 +249,7 @@ namespace BelviVo.UI
 
                 var menu = new ContextMenuEx();
                 menu.Items.AddRange(items);
-                menu.eBd();
+                menu.ShowItems();
             };
 
             progress2 = new ReportProgressControl(false, false, false);

@@ -173,7 +173,7 @@ namespace BelviVo.UI.Map
         {
             ContextMenuEx cm = new ContextMenuEx();
             ( this as IPresenterExtra ).ContextmenuOpening( cm.Items, null );
-            cm.eBd();
+            cm.ShowItems();
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace BelviVo.UI.Maps
     {
       var m = ProjectManagerControl.Instance;
       if (m != null)
-        m.B84();
+        m.RequestRebuildTree();
     }
 
     public void SaveProject()
@@ -205,7 +205,7 @@ namespace BelviVo.UI.Maps
         // assumes the menu already has at least one item.
         cm.Items.Insert(count - 1, QvxApp.CommandManager.RemoveAllFromMapCommand);
         cm.Items.Insert(0, QvxApp.CommandManager.InfoCommand);
-        cm.oB5(attachto);
+        cm.ShowItems(attachto);
       }
       catch (Exception)
       {
@@ -496,7 +496,7 @@ namespace BelviVo.UI.Maps
       menuitems.Add(clearlistcommand);
       var cm = new ContextMenuEx();
       cm.Items.AddRange(menuitems);
-      cm.eBd();
+      cm.ShowItems();
     }
 
     /// <summary>

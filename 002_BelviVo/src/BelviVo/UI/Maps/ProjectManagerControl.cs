@@ -14,7 +14,7 @@ namespace BelviVo.UI.Maps
     {
         /// <summary>
         /// Single panel instance shared by the static helpers; while it is null, CurrentProject
-        /// reads null, its setter does nothing and v8R lets every item through.
+        /// reads null, its setter does nothing and CountsAsSelected lets every item through.
         /// </summary>
         public static ProjectManagerControl Instance { get; set; }
         ListPresenter _tree;
@@ -27,7 +27,7 @@ namespace BelviVo.UI.Maps
         /// </summary>
         Dictionary<string, PmTreeGridItem> _treenodeCache = new Dictionary<string, PmTreeGridItem>();
         /// <summary>
-        /// While true, B84 skips rebuilds; i8w rebuilds once when it is cleared.
+        /// While true, RequestRebuildTree skips rebuilds; i8w rebuilds once when it is cleared.
         /// </summary>
         bool _suspended;
         CheckButtonEx _editSelectedInPmOnly;
@@ -65,7 +65,7 @@ namespace BelviVo.UI.Maps
 
             Rows.Add(new TableRow(CreateToolbar()));
             Rows.Add(new TableRow(_tree) { ScaleHeight = true });
-            B84();
+            RequestRebuildTree();
             QvxApp.CommandManager.AddUpdater(this);
         }
 

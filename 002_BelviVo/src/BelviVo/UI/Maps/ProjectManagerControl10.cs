@@ -9,7 +9,7 @@ namespace BelviVo.UI.Maps
             // Repeating the same state does nothing, so leaving suspension rebuilds only once.
             if (a == _suspended) return;
             _suspended = a;
-            if (!_suspended) B84();
+            if (!_suspended) RequestRebuildTree();
         }
 
         #endregion

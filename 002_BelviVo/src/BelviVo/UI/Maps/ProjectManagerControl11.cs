@@ -9,7 +9,7 @@ namespace BelviVo.UI.Maps
 {
     public partial class ProjectManagerControl
     {
-        internal void B84()
+        internal void RequestRebuildTree()
         {
             // Requests made while suspended are dropped, not queued.
             if (_suspended) return;

@@ -5,7 +5,7 @@ namespace BelviVo.UI.Maps
 {
     public partial class ProjectManagerControl
     {
-        public static bool v8R(object item, IMarkEx markex = null)
+        public static bool CountsAsSelected(object item, IMarkEx markex = null)
         {
             // With no panel, or when the panel does not restrict edits, every item counts as
             // selected.

@@ -10,14 +10,14 @@ namespace BelviVo.UI.Maps
     {
         public async Task UpdateAfterDelete(Selection selection)
         {
-            B84();
+            RequestRebuildTree();
         }
 
         public async Task UpdateAfterChange(Selection selection, Control sourceOfChange, WhatsChanging whatschanging)
         {
             if (whatschanging == WhatsChanging.ReloadTree)
             {
-                B84();
+                RequestRebuildTree();
                 return;
             }
             if (selection.IsProjects)
@@ -41,7 +41,7 @@ namespace BelviVo.UI.Maps
                         ((ListPresenterItem)child).MarkEx = markex;
                 }
             }
-            else B84();
+            else RequestRebuildTree();
         }
 
         public async Task UpdateAfterNew(Selection selection, bool fromInfoDialog) => await UpdateAfterChange(selection, null, WhatsChanging.Change);

@@ -30,7 +30,7 @@ namespace BelviVo.UI.Maps
             var pm = new ContextMenuEx();
             // Showing in the database needs a current project, so the item is disabled while there
             // is none.
-            pm.Items.Add(new PopupMenuCommandEx(async (s, e) => await QvxApp.XplorerManager.ijX(CurrentProject)) { Text = AppResources.TextShowInDb, AllowedInitially = Wj.Qjd.Projects, Enabled = CurrentProject != null }, 0);
+            pm.Items.Add(new PopupMenuCommandEx(async (s, e) => await QvxApp.XplorerManager.SelectMark(CurrentProject)) { Text = AppResources.TextShowInDb, AllowedInitially = Wj.Qjd.Projects, Enabled = CurrentProject != null }, 0);
 
             pm.Items.Add(new PopupMenuCommandEx((s, e) => SaveProject()) { Text = AppResources.AppBarSaveText, AllowedInitially = Wj.Qjd.Projects }, 0);
             pm.Items.Add(new PopupMenuCommandEx((s, e) => NewProject()) { Text = AppResources.TextNewProject + Wj.SJ0.Q903(346), AllowedInitially = Wj.Qjd.Projects }, 0);
@@ -42,7 +42,7 @@ namespace BelviVo.UI.Maps
                 // Already grouped by datatype; skip the setting write and the full tree rebuild.
                 if (QvxApp.Settings.Maps.PMTreemodeDatatype) return;
                 QvxApp.Settings.Maps.PMTreemodeDatatype = true;
-                B84();
+                RequestRebuildTree();
             };
             pm.Items.Add(g9);
             // The two grouping items are mutually exclusive and both read the one boolean setting.
@@ -52,7 +52,7 @@ namespace BelviVo.UI.Maps
                 // Already grouped by source; nothing to rebuild.
                 if (!QvxApp.Settings.Maps.PMTreemodeDatatype) return;
                 QvxApp.Settings.Maps.PMTreemodeDatatype = false;
-                B84();
+                RequestRebuildTree();
             };
             pm.Items.Add(g2);
             var doit = new ButtonMenuItem() { Text = AppResources.TextCollapseAll }; doit.Click += delegate { _tree.CollapseTree(); };
@@ -64,7 +64,7 @@ namespace BelviVo.UI.Maps
             close.Click += delegate { A8n(false); };
             pm.Items.Add(close);
 
-            pm.oB5(pmbutton);
+            pm.ShowItems(pmbutton);
         }
 
         void OnHighlightChecked(bool isChecked)

@@ -128,8 +128,8 @@ namespace BelviVo.UI.Xplorer
             var colorList = m.Select(s => (s.Mark as IMarkStyle)!.GetColorAndUse(1)).Distinct().ToList();
             var colorList2 = m.Select(s => (s.Mark as IMarkStyle)!.GetColorAndUse(2)).Distinct().ToList();
 
-            _color1!.vBl(colorList);
-            _color2!.vBl(colorList2);
+            _color1!.SetValues(colorList);
+            _color2!.SetValues(colorList2);
 
             if (!_hasDataColors)
                 return;

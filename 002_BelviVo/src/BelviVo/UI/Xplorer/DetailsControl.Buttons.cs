@@ -19,17 +19,17 @@ namespace BelviVo.UI.Xplorer
         }
 
         /// <summary>
-        /// New marks and marks that are not basic database marks both go through OjU with the
-        /// parent's first mark; only a basic database mark that is not new is passed itself to ijX.
+        /// New marks and marks that are not basic database marks both go through ShowMark with the
+        /// parent's first mark; only a basic database mark that is not new is passed itself to SelectMark.
         /// </summary>
         private async void ButtonRemove_onClick(object sender, EventArgs e)
         {
             if (_selection.IsBasicDatabaseMarkNew)
-                await QvxApp.XplorerManager.OjU(_selection.Parent.MarkExFirstItem);
+                await QvxApp.XplorerManager.ShowMark(_selection.Parent.MarkExFirstItem);
             else if (_selection.IsBasicDatabaseMark)
-                await QvxApp.XplorerManager.ijX(_selection.MarkExFirstItem);
+                await QvxApp.XplorerManager.SelectMark(_selection.MarkExFirstItem);
             else
-                await QvxApp.XplorerManager.OjU(_selection.Parent.MarkExFirstItem);
+                await QvxApp.XplorerManager.ShowMark(_selection.Parent.MarkExFirstItem);
         }
 
         private async void ButtonSelect_onClick(object sender, EventArgs e)

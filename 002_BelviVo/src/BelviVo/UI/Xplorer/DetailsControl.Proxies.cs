@@ -51,7 +51,7 @@ namespace BelviVo.UI.Xplorer
 
         private async void ShowInXplorerCommand_Executed(object sender, EventArgs e)
         {
-            await QvxApp.XplorerManager.OjU(_selection.MarkExFirstItem);
+            await QvxApp.XplorerManager.ShowMark(_selection.MarkExFirstItem);
         }
 
         private void ChangeTableCommand_Executed(object sender, EventArgs e)
@@ -221,7 +221,7 @@ namespace BelviVo.UI.Xplorer
 
         private static int Qk0N(MenuItemCollection items) => items.Count;
 
-        private static void Qk0l(ContextMenuEx menu, Control control) => menu.oB5(control);
+        private static void Qk0l(ContextMenuEx menu, Control control) => menu.ShowItems(control);
 
         private static Type ik0n(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle);
 

@@ -99,8 +99,8 @@ namespace BelviVo.UI.Xplorer
             }
 
             _size1.SetValue(sel.Select(mark => (double)((MarkStyle)ExtraStyleOf(mark).MarkStyle).Size1).Distinct().ToList());
-            _color1.vBl(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(1)).Distinct().ToList());
-            _color2.vBl(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(2)).Distinct().ToList());
+            _color1.SetValues(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(1)).Distinct().ToList());
+            _color2.SetValues(sel.Select(mark => ExtraStyleOf(mark).MarkStyle.GetColorAndUse(2)).Distinct().ToList());
         }
 
 

@@ -526,7 +526,7 @@ namespace BelviVo.UI.Xplorer
         case Type.CoordinateColumn: return PresenterExtensions.CoordinateColumn;
         // The two MarkValue kinds use the same string column builder with different localized
         // headers.
-        case Type.MarkValueColumnNumber: return PresenterExtensions.rDz(Wj.SJ0.Q903(145836), null, TextAlignment.Right);
+        case Type.MarkValueColumnNumber: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145836), null, TextAlignment.Right);
         case Type.CommentColumn: return PresenterExtensions.CommentColumn;
         case Type.LabelColumn: return PresenterExtensions.NameColumn;
         case Type.SourceColumn: return PresenterExtensions.SourceColumn;
@@ -534,7 +534,7 @@ namespace BelviVo.UI.Xplorer
         case Type.Length: return PresenterExtensions.StatisticLength;
         case Type.Starttime: return PresenterExtensions.StatisticStarttime;
         case Type.Duration: return PresenterExtensions.StatisticDuration;
-        case Type.MarkValueColumnPos: return PresenterExtensions.rDz(Wj.SJ0.Q903(145852), null, TextAlignment.Right);
+        case Type.MarkValueColumnPos: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145852), null, TextAlignment.Right);
         case Type.TotalDistColumn: return PresenterExtensions.TotalDistColumn;
         case Type.TotalTimeColumn: return PresenterExtensions.TotalTimeColumn;
         case Type.FpColumn: return PresenterExtensions.FpColumn;
@@ -552,24 +552,24 @@ namespace BelviVo.UI.Xplorer
         case Type.Rating: return PresenterExtensions.RatingColumn;
         // Here the same localized text is used for both the header and the second argument. The
         // same header is also used by DebugColumnTags.
-        case Type.Tags: return PresenterExtensions.rDz(Wj.SJ0.Q903(145214), Wj.SJ0.Q903(145214), TextAlignment.Left);
-        case Type.ContinentColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145890), AppResources.TextContinent, TextAlignment.Left);
-        case Type.CountryColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145912), AppResources.TextCountry, TextAlignment.Left);
-        case Type.CountryCodeColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145930), AppResources.TextCountryCode, TextAlignment.Left);
-        case Type.CityColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145956), AppResources.TextCity, TextAlignment.Left);
-        case Type.DriveColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145968), AppResources.TextDrive, TextAlignment.Left);
-        case Type.PathColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145982), AppResources.TextDbFolder, TextAlignment.Left);
-        case Type.FilenameColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(145994), AppResources.MenuFile, TextAlignment.Left);
+        case Type.Tags: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145214), Wj.SJ0.Q903(145214), TextAlignment.Left);
+        case Type.ContinentColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145890), AppResources.TextContinent, TextAlignment.Left);
+        case Type.CountryColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145912), AppResources.TextCountry, TextAlignment.Left);
+        case Type.CountryCodeColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145930), AppResources.TextCountryCode, TextAlignment.Left);
+        case Type.CityColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145956), AppResources.TextCity, TextAlignment.Left);
+        case Type.DriveColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145968), AppResources.TextDrive, TextAlignment.Left);
+        case Type.PathColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145982), AppResources.TextDbFolder, TextAlignment.Left);
+        case Type.FilenameColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(145994), AppResources.MenuFile, TextAlignment.Left);
         case Type.FileSize: return PresenterExtensions.SizeBytesColumn;
         case Type.LinksCount: return PresenterExtensions.LinksCountColumn;
         case Type.PaceColumn: return PresenterExtensions.PaceColumn;
-        case Type.HeartbeatColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(146014), AppResources.TextHeartbeats, TextAlignment.Right);
-        case Type.StepsperminuteColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(146056), AppResources.TextCadence, TextAlignment.Right);
-        case Type.TemperaturColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(146088), AppResources.TextTemperature, TextAlignment.Right);
-        case Type.PressureColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(146114), AppResources.TextPressure, TextAlignment.Right);
-        case Type.DepthColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(146134), AppResources.TextDepth, TextAlignment.Right);
-        case Type.PoiCatColumn: return PresenterExtensions.rDz(Wj.SJ0.Q903(134824), AppResources.TextCategorie, TextAlignment.Left);
-        case Type.OsmSurface: return PresenterExtensions.rDz(Wj.SJ0.Q903(146148), Wj.SJ0.Q903(146148), TextAlignment.Left);
+        case Type.HeartbeatColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146014), AppResources.TextHeartbeats, TextAlignment.Right);
+        case Type.StepsperminuteColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146056), AppResources.TextCadence, TextAlignment.Right);
+        case Type.TemperaturColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146088), AppResources.TextTemperature, TextAlignment.Right);
+        case Type.PressureColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146114), AppResources.TextPressure, TextAlignment.Right);
+        case Type.DepthColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146134), AppResources.TextDepth, TextAlignment.Right);
+        case Type.PoiCatColumn: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(134824), AppResources.TextCategorie, TextAlignment.Left);
+        case Type.OsmSurface: return PresenterExtensions.SummaryValueColumn(Wj.SJ0.Q903(146148), Wj.SJ0.Q903(146148), TextAlignment.Left);
         case Type.MapScale: return PresenterExtensions.ScaleColumn;
         case Type.RecordCreated: return PresenterExtensions.RecordCreatedColumn;
         case Type.ProjItemMapPos: return PresenterExtensions.ProjItemMapPosColumn;

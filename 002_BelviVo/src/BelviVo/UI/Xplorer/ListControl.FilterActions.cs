@@ -21,7 +21,7 @@ namespace BelviVo.UI.Xplorer
             if (parent.Count > 0)
             {
                 // Async void, so exceptions from SelectItem are not returned to the caller.
-                await QvxApp.XplorerManager.OjU(parent.MarkExFirstItem);
+                await QvxApp.XplorerManager.ShowMark(parent.MarkExFirstItem);
             }
         }
         async void FilterCalculate()

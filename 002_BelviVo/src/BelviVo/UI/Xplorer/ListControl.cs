@@ -265,7 +265,7 @@ namespace BelviVo.UI.Xplorer
             ListColumns.ColumnsContextMenu(cmenu.Items, _treeItem.Datatype, (Action)(() => ReloadData(() => EnsureSelection(0))));
             // The popup is shown only when the menu builder added at least one item.
             if (cmenu.Items.Count > 0)
-                cmenu.eBd();
+                cmenu.ShowItems();
         }
 
         void SearchFilesPleaseCommand(object sender, EventArgs e)

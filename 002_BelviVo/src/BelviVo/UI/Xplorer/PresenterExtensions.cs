@@ -204,7 +204,7 @@ namespace BelviVo.UI.Xplorer
         /// for numeric summary values; ID and SortColumn both take the bare name, so callers can
         /// find the column again by that name.
         /// </summary>
-        public static GridColumn rDz(object name, string header = null,
+        public static GridColumn SummaryValueColumn(object name, string header = null,
             TextAlignment align = TextAlignment.Right)
         {
             var col = new PresenterGridColumn

@@ -398,7 +398,7 @@ namespace BelviVo.UI.Xplorer
                 // Inverse of the save scaling: a stored 0.5 becomes (int)127.5 = 127, so a
                 // load/save round trip can drift by one slider step.
                 sliderTransparency.SetValueNoEvent((int)(settings.AreaTransparency * 255));
-                transparenceColorPicker.vBl(new List<Tuple<bool, int>>() { new Tuple<bool, int>(settings.DoReplaceColorTransparent, settings.ReplaceColorTransparent) });
+                transparenceColorPicker.SetValues(new List<Tuple<bool, int>>() { new Tuple<bool, int>(settings.DoReplaceColorTransparent, settings.ReplaceColorTransparent) });
                 stepperLevel.SetValue(_map.Layer);
                 // Rounded to one decimal to match the stepper's 0.1 increment.
                 stepperLineFactor.SetValue(Math.Round(settings.LineFactor, 1));

@@ -201,7 +201,7 @@ namespace BelviVo.UI.Xplorer
             if (menu.Items.Count <= 0)
                 return;
 
-            menu.oB5(button);
+            menu.ShowItems(button);
         }
 
         void AddModeItem(ContextMenuEx menu, string text, bool isChecked, Action onClick)

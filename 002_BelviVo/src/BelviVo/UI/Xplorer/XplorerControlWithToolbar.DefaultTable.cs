@@ -21,7 +21,7 @@ namespace BelviVo.UI.Xplorer
         private static EventHandler<EventArgs> CreateOpenHandler(Tuple<string, IMarkEx> kv)
         {
             // The handler keeps the whole entry and opens only Item2; Item1 is unused here.
-            return async (s, e1) => await QvxApp.XplorerManager.OjU(kv.Item2);
+            return async (s, e1) => await QvxApp.XplorerManager.ShowMark(kv.Item2);
         }
 
         private async void SetDefaultTableAsync()

@@ -218,7 +218,7 @@ namespace BelviVo.UI.Xplorer
 
             // Opens at the arrange-panels button, not at the sender, so the menu position does not
             // depend on what raised the click.
-            m.oB5(_arrangePanels.Button);
+            m.ShowItems(_arrangePanels.Button);
 
         }
 

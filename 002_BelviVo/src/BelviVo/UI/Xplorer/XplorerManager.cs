@@ -46,7 +46,7 @@ namespace BelviVo.UI.Xplorer
             ((Settings.XPlorerSettings)QvxApp.Settings.XPlorer).TreeCurrentUid = ((UID)selected.UidFirstItem).ToStringRelativePath(QvxApp.DatabaseFactory);
         }
 
-        public async Task ijX(IMarkEx markex)
+        public async Task SelectMark(IMarkEx markex)
         {
             // Runs on the UI thread because it may create controls.
             await Application.Instance.Invoke<Task>(async () =>
@@ -59,7 +59,7 @@ namespace BelviVo.UI.Xplorer
             });
         }
 
-        public async Task OjU(IMarkEx markex)
+        public async Task ShowMark(IMarkEx markex)
         {
             // A new view starts at the item directly, while an existing view is navigated to it
             // instead.

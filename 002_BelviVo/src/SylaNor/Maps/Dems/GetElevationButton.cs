@@ -128,7 +128,7 @@ namespace SylaNor.Maps.Dems
 
             var m = new ContextMenuEx();
             m.Items.AddRange(list);
-            m.eBd();
+            m.ShowItems();
         }
 
         /// <summary>

@@ -215,7 +215,7 @@ namespace SylaNor.Maps.World
 				}
 			}
 
-			menus.oB5(QvxApp.MapsManager.Active);
+			menus.ShowItems(QvxApp.MapsManager.Active);
 			return;
 		}
 

@@ -130,7 +130,7 @@ namespace SylaNor.Maps.World
                 TourPlanning.nge(menu.Items, map, ReportProgress);
             }
 
-            menu.oB5(null);
+            menu.ShowItems(null);
         }
     }
 }

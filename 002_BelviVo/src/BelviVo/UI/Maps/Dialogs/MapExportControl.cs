@@ -56,12 +56,12 @@ namespace BelviVo.UI.Maps.Dialogs
 
 			await _mapControlQvm3.AddMark(_parameter.PreviewDrawing);
 
-			// A new Preparation is created before hVO, because hVO reads Prepare.TestImage and WMO
+			// A new Preparation is created before RefreshExportAsync, because RefreshExportAsync reads Prepare.TestImage and WMO
 			// from it.
 			_parameter.Prepare = new Preparation();
 			_parameter.Prepare.Limits = Limits.GetLimits(_mapControl.Layer.SaveList());
 
-			await hVO();
+			await RefreshExportAsync();
 
 			// Handlers are attached only after the first refresh, so a content change cannot start
 			// a refresh during Start.
@@ -105,9 +105,9 @@ namespace BelviVo.UI.Maps.Dialogs
 			btnStart.Enabled = true;
 		}
 
-		public async Task hVO()
+		public async Task RefreshExportAsync()
 		{
-			// hVO exits until _loaded is set, so calls made before then neither prepare an export
+			// RefreshExportAsync exits until _loaded is set, so calls made before then neither prepare an export
 			// nor change the preview.
 			if (!_loaded)
 				return;
@@ -172,7 +172,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			if ((object)selection?.Parent?.MarkExFirstItem == (object)_parameter.PreviewDrawing)
 			{
 				_parameter.PagesWhereEditedByUser = true;
-				await hVO();
+				await RefreshExportAsync();
 			}
 		}
 
@@ -181,7 +181,7 @@ namespace BelviVo.UI.Maps.Dialogs
 			if ((object)selection?.Parent?.MarkExFirstItem == (object)_parameter.PreviewDrawing)
 			{
 				_parameter.PagesWhereEditedByUser = true;
-				await hVO();
+				await RefreshExportAsync();
 			}
 		}
 
@@ -210,7 +210,7 @@ namespace BelviVo.UI.Maps.Dialogs
 				// edits.
 				_parameter.AreaWgs = null;
 				_parameter.PagesWhereEditedByUser = false;
-				await hVO();
+				await RefreshExportAsync();
 			}
 		}
 
@@ -223,41 +223,41 @@ namespace BelviVo.UI.Maps.Dialogs
 
 		private async Task RefreshAsync()
 		{
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async void OnNewPrintScale(double value)
 		{   // Called when user change print scale
 			_parameter.PrintRealMapScale = printscalepicker.SelectedItem;
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async void OnNewExportScale(int value)
 		{   // Called if user change export display scale
 			_parameter.ExportScalePercent = exportscalepicker.SelectedItem;
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async void OnNewExportLevel(Control sender)
 		{
 			_parameter.ExportLevel = (int)exportlevelpicker.Value;
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async void OnDestinationParameterChanged()
 		{
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async void OnRefreshMouse(object sender, MouseEventArgs e)
 		{
-			await hVO();
+			await RefreshExportAsync();
 		}
 
 		private async Task UpdatePrintAndRefresh()
 		{
 			UpdatePrint();
-			await hVO();
+			await RefreshExportAsync();
 		}
 	}
 }

@@ -125,7 +125,7 @@ namespace SylaNor.Maps.World.Draw
       this._parent = objects.Find((Predicate<IMarkEx>) (o =>
       {
         if (o.IsEditable() && (o is RouteEx || o is TrackEx || o is WaypointEx))
-          return ProjectManagerControl.v8R(o, o.Parent());
+          return ProjectManagerControl.CountsAsSelected(o, o.Parent());
         return false;
       }));
       return (object) this._parent != null;

@@ -66,7 +66,7 @@ namespace SylaNor.Maps.World.Draw
             // its parent is passed along for that check.
             _deletableObject = objects.Find(o =>
             { if (o.IsEditable() && o.Mark is IMarkPoint)
-                    return ProjectManagerControl.v8R(o, (IMarkEx)o.Parent());
+                    return ProjectManagerControl.CountsAsSelected(o, (IMarkEx)o.Parent());
                 return false; });
             return _deletableObject is not null;
         }

@@ -67,7 +67,7 @@ namespace SylaNor.Maps.World.Draw
       if (l == null) return false;
       // Picks the first editable route waypoint or trackpoint whose parent can be folded; null or
       // no match leaves no cut target.
-      _cutObject = l.Find(o => DbExtensions.IsEditable(o) && (o is TrackpointEx || o is RouteWaypointEx) && BelviVo.UI.Maps.ProjectManagerControl.v8R(o, o.Parent()));
+      _cutObject = l.Find(o => DbExtensions.IsEditable(o) && (o is TrackpointEx || o is RouteWaypointEx) && BelviVo.UI.Maps.ProjectManagerControl.CountsAsSelected(o, o.Parent()));
       return _cutObject != null;
       }
 

@@ -100,7 +100,7 @@ namespace SylaNor.Maps.World.Draw
             // Only the first editable route or track that passes MixSave is used, so with several
             // eligible marks under the cursor the list order decides which one snaps.
             _parent = marks.Find(o => o.IsEditable() && (o is RouteEx || o is TrackEx) && 
-                BelviVo.UI.Maps.ProjectManagerControl.v8R(o, o.Parent()));
+                BelviVo.UI.Maps.ProjectManagerControl.CountsAsSelected(o, o.Parent()));
 
             return _parent != null;
         }

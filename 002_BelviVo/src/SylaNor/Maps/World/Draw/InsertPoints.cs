@@ -95,7 +95,7 @@ namespace SylaNor.Maps.World.Draw
 
             // The first editable object whose hit lies on a segment is chosen; it stays the target
             // until the point is committed.
-            _insertableObject = objects.Find(o => o.IsEditable() && MouseHit.HasLineIdx(o.MouseHit) && ProjectManagerControl.v8R(o, o.Parent()));
+            _insertableObject = objects.Find(o => o.IsEditable() && MouseHit.HasLineIdx(o.MouseHit) && ProjectManagerControl.CountsAsSelected(o, o.Parent()));
 
             return _insertableObject != null;
 

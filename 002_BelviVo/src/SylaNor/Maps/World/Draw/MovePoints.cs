@@ -81,7 +81,7 @@ namespace SylaNor.Maps.World.Draw
             // The first match wins: an editable point mark that passes the parent check, or any
             // shape mark whatever its editability.
             _movableObject = mark_list.Find(o =>
-            (LanraVia.Db.DbExtensions.IsEditable(o) && o.Mark is LanraVia.Db.IMarkPoint && BelviVo.UI.Maps.ProjectManagerControl.v8R(o, LanraVia.Db.DbExtensions.Parent(o))) || o is Shape.ShapeMark);
+            (LanraVia.Db.DbExtensions.IsEditable(o) && o.Mark is LanraVia.Db.IMarkPoint && BelviVo.UI.Maps.ProjectManagerControl.CountsAsSelected(o, LanraVia.Db.DbExtensions.Parent(o))) || o is Shape.ShapeMark);
             if (_movableObject == null)
                 return false;
             return true;

@@ -116,7 +116,7 @@ namespace SylaNor.Maps.World.Draw
 
 						// tracks
 						var track = QvxApp.MapsManager.Active._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.gpxtracks)
-							.Where(t => ProjectManagerControl.v8R(t, null))
+							.Where(t => ProjectManagerControl.CountsAsSelected(t, null))
 							.Where(t => t.BoundingBox.IsIntersecting(area))
 							.Where(t => !t.Hidden)
 							.FirstOrDefault();
@@ -145,7 +145,7 @@ namespace SylaNor.Maps.World.Draw
 						if (!found)
 						{
 							var route = QvxApp.MapsManager.Active._mapControlQvm3.GetLoadedMarks(EnumsConsts.eDatatypes.routewaypoints)
-								.Where(r => ProjectManagerControl.v8R(r, null))
+								.Where(r => ProjectManagerControl.CountsAsSelected(r, null))
 								.Where(r => r.BoundingBox.IsIntersecting(area))
 								.Where(r => !r.Hidden)
 								.FirstOrDefault();
