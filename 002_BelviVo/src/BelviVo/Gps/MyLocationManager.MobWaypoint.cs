@@ -43,13 +43,13 @@ namespace BelviVo.Gps
             // nothing is loaded.
             var route = QvxApp.DatabaseFactory.CreateFromUid(LanraVia.Db.UID.Create(QvxApp.Settings.Navi.ActiveRouteUid, QvxApp.DatabaseFactory), out name);
             if (route != null)
-                await NaviManagerCreate.sgV(route, false);
+                await NaviManagerCreate.NavigateToAsync(route, false);
         }
 
         public async void OnGpsSettingChanged(string setting)
         {
-            // Only the on-device setting is handled; any other setting name is ignored.
-            if (setting == Strings.OnDevice)
+            // Only the track-log ShowInMap setting is handled; any other setting name is ignored.
+            if (setting == nameof(BelviVo.Settings.GpsSettings.TracklogShowInMap))
             {
                 // The track is only added or removed when a track log exists and a map instance is
                 // active.

@@ -43,7 +43,7 @@ namespace BelviVo.Gps
                 // A maneuver is fetched only when the fix value is above zero.
                 if ((int)Location.More.Fix > 0 && _naviManager != null)
                 {
-                    await _naviManager.dg8();
+                    await _naviManager.StartPendingNavigationAsync();
                 }
 
                 Run(RunLoopFlags.UpdateUI);
@@ -108,12 +108,12 @@ namespace BelviVo.Gps
                     _nextIsFP = true;
                 }
 
-                Dashboard.EtG(
+                Dashboard.SetData(
                     DashElement.NaviCurrent, 
                     Location
                 );
 
-                Dashboard.EtG(
+                Dashboard.SetData(
                     DashElement.GpsTrip, 
                     TrackLog
                 );
@@ -124,7 +124,7 @@ namespace BelviVo.Gps
                 }
                 else
                 {
-                    Dashboard.EtG(
+                    Dashboard.SetData(
                         DashElement.Compass, 
                         Location, 
                         null, 

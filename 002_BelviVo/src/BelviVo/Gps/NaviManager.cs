@@ -84,7 +84,7 @@ namespace BelviVo.Gps
             // The dashboard stays visible while either the GPS panel or the instructions are
             // shown.
             _dashboard.Hidden = !_dashboard.ShowGpsCurrent && !_dashboard.ShowNaviInstructions;
-            _dashboard.EtG(DashElement.NaviInstructions, new DashPopupDelegate(Xgn));
+            _dashboard.SetData(DashElement.NaviInstructions, new DashPopupDelegate(Xgn));
             QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
         }
 
@@ -136,7 +136,7 @@ namespace BelviVo.Gps
                 cm.Items.First().Command.Execute(null); // if only one entry, execute it
                 return;
             }
-            cm.oB5(null);
+            cm.ShowItems(null);
         }
 
         void UpdateNaviButtonStatus()
@@ -203,31 +203,31 @@ namespace BelviVo.Gps
 
             // Redraws the compass with no navi status so the bearing arrow to the route
             // disappears.
-            _dashboard.EtG(DashElement.Compass, _location, null, _dashboard.Parent!.ViewDirection);
+            _dashboard.SetData(DashElement.Compass, _location, null, _dashboard.Parent!.ViewDirection);
             return true;
         }
 
         async Task RecalcRoute(bool auto_recalc)
         {
             // Guards against overlapping recalculations from auto recalc and the menu; the flag is
-            // reset only after a normal return, and sgV swallows its own exceptions.
+            // reset only after a normal return, and NavigateToAsync swallows its own exceptions.
             if (_busyRecalc == false)
             {
                 _busyRecalc = true;
                 RouteEx recalc = _active!.GetRecalcRoute(null!);
 
-                await sgV(recalc, auto_recalc);
+                await NavigateToAsync(recalc, auto_recalc);
                 _busyRecalc = false;
             }
         }
 
-        public async Task dg8()
+        public async Task StartPendingNavigationAsync()
         {
             if (_pendingDest != null)
             {
                 // Called once a fix arrives; calculation is forced because the user already chose
                 // to navigate.
-                await sgV(_pendingDest, true);
+                await NavigateToAsync(_pendingDest, true);
                 UpdateNaviButtonStatus();
             }
         }
@@ -307,7 +307,7 @@ namespace BelviVo.Gps
 
             // Marks the new route as a way back so it cannot be reversed again.
             recalc.Mark.Flags |= 16777216;
-            _ = sgV(recalc, false);
+            _ = NavigateToAsync(recalc, false);
         }
 
         internal async void Pg2(RouteEx active)
@@ -344,20 +344,20 @@ namespace BelviVo.Gps
             QvxApp.Settings.Navi.ActiveRouteUid = LanraVia.Db.UID.Create(_active).ToStringRelativePath(QvxApp.DatabaseFactory);
         }
 
-        public void Ag4(IMarkEx dest)
+        public void NavigateAfterFix(IMarkEx dest)
         {
-            // Stored so that dg8 can start the route once a fix arrives.
+            // Stored so that StartPendingNavigationAsync can start the route once a fix arrives.
             _pendingDest = dest;
 
             _locationManager.StartGps();
 
-            _dashboard.EtG(DashElement.NaviInstructions, AppResources.NaviWaitingFix + ": " + dest.Mark.Name);
+            _dashboard.SetData(DashElement.NaviInstructions, AppResources.NaviWaitingFix + ": " + dest.Mark.Name);
             UpdateNaviButtonStatus();
 
             ShowNaviInstructions(true);
         }
 
-        public async Task sgV(IMarkEx dest, bool auto_calculate = false)
+        public async Task NavigateToAsync(IMarkEx dest, bool auto_calculate = false)
         {
             RouteEx? active;
 
@@ -394,7 +394,7 @@ namespace BelviVo.Gps
 
                 if (!_locationManager.HasLocation)
                 {
-                    Ag4(dest);
+                    NavigateAfterFix(dest);
                     return;
                 }
 
@@ -423,7 +423,7 @@ namespace BelviVo.Gps
                 // The prefix is removed before being added so repeated recalculations do not stack
                 // it.
                 active.Mark.Name = Wj.SJ0.Q903(181214) + dest.Mark.Name.Replace(Wj.SJ0.Q903(181214), "");
-                // The flag 4096 lets later calls to sgV recognise this route as a navigation
+                // The flag 4096 lets later calls to NavigateToAsync recognise this route as a navigation
                 // route.
                 active.Mark.Flags |= 4096;
                 DefaultStyles.ApplyDefaultStyle(DefaultStyles.StyleTypes.NaviRoute, active.Mark);
@@ -551,8 +551,8 @@ namespace BelviVo.Gps
             if (!_location!.IsOk)
                 nav.NextInfo2 = AppResources.TextNoGpsPosition;
 
-            _dashboard.EtG(DashElement.NaviInstructions, nav, _location!);
-            _dashboard.EtG(DashElement.Compass, _location, nav, _dashboard.Parent!.ViewDirection);
+            _dashboard.SetData(DashElement.NaviInstructions, nav, _location!);
+            _dashboard.SetData(DashElement.Compass, _location, nav, _dashboard.Parent!.ViewDirection);
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace BelviVo.Gps
         /// </summary>
         bool ReportProgress(string message, eReportStatus status = eReportStatus.InWork, int figure = 0)
         {
-            _dashboard.EtG(DashElement.NaviInstructions, message);
+            _dashboard.SetData(DashElement.NaviInstructions, message);
             QvxApp.MapsManager.NotifyRenderLoop(eRenderLoopFlags.Render);
             return true;
         }

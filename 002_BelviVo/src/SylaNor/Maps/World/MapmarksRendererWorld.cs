@@ -487,7 +487,7 @@ namespace SylaNor.Maps.World {
         /// Hit test against the last rendered textures; stops after six matches and skips marks
         /// already in the result list.
         /// </summary>
-        public bool oZu(object geoObjectEx, List<IMarkEx> pois) {
+        public bool HitTest(object geoObjectEx, List<IMarkEx> pois) {
             if (Hidden || Suspended || Count == 0)
                 return false;
             int count = 0;
@@ -583,7 +583,7 @@ namespace SylaNor.Maps.World {
         public void lZo(string key) {
             // This key clears every mark instead of removing by key.
             if (key == Wj.SJ0.Q903(19344)) {
-                wyQ();
+                Clear();
                 _needVisibleCheck = true;
                 return;
             }
@@ -608,7 +608,7 @@ namespace SylaNor.Maps.World {
         /// The property handlers are attached only when the mark is to be kept; they refresh
         /// location or visibility without rebuilding textures.
         /// </summary>
-        public void uZE(IMarkEx poi, bool kartestills, bool suppressrender = true) {
+        public void AddMark(IMarkEx poi, bool kartestills, bool suppressrender = true) {
             Mapmark mmposition = new Mapmark { Markex = poi, Visible = !poi.Hidden, IgnoreRtree = suppressrender };
 
             _mapmarks.Add(mmposition);
@@ -690,7 +690,7 @@ namespace SylaNor.Maps.World {
                 Name = labels
             };
             style.CopyStyleToMark(posiz);
-            this.uZE(new WaypointEx(posiz, null), false, true);
+            this.AddMark(new WaypointEx(posiz, null), false, true);
             _needVisibleCheck = true;
         }
 
@@ -739,7 +739,7 @@ namespace SylaNor.Maps.World {
             FZe(singleStyle, stylearray, labelarray, pos, locationworld, vmspoifactor, vmsfontfactor, info, key, checkvisibility, poiid);
         }
 
-        public void Sy7(IRenderScene target, LocationArea view, MapExportParameter pars) {
+        public void Export(IRenderScene target, LocationArea view, MapExportParameter pars) {
             target.SetExportFactors(pars);
             Wj.FbB m_basemap = _mapControl.Layer.Basemap;
             var x = new float[1];
@@ -855,7 +855,7 @@ namespace SylaNor.Maps.World {
             shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19392), Vector2.Zero));
             shader_params.Add(new Tuple<string, object>(Wj.SJ0.Q903(19422), Vector2.Zero));
 
-            _shader.cGw(shader_params);
+            _shader.SetUniforms(shader_params);
 
             // Depth testing is off so markers always draw over the terrain; it is turned back on
             // at the end.
@@ -878,7 +878,7 @@ namespace SylaNor.Maps.World {
                 // The last bound id is tracked so an unchanged texture is not bound again.
                 HelperOGL.BindTexture(item.Id, ref lastid);
 
-                _shader.RG2(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
+                _shader.SetUniform(Wj.SJ0.Q903(19364), (object)(item.mm.LocationWorld - _mapControl.WorldShape.Offset));
 
                 if (item.Rotate) {
                     // Icons turn by the mark's course and labels by their angle plus 90 degrees,
@@ -888,10 +888,10 @@ namespace SylaNor.Maps.World {
                                  : item.Flag == TextureType.Label ? 90 + item.Angle - _mapControl.ViewDirection : 0;
                     Matrix2 mat = HelperOGL.Rotate(id, item.SizePixel);
 
-                    _shader.RG2(Wj.SJ0.Q903(19456), (object)mat);
+                    _shader.SetUniform(Wj.SJ0.Q903(19456), (object)mat);
                 }
                 else
-                    _shader.RG2(Wj.SJ0.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
+                    _shader.SetUniform(Wj.SJ0.Q903(19456), (object)new Matrix2(1, 0, 0, 1));
 
                 // Size and offset are sent as a fraction of the viewport times two; for a 64 px
                 // icon in a 1280 px wide view that is 0.1.
@@ -899,13 +899,13 @@ namespace SylaNor.Maps.World {
                 // Size and offset uniforms are set only when they differ from the previous
                 // texture's.
                 if (!size.Equals(item.SizePixel)) {
-                    _shader.RG2(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.SetUniform(Wj.SJ0.Q903(19392), (object)new Vector2(item.SizePixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.SizePixel.Height / _vpRect.La8() * HighDpiSupport));
                     size = item.SizePixel;
                 }
 
                 if (!offset.Equals(item.OffsetPixel)) {
-                    _shader.RG2(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
+                    _shader.SetUniform(Wj.SJ0.Q903(19422), (object)new Vector2(item.OffsetPixel.Width / _vpRect.Width * HighDpiSupport,
                                                                           item.OffsetPixel.Height / _vpRect.La8() * HighDpiSupport));
                     offset = item.OffsetPixel;
                 }
@@ -922,7 +922,7 @@ namespace SylaNor.Maps.World {
         /// Releases every texture through the map control, empties marks, index and render list,
         /// and unhides the renderer.
         /// </summary>
-        public void wyQ() {
+        public void Clear() {
             foreach (var mapmark in _mapmarks) {
                 foreach (var texture in mapmark.Textures)
                     _mapControl.ReleaseGlResource(texture);
@@ -973,7 +973,7 @@ namespace SylaNor.Maps.World {
         }
 
         public void Dispose() {
-            wyQ();
+            Clear();
 
             if (_vertexArray != null)
                 _mapControl.ReleaseGlResource(_vertexArray);
