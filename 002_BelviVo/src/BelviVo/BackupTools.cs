@@ -188,7 +188,7 @@ namespace BelviVo
             me.Rows.Add(progress);
 
             txtResults = new TextBoxReadonly();
-            me.Rows.Add(txtResults.DwO());
+            me.Rows.Add(txtResults.AsTableRow());
 
             string title = Wj.SJ0.Q903(131468) + (autoclose ? Wj.SJ0.Q903(131510) : "");
             dialog = new BelviVo.UI.DialogEx(msg, title, me, Wj.SJ0.Q903(131540));

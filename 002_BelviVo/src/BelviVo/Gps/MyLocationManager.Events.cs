@@ -52,7 +52,7 @@ public partial class MyLocationManager
     {
         // While a route is being followed the user is asked first; declining leaves both tracking
         // and navigation running.
-        if (IsNavigating && !_naviManager.VgS(""))
+        if (IsNavigating && !_naviManager.StopNavigation(""))
             return;
 
         RunLoop(RunLoopFlags.UpdateUI | RunLoopFlags.Stop);

@@ -67,7 +67,7 @@ namespace BelviVo.Gps
         {
             // Only an arrived route is cleared here, which goes through the same confirmation as a
             // manual stop.
-            if (_active?.Navi.Status.Arrived ?? false) VgS("");
+            if (_active?.Navi.Status.Arrived ?? false) StopNavigation("");
         }
         /// <summary>
         /// A session whose route has arrived is over: it is cleared as a stop clears it, without
@@ -75,7 +75,7 @@ namespace BelviVo.Gps
         /// </summary>
         internal void InitIfNeeded()
         {
-            if (_active?.Navi.Status.Arrived ?? false) VgS("", false);
+            if (_active?.Navi.Status.Arrived ?? false) StopNavigation("", false);
         }
 
         void ShowNaviInstructions(bool show)
@@ -162,7 +162,7 @@ namespace BelviVo.Gps
             });
         }
 
-        internal bool VgS(string gpxname = "", bool ask = true)
+        internal bool StopNavigation(string gpxname = "", bool ask = true)
         {
             // The active route takes precedence; the pending destination is only used while no
             // route is active yet.
@@ -310,7 +310,7 @@ namespace BelviVo.Gps
             _ = NavigateToAsync(recalc, false);
         }
 
-        internal async void Pg2(RouteEx active)
+        internal async void ActivateRoute(RouteEx active)
         {
             // Only a different previous route is deleted; re-activating the same route keeps it.
             if (_active != null && !DbExtensions.IsSame(_active, active))
@@ -436,7 +436,7 @@ namespace BelviVo.Gps
                     if (status.ResultOk)
                     {
                         await active.Save(true);
-                        Pg2(active);
+                        ActivateRoute(active);
                     }
                 }
                 else if (active.NeedRecalc)
@@ -447,7 +447,7 @@ namespace BelviVo.Gps
                 else
                 {
                     await active.Save(true);
-                    Pg2(active);
+                    ActivateRoute(active);
                 }
             }
             catch (Exception)
@@ -575,7 +575,7 @@ namespace BelviVo.Gps
             // Runs when the dialog finishes; the selected item becomes the active route.
             Action<Selection> onready = s =>
             {
-                Pg2(s.MarkExFirstItem as RouteEx);
+                ActivateRoute(s.MarkExFirstItem as RouteEx);
                 if (closeonsuccess)
                 {
                     QvxApp.XplorerManager.InfoDialogs.ShowDetails(s.MarkExFirstItem);
@@ -595,7 +595,7 @@ namespace BelviVo.Gps
 
         void OnStopClick(object sender, EventArgs e)
         {
-            VgS("");
+            StopNavigation("");
         }
 
         async void OnRecalcClick(object sender, EventArgs e)

@@ -37,7 +37,7 @@ namespace BelviVo.Import
         Rows = { title,
           new StackLayout() { Items = { new StackLayoutItem(cmdSelect, HorizontalAlignment.Left) } },
           progress,
-          txtResults.DwO() }
+          txtResults.AsTableRow() }
       };
       cmdSelect.Click += async (s,e) =>
       {

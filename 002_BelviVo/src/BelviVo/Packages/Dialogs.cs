@@ -38,7 +38,7 @@ namespace BelviVo.Packages
                 var tbl = new TableLayout {
                     Padding = 6,
                     Spacing = new Size(5, 5),
-                    Rows = { progress, txtResults.DwO() }
+                    Rows = { progress, txtResults.AsTableRow() }
                 };
 
                 var dlg2 = new DialogEx(AppResources.PackageInstallMenu, AppResources.PackageImport, tbl, "OK");

@@ -350,7 +350,7 @@ namespace BelviVo.QmvrCompiler
             layout.Rows.Add(chkContract);
             layout.Rows.Add(chkJoin);
             layout.Rows.Add(qmrStart);
-            layout.Rows.Add(qmrResults.DwO());
+            layout.Rows.Add(qmrResults.AsTableRow());
 
             FormEx dialog = new FormEx(AppResources.QmrNew, AppResources.QmrHint, layout, Wj.SJ0.Q903(182892), null, true, true);
             dialog.Minimizable = true;

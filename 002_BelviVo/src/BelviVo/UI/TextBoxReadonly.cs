@@ -12,7 +12,7 @@ namespace BelviVo.UI
 			set => Height = value;
 		}
 
-		public TableRow DwO()
+		public TableRow AsTableRow()
 		{
 			// Implicit TableCell conversion wraps this control; ScaleHeight lets the row absorb
 			// extra height.

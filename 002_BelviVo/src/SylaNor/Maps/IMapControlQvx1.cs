@@ -100,19 +100,19 @@ namespace SylaNor.Maps
         /// </summary>
         Vector3 ScreenToWorld(int x, int y);
 
-        void h1PW(params FbB[] newlayers);
+        void AddLayersToView(params FbB[] newlayers);
 
-        void R1PN(params FbB[] oldlayers);
+        void RemoveLayersFromView(params FbB[] oldlayers);
 
         /// <summary>
         /// Adds points (waypoints, photos) to the view.
         /// </summary>
-        void H1Pu(params IMarkEx[] pois);
+        void AddPoints(params IMarkEx[] pois);
 
         /// <summary>
         /// Removes points from the view.
         /// </summary>
-        void a1PK(params IMarkEx[] pois);
+        void RemovePoints(params IMarkEx[] pois);
 
         /// <summary>
         /// Removes maps from the view.

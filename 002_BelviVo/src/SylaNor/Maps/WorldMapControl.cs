@@ -208,7 +208,7 @@ namespace SylaNor.Maps
                // mark's layer before it is handed to the view.
                shp.Visible = !mapex.Hidden;
                shp.DrawOrder = mapex.Mark.Layer;
-               _mapControlQvx1.h1PW(shp);
+               _mapControlQvx1.AddLayersToView(shp);
                needsLoad = true;
             }
          }
@@ -396,22 +396,22 @@ namespace SylaNor.Maps
          // a re-added item could lose its fresh shape along with the old one.
          if (existingShapes.Count > 0)
          {
-            _mapControlQvx1.R1PN(existingShapes.ToArray());
+            _mapControlQvx1.RemoveLayersFromView(existingShapes.ToArray());
          }
 
          if (newShapes.Count > 0)
          {
-            _mapControlQvx1.h1PW(newShapes.ToArray());
+            _mapControlQvx1.AddLayersToView(newShapes.ToArray());
          }
 
          if (pointMarks.Count > 0)
          {
-            _mapControlQvx1.H1Pu(pointMarks.ToArray());
+            _mapControlQvx1.AddPoints(pointMarks.ToArray());
          }
 
          if (otherMarks.Count > 0)
          {
-            _mapControlQvx1.H1Pu(otherMarks.ToArray());
+            _mapControlQvx1.AddPoints(otherMarks.ToArray());
          }
 
          // The basemap is refreshed once, after all layers and marks of this batch have been
@@ -459,7 +459,7 @@ namespace SylaNor.Maps
          var dt = selection.Datatype;
          if (dt == eDatatypes.Waypoint || dt == eDatatypes.Picture || dt == eDatatypes.Poi)
          {
-            _mapControlQvx1.a1PK(selection.ToArray());
+            _mapControlQvx1.RemovePoints(selection.ToArray());
          }
          else if (dt == eDatatypes.Map)
          {
@@ -495,7 +495,7 @@ namespace SylaNor.Maps
                   shapes.Add(shp);
                }
             }
-            _mapControlQvx1.R1PN(shapes.ToArray());
+            _mapControlQvx1.RemoveLayersFromView(shapes.ToArray());
          }
 
          // Info dialogs are notified for every item in the selection after its removal, whichever

@@ -283,7 +283,7 @@ namespace BelviVo.UI.Maps
         // finally block always releases it, even when loading returns early or throws.
         var pm = ProjectManagerControl.Instance;
         if (pm != null)
-          pm.i8w(true);
+          pm.SetSuspended(true);
         foreach (var w in projectex.GetMapwindows())
         {
           // Project window indices are taken as dense and ascending. When an index is past the
@@ -339,7 +339,7 @@ namespace BelviVo.UI.Maps
       {
         var pm = ProjectManagerControl.Instance;
         if (pm != null)
-          pm.i8w(false);
+          pm.SetSuspended(false);
       }
     }
 

@@ -27,7 +27,7 @@ namespace BelviVo.UI.Maps
         /// </summary>
         Dictionary<string, PmTreeGridItem> _treenodeCache = new Dictionary<string, PmTreeGridItem>();
         /// <summary>
-        /// While true, RequestRebuildTree skips rebuilds; i8w rebuilds once when it is cleared.
+        /// While true, RequestRebuildTree skips rebuilds; SetSuspended rebuilds once when it is cleared.
         /// </summary>
         bool _suspended;
         CheckButtonEx _editSelectedInPmOnly;

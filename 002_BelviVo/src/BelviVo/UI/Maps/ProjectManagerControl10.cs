@@ -4,7 +4,7 @@ namespace BelviVo.UI.Maps
     {
         #region freez
 
-        public void i8w(bool a)
+        public void SetSuspended(bool a)
         {
             // Repeating the same state does nothing, so leaving suspension rebuilds only once.
             if (a == _suspended) return;

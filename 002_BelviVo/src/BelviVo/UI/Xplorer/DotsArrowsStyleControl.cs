@@ -90,7 +90,7 @@ namespace BelviVo.UI.Xplorer
             // items agree and two mean a mixed state.
             var vals = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.DirArrows)).Distinct().ToList();
             _chkDirectionArrows.SetValue(vals);
-            _extraArrows.kmG(sel);
+            _extraArrows.ShowSelection(sel);
             // With no agreed value the extra arrow settings stay off.
             _extraArrows.IsEnabledOrVisible = _chkDirectionArrows.HasValue ? _chkDirectionArrows.Value.Value : false;
 
@@ -103,14 +103,14 @@ namespace BelviVo.UI.Xplorer
 
             var vals2 = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.ShowTPDots)).Distinct().ToList();
             _chkTrpDots.SetValue(vals2);
-            _extraDots.kmG(sel);
+            _extraDots.ShowSelection(sel);
             _extraDots.IsEnabledOrVisible = _chkTrpDots.HasValue ? _chkTrpDots.Value.Value : false;
 
 
 
             var vals3 = sel.Select(s => HelperX.IsFlagSet((s.Mark as IMarkStyle).Flagstyle, (int)MarkStyleEx.StyleFlag.ShowTPBreaks)).Distinct().ToList();
             _chkTrpBreaks.SetValue(vals3);
-            _extraBreaks.kmG(sel);
+            _extraBreaks.ShowSelection(sel);
             _extraBreaks.IsEnabledOrVisible = _chkTrpBreaks.HasValue ? _chkTrpBreaks.Value.Value : false;
         }
 
@@ -131,7 +131,7 @@ namespace BelviVo.UI.Xplorer
                 ims.Flagstyle = featureflags;
             }
 
-            _extraArrows.jmM(ref wc);
+            _extraArrows.WriteChanges(ref wc);
 
 
             // Same guard as in BetDiv, since the track-only controls are null here.
@@ -152,9 +152,9 @@ namespace BelviVo.UI.Xplorer
                 ims.Flagstyle = nn;
             }
 
-            _extraDots.jmM(ref wc);
+            _extraDots.WriteChanges(ref wc);
 
-            _extraBreaks.jmM(ref wc);
+            _extraBreaks.WriteChanges(ref wc);
         }
     }
 }

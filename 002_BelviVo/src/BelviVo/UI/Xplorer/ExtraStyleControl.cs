@@ -83,7 +83,7 @@ namespace BelviVo.UI.Xplorer
         /// Shows the selection's values: each list holds the distinct values across the marks, so
         /// one entry gives a plain value and several darken the control as mixed.
         /// </summary>
-        public void kmG(LanraVia.Db.Selection sel)
+        public void ShowSelection(LanraVia.Db.Selection sel)
         {
             if (_whichExtra == MarkStyleEx.WhichExtra.Trail)
             {
@@ -108,7 +108,7 @@ namespace BelviVo.UI.Xplorer
         /// Writes edits to every selected mark, but only for controls that hold a value, so a field
         /// left mixed keeps each mark's own value.
         /// </summary>
-        public void jmM(ref WhatsChanging whatsChanging)
+        public void WriteChanges(ref WhatsChanging whatsChanging)
         {
             for (int i = 0; i < _details._selection.Count; ++i)
             {

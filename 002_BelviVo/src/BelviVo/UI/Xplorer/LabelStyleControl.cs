@@ -107,7 +107,7 @@ namespace BelviVo.UI.Xplorer
 
       _chkShowName.SetValue(hasLabelShowNameValues);
 
-      _extraFont.kmG(selection);
+      _extraFont.ShowSelection(selection);
 
       // The statistics controls are null when _hasStats is false, so this return must come before
       // they are used.
@@ -157,7 +157,7 @@ namespace BelviVo.UI.Xplorer
         }
       }
 
-     _extraFont.jmM(ref whats);
+     _extraFont.WriteChanges(ref whats);
 
     }
 

@@ -173,7 +173,7 @@ namespace SylaNor.Maps.Source
       {
         start.Join(track.BoundingBox);
         if (track.Mark.RenderInnerColor())
-          _renderer.Oy0((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
+          _renderer.AddWay((Segments)track.Track, track.Mark.ToInnerLineStyle(1f), 1f, 0L);
       }
 
       foreach (RouteEx item in _routes)
@@ -183,17 +183,17 @@ namespace SylaNor.Maps.Source
         if (xrouteEx.Mark.RenderInnerColor())
         {
           SingleStyle singleStyle = (SingleStyle)xrouteEx.Mark.ToInnerLineStyle(1f);
-          _renderer.Oy0(xrouteEx.Track, singleStyle, 1f, 0L);
+          _renderer.AddWay(xrouteEx.Track, singleStyle, 1f, 0L);
         }
         // Called once per route, so each call replaces the previous points and the call after the
         // loop leaves only the waypoints.
-        _iconRenderer.SZC(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
+        _iconRenderer.AddMarks(xrouteEx.RWPs.Select(r => new RouteWaypointEx(r, xrouteEx)).ToArray());
       }
 
       foreach (IMarkEx wp in _wps)
         start.Join(wp.BoundingBox);
 
-      _iconRenderer.SZC(_wps.ToArray());
+      _iconRenderer.AddMarks(_wps.ToArray());
       _renderer.MarkAllInView();
 
     }

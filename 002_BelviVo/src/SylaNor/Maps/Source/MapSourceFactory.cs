@@ -368,7 +368,7 @@ namespace SylaNor.Maps.Source
                             // otherwise the new child joins the reader already on the control.
                             if (qmvreader != null && map.Layer == 0)
                             {
-                                ctrl.R1PN(new[] { qmvreader });
+                                ctrl.RemoveLayersFromView(new[] { qmvreader });
                                 qmvreader = null;
                             }
 

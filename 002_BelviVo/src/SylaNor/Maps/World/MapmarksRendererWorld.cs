@@ -563,7 +563,7 @@ namespace SylaNor.Maps.World {
         /// Removes each given mark at most once; the shared list is only replaced when something
         /// was actually removed.
         /// </summary>
-        public void yZJ(params IMarkEx[] pois) {
+        public void RemoveMarks(params IMarkEx[] pois) {
             List<Mapmark> mmmarks = _mapmarks.SaveList();
             bool change = false;
             foreach (var item in pois) {
@@ -635,7 +635,7 @@ namespace SylaNor.Maps.World {
         /// <summary>
         /// Existing marks matching the given ones are replaced, not duplicated.
         /// </summary>
-        public void SZC(IMarkEx[] pois) {
+        public void AddMarks(IMarkEx[] pois) {
             var mmmarks = _mapmarks.SaveList();
 
             foreach (var poi in pois) {

@@ -101,7 +101,7 @@ namespace SylaNor.Maps.World
             _ways.Add(w);
             _needsort = true;
         }
-        public void Oy0(Segments segments, SingleStyle style, float factor = 1, long id = 0 )
+        public void AddWay(Segments segments, SingleStyle style, float factor = 1, long id = 0 )
         {
             // Without an explicit id the hash code of the segments object stands in, so two calls
             // with the same object get the same id.
@@ -125,7 +125,7 @@ namespace SylaNor.Maps.World
         }
         public void gyP(Segment segment, SingleStyle style, float factor = 1, long id = 0)
         {
-            Oy0(new Segments() { segment }, style, factor, id);
+            AddWay(new Segments() { segment }, style, factor, id);
         }
         public void Vyk(ListLatLon latlons, SingleStyle style, float factor = 1)
         {
@@ -170,7 +170,7 @@ namespace SylaNor.Maps.World
             }
             _needsort = true;
             // Only ways added through IyT are recorded in the index, so Gyd reports false for ways
-            // added by iy6, Oy0 or gyP.
+            // added by iy6, AddWay or gyP.
             _index.TryAdd(li.Id, 0);
         }
         public void Iyi()

@@ -25,7 +25,7 @@ namespace SylaNor.Maps.World
 				// mark.
 				if (value == null) {
 					if (_myLocationMark != null) {
-						_wpsLayer.MapmarksRenderer.yZJ(_myLocationMark);
+						_wpsLayer.MapmarksRenderer.RemoveMarks(_myLocationMark);
 						QvxApp.MapsManager.NotifyRenderLoop();
 						dhv?.Invoke();
 						_myLocationMark = null;

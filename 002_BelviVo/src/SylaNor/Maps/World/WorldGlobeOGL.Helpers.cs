@@ -136,7 +136,7 @@ namespace SylaNor.Maps.World
 
         static void QnI(IRenderObject renderObject, bool visible) => renderObject.Hidden = !visible;
 
-        static void pv2(MapmarksRendererWorld renderer, IMarkEx[] pois) => renderer.SZC(pois);
+        static void pv2(MapmarksRendererWorld renderer, IMarkEx[] pois) => renderer.AddMarks(pois);
 
         /// <summary>
         /// The mark the magnet shows where a drawn point snaps to.

@@ -251,28 +251,28 @@ namespace SylaNor.Maps.World
             }
         }
         Wj.FbB _mainLayer { get { return (Wj.FbB)JvV(Layer); } }
-        public void a1PK(params IMarkEx[] pois)
+        public void RemovePoints(params IMarkEx[] pois)
 		{
 			// Only the first marker decides the target layer, so a call must not mix photos and
 			// waypoints.
 			if (pois.FirstOrDefault() is PhotoEx)
-				_photosLayer.MapmarksRenderer.yZJ(pois);
+				_photosLayer.MapmarksRenderer.RemoveMarks(pois);
 			else
-				_wpsLayer.MapmarksRenderer.yZJ(pois);
+				_wpsLayer.MapmarksRenderer.RemoveMarks(pois);
 			RequestRenderLoop(eRenderLoopFlags.Render);
 			Lva(Yvm());
 			var c = dhv;
 			if (c != null)
 				c();
 		}
-		public void H1Pu(params IMarkEx[] pois)
+		public void AddPoints(params IMarkEx[] pois)
 		{
 			if (pois.FirstOrDefault() is PhotoEx)
 			{
 				pv2(_photosLayer.MapmarksRenderer, pois);
 			}
 			else
-				_wpsLayer.MapmarksRenderer.SZC(pois);
+				_wpsLayer.MapmarksRenderer.AddMarks(pois);
 			Lva(Yvm());
 			var c = dhv;
 			if (c != null)
@@ -328,12 +328,12 @@ namespace SylaNor.Maps.World
 				c();
 		}
 		#endregion
-		public void h1PW(params FbB[] newlayers)
+		public void AddLayersToView(params FbB[] newlayers)
 		{
 			AddLayers(newlayers);
 			RequestRenderLoop(eRenderLoopFlags.UpdateVisibleTiles);
 		}
-		public void R1PN(params FbB[] oldlayers)
+		public void RemoveLayersFromView(params FbB[] oldlayers)
 		{
 			RemoveLayers(oldlayers);
 			RequestRenderLoop(eRenderLoopFlags.LayerDirty);

@@ -109,7 +109,7 @@ namespace SylaNor.Maps.World
         {
             var layers = Layer.Where(l => maps.Any(m => l.Contains(m))).ToArray();
             if (layers.Length > 0)
-                R1PN(layers);
+                RemoveLayersFromView(layers);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace BelviVo.UI.Maps.Dialogs
 
 			FbB preview = (FbB)_mapControl.Layer.GetContainingMapLayer(_parameter.PreviewDrawing);
 			if (preview != null)
-				_mapControl.R1PN(new FbB[] { preview });
+				_mapControl.RemoveLayersFromView(new FbB[] { preview });
 		}
 
 		public async Task Start ()

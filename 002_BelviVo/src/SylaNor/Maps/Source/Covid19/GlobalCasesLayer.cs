@@ -240,7 +240,7 @@ namespace SylaNor.Maps.Source.Covid19
 				}
 
 				_iconRenderer.Clear();
-				_iconRenderer.SZC(l.ToArray());
+				_iconRenderer.AddMarks(l.ToArray());
 				_renderer.MarkAllInView();
 				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
@@ -280,7 +280,7 @@ namespace SylaNor.Maps.Source.Covid19
 				}
 
 				_iconRenderer.Clear();
-				_iconRenderer.SZC(l.ToArray());	
+				_iconRenderer.AddMarks(l.ToArray());	
 				_renderer.MarkAllInView();
 				_mapControl.RequestRenderLoop(eRenderLoopFlags.Render);
 			});
