@@ -215,7 +215,7 @@ namespace BelviVo.UI
                 {
                     var descriptions = _values == null
                         ? new[] { value.ToString() }
-                        : _values.Where(this.IsSet).Select(v => _valueLabels != null && _valueLabels.ContainsKey(v) ? this.GetDescriptionValue(v) : v.ToString());
+                        : _values.Where(this.IsSet).Select(this.GetDescriptionValue);
                     _label.Text = string.Join(", ", descriptions);
                 }
                 catch (System.Exception)
@@ -242,7 +242,8 @@ namespace BelviVo.UI
 
         private string GetDescriptionValue(T swT)
         {
-            return _valueLabels[swT];
+            // An option without a label shows its own name.
+            return _valueLabels != null && _valueLabels.TryGetValue(swT, out string label) ? label : swT.ToString();
         }
 
         public delegate void ValueChangedDelegate(T value);
