@@ -100,14 +100,23 @@ namespace BelviVo.Tests
         internal class MenuPlatform : Eto.Platform
         {
             public override string ID => "Menu";
+
+            /// <summary>
+            /// A platform whose every Eto handler is a <see cref="Handler"/>.
+            /// </summary>
+            internal static MenuPlatform WithHandlers()
+            {
+                var platform = new MenuPlatform();
+                foreach (var t in typeof(Control).Assembly.GetTypes().Where(t => t.IsInterface && t.Name == "IHandler" && !t.ContainsGenericParameters))
+                    platform.Add(t, () => DispatchProxy.Create(t, typeof(Handler)));
+                return platform;
+            }
         }
 
         [Fact]
         public void ThePackageListOffersItsMenu()
         {
-            var platform = new MenuPlatform();
-            foreach (var t in typeof(Control).Assembly.GetTypes().Where(t => t.IsInterface && t.Name == "IHandler" && !t.ContainsGenericParameters))
-                platform.Add(t, () => DispatchProxy.Create(t, typeof(Handler)));
+            var platform = MenuPlatform.WithHandlers();
             using (platform.Context)
             {
                 QvxApp.PackageRoot = QvxApp.DownloadsDir = Directory.CreateTempSubdirectory().FullName;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BelviVo.Settings;
 using LanraVia.Db;
 using Xunit;
@@ -30,9 +29,7 @@ namespace BelviVo.Tests
         [Fact]
         public void TheGpsSettingsPanelsShowTheSettingsTheyEdit()
         {
-            var platform = new PackagesTests.MenuPlatform();
-            foreach (var t in typeof(Eto.Forms.Control).Assembly.GetTypes().Where(t => t.IsInterface && t.Name == "IHandler" && !t.ContainsGenericParameters))
-                platform.Add(t, () => DispatchProxy.Create(t, typeof(PackagesTests.Handler)));
+            var platform = PackagesTests.MenuPlatform.WithHandlers();
             using (platform.Context)
             {
                 var gps = new GpsSettings { AlwaysActivateTouchscreenmode = false, AutoCenterLocation = false };
