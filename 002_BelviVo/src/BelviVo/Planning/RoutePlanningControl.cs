@@ -45,7 +45,7 @@ namespace BelviVo.Planning
         string _title;
         int _order;
 
-        public string Typename => GetType().Name;
+        public string Typename => nameof(RoutePlanningControl);
         public string AddCommandText => AppResources.AddToRoute;
         public string AddCommandIcon => "";
 
