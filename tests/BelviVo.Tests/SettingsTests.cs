@@ -27,7 +27,7 @@ namespace BelviVo.Tests
         }
 
         [Fact]
-        public void TheGpsSettingsPanelsShowTheSettingsTheyEdit()
+        public void TheSettingsPanelsShowTheSettingsTheyEdit()
         {
             var platform = PackagesTests.MenuPlatform.WithHandlers();
             using (platform.Context)
@@ -39,6 +39,11 @@ namespace BelviVo.Tests
 
                 var touchscreen = output.Children.OfType<Eto.Forms.CheckBox>().Single(c => c.Text == QvLoc.Resources.Resources7.r0756);
                 Assert.False(touchscreen.Checked);
+
+                // The grid's width picker shows the factor it edits.
+                var grid = new LanraVia.Geo.GridSettings { Unit = LanraVia.Geo.eGridUnit.Degree, Factor = 0.5f };
+                var factor = ((Eto.Forms.GroupBox)new UnitsSettings().GetGridSettingPanel(grid)).Children.OfType<BelviVo.UI.OptionPicker<float>>().Single();
+                Assert.Equal(0.5f, factor.SelectedItem);
             }
         }
     }

@@ -129,8 +129,8 @@ namespace BelviVo.Settings {
       settingchanger.settings = g;
       Action<object, object> action = async (s, v) => {
         await QvxApp.CommandManager.UpdateAfterUnitsChange();
-        // Both the stepper and the picker write to Width, so the picker stays enabled only while
-        // Width is 0, which selects the automatic width.
+        // The stepper writes Width and the picker writes Factor; the picker stays enabled only
+        // while Width is 0, which selects the automatic width.
         settingchanger.factor.Enabled = settingchanger.settings.Width == 0;
       };
       // Degree grids allow widths 0 to 45 in steps of 1 with 4 decimals; metre grids allow 0 to
@@ -144,7 +144,7 @@ namespace BelviVo.Settings {
       // The action defined above reads factor, so factor must be assigned before any value change
       // can reach the action.
       settingchanger.factor =
-        new PickerSettingControl<float>(AppResources.TextWide, g, "Width", new List<float> {
+        new PickerSettingControl<float>(AppResources.TextWide, g, "Factor", new List<float> {
             2f,
             1f,
             0.5f
@@ -154,7 +154,7 @@ namespace BelviVo.Settings {
             AppResources.TextNormal,
             AppResources.TextWide
           },
-          valueChangedAction: action);
+          valueChangedAction: action, doNotInvokeChangedAction: false);
       // This sets the initial enabled state, because the action only runs after a later change.
       settingchanger.factor.Enabled = g.Width == 0;
       Control control1 = StandardLayouts.CenterVertical(
