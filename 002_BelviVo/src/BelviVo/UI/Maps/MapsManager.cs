@@ -270,12 +270,12 @@ namespace BelviVo.UI.Maps
 
     public async Task CreateAndSetProject(ProjectEx projectex)
     {
-      // The project is loaded on a worker thread so the calling dialog stays responsive. Map
-      // creation inside it is marshalled back to the UI thread through Application.Invoke.
-      await Task.Run(() => OpenMapProject(projectex)); // Open map project async so that the dialog doesn't stop
+      // The project is loaded on the calling UI thread, which its map controls and messages
+      // need; each map it creates is awaited before it is used.
+      await OpenMapProject(projectex); // Open map project async so that the dialog doesn't stop
     }
 
-    void OpenMapProject(ProjectEx projectex)
+    async Task OpenMapProject(ProjectEx projectex)
     {
       try
       {
@@ -287,12 +287,12 @@ namespace BelviVo.UI.Maps
         foreach (var w in projectex.GetMapwindows())
         {
           // Project window indices are taken as dense and ascending. When an index is past the
-          // current count, exactly one map is created on the UI thread and then this[w] is used. A
+          // current count, exactly one map is created and awaited, and then this[w] is used. A
           // gap such as 0 then 2 with one open map would therefore index out of range, and the
           // exception is swallowed below.
           if (w >= Count)
           {
-            Eto.Forms.Application.Instance.Invoke(() => CreateNew(null));
+            await CreateNew(null);
             // If creating a map failed (CreateNew returns null on error or when diagnostics
             // refuse), nothing can be restored and the load stops. The current project is not set
             // in that case.
