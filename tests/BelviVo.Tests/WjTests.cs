@@ -103,6 +103,11 @@ namespace BelviVo.Tests
                 Assert.Equal(11, Marshal.ReadInt32(view.GetData(1, 1)));
             }
             Assert.Equal(new long[,] { { 60, 70 }, { 100, 110 } }, YpY.kTf(pixels, (int p, ref long t) => t = p * 10L, area));
+
+            // A small picture copied into a region of a larger one fills that region alone.
+            int[,] target = new int[3, 4];
+            ErxWin.Imaging.ImageCopy.CopyToRegion<int>(new[,] { { 1, 2 }, { 3, 4 } }, target, new IntPoint(1, 1));
+            Assert.Equal(new[,] { { 0, 0, 0, 0 }, { 0, 1, 2, 0 }, { 0, 3, 4, 0 } }, target);
         }
 
         [Fact]

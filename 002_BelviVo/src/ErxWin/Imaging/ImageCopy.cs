@@ -137,13 +137,13 @@ namespace ErxWin.Imaging
 		public static void CopyToRegion<T>(this object source, object destination, IntPoint location) where T : struct
 		{
 			// The target region has the size of the whole source and sits at location inside the
-			// destination.
+			// destination; each row copies one source row, not the wider destination stride.
 			qwJ region = new qwJ(location, Y6L.FT5<T>(source));
 			using (J19<T> sourceImage = Y6L.mTd<T>(source))
 			{
 				using (J19<T> destinationImage = Y6L.ATs<T>(destination, region))
 				{
-					CopyImageData(sourceImage.ImageData, destinationImage.ImageData, sourceImage.Stride, destinationImage.Stride, destinationImage.Height);
+					CopyRows(sourceImage.ImageData, destinationImage.ImageData, sourceImage.Stride, destinationImage.Stride, sourceImage.Stride, destinationImage.Height);
 				}
 			}
 		}
@@ -250,12 +250,16 @@ namespace ErxWin.Imaging
 					int rowLength = sourceImage.Stride;
 					int rowCount = sourceImage.Height;
 					// A negative Y drops the top source rows. A positive Y moves the destination
-					// down and trims rows that would fall past its bottom.
+					// down. Either way rows that would fall past its bottom are trimmed.
 					if (offset.Y < 0)
 					{
 						int skippedBytes = Math.Abs(offset.Y) * sourceStride;
 						sourcePointer += skippedBytes;
 						rowCount -= Math.Abs(offset.Y);
+					}
+					if (offset.Y <= 0 && rowCount > destinationHeight)
+					{
+						rowCount = destinationHeight;
 					}
 					else if (offset.Y > 0)
 					{
@@ -267,12 +271,16 @@ namespace ErxWin.Imaging
 						}
 					}
 					// A negative X drops leading source pixels from each row. A positive X shifts
-					// the destination right and trims the row at its right edge.
+					// the destination right. Either way the row is trimmed at its right edge.
 					if (offset.X < 0)
 					{
 						int skippedBytes = Math.Abs(offset.X) * pixelSize;
 						sourcePointer += skippedBytes;
 						rowLength -= skippedBytes;
+					}
+					if (offset.X <= 0 && rowLength > destinationStride)
+					{
+						rowLength = destinationStride;
 					}
 					else if (offset.X > 0)
 					{
