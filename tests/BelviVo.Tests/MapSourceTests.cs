@@ -92,7 +92,8 @@ namespace BelviVo.Tests
         [Fact]
         public void OruxMapIsReadAndPlacedByItsCalibration()
         {
-            var map = MapSourceFactory.FromFile(MakeOruxMap(_dir), (text, status, percent) => true);
+            string db = MakeOruxMap(_dir);
+            var map = MapSourceFactory.FromFile(db, (text, status, percent) => true);
 
             Assert.Equal(("Alps 13", 12, 13, 10), (map.Name, map.MinZoomLevel, map.MaxZoomLevel, map.Layer));
             Assert.Equal((47.5, 47.0, 11.0, 11.75), (map.AreaNorth, map.AreaSouth, map.AreaWest, map.AreaEast));
@@ -109,6 +110,10 @@ namespace BelviVo.Tests
             var back = reader.PixelToCoordinate(new Coordinate(2048 - py, px));
             Assert.Equal((47.25, 11.375), (Math.Round(back.Latitude, 5), Math.Round(back.Longitude, 5)));
             reader.Dispose();
+
+            // Without its calibration file the database is not taken as a map.
+            File.Delete(Path.Combine(_dir, "Alps.otrk2.xml"));
+            Assert.StartsWith("Unknown map type", Assert.Throws<Exception>(() => MapSourceFactory.FromFile(db, (text, status, percent) => true)).Message);
         }
 
         [Fact]

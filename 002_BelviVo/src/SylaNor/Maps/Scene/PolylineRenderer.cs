@@ -59,10 +59,10 @@ namespace SylaNor.Maps.Scene
             else
                 return;
 
-            // A geometry change is treated as a navigated route: the cast to RouteEx assumes this,
-            // and the line is cut to start one point before the next target index, limited by the
-            // map's diagonal in meters.
-            if (whatsChanging == WhatsChanging.Geometry)
+            // A geometry change of a route is treated as a navigated route: the line is cut to
+            // start one point before the next target index, limited by the map's diagonal in
+            // meters. A track keeps its whole line.
+            if (whatsChanging == WhatsChanging.Geometry && rmark is RouteEx)
             {
                 var navi = ((RouteEx)rmark).Navi;
                 var naviStatus = navi.Status;

@@ -132,10 +132,11 @@ namespace SylaNor.Maps.Source
 				 
 		public override void Init(IMarkEx si, IMapControlQvx1 mapControlQvx, ReportProgressDelegate reportProgress)
 			{
-				// The tile manager is initialised on the same connection before the base source
-				// starts.
+				// The tile manager is initialised on the same connection and handed to the base
+				// source before it starts.
 				WebTileManager tileDrawInfo = new WebTileManager(Connection);
 				tileDrawInfo.Init();
+				Setloader(tileDrawInfo);
 				base.Init(si, mapControlQvx, reportProgress);
 			}
 	}

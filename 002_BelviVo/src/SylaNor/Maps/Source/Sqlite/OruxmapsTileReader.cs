@@ -66,12 +66,15 @@ namespace SylaNor.Maps.Source.Sqlite
 				}
 			}
 
+			// Without the otrk2.xml calibration file beside the database the map cannot be placed,
+			// so MapInfo stays null and the file is not taken as a map.
+			if (mapitem == null)
+				return;
+
 			string sql = "SELECT DISTINCT z FROM tiles";
 			// The zoom range from the tile table overrides the calibration's single layer level;
 			// an empty table makes First throw.
 			List<OruxmapsTile> tiles = Connection.QueryVec<OruxmapsTile>(sql).OrderBy(q => q.z).ToList();
-			// With no calibration file mapitem is still null here, so this line needs the
-			// otrk2.xml file beside the database.
 			mapitem.MinZoomLevel = tiles.First().z;
 			// Levels below 2 are raised to 2 as the lowest zoom offered.
 			if (mapitem.MinZoomLevel < 2)
