@@ -94,6 +94,9 @@ namespace BelviVo.Tests
                 await new WaypointEx(new Waypoint { Name = name, IdCat = vm.GetOrCreateCategorieId(table, eDatatypes.Waypoint) }, vm).Save(false);
 
             var list = new BelviVo.UI.Xplorer.QueryCursor(null, CancellationToken.None);
+            // A filtered list that matched nothing before does not shrink the pages of the next.
+            list.SetQuery<Waypoint>(vm.GetConenction(), "Waypoint", vm.GetOrCreateCategorieId("Huts", eDatatypes.Waypoint), "Name = 'Z'", "");
+            Assert.Empty(list);
             list.SetQuery<Waypoint>(vm.GetConenction(), "Waypoint", vm.GetOrCreateCategorieId("Huts", eDatatypes.Waypoint), "", "");
             Assert.Equal(2, list.Count);
             Assert.Equal(new[] { "A", "B" }, list.Cast<BelviVo.UI.Xplorer.ListPresenterGridItem>().Select(i => i.Mark.Name));

@@ -152,6 +152,7 @@ namespace BelviVo.Tests
                 Assert.True(menu[7].Enabled);
                 ((ButtonMenuItem)menu[7]).PerformClick();
                 Assert.False(File.Exists(andes));
+                Assert.Equal(PackageManager.eNewPackageStatus.NotPresent, files.Files[1].VersionInfo);
             }
         }
 

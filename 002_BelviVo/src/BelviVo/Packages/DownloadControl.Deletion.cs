@@ -37,7 +37,7 @@ namespace BelviVo.Packages
                 if (await Delete.zOl(mkInPackage, DeleteMode.RemoveAskForFiles))
                 {
                     var message = _qmpManager.DeleteFiles(qmpfile.Url);
-                    qmpfile.VersionInfo = PackageManager.eNewPackageStatus.Installed;
+                    qmpfile.VersionInfo = PackageManager.eNewPackageStatus.NotPresent;
                     _list.ReloadData();
 
                     // Routing files are refreshed after the deletion, so routing no longer uses

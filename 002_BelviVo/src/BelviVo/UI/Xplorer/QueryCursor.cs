@@ -139,6 +139,8 @@ namespace BelviVo.UI.Xplorer
         if (string.IsNullOrEmpty(where) && string.IsNullOrEmpty(order))
           {
           Count = _conn.GetCounts(tablename, "catid=" + catid);
+          // An earlier filtered query widened the page size to its count, so it is set back.
+          _pageSize = 100;
           sql += " where catid=" + catid + " ";
           GetListItemAt = overall_index =>
             {
