@@ -132,7 +132,7 @@ namespace BelviVo.Settings
 
             // The toggles are stacked in this order, which differs from the order in which they
             // are created. The group is drawn on a light steel blue background.
-            cont.Content = StandardLayouts.VerticalMargin(ctl2, ctl5, ctl4, ctl3, Colors.LightSteelBlue);
+            cont.Content = StandardLayouts.VerticalMargin(ctl1, ctl2, ctl5, ctl4, ctl3, Colors.LightSteelBlue);
             return cont;
         }
 

@@ -167,7 +167,7 @@ namespace BelviVo.Settings
             NumericStepperSettingControl ctl1 = new NumericStepperSettingControl(AppResources.SettingsXplorerBackupDays, this, StandardLayouts.t8r(243), 0, 30, 0, 1);
             BoolSettingControl ctl2 = new BoolSettingControl(AppResources.SettingsXplorerVacuum, this, StandardLayouts.t8r(244));
 
-            cont.Content = StandardLayouts.VerticalMargin(ctl1, ctl2);
+            cont.Content = StandardLayouts.VerticalMargin(ctl4, ctl1, ctl2);
             return cont;
         }
 
