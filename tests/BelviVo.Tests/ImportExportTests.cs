@@ -88,6 +88,15 @@ namespace BelviVo.Tests
         }
 
         [Fact]
+        public void ABareExportFileNameIsPlacedInTheExportFolder()
+        {
+            QvxApp.Settings ??= new Settings.Settings();
+            QvxApp.ExportRoot = _dir;
+            var choice = BelviVo.UI.Xplorer.Dialogs.FileDialogChoices.TryLoadFileDialogChoices(BelviVo.UI.Xplorer.Dialogs.FileDialogPurpose.ExportGpx, "walk.gpx");
+            Assert.Equal(Path.Combine(_dir, "walk.gpx"), choice.Filename);
+        }
+
+        [Fact]
         public async Task EachFormatOfTheDialogsReachesAnExporter()
         {
             // The start edition, as QvxApp's constructor sets it (the Eto application cannot start here).

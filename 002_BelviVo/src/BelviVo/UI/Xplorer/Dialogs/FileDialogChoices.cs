@@ -34,7 +34,8 @@ namespace BelviVo.UI.Xplorer.Dialogs
         }
 
         /// <summary>
-        /// The suggested file wins whenever its folder exists. Otherwise the stored file is used,
+        /// The suggested file wins whenever its folder exists; a bare suggested name goes into the
+        /// export root. Otherwise the stored file is used,
         /// and the export or import root is the last fallback. Only the filter returned from here
         /// carries Filterindex 0; the stored index is not copied.
         /// </summary>
@@ -52,10 +53,10 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 case FileDialogPurpose.ExportMapJpg:
                 case FileDialogPurpose.ExportMapQmv:
                 case FileDialogPurpose.ExportMapQmz:
-                    if (_Filter.NoValidFile)
-                        _Filter.Filename = _Dlg ? _Stored.Filename : Path.Combine(QvxApp.ExportRoot, "");
-                    else if (_Filter.JustFileNoFolder)
+                    if (_Filter.JustFileNoFolder)
                         _Filter.Filename = Path.Combine(QvxApp.ExportRoot, _Filter.Filename);
+                    else if (_Filter.NoValidFile)
+                        _Filter.Filename = _Dlg ? _Stored.Filename : Path.Combine(QvxApp.ExportRoot, "");
                     return _Filter;
                 case FileDialogPurpose.ExportGpx:
                 case FileDialogPurpose.ExportItn:
@@ -65,10 +66,10 @@ namespace BelviVo.UI.Xplorer.Dialogs
                 case FileDialogPurpose.ExportQmp:
                 case FileDialogPurpose.SaveScreenshot:
                 case FileDialogPurpose.SaveScreenshotWiki:
-                    if (_Filter.NoValidFile)
-                        _Filter.Filename = _Dlg ? _Stored.Filename : Path.Combine(QvxApp.ExportRoot, "");
-                    else if (_Filter.JustFileNoFolder)
+                    if (_Filter.JustFileNoFolder)
                         _Filter.Filename = Path.Combine(QvxApp.ExportRoot, _Filter.Filename);
+                    else if (_Filter.NoValidFile)
+                        _Filter.Filename = _Dlg ? _Stored.Filename : Path.Combine(QvxApp.ExportRoot, "");
                     return _Filter;
                 case FileDialogPurpose.ImportMap:
                 case FileDialogPurpose.ImportTrRtWp:
