@@ -81,7 +81,7 @@ namespace LanraVia.Db.Style
         /// <summary>
         /// The kind of default style of a mark.
         /// </summary>
-        private static StyleTypes TypeOf(IMark a_mark)
+        public static StyleTypes TypeOf(IMark a_mark)
         {
             switch (a_mark)
             {

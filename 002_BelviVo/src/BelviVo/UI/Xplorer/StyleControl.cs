@@ -149,8 +149,9 @@ namespace BelviVo.UI.Xplorer
             var whatsChanging = WhatsChanging.Style;
             SaveChanges(ref whatsChanging);
             // The edits are applied to the first mark before it is stored, so the default takes
-            // the values shown.
-            DefaultStyles.ChangeDefaultStyle(_defaultStyletyp, _details._selection.MarkFirstItem);
+            // the values shown. Outside the defaults editor the mark's own kind is changed.
+            var mark = _details._selection.MarkFirstItem;
+            DefaultStyles.ChangeDefaultStyle(_isDefaults ? _defaultStyletyp : DefaultStyles.TypeOf(mark), mark);
         }
 
         private void ongeSetDef(object s, EventArgs r)
