@@ -50,10 +50,15 @@ namespace SylaNor.Maps.Dems
             MapInfo = info;
             var shaderType = (ColorShader.ShaderType)info.Vecmapsettings.DemShaderType;
             _shader = ColorShader.GetShader(shaderType);
-            // Keep a separate hillshade shader to overlay on other shader types.
+            // Keep a separate hillshade shader to overlay on other shader types, and none when
+            // the main shader is hillshading itself.
             if (shaderType != ColorShader.ShaderType.Hillshading)
             {
                 _hillShader = ColorShader.GetShader(ColorShader.ShaderType.Hillshading);
+            }
+            else
+            {
+                _hillShader = null;
             }
         }
 
