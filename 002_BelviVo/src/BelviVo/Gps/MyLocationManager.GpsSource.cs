@@ -66,7 +66,7 @@ namespace BelviVo.Gps
                 var providers = QvxApp.DeviceManager.GetProviders(Capabilities.SmartphoneSensors);
 
                 if (QvxApp.CommandManager.Selection != null && QvxApp.CommandManager.Selection.IsGpsDevice)
-                    gps = providers.FirstOrDefault(x => QvxApp.CommandManager.Selection.IsGpsDevice);
+                    gps = providers.FirstOrDefault(x => x == QvxApp.CommandManager.Selection.MarkExFirstItem.ExternalDataProvider());
 
                 if (gps == null && QvxApp.Settings.Gps.CurrentGpsOnlineDeviceName != null)
                     gps = providers.FirstOrDefault(x => x.Name == QvxApp.Settings.Gps.CurrentGpsOnlineDeviceName);
