@@ -69,13 +69,12 @@ namespace BelviVo.UI.Xplorer
             return lazyTabPage;
         }
 
-        public void Unselect()
+        public async Task Unselect()
         {
             Selection oldSelection = _selection;
             _selection = null;
-            // The old selection is passed to ShowDetails, but the field has already been cleared
-            // to null.
-            ShowDetails(oldSelection, null);
+            // Nothing is shown in place of the old selection, and the call is awaited.
+            await ShowDetails(null, null);
         }
 
         public virtual async Task ShowDetails(Selection selection, Type selectedtab = null)
