@@ -79,7 +79,7 @@ namespace SylaNor.Maps.Source
         public Eto.Drawing.Rectangle BitmapSizePixel { get; set; }
 
         /// <summary>
-        /// The getter returns the inverse of what HasAllRenderObjectsVisible reports and the setter
+        /// The getter returns the inverse of the render objects' hidden state and the setter
         /// passes the inverse value on; both negations must change together.
         /// </summary>
         public virtual bool Visible { get => !RenderObjectTools.GetHidden(RenderObjectsWorld); set => RenderObjectTools.SetHidden(RenderObjectsWorld, !value); }
