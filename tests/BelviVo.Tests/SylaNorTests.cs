@@ -81,5 +81,13 @@ namespace BelviVo.Tests
 
             Assert.Equal(new[] { red, blue, red, blue }, half.Cast<int>());
         }
+
+        [Fact]
+        public void ATrackWhoseGeometryChangedIsBuiltAgain()
+        {
+            var view = System.Reflection.DispatchProxy.Create<IMapControlQvx1, MapSourceTests.MapView>();
+            var track = new LanraVia.Db.TrackEx(new LanraVia.Db.Track { Name = "Loop" }, null);
+            new SylaNor.Maps.Scene.PolylineRenderer(view).ApplyChange(track, LanraVia.Db.WhatsChanging.Geometry);
+        }
     }
 }
