@@ -257,10 +257,6 @@ namespace ErxWin.Imaging
 						sourcePointer += skippedBytes;
 						rowCount -= Math.Abs(offset.Y);
 					}
-					if (offset.Y <= 0 && rowCount > destinationHeight)
-					{
-						rowCount = destinationHeight;
-					}
 					else if (offset.Y > 0)
 					{
 						int shiftedBytes = offset.Y * destinationStride;
@@ -270,6 +266,10 @@ namespace ErxWin.Imaging
 							rowCount = destinationHeight - offset.Y;
 						}
 					}
+					if (rowCount > destinationHeight)
+					{
+						rowCount = destinationHeight;
+					}
 					// A negative X drops leading source pixels from each row. A positive X shifts
 					// the destination right. Either way the row is trimmed at its right edge.
 					if (offset.X < 0)
@@ -277,10 +277,6 @@ namespace ErxWin.Imaging
 						int skippedBytes = Math.Abs(offset.X) * pixelSize;
 						sourcePointer += skippedBytes;
 						rowLength -= skippedBytes;
-					}
-					if (offset.X <= 0 && rowLength > destinationStride)
-					{
-						rowLength = destinationStride;
 					}
 					else if (offset.X > 0)
 					{
@@ -290,6 +286,10 @@ namespace ErxWin.Imaging
 						{
 							rowLength = destinationStride - shiftedBytes;
 						}
+					}
+					if (rowLength > destinationStride)
+					{
+						rowLength = destinationStride;
 					}
 					// This returns silently when the clipping leaves no columns or no rows.
 					if (rowLength < 1 || rowCount < 1)
