@@ -71,7 +71,6 @@ namespace BelviVo.UI.Xplorer
 
         public async Task Unselect()
         {
-            Selection oldSelection = _selection;
             _selection = null;
             // Nothing is shown in place of the old selection, and the call is awaited.
             await ShowDetails(null, null);
