@@ -24,6 +24,8 @@ namespace BelviVo.Tests
         {
             readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
             public readonly ConcurrentDictionary<string, byte[]> Files = new ConcurrentDictionary<string, byte[]>();
+            /// <summary>When set, STOR is refused with this reply.</summary>
+            public string StorRefusal;
 
             public LoopbackFtpServer()
             {
@@ -93,6 +95,11 @@ namespace BelviVo.Tests
                                 await Transfer(writer, data, s => s.WriteAsync(Files[path], 0, Files[path].Length));
                                 break;
                             case "STOR":
+                                if (StorRefusal != null)
+                                {
+                                    await writer.WriteLineAsync(StorRefusal);
+                                    break;
+                                }
                                 await Transfer(writer, data, async s =>
                                 {
                                     var ms = new MemoryStream();
@@ -177,6 +184,25 @@ namespace BelviVo.Tests
 
                 await Assert.ThrowsAsync<InvalidOperationException>(() => client.Download(remote, Path.Combine(dir, "in")));
                 Assert.False(File.Exists(Path.Combine(dir, "x.gpx")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public async Task FtpUploadThatTheServerRefusesIsAnError()
+        {
+            string dir = NewTempDir();
+            try
+            {
+                using var server = new LoopbackFtpServer { StorRefusal = "534 SSL/TLS required" };
+                string gpx = Path.Combine(dir, "tour.gpx");
+                File.WriteAllText(gpx, "<gpx/>");
+
+                await Assert.ThrowsAsync<WebException>(() => new FtpClient(server.Address).Upload(gpx));
+                Assert.Empty(server.Files);
             }
             finally
             {

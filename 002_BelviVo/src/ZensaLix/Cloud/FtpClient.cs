@@ -124,6 +124,7 @@ namespace ZensaLix.Cloud
 
         public async Task<bool> Upload(string localpathfile)
         {
+            var sent = false;
             try
             {
                 // Only the file name is kept, so every upload lands flat in /shared.
@@ -133,14 +134,16 @@ namespace ZensaLix.Cloud
                 {
                     // by coping between streams it will can do it in chunks, so it will not copy all the file into memory
                     await stream.CopyToAsync(requestStream);
+                    sent = true;
                 }
                 return true;
             }
             catch (Exception e)
             {
-                // Exceptions whose message holds "SSL/TLS" or "UPLOAD_DONE" are taken as a
-                // finished upload and return true. Any other error is rethrown.
-                if (e.Message.ContainsCaseInvariant("SSL/TLS"))
+                // An exception whose message holds "SSL/TLS" is taken as a finished upload only
+                // once the whole file was sent, one holding "UPLOAD_DONE" always; both return
+                // true. Any other error is rethrown.
+                if (sent && e.Message.ContainsCaseInvariant("SSL/TLS"))
                     return true;
                 if (e.Message.ContainsCaseInvariant("UPLOAD_DONE"))
                     return true;
