@@ -991,7 +991,7 @@ namespace LanraVia
 			{
 				var properties = base.CreateProperties(type, memberSerialization);
 
-				var usethisprops = type.GetTypeInfo().DeclaredProperties.Where(p => p.CanWrite && !p.IsDefined(typeof(SQLite.IgnoreAttribute), true)).Select(p => p.Name).ToList();
+				var usethisprops = type.GetRuntimeProperties().Where(p => p.CanWrite && !p.IsDefined(typeof(SQLite.IgnoreAttribute), true)).Select(p => p.Name).ToList();
 
 				return properties.Where(p => usethisprops.Contains(p.PropertyName)).ToList();
 			}
@@ -1176,13 +1176,13 @@ namespace LanraVia
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsEven(double value, int digits = 4)
 		{
-			return IsEven((int)(Math.Round(value, digits) * 1000000));
+			return Math.Round(value, digits) % 2 == 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsOdd(double value, int digits = 4)
 		{
-			return IsOdd((int)(Math.Round(value, digits) * 1000000));
+			return Math.Abs(Math.Round(value, digits) % 2) == 1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1419,7 +1419,7 @@ namespace LanraVia
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetExecutingAssemblyVersion()
 		{
-			var version = CutCulture(Assembly.GetExecutingAssembly().FullName).Replace("Culture=neutral, PublicKeyToken=null", "");
+			var version = GetVersion(Assembly.GetExecutingAssembly().FullName);
 			return version;
 		}
 

@@ -9,6 +9,24 @@ namespace BelviVo.Tests
 {
     public class LanraViaTests
     {
+        public class Named { public string Name { get; set; } }
+        public class Place : Named { public double Lat { get; set; } public string Label => Name + Lat; }
+
+        [Fact]
+        public void HelperGivesVersionParityAndWritableJson()
+        {
+            Assert.Equal(typeof(HelperX).Assembly.GetName().Version.ToString(), HelperX.GetExecutingAssemblyVersion());
+
+            Assert.True(HelperX.IsOdd(3.0));
+            Assert.False(HelperX.IsEven(3.0));
+            Assert.True(HelperX.IsEven(-4.00001));
+            Assert.False(HelperX.IsEven(2.5) || HelperX.IsOdd(2.5));
+
+            // Skipping read-only properties keeps the writable ones a base class declares.
+            var json = Newtonsoft.Json.Linq.JObject.Parse(HelperX.SerialiseJsonString(new Place { Name = "Hut", Lat = 46.5 }, true));
+            Assert.Equal(new[] { "Lat", "Name" }, json.Properties().Select(p => p.Name).OrderBy(n => n));
+        }
+
         [Fact]
         public async Task DownloadsGoThroughHttp()
         {
