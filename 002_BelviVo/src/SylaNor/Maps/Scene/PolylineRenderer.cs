@@ -184,8 +184,8 @@ namespace SylaNor.Maps.Scene
                 _shader = ShaderCache.Get(_mapControl.UniqueId, _newVA.IShaderType);
                 _vertexArray?.Dispose();
                 _vertexArray = _newVA;
-                // The new array is rendered once with its shader as part of the swap, before the
-                // uniforms for this frame are set.
+                // The new array's attribute layout is built for its shader as part of the swap; it is
+                // drawn only by Render, after the uniforms for this frame are set.
                 _vertexArray.CreateArray(_shader);
                 _newVA = null;
                 return true;
