@@ -26,8 +26,8 @@ namespace BelviVo.UI.Xplorer
 		public async Task<bool> CheckAllowNavigate()
 		{
 			var result = true;
-			// Returns false only on Cancel; No discards edits by clearing Dirty and reloading
-			// before refreshing.
+			// Returns false on Cancel, and after Yes when the save failed and left the selection
+			// dirty; No discards edits by clearing Dirty and reloading before refreshing.
 			if (_selection?.Dirty == true)
 			{
 				var question = Helper.MessageBoxShowYesNoCancel(LanraVia.Localization.AppResources.AskSaveChanged + Wj.SJ0.Q903(6586) + _selection,
@@ -40,6 +40,7 @@ namespace BelviVo.UI.Xplorer
 						break;
 					case DialogResult.Yes:
 						await SaveChanges();
+						result = !_selection.Dirty;
 						break;
 					case DialogResult.No:
 						_selection.Dirty = false;
@@ -78,7 +79,7 @@ namespace BelviVo.UI.Xplorer
 					await Task.Run(async () =>
 					{
 						if (isnew)
-							_selection.Save();
+							await _selection.Save();
 						else
 							await _selection.Save2();
 					});
