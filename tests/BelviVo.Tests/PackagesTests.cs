@@ -141,6 +141,13 @@ namespace BelviVo.Tests
                 Assert.True(menu[2].Enabled);
                 Assert.False(menu[7].Enabled);
 
+                // An installed package with a newer version on the server offers the update.
+                alps.File.Assets.Add(new QvFiles.Asset { Version = "2" });
+                Directory.CreateDirectory(Path.Combine(QvxApp.PackageRoot, "alps"));
+                opening.Invoke(list, new object[] { null, null });
+                Assert.Equal(PackageManager.eNewPackageStatus.UpdateAvailable, alps.File.VersionInfo);
+                Assert.True(menu[1].Enabled);
+
                 // A downloaded package offers delete, which asks (an application on this thread's
                 // platform, answering OK) and removes it.
                 string andes = Path.Combine(QvxApp.PackageRoot, "andes.qmp");

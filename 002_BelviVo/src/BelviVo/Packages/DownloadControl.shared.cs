@@ -84,6 +84,7 @@ namespace BelviVo.Packages
                         break;
                     case PackageManager.eNewPackageStatus.UpdateAvailable:
                         mnuShowWebpage.Enabled = true;
+                        mnuInstall.Enabled = true;
                         break;
                     // Unknown still adds every item, all of them disabled.
                     case PackageManager.eNewPackageStatus.Unknown:
