@@ -85,10 +85,10 @@ namespace BelviVo.UI
                 content = this[Count - 1].Content;
             }
             await newControl.Init(content);
-            // Activation happens before Add, so the new control is not yet in the list to receive
-            // ActiveChanged(true).
-            Active = newControl;
+            // Added before it is activated, so the new control receives ActiveChanged(true) and
+            // the others false.
             Add(newControl);
+            Active = newControl;
             // The index passed is the new control's position, the last one.
             LoadSettings(this.Count - 1, newControl);
 
