@@ -16,6 +16,19 @@ namespace BelviVo.Tests
     public class BelviVoTests
     {
         [Fact]
+        public void AColumnOfTheMarksAltitudeSortsByItInMemory()
+        {
+            using (PackagesTests.MenuPlatform.WithHandlers().Context)
+            {
+                var column = (PresenterExtensions.PresenterGridColumn)PresenterExtensions.AltitudeColumn;
+                column.SortIndicatorAscending();
+                var results = new[] { 300.0, 100.0, 200.0 }.Select(alt => new SearchTreeGridItem(new WaypointEx(new Waypoint { Name = "w", Alt = alt })));
+                Assert.Equal(new[] { 100.0, 200.0, 300.0 }, column.OrderBySource(results).Select(i => ((Waypoint)i.Mark).Alt));
+                Assert.Equal("", column.OrderByClause());
+            }
+        }
+
+        [Fact]
         public void ExplorerColumnsLoadWithOwnListsForProjectFoldersAndLinks()
         {
             // The start builds the explorer, which loads the column lists of every datatype.

@@ -107,9 +107,9 @@ namespace BelviVo.UI.Xplorer
                 if (string.IsNullOrEmpty(SortColumn))
                     return string.Empty;
 
-                // A sort column containing "f." produces no ORDER BY clause. Such columns are
-                // sorted in memory by their dotted path instead.
-                if (SortColumn.Contains("f."))
+                // A sort column containing "f." or starting with the mark property produces no
+                // ORDER BY clause. Such columns are sorted in memory by their dotted path instead.
+                if (SortColumn.Contains("f.") || SortColumn.StartsWith(nameof(ListPresenterItem.Mark) + "."))
                     return "";
 
                 // For example, SortColumn "Name" with SqlCollateNocase set and ascending order
@@ -153,9 +153,9 @@ namespace BelviVo.UI.Xplorer
 
             private object GetSortPropertyValue(object source, string sortExpression)
             {
-                // Sort expressions containing "f." are treated as property paths and walked one
-                // segment at a time.
-                if (sortExpression.Contains("f."))
+                // Sort expressions containing "f." or starting with the mark property (such as
+                // "Mark.Alt") are treated as property paths and walked one segment at a time.
+                if (sortExpression.Contains("f.") || sortExpression.StartsWith(nameof(ListPresenterItem.Mark) + "."))
                     return GetNestedPropertyValue(source, sortExpression);
 
                 var property = source.GetType().GetProperty(sortExpression);
