@@ -2,6 +2,7 @@ using SylaNor.Maps.Source;
 using Wj;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using LanraVia;
 using LanraVia.Db;
 using LanraVia.Dems;
@@ -27,6 +28,9 @@ namespace SylaNor.Maps.World
 			}
 		}
 
+		// Synchronized with DeInitVisibilityLookupCache, so a layer change on another thread can't
+		// reset a cache while it is built or read.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public FbB GetContainingMapLayerVLref(IMarkEx markex)
 		{
 			if (markex is WaypointEx)
@@ -60,6 +64,7 @@ namespace SylaNor.Maps.World
 			return null;
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void DeInitVisibilityLookupCache()
 		{
 			_layerCache = null;
@@ -110,6 +115,7 @@ namespace SylaNor.Maps.World
 			Clear();
 			DeInitVisibilityLookupCache();
 			Basemap = null;
+			Dems = null;
 		}
 
 		/// <summary>
@@ -122,8 +128,9 @@ namespace SylaNor.Maps.World
 			bool removed = Remove(layer);
 			DeInitVisibilityLookupCache();
 
-			// The basemap and DEM list are recomputed only when the removed layer was the basemap.
-			if (removed && layer == Basemap)
+			// The basemap and DEM list are recomputed only when the removed layer was the basemap
+			// or a shading layer.
+			if (removed && (layer == Basemap || MapSourceExtensions.IsShadingLayer(layer)))
 				InternalQuickRefresh();
 			return removed;
 		}
