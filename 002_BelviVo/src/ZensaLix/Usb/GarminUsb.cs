@@ -469,9 +469,10 @@ namespace ZensaLix.Usb
 
                             if (pvt.ValidData)
                             {
-                                // Estimated position error arrives in feet and is converted to
-                                // metres (1 ft = 0.3048 m), so an EPE of 10 becomes 3.048 m.
-                                pos.More.HorizontalAccuracy = pvt.EpeHorizontalOnly * 0.3048;
+                                // The horizontal position error arrives in metres (its native
+                                // getter is EpeMeters) and is taken as it is; the vertical one is
+                                // converted from feet (1 ft = 0.3048 m).
+                                pos.More.HorizontalAccuracy = pvt.EpeHorizontalOnly;
                                 pos.More.VerticalAccuracy = pvt.EpeVerticalOnly * 0.3048;
 
                                 var cfix = pvt.FixType;
