@@ -49,7 +49,7 @@ namespace SylaNor.Maps.OTK
 
       /// <summary>
       /// Frees every texture in the static cache, so any instance's disposal affects all users;
-      /// entries stay in the cache afterwards.
+      /// the cache is emptied, so later requests upload their images again.
       /// </summary>
       public void Dispose()
       {
@@ -58,6 +58,7 @@ namespace SylaNor.Maps.OTK
             int texture_id = i.Item1;
             HelperOGL.DeleteTexture(ref texture_id);
          }
+         _textureCache.Dispose();
       }
 
    }
