@@ -233,9 +233,15 @@ namespace SylaNor.Maps.World
             _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
             _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
             _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
-            ushort[] indices = { 0, 1, 2, 3, 4 };
+            // A circle takes one vertex for each of the 33 points ApplyChange computes (8 a quarter
+            // and the closing one).
+            while (_drawMode == DrawingEntityType.Circle && _vertexBuffer.CountVertex < 33)
+                _vertexBuffer.AddVertex(new ColouredVertex(Vector3.Zero, _color));
+            ushort[] indices = new ushort[_vertexBuffer.CountVertex];
+            for (ushort i = 0; i < indices.Length; i++)
+                indices[i] = i;
             // Five indices in a line strip give up to four segments, enough for a closed rectangle
-            // or box.
+            // or box; a circle's 33 give its 32 arcs.
             _vertexBuffer.SetIndices(indices, BeginMode.LineStrip);
 
             _vertexArray = new VertexArray<ColouredVertex>(_vertexBuffer,
