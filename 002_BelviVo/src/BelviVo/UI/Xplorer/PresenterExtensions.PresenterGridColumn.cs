@@ -109,7 +109,7 @@ namespace BelviVo.UI.Xplorer
 
                 // A sort column containing "f." or starting with the mark property produces no
                 // ORDER BY clause. Such columns are sorted in memory by their dotted path instead.
-                if (SortColumn.Contains("f.") || SortColumn.StartsWith(nameof(ListPresenterItem.Mark) + "."))
+                if (IsPropertyPath(SortColumn))
                     return "";
 
                 // For example, SortColumn "Name" with SqlCollateNocase set and ascending order
@@ -155,7 +155,7 @@ namespace BelviVo.UI.Xplorer
             {
                 // Sort expressions containing "f." or starting with the mark property (such as
                 // "Mark.Alt") are treated as property paths and walked one segment at a time.
-                if (sortExpression.Contains("f.") || sortExpression.StartsWith(nameof(ListPresenterItem.Mark) + "."))
+                if (IsPropertyPath(sortExpression))
                     return GetNestedPropertyValue(source, sortExpression);
 
                 var property = source.GetType().GetProperty(sortExpression);
@@ -165,6 +165,15 @@ namespace BelviVo.UI.Xplorer
                 if (value == null && sortExpression == "MHash")
                     return default(DateTime);
                 return value;
+            }
+
+            /// <summary>
+            /// A key containing "f." or starting with the mark property is a property path: it is
+            /// sorted in memory and gives no ORDER BY.
+            /// </summary>
+            private static bool IsPropertyPath(string sortColumn)
+            {
+                return sortColumn.Contains("f.") || sortColumn.StartsWith(nameof(ListPresenterItem.Mark) + ".");
             }
 
             private object GetNestedPropertyValue(object source, string sortExpression)
